@@ -1,0 +1,11 @@
+namespace DALRITRO.Landings
+{
+    /// <summary>
+    /// Events raised by the FBL landing timeline.
+    /// </summary>
+    public enum FBL_EventName
+    {
+        ArrivalEnd,
+        ChuTurnToLeftAndTalk,
+    }
+}

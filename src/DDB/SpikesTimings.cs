@@ -1,0 +1,9 @@
+using System;
+
+namespace DDB {
+    [Serializable]
+    public struct SpikesTimings {
+        public float delay;
+        public float duration;
+    }
+}

@@ -1,0 +1,13 @@
+using SC.VFX;
+using UnityEngine;
+
+/// <summary>
+/// Hover vehicle with the default driver crash throw.
+/// </summary>
+public class HoverVehicleController : BaseVehicleController
+{
+    public override BaseDriverCrashThrowController InstantiateDriverCrashThrowController(GameObject target)
+    {
+        return target.AddComponent<UsualDriverCrashThrowController>();
+    }
+}

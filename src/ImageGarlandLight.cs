@@ -1,0 +1,48 @@
+using DG.Tweening;
+using DALRITRO.Utilities;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Alpha tweens for a UI Image light.
+/// </summary>
+public class ImageGarlandLight : BaseGarlandLight
+{
+	[SerializeField]
+	private Image _image;
+
+
+	public override void TweenAlpha (float endAlpha, float duration)
+	{
+		// Kills any running tween so two fades never fight over the same alpha.
+		TweenUtility.KillSafe (_tween);
+
+
+		_tween = _image.DOFade (endAlpha, duration);
+	}
+
+	public override void TweenAlpha (float endAlpha, float duration, int loops, LoopType loopType)
+	{
+		TweenUtility.KillSafe (_tween);
+
+
+		_tween = _image.DOFade (endAlpha, duration)
+			.SetLoops (loops, loopType);
+	}
+
+	public override void TweenAlphaSetDefaultsOnComplete (float endAlpha, float duration)
+	{
+		TweenUtility.KillSafe (_tween);
+
+
+		// The alpha before the tween is restored on completion, so the light snaps back after the
+		// flash.
+		float startAlpha = _image.color.a;
+
+
+		_tween = _image.DOFade (endAlpha, duration)
+			.OnComplete (() => {
+				DALRITRO.Utilities.ColorUtility.SetAlpha (_image, startAlpha);
+			});
+	}
+}

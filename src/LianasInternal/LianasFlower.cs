@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LianasInternal
+{
+    public class LianasFlower : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Mirage
+{
+    /// <summary>
+    /// Needs no fields beyond the themed base.
+    /// </summary>
+    [CreateAssetMenu(menuName = "ScriptableObjects/Race/Mirages/Crow")]
+    public class CrowMiragePreset : BaseThemedMiragePreset
+    {
+    }
+}

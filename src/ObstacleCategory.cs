@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ObstacleCategory
+{
+    General,
+    Usual,
+    Quest,
+}

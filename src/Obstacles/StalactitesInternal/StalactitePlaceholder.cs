@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Obstacles.StalactitesInternal
+{
+    /// <summary>
+    /// Marks where a stalactite may be placed; it carries no behaviour.
+    /// </summary>
+    public class StalactitePlaceholder : MonoBehaviour
+    {
+    }
+}

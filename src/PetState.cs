@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum PetState
+{
+    Locked,
+    Deselected,
+    Selected,
+}

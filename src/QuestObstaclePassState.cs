@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum QuestObstaclePassState
+{
+    Success,
+    Failure,
+    /// <summary>
+    /// Ignored is a third outcome next to success and failure.
+    /// </summary>
+    Ignored
+}

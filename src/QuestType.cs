@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum QuestType
+{
+    General,
+    Side,
+    Boss
+}

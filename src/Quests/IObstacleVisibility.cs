@@ -1,0 +1,8 @@
+namespace Quests {
+    public interface IObstacleVisibility {
+        /// <summary>
+        /// Clear resets whatever obstacle visibility has been set.
+        /// </summary>
+        void Clear();
+    }
+}

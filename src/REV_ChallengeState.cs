@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum REV_ChallengeState
+{
+    None,
+    Play,
+    Left,
+    Won,
+    Failed,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum RME_DialogueEventName
+{
+    ChuNoticedMeteorite,
+    LockZones,
+    UnlockZones,
+}

@@ -1,0 +1,4 @@
+namespace Race {
+    public abstract class BaseBagRacePet : BaseRacePet {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Race
+{
+	public class BroWalkManager : RaceWalkManager
+	{
+	}
+}

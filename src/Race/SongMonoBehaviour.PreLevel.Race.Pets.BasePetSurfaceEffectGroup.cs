@@ -1,0 +1,9 @@
+namespace Race
+{
+	/// <summary>
+	/// Base type that restricts what a pet surface effect container may hold.
+	/// </summary>
+	public abstract class BasePetSurfaceEffectGroup : BasePreset
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum STE_DialogueEventName
+{
+    LockHeroControl,
+    UnlockHeroControl,
+    TurnToFrank,
+    TurnToNormal,
+    ChallengeFail,
+    ChallengeSuccess,
+}

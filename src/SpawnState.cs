@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum SpawnState
+{
+    // Used to attach trigger collider.
+    Ok,
+    // Used to make object persist.
+    Keep,
+    // Used to destroy object.
+    Drop,
+    // Used to delete object and spawn another.
+    Replace
+}

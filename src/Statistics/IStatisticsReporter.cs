@@ -1,0 +1,10 @@
+namespace Statistics
+{
+    /// <summary>
+    /// Sends collected statistics when Report is called.
+    /// </summary>
+    public interface IStatisticsReporter
+    {
+        void Report();
+    }
+}

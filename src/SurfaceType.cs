@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum SurfaceType
+{
+    Ground,
+    FlyOver,
+    HillFake,
+    WallSplitFake,
+    ObstacleZone,
+    Bridge,
+    Garden,
+    LakeIce,
+    Oil
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TipPlayerName
+{
+    Primary,
+    Secondary,
+    Auto
+}

@@ -1,0 +1,16 @@
+using DG.Tweening;
+
+namespace TravelBookInternal
+{
+	/// <summary>
+	/// Opening swaps the book close button for the content close button.
+	/// </summary>
+	public class TravelBookPostcard : TravelBookContent
+	{
+		protected override void OnBeforeOpen()
+		{
+			_contentManager.DisableCloseBookButton();
+			_contentManager.EnableCloseContentButton();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum TutorialState
+{
+    None,
+    Intro,
+    Race,
+    Complete
+}

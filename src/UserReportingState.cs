@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum UserReportingState
+{
+    Idle,
+    CreatingUserReport,
+    ShowingForm,
+    SubmittingForm
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A plain surface that uses the base settings unchanged.
+/// </summary>
+public class UsualSurface : BaseSurface
+{
+}

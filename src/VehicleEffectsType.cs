@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum VehicleEffectsType
+{
+    Brake,
+    Jump,
+    Ride,
+}

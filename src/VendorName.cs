@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Flags]
+public enum VendorName
+{
+    None = 1,
+    Steam = 2,
+}

@@ -1,0 +1,11 @@
+namespace WFB
+{
+    /// <summary>
+    /// Attacks available to the WFB boss.
+    /// </summary>
+    public enum AttackType
+    {
+        IceLaser,
+        Lightning,
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public enum ZoneName
+{
+    /// <summary>
+    /// Values follow declaration order, so reordering zones renumbers every later zone.
+    /// </summary>
+    World,
+    Popup,
+    ChoicePopup,
+    Notification,
+    InventoryToolTab,
+    InventoryArtTab,
+    InventoryArt,
+    TravelBook,
+    Callboard,
+    MailboxMain,
+    MailboxPostcard,
+    MailboxFriend,
+    MailboxLetter,
+    PetInventory,
+    ShopMain,
+    MasterMenuTableExitConfirmation,
+    MasterMenuTableJourneySelection,
+    MasterMenuTableCharacterSelection,
+    MasterMenuTableCharacterConfirmation,
+    MasterMenuTableOptionsControls,
+    MasterMenuTableOptionsCredits,
+    MasterMenuTableOptionsProgress,
+    MasterMenuTableOptionsGameplay,
+    MasterMenuTableOptionsSettings,
+    MasterMenuTableOptionsCustomEffects,
+    MasterMenuTableDebugScenes,
+    MasterMenuTableDebugGameplay,
+    MasterMenuTableDebugAppearance,
+    MasterMenuTableDebugGraphy,
+    MasterMenuTableDebugReset,
+    MasterMenuTableIngame,
+    MasterMenuPopupApplySettings,
+    MasterMenuPopupSlotClearing,
+    MasterMenuPopupSlotClearingForbidden,
+    MasterMenuPopupAbandonSession,
+    MasterMenuPopupLeaveRace,
+    MasterMenuPopupLeaveChallenge,
+    MasterMenuPopupControlsConfirmation,
+    MasterMenuPopupCoopLocked,
+    RaceMain,
+}
