@@ -1,6 +1,6 @@
 using BitStrap;
 using DALRITRO.Utilities;
-using DALRITRO.Utilities.UnityAutoSingleton;
+using static DALRITRO.Utilities.UnityAutoSingleton;
 using System;
 using TravelBook;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using BitStrap;
 using SC.Math;
 using DALRITRO.Utilities;
-using DALRITRO.Utilities.UnityAutoSingleton;
+using static DALRITRO.Utilities.UnityAutoSingleton;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using DALRITRO.Utilities;
-using DALRITRO.Utilities.UnityAutoSingleton;
+using static DALRITRO.Utilities.UnityAutoSingleton;
 using UnityEngine;
 using UnityEngine.Serialization;
 

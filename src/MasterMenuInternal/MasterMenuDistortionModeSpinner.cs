@@ -2,6 +2,7 @@ using Localization;
 using SC.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using EffectManagerInternal;
 
 namespace MasterMenuInternal
 {

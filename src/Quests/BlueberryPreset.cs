@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Quests.BlueberryInternal;
 using DALRITRO.Utilities;
 
 namespace Quests

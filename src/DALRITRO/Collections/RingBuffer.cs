@@ -66,7 +66,7 @@ public class RingBuffer<T> :
                 else
                 {
                     // Takes the last length items before _end, so the oldest are the ones dropped.
-                    length = Math.Min(value, _end - _begin);
+                    length = System.Math.Min(value, _end - _begin);
                     Array.Copy(_rawData, _end - length, data, 0, length);
                 }
                 _end = length;
@@ -84,12 +84,12 @@ public class RingBuffer<T> :
                 {
                     // Copies from _begin up to the array end first, then as many as still fit from
                     // the wrapped part at index 0.
-                    int length = Math.Min(value, _capacity - _begin),
+                    int length = System.Math.Min(value, _capacity - _begin),
                         length2 = 0;
                     Array.Copy(_rawData, _begin, data, 0, length);
                     if (value - length > 0)
                     {
-                        length2 = Math.Min(value - length, _end);
+                        length2 = System.Math.Min(value - length, _end);
                         Array.Copy(_rawData, 0, data, length, length2);
                     }
                     _end = length + length2;

@@ -9,6 +9,10 @@ namespace DALRITRO.Landings
     /// </summary>
     public enum KCL_SceneState
     {
+        Arrival,
+        Usual,
+        BeforeBoss,
+        Boss,
         Cutscene,
         CarRide,
         Work,

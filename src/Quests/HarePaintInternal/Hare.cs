@@ -2,7 +2,7 @@ using JetBrains.Annotations;
 using System;
 using System.Collections;
 using DALRITRO.Utilities;
-using DALRITRO.Utilities.UnityAutoSingleton;
+using static DALRITRO.Utilities.UnityAutoSingleton;
 using UnityEngine;
 using WunderCamera;
 

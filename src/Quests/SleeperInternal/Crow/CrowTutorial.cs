@@ -1,7 +1,7 @@
 using DG.Tweening;
 using System;
 using System.Collections;
-using DALRITRO.Utilities.UnityAutoSingleton;
+using static DALRITRO.Utilities.UnityAutoSingleton;
 using UnityEngine;
 using DALRITRO.Utilities;
 

@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DALRITRO.Utilities
+{
+	/// <summary>
+	/// Changes only the alpha of a renderer's or graphic's color.
+	/// </summary>
+	public static class ColorUtility
+	{
+		public static void SetAlpha(this Graphic graphic, float alpha)
+		{
+			Color color = graphic.color;
+			color.a = alpha;
+			graphic.color = color;
+		}
+
+		public static void SetAlpha(this SpriteRenderer renderer, float alpha)
+		{
+			Color color = renderer.color;
+			color.a = alpha;
+			renderer.color = color;
+		}
+	}
+}

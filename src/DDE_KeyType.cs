@@ -1,0 +1,7 @@
+/// <summary>
+/// Keys Chu can find and use on locked objects.
+/// </summary>
+public enum DDE_KeyType
+{
+	Clothes,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Environment item registered with HideableHelper so it can be hidden from a moment on.
+/// </summary>
+public interface IHideableEnvironmentItem : IHideableItem
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A generator that is initialised once and then ticked with the moment.
+/// </summary>
+public interface ITickableGenerator : ITickable
+{
+	void Init();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Laser and crystal colours; the values index four-entry colour arrays, starting at 0.
+/// </summary>
+public enum KCE_Color
+{
+	Red = 0,
+}

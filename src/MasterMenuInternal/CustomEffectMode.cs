@@ -1,0 +1,9 @@
+namespace MasterMenuInternal
+{
+	/// <summary>
+	/// Modes offered by the custom effects spinner.
+	/// </summary>
+	public enum CustomEffectMode
+	{
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace WunderCameraInternal
+{
+	/// <summary>
+	/// The bounds for a narrow, a wide and an ultra wide screen.
+	/// </summary>
+	[Serializable]
+	public struct BoundGroup
+	{
+		public Bound narrow;
+		public Bound wide;
+		public Bound ultra;
+
+		public BoundGroup(Bound narrow, Bound wide, Bound ultra)
+		{
+			this.narrow = narrow;
+			this.wide = wide;
+			this.ultra = ultra;
+		}
+	}
+}

@@ -1,0 +1,282 @@
+// Stand-in for the engine's Animator: parameters and the current state of each layer are kept, state time follows the clock; nothing is animated.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+	public enum AnimatorUpdateMode
+	{
+		Normal = 0,
+		AnimatePhysics = 1,
+		UnscaledTime = 2
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal int shortHash;
+		internal float normalized;
+		internal float stateLength;
+		internal float stateSpeed;
+		internal float stateSpeedMultiplier;
+
+		public int shortNameHash
+		{
+			get { return this.shortHash; }
+		}
+
+		public float normalizedTime
+		{
+			get { return this.normalized; }
+		}
+
+		public float length
+		{
+			get { return this.stateLength; }
+		}
+
+		public float speed
+		{
+			get { return this.stateSpeed; }
+		}
+
+		public float speedMultiplier
+		{
+			get { return this.stateSpeedMultiplier; }
+		}
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+		// What the controller asset would describe; empty unless a loader fills it in.
+		internal readonly List<string> layerNames = new List<string> { "Base Layer" };
+		internal readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+		}
+
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+		}
+
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+		}
+	}
+
+	public sealed class Animator : Behaviour
+	{
+		// A state without a motion lasts one second, as in the engine.
+		private const float kDefaultStateLength = 1f;
+
+		private static readonly uint[] crcTable = BuildCrcTable();
+
+		// Run-time state: a copy made by Instantiate starts afresh, as in the engine.
+		[System.NonSerialized]
+		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+		[System.NonSerialized]
+		private readonly Dictionary<int, int> integers = new Dictionary<int, int>();
+		[System.NonSerialized]
+		private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+		[System.NonSerialized]
+		private readonly HashSet<int> triggers = new HashSet<int>();
+		[System.NonSerialized]
+		private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
+
+		private sealed class LayerState
+		{
+			public int shortHash;
+			public double startTime;
+			public float startNormalized;
+		}
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		public AnimatorUpdateMode updateMode { get; set; }
+
+		public float speed { get; set; } = 1f;
+
+		public bool isInitialized
+		{
+			get { return this.runtimeAnimatorController != null && this.isActiveAndEnabled; }
+		}
+
+		// Same as the engine: the CRC-32 of the name.
+		public static int StringToHash(string name)
+		{
+			uint crc = 0xFFFFFFFFu;
+			foreach (byte b in Encoding.UTF8.GetBytes(name))
+			{
+				crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+			}
+			return (int)(crc ^ 0xFFFFFFFFu);
+		}
+
+		private static uint[] BuildCrcTable()
+		{
+			uint[] table = new uint[256];
+			for (uint i = 0; i < 256; i++)
+			{
+				uint c = i;
+				for (int k = 0; k < 8; k++)
+				{
+					c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+				}
+				table[i] = c;
+			}
+			return table;
+		}
+
+		private double Now
+		{
+			get { return this.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTimeValue : Time.timeValue; }
+		}
+
+		public void SetTrigger(int id)
+		{
+			this.triggers.Add(id);
+		}
+
+		public void ResetTrigger(int id)
+		{
+			this.triggers.Remove(id);
+		}
+
+		public void SetBool(int id, bool value)
+		{
+			this.bools[id] = value;
+		}
+
+		public bool GetBool(int id)
+		{
+			bool value;
+			return this.bools.TryGetValue(id, out value) && value;
+		}
+
+		public void SetFloat(int id, float value)
+		{
+			this.floats[id] = value;
+		}
+
+		public float GetFloat(int id)
+		{
+			float value;
+			return this.floats.TryGetValue(id, out value) ? value : 0f;
+		}
+
+		public void SetInteger(int id, int value)
+		{
+			this.integers[id] = value;
+		}
+
+		public int GetInteger(int id)
+		{
+			int value;
+			return this.integers.TryGetValue(id, out value) ? value : 0;
+		}
+
+		public void Play(int stateNameHash)
+		{
+			this.Play(stateNameHash, -1, float.NegativeInfinity);
+		}
+
+		public void Play(int stateNameHash, int layer)
+		{
+			this.Play(stateNameHash, layer, float.NegativeInfinity);
+		}
+
+		// layer -1 means the base layer; a normalizedTime of -Infinity keeps the time when the state is already playing.
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			int index = layer < 0 ? 0 : layer;
+			LayerState state;
+			if (!this.layers.TryGetValue(index, out state))
+			{
+				state = new LayerState();
+				this.layers.Add(index, state);
+			}
+			else if (float.IsNegativeInfinity(normalizedTime) && state.shortHash == stateNameHash)
+			{
+				return;
+			}
+			state.shortHash = stateNameHash;
+			state.startTime = this.Now;
+			state.startNormalized = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+		}
+
+		public int GetLayerIndex(string layerName)
+		{
+			if (this.runtimeAnimatorController != null)
+			{
+				return this.runtimeAnimatorController.layerNames.IndexOf(layerName);
+			}
+			return layerName == "Base Layer" ? 0 : -1;
+		}
+
+		public bool IsInTransition(int layerIndex)
+		{
+			return false;
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			AnimatorStateInfo info = new AnimatorStateInfo();
+			info.stateLength = kDefaultStateLength;
+			info.stateSpeed = 1f;
+			info.stateSpeedMultiplier = 1f;
+			LayerState state;
+			if (this.layers.TryGetValue(layerIndex, out state))
+			{
+				info.shortHash = state.shortHash;
+				info.normalized = state.startNormalized + (float)((this.Now - state.startTime) * this.speed / kDefaultStateLength);
+			}
+			return info;
+		}
+
+		public T GetBehaviour<T>() where T : StateMachineBehaviour
+		{
+			if (this.runtimeAnimatorController != null)
+			{
+				foreach (StateMachineBehaviour behaviour in this.runtimeAnimatorController.behaviours)
+				{
+					T found = behaviour as T;
+					if (found != null)
+					{
+						return found;
+					}
+				}
+			}
+			return null;
+		}
+
+		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+		{
+			List<T> result = new List<T>();
+			if (this.runtimeAnimatorController != null)
+			{
+				foreach (StateMachineBehaviour behaviour in this.runtimeAnimatorController.behaviours)
+				{
+					T found = behaviour as T;
+					if (found != null)
+					{
+						result.Add(found);
+					}
+				}
+			}
+			return result.ToArray();
+		}
+
+		// Back to the default state with parameters cleared.
+		public void Rebind()
+		{
+			this.floats.Clear();
+			this.integers.Clear();
+			this.bools.Clear();
+			this.triggers.Clear();
+			this.layers.Clear();
+		}
+	}
+}
