@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Plays dialogues through the speakers added to it; Init must run before speakers are added.
+/// The playing itself is in BaseDialoguePlayer.2.cs.
 /// </summary>
-public class BaseDialoguePlayer : MonoBehaviour
+public partial class BaseDialoguePlayer : MonoBehaviour
 {
 	protected List<Speaker>		_speakers;
 
@@ -28,5 +29,27 @@ public class BaseDialoguePlayer : MonoBehaviour
 		{
 			_speakers.Add(speaker);
 		}
+	}
+
+	public void RemoveSpeaker(Speaker speaker)
+	{
+		_speakers.Remove(speaker);
+	}
+
+	/// <summary>
+	/// Null when no speaker of that name was added.
+	/// </summary>
+	public Speaker GetSpeaker(SpeakerName speakerName)
+	{
+		for (int i = 0, count = _speakers.Count; i < count; ++i)
+		{
+			Speaker speaker = _speakers[i];
+			if (speaker.speakerName == speakerName)
+			{
+				return speaker;
+			}
+		}
+
+		return null;
 	}
 }

@@ -19,9 +19,30 @@ public abstract class BaseKeyValueContainer<K, V> : ScriptableObject
 		get { return EqualityComparer<K>.Default; }
 	}
 
+	/// <summary>
+	/// A missing key gives default(V) rather than throwing.
+	/// </summary>
+	public V this[K key]
+	{
+		get
+		{
+			V result;
+			this._container.TryGetValue(key, out result);
+			return result;
+		}
+	}
+
 	public virtual V[] array
 	{
 		get { return this._container.Values.ToArray(); }
+	}
+
+	/// <summary>
+	/// Walks the key-value pairs, so a container can be used in foreach.
+	/// </summary>
+	public Dictionary<K, V>.Enumerator GetEnumerator()
+	{
+		return this._container.GetEnumerator();
 	}
 
 	/// <summary>

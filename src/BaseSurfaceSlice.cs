@@ -38,4 +38,12 @@ public abstract class BaseSurfaceSlice<T> : Poolable<T>
 	{
 		return new Vector3(point.x, point.y, kZRange.Random());
 	}
+
+	/// <summary>
+	/// Moves a local position by a random depth from kZRange.
+	/// </summary>
+	protected static void AddRandomOffsetAlongZ(ref Vector3 position)
+	{
+		position.z += kZRange.Random();
+	}
 }

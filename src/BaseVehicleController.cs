@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using DG.Tweening;
 using DALRITRO.Utilities;
-using DALRITRO.Utilities.Gameplay.Data.selections;
 
 /// <summary>
 /// Base for a vehicle: FixedUpdate drives it by state, and speed, damage, crash and fail handling

@@ -416,3 +416,18 @@ public struct TravelBookContentNameEnumComparer : IEqualityComparer<TravelBook.C
         return (int)obj;
     }
 }
+
+/// <summary>
+/// The shared comparers whose keys belong to the game's core, and those of the stable enum wrappers
+/// (compared by value); the others are in Comparers.2.cs.
+/// </summary>
+public static partial class Comparers
+{
+    public static readonly ArtNameEnumComparer ArtNameComparer = new ArtNameEnumComparer();
+    public static readonly LetterFriendNameStableEnumComparer LetterFriendNameStableComparer = new LetterFriendNameStableEnumComparer();
+    public static readonly PetNameStableEnumComparer PetNameStableComparer = new PetNameStableEnumComparer();
+    public static readonly QuestNameStableEnumComparer QuestNameStableComparer = new QuestNameStableEnumComparer();
+    public static readonly ObstacleTypeEnumComparer ObstacleTypeComparer = new ObstacleTypeEnumComparer();
+    public static readonly WeatherTypeEnumComparer WeatherTypeComparer = new WeatherTypeEnumComparer();
+    public static readonly ZoneNameEnumComparer ZoneNameComparer = new ZoneNameEnumComparer();
+}

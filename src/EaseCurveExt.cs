@@ -82,7 +82,7 @@ public static class EaseCurveExt
 	/// Inverse of the other Convert; any DOTween ease not listed here, including Unset, comes back
 	/// as Custom.
 	/// </summary>
-	public static EaseCurve.Ease Convert(Ease ease)
+	public static EaseCurve.Ease Convert(this Ease ease)
 	{
 		switch (ease)
 		{

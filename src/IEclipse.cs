@@ -12,6 +12,7 @@ public interface IEclipse
 	IEclipse Paint(Color opaqueColor);
 	IEclipse Wait(float delay);
 	IEclipse During(float duration);
+	IEclipse Easing(Ease ease);
 	IEclipse Easing(EaseCurve easeCurve);
 	IEclipse RespectTimeScale();
 	IEclipse OnComplete(TweenCallback onComplete);

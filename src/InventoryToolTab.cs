@@ -1,4 +1,3 @@
-using SC.Common;
 using DALRITRO.Items;
 using DALRITRO.Utilities;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AEInput;
 using DALRITRO.Utilities;
 
 /// <summary>

@@ -372,7 +372,7 @@ public class QuestServer
 
 	private void ResetReminder()
 	{
-		ActiveSlot slot = SaveManager.I.activeSlot;
+		SaveSlot slot = SaveManager.I.activeSlot;
 		slot.taskReminderSkipCount = 0;
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using DALRITRO.Utilities;
 
 [Serializable]
 public class QuestStorage : ISerializationCallbackReceiver

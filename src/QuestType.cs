@@ -4,5 +4,8 @@ public enum QuestType
 {
     General,
     Side,
-    Boss
+    Boss,
+
+    // The spelling the inventory note uses for a general quest.
+    Default = General
 }

@@ -1,5 +1,6 @@
 using TravelBook;
 using UnityEngine;
+using DALRITRO.Utilities;
 
 /// <summary>
 /// Attached to "RisingBoxObstacle".

@@ -13,6 +13,7 @@ public enum SceneName
     NFS,
     NFR,
     NFB,
+    Last = NFB,
     WFL,
     WFS,
     WFR,
@@ -56,4 +57,6 @@ public enum SceneName
     DemoVideo,
     DebugRace,
     DifferentTests,
+    NONE = Master,
+    Main = Master,
 }

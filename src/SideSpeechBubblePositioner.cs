@@ -211,7 +211,7 @@ public class SideSpeechBubblePositioner: BaseSpeechBubblePositioner
 				_localCorners[i] = _rootTransform.InverseTransformPoint(_worldCorners[i]);
 			}
 
-			var
+			Vector3
 				topLeftCorner     = _localCorners[2],
 				bottomRightCorner = _localCorners[0],
 				topLeftBorder     = _canvasCorners[2],

@@ -7,6 +7,9 @@ using UnityEngine;
 public class Speaker : MonoBehaviour
 {
 	[SerializeField]
+	protected SpeakerName				_speakerName;
+
+	[SerializeField]
 	protected BaseFlectiveSpeechBubble	_speechBubble;
 
 	[SerializeField]
@@ -22,6 +25,11 @@ public class Speaker : MonoBehaviour
 
 	private bool		_canPlayTalkAnimation = true;
 	protected bool		_isLocked;
+
+	/// <summary>
+	/// Which character this is; a dialogue player gives each phrase to the speaker of its name.
+	/// </summary>
+	public SpeakerName speakerName { get { return _speakerName; } }
 
 	public BaseFlectiveSpeechBubble speechBubble
 	{

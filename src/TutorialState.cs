@@ -5,5 +5,9 @@ public enum TutorialState
     None,
     Intro,
     Race,
-    Complete
+    Complete,
+
+    // Other spellings the menu uses for a slot whose game has not been started yet.
+    NotStarted = None,
+    Done = None
 }

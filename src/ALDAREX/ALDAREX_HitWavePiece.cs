@@ -1,3 +1,4 @@
+using DALRITRO.Utilities;
 using DG.Tweening;
 using UnityEngine;
 

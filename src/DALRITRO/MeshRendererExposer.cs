@@ -8,6 +8,18 @@ namespace DALRITRO
 	/// </summary>
 	public abstract class MeshRendererExposer : MonoBehaviour
 	{
+		[SerializeField]
+		private int _sortingOrder;
+
 		protected MeshRenderer _renderer;
+
+		/// <summary>
+		/// Applies the sorting order set in the inspector (a MeshRenderer has no field of its own
+		/// for it there); _renderer must be fetched first.
+		/// </summary>
+		protected void InitSortingOrder()
+		{
+			this._renderer.sortingOrder = this._sortingOrder;
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using DALRITRO.Utilities;
 using SC.UI;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using BitStrap;
-using ColorExtended;
 using DG.Tweening;
 using InputExtra;
 using DALRITRO.Utilities;

@@ -188,7 +188,7 @@ namespace Race {
 
     private void OnVehicleHit(IVehicleDamager damager) {
       // Non-obstacle damagers leave the bubble intact and subscribed.
-      if (damager.damagerGroup == VehicleDamagerGroup.Obstacle) {
+      if (damager.damagerGroup == DamagerGroup.Obstacle) {
         _vehicle.onUsualHit -= OnVehicleHit;
         // The position is captured now because the pop is deferred to frame end, when the damager
         // may already have moved.

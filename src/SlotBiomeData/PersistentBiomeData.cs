@@ -6,7 +6,6 @@ using Race;
 
 using DALRITRO.Shops;
 using DALRITRO.Landings;
-using SC.Presentations;
 
 #pragma warning disable 0649
 

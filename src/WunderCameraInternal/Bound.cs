@@ -26,6 +26,22 @@ namespace WunderCameraInternal
 		}
 
 		/// <summary>
+		/// Moves the bound so its position is the focus point (given in the master's space and
+		/// divided by its scale) without moving the framed area, and returns that point as the
+		/// pivot (0..1 per axis) of the area.
+		/// </summary>
+		public Vector2 SetLocalFocusPoint(Vector2 point, Vector2 scale)
+		{
+			Vector2 local = new Vector2(point.x / scale.x, point.y / scale.y);
+			Vector2 min = position - size * 0.5f;
+			Vector2 pivot = new Vector2((local.x - min.x) / size.x, (local.y - min.y) / size.y);
+
+			position = local;
+
+			return pivot;
+		}
+
+		/// <summary>
 		/// Blends by where aspect lies between the two bounds' aspects, clamped to the ends.
 		/// </summary>
 		public static Bound Lerp(Bound from, Bound to, float aspect)

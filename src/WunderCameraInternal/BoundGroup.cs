@@ -18,5 +18,13 @@ namespace WunderCameraInternal
 			this.wide = wide;
 			this.ultra = ultra;
 		}
+
+		/// <summary>
+		/// Back to the default bounds.
+		/// </summary>
+		public void Reset()
+		{
+			this = Defaults.defaultBoundGroup;
+		}
 	}
 }

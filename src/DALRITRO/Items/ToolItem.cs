@@ -1,4 +1,3 @@
-using SC.Utils;
 using DALRITRO.Utilities;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SC.Core;
 using DALRITRO.Utilities;
 using UnityEngine;
 using UnityEngine.Rendering;

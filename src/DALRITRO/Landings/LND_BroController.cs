@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using DG.Tweening;
-using SX.Rewired;
 using DALRITRO.Utilities;
 
 namespace DALRITRO.Landings

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DALRITRO.Utilities;
 
 namespace DALRITRO.Landings
 {
@@ -127,10 +128,10 @@ namespace DALRITRO.Landings
 			_animator.SetTrigger(LND_ChuAnimatorHash.IsLookingIdleMainTrigger);
 		}
 
-		public void TurnToInterlocutor(Transform interlocutor, bool talk)
+		public void TurnToInterlocutor(Transform interlocutor, bool startTalking = false)
 		{ 
 			CompletePull();
-			if(talk)
+			if(startTalking)
 			{
 				// Removed again when the first ready-to-talk event arrives, so it fires once per
 				// call.

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using SX.Rewired;
 using DALRITRO.Utilities;
 
 namespace DALRITRO.Landings

@@ -1,4 +1,4 @@
-using SC.Statistics;
+using Statistics;
 using UnityEngine;
 
 namespace DALRITRO.Landings

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-using SC.Statistics;
+using Statistics;
 using DALRITRO.Utilities;
 
 namespace DALRITRO.Landings

@@ -90,13 +90,13 @@ namespace DALRITRO.Landings
 
         void CaptureSaveData()
         {
-            var saveSlot = UnityAutoSingleton<SaveManager, ImmortalAspect>.I.activeSlot;
+            var saveSlot = UnityAutoSingleton<SaveManager, UnityAutoSingleton.ImmortalAspect>.I.activeSlot;
             _landingStorage = saveSlot.persistentBiomeData.wf.landing;
         }
 
         void CaptureGumDataManager()
         {
-            _gumDataManager = UnityAutoSingleton<GumDataManager, ImmortalAspect>.I;
+            _gumDataManager = UnityAutoSingleton<GumDataManager, UnityAutoSingleton.ImmortalAspect>.I;
         }
 
         public void OnKickEvent()

@@ -1,4 +1,3 @@
-using DALRITRO.Audio;
 using DALRITRO.Utilities;
 using System;
 using UnityEngine;

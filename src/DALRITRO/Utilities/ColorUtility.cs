@@ -21,5 +21,14 @@ namespace DALRITRO.Utilities
 			color.a = alpha;
 			renderer.color = color;
 		}
+
+		/// <summary>
+		/// The same colour with the given alpha.
+		/// </summary>
+		public static Color SetAlpha(this Color color, float alpha)
+		{
+			color.a = alpha;
+			return color;
+		}
 	}
 }

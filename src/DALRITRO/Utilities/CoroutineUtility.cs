@@ -11,6 +11,16 @@ namespace DALRITRO.Utilities
 	public static class CoroutineUtility
 	{
 		/// <summary>
+		/// Yield this to resume after the next physics step.
+		/// </summary>
+		public static readonly WaitForFixedUpdate fixedUpdate = new WaitForFixedUpdate();
+
+		/// <summary>
+		/// Yield this to resume at the end of the current frame.
+		/// </summary>
+		public static readonly WaitForEndOfFrame frameEnd = new WaitForEndOfFrame();
+
+		/// <summary>
 		/// Waits waitTime seconds (scaled time); waitTime can be changed while it waits, and the
 		/// wait restarts from that moment.
 		/// </summary>
@@ -55,18 +65,18 @@ namespace DALRITRO.Utilities
 		/// <summary>
 		/// Runs action after delay seconds, of scaled time or, with scaledTime false, of real time.
 		/// </summary>
-		public static Coroutine Invoke(MonoBehaviour behaviour, Action action, float delay, bool scaledTime = true)
+		public static Coroutine Invoke(this MonoBehaviour behaviour, Action action, float delay, bool scaledTime = true)
 		{
 			IEnumerator routine = scaledTime ? DelayedAction(action, delay) : DelayedActionRealtime(action, delay);
 			return behaviour.StartCoroutine(routine);
 		}
 
-		public static Coroutine InvokeFrameEnd(MonoBehaviour behaviour, Action action)
+		public static Coroutine InvokeFrameEnd(this MonoBehaviour behaviour, Action action)
 		{
 			return behaviour.StartCoroutine(FrameEndAction(action));
 		}
 
-		public static Coroutine InvokeNextFrame(MonoBehaviour behaviour, Action action)
+		public static Coroutine InvokeNextFrame(this MonoBehaviour behaviour, Action action)
 		{
 			return behaviour.StartCoroutine(NextFrameAction(action));
 		}

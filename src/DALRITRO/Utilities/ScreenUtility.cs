@@ -25,7 +25,7 @@ namespace DALRITRO.Utilities
 		{
 			return resolution.height > resolution.width;
 		}
-		public static bool IsVertical(ScreenResolution resolution)
+		public static bool IsVertical(this ScreenResolution resolution)
 		{
 			return resolution.height > resolution.width;
 		}

@@ -1,5 +1,6 @@
 namespace Race.Obstacles {
     using UnityEngine;
+    using DALRITRO.Utilities;
     using BigGoatInternal;
 
     public class BigGoatObstacle : BaseUsualObstacle {

@@ -38,6 +38,18 @@ namespace SC.Math
 			return LerpClamp(x, from.min, from.max, to.min, to.max);
 		}
 
+		/// <summary>
+		/// Where value lies from a (0) to b (1), unclamped; a == b gives 0.
+		/// </summary>
+		public static float InverseLerp(float a, float b, float value)
+		{
+			if (a == b)
+			{
+				return 0f;
+			}
+			return (value - a) / (b - a);
+		}
+
 		public static Vector2 Clamp(Vector2 point, Rect rect)
 		{
 			return new Vector2(

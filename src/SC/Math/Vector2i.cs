@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace SC.Math
 {
@@ -47,6 +48,12 @@ namespace SC.Math
 			get { return new Vector2i(1, 0); }
 		}
 
+		public void Set(int x, int y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+
 		public static Vector2i operator +(Vector2i a, Vector2i b)
 		{
 			return new Vector2i(a.x + b.x, a.y + b.y);
@@ -55,6 +62,34 @@ namespace SC.Math
 		public static Vector2i operator -(Vector2i a, Vector2i b)
 		{
 			return new Vector2i(a.x - b.x, a.y - b.y);
+		}
+
+		public static Vector2i operator -(Vector2i a)
+		{
+			return new Vector2i(-a.x, -a.y);
+		}
+
+		public static Vector2i operator *(Vector2i a, int d)
+		{
+			return new Vector2i(a.x * d, a.y * d);
+		}
+
+		public static Vector2i operator /(Vector2i a, int d)
+		{
+			return new Vector2i(a.x / d, a.y / d);
+		}
+
+		public static implicit operator Vector2(Vector2i v)
+		{
+			return new Vector2(v.x, v.y);
+		}
+
+		/// <summary>
+		/// Truncates each component toward zero, as an int cast does: (0.9, -1) gives (0, -1).
+		/// </summary>
+		public static explicit operator Vector2i(Vector2 v)
+		{
+			return new Vector2i((int)v.x, (int)v.y);
 		}
 
 		public static bool operator ==(Vector2i a, Vector2i b)

@@ -70,6 +70,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Ends the host's frame loop (see EngineLoop.Quit).
+		public static void Quit()
+		{
+			EngineLoop.Quit();
+		}
+
 		public static void OpenURL(string url)
 		{
 			Console.Out.WriteLine("Application.OpenURL: " + url);

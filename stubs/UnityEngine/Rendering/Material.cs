@@ -101,23 +101,31 @@ namespace UnityEngine
 	public sealed class MaterialPropertyBlock
 	{
 		private readonly KeyedValues<int, float> floats = new KeyedValues<int, float>();
+		private readonly KeyedValues<int, Vector4> vectors = new KeyedValues<int, Vector4>();
 		private readonly KeyedValues<int, Texture> textures = new KeyedValues<int, Texture>();
 
 		internal void Clear()
 		{
 			this.floats.Clear();
+			this.vectors.Clear();
 			this.textures.Clear();
 		}
 
 		internal void CopyFrom(MaterialPropertyBlock other)
 		{
 			this.floats.CopyFrom(other.floats);
+			this.vectors.CopyFrom(other.vectors);
 			this.textures.CopyFrom(other.textures);
 		}
 
 		public void SetFloat(int nameID, float value)
 		{
 			this.floats.Set(nameID, value);
+		}
+
+		public void SetVector(int nameID, Vector4 value)
+		{
+			this.vectors.Set(nameID, value);
 		}
 
 		public void SetTexture(int nameID, Texture value)

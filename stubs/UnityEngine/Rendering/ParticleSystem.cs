@@ -187,6 +187,7 @@ namespace UnityEngine
 		{
 			public float duration = 5f;
 			public bool loop = true;
+			public bool prewarm;
 			public int maxParticles = 1000;
 			public MinMaxCurve startLifetime = new MinMaxCurve(5f);
 			public MinMaxCurve startSize = new MinMaxCurve(1f);
@@ -242,6 +243,12 @@ namespace UnityEngine
 			{
 				get { return this.settings.duration; }
 				set { this.settings.duration = value; }
+			}
+
+			public bool prewarm
+			{
+				get { return this.settings.prewarm; }
+				set { this.settings.prewarm = value; }
 			}
 
 			public int maxParticles

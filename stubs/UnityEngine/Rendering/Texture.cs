@@ -131,6 +131,10 @@ namespace UnityEngine
 		{
 		}
 
+		public void Apply(bool updateMipmaps)
+		{
+		}
+
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
 		{
 			if (makeNoLongerReadable)

@@ -38,6 +38,8 @@ namespace UnityEngine.UI
 
 	public class LayoutElement : UIBehaviour
 	{
+		public bool ignoreLayout { get; set; }
+
 		public float preferredWidth { get; set; } = -1f;
 
 		public float preferredHeight { get; set; } = -1f;
