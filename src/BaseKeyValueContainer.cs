@@ -32,6 +32,11 @@ public abstract class BaseKeyValueContainer<K, V> : ScriptableObject
 		}
 	}
 
+	public int count
+	{
+		get { return this._container.Count; }
+	}
+
 	public virtual V[] array
 	{
 		get { return this._container.Values.ToArray(); }

@@ -64,7 +64,7 @@ public abstract class BaseSidecarController : MonoBehaviour, ICoopDependent
     {
         // Outside the Initial state the sidecar appears with no animation and counts as ready at
         // once.
-        if (BaseVehicleController.VehicleState.Initial != _vehicle.state)
+        if (VehicleState.Initial != _vehicle.state)
         {
             isReady = true;
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// false when the bubble is already in the asked state, so subclasses add their effects only on a
 /// real change.
 /// </summary>
-public abstract class BaseSpeechBubble : MonoBehaviour
+public abstract partial class BaseSpeechBubble : MonoBehaviour
 {
 	[SerializeField]
 	protected CanvasGroup	_canvasGroup;

@@ -80,7 +80,7 @@ public class BubblePowerup : CatchablePowerup
 	    var vehicle = taker.vehicle;
         // Equips only while running and with no gum active; otherwise the bubble pops at once and
         // the take fails.
-        if (vehicle.state == BaseVehicleController.State.Run && !Race.Gum.isBeingUsed)
+        if (vehicle.state == VehicleState.Running && !Race.Gum.isBeingUsed)
         {
             _vehicle = vehicle;
 

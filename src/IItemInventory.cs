@@ -1,7 +1,7 @@
 /// <summary>
 /// The backpack as its tabs see it.
 /// </summary>
-public interface IItemInventory
+public partial interface IItemInventory
 {
 	void OpenTab(InventoryTabBase tab);
 }

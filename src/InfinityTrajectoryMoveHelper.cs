@@ -19,14 +19,14 @@ public class InfinityTrajectoryMoveHelper
 	/// active.
 	/// </summary>
 	public void Move(
-		MonoBehaviour behaviour, Transform target, 
-		float lineScaleX, float lineScaleY, float phase, 
-		Func<float> speed)
+		MonoBehaviour mb, Transform trans, 
+		float xScale, float yScale, float phase, 
+		Func<float> getSpeed)
 	{
 		Stop();
 
-		_behaviour = behaviour;
-		_coroutine = behaviour.StartCoroutine(MoveCoroutine(target, lineScaleX, lineScaleY, phase, speed));
+		_behaviour = mb;
+		_coroutine = mb.StartCoroutine(MoveCoroutine(trans, xScale, yScale, phase, getSpeed));
 	}
 
 	IEnumerator MoveCoroutine(

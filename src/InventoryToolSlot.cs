@@ -28,7 +28,7 @@ public class InventoryToolSlot : InventorySlotBase
     /// The count updates on every call, even when the same item is passed again and the rest is
     /// skipped.
     /// </summary>
-    public void Init(int count, SlotItem item, bool isNew)
+    public void Init(int count, SlotItem item, bool isNew = false)
     {
         SetCount(count.ToString());
 

@@ -232,9 +232,9 @@ public sealed class ItemManager : UnityAutoSingleton<ItemManager, UnityAutoSingl
         return _server.GetModItem(modName);
     }
 
-    public IEnumerable<IModItem> GetAvailableModItems()
+    public IModItem[] GetAvailableModItems()
     {
-        return _server.GetAvailableModItems();
+        return System.Linq.Enumerable.ToArray(_server.GetAvailableModItems());
     }
 
     private void OnQuestSelected(Quest quest)

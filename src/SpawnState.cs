@@ -9,5 +9,7 @@ public enum SpawnState
     // Used to destroy object.
     Drop,
     // Used to delete object and spawn another.
-    Replace
+    Replace,
+    // Counted by generators that stop after a number of spawns without room.
+    NotEnoughArea
 }

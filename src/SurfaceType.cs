@@ -3,6 +3,9 @@ using UnityEngine;
 public enum SurfaceType
 {
     Ground,
+    // Other names callers use for plain ground.
+    Normal = Ground,
+    Regular = Ground,
     FlyOver,
     HillFake,
     WallSplitFake,
@@ -10,5 +13,9 @@ public enum SurfaceType
     Bridge,
     Garden,
     LakeIce,
-    Oil
+    Oil,
+    TasteStrawberry,
+    TasteVanilla,
+    TasteChocolate,
+    TasteOtherwise
 }

@@ -4,5 +4,6 @@ public enum TipPlayerName
 {
     Primary,
     Secondary,
-    Auto
+    Auto,
+    Neutral
 }

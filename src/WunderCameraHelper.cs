@@ -16,6 +16,7 @@ public static class WunderCameraHelper
   public enum TriggerLevel
   {
     Lowest,
+    NonePartly,
     IfNotCrashed,
     Highest
   }

@@ -8,6 +8,8 @@ namespace Reactions {
         TurnBack = 1,
         TurnFront = 2,
         Other    = 3,
+        Left     = 4,
+        Right    = 5,
     }
 
     public enum ChuPose {

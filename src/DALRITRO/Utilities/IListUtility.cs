@@ -17,6 +17,33 @@ namespace DALRITRO.Utilities
 		}
 
 		/// <summary>
+		/// A uniformly chosen element, with its index written to index; the list must not be empty.
+		/// </summary>
+		public static T Random<T>(this IList<T> list, ref int index)
+		{
+			index = UnityEngine.Random.Range(0, list.Count);
+			return list[index];
+		}
+
+		/// <summary>
+		/// Whether index is a valid index of the list, in [0, Count).
+		/// </summary>
+		public static bool IsInRange<T>(this IList<T> list, int index)
+		{
+			return index >= 0 && index < list.Count;
+		}
+
+		/// <summary>
+		/// Exchanges the elements at the two indices.
+		/// </summary>
+		public static void Swap<T>(this IList<T> list, int first, int second)
+		{
+			T temp = list[first];
+			list[first] = list[second];
+			list[second] = temp;
+		}
+
+		/// <summary>
 		/// A uniformly chosen index in [0, Count).
 		/// </summary>
 		public static int RandomIndex<T>(this IList<T> list)

@@ -33,9 +33,28 @@ namespace SC.Math
 			return y0 + (y1 - y0) * t;
 		}
 
+		public static float Lerp(float x, FloatRange from, FloatRange to)
+		{
+			return Lerp(x, from.min, from.max, to.min, to.max);
+		}
+
 		public static float LerpClamp(float x, FloatRange from, FloatRange to)
 		{
 			return LerpClamp(x, from.min, from.max, to.min, to.max);
+		}
+
+		/// <summary>
+		/// Linear step from a (t = 0) to b (t = 1), t held within 0..1.
+		/// </summary>
+		public static float LerpClamp(float a, float b, float t)
+		{
+			t = t < 0f ? 0f : (t > 1f ? 1f : t);
+			return a + (b - a) * t;
+		}
+
+		public static Vector2 LerpClamp(Vector2 a, Vector2 b, float t)
+		{
+			return new Vector2(LerpClamp(a.x, b.x, t), LerpClamp(a.y, b.y, t));
 		}
 
 		/// <summary>
