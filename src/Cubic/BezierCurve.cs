@@ -115,7 +115,7 @@ namespace Cubic
             // Note that we ignore the values of the Y axis, as t is the normalized parameter we are 
             // searching for.
 
-            float denom = f_x_1_0 - 3 * (f_x_0_1 - f_x_0_0) - 1;
+            float denom = f_x_1_0 - 3 * (f_x_0_1 - f_x_0_0) - f_x_m_1;
 
             float A = (3 * (f_x_0_1 - 2f * f_x_0_0 + f_x_m_1)) / denom;
 
