@@ -271,7 +271,7 @@ public class AdvancedTutorialScenarioController : BaseTutorialScenarioController
     {
         // Feeds random obstacles for as long as the vehicle stays Idle. Scenario only reaches
         // FinishTutorial once the state changes.
-        while (_vehicle.state == BaseVehicleController.State.Idle)
+        while (_vehicle.state == VehicleState.Idle)
             yield return PassRandomSection(_finalObstacleExtraDelay);
     }
 

@@ -13,4 +13,6 @@ public enum ArtName
 	Skull,
 	Firework,
 	MusicBooster,
+	CVAK,
+	PhotoMode,
 }

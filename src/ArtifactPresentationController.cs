@@ -202,7 +202,7 @@ public class ArtifactPresentationController : MonoBehaviour
 
 		// The bag's stop point is turned into the bag's own space, so both the front and back
 		// halves move to the same y.
-		float bafOffset = _bagStopPoint.SwitchToRectTransform(_bagFront).y;
+		float bafOffset = DOTweenModuleUI.Utils.SwitchToRectTransform(_bagStopPoint, _bagFront).y;
 
 		_bagFront.DOAnchorPosY(bafOffset, _presentationShrinkMoveDuration);
 		_bagBack .DOAnchorPosY(bafOffset, _presentationShrinkMoveDuration);
@@ -214,7 +214,7 @@ public class ArtifactPresentationController : MonoBehaviour
 
 		// The stop point is the child position whose name matches the art, as found in
 		// InitPositions.
-		float artOffset = _stopPoint.SwitchToRectTransform(_artifact).y;
+		float artOffset = DOTweenModuleUI.Utils.SwitchToRectTransform(_stopPoint, _artifact).y;
 
 		_artifact.DOAnchorPosY(artOffset, _presentationPutDuration)
 				.SetEase(Ease.InSine)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DALRITRO.Utilities;
+using SmartTags = SmartTagsAndLayers.Tags;
 
 /// <summary>
 /// Axe swing. The hit is found on an animation event, not on Use, so it lands at the chop frame.

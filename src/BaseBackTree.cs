@@ -1,4 +1,3 @@
-using Optional = SC.Attributes.OptionalAttribute;
 using Math = System.Math;
 using SystemObject = System.Object;
 using Random = UnityEngine.Random;

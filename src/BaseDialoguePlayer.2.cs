@@ -109,6 +109,15 @@ public partial class BaseDialoguePlayer
 	}
 
 	/// <summary>
+	/// Raised by a dialogue event to keep the rest of the dialogue from being skipped. This player
+	/// never skips phrases on input (each phrase stays its auto-skip time), so there is nothing to
+	/// keep locked.
+	/// </summary>
+	public void IgnoreUnlockSkip()
+	{
+	}
+
+	/// <summary>
 	/// Hides the bubble of the speaker talking now; the dialogue goes on.
 	/// </summary>
 	public void HideSpeechBubble()

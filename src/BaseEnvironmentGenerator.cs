@@ -2,7 +2,6 @@ using DALRITRO.Utilities;
 using UnityEngine;
 using WunderCameraExtra;
 using UnityEngine.Serialization;
-using Controller.V3;
 
 /// <summary>
 /// Spawns pooled environment items on the master path, offsetting their positions for the parallax

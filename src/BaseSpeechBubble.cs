@@ -15,6 +15,11 @@ public abstract partial class BaseSpeechBubble : MonoBehaviour
 
 	public bool isShown { get { return _isShown; } }
 
+	/// <summary>
+	/// Raised after the bubble went from shown to hidden.
+	/// </summary>
+	public event System.Action onHide;
+
 	protected virtual void OnDestroy()
 	{
 		if (_isInited)
@@ -46,13 +51,10 @@ public abstract partial class BaseSpeechBubble : MonoBehaviour
 	/// </summary>
 	public void Hide(bool smoothly)
 	{
-		if (smoothly)
+		bool isHidden = smoothly ? HideSmoothly() : HideImmediately();
+		if (isHidden)
 		{
-			HideSmoothly();
-		}
-		else
-		{
-			HideImmediately();
+			onHide?.Invoke();
 		}
 	}
 

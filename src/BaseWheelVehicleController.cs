@@ -176,7 +176,7 @@ public abstract class BaseWheelVehicleController : BaseVehicleController
         _bodyRigidbody.AddForce(force, ForceMode2D.Impulse);
 
         // For 0.2 s after a jump, UpdateSpeed applies no drive force and isJumpable stays false.
-        _jumpTimer.Run(time: 0.2f);
+        _jumpTimer.Run(delay: 0.2f);
         _condition.isJumpable = false;
         _jumpEffectController.Play();
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DALRITRO.Utilities;
+using SmartTags = SmartTagsAndLayers.Tags;
 
 /// <summary>
 /// Bat kick that finds a snowman quest straight above the kick point.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DALRITRO.Utilities;
+using SmartTags = SmartTagsAndLayers.Tags;
 
 /// <summary>
 /// Brush that paints every hare found below the paint point in one stroke.

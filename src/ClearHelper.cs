@@ -1909,7 +1909,7 @@ public static class ClearHelper
     private static void UnlockTravelBookContent(BiomeName biomeName, TravelBook.TravelBookServer server)
     {
         // Only must-have content is unlocked; optional entries are left as they are.
-        TravelBook.ContentName[] contentNames = TravelBook.TravelBookHelper.GetMustHaveContentsNames(biomeName);
+        var contentNames = TravelBook.TravelBookHelper.GetMustHaveContentsNames(biomeName);
         foreach (TravelBook.ContentName contentName in contentNames)
         {
             TravelBook.ContentType contentType = TravelBook.TravelBookHelper.GetContentType(contentName);

@@ -34,7 +34,7 @@ public class CoopStateDependentGameObject : MonoBehaviour
 	private void Init ()
 	{
 		_gameObject = gameObject;
-		_inputPlayerName = _inputPlayer.Convert ();
+		_inputPlayerName = TipHelper.Convert (_inputPlayer);
 	}
 
 
@@ -68,7 +68,7 @@ public class CoopStateDependentGameObject : MonoBehaviour
 
 	private void OnCoopStateChanged (CoopState state)
 	{
-		bool isActive = _inputPlayer.Compare (state);
+		bool isActive = TipHelper.Compare (_inputPlayer, state);
 
 
 		_gameObject.SetActive (isActive);

@@ -11,7 +11,8 @@ public class DDE_ScreenEclipse : UIEclipse
     public enum Mode
     {
         In,
-        Out
+        Out,
+        From = Out
     }
 
     public static event Action<Mode, DDE_TV.Duration> eclipseFaded;

@@ -11,7 +11,7 @@ using DG.Tweening.Plugins.Options;
 /// </summary>
 public class DDE_TV : MonoBehaviour
 {
-    public enum Duration { Default, Short, }
+    public enum Duration { Default, Short, Long = Default }
     public enum WatchMode { Alone, Default, Cut }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using DALRITRO.Utilities;
 using System.Collections;

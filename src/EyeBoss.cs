@@ -6,7 +6,7 @@ using UnityEngine;
 /// The eye boss: salt shots fly at its salt target and every hit counts as damage; the hit that
 /// reaches the damage limit is the final one.
 /// </summary>
-public class EyeBoss : MonoBehaviour
+public partial class EyeBoss : MonoBehaviour
 {
 	[SerializeField]
 	private Transform	_saltTarget;

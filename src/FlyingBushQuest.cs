@@ -1,3 +1,4 @@
+using System.Linq;
 using DG.Tweening;
 using DALRITRO.Utilities;
 using UnityEngine;

@@ -33,7 +33,9 @@ public static class GFRE
     {
         Intro,
         Tutorial,
-        Game
+        Game,
+        Game1 = Game,
+        Game2 = Game
     }
 
     public static Direction NoteColorToDirection(NoteColor color)

@@ -1,3 +1,4 @@
+using DALRITRO;
 using System.Collections.Generic;
 using BitStrap;
 using DG.Tweening;

@@ -1,3 +1,4 @@
+using DALRITRO;
 using BitStrap;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using DALRITRO;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;

@@ -1,3 +1,4 @@
+using DALRITRO;
 /// <summary>
 /// Input zone for the world view. The master menu comes first, then the pointer, then dismissing
 /// the clue bubble.

@@ -13,7 +13,7 @@ public class GFRE_XyloKey : MonoBehaviour
 
     [SerializeField] private AudioSource _source;
     [SerializeField] private GFRE_Xylo _xylo;
-    [SerializeField] private DALRITRO.UI.PressButton _button;
+    [SerializeField] private SC.UI.PressButton _button;
     [SerializeField] private Image _hint;
     [SerializeField] private GFRE_MusicSpriteContainer _spritesContainer;
 

@@ -3,6 +3,7 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using UnityEngine;
 using DALRITRO.Utilities;
+using SmartTags = SmartTagsAndLayers.Tags;
 
 /// <summary>
 /// A pooled gift thrown in an arc. It either lands and returns to the pool, or hooks onto a gift

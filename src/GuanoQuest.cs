@@ -132,7 +132,7 @@ public class GuanoQuest : BaseQuestObstacle
     {
         // Non-short-circuit & keeps these checks cheap, but && ensures OnFrightAttempt runs only
         // when the earlier conditions hold, so the achievement fires only on a fright it caused.
-        if (!_isFrightened & used & Art.Name.CVAK == art.artName && OnFrightAttempt())
+        if (!_isFrightened & used & ArtName.CVAK == art.artName && OnFrightAttempt())
             _achievement.Trigger();
     }
 

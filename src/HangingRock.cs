@@ -1,5 +1,4 @@
 using UnityEngine;
-using FloatRange = SC.Math.FloatRange;
 
 public class HangingRock : EnvironmentItem {
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// Registered in both the general and the front hide lists, so either pass can push it.
 /// </summary>
-public class HideableFrontEnvironmentItem : FrontEnvironmentItem, IHideableFrontEnvironmentItem
+public class HideableFrontEnvironmentItem : FrontEnvironmentItem, IHideableEnvironmentItem, IHideableFrontEnvironmentItem
 {
     private const float kHideOffset = 1f;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Hover vehicle with the default driver crash throw.
 /// </summary>
-public class HoverVehicleController : BaseVehicleController
+public abstract class HoverVehicleController : BaseVehicleController
 {
     public override BaseDriverCrashThrowController InstantiateDriverCrashThrowController(GameObject target)
     {

@@ -4,4 +4,8 @@
 public partial interface IItemInventory
 {
 	void OpenTab(InventoryTabBase tab);
+
+	void OpenNextTab();
+
+	bool Close(bool openBag = true);
 }

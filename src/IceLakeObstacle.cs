@@ -1,6 +1,5 @@
 using UnityEngine;
 using Obstacles.LakeInternal;
-using SC.Tween;
 using DALRITRO.Utilities;
 using TravelBook;
 

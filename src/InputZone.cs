@@ -246,7 +246,7 @@ public abstract class InputZone : MonoBehaviour, IInputZone {
         return true;
     }
 
-    protected void ShowDefaultBacklight(bool withSound)
+    protected void ShowDefaultBacklight(bool withSound = false)
     {
         ShowBacklightIfNotActive(_defaultBacklight, withSound);
     }

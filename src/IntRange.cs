@@ -14,4 +14,12 @@ public struct IntRange
 		this.min = min;
 		this.max = max;
 	}
+
+	/// <summary>
+	/// How many whole numbers the range holds; e.g. -35..-20 holds 16.
+	/// </summary>
+	public int count
+	{
+		get { return this.max - this.min + 1; }
+	}
 }

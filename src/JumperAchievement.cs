@@ -37,7 +37,7 @@ public class JumperAchievement : BaseSingleAchievement
     private bool CheckVehicleCondition()
     {
         BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
-        return vehicle.state == VehicleAnimStates.Driving && !vehicle.isInvulnerable;
+        return vehicle.state == VehicleState.Driving && !vehicle.isInvulnerable;
     }
 
     private void OnObstaclePass(IObstacle _)

@@ -154,7 +154,7 @@ public class KCE_Chu : REV_BaseChuManager
     private void MoveToGamePos()
     {
         // A linear walk to the play point; once done, the awaiting phrase is released.
-        MoveLocalX(_playPoint.position.x, OnMoveToGamePosComplete, easeType: Ease.Linear);
+        MoveLocalX(_playPoint.position.x, OnMoveToGamePosComplete, ease: Ease.Linear);
     }
 
 

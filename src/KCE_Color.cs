@@ -4,4 +4,7 @@
 public enum KCE_Color
 {
 	Red = 0,
+	Yellow = 1,
+	Green = 2,
+	Blue = 3,
 }

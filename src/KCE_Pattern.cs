@@ -15,7 +15,8 @@ public class KCE_Pattern : MonoBehaviour
         Green,
         Blue,
         YellowMini,
-        GreenMini
+        GreenMini,
+        Red = Pink
     }
 
     [SerializeField]

@@ -151,7 +151,7 @@ public class KCE_Power : MonoBehaviour
 
     private void InitTip()
     {
-        _tip.Enable();
+        _tip.Enable(true);
     }
 
     private void DisableTip()

@@ -10,6 +10,7 @@ public enum REV_ChallengeState
     Play,
     Won,
     Lose,
+    Failed = Lose,
     Left
 }
 

@@ -39,7 +39,7 @@ public abstract class RME_YokeBacklight : BaseBacklight
     {
         for (int i = 0; i < _tips.Length; i++)
         {
-            _tips[i].Enable();
+            _tips[i].Enable(true);
         }
     }
 

@@ -76,6 +76,20 @@ public static class RangeExt
 		return value < range.min ? range.min : (value > range.max ? range.max : value);
 	}
 
+	/// <summary>
+	/// Wraps value into the range, both bounds inclusive; e.g. 3 in -35..-20 gives -29.
+	/// </summary>
+	public static int Repeat(this IntRange range, int value)
+	{
+		int count = range.count;
+		int offset = (value - range.min) % count;
+		if (offset < 0)
+		{
+			offset += count;
+		}
+		return range.min + offset;
+	}
+
 	public static bool Contains(this FloatRange range, float value)
 	{
 		return value >= range.min && value <= range.max;

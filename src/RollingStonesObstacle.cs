@@ -232,7 +232,7 @@ public class RollingStonesObstacle : BaseUsualObstacle
 	{
 		if (null != _vibrationPreset)
 		{
-			VibrationHelper.Vibrate(_vibrationPreset, allowOverlap: true);
+			VibrationHelper.Vibrate(_vibrationPreset, suppress: true);
 		}
 	}
 

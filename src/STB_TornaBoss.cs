@@ -1,4 +1,5 @@
 using BitStrap;
+using DALRITRO.Utilities;
 using SC.Math;
 using System.Collections;
 using TornadoBossInternal;

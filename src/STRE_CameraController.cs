@@ -1,5 +1,4 @@
 using DG.Tweening;
-using WunderCamera = WunderCameraExtra.WunderCameraController;
 using UnityEngine;
 
 public class STRE_CameraController : MonoBehaviour

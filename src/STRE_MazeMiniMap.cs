@@ -79,7 +79,7 @@ public class STRE_MazeMiniMap : MonoBehaviour
                 trans.SetParent(root, false);
 
                 Vector3 pos = new Vector3(x, y, 0f);
-                pos.Scale(tileSize);
+                pos.Scale((Vector2)tileSize);
 
                 trans.pivot = Vector2.zero;
                 trans.anchoredPosition = pos;

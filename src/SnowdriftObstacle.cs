@@ -1,3 +1,4 @@
+using Race.Obstacles;
 using UnityEngine;
 
 /// <summary>

@@ -17,5 +17,25 @@ public enum SurfaceType
     TasteStrawberry,
     TasteVanilla,
     TasteChocolate,
-    TasteOtherwise
+    TasteOtherwise,
+    // Other names callers use for the ridden track ground.
+    Trace = Ground,
+    Land = Ground,
+    Road = Ground,
+    Enhanced,
+    Curb,
+    Dirt,
+    Boost,
+    Teleport,
+    OverObstacle,
+    POI,
+    Water,
+    Pit,
+    Void,
+    RampUp,
+    RampDown,
+    FlyingRamp,
+    DONT_USE,
+    WALL,
+    RAIL
 }

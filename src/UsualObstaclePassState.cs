@@ -7,5 +7,6 @@ public enum UsualObstaclePassState
     /// Passive sits between success and failure as an outcome of its own.
     /// </summary>
     Passive, 
-    Failure
+    Failure,
+    Undefined
 }

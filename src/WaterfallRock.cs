@@ -1,5 +1,4 @@
 using UnityEngine;
-using FloatRange = SC.Math.FloatRange;
 
 /// <summary>
 /// Pooled rock placed in the waterfall's local space with a snapped random scale.

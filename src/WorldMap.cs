@@ -56,7 +56,7 @@ public class WorldMap : MonoBehaviour
 
 	private void OnArtOpen(Art art)
 	{
-		if (art.artName == ArtName.Map && _mapArt.artView == MapArt.View.Localized)
+		if (art.artName == ArtName.Map && _mapArt.artView == MapArt.ArtView.Open)
 		{
 			ShowRemarkedRoutes();
 			ShowRemarkedBreakPoints();
@@ -75,7 +75,7 @@ public class WorldMap : MonoBehaviour
 	/// </summary>
 	private void OnArtClosed(Art art, bool used)
 	{
-		if (art.artName == ArtName.Map && _mapArt.artView == MapArt.View.Localized)
+		if (art.artName == ArtName.Map && _mapArt.artView == MapArt.ArtView.Open)
 		{
 			for (int i = 0, count = _routes.Length; i < count; i++)
 			{

@@ -303,6 +303,11 @@ public class WunderCamera : MonoBehaviour
 		Link();
 	}
 
+	private void Awake()
+	{
+		Init();
+	}
+
 	private void Update()
 	{
 		UpdateInternal();

@@ -45,4 +45,6 @@ public enum ZoneName
     MasterMenuPopupControlsConfirmation,
     MasterMenuPopupCoopLocked,
     RaceMain,
+    InputPopup = ChoicePopup,
+    DialogWindow = Popup,
 }

@@ -97,6 +97,14 @@ namespace ALDAREX
 		}
 
 		/// <summary>
+		/// No new attack starts after this; one already running plays out.
+		/// </summary>
+		public void Stop()
+		{
+			this.StopCoroutineSafe(ref _attackCoroutine);
+		}
+
+		/// <summary>
 		/// Returns null when no eye has that colour.
 		/// </summary>
 		public ALDAREX_CrowEye GetEye(CrowAttackType type)

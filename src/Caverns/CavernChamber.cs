@@ -111,7 +111,7 @@ namespace Caverns
                 localPoint.x += xDeviationFactor * t;
                 // The x deviation is applied before parallax mapping and the y offsets after, so
                 // only x is run through the layer's parallax.
-                GeneratorHelper.GetParallaxedPoints(parallaxLayer, _masterPathGenerator, ref localPoint);
+                GeneratorHelper.GetParallaxedPoints(parallaxLayer, _masterPathGenerator, ref localPoint, 0f);
                 localPoint.y += yOffsetFactor;
                 localPoint.y += yDeviationFactor * t;
 

@@ -1,4 +1,5 @@
 using DALRITRO.Utilities;
+using EffectManagerInternal;
 using UnityEngine;
 
 namespace EffectManagerDependent

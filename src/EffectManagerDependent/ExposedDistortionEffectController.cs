@@ -1,3 +1,4 @@
+using EffectManagerInternal;
 using UnityEngine;
 
 namespace EffectManagerDependent

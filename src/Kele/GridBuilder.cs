@@ -37,6 +37,8 @@ namespace Kele {
             Down  = 1 << 1,
             Left  = 1 << 2,
             Up    = 1 << 3,
+            Both  = Up | Down,
+            OpenBottom = Down,
         }
 
         /// <summary>

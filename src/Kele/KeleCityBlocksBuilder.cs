@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
-using WunderVerse2.Utilities;
 
 namespace Kele {
     /// <summary>
@@ -202,7 +201,7 @@ namespace Kele {
 
             _grid.BuildPaths();
 
-            DALRITRO.Math.Vector2i gridSize = _grid.gridSize;
+            SC.Math.Vector2i gridSize = _grid.gridSize;
             GridBuilder.Adjacency[] adjacencies = _grid.adjacencies;
             Sprite[] pipeSprites = _pipes.sprites;
 

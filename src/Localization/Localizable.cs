@@ -13,6 +13,11 @@ namespace Localization
 
 		private Text _text;
 
+		/// <summary>
+		/// Raised after the text was written again.
+		/// </summary>
+		public event System.Action refreshed;
+
 		public string key
 		{
 			get { return _key; }
@@ -45,6 +50,7 @@ namespace Localization
 			}
 
 			_text.text = string.IsNullOrEmpty(_key) ? string.Empty : LocalizationManager.I.GetString(_key);
+			refreshed?.Invoke();
 		}
 	}
 }

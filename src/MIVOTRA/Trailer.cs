@@ -1,8 +1,6 @@
 using System;
-using SC.Db;
 using SC.Math;
 using DALRITRO.Utilities;
-using SW;
 using DG.Tweening;
 using UnityEngine;
 using WunderCameraExtra;

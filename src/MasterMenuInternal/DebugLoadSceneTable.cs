@@ -243,13 +243,13 @@ namespace MasterMenuInternal
         {
             // Landing and event for this region reuse the same setup; the event entry also
             // completes two quests first.
-            ClearHelper.NF_Usual(_currentSlot.slotID, complete:true, unlock:true);
+            ClearHelper.NF_Usual(_currentSlot.slotID, true, true);
             LoadScene(SceneName.NFL);
         }
 
         public void NightForestEvent()
         {
-            ClearHelper.NF_Usual(_currentSlot.slotID, complete:true, unlock:true);
+            ClearHelper.NF_Usual(_currentSlot.slotID, true, true);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.NF_Mushrooms, BiomeName.NightForest);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.NF_RareTrees, BiomeName.NightForest);
             LoadScene(SceneName.NFL);
@@ -269,7 +269,7 @@ namespace MasterMenuInternal
 
         public void WinterForestLanding()
         {
-            ClearHelper.WF_Usual(_currentSlot.slotID, complete: true, unlock: true);
+            ClearHelper.WF_Usual(_currentSlot.slotID, true, true);
             if (_artsToggleBacklight.isOn)
             {
                 ClearHelper.UnlockAllArtsBeforeGivenBiome(_currentSlot.slotID, BiomeName.WinterForest);
@@ -280,7 +280,7 @@ namespace MasterMenuInternal
         
         public void WinterForestEvent()
         {
-            ClearHelper.WF_Usual(_currentSlot.slotID, complete: true, unlock: true);
+            ClearHelper.WF_Usual(_currentSlot.slotID, true, true);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.WF_Snowmen, BiomeName.WinterForest);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.WF_Sleepers, BiomeName.WinterForest);
             if (_artsToggleBacklight.isOn)
@@ -309,7 +309,7 @@ namespace MasterMenuInternal
         /// </summary>
         public void WinterForestRace_DEMO()
         {
-            ClearHelper.WF_Arrival(_currentSlot.slotID, complete:true, unlock:true);
+            ClearHelper.WF_Arrival(_currentSlot.slotID, true, true);
             if (_artsToggleBacklight.isOn)
             {
                 ClearHelper.UnlockAllArtsBeforeGivenBiome(_currentSlot.slotID, BiomeName.WinterForest);
@@ -321,7 +321,7 @@ namespace MasterMenuInternal
 
         public void GreenForestLanding()
         {
-            ClearHelper.GF_Usual(_currentSlot.slotID, complete:true, unlock:true);
+            ClearHelper.GF_Usual(_currentSlot.slotID, true, true);
             if (_artsToggleBacklight.isOn)
             {
                 ClearHelper.UnlockAllArtsBeforeGivenBiome(_currentSlot.slotID, BiomeName.GreenForest);
@@ -335,7 +335,7 @@ namespace MasterMenuInternal
         
         public void GreenForestEvent()
         {
-            ClearHelper.GF_Usual(_currentSlot.slotID, complete: true, unlock: true);
+            ClearHelper.GF_Usual(_currentSlot.slotID, true, true);
             if (_artsToggleBacklight.isOn)
             {
                 ClearHelper.UnlockAllArtsBeforeGivenBiome(_currentSlot.slotID, BiomeName.GreenForest);
@@ -366,7 +366,7 @@ namespace MasterMenuInternal
 
         public void SteppeLanding()
         {
-            ClearHelper.ST_Usual(_currentSlot.slotID, complete: true, unlock: true);
+            ClearHelper.ST_Usual(_currentSlot.slotID, true, true);
             if (_artsToggleBacklight.isOn)
             {
                 ClearHelper.UnlockAllArtsBeforeGivenBiome(_currentSlot.slotID, BiomeName.Steppe);
@@ -380,7 +380,7 @@ namespace MasterMenuInternal
         
         public void SteppeEvent()
         {
-            ClearHelper.ST_Usual(_currentSlot.slotID, complete: true, unlock: true);
+            ClearHelper.ST_Usual(_currentSlot.slotID, true, true);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.ST_Billboards, BiomeName.Steppe);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.ST_Dew, BiomeName.Steppe);
             ClearHelper.CompleteQuest(_currentSlot.slotID, QuestName.ST_Pants, BiomeName.Steppe);

@@ -151,7 +151,7 @@ namespace Mirage
 
             _stepAudio.Play();
             // Vibration strength follows the same centre-weighted factor as the shake.
-            VibrationHelper.Vibrate(_vibrationPreset, factor, loop: true);
+            VibrationHelper.Vibrate(_vibrationPreset, factor, suppress: true);
         }
 
         //Called from animation

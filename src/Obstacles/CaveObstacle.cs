@@ -281,7 +281,7 @@ namespace Obstacles
 
 		private void SetRequestedModificator()
 		{
-			var slots = _masterSlotsController.slots;
+			var slots = System.Linq.Enumerable.ToArray(_masterSlotsController.slots);
 
 			for (int i = 0, ii = slots.Length; i < ii; i++)
 			{

@@ -360,8 +360,8 @@ namespace Quests
 
 			// The wire ends must stop following the car before the end is pulled back, or the two
 			// would fight.
-			StopCoroutineSafe(this, ref _beginMoveCoroutine);
-			StopCoroutineSafe(this, ref _endMoveCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _beginMoveCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _endMoveCoroutine);
 
 			_wireTearAudio.Play();
 
@@ -493,9 +493,9 @@ namespace Quests
 		private void ConnectToSocket()
 		{
 			// Stops every loop that moves the wire, so the end stays fixed at the socket.
-			StopCoroutineSafe(this, ref _beginMoveCoroutine);
-			StopCoroutineSafe(this, ref _endMoveCoroutine);
-			StopCoroutineSafe(this, ref _updateWireHeightCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _beginMoveCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _endMoveCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _updateWireHeightCoroutine);
 
 			var end = _wire.end;
 			var socket = _socket.connectionPoint;
@@ -505,15 +505,15 @@ namespace Quests
 		}
 		private void StopCoroutines()
 		{
-			StopCoroutineSafe(this, ref _grabCoroutine);
-			StopCoroutineSafe(this, ref _endMoveCoroutine);
-			StopCoroutineSafe(this, ref _beginMoveCoroutine);
-			StopCoroutineSafe(this, ref _wireTensionCoroutine);
-			StopCoroutineSafe(this, ref _wireShakingCoroutine);
-			StopCoroutineSafe(this, ref _wireTearingCoroutine);
-			StopCoroutineSafe(this, ref _wireExtensionCoroutine);
-			StopCoroutineSafe(this, ref _scheduledSocketCoroutine);
-			StopCoroutineSafe(this, ref _updateWireHeightCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _grabCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _endMoveCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _beginMoveCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _wireTensionCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _wireShakingCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _wireTearingCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _wireExtensionCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _scheduledSocketCoroutine);
+			CoroutineUtility.StopCoroutineSafe(this, ref _updateWireHeightCoroutine);
 		}
 		private void OnTrigger(BaseVehicleController vehicle)
 		{

@@ -70,7 +70,7 @@ namespace Quests
 					var body = vehicle.bodyRigidbody;
 
 					// Slow Down
-					KillSafe(_speedFactorTween, false);
+					TweenUtility.KillSafe(_speedFactorTween, false);
 					// The previous tween is killed first, so an enter right after an exit does not
 					// fight the speed-up.
 					_speedFactorTween = DOTween.To(
@@ -81,7 +81,7 @@ namespace Quests
 
 					// Jump Control
 					_prevJumpFactor = vehicle.jumpFactor;
-					KillSafe(_jumpFactorTween, false);
+					TweenUtility.KillSafe(_jumpFactorTween, false);
 					_jumpFactorTween = DOTween.To(
 						() => { return vehicle.jumpFactor; },
 						(x) => { vehicle.jumpFactor = x; },
@@ -94,7 +94,7 @@ namespace Quests
 					var condition = vehicle.condition;
 					condition.isFlyable = false;
 					vehicle.condition = condition;
-					StopCoroutineSafe(this, ref _stuckCoroutine);
+					CoroutineUtility.StopCoroutineSafe(this, ref _stuckCoroutine);
 					_stuckCoroutine = StartCoroutine(CheckStuckCoroutine(body));
 				}
 			}
@@ -109,7 +109,7 @@ namespace Quests
 					var vehicle = bodyTriggerController.vehicle;
 					
 					// Speed Up
-					KillSafe(_speedFactorTween, false);
+					TweenUtility.KillSafe(_speedFactorTween, false);
 					_speedFactorTween = DOTween.To(
 						() => { return vehicle.targetSpeedFactor; },
 						(x) => { vehicle.targetSpeedFactor = x; },
@@ -117,7 +117,7 @@ namespace Quests
 					);
 
 					// Jump Control
-					KillSafe(_jumpFactorTween, false);
+					TweenUtility.KillSafe(_jumpFactorTween, false);
 					// Restored at once rather than tweened back, after the pending tween is
 					// killed.
 					vehicle.jumpFactor = _prevJumpFactor;
@@ -127,7 +127,7 @@ namespace Quests
 					var condition = vehicle.condition;
 					condition.isFlyable = true;
 					vehicle.condition = condition;
-					StopCoroutineSafe(this, ref _stuckCoroutine);
+					CoroutineUtility.StopCoroutineSafe(this, ref _stuckCoroutine);
 				}
 			}
 		}

@@ -32,7 +32,7 @@ namespace Quests
             }
             // In pass-by state only the subscene is placed; the stop zone and fail takeover stay
             // off.
-            if (UnitySemiSingleton<BaseRaceManager>.I.vehicle.state == ChuDriveState.PassBy)
+            if (UnitySemiSingleton<BaseRaceManager>.I.vehicle.state == VehicleState.PassBy)
             {
                 RunPassBy();
             }

@@ -253,7 +253,7 @@ namespace Quests
 		{
 			// The achievement is given only when the photo itself wakes the sleeper, not a horn
 			// before it.
-			if (!_isPerformed && used && Art.Name.PhotoMode == art.artName && OnWakeUpAttempt())
+			if (!_isPerformed && used && ArtName.PhotoMode == art.artName && OnWakeUpAttempt())
 			{
 				_achievement.Trigger();
 			}

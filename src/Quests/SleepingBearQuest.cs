@@ -260,7 +260,7 @@ namespace Quests
             if (!_isPerformed &&
                  _isVisible &&
                  used &&
-                 Art.Name.PhotoMode == art.artName)
+                 ArtName.PhotoMode == art.artName)
             {
                 Perform();
 

@@ -290,7 +290,7 @@ namespace Race
             // The subscene sits _subsceneOffset past the moment and is snapped to the sampled path
             // height and angle.
             var position = new Vector2(moment + _subsceneOffset, 0f);
-            _worldBuilder.surfacePathGenerator.SampleDeep(ref position, modifyAngle: true);
+            _worldBuilder.surfacePathGenerator.SampleDeep(ref position, world: true);
 
             _transform.position = position;
             // The gate was spawned inactive; this is the point where it first becomes visible.
@@ -321,7 +321,7 @@ namespace Race
         private void PrepareObstacles(float moment)
         {
             _worldBuilder.obstacleGenerator.enabled = false;
-            BaseObstacle.CancelAllAfter(moment, withFly: true);
+            BaseObstacle.CancelAllAfter(moment, withSurface: true);
         }
 
         public void OnSpolohLeave()

@@ -289,7 +289,7 @@ namespace Race
             moment += _subsceneOffset;
 
             var position = new Vector2(moment, 0f);
-            _worldBuilder.surfacePathGenerator.SampleDeep(ref position, modifyAngle: true);
+            _worldBuilder.surfacePathGenerator.SampleDeep(ref position, true);
 
             _transform.position = position;
             gameObject.SetActive(true);
@@ -302,7 +302,7 @@ namespace Race
         private void PrepareEnvironment(float moment)
         {
             HideableHelper<IHideableEnvironmentItem>.Hide(moment);
-            _manager.SetEnvironmentState(isActive: false);
+            _manager.SetEnvironmentState(false);
         }
 
         private void PrepareMushrooms(float moment)
@@ -323,7 +323,7 @@ namespace Race
         private void PrepareObstacles(float moment)
         {
             _worldBuilder.obstacleGenerator.enabled = false;
-            BaseObstacle.CancelAllAfter(moment, withFly: true);
+            BaseObstacle.CancelAllAfter(moment, true);
         }
 
         private void SwitchScene(bool withEclipse, RaceSceneSwitcher.Destination destination)

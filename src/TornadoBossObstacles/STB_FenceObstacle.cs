@@ -1,4 +1,5 @@
 using UnityEngine;
+using Obstacles;
 
 namespace TornadoBossObstacles
 {

@@ -10,5 +10,7 @@ namespace TravelBook
     {
         NONE = 0,
         Mummy = 1 << 1,
+        EventSpoloch0 = 1 << 2,
+        EventSpoloch1 = 1 << 3,
     }
 }

@@ -1,6 +1,5 @@
 using SC.Math;
 using UnityEngine;
-using WunderCamera = WunderCameraExtra.WunderCamera;
 
 namespace Weather
 {

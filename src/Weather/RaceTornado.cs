@@ -39,7 +39,7 @@ namespace Weather
         {
             // A dead tornado at timer end unlocks nothing.
             if (_isAlive &&
-                BaseRaceManager.I.vehicle.state == BaseRaceCar.State.Loose)
+                BaseRaceManager.I.vehicle.state == VehicleState.Normal)
             {
                 TravelBookManager.I.UnlockPhoto(ContentName.ST_Photo_TornadoWeather, false);
             }

@@ -39,5 +39,13 @@ namespace WunderCameraExtra
 		/// The followed point, without the offset.
 		/// </summary>
 		public abstract Vector3 position { get; }
+
+		/// <summary>
+		/// A null target converts to false, so `if (target)` checks for one.
+		/// </summary>
+		public static implicit operator bool(BaseFollowerTarget target)
+		{
+			return (object)target != null;
+		}
 	}
 }

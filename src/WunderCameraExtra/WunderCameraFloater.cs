@@ -8,7 +8,7 @@ namespace WunderCameraExtra
 	/// Lets the camera view float gently: a sine sway per axis whose strength fades in on Run and
 	/// out on Stop. Like the shaker, it moves the rendering camera only.
 	/// </summary>
-	public class WunderCameraFloater : BaseWunderCameraEffector
+	public partial class WunderCameraFloater : BaseWunderCameraEffector
 	{
 		[SerializeField]
 		private Vector2 _amplitude = new Vector2(0.05f, 0.1f);

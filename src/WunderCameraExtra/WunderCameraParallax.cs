@@ -12,6 +12,24 @@ namespace WunderCameraExtra
 		[SerializeField]
 		private List<WunderCameraParallaxLayer> _layers = new List<WunderCameraParallaxLayer>();
 
+		/// <summary>
+		/// The layer whose object has this name, or null.
+		/// </summary>
+		public WunderCameraParallaxLayer this[string name]
+		{
+			get
+			{
+				for (int i = 0, count = _layers.Count; i < count; ++i)
+				{
+					if (_layers[i].name == name)
+					{
+						return _layers[i];
+					}
+				}
+				return null;
+			}
+		}
+
 		public void Add(WunderCameraParallaxLayer layer)
 		{
 			if (_layers.Contains(layer))

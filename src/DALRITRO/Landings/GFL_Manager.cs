@@ -114,7 +114,7 @@ namespace DALRITRO.Landings
 
         private void SetSceneState()
         {
-            switch (_sceneSave.sceneState)
+            switch (_sceneSave.sceneState.value)
             {
                 case GFL_SceneState.Arrival:        OnArrival();      break;
                 case GFL_SceneState.FerretMeet:     OnFerretMeetDialogueStart();   break;

@@ -11,5 +11,7 @@ namespace DALRITRO.Landings
         Usual,
         BeforeBoss,
         Boss,
+        WestChest,
+        BrokenBridge,
     }
 }

@@ -45,7 +45,7 @@ namespace DALRITRO.Landings
         {
             int taskIdx = 0;
             int taskMaxCount = _tasks.Length;
-            QuestCollection collection = _questManager.GetQuests(QuestType.General);
+            var collection = _questManager.GetQuests(QuestType.General);
 
             foreach (Quest quest in collection) {
                 if (taskIdx >= taskMaxCount) {

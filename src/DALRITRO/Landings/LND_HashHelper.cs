@@ -25,6 +25,15 @@ namespace DALRITRO.Landings
 			_onApply = onApply;
 		}
 
+		/// <summary>
+		/// Applies the hash at once, dropping any pending one.
+		/// </summary>
+		public void ApplyHash(int hash)
+		{
+			Stop();
+			_onApply(hash);
+		}
+
 		public void ApplyHash(int hash, float delay)
 		{
 			Stop();

@@ -1,4 +1,4 @@
-using DALRITRO.Landings.Localization;
+using Localization;
 using DALRITRO.Utilities;
 using System.Collections;
 using System.Collections.Generic;

@@ -10,7 +10,7 @@ namespace DALRITRO.Landings
 	/// set up their scene state there; the base offers the race start (with the task reminder
 	/// first), the pre-boss check and the travel book catch-ups.
 	/// </summary>
-	public abstract class LND_Manager<T> : BaseSceneManager<T>
+	public abstract partial class LND_Manager<T> : BaseSceneManager<T>
 		where T : LND_Manager<T>
 	{
 		[Header("Landing")]
@@ -43,6 +43,7 @@ namespace DALRITRO.Landings
 		protected SaveSlot _saveSlot;
 		protected QuestManager _questManager;
 		protected PetManager _petManager;
+		protected ItemManager _itemManager;
 		protected SceneLoadManager _sceneLoadManager;
 		protected TravelBookManager _travelBookManager;
 		protected SceneName _prevSceneName;
@@ -72,6 +73,7 @@ namespace DALRITRO.Landings
 			_saveSlot = SaveManager.I.activeSlot;
 			_questManager = QuestManager.I;
 			_petManager = PetManager.I;
+			_itemManager = ItemManager.I;
 			_sceneLoadManager = SceneLoadManager.I;
 			_travelBookManager = TravelBookManager.I;
 			_prevSceneName = _sceneLoadManager.previousSceneName;
@@ -80,6 +82,7 @@ namespace DALRITRO.Landings
 
 			_zoneManager.Init();
 			InitPetInventory();
+			InitMailbox();
 		}
 
 		/// <summary>
@@ -98,6 +101,27 @@ namespace DALRITRO.Landings
 				}
 			}
 		}
+
+		/// <summary>
+		/// Letters are delivered when the player comes back from a race; the mailbox is then
+		/// brought up to date.
+		/// </summary>
+		protected virtual void InitMailbox()
+		{
+			var mailbox = LND_MailboxManager.I;
+			if (CanSceneStateBeChangedAfterPrevScene())
+			{
+				mailbox.ReceiveLetters();
+			}
+
+			mailbox.InitMailbox();
+			InitMailboxFlag(mailbox);
+		}
+
+		/// <summary>
+		/// The mailbox flag shows whether letters wait (LND_Manager.2.cs).
+		/// </summary>
+		partial void InitMailboxFlag(LND_MailboxManager mailbox);
 
 		/// <summary>
 		/// Subclasses bind their dialogue events to the player after calling the base.
@@ -126,6 +150,14 @@ namespace DALRITRO.Landings
 		}
 
 		/// <summary>
+		/// The talk that unlocks a pet is due once its quest is done and the pet is not had yet.
+		/// </summary>
+		protected bool IsReadyForPetUnlockDialogue(QuestName questName, PetName petName)
+		{
+			return _questManager.IsQuestCompleted(questName) && !_petManager.IsAvailable(petName);
+		}
+
+		/// <summary>
 		/// The story of a landing moves on only when the player comes back from a race.
 		/// </summary>
 		protected bool CanSceneStateBeChangedAfterPrevScene()
@@ -135,9 +167,18 @@ namespace DALRITRO.Landings
 
 		protected abstract void StartRace();
 
-		protected abstract void OnTaskReminderPopupConfirm();
+		/// <summary>
+		/// The player agreed to look for a task first: the race waits.
+		/// </summary>
+		protected virtual void OnTaskReminderPopupConfirm() {}
 
-		protected abstract void OnTaskReminderPopupDecline();
+		/// <summary>
+		/// The player races without a task.
+		/// </summary>
+		protected virtual void OnTaskReminderPopupDecline()
+		{
+			StartRace();
+		}
 
 		/// <summary>
 		/// The car is ready: the player without a task is reminded first, otherwise the race

@@ -50,7 +50,7 @@ namespace DALRITRO.Landings
 
         private void SetCurrentDialogue()
         {
-            switch (_save.sceneState)
+            switch (_save.sceneState.value)
             {
                 case STL_SceneState.Arrival:
                 {

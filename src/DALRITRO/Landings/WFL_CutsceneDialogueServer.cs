@@ -1,4 +1,5 @@
 using DALRITRO.Utilities;
+using static DALRITRO.Utilities.UnityAutoSingleton;
 using UnityEngine;
 
 namespace DALRITRO.Landings

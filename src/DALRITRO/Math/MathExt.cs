@@ -15,5 +15,21 @@ namespace DALRITRO.Math
 		{
 			return SC.Math.MathExt.LerpClamp(x, from, to);
 		}
+
+		/// <summary>
+		/// The index after index among count, wrapping from the last back to 0.
+		/// </summary>
+		public static int Next(int index, int count)
+		{
+			return (index + 1) % count;
+		}
+
+		/// <summary>
+		/// The index before index among count, wrapping from 0 to the last.
+		/// </summary>
+		public static int Prev(int index, int count)
+		{
+			return (index - 1 + count) % count;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using Localization;
+using DALRITRO.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -8,7 +8,7 @@ namespace DALRITRO.Utilities
 		/// Like the dictionary's own TryGetValue, but leaves value untouched when the key is missing,
 		/// so the caller's fallback survives.
 		/// </summary>
-		public static bool TryGetValue<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key, ref TValue value)
+		public static bool TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, ref TValue value)
 		{
 			TValue found;
 			if (dictionary.TryGetValue(key, out found))

@@ -66,6 +66,24 @@ namespace DALRITRO.Utilities
 		}
 
 		/// <summary>
+		/// Shuffles only some elements: each index, with the given chance (0 to 1), trades places
+		/// with a uniformly chosen index, so the order is mostly kept with some elements moved.
+		/// </summary>
+		public static void PartialShuffle<T>(this IList<T> list, float probability)
+		{
+			for (int i = 0, count = list.Count; i < count; ++i)
+			{
+				if (UnityEngine.Random.value < probability)
+				{
+					int j = UnityEngine.Random.Range(0, count);
+					T temp = list[i];
+					list[i] = list[j];
+					list[j] = temp;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Sets every element to value.
 		/// </summary>
 		public static void Populate<T>(this IList<T> list, T value)

@@ -26,5 +26,18 @@ namespace DALRITRO.Utilities
 				RemoveBySwap(list, index);
 			}
 		}
+
+		/// <summary>
+		/// A new array holding each element converted, in the list's order.
+		/// </summary>
+		public static TOut[] ConvertToArray<T, TOut>(this List<T> list, System.Func<T, TOut> converter)
+		{
+			TOut[] array = new TOut[list.Count];
+			for (int i = 0; i < array.Length; i++)
+			{
+				array[i] = converter(list[i]);
+			}
+			return array;
+		}
 	}
 }

@@ -26,6 +26,14 @@ namespace DALRITRO.Utilities
 		}
 
 		/// <summary>
+		/// True for a null reference and for an object the engine has already destroyed.
+		/// </summary>
+		public static bool IsUnityNull(this Object obj)
+		{
+			return obj == null;
+		}
+
+		/// <summary>
 		/// Destroy at the end of the frame while playing, at once in edit mode.
 		/// </summary>
 		public static void DestroyEasy(this Object obj)

@@ -26,13 +26,30 @@ namespace DALRITRO.Utilities
 			}
 		}
 
-		public static void FindSceneObjectsOfType<T>(List<T> results, int internalCount = 64)
+		public static void FindSceneObjectsOfType<T>(this List<T> results, int internalCount = 64)
 		{
 			var internalResults = new List<T>(internalCount);
 
 			FindSceneObjectsOfType(SceneManager.GetActiveScene(), results, internalResults);
 		}
-		public static void FindAllSceneObjectsOfType<T>(List<T> results, int internalCount = 64)
+		/// <summary>
+		/// Which objects a scene search takes; without IncludeInactive, objects under an inactive
+		/// game object are skipped.
+		/// </summary>
+		[System.Flags]
+		public enum FindObjectsSceneFlags
+		{
+			IncludeInactive = 1
+		}
+
+		public static void FindSceneObjectsOfType<T>(this List<T> results, FindObjectsSceneFlags flags, int internalCount = 64)
+		{
+			var internalResults = new List<T>(internalCount);
+			bool includeInactive = (flags & FindObjectsSceneFlags.IncludeInactive) != 0;
+
+			FindSceneObjectsOfType(SceneManager.GetActiveScene(), results, internalResults, includeInactive);
+		}
+		public static void FindAllSceneObjectsOfType<T>(this List<T> results, int internalCount = 64)
 		{
 			var internalResults = new List<T>(internalCount);
 
@@ -59,13 +76,13 @@ namespace DALRITRO.Utilities
 			}
 		}
 		
-		private static void FindSceneObjectsOfType<T>(Scene scene, List<T> results, List<T> internalResults)
+		private static void FindSceneObjectsOfType<T>(Scene scene, List<T> results, List<T> internalResults, bool includeInactive = true)
 		{
 			var roots = scene.GetRootGameObjects();
 			
 			for (int i = 0, imax = roots.Length; i < imax; ++i)
 			{
-				roots[i].GetComponentsInChildren(true, internalResults);
+				roots[i].GetComponentsInChildren(includeInactive, internalResults);
 				results.AddRange(internalResults);
 			}
 		}

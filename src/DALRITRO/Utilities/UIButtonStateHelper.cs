@@ -19,7 +19,9 @@ namespace DALRITRO.Utilities
         {
             Normal,
             Highlighted,
-            Pressed
+            Pressed,
+            Selected,
+            Pointered = Highlighted
         }
 
         //====================================

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DALRITRO.Utilities;
-using RaceObstacles;
 using System.Collections;
 using DG.Tweening;
 

@@ -100,8 +100,8 @@ namespace Quests.BlackSlimeInternal
             float floatFreq = _preset.oilBubbleFloatFreq;
 
             // Усиливаем амплитуду в зависимости от высоты
-            float heightRange = _preset.oilBubbleHeightRange;
-            float floatForceRange = _preset.oilBubbleFloatForceRange;
+            var heightRange = _preset.oilBubbleHeightRange;
+            var floatForceRange = _preset.oilBubbleFloatForceRange;
 
             // The amplitude factor depends on the bubble height through the two preset ranges, so
             // higher bubbles can swing more.

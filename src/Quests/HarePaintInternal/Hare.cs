@@ -4,7 +4,7 @@ using System.Collections;
 using DALRITRO.Utilities;
 using static DALRITRO.Utilities.UnityAutoSingleton;
 using UnityEngine;
-using WunderCamera;
+using static WunderCamera;
 
 namespace Quests.HarePaintInternal
 {

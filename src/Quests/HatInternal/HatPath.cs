@@ -1,10 +1,10 @@
 using BitStrap;
 using DALRITRO.Utilities;
 using UnityEngine;
-using Weather.Windy;
 
 namespace Quests.HatInternal
 {
+    using Direction = Weather.Windy.Direction;
     /// <summary>
     /// Path built from child HatPathPoint objects. It supplies the polyline, its length, a
     /// per-point speed curve, a travel direction and a selection probability.

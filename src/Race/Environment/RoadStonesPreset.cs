@@ -1,4 +1,5 @@
 using UnityEngine;
+using DALRITRO.Utilities;
 
 namespace Race.Environment
 {

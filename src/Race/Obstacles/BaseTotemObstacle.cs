@@ -1,7 +1,6 @@
-namespace Race.Obstacles {
     using UnityEngine;
     using System.Collections.Generic;
-    using TotemInternal;
+    using Obstacles.TotemInternal;
     using DG.Tweening;
     using DALRITRO.Utilities;
 
@@ -363,4 +362,3 @@ namespace Race.Obstacles {
             }
         }
     }
-}

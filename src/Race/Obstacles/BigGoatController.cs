@@ -3,7 +3,7 @@ namespace Race.Obstacles {
     using System;
     using System.Collections;
     using DG.Tweening;
-    using BigGoatInternal;
+    using global::Obstacles.BigGoatInternal;
     using DALRITRO.Utilities;
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace Race.Obstacles {
     using UnityEngine;
     using DALRITRO.Utilities;
-    using BigGoatInternal;
+    using global::Obstacles.BigGoatInternal;
 
     public class BigGoatObstacle : BaseUsualObstacle {
 

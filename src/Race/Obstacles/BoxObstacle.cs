@@ -1,4 +1,3 @@
-namespace Race.Obstacles {
     using UnityEngine;
 
     [RequireComponent(typeof(Collider2D))]
@@ -110,4 +109,3 @@ namespace Race.Obstacles {
             return HitType.None;
         }
     }
-}

@@ -1,4 +1,3 @@
-namespace Race.Obstacles {
     using UnityEngine;
 
     /// <summary>
@@ -25,4 +24,3 @@ namespace Race.Obstacles {
             _sprite.enabled = false;
         }
     }
-}

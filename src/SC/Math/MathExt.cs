@@ -10,7 +10,7 @@ namespace SC.Math
 		/// <summary>
 		/// Maps x from x0..x1 onto y0..y1 without clamping; x0 == x1 gives y0.
 		/// </summary>
-		public static float Lerp(float x, float x0, float x1, float y0, float y1)
+		public static float Lerp(this float x, float x0, float x1, float y0, float y1)
 		{
 			if (x1 == x0)
 			{
@@ -22,7 +22,7 @@ namespace SC.Math
 		/// <summary>
 		/// Maps x from x0..x1 onto y0..y1, holding the result at y0 or y1 outside x0..x1.
 		/// </summary>
-		public static float LerpClamp(float x, float x0, float x1, float y0, float y1)
+		public static float LerpClamp(this float x, float x0, float x1, float y0, float y1)
 		{
 			if (x1 == x0)
 			{
@@ -38,9 +38,17 @@ namespace SC.Math
 			return Lerp(x, from.min, from.max, to.min, to.max);
 		}
 
-		public static float LerpClamp(float x, FloatRange from, FloatRange to)
+		public static float LerpClamp(this float x, FloatRange from, FloatRange to)
 		{
 			return LerpClamp(x, from.min, from.max, to.min, to.max);
+		}
+
+		/// <summary>
+		/// Linear step from a (t = 0) to b (t = 1); t outside 0..1 goes past the ends.
+		/// </summary>
+		public static float Lerp(float a, float b, float t)
+		{
+			return a + (b - a) * t;
 		}
 
 		/// <summary>
@@ -55,6 +63,40 @@ namespace SC.Math
 		public static Vector2 LerpClamp(Vector2 a, Vector2 b, float t)
 		{
 			return new Vector2(LerpClamp(a.x, b.x, t), LerpClamp(a.y, b.y, t));
+		}
+
+		/// <summary>
+		/// Per-axis linear step from a (t = 0) to b (t = 1), each axis with its own t, not clamped.
+		/// </summary>
+		public static Vector2 Lerp(Vector2 a, Vector2 b, Vector2 t)
+		{
+			return new Vector2(Lerp(a.x, b.x, t.x), Lerp(a.y, b.y, t.y));
+		}
+
+		/// <summary>
+		/// Each axis rounded to the nearest whole number (halves to even, as Mathf.Round).
+		/// </summary>
+		public static Vector2 Round(Vector2 v)
+		{
+			return new Vector2(Mathf.Round(v.x), Mathf.Round(v.y));
+		}
+
+		/// <summary>
+		/// The same angle in degrees within -180..180 (180 itself gives -180).
+		/// </summary>
+		public static float WrapPosNeg180(this float angle)
+		{
+			return Mathf.Repeat(angle + 180f, 360f) - 180f;
+		}
+
+		public static bool Approximately(float a, float b)
+		{
+			return Mathf.Approximately(a, b);
+		}
+
+		public static bool Approximately(float a, float b, float epsilon)
+		{
+			return Mathf.Abs(a - b) <= epsilon;
 		}
 
 		/// <summary>
@@ -109,6 +151,23 @@ namespace SC.Math
 				currentVelocity = (output - originalTarget) / deltaTime;
 			}
 			return output;
+		}
+
+		/// <summary>
+		/// The same spring over this frame's Time.deltaTime, the speed uncapped unless maxSpeed is
+		/// given.
+		/// </summary>
+		public static float SmoothDamp(this float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed = float.PositiveInfinity)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+		}
+
+		/// <summary>
+		/// Where value lies from a to b, held within 0..1, passed through the curve.
+		/// </summary>
+		public static float InverseLerp(float a, float b, float value, AnimationCurve curve)
+		{
+			return curve.Evaluate(Mathf.Clamp01(InverseLerp(a, b, value)));
 		}
 	}
 }

@@ -48,6 +48,14 @@ namespace SC.Math
 			get { return new Vector2i(1, 0); }
 		}
 
+		/// <summary>
+		/// Length of the vector as a float: (3, 4) gives 5.
+		/// </summary>
+		public float magnitude
+		{
+			get { return UnityEngine.Mathf.Sqrt(this.x * this.x + this.y * this.y); }
+		}
+
 		public void Set(int x, int y)
 		{
 			this.x = x;

@@ -79,6 +79,14 @@ namespace UnityEngine
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
+		// Multiplies this vector by scale, component by component.
+		public void Scale(Vector3 scale)
+		{
+			this.x *= scale.x;
+			this.y *= scale.y;
+			this.z *= scale.z;
+		}
+
 		public static float Dot(Vector3 lhs, Vector3 rhs)
 		{
 			return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;

@@ -27,6 +27,9 @@ namespace UnityEngine
 		public bool useTriggers;
 		public bool useLayerMask;
 		public LayerMask layerMask;
+		public bool useDepth;
+		public float minDepth;
+		public float maxDepth;
 
 		public void SetLayerMask(LayerMask layerMask)
 		{

@@ -108,7 +108,7 @@ namespace UnityEngine
 		}
 
 		// An impulse changes velocity at once; a force acts over one fixed step.
-		public void AddForce(Vector2 force, ForceMode2D mode)
+		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
 			if (!this.ReactsToForces)
 			{

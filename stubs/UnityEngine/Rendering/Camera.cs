@@ -50,6 +50,8 @@ namespace UnityEngine
 
 		public bool orthographic { get; set; }
 
+		public bool allowHDR { get; set; } = true;
+
 		public float orthographicSize { get; set; } = 5f;
 
 		public float nearClipPlane { get; set; } = 0.3f;
@@ -127,7 +129,7 @@ namespace UnityEngine
 			return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
 		}
 
-		internal Vector3 ScreenToWorldPoint(Vector3 position)
+		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			return this.ViewportToWorldPoint(this.ScreenToViewportPoint(position));
 		}

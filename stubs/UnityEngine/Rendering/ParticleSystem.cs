@@ -160,6 +160,10 @@ namespace UnityEngine
 		{
 		}
 
+		public void Clear(bool withChildren)
+		{
+		}
+
 		public void Emit(int count)
 		{
 		}
@@ -490,6 +494,16 @@ namespace UnityEngine
 			public static implicit operator MinMaxGradient(Color color)
 			{
 				return new MinMaxGradient(color);
+			}
+
+			// A gradient gives the colours at its two ends; no gradient gives clear colours.
+			public static implicit operator MinMaxGradient(Gradient gradient)
+			{
+				if (gradient == null)
+				{
+					return new MinMaxGradient();
+				}
+				return new MinMaxGradient(gradient.Evaluate(0f), gradient.Evaluate(1f));
 			}
 		}
 

@@ -1,0 +1,4 @@
+// A namespace that files import and that holds nothing they use.
+namespace RenveBex.Controllers
+{
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	/// <summary>A fresh GAME_DATA_PATH and an empty engine for each test; both restored after it.</summary>
+	public abstract class SaveFolderTest : IDisposable
+	{
+		private readonly string previous;
+		protected readonly string folder;
+
+		protected SaveFolderTest()
+		{
+			EngineLoop.Reset();
+			this.previous = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+			this.folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(this.folder);
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", this.folder);
+		}
+
+		public void Dispose()
+		{
+			EngineLoop.Reset();
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", this.previous);
+			Directory.Delete(this.folder, true);
+		}
+
+		protected string PathOf(string fileName)
+		{
+			return Path.Combine(this.folder, fileName);
+		}
+	}
+}
