@@ -134,7 +134,7 @@ public class GFB_HitWave : MonoBehaviour
             p.x += _gap * i;
             // Each spot is moved onto the surface, so the pieces follow the ground and do not stay
             // on a straight line.
-            SurfaceHelper.Sample(ref p, testOverlap: true);
+            SurfaceHelper.Sample(ref p, true);
 
             var delay = _delay * i;
 

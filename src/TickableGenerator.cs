@@ -28,9 +28,9 @@ public abstract class TickableGenerator :
         _prevMoment = moment;
     }
 
-    public void AddStatePoint(Transform point, bool state)
+    public void AddStatePoint(Transform point, bool firstTimeOnly)
     {
-        var statePoint = new StatePoint(point, state);
+        var statePoint = new StatePoint(point, firstTimeOnly);
         _statePoints.Add(statePoint);
     }
 

@@ -118,7 +118,7 @@ public class EyeBeamGroundEvaporation : MonoBehaviour
 
 			Vector2 position = particlePosition;
 			// Falls back to the emitter's own point when no surface is found, so it stays put.
-			SurfaceHelper.Sample(ref position, allowFallbackToParentPoint: true);
+			SurfaceHelper.Sample(ref position, true);
 
 			particleTransform.position = position;
 		}

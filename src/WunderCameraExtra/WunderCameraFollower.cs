@@ -97,7 +97,7 @@ namespace WunderCameraExtra
 		/// </summary>
 		public void RemoveTarget(BaseFollowerTarget target, float duration)
 		{
-			RemoveTarget(target, duration, Ease.Linear);
+			RemoveTarget(target, duration, new EaseCurve(Ease.Linear));
 		}
 
 		public void RemoveAllTargets()
@@ -110,10 +110,10 @@ namespace WunderCameraExtra
 
 		public void RemoveAllTargets(float duration)
 		{
-			RemoveAllTargets(duration, Ease.Linear);
+			RemoveAllTargets(duration, new EaseCurve(Ease.Linear));
 		}
 
-		public void RemoveAllTargets(float duration, Ease ease)
+		public void RemoveAllTargets(float duration, EaseCurve ease)
 		{
 			for (int i = _targets.Count - 1; i >= 0; --i)
 			{
@@ -121,7 +121,7 @@ namespace WunderCameraExtra
 			}
 		}
 
-		private void RemoveTarget(BaseFollowerTarget target, float duration, Ease ease)
+		private void RemoveTarget(BaseFollowerTarget target, float duration, EaseCurve ease)
 		{
 			if (null == target)
 			{

@@ -10,11 +10,11 @@ namespace DALRITRO.Utilities
 	{
 		private readonly T _prefab;
 
-		public ComponentPool(int size, T prefab, Transform root, Action<T> onInstantiate = null)
-			: base(root, onInstantiate)
+		public ComponentPool(int preAllocCount, T prefab, Transform parent, Action<T> onNew = null)
+			: base(parent, onNew)
 		{
 			this._prefab = prefab;
-			this.Instantiate(prefab, size);
+			this.Instantiate(prefab, preAllocCount);
 		}
 
 		public T prefab

@@ -68,7 +68,7 @@ namespace SC.Math
 		/// <summary>
 		/// Per-axis linear step from a (t = 0) to b (t = 1), each axis with its own t, not clamped.
 		/// </summary>
-		public static Vector2 Lerp(Vector2 a, Vector2 b, Vector2 t)
+		public static Vector2 Lerp(this Vector2 a, Vector2 b, Vector2 t)
 		{
 			return new Vector2(Lerp(a.x, b.x, t.x), Lerp(a.y, b.y, t.y));
 		}
