@@ -1,0 +1,123 @@
+using System.Globalization;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class LocalizationTests : SaveFolderTest, System.IDisposable
+	{
+		private readonly System.Collections.Generic.List<string> registered = new System.Collections.Generic.List<string>();
+
+		private const string kMenuSheet =
+			"Key,Description,Reserved,English,French\n" +
+			"title,Title screen,,Journey,Voyage\n" +
+			"greeting,\"Hello, with a comma\",,\"Hello, friend\",\"Bonjour, ami\"\n";
+
+		private const string kItemsSheet =
+			"key,description,reserved,english\n" +
+			"sword,,,Sword\n" +
+			"title,overrides the menu sheet,,Journey!\n";
+
+		/// <summary>The index the server reads (Localization/_Spreadsheets) and the sheets it lists, under Localization/.</summary>
+		/// <summary>A null text lists the sheet but leaves it absent.</summary>
+		private void RegisterSheets(params string[] nameAndText)
+		{
+			var names = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < nameAndText.Length; i += 2)
+			{
+				names.Add("\"" + nameAndText[i] + "\"");
+				this.Register("Localization/" + nameAndText[i], nameAndText[i + 1] == null ? null : new TextAsset(nameAndText[i + 1]));
+			}
+			this.Register(Localization.Options.kFilePath, new TextAsset("{\"spreadsheets\":[" + string.Join(",", names) + "]}"));
+		}
+
+		private void Register(string path, TextAsset asset)
+		{
+			Resources.Register(path, asset);
+			this.registered.Add(path);
+		}
+
+		void System.IDisposable.Dispose()
+		{
+			this.registered.ForEach(path => Resources.Register(path, null));
+			this.Dispose();
+		}
+
+		private static T WithUiCulture<T>(string culture, System.Func<T> action)
+		{
+			CultureInfo previous = CultureInfo.CurrentUICulture;
+			CultureInfo.CurrentUICulture = new CultureInfo(culture);
+			try
+			{
+				return action();
+			}
+			finally
+			{
+				CultureInfo.CurrentUICulture = previous;
+			}
+		}
+
+		[Fact]
+		public void ManagerLoadsTheListedSheetsAndServesTheSystemLanguage()
+		{
+			RegisterSheets("Menu", kMenuSheet, "Items", kItemsSheet);
+
+			// LocalizationManager.I inits its server on first use; the current language comes from the system.
+			LocalizationManager manager = WithUiCulture("fr-FR", () => LocalizationManager.I);
+
+			Assert.Equal("Voyage", manager.GetString("title"));
+			Assert.Equal("Bonjour, ami", manager.GetString("greeting"));
+			// A later sheet overwrites an earlier one's key; a key of one language only is served in that language.
+			Assert.Equal("Journey!", manager.GetString("title", SystemLanguage.English));
+			Assert.Equal("Sword", manager.GetString("sword", SystemLanguage.English));
+			Assert.Equal("UNDEF French : sword", manager.GetString("sword"));
+		}
+
+		[Fact]
+		public void UnloadedLanguagesFallBackToEnglishAndMissingKeysGiveTheMarker()
+		{
+			RegisterSheets("Menu", kMenuSheet);
+			var server = new Localization.Server();
+			WithUiCulture("ja-JP", () => { server.Init(); return 0; });
+
+			// Japanese has no column: English is current. English first in the languages offered.
+			Assert.Equal(SystemLanguage.English, server.currentLanguage);
+			Assert.Equal(new[] { SystemLanguage.English, SystemLanguage.French }, server.availableLanguages);
+			Assert.Equal("Journey", server.GetString("title"));
+			Assert.Equal("UNDEF English : nope", server.GetString("nope"));
+			Assert.Equal("fallback", server.GetString("nope", "fallback"));
+
+			int changes = 0;
+			server.languageChanged += () => changes++;
+			server.SetCurrentLanguage("FRENCH");
+			Assert.Equal("Voyage", server.GetString("title"));
+			// A language without a dictionary is looked up in the current one.
+			Assert.Equal("Voyage", server.GetString("title", SystemLanguage.German));
+			server.SetCurrentLanguage("klingon");
+			Assert.Equal(SystemLanguage.English, server.currentLanguage);
+			Assert.Equal(2, changes);
+			server.SetCurrentLanguage(SystemLanguage.German);
+			Assert.Equal(SystemLanguage.English, server.currentLanguage);
+		}
+
+		[Theory]
+		[InlineData("Key,Reserved,Description,English\nbad,,,Bad\n")]
+		[InlineData("Key,Description,Reserved,English,Elvish\nbad,,,Bad,Bad\n")]
+		[InlineData("Key,Description,Reserved,English\nok,,,Ok\nbad,,,Bad,extra\n")]
+		[InlineData("Key,Description,Reserved\nbad,,\n")]
+		public void MalformedSheetIsSkippedWholeAndTheOthersStillLoad(string broken)
+		{
+			RegisterSheets("Broken", broken, "Missing", null, "Items", kItemsSheet);
+			var server = new Localization.Server();
+			WithUiCulture("en-US", () => { server.Init(); return 0; });
+
+			Assert.Equal("Sword", server.GetString("sword"));
+			string text = "untouched";
+			Assert.False(server.GetString("bad", ref text));
+			Assert.False(server.GetString("ok", ref text));
+			Assert.Equal("untouched", text);
+		}
+	}
+}
