@@ -1,0 +1,118 @@
+using System;
+using System.Reflection;
+using Weather;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	/// <summary>A scene's WeatherController with one weighted config (Cloudy at Evening) and the slot's weather storage.</summary>
+	[Collection("Engine")]
+	public class WeatherTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		private readonly System.Collections.Generic.IList<string> buildScenes = EngineLoop.BuildSceneNames;
+
+		// The scene is a landing (NFL), as SceneLoadManager reads the active scene's name.
+		public WeatherTests()
+		{
+			EngineLoop.BuildSceneNames = new System.Collections.Generic.List<string> { "NFL" };
+			UnityEngine.SceneManagement.SceneManager.LoadScene("NFL");
+			EngineLoop.Step(kDeltaTime);
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			EngineLoop.BuildSceneNames = this.buildScenes;
+		}
+
+		[Fact]
+		public void StartModeChoosesBetweenStoredAndRandomWeatherAndStoresTheChoice()
+		{
+			WeatherStorage storage = SaveManager.I.activeSlot.weatherSessionStorage;
+
+			// Nothing stored: AutoStoredOrRandom picks the only config, begins Cloudy, sets Evening and stores both.
+			(WeatherController first, BaseDayPartHandler firstDayPart) = StartScene(StartMode.AutoStoredOrRandom);
+			Assert.Equal(WeatherType.Cloudy, first.firstWeather.type);
+			Assert.True(first.Get(WeatherType.Cloudy).state);
+			Assert.Equal(DayPart.Evening, firstDayPart.currentDayPart);
+			Assert.Equal(new[] { WeatherType.Cloudy }, storage.lastWeatherTypes);
+			Assert.Equal(DayPart.Evening, storage.lastDaypart);
+
+			// Something stored: the stored day part is applied and the stored weathers begun, nothing re-picked.
+			storage.lastDaypart = DayPart.Day;
+			(WeatherController second, BaseDayPartHandler secondDayPart) = StartScene(StartMode.AutoStoredOrRandom);
+			Assert.Equal(DayPart.Day, secondDayPart.currentDayPart);
+			Assert.Equal(WeatherType.Cloudy, second.firstWeather.type);
+			Assert.Equal(DayPart.Day, storage.lastDaypart);
+
+			// A landing reached from a race starts fresh, picking anew and overwriting the stored day part.
+			SetField(SceneLoadManager.I, "_previousSceneName", SceneName.NFR);
+			(WeatherController third, BaseDayPartHandler thirdDayPart) = StartScene(StartMode.Landing);
+			Assert.Equal(DayPart.Evening, thirdDayPart.currentDayPart);
+			Assert.Equal(DayPart.Evening, storage.lastDaypart);
+			Assert.Equal(WeatherType.Cloudy, third.firstWeather.type);
+
+			// Manual begins nothing.
+			storage.lastWeatherTypes = new WeatherType[0];
+			(WeatherController manual, _) = StartScene(StartMode.Manual);
+			Assert.Null(manual.firstWeather);
+			Assert.Empty(storage.lastWeatherTypes);
+		}
+
+		/// <summary>A fresh scene object holding the controller, a day part handler and a Cloudy prefab under one config; Awake then one frame for Start.</summary>
+		private static (WeatherController, BaseDayPartHandler) StartScene(StartMode mode)
+		{
+			WeatherController old = WeatherController.I;
+			if (old != null)
+			{
+				Object.Destroy(old.gameObject);
+				EngineLoop.Step(kDeltaTime);
+			}
+
+			Cloudy cloudy = EngineLoop.CreatePrefab("Cloudy").AddComponent<Cloudy>();
+			SetField(cloudy, "_layers", new Weather.CloudyInternal.CloudLayer[0]);
+
+			DayPartConfigList dayParts = new DayPartConfigList();
+			SetField(dayParts.list[0], "_dayPart", (DayPartStableEnum)DayPart.Evening);
+			WeatherConfig config = new WeatherConfig();
+			SetField(config, "_prefabs", new BaseWeather[] { cloudy });
+			SetField(config, "_dayPartConfigs", dayParts);
+			WeatherConfigList configs = new WeatherConfigList();
+			SetField(configs, "_list", new[] { config });
+			WeatherContainer container = ScriptableObject.CreateInstance<WeatherContainer>();
+			SetField(container, "_configs", configs);
+
+			GameObject go = new GameObject("Weather");
+			go.SetActive(false);
+			BaseDayPartHandler dayPart = go.AddComponent<BaseDayPartHandler>();
+			WeatherController controller = go.AddComponent<WeatherController>();
+			SetField(controller, "_container", container);
+			SetField(controller, "_root", go.transform);
+			SetField(controller, "_dayPartHandler", dayPart);
+			SetField(controller, "_startMode", (StartModeStableEnum)mode);
+			go.SetActive(true);
+			EngineLoop.Step(kDeltaTime);
+			return (controller, dayPart);
+		}
+
+		private static void SetField(object owner, string name, object value)
+		{
+			for (Type type = owner.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					field.SetValue(owner, value);
+					return;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+	}
+}
