@@ -1,0 +1,14 @@
+// The Resources and scene fields of the menus, input, notifications, travel book and outro, in the table syntax of Supplies.cs.
+namespace Start
+{
+	public static partial class Supplies
+	{
+		private static readonly Supply[] kMenuResources =
+		{
+		};
+
+		private static readonly Supply[] kMenuScenes =
+		{
+		};
+	}
+}
