@@ -25,7 +25,15 @@ namespace UnityEngine.UI
 			set { this.interactableValue = value; }
 		}
 
-		public Graphic targetGraphic { get; set; }
+		// Serialized under the engine's name, so a scene's table can set it.
+		[SerializeField]
+		private Graphic m_TargetGraphic;
+
+		public Graphic targetGraphic
+		{
+			get { return this.m_TargetGraphic; }
+			set { this.m_TargetGraphic = value; }
+		}
 
 		public Image image
 		{

@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using System.Reflection;
+using DALRITRO.Landings;
+using MasterMenuInternal;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	[Collection("Engine")]
+	public class LandingStoryTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = 1f / 60f;
+		private const QuestName kFirstTask = QuestName.NF_Mushrooms;
+
+		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			EngineLoop.SceneContent = this.sceneContent;
+			Resources.ClearRegistry();
+		}
+
+		// A saved game continued from the menu lands in NFL after the shop's introduction: the manager reads that step
+		// from the slot and sets the scene up for it (co-op opens, the car is ready); pressing the repair box of a
+		// working car starts the race, which writes the next step (the callboard's introduction) into the slot and
+		// ends in the biome's race scene once the screen has faded.
+		[Fact]
+		public void TheFirstLandingReadsItsStepFromTheSlotAndARaceMovesTheStoryOn()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SlotBiomeData.PersistentBiomeData.NF.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.nf.landing;
+			landing.sceneState = NFL_SceneState.AfterShopPresentation;
+			Boot();
+			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
+			GiveTheLandingItsAssets();
+
+			SceneLoadManager.I.LoadScene(SceneName.NFL);
+			Frames(2);
+			Assert.NotNull(NFL_Manager.I);
+			Assert.Equal(CoopAccess.Unlocked, CoopManager.I.access);
+			Assert.Equal(NFL_SceneState.AfterShopPresentation, landing.sceneState.value);
+
+			((LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox")).OnPress();
+			Assert.Equal(NFL_SceneState.CallboardPresentation, SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState.value);
+			Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
+			Assert.Equal(SceneName.NFL, SceneLoadManager.I.previousSceneName);
+		}
+
+		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.
+		private static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step(kDeltaTime);
+			}
+		}
+
+		// The assets a landing's scene file refers to: its car container, holding the landing car of the slot's car,
+		// and the race starter's fade preset.
+		private static void GiveTheLandingItsAssets()
+		{
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = scene =>
+			{
+				build(scene);
+				foreach (GameObject root in scene.GetRootGameObjects())
+				{
+					foreach (LND_CarManager manager in root.GetComponentsInChildren<LND_CarManager>(true))
+					{
+						LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
+						Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
+						Set(manager, "_container", Container<LND_CarContainer>("_cars", cars));
+					}
+					// The race starter's screen fade: to black in one second.
+					foreach (LND_RaceStarter starter in root.GetComponentsInChildren<LND_RaceStarter>(true))
+					{
+						Set(Get(starter, "_preset._eclipse"), "_fragmentsMask", EclipsePreset.Fragment.To | EclipsePreset.Fragment.Duration);
+						typeof(EclipsePreset).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get(starter, "_preset._eclipse"), null);
+					}
+				}
+			};
+		}
+
+		private static LND_CarController Car(CarName name)
+		{
+			LND_CarController car = EngineLoop.CreatePrefab("Car").AddComponent<LND_CarController>();
+			Set(car, "_carName", (CarNameStableEnum)name);
+			Set(car, "_root", car.transform);
+			Set(car, "_animator", car.gameObject.AddComponent<Animator>());
+			Set(car, "_kickable", car.gameObject.AddComponent<KickableMaster>());
+			Set(car, "_sideCar", new GameObject("SideCar"));
+			((GameObject)Get(car, "_sideCar")).transform.SetParent(car.transform, false);
+			LND_CarAudioController audio = car.gameObject.AddComponent<LND_CarAudioController>();
+			foreach (string source in new[] { "_repairSource", "_ignitionSource", "_engineSource" })
+			{
+				Set(audio, source, car.gameObject.AddComponent<AudioSource>());
+			}
+			Set(car, "_audioControl", audio);
+			Set(car, "_hornRingsCanvas", car.gameObject.AddComponent<Canvas>());
+			Set(car, "_animControl", car.gameObject.AddComponent<LND_CarAnimationController>());
+			return car;
+		}
+
+		// The start's scenes and Resources, with no Master scene: the game goes on in a slot already played. The menu's
+		// slot card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
+		private static void Boot()
+		{
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			}
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+
+			MasterMenuSlotCard card = EngineLoop.CreatePrefab("Card").AddComponent<MasterMenuSlotCard>();
+			Set(card, "_color", SlotCardColor.Magenta);
+			Set(card, "_avatar", card.gameObject.AddComponent<UnityEngine.UI.Image>());
+			MasterMenuSlotCardController cards = (MasterMenuSlotCardController)Get(Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu").GetComponent<MasterMenu>(), "_controller._slotCardController");
+			Set(cards, "_cardPrefabContainer", Container<MasterMenuSlotCardContainer>("_cards", new[] { card }));
+			Set(cards, "_cardAvatarContainer", ScriptableObject.CreateInstance<MasterMenuAvatarContainer>());
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+		}
+
+		// The biome's quests as the Resources folder holds them.
+		private static void RegisterQuests(params QuestPreset[] presets)
+		{
+			QuestPresetContainer.BiomeQuestPreset row = new QuestPresetContainer.BiomeQuestPreset();
+			Set(row, "_biomeName", (BiomeNameStableEnum)presets[0].biomeName);
+			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
+			Set(list, "_list", presets);
+			Set(row, "_quests", list);
+			QuestPresetContainer.BiomeQuestPresetList rows = new QuestPresetContainer.BiomeQuestPresetList();
+			Set(rows, "_list", new[] { row });
+			Resources.Register("ScriptableObjects/QuestPresetContainer", Container<QuestPresetContainer>("_questList", rows));
+		}
+
+		private static QuestPreset Quest(QuestName name, QuestType type, BiomeName biome)
+		{
+			QuestPreset preset = ScriptableObject.CreateInstance<QuestPreset>();
+			Set(preset, "_questName", (QuestNameStableEnum)name);
+			Set(preset, "_type", type);
+			Set(preset, "_modName", (ModificatorNameStableEnum)ModificatorName.NONE);
+			Set(preset, "_state", QuestState.Unlocked);
+			Set(preset, "_requiredStepCount", 1);
+			Set(preset, "_biomeName", (BiomeNameStableEnum)biome);
+			return preset;
+		}
+
+		private static T Container<T>(string field, object values) where T : ScriptableObject
+		{
+			T container = ScriptableObject.CreateInstance<T>();
+			Set(container, field, values);
+			// The engine enables an asset after deserializing it: the entries are read then.
+			MethodInfo onEnable = null;
+			for (Type type = typeof(T); onEnable == null; type = type.BaseType)
+			{
+				onEnable = type.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			}
+			onEnable.Invoke(container, null);
+			return container;
+		}
+
+		private static FieldInfo Field(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return field;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		// A dotted path of serialized fields.
+		private static object Get(object owner, string path)
+		{
+			foreach (string name in path.Split('.'))
+			{
+				owner = Field(owner.GetType(), name).GetValue(owner);
+			}
+			return owner;
+		}
+
+		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+	}
+}
