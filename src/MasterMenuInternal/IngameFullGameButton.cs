@@ -3,10 +3,14 @@ using UnityEngine;
 namespace MasterMenuInternal
 {
 	/// <summary>
-	/// The in-game table's button leading to the full game's page; its press is wired on the
-	/// button itself.
+	/// The in-game table's button leading to the full game's page; the button's onClick calls
+	/// OpenFullGamePage.
 	/// </summary>
 	public class IngameFullGameButton : MonoBehaviour
 	{
+		public void OpenFullGamePage()
+		{
+			VendorManager.I.vendor.OpenFullAppPage();
+		}
 	}
 }
