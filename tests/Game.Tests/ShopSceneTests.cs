@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using DALRITRO.Items;
+using DALRITRO.Shops;
+using DALRITRO.Utilities;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using UnityEngine.UI;
+
+	/// <summary>
+	/// The first biome's shop (NFS) entered from the booted game through SceneLoadManager. The start names a scene's
+	/// manager after the scene, and no class is named after a shop scene, so here the scene hook builds the shop
+	/// scene as its file holds it: ShopManager with its zones, shelves, tabs and routes, and the hidden arrow code.
+	/// </summary>
+	[Collection("Engine")]
+	public class ShopSceneTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = 1f / 60f;
+		private const int kFirstTool = 10, kSecondTool = 11, kPrize = 250;
+
+		private readonly TextReader stdin = Console.In;
+		private readonly Sprite[] arrowSprites = { Sprite(), Sprite(), Sprite(), Sprite() };
+		private readonly SimpleAchievement achievement = ScriptableObject.CreateInstance<SimpleAchievement>();
+
+		public ShopSceneTests()
+		{
+			// A game started in slot 1 (first biome, 100 mushrooms), then the boot to the master menu.
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			Console.SetIn(TextReader.Null);
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+
+			// Two tools on the shop's shelves, and the UI sound player of the Resources folder.
+			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
+			Set(Get(tools, "_items"), "_list", new[] { Tool(kFirstTool, ModificatorName.Booster), Tool(kSecondTool, ModificatorName.Bat) });
+			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
+			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
+			Set(this.achievement, "_key", "Konami");
+
+			Action<Scene> start = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = scene =>
+			{
+				if (scene.name == SceneName.NFS.ToString())
+				{
+					this.BuildShop();
+				}
+				else
+				{
+					start(scene);
+				}
+			};
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			Resources.ClearRegistry();
+			Console.SetIn(this.stdin);
+		}
+
+		[Fact]
+		public void EnteringTheShopSetsUpItsShelvesTabsAndRoutesAndBackLeavesForTheLanding()
+		{
+			ShopManager shop = EnterShop();
+
+			// One tool shelf per tool, under the tools tab, in the shop's order; the tools tab alone is open.
+			ShopShelfGenerator generator = (ShopShelfGenerator)Get(shop, "_shelfGen");
+			Transform[] parents = (Transform[])Get(generator, "_parents");
+			Assert.Equal(2, parents[(int)ItemType.Tool].childCount);
+			Assert.Equal(0, parents[(int)ItemType.Gear].childCount);
+			ShopShelfTool first = parents[(int)ItemType.Tool].GetChild(0).GetComponent<ShopShelfTool>();
+			ShopShelfTool second = parents[(int)ItemType.Tool].GetChild(1).GetComponent<ShopShelfTool>();
+			Assert.Equal(new[] { kFirstTool, kSecondTool }, new[] { first.id, second.id });
+			Assert.Equal("30", first.shelfData.costText.text);
+			Array tabs = (Array)Get(Get(shop, "_tabSwitcher"), "_tabs");
+			Assert.True(((GameObject)Get(tabs.GetValue(0), "root")).activeSelf);
+			Assert.False(((GameObject)Get(tabs.GetValue(1), "root")).activeSelf);
+
+			// Routes: the second shelf under the first, both left to the tools tab button, the exit down to the first.
+			ShopInputHelper routes = (ShopInputHelper)Get(shop, "_routeHelper");
+			BaseBacklight firstOpen = first.shelfData.openBacklight, secondOpen = second.shelfData.openBacklight;
+			Assert.Same(firstOpen, secondOpen.route.up);
+			Assert.Same(secondOpen, firstOpen.route.down);
+			Assert.Same(((BaseBacklight[])Get(routes, "_tabBacklights"))[0], secondOpen.route.left);
+			Assert.Same(firstOpen, ((BaseBacklight)Get(routes, "_exitBacklight")).route.down);
+			Assert.Same(firstOpen, Get(shop.zoneManager[ZoneName.ShopMain], "_currentBacklight"));
+
+			// Back leaves: the landing is loaded through SceneLoadManager, the start building its manager.
+			Press(InputAction.Back);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 60));
+			Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
+			Assert.Contains(SceneManager.GetActiveScene().GetRootGameObjects(), root => root.GetComponent<DALRITRO.Landings.NFL_Manager>() != null);
+		}
+
+		/// <summary>Presses the primary player's buttons one frame each, at the start of a frame as the start's input driver does.</summary>
+		private sealed class Presser : MonoBehaviour
+		{
+			public readonly Queue<int> actions = new Queue<int>();
+			private int pressed = -1;
+
+			private void FixedUpdate()
+			{
+				Rewired.Player player = Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[0]);
+				if (this.pressed >= 0)
+				{
+					player.SetButton(this.pressed, false);
+					this.pressed = -1;
+				}
+				else if (this.actions.Count > 0)
+				{
+					this.pressed = this.actions.Dequeue();
+					player.SetButton(this.pressed, true);
+				}
+			}
+		}
+
+		private Presser presser;
+
+		private void Press(params int[] actions)
+		{
+			if (this.presser == null)
+			{
+				this.presser = new GameObject("Presser").AddComponent<Presser>();
+				Object.DontDestroyOnLoad(this.presser.gameObject);
+			}
+			foreach (int action in actions)
+			{
+				this.presser.actions.Enqueue(action);
+			}
+		}
+
+		private ShopManager EnterShop()
+		{
+			SceneLoadManager.I.LoadScene(SceneName.NFS);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 60));
+			EngineLoop.Run(2, kDeltaTime);
+			Assert.Equal(SceneName.NFS, SceneLoadManager.I.currentSceneName);
+			return UnitySemiSingleton<ShopManager>.I;
+		}
+
+		// The shop scene: the manager on the scene's root with its zone manager and main zone, the shelf generator with
+		// its shelf prefab and one parent per tab, the tab switcher's three tabs and the route helper's buttons.
+		private void BuildShop()
+		{
+			GameObject root = new GameObject("ShopManager");
+			root.SetActive(false);
+			ShopZoneManager zones = root.AddComponent<ShopZoneManager>();
+			ShopMainZone mainZone = root.AddComponent<ShopMainZone>();
+			Set(mainZone, "_persistentBacklights", new BaseBacklight[0]);
+			ShopManager shop = root.AddComponent<ShopManager>();
+			Set(shop, "_landingSceneName", (SceneNameStableEnum)SceneName.NFL);
+			Set(shop, "_zoneManager", zones);
+			Set(shop, "_doorOpenSound", ScriptableObject.CreateInstance<GameUIAudioClipPreset>());
+
+			ShopTabSwitcher switcher = Child<ShopTabSwitcher>(root.transform, "Tabs");
+			Set(switcher, "_tabSound", ScriptableObject.CreateInstance<GameUIAudioClipPreset>());
+			Type tabType = typeof(ShopTabSwitcher).GetNestedType("Tab", BindingFlags.NonPublic);
+			Array tabs = Array.CreateInstance(tabType, 3);
+			Transform[] parents = new Transform[3];
+			ScrollRect[] scrollRects = new ScrollRect[3];
+			for (int i = 0; i < 3; i++)
+			{
+				object tab = Activator.CreateInstance(tabType, true);
+				GameObject tabRoot = new GameObject("Tab" + i, typeof(RectTransform));
+				tabRoot.transform.SetParent(switcher.transform, false);
+				Set(tab, "tabType", (ItemType)i);
+				Set(tab, "root", tabRoot);
+				scrollRects[i] = ScrollView(tabRoot.transform, out parents[i]);
+				Set(tab, "scrollRect", scrollRects[i]);
+				Set(tab, "animator", tabRoot.AddComponent<Animator>());
+				Set(tab, "frame", new GameObject("Frame"));
+				tabs.SetValue(tab, i);
+			}
+			Set(switcher, "_tabs", tabs);
+			Set(mainZone, "_tabSwitcher", switcher);
+			Set(shop, "_tabSwitcher", switcher);
+
+			ShopShelfGenerator generator = Child<ShopShelfGenerator>(root.transform, "Shelves");
+			GameObject shelf = EngineLoop.CreatePrefab("Shelf");
+			shelf.AddComponent<RectTransform>();
+			Fill(shelf.AddComponent<ShopShelfData>(), 3);
+			Set(generator, "_prefab", shelf);
+			Set(generator, "_parents", parents);
+			Set(shop, "_shelfGen", generator);
+
+			ShopInputHelper routes = Child<ShopInputHelper>(root.transform, "Routes");
+			Set(routes, "_exitBacklight", Fill(Child<UIBacklightButton>(root.transform, "Exit"), 2));
+			Set(routes, "_tabBacklights", new BaseBacklight[] { Fill(Child<UIBacklightButton>(root.transform, "ToolTab"), 2), Fill(Child<UIBacklightButton>(root.transform, "GearTab"), 2), Fill(Child<UIBacklightButton>(root.transform, "LookTab"), 2) });
+			Set(routes, "_centerers", new[] { Child<ScrollRectHelper>(root.transform, "C0"), Child<ScrollRectHelper>(root.transform, "C1"), Child<ScrollRectHelper>(root.transform, "C2") });
+			Set(shop, "_routeHelper", routes);
+
+			root.SetActive(true);
+		}
+
+		// A scroll view whose content (the shelves' parent) is ten times the height of its viewport.
+		private static ScrollRect ScrollView(Transform parent, out Transform content)
+		{
+			ScrollRect scrollRect = Child<ScrollRect>(parent, "ScrollView");
+			RectTransform viewport = Child<RectTransform>(scrollRect.transform, "Viewport");
+			viewport.sizeDelta = new Vector2(100f, 100f);
+			RectTransform rect = Child<RectTransform>(viewport, "Content");
+			rect.sizeDelta = new Vector2(100f, 1000f);
+			scrollRect.viewport = viewport;
+			scrollRect.content = rect;
+			content = rect;
+			return scrollRect;
+		}
+
+		private static T Child<T>(Transform parent, string name) where T : Component
+		{
+			GameObject child = new GameObject(name, typeof(RectTransform));
+			child.transform.SetParent(parent, false);
+			return typeof(T) == typeof(RectTransform) ? (T)(Component)child.transform : child.AddComponent<T>();
+		}
+
+		// The plainest value of each unset serialized field, as Supplies makes them: GameObjects and components on new
+		// children, assets made, serializable classes made, arrays empty.
+		private static T Fill<T>(T target, int depth) where T : class
+		{
+			Transform host = (target as Component)?.transform;
+			for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsInitOnly || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true)) || field.IsDefined(typeof(NonSerializedAttribute), false))
+					{
+						continue;
+					}
+					object value = field.GetValue(target);
+					if (value != null && !(value is Object && (Object)value == null))
+					{
+						continue;
+					}
+					Type fieldType = field.FieldType;
+					if (fieldType == typeof(BaseGameUIAudioClipPreset))
+					{
+						fieldType = typeof(GameUIAudioClipPreset);
+					}
+					else if (fieldType == typeof(Graphic))
+					{
+						fieldType = typeof(Image);
+					}
+					if (fieldType == typeof(string))
+					{
+						value = "";
+					}
+					else if (fieldType.IsArray)
+					{
+						value = Array.CreateInstance(fieldType.GetElementType(), 0);
+					}
+					else if (fieldType == typeof(GameObject))
+					{
+						value = Child<RectTransform>(host, field.Name).gameObject;
+					}
+					else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && depth > 0)
+					{
+						value = Fill(Child<RectTransform>(host, field.Name).gameObject.AddComponentIfMissing(fieldType), depth - 1);
+					}
+					else if (typeof(ScriptableObject).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
+					{
+						value = ScriptableObject.CreateInstance(fieldType);
+					}
+					else if (!typeof(Object).IsAssignableFrom(fieldType) && fieldType.IsClass && !fieldType.IsAbstract && fieldType.IsDefined(typeof(SerializableAttribute), false) && depth > 0)
+					{
+						value = Fill(Activator.CreateInstance(fieldType, true), depth - 1);
+					}
+					else
+					{
+						continue;
+					}
+					field.SetValue(target, value);
+				}
+			}
+			return target;
+		}
+
+		private static ToolItemPreset Tool(int id, ModificatorName name)
+		{
+			ToolItemPreset preset = ScriptableObject.CreateInstance<ToolItemPreset>();
+			Set(preset, "_id", id);
+			Set(preset, "_cost", 30);
+			Set(preset, "_access", ItemAccess.Open);
+			Set(preset, "_state", ItemState.Buy);
+			Set(preset, "_modName", (ModificatorNameStableEnum)name);
+			Set(preset, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
+			return preset;
+		}
+
+		private static Sprite Sprite()
+		{
+			return UnityEngine.Sprite.Create(new Texture2D(8, 8, TextureFormat.RGBA32, false), new Rect(0f, 0f, 8f, 8f), Vector2.zero);
+		}
+
+		private static FieldInfo Field(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return field;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
+
+		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+	}
+
+	internal static class ShopSceneGameObjectExtensions
+	{
+		public static Component AddComponentIfMissing(this GameObject gameObject, Type type)
+		{
+			return gameObject.GetComponent(type) ?? gameObject.AddComponent(type);
+		}
+	}
+}
