@@ -99,6 +99,47 @@ namespace Game.Tests
 			Assert.Contains(SceneManager.GetActiveScene().GetRootGameObjects(), root => root.GetComponent<DALRITRO.Landings.NFL_Manager>() != null);
 		}
 
+		[Fact]
+		public void TheArrowCodeAfterScrollingToTheBottomShelfPaysOnceAndIsRememberedInTheSlot()
+		{
+			ShopManager shop = EnterShop();
+			ShopKonamiCode konami = shop.GetComponentInChildren<ShopKonamiCode>();
+			ScrollRect tools = konami.GetComponentInParent<ShopManager>().GetComponentInChildren<ScrollRect>();
+
+			// The code as the arrows show it: each arrow's sprite is its direction (down, left, right, up).
+			int[] kActions = { InputAction.Down, InputAction.Left, InputAction.Right, InputAction.Up };
+			Transform arrows = ((Transform)Get(konami, "_arrowParent"));
+			int[] code = new int[arrows.childCount];
+			for (int i = 0; i < code.Length; i++)
+			{
+				code[i] = kActions[Array.IndexOf(this.arrowSprites, arrows.GetChild(i).GetComponent<Image>().sprite)];
+			}
+			Assert.Equal(4, code.Length);
+
+			// Before the shelves are scrolled down the code is not taken.
+			Press(code);
+			Frames(code.Length * 2 + 2);
+			Assert.Equal(100, ItemManager.I.money);
+
+			// Scrolled to the bottom shelf: the code pays the prize once, marks the biome solved and fires the achievement.
+			tools.verticalNormalizedPosition = 0f;
+			Press(code);
+			Frames(code.Length * 2 + 2);
+			Assert.Equal(100 + kPrize, ItemManager.I.money);
+			Assert.Equal(100 + kPrize, (int)SaveManager.I.activeSlot.itemStorage.money);
+			Assert.True(SaveManager.I.activeSlot.konamiStorage.konami[BiomeName.NightForest]);
+			Assert.Contains("Konami", (HashSet<string>)Get(AchievementProviderManager.I, "_triggeredKeys"));
+			Press(code);
+			Frames(code.Length * 2 + 2);
+			Assert.Equal(100 + kPrize, ItemManager.I.money);
+
+			// On the next visit the solved code is hidden.
+			Press(InputAction.Back);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 60));
+			konami = EnterShop().GetComponentInChildren<ShopKonamiCode>(true);
+			Assert.False(((GameObject)Get(konami, "_root")).activeSelf);
+		}
+
 		/// <summary>Presses the primary player's buttons one frame each, at the start of a frame as the start's input driver does.</summary>
 		private sealed class Presser : MonoBehaviour
 		{
@@ -136,11 +177,20 @@ namespace Game.Tests
 			}
 		}
 
+		// The boot's "--frames 0" ends with the loop's quit request, after which EngineLoop.Run runs nothing: step each frame.
+		private static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step(kDeltaTime);
+			}
+		}
+
 		private ShopManager EnterShop()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.NFS);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 60));
-			EngineLoop.Run(2, kDeltaTime);
+			Frames(2);
 			Assert.Equal(SceneName.NFS, SceneLoadManager.I.currentSceneName);
 			return UnitySemiSingleton<ShopManager>.I;
 		}
@@ -193,8 +243,42 @@ namespace Game.Tests
 			ShopInputHelper routes = Child<ShopInputHelper>(root.transform, "Routes");
 			Set(routes, "_exitBacklight", Fill(Child<UIBacklightButton>(root.transform, "Exit"), 2));
 			Set(routes, "_tabBacklights", new BaseBacklight[] { Fill(Child<UIBacklightButton>(root.transform, "ToolTab"), 2), Fill(Child<UIBacklightButton>(root.transform, "GearTab"), 2), Fill(Child<UIBacklightButton>(root.transform, "LookTab"), 2) });
-			Set(routes, "_centerers", new[] { Child<ScrollRectHelper>(root.transform, "C0"), Child<ScrollRectHelper>(root.transform, "C1"), Child<ScrollRectHelper>(root.transform, "C2") });
+			ScrollRectHelper[] helpers = Array.ConvertAll(scrollRects, scrollRect => scrollRect.gameObject.AddComponent<ScrollRectHelper>());
+			Set(routes, "_centerers", helpers);
 			Set(shop, "_routeHelper", routes);
+
+			// Down on a bottom shelf pulls the open tab's list.
+			ShopBottomShelfPuller puller = Child<ShopBottomShelfPuller>(root.transform, "Puller");
+			Type pullerType = typeof(ShopBottomShelfPuller).GetNestedType("ScrollRectPuller", BindingFlags.NonPublic);
+			Array pullers = Array.CreateInstance(pullerType, 3);
+			for (int i = 0; i < 3; i++)
+			{
+				object scrollRectPuller = Activator.CreateInstance(pullerType, true);
+				Set(scrollRectPuller, "_scrollRectHelper", helpers[i]);
+				pullers.SetValue(scrollRectPuller, i);
+			}
+			Set(puller, "_scrollRects", pullers);
+			Set(puller, "_pullSound", ScriptableObject.CreateInstance<GameUIAudioClipPreset>());
+			Set(mainZone, "_shelfPuller", puller);
+
+			// The hidden arrow code: its root, the arrows' parent and prefab, the greeting, the money counter, and the
+			// tabs' scroll views it watches.
+			ShopKonamiCode konami = Child<ShopKonamiCode>(root.transform, "Konami");
+			GameObject konamiRoot = Child<RectTransform>(konami.transform, "Root").gameObject;
+			Set(konami, "_root", konamiRoot);
+			Set(konami, "_arrowParent", Child<RectTransform>(konamiRoot.transform, "Arrows"));
+			Set(konami, "_helloImage", Child<Image>(konamiRoot.transform, "Hello"));
+			Set(konami, "_imagePrefab", EngineLoop.CreatePrefab("Arrow").AddComponent<Image>());
+			ShroomCounter counter = Child<ShroomCounter>(root.transform, "Mushrooms");
+			Set(counter, "_countText", counter.gameObject.AddComponent<Text>());
+			Set(konami, "_mushroomCounter", counter);
+			Set(konami, "_equipSource", Child<AudioSource>(konami.transform, "Equip"));
+			Set(konami, "_shelfScrollRects", scrollRects);
+			Set(konami, "_arrowSprites", this.arrowSprites);
+			Set(konami, "_achievement", this.achievement);
+			Set(konami, "_mushroomPrize", Variable<IntVariable, int>(kPrize));
+			Set(konami, "_visibleScrollRectY", Variable<FloatVariable, float>(0.1f));
+			Set(konami, "_konamiCounterDuration", Variable<FloatVariable, float>(0.5f));
 
 			root.SetActive(true);
 		}
@@ -279,6 +363,14 @@ namespace Game.Tests
 				}
 			}
 			return target;
+		}
+
+		private static V Variable<V, T>(T value) where V : BaseVariable<T>
+		{
+			V variable = ScriptableObject.CreateInstance<V>();
+			Set(variable, "_value", value);
+			variable.value = value;
+			return variable;
 		}
 
 		private static ToolItemPreset Tool(int id, ModificatorName name)
