@@ -44,7 +44,7 @@ namespace Game.Tests
 			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
 			Set(this.achievement, "_key", "Konami");
 
-			Action<Scene> start = EngineLoop.SceneContent;
+			Action<Scene> start = this.sceneContent = EngineLoop.SceneContent;
 			EngineLoop.SceneContent = scene =>
 			{
 				if (scene.name == SceneName.NFS.ToString())
@@ -58,8 +58,17 @@ namespace Game.Tests
 			};
 		}
 
+		private readonly Action<Scene> sceneContent;
+
+		// The input library outlives the engine's reset: no button is left held for the next test.
 		public new void Dispose()
 		{
+			Rewired.Player player = Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[0]);
+			foreach (int action in new[] { InputAction.Back, InputAction.Down, InputAction.Left, InputAction.Right, InputAction.Up })
+			{
+				player.SetButton(action, false);
+			}
+			EngineLoop.SceneContent = this.sceneContent;
 			base.Dispose();
 			Resources.ClearRegistry();
 			Console.SetIn(this.stdin);
