@@ -377,11 +377,14 @@ namespace UnityEngine
 			{
 				clone = RuntimeHelpers.GetUninitializedObject(type);
 			}
+			// The engine serializes a nested [Serializable] value with its callbacks too.
+			(value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
 			IEnumerable<FieldInfo> fields = ObjectCloner.IsEngineType(type) ? (IEnumerable<FieldInfo>)SerializedFields.AllStateFields(type) : SerializedFields.Of(type);
 			foreach (FieldInfo field in fields)
 			{
 				field.SetValue(clone, ObjectCloner.CloneValue(field.GetValue(value), map, depth + 1));
 			}
+			(clone as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 			return clone;
 		}
 	}

@@ -1,0 +1,92 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceVehicleTests : SaveFolderTest, IDisposable
+	{
+		public RaceVehicleTests()
+		{
+			RaceStage.Open();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		/// <summary>A vehicle prefab as the VehicleContainer lists it: named by its car, with the two seats.</summary>
+		internal static WheelVehicleController VehiclePrefab(CarName carName)
+		{
+			WheelVehicleController vehicle = RaceStage.Prefab<WheelVehicleController>(carName.ToString());
+			RaceStage.Set(vehicle, "_carName", (CarNameStableEnum)carName);
+			Seat[] seats = new Seat[2];
+			for (int i = 0; i < seats.Length; i++)
+			{
+				seats[i] = new Seat();
+				RaceStage.Set(seats[i], "_name", (PlayerName)i);
+				RaceStage.Fill(seats[i], vehicle.transform, 1);
+			}
+			RaceStage.Set(vehicle, "_seats", seats);
+			return vehicle;
+		}
+
+		/// <summary>A rider prefab; its crash object holds the body and collider it throws.</summary>
+		private static T Rider<T>(string name) where T : BaseDriverController
+		{
+			T rider = RaceStage.Prefab<T>(name);
+			GameObject crash = (GameObject)RaceStage.Get(rider, "_crashControllerObject");
+			crash.AddComponent<Rigidbody2D>();
+			crash.AddComponent<BoxCollider2D>();
+			return rider;
+		}
+
+		/// <summary>The scene's vehicle loader: the container of two cars, the riders' container, the camera's follower.</summary>
+		internal static UsualVehicleLoader Loader(KCR_Manager manager)
+		{
+			GameObject root = new GameObject("VehicleLoader");
+			root.SetActive(false);
+			UsualVehicleLoader loader = root.AddComponent<UsualVehicleLoader>();
+			VehicleContainer vehicles = ScriptableObject.CreateInstance<VehicleContainer>();
+			RaceStage.Set(RaceStage.Get(vehicles, "_vehicles"), "_list", new BaseVehicleController[] { VehiclePrefab(CarName.Handicraft), VehiclePrefab(CarName.Ghost) });
+			// The engine enables an asset after deserializing it: the list is read then.
+			RaceStage.Enable(vehicles);
+			RaceStage.Set(loader, "_vehicleContainer", vehicles);
+			RaceStage.Set(loader, "_follower", manager.camera.follower);
+			DriverLoader drivers = RaceStage.Child<DriverLoader>(root.transform, "DriverLoader", 0);
+			DriverContainer riders = ScriptableObject.CreateInstance<DriverContainer>();
+			RaceStage.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu"));
+			RaceStage.Set(riders, "_broDriverPrefab", Rider<BroDriverController>("Bro"));
+			RaceStage.Set(riders, "_chuSpeechBubbleHolderPrefab", RaceStage.Prefab<FlectiveSpeechBubbleHolder>("ChuBubble"));
+			RaceStage.Set(riders, "_broSpeechBubbleHolderPrefab", RaceStage.Prefab<FlectiveSpeechBubbleHolder>("BroBubble"));
+			RaceStage.Set(drivers, "_drivers", riders);
+			RaceStage.Set(drivers, "_slideParticlesPrefab", EngineLoop.CreatePrefab("SlideParticles"));
+			RaceStage.Set(loader, "_driverLoader", drivers);
+			RaceStage.Fill(loader, root.transform, 1);
+			root.SetActive(true);
+			RaceStage.Set(manager, "_vehicleLoader", loader);
+			return loader;
+		}
+
+		// The loader instantiates the car the slot drives (CarManager) from the container, under itself, and seats both riders.
+		[Fact]
+		public void LoadingTheRaceInstantiatesTheSlotsCarAndSeatsBothRiders()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			UsualVehicleLoader loader = Loader(manager);
+			CarManager.I.carName = CarName.Ghost;
+
+			BaseVehicleController vehicle = loader.Load();
+
+			Assert.Equal(CarName.Ghost, vehicle.carName);
+			Assert.Same(loader.transform, vehicle.transform.parent);
+			Assert.Equal(PlayerName.Chu, vehicle.chuDriver.playerName);
+			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Bro).driver.vehicle);
+			Assert.Equal(0, vehicle.damage);
+		}
+	}
+}
