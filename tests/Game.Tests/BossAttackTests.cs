@@ -72,6 +72,53 @@ namespace Game.Tests
 			Assert.False(landslide.isRunning);
 		}
 
+		// DDB: the clash of the crow's and the mountain's beams ends in a flash or in spikes each time the rider reaches an
+		// attack trigger during a clash. From even odds, a flash makes the next attack spikes and spikes make the next a
+		// flash (the odds then come back to even): every second attack is the other kind than the one before it.
+		[Fact]
+		public void TheDeadDesertClashFollowsEachFlashOrSpikesAttackWithTheOtherKind()
+		{
+			BossScenes.BootIntoSlot();
+			DDB.DDB_Manager manager = BossScenes.Load<DDB.DDB_Manager>(SceneName.DDB);
+			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
+			DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Get(manager, "_clash");
+			DDB.IAttack flash = (DDB.IAttack)Get(clash, "_flashController");
+			DDB.IAttack spikes = (DDB.IAttack)Get(clash, "_spikeController");
+			// The spikes' timings as the scene sets them.
+			Set(spikes, "_normalTimings", new DDB.SpikesTimings { delay = 0.5f, duration = 1f });
+			// As DDB_Manager's start and its usual stage do.
+			clash.Init(vehicle);
+			clash.Run();
+
+			// Each time the rider reaches a trigger while the beams are clashing, the clash ends in an attack.
+			List<DDB.IAttack> attacks = new List<DDB.IAttack>();
+			for (int i = 0; i < 6; i++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, kDeltaTime, 600));
+				ReachAttackTrigger();
+				Assert.True(EngineLoop.RunUntil(() => flash.isRunning || spikes.isRunning, kDeltaTime, 600));
+				attacks.Add(flash.isRunning ? flash : spikes);
+				Assert.True(EngineLoop.RunUntil(() => !flash.isRunning && !spikes.isRunning, kDeltaTime, 600));
+			}
+			for (int i = 0; i < 6; i += 2)
+			{
+				Assert.NotSame(attacks[i], attacks[i + 1]);
+			}
+		}
+
+		// The rider's body reaches an attack trigger on the road, as the engine reports the contact.
+		private static void ReachAttackTrigger()
+		{
+			// Made by the obstacle generator's pool.
+			GameObject gameObject = new GameObject("AttackTrigger");
+			DDB.DDB_AttackTrigger trigger = gameObject.AddComponent<DDB.DDB_AttackTrigger>();
+			Set(trigger, "_trigger", gameObject.AddComponent<BoxCollider2D>());
+			trigger.OnInstantiate();
+			GameObject body = new GameObject("VehicleBody");
+			body.tag = "VehicleBody";
+			typeof(DDB.DDB_AttackTrigger).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trigger, new object[] { body.AddComponent<BoxCollider2D>() });
+		}
+
 		// The final landslide's pass trigger reports the exit, as the engine's contact ends it.
 		private static void PassFinalLandslide()
 		{
@@ -99,6 +146,8 @@ namespace Game.Tests
 			}
 			throw new MissingFieldException(name);
 		}
+
+		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
 
 		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
 	}
