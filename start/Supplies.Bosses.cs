@@ -5,10 +5,84 @@ namespace Start
 	{
 		private static readonly Supply[] kBossResources =
 		{
+			// The travel book the boss scenes unlock photos in.
+			new Supply("Prefabs/Managers/TravelBookManager", typeof(TravelBook.TravelBookManager),
+				"_renderer._camera"),
+		};
+
+		// The fields of BaseRaceManager that every boss scene sets (read before kBossScenes: same file, textual order).
+		private static readonly string[] kBossRaceFields =
+		{
+			"_zoneManager:RaceZoneManager",
+			"_rootCanvasGroup",
+			"_camera",
+			// The scene file has the follower in the camera's effector list, from which the camera's Init takes it; the
+			// table fills no lists, so the field the camera keeps it in is set.
+			"_camera._follower",
+			"_camera._anchors",
+			"_cameraParallax",
+			"_eclipse",
+			"_uiController",
+			"_raceCounters",
+			"_worldBuilder._obstacleGenerator",
+			"_worldBuilder._mushroomGenerator:DummyMushroomGenerator",
+			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
+			"_vehicleLoader:UsualVehicleLoader",
+			"_failController",
+			"_switcher",
+			"_weatherController",
+			"_reactionController",
+			"_projectileRoot",
+			"_speechBubbleRoot",
+			"_overlayCanvas",
+			"_dialoguePlayer",
+			"_modificatorGenerator:UsualModificatorGenerator",
+			"_modificatorStash:UsualModificatorStash",
 		};
 
 		private static readonly Supply[] kBossScenes =
 		{
+			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_markerGenerator",
+				"_chuchunya",
+				"_winController._finishBushLink")),
+			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_crow._animator",
+				"_crow._damageAudio",
+				"_clash._animator",
+				"_clash._crowWeapon._animator",
+				"_clash._crowWeapon._ray",
+				"_clash._crowWeapon._glow",
+				"_clash._mountainWeapon._animator",
+				"_clash._mountainWeapon._ray",
+				"_clash._mountainWeapon._glow",
+				"_clash._crow=_crow",
+				"_clash._mountain._animator",
+				"_clash._mountain._damageAudio",
+				"_clash._spikeController._damager._collider:BoxCollider2D",
+				"_clash._spikeController._spawnRoot",
+				"_clash._spikeController._prefab._sprite",
+				"_clash._spikeController._prefab._preset",
+				"_clash._spikeController._particles",
+				"_clash._flashController._damager._collider:BoxCollider2D",
+				"_clash._flashController._cameraFloater",
+				"_clash._flashController._cameraShaker",
+				"_clash._flashController._shakerPreset",
+				"_clash._flashController._sharedData",
+				"_clash._flashController._coverRoot",
+				"_clash._flashController._coverProxyPrefab._preset._prefab._sprite",
+				"_clash._flashController._coverProxyPrefab._preset._prefab._sortingGroup",
+				"_clash._flashController._mountain=_clash._mountain",
+				"_clash._flashController._rays",
+				"_clash._flashController._audio")),
 		};
+
+		private static string[] With(string[] common, params string[] own)
+		{
+			string[] all = new string[common.Length + own.Length];
+			common.CopyTo(all, 0);
+			own.CopyTo(all, common.Length);
+			return all;
+		}
 	}
 }

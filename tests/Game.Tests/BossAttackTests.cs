@@ -1,0 +1,154 @@
+// Boss races: the attack rules the bosses rest on, on the boss objects as a scene file holds them.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using ALDAREX;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class BossAttackTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		// The final crow picks its next attack by weight; each run halves the attack's weight. Its yellow attack (the
+		// landslide) ends when the rider passes the final landslide, which the crow reports as a miss with that eye
+		// crying; after its pause the crow attacks again, until it is stopped.
+		[Fact]
+		public void TheFinalCrowRepeatsItsLandslideAtADecayingWeightAndReportsAPassedLandslideAsAMiss()
+		{
+			GameObject crowObject = new GameObject("Crow");
+			Animator animator = crowObject.AddComponent<Animator>();
+			ALDAREX_Crow crow = crowObject.AddComponent<ALDAREX_Crow>();
+			GameObject root = Child(crowObject, "Root");
+			ALDAREX_ObstacleGenerator generator = Child(crowObject, "Obstacles").AddComponent<ALDAREX_ObstacleGenerator>();
+			generator.enabled = false;
+			Set(generator, "_configsList", new ObstacleConfigList());
+			ALDAREX_CrowEye eye = Child(crowObject, "YellowEye").AddComponent<ALDAREX_CrowEye>();
+			Set(eye, "_type", new CrowAttackTypeStableEnum { value = CrowAttackType.Yellow });
+			CrowLandslideAttack landslide = Child(crowObject, "Landslide").AddComponent<CrowLandslideAttack>();
+			Set(crow, "_animator", animator);
+			Set(crow, "_root", root.transform);
+			Set(crow, "_obstacleGenerator", generator);
+			Set(crow, "_eyes", new[] { eye });
+			Set(crow, "_attacks", new BaseCrowAttack[] { landslide });
+			Set(crow, "_defaultCameraPreset", ScriptableObject.CreateInstance<ALDAREX_CrowCameraPreset>());
+			Set(crow, "_defaultMovementPreset", ScriptableObject.CreateInstance<ALDAREX_CrowMovementPreset>());
+			Set(crow, "_attackPause", new FloatRange(1f, 1f));
+
+			int preAttacks = 0;
+			List<CrowAttackType> misses = new List<CrowAttackType>();
+			crow.onPreAttack += () => preAttacks++;
+			crow.onMiss += misses.Add;
+
+			// Shown and attacking at once outside the intro: the warning comes first, the attack after the delay.
+			root.SetActive(false);
+			crow.Init(false);
+			Assert.True(root.activeSelf);
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal(1, preAttacks);
+			Assert.False(landslide.isRunning);
+			Assert.True(EngineLoop.RunUntil(() => landslide.isRunning, kDeltaTime, 120));
+			Assert.Equal(0.5f, landslide.probability);
+			Assert.Empty(misses);
+
+			// The rider passes the final landslide: a miss of the yellow attack; the next attack comes after the pause.
+			PassFinalLandslide();
+			Assert.False(landslide.isRunning);
+			Assert.Equal(new[] { CrowAttackType.Yellow }, misses);
+			Assert.True(EngineLoop.RunUntil(() => landslide.isRunning, kDeltaTime, 240));
+			Assert.Equal(2, preAttacks);
+			Assert.Equal(0.25f, landslide.probability);
+
+			// Stopped (the win): the running attack plays out, no other starts.
+			crow.Stop();
+			PassFinalLandslide();
+			Assert.Equal(2, misses.Count);
+			EngineLoop.Run(300, kDeltaTime);
+			Assert.Equal(2, preAttacks);
+			Assert.False(landslide.isRunning);
+		}
+
+		// DDB: the clash of the crow's and the mountain's beams ends in a flash or in spikes each time the rider reaches an
+		// attack trigger during a clash. From even odds, a flash makes the next attack spikes and spikes make the next a
+		// flash (the odds then come back to even): every second attack is the other kind than the one before it.
+		[Fact]
+		public void TheDeadDesertClashFollowsEachFlashOrSpikesAttackWithTheOtherKind()
+		{
+			BossScenes.BootIntoSlot();
+			DDB.DDB_Manager manager = BossScenes.Load<DDB.DDB_Manager>(SceneName.DDB);
+			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
+			DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Get(manager, "_clash");
+			DDB.IAttack flash = (DDB.IAttack)Get(clash, "_flashController");
+			DDB.IAttack spikes = (DDB.IAttack)Get(clash, "_spikeController");
+			// The spikes' timings as the scene sets them.
+			Set(spikes, "_normalTimings", new DDB.SpikesTimings { delay = 0.5f, duration = 1f });
+			// As DDB_Manager's start and its usual stage do.
+			clash.Init(vehicle);
+			clash.Run();
+
+			// Each time the rider reaches a trigger while the beams are clashing, the clash ends in an attack.
+			List<DDB.IAttack> attacks = new List<DDB.IAttack>();
+			for (int i = 0; i < 6; i++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, kDeltaTime, 600));
+				ReachAttackTrigger();
+				Assert.True(EngineLoop.RunUntil(() => flash.isRunning || spikes.isRunning, kDeltaTime, 600));
+				attacks.Add(flash.isRunning ? flash : spikes);
+				Assert.True(EngineLoop.RunUntil(() => !flash.isRunning && !spikes.isRunning, kDeltaTime, 600));
+			}
+			for (int i = 0; i < 6; i += 2)
+			{
+				Assert.NotSame(attacks[i], attacks[i + 1]);
+			}
+		}
+
+		// The rider's body reaches an attack trigger on the road, as the engine reports the contact.
+		private static void ReachAttackTrigger()
+		{
+			// Made by the obstacle generator's pool.
+			GameObject gameObject = new GameObject("AttackTrigger");
+			DDB.DDB_AttackTrigger trigger = gameObject.AddComponent<DDB.DDB_AttackTrigger>();
+			Set(trigger, "_trigger", gameObject.AddComponent<BoxCollider2D>());
+			trigger.OnInstantiate();
+			GameObject body = new GameObject("VehicleBody");
+			body.tag = "VehicleBody";
+			typeof(DDB.DDB_AttackTrigger).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trigger, new object[] { body.AddComponent<BoxCollider2D>() });
+		}
+
+		// The final landslide's pass trigger reports the exit, as the engine's contact ends it.
+		private static void PassFinalLandslide()
+		{
+			GameObject gameObject = new GameObject("FinalLandslide");
+			gameObject.SetActive(false);
+			gameObject.AddComponent<ALDAREX_LandslideObstacle>().OnPassTrigger(ObstaclePassTriggerState.Exit);
+		}
+
+		private static GameObject Child(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			return child;
+		}
+
+		private static FieldInfo Field(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return field;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
+
+		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+	}
+}
