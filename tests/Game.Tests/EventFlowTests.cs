@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Reflection;
+using MasterMenuInternal;
+using TravelBook;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	/// <summary>The challenge flow every event scene shares (REV_Manager), driven on the meteorite challenge (RME) from the start.</summary>
+	[Collection("Engine")]
+	public class EventFlowTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		// From the booted Master scene the game loads RME; the start builds RME_Manager, which takes the master menu's
+		// leave-challenge button. The challenge starting shows the button; leaving (the pause menu's confirm raises the
+		// button's onLeave) hides it, stores the challenge as complete, unlocks the event's travel-book photo and loads
+		// the landing RML. Started from the master menu, leaving goes back to Master and the flag is cleared.
+		[Fact]
+		public void LeavingAChallengeStoresItCompleteUnlocksThePhotoAndLoadsTheNextScene()
+		{
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+				SaveManager.I.SelectSlot(1);
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				LeaveButtonExposed leave = GiveMenuItsLeaveButton();
+				SaveSlot slot = SaveManager.I.activeSlot;
+
+				RME_Manager manager = LoadChallenge();
+				Assert.Equal(REV_ChallengeState.None, manager.challengeState);
+				Assert.False(leave.state);
+
+				// The camera settling after the intro starts the challenge.
+				manager.RaiseChallengeStartedEvent();
+				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
+				Assert.True(leave.state);
+
+				leave.RaiseOnLeave();
+				Assert.Equal(REV_ChallengeState.Left, manager.challengeState);
+				Assert.False(leave.state);
+				Assert.True(slot.persistentBiomeData.rm.challenge.isComplete);
+				Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.RM_Photo_Event));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", kDeltaTime, 10));
+				Assert.Equal(SceneName.RML, SceneLoadManager.I.currentSceneName);
+
+				// Opened from the master menu, the challenge goes back there; its scene closing clears the flag.
+				slot.isChallengeLoadedViaMasterMenu = true;
+				manager = LoadChallenge();
+				manager.RaiseChallengeStartedEvent();
+				leave.RaiseOnLeave();
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Master", kDeltaTime, 10));
+				Assert.False(slot.isChallengeLoadedViaMasterMenu);
+			}
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+		}
+
+		private static RME_Manager LoadChallenge()
+		{
+			SceneLoadManager.I.LoadScene(SceneName.RME);
+			Assert.True(EngineLoop.RunUntil(() => RME_Manager.I != null, kDeltaTime, 10));
+			EngineLoop.Run(5, kDeltaTime);
+			return RME_Manager.I;
+		}
+
+		// The master menu prefab's pause table and its leave-challenge button (the boot's plainest menu has no pause table).
+		private static LeaveButtonExposed GiveMenuItsLeaveButton()
+		{
+			MasterMenuController controller = (MasterMenuController)Field(typeof(MasterMenu), "_controller").GetValue(MasterMenu.I);
+			GameObject table = new GameObject("IngameTable");
+			table.transform.SetParent(controller.transform, false);
+			IngameTable ingame = table.AddComponent<IngameTable>();
+			GameObject button = new GameObject("LeaveChallengeButton");
+			button.transform.SetParent(table.transform, false);
+			LeaveButtonExposed leave = button.AddComponent<LeaveButtonExposed>();
+			button.SetActive(false);
+			Field(typeof(IngameTable), "_leaveChallengeButton").SetValue(ingame, leave);
+			Field(typeof(MasterMenuController), "_ingameTable").SetValue(controller, ingame);
+			return leave;
+		}
+
+		private static FieldInfo Field(Type type, string name)
+		{
+			return type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		}
+	}
+}
