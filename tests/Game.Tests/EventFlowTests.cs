@@ -27,11 +27,7 @@ namespace Game.Tests
 			Console.SetIn(TextReader.Null);
 			try
 			{
-				SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-				SaveManager.I.SelectSlot(1);
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				LeaveButtonExposed leave = GiveMenuItsLeaveButton();
+				LeaveButtonExposed leave = EventScenes.Boot();
 				SaveSlot slot = SaveManager.I.activeSlot;
 
 				RME_Manager manager = LoadChallenge();
@@ -72,9 +68,25 @@ namespace Game.Tests
 			EngineLoop.Run(5, kDeltaTime);
 			return RME_Manager.I;
 		}
+	}
+
+	/// <summary>What the event tests share: the booted start with a slot, and the master menu's pause table.</summary>
+	internal static class EventScenes
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		/// <summary>A game started in slot 1, booted through the start to its Master scene; the menu's leave-challenge button.</summary>
+		public static LeaveButtonExposed Boot()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			return GiveMenuItsLeaveButton();
+		}
 
 		// The master menu prefab's pause table and its leave-challenge button (the boot's plainest menu has no pause table).
-		private static LeaveButtonExposed GiveMenuItsLeaveButton()
+		public static LeaveButtonExposed GiveMenuItsLeaveButton()
 		{
 			MasterMenuController controller = (MasterMenuController)Field(typeof(MasterMenu), "_controller").GetValue(MasterMenu.I);
 			GameObject table = new GameObject("IngameTable");
@@ -89,9 +101,36 @@ namespace Game.Tests
 			return leave;
 		}
 
-		private static FieldInfo Field(Type type, string name)
+		public static FieldInfo Field(Type type, string name)
 		{
 			return type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		}
+
+		public static void Set(object owner, string name, object value)
+		{
+			for (Type type = owner.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					field.SetValue(owner, value);
+					return;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		public static object Get(object owner, string name)
+		{
+			for (Type type = owner.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return field.GetValue(owner);
+				}
+			}
+			throw new MissingFieldException(name);
 		}
 	}
 }
