@@ -33,7 +33,7 @@ namespace Game.Tests
 				MasterMenuInternal.LeaveButtonExposed leave = EventScenes.Boot();
 				SceneLoadManager.I.LoadScene(SceneName.KCE);
 				Assert.True(EngineLoop.RunUntil(() => KCE_Manager.I != null, kDeltaTime, 10));
-				EngineLoop.Run(5, kDeltaTime);
+				EventScenes.Frames(5);
 				KCE_Manager manager = KCE_Manager.I;
 				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
 				Assert.True(leave.state);

@@ -65,7 +65,7 @@ namespace Game.Tests
 		{
 			SceneLoadManager.I.LoadScene(SceneName.RME);
 			Assert.True(EngineLoop.RunUntil(() => RME_Manager.I != null, kDeltaTime, 10));
-			EngineLoop.Run(5, kDeltaTime);
+			EventScenes.Frames(5);
 			return RME_Manager.I;
 		}
 	}
@@ -99,6 +99,15 @@ namespace Game.Tests
 			Field(typeof(IngameTable), "_leaveChallengeButton").SetValue(ingame, leave);
 			Field(typeof(MasterMenuController), "_ingameTable").SetValue(controller, ingame);
 			return leave;
+		}
+
+		/// <summary>Frames stepped one by one: the start's own loop has ended (Main with --frames 0 quits), so EngineLoop.Run runs none.</summary>
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step(kDeltaTime);
+			}
 		}
 
 		public static FieldInfo Field(Type type, string name)
