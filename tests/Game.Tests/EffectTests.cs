@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using EffectManagerDependent;
+using EffectManagerInternal;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.Rendering.PostProcessing;
+
+	/// <summary>The EffectManager prefab as the Resources folder holds it (a Low level group and an all-on fallback), and a scene camera with the post-processing layer and lens flares.</summary>
+	[Collection("Engine")]
+	public class EffectTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = 1f / 60f;
+		private const int kEffectsLayer = 8;
+
+		// The Resources the options read (the input manager, as the start supplies it), then the effect levels.
+		public EffectTests()
+		{
+			GameObject input = EngineLoop.CreatePrefab("InputManager");
+			input.AddComponent<InputManager>();
+			Resources.Register("Prefabs/Managers/InputManager", input);
+			EffectConfigGroup low = EffectConfigGroup.Default;
+			low.bloom.enabled = false;
+			low.vignette.enabled = false;
+			low.lensFlares = false;
+			low.isPostProcessingStackEngaged = false;
+			EffectConfigGroupLevelContainer.Pair lowPair = new EffectConfigGroupLevelContainer.Pair();
+			Set(lowPair, "_effectsLevel", (EffectsLevelStableEnum)EffectsLevel.Low);
+			Set(lowPair, "_container", Group(low));
+			EffectConfigGroupLevelContainer levels = ScriptableObject.CreateInstance<EffectConfigGroupLevelContainer>();
+			Set(levels, "_fallback", Group(EffectConfigGroup.Default));
+			Set(Get(levels, "_containers"), "_list", new[] { lowPair });
+			Enable(levels);
+
+			GameObject prefab = EngineLoop.CreatePrefab("EffectManager");
+			EffectManager manager = prefab.AddComponent<EffectManager>();
+			Set(manager, "_layers", (LayerMask)(1 << kEffectsLayer));
+			Set(manager, "_container", levels);
+			Resources.Register("Prefabs/Managers/EffectManager", prefab);
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			Resources.ClearRegistry();
+		}
+
+		[Fact]
+		public void TheOptionsEffectsLevelReachesTheCamerasAndThePostProcessingStack()
+		{
+			// The scene's camera wakes the manager; the options start with no level chosen, which the container leaves to its all-on fallback.
+			GameObject cameraObject = new GameObject("Camera");
+			cameraObject.SetActive(false);
+			Camera camera = cameraObject.AddComponent<Camera>();
+			camera.allowHDR = false;
+			PostProcessLayer layer = cameraObject.AddComponent<PostProcessLayer>();
+			OcclusionCamera occlusion = cameraObject.AddComponent<OcclusionCamera>();
+			occlusion.enabled = false;
+			cameraObject.AddComponent<LensFlaresCameraController>();
+			cameraObject.SetActive(true);
+			EngineLoop.Step(kDeltaTime);
+
+			Assert.Equal(EffectsLevel.Undefined, OptionsManager.I.settings.effectsLevel);
+			PostProcessVolume volume = EffectManager.I.GetComponentInChildren<PostProcessVolume>();
+			Assert.Equal(kEffectsLayer, volume.gameObject.layer);
+			Assert.True(camera.allowHDR);
+			Assert.True(layer.enabled);
+			Assert.True(occlusion.enabled);
+			Assert.True(Effect<Bloom>(volume).enabled.value);
+			Assert.True(Effect<Vignette>(volume).enabled.value);
+
+			// The options menu applies the Low level: HDR, the stack, lens flares, bloom and vignette go off.
+			SettingsData settings = OptionsManager.I.settings;
+			settings.effectsLevel = EffectsLevel.Low;
+			OptionsManager.I.Apply(settings);
+			Assert.False(camera.allowHDR);
+			Assert.False(layer.enabled);
+			Assert.False(occlusion.enabled);
+			Assert.False(Effect<Bloom>(volume).enabled.value);
+			Assert.False(Effect<Vignette>(volume).enabled.value);
+
+			// Custom takes the player's own set.
+			settings.effectsLevel = EffectsLevel.Custom;
+			settings.customEffects = EffectConfigGroup.Default;
+			settings.customEffects.vignette.enabled = false;
+			OptionsManager.I.Apply(settings);
+			Assert.True(camera.allowHDR);
+			Assert.True(layer.enabled);
+			Assert.True(Effect<Bloom>(volume).enabled.value);
+			Assert.False(Effect<Vignette>(volume).enabled.value);
+		}
+
+		private static T Effect<T>(PostProcessVolume volume) where T : PostProcessEffectSettings
+		{
+			return volume.profile.settings.OfType<T>().Single();
+		}
+
+		/// <summary>A config container asset holding the group, enabled as the engine enables a loaded asset.</summary>
+		private static EffectConfigGroupContainer Group(EffectConfigGroup group)
+		{
+			EffectConfigGroupContainer container = ScriptableObject.CreateInstance<EffectConfigGroupContainer>();
+			Set(container, "_group", group);
+			Enable(container);
+			return container;
+		}
+
+		private static void Enable(ScriptableObject asset)
+		{
+			for (Type type = asset.GetType(); type != null; type = type.BaseType)
+			{
+				MethodInfo onEnable = type.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (onEnable != null)
+				{
+					onEnable.Invoke(asset, null);
+					return;
+				}
+			}
+		}
+
+		private static FieldInfo Field(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return field;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
+
+		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+	}
+}
