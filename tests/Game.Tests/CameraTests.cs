@@ -1,0 +1,132 @@
+using System;
+using System.Reflection;
+using WunderCameraExtra;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	/// <summary>The WunderCamera rig as a race scene holds it (slave camera with anchors, guide, encloser) with a follower and a shaker as its late effectors.</summary>
+	[Collection("Engine")]
+	public class CameraTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		private readonly WunderCamera camera;
+		private readonly WunderCameraFollower follower;
+		private readonly WunderCameraShaker shaker;
+		private readonly Camera view;
+
+		public CameraTests()
+		{
+			GameObject root = new GameObject("WunderCamera");
+			root.SetActive(false);
+			GameObject slave = Child(root, "Slave");
+			this.view = slave.AddComponent<Camera>();
+			this.view.orthographic = true;
+			slave.AddComponent<WunderCameraSlave>();
+			slave.AddComponent<WunderCameraAnchors>();
+			Child(root, "Guide").AddComponent<WunderCameraGuide>();
+			Child(root, "Encloser").AddComponent<WunderCameraEncloser>();
+			this.follower = root.AddComponent<WunderCameraFollower>();
+			this.shaker = root.AddComponent<WunderCameraShaker>();
+			WunderCamera.EffectorList effectors = new WunderCamera.EffectorList();
+			effectors.Add(this.follower);
+			effectors.Add(this.shaker);
+			this.camera = root.AddComponent<WunderCamera>();
+			Set(this.camera, "_lateEffectors", effectors);
+			Set(this.camera, "_lateSubordinates", new WunderCamera.SubordinateList());
+			root.SetActive(true);
+			EngineLoop.Step(kDeltaTime);
+		}
+
+		[Fact]
+		public void TheFollowerPullsTheRigToItsTargetAndLetsGoWhenTheTargetIsRemoved()
+		{
+			Transform chu = new GameObject("Chu").transform;
+			chu.position = new Vector3(10f, 4f, 0f);
+
+			// As a scene's camera controller follows Chu: each frame keeps 90% of the way left.
+			TransformFollowerTarget target = this.follower.AddTarget(chu);
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal(1f, this.camera.transform.position.x, 3);
+			Assert.Equal(0.4f, this.camera.transform.position.y, 3);
+			EngineLoop.Run(90, kDeltaTime);
+			Assert.Equal(10f, this.camera.transform.position.x, 1);
+			Assert.Equal(4f, this.camera.transform.position.y, 1);
+			// The rendering camera sits on the rig; the anchors frame it.
+			Assert.Equal(this.camera.transform.position.x, this.view.transform.position.x, 3);
+			Assert.Equal(this.camera.transform.position.x, this.camera.anchors[WunderCamera.Anchor.Center].x, 3);
+
+			// Removed, the target no longer pulls: the rig stays where it is while Chu moves on.
+			this.follower.RemoveTarget(target);
+			Vector3 left = this.camera.transform.position;
+			chu.position = new Vector3(30f, 4f, 0f);
+			EngineLoop.Run(30, kDeltaTime);
+			Assert.Equal(left, this.camera.transform.position);
+		}
+
+		[Fact]
+		public void AShakeMovesOnlyTheRenderingCameraAndDiesOutWithItsDuration()
+		{
+			// As a damage shakes the camera: one second, two swings, upwards first.
+			this.shaker.Shake(new Vector2(0f, 2f), 2, 1f, 0f);
+			EngineLoop.Run(15, kDeltaTime);
+			float rigY = this.camera.transform.position.y;
+			Assert.True(this.view.transform.position.y - rigY > 1.5f);
+			EngineLoop.Run(30, kDeltaTime);
+			Assert.True(this.view.transform.position.y - rigY < -1f);
+			Assert.Equal(rigY, this.camera.transform.position.y);
+
+			EngineLoop.Run(20, kDeltaTime);
+			Assert.Equal(rigY, this.view.transform.position.y, 3);
+		}
+
+		[Fact]
+		public void ZoomScalesTheViewAndARelativeZoomTweensFromTheCurrentZoom()
+		{
+			float size = this.view.orthographicSize;
+			Assert.True(size > 0f);
+
+			// Zoom 2 halves the visible height.
+			this.camera.zoom = 2f;
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal(size / 2f, this.view.orthographicSize, 3);
+
+			// A set piece zooms out to 0.5 of the current zoom over a second, and back.
+			WunderCameraHelper.DoRelativeZoom(this.camera, 0.5f, 1f);
+			EngineLoop.Run(70, kDeltaTime);
+			Assert.Equal(1f, this.camera.zoom, 3);
+			Assert.Equal(size, this.view.orthographicSize, 3);
+			WunderCameraHelper.DoRelativeZoom(this.camera, 2f, 1f);
+			EngineLoop.Run(70, kDeltaTime);
+			Assert.Equal(2f, this.camera.zoom, 3);
+		}
+
+		private static GameObject Child(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name);
+			if (name != "Slave")
+			{
+				child.AddComponent<RectTransform>();
+			}
+			child.transform.SetParent(parent.transform, false);
+			return child;
+		}
+
+		private static void Set(object owner, string name, object value)
+		{
+			for (Type type = owner.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					field.SetValue(owner, value);
+					return;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+	}
+}
