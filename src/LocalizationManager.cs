@@ -26,5 +26,6 @@ public class LocalizationManager : UnityAutoSingleton<LocalizationManager, Unity
 		base.InitInternal();
 
 		_server.Init();
+		_server.SetCurrentLanguage(OptionsManager.I.settings.language);
 	}
 }

@@ -8,8 +8,6 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class LocalizationTests : SaveFolderTest, System.IDisposable
 	{
-		private readonly System.Collections.Generic.List<string> registered = new System.Collections.Generic.List<string>();
-
 		private const string kMenuSheet =
 			"Key,Description,Reserved,English,French\n" +
 			"title,Title screen,,Journey,Voyage\n" +
@@ -36,13 +34,20 @@ namespace Game.Tests
 		private void Register(string path, TextAsset asset)
 		{
 			Resources.Register(path, asset);
-			this.registered.Add(path);
+		}
+
+		// The manager takes the options' language; OptionsManager listens to HardwareManager, which needs the InputManager prefab.
+		public LocalizationTests()
+		{
+			GameObject prefab = EngineLoop.CreatePrefab("InputManager");
+			prefab.AddComponent<InputManager>();
+			Resources.Register("Prefabs/Managers/InputManager", prefab);
 		}
 
 		void System.IDisposable.Dispose()
 		{
-			this.registered.ForEach(path => Resources.Register(path, null));
 			this.Dispose();
+			Resources.ClearRegistry();
 		}
 
 		private static T WithUiCulture<T>(string culture, System.Func<T> action)
@@ -100,6 +105,28 @@ namespace Game.Tests
 			Assert.Equal(2, changes);
 			server.SetCurrentLanguage(SystemLanguage.German);
 			Assert.Equal(SystemLanguage.English, server.currentLanguage);
+		}
+
+		[Fact]
+		public void TheBuildsSheetsServeTheKeysTheCodeNamesWithNothingRegistered()
+		{
+			LocalizationManager manager = WithUiCulture("en-US", () => LocalizationManager.I);
+
+			Assert.Equal("Keyboard", manager.GetString("Hardware_UseKeyboard"));
+			Assert.Equal("Player 2 uses {0}", manager.GetString("Notification_Player2_Uses"));
+		}
+
+		[Fact]
+		public void TheLanguageSavedInTheOptionsIsTheOneServedNextSession()
+		{
+			RegisterSheets("Menu", kMenuSheet);
+			SettingsData settings = WithUiCulture("en-US", () => OptionsManager.I.settings);
+			settings.language = SystemLanguage.French;
+			OptionsManager.I.Save(settings);
+
+			EngineLoop.Reset();
+			LocalizationManager manager = WithUiCulture("en-US", () => LocalizationManager.I);
+			Assert.Equal("Voyage", manager.GetString("title"));
 		}
 
 		[Theory]

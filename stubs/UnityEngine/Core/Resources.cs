@@ -1,4 +1,5 @@
-// Stand-in for the engine's Resources: there are no asset files, so the host registers the assets by path (Resources.Register or Resources.Provider); absent ones load as null.
+// Stand-in for the engine's Resources: the host registers the assets by path (Resources.Register or Resources.Provider); text files of the build's
+// Resources folder (beside the program) load as text assets; absent ones load as null.
 using System;
 using System.Collections.Generic;
 
@@ -53,7 +54,19 @@ namespace UnityEngine
 					return asset;
 				}
 			}
-			return null;
+			return Resources.LoadFile(Resources.Normalize(path), systemTypeInstance);
+		}
+
+		/// <summary>A file of the build's Resources folder (copied beside the program): a text asset, whatever its extension.</summary>
+		private static Object LoadFile(string path, Type systemTypeInstance)
+		{
+			string folder = System.IO.Path.GetDirectoryName(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path));
+			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) || !System.IO.Directory.Exists(folder))
+			{
+				return null;
+			}
+			string[] files = System.IO.Directory.GetFiles(folder, System.IO.Path.GetFileName(path) + ".*");
+			return files.Length == 0 ? null : new TextAsset(System.IO.File.ReadAllText(files[0]));
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()
