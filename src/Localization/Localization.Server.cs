@@ -94,7 +94,7 @@ namespace Localization
             set
             {
                 // Setting the same language again returns early and raises no event.
-                if (value == _currentLanguage)
+                if (value == _currentLanguage && null != _currentLanguageDictionary)
                 {
                     return;
                 }

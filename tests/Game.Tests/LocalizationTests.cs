@@ -110,7 +110,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheBuildsSheetsServeTheKeysTheCodeNamesWithNothingRegistered()
 		{
-			LocalizationManager manager = WithUiCulture("en-US", () => LocalizationManager.I);
+			// A system language the engine does not know (Unknown) is served in English.
+			LocalizationManager manager = WithUiCulture("", () => LocalizationManager.I);
 
 			Assert.Equal("Keyboard", manager.GetString("Hardware_UseKeyboard"));
 			Assert.Equal("Player 2 uses {0}", manager.GetString("Notification_Player2_Uses"));
