@@ -5,6 +5,8 @@ namespace Start
 	{
 		private static readonly Supply[] kMenuResources =
 		{
+			new Supply("Prefabs/Managers/TravelBookManager", typeof(TravelBook.TravelBookManager),
+				"_renderer._camera"),
 		};
 
 		private static readonly Supply[] kMenuScenes =
