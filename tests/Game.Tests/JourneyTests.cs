@@ -77,7 +77,7 @@ namespace Game.Tests
 				Assert.Equal(SceneName.Tutorial, controller.sceneLoader.sceneToLoad);
 
 				slots[other].Select();
-				EngineLoop.Run(60, kDeltaTime);
+				EngineLoop.RunUntil(() => false, kDeltaTime, 60); // Main asked the engine to quit: Run would run no frame.
 
 				Assert.Equal(other, SaveManager.I.activeSlotID);
 				Assert.Equal(SceneName.Intro, controller.sceneLoader.sceneToLoad);

@@ -37,7 +37,7 @@ namespace Game.Tests
 
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 				// The title waits for a button: the menu stays closed however long nobody presses one.
-				EngineLoop.Run(600, kDeltaTime);
+				EngineLoop.RunUntil(() => false, kDeltaTime, 600); // Main asked the engine to quit: Run would run no frame.
 				Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
 
 				typed.lines.Add("");
