@@ -30,6 +30,17 @@ namespace Game.Tests
 			EngineLoop.RunUntil(() => false, kDeltaTime, count);
 		}
 
+		// A thumb on a pad's first button, pressing and releasing it every other frame (inside the frame, as a device would).
+		private sealed class PadPresser : MonoBehaviour
+		{
+			public Rewired.Joystick pad;
+
+			private void FixedUpdate()
+			{
+				this.pad.SetButton(0, !this.pad.GetButton(0));
+			}
+		}
+
 		[Fact]
 		public void AnOpenMasterMenuLeftIdleGoesBackToTheTitle()
 		{
@@ -58,6 +69,34 @@ namespace Game.Tests
 				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
+		}
+
+		[Fact]
+		public void ThePadPressedAtTheTitleGoesToPlayerOneAndPlayerTwoTakesTheBestFreePadOrTheKeyboard()
+		{
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			Rewired.Joystick unknown = Rewired.ReInput.controllers.AddJoystick("Pad", Guid.NewGuid(), 2);
+			Rewired.Joystick xbox = Rewired.ReInput.controllers.AddJoystick("Xbox pad", new Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115"), 2);
+
+			// The title waits for any controller: the one pressed is player one's.
+			PadPresser presser = new GameObject("Thumb").AddComponent<PadPresser>();
+			presser.pad = unknown;
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+			Object.Destroy(presser.gameObject);
+			unknown.SetButton(0, false);
+			InputInternal.InternalInputPlayer one = InputManager.I.primaryPlayerInternal, two = InputManager.I.secondaryPlayerInternal;
+			Assert.Equal(InputType.GamepadUnknown, one.type);
+			Assert.Equal(InputType.GamepadXbox, two.type);
+			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[1]).controllers.ContainsController(xbox));
+
+			// Player two's pad unplugged: no free pad is left, so the keyboard; a pad plugged in then is taken.
+			Rewired.ReInput.controllers.RemoveJoystick(xbox);
+			Assert.Equal(InputType.Keyboard, two.type);
+			Rewired.Joystick another = Rewired.ReInput.controllers.AddJoystick("Another pad", Guid.NewGuid(), 2);
+			Assert.Equal(InputType.GamepadUnknown, two.type);
+			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[1]).controllers.ContainsController(another));
+			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[0]).controllers.ContainsController(unknown));
 		}
 	}
 }
