@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class InputTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		// Standard input as the test types it: ReadLine waits for the next typed line.
+		private sealed class TypedLines : TextReader
+		{
+			public readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+			public override string ReadLine()
+			{
+				string line;
+				return this.lines.TryTake(out line, -1) ? line : null;
+			}
+		}
+
+		// The start's Main ends by asking the engine to quit, after which EngineLoop.Run runs no frame; RunUntil still does.
+		private static void Frames(int count)
+		{
+			EngineLoop.RunUntil(() => false, kDeltaTime, count);
+		}
+
+		// A thumb on a pad's first button, pressing and releasing it every other frame (inside the frame, as a device would).
+		private sealed class PadPresser : MonoBehaviour
+		{
+			public Rewired.Joystick pad;
+
+			private void FixedUpdate()
+			{
+				this.pad.SetButton(0, !this.pad.GetButton(0));
+			}
+		}
+
+		[Fact]
+		public void AnOpenMasterMenuLeftIdleGoesBackToTheTitle()
+		{
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				typed.lines.Add("");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+
+				// Twenty idle seconds keep it open; by thirty-odd it has faded back to the title, which waits for a button.
+				Frames(20 * 60);
+				Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 15 * 60));
+				Frames(120);
+				Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
+
+				typed.lines.Add("");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
+		[Fact]
+		public void ThePadPressedAtTheTitleGoesToPlayerOneAndPlayerTwoTakesTheBestFreePadOrTheKeyboard()
+		{
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			Rewired.Joystick unknown = Rewired.ReInput.controllers.AddJoystick("Pad", Guid.NewGuid(), 2);
+			Rewired.Joystick xbox = Rewired.ReInput.controllers.AddJoystick("Xbox pad", new Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115"), 2);
+
+			// The title waits for any controller: the one pressed is player one's.
+			PadPresser presser = new GameObject("Thumb").AddComponent<PadPresser>();
+			presser.pad = unknown;
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+			Object.Destroy(presser.gameObject);
+			unknown.SetButton(0, false);
+			InputInternal.InternalInputPlayer one = InputManager.I.primaryPlayerInternal, two = InputManager.I.secondaryPlayerInternal;
+			Assert.Equal(InputType.GamepadUnknown, one.type);
+			Assert.Equal(InputType.GamepadXbox, two.type);
+			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[1]).controllers.ContainsController(xbox));
+
+			// Player two's pad unplugged: no free pad is left, so the keyboard; a pad plugged in then is taken.
+			Rewired.ReInput.controllers.RemoveJoystick(xbox);
+			Assert.Equal(InputType.Keyboard, two.type);
+			Rewired.Joystick another = Rewired.ReInput.controllers.AddJoystick("Another pad", Guid.NewGuid(), 2);
+			Assert.Equal(InputType.GamepadUnknown, two.type);
+			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[1]).controllers.ContainsController(another));
+			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[0]).controllers.ContainsController(unknown));
+		}
+	}
+}
