@@ -5,9 +5,6 @@ namespace Start
 	{
 		private static readonly Supply[] kBossResources =
 		{
-			// The travel book the boss scenes unlock photos in.
-			new Supply("Prefabs/Managers/TravelBookManager", typeof(TravelBook.TravelBookManager),
-				"_renderer._camera"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (read before kBossScenes: same file, textual order).

@@ -5,8 +5,6 @@ namespace Start
 	{
 		private static readonly Supply[] kLandingResources =
 		{
-			new Supply("Prefabs/Managers/TravelBookManager", typeof(TravelBook.TravelBookManager),
-				"_renderer._camera"),
 		};
 
 		private static readonly Supply[] kLandingScenes =
