@@ -53,6 +53,35 @@ namespace Game.Tests
 			Assert.Equal(SceneName.NFL, SceneLoadManager.I.previousSceneName);
 		}
 
+		// On the callboard of a landing reached from a race, pressing the biome's task selects it as the main quest
+		// (the slot's quest turns active); pressing it again drops it.
+		[Fact]
+		public void ATaskPressedOnTheCallboardBecomesTheMainQuest()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
+			Boot();
+			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
+			GiveTheLandingItsAssets();
+
+			SceneLoadManager.I.LoadScene(SceneName.NFL);
+			Frames(2);
+			LND_BaseTask task = ((LND_BaseTask[])Get(NFL_Manager.I, "_taskManager._tasks"))[0];
+			Assert.Equal(kFirstTask, task.questName);
+			Assert.Equal(QuestState.Unlocked, task.state);
+			Assert.False(QuestManager.I.hasMainQuest);
+
+			task.backlight.button.onClick.Invoke();
+			Assert.Equal(kFirstTask, QuestManager.I.mainQuest.questName);
+			Assert.Equal(QuestState.Active, SaveManager.I.activeSlot.questStorage.quests[kFirstTask].state);
+			Assert.Equal(QuestState.Active, task.state);
+
+			task.backlight.button.onClick.Invoke();
+			Assert.False(QuestManager.I.hasMainQuest);
+			Assert.Equal(QuestState.Unlocked, SaveManager.I.activeSlot.questStorage.quests[kFirstTask].state);
+		}
+
 		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.
 		private static void Frames(int count)
 		{

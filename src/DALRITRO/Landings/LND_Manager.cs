@@ -6,7 +6,8 @@ namespace DALRITRO.Landings
 {
 	/// <summary>
 	/// Base of the landing scene managers. On Start it captures the save slot, the managers and
-	/// where the player came from, inits the zones and runs InitLanding, then subscribes. Subclasses
+	/// where the player came from, inits the zones and the callboard's tasks and runs InitLanding,
+	/// then subscribes. Subclasses
 	/// set up their scene state there; the base offers the race start (with the task reminder
 	/// first), the pre-boss check and the travel book catch-ups.
 	/// </summary>
@@ -37,6 +38,9 @@ namespace DALRITRO.Landings
 
 		[SerializeField, Optional]
 		protected LND_TamePetManager _tamePetManager;
+
+		[SerializeField]
+		protected LND_BaseTaskManager _taskManager;
 
 #pragma warning restore CS0649
 
@@ -81,6 +85,7 @@ namespace DALRITRO.Landings
 			_carName = _saveSlot.carName.value;
 
 			_zoneManager.Init();
+			_taskManager.Init();
 			InitPetInventory();
 			InitMailbox();
 		}
