@@ -82,6 +82,48 @@ namespace Game.Tests
 			Assert.Equal(QuestState.Unlocked, SaveManager.I.activeSlot.questStorage.quests[kFirstTask].state);
 		}
 
+		// The race starter leaves for the race it was first given: the scene switches once the screen has faded (a
+		// second). A second start while it leaves, even for another race, changes nothing.
+		[Fact]
+		public void TheRaceStarterLoadsItsRaceOnceTheScreenHasFaded()
+		{
+			Boot();
+			LND_RaceStarter starter = new GameObject("RaceStarter").AddComponent<LND_RaceStarter>();
+			LND_RaceStarterPreset preset = ScriptableObject.CreateInstance<LND_RaceStarterPreset>();
+			Set(preset, "_eclipse", FadePreset());
+			Set(starter, "_preset", preset);
+			Set(starter, "_eclipse", new GameObject("Eclipse").AddComponent<UIEclipse>());
+			Set(starter, "_cameraOutPoint", new GameObject("Out").transform);
+			Set(starter, "_cameraTransform", new GameObject("Camera").transform);
+			int starts = 0;
+			Action onStarting = () => starts++;
+			LND_RaceStarter.onRaceIsStarting += onStarting;
+			try
+			{
+				starter.StartRace(SceneName.NFR);
+				starter.StartRace(SceneName.KCR);
+				Assert.Equal(1, starts);
+				Frames(30);
+				Assert.Equal(SceneName.Main, SceneLoadManager.I.currentSceneName);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name != "Master", kDeltaTime, 60));
+				Assert.Equal(SceneName.NFR.ToString(), SceneManager.GetActiveScene().name);
+				Assert.Equal(1, starts);
+			}
+			finally
+			{
+				LND_RaceStarter.onRaceIsStarting -= onStarting;
+			}
+		}
+
+		// A screen fade to black in one second, as the scenes' presets hold it.
+		private static EclipsePreset FadePreset()
+		{
+			EclipsePreset preset = ScriptableObject.CreateInstance<EclipsePreset>();
+			Set(preset, "_fragmentsMask", EclipsePreset.Fragment.To | EclipsePreset.Fragment.Duration);
+			typeof(EclipsePreset).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(preset, null);
+			return preset;
+		}
+
 		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.
 		private static void Frames(int count)
 		{
@@ -107,11 +149,9 @@ namespace Game.Tests
 						Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
 						Set(manager, "_container", Container<LND_CarContainer>("_cars", cars));
 					}
-					// The race starter's screen fade: to black in one second.
 					foreach (LND_RaceStarter starter in root.GetComponentsInChildren<LND_RaceStarter>(true))
 					{
-						Set(Get(starter, "_preset._eclipse"), "_fragmentsMask", EclipsePreset.Fragment.To | EclipsePreset.Fragment.Duration);
-						typeof(EclipsePreset).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get(starter, "_preset._eclipse"), null);
+						Set(Get(starter, "_preset"), "_eclipse", FadePreset());
 					}
 				}
 			};
