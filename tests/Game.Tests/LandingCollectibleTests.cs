@@ -1,0 +1,99 @@
+using System;
+using System.Reflection;
+using DALRITRO.Landings;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class LandingCollectibleTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		// A game started in slot 1 (first biome, 100 mushrooms).
+		public LandingCollectibleTests()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+		}
+
+		// A landing's mushroom stash, as its scene holds it: the first kick only shakes it; the next kick finds it (the
+		// slot keeps that) and pays a mushroom, and so does every kick for two seconds; then it is empty. On a later
+		// visit the found stash stays empty.
+		[Fact]
+		public void AKickedStashIsFoundOnceAndPaysAMushroomPerKickWhileItLasts()
+		{
+			LND_KickableEmptyResponseStash stash = Stash();
+			KickableMaster kickable = stash.GetComponent<KickableMaster>();
+			ParticleSystem emptyParticles = (ParticleSystem)Get(stash, "_emptyParticles");
+			MushroomStashStorage storage = SaveManager.I.activeSlot.mushroomStashStorage;
+
+			// The helper's kick reaches it as a contact would (the stash reads nothing of the kicker).
+			kickable.Kick(null);
+			Assert.Equal(100, ItemManager.I.money);
+			Assert.False(storage.isFound[BiomeName.NightForest]);
+
+			kickable.Kick(null);
+			kickable.Kick(null);
+			Assert.True(storage.isFound[BiomeName.NightForest]);
+			Assert.Equal(102, (int)SaveManager.I.activeSlot.itemStorage.money);
+			Assert.False(emptyParticles.isPlaying);
+
+			EngineLoop.Run(130, kDeltaTime);
+			kickable.Kick(null);
+			Assert.Equal(102, ItemManager.I.money);
+			Assert.True(emptyParticles.isPlaying);
+
+			// The next visit's stash of the same biome.
+			KickableMaster later = Stash().GetComponent<KickableMaster>();
+			later.Kick(null);
+			later.Kick(null);
+			Assert.Equal(102, ItemManager.I.money);
+		}
+
+		private static LND_KickableEmptyResponseStash Stash()
+		{
+			GameObject gameObject = new GameObject("Stash");
+			gameObject.SetActive(false);
+			gameObject.AddComponent<BoxCollider2D>();
+			gameObject.AddComponent<KickableMaster>();
+			LND_KickableEmptyResponseStash stash = gameObject.AddComponent<LND_KickableEmptyResponseStash>();
+			Set(stash, "_biomeName", (BiomeNameStableEnum)BiomeName.NightForest);
+			Set(stash, "_skipKickCount", 1);
+			FloatVariable duration = ScriptableObject.CreateInstance<FloatVariable>();
+			Set(duration, "_value", 2f);
+			((ISerializationCallbackReceiver)duration).OnAfterDeserialize();
+			Set(stash, "_duration", duration);
+			Set(stash, "_mushroomParticles", gameObject.AddComponent<ParticleSystem>());
+			Set(stash, "_emptyParticles", new GameObject("Empty").AddComponent<ParticleSystem>());
+			foreach (string player in new[] { "_mushroomAudioPlayer", "_emptyAudioPlayer" })
+			{
+				RandomPitchAudioClipPlayer audio = new GameObject(player).AddComponent<RandomPitchAudioClipPlayer>();
+				audio.source = audio.gameObject.AddComponent<AudioSource>();
+				Set(stash, player, audio);
+			}
+			// The scene wakes it: the kickable inits its observers.
+			gameObject.SetActive(true);
+			return stash;
+		}
+
+		private static FieldInfo Field(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					return field;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
+
+		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+	}
+}
