@@ -5,6 +5,8 @@ namespace Start
 	{
 		private static readonly Supply[] kLandingResources =
 		{
+			new Supply("Prefabs/Managers/GameUIAudioReceiver", typeof(GameUIAudioReceiver),
+				"_mixerGroup"),
 		};
 
 		private static readonly Supply[] kLandingScenes =
@@ -48,14 +50,27 @@ namespace Start
 				"_beginnerAch",
 				"_chu._animator",
 				"_chu._animControl",
-				"_chu._pullManager",
+				"_chu._pullManager._common:LND_ChuPullCommon",
 				"_chu._movableRoot",
 				"_chu._talkPoint",
 				"_chu._kickable",
 				"_repairBox._kickable",
 				"_repairBox._animator",
 				"_shopWoodcraftSign",
-				"_callboard",
+				"_callboard._canvasGroup",
+				"_taskManager:LND_TaskManager._audioContainer:LND_CallboardCommonAudioContainer._openSound",
+				"_taskManager._audioContainer._closeSound",
+				"_taskManager._audioContainer._selectSound",
+				"_taskManager._audioContainer._deselectSound",
+				"_callboard._audioContainer=_taskManager._audioContainer",
+				"_taskManager._tasks:LND_Task[1]._taskText",
+				"_taskManager._tasks:LND_Task[1]._statisticsText",
+				"_taskManager._tasks:LND_Task[1]._starImage",
+				"_taskManager._tasks:LND_Task[1]._starSpinner",
+				"_taskManager._tasks:LND_Task[1]._strikethrough._crossingPrefab",
+				"_taskManager._tasks:LND_Task[1]._strikethrough._crossingParent",
+				"_taskManager._tasks:LND_Task[1]._backlight._button+Image",
+				"_taskManager._tasks:LND_Task[1]._localizable",
 				"_callboardBody._worldBacklight=_routeHelper._callboardBacklight:WorldBacklightButton",
 				"_callboardLight._neonSign",
 				"_callboardLight._lamp._animator",
@@ -79,6 +94,7 @@ namespace Start
 				"_wolf._wolfGuide._clue._canvasGroup",
 				"_wolf._wolfGuide._clue._bubbleButton.m_TargetGraphic:Image",
 				"_wolf._wolfGuideBeforeChuchunia",
+				"_wolf._wolves:NFL_WolfHowl[1]._source",
 				"_mailboxMouse._animator",
 				"_eventContainer",
 				"_audioHelper._doorCloseSource",
