@@ -306,7 +306,7 @@ namespace Game.Tests
 			return scrollRect;
 		}
 
-		private static T Child<T>(Transform parent, string name) where T : Component
+		internal static T Child<T>(Transform parent, string name) where T : Component
 		{
 			GameObject child = new GameObject(name, typeof(RectTransform));
 			child.transform.SetParent(parent, false);
@@ -315,7 +315,7 @@ namespace Game.Tests
 
 		// The plainest value of each unset serialized field, as Supplies makes them: GameObjects and components on new
 		// children, assets made, serializable classes made, arrays empty.
-		private static T Fill<T>(T target, int depth) where T : class
+		internal static T Fill<T>(T target, int depth) where T : class
 		{
 			Transform host = (target as Component)?.transform;
 			for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
@@ -412,9 +412,9 @@ namespace Game.Tests
 			throw new MissingFieldException(name);
 		}
 
-		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
+		internal static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
 
-		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+		internal static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
 	}
 
 	internal static class ShopSceneGameObjectExtensions
