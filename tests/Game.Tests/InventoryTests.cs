@@ -21,8 +21,6 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		private readonly TextReader stdin = Console.In;
-
 		public InventoryTests()
 		{
 			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
@@ -31,9 +29,7 @@ namespace Game.Tests
 			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
-			Console.SetIn(TextReader.Null);
-			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			Boot();
 
 		}
 
@@ -41,7 +37,6 @@ namespace Game.Tests
 		{
 			base.Dispose();
 			Resources.ClearRegistry();
-			Console.SetIn(this.stdin);
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using DALRITRO.Items;
 using DALRITRO.Shops;
 using DALRITRO.Utilities;
@@ -24,7 +25,6 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 		private const int kFirstTool = 10, kSecondTool = 11, kPrize = 250;
 
-		private readonly TextReader stdin = Console.In;
 		private readonly Sprite[] arrowSprites = { Sprite(), Sprite(), Sprite(), Sprite() };
 		private readonly SimpleAchievement achievement = ScriptableObject.CreateInstance<SimpleAchievement>();
 
@@ -33,13 +33,11 @@ namespace Game.Tests
 			// A game started in slot 1 (first biome, 100 mushrooms), then the boot to the master menu.
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
-			Console.SetIn(TextReader.Null);
-			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			Boot();
 
 			// Two tools on the shop's shelves, and the UI sound player of the Resources folder.
 			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
-			Set(Get(tools, "_items"), "_list", new[] { Tool(kFirstTool, ModificatorName.Booster), Tool(kSecondTool, ModificatorName.Bat) });
+			Set(Get(tools, "_items"), "_list", new[] { Tool(kFirstTool, ModificatorName.Booster, ItemAccess.Open), Tool(kSecondTool, ModificatorName.Bat, ItemAccess.Unlocked) });
 			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
 			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
 			Set(this.achievement, "_key", "Konami");
@@ -71,7 +69,6 @@ namespace Game.Tests
 			EngineLoop.SceneContent = this.sceneContent;
 			base.Dispose();
 			Resources.ClearRegistry();
-			Console.SetIn(this.stdin);
 		}
 
 		[Fact]
@@ -79,33 +76,59 @@ namespace Game.Tests
 		{
 			ShopManager shop = EnterShop();
 
-			// One tool shelf per tool, under the tools tab, in the shop's order; the tools tab alone is open.
+			// One tool shelf per tool, under the tools tab, the one bought from on top; the tools tab alone is open.
 			ShopShelfGenerator generator = (ShopShelfGenerator)Get(shop, "_shelfGen");
 			Transform[] parents = (Transform[])Get(generator, "_parents");
 			Assert.Equal(2, parents[(int)ItemType.Tool].childCount);
 			Assert.Equal(0, parents[(int)ItemType.Gear].childCount);
 			ShopShelfTool first = parents[(int)ItemType.Tool].GetChild(0).GetComponent<ShopShelfTool>();
 			ShopShelfTool second = parents[(int)ItemType.Tool].GetChild(1).GetComponent<ShopShelfTool>();
-			Assert.Equal(new[] { kFirstTool, kSecondTool }, new[] { first.id, second.id });
+			Assert.Equal(new[] { kSecondTool, kFirstTool }, new[] { first.id, second.id });
 			Assert.Equal("30", first.shelfData.costText.text);
 			Array tabs = (Array)Get(Get(shop, "_tabSwitcher"), "_tabs");
 			Assert.True(((GameObject)Get(tabs.GetValue(0), "root")).activeSelf);
 			Assert.False(((GameObject)Get(tabs.GetValue(1), "root")).activeSelf);
 
-			// Routes: the second shelf under the first, both left to the tools tab button, the exit down to the first.
+			// Routes: the shelf still to be opened under the buy and refund pair of the first, both halves down onto
+			// it and it up to buy, both shelves left to the tools tab button, the exit down to buy, which is shown.
 			ShopInputHelper routes = (ShopInputHelper)Get(shop, "_routeHelper");
-			BaseBacklight firstOpen = first.shelfData.openBacklight, secondOpen = second.shelfData.openBacklight;
-			Assert.Same(firstOpen, secondOpen.route.up);
-			Assert.Same(secondOpen, firstOpen.route.down);
-			Assert.Same(((BaseBacklight[])Get(routes, "_tabBacklights"))[0], secondOpen.route.left);
-			Assert.Same(firstOpen, ((BaseBacklight)Get(routes, "_exitBacklight")).route.down);
-			Assert.Same(firstOpen, Get(shop.zoneManager[ZoneName.ShopMain], "_currentBacklight"));
+			BaseBacklight firstBuy = first.shelfData.buySplitBacklight, secondOpen = second.shelfData.openBacklight;
+			Assert.Same(firstBuy, secondOpen.route.up);
+			Assert.Same(secondOpen, firstBuy.route.down);
+			Assert.Same(secondOpen, first.shelfData.refundSplitBacklight.route.down);
+			BaseBacklight toolTab = ((BaseBacklight[])Get(routes, "_tabBacklights"))[0];
+			Assert.Same(toolTab, firstBuy.route.left);
+			Assert.Same(toolTab, secondOpen.route.left);
+			Assert.Same(firstBuy, ((BaseBacklight)Get(routes, "_exitBacklight")).route.down);
+			Assert.Same(firstBuy, Get(shop.zoneManager[ZoneName.ShopMain], "_currentBacklight"));
 
 			// Back leaves: the landing is loaded through SceneLoadManager, the start building its manager.
 			Press(InputAction.Back);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 60));
 			Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
 			Assert.Contains(SceneManager.GetActiveScene().GetRootGameObjects(), root => root.GetComponent<DALRITRO.Landings.NFL_Manager>() != null);
+		}
+
+		[Fact]
+		public void AShelfsBuyAndRefundButtonsTradeThroughItemManagerAndTheShelfShowsTheAmountHeld()
+		{
+			ShopManager shop = EnterShop();
+			Transform[] parents = (Transform[])Get(Get(shop, "_shelfGen"), "_parents");
+			ShopShelfData shelf = parents[(int)ItemType.Tool].GetChild(0).GetComponent<ShopShelfTool>().shelfData;
+			Assert.False(shelf.amountObject.activeSelf);
+
+			// The engine's click on the buy half: paid from the slot, the shelf shows one held.
+			shelf.buySplitBacklight.button.onClick.Invoke();
+			Assert.Equal(70, (int)SaveManager.I.activeSlot.itemStorage.money);
+			Assert.True(shelf.amountObject.activeSelf);
+			Assert.Equal("1", shelf.amountText.text);
+
+			// The refund half gives back three quarters, once; the corner goes when none is held.
+			shelf.refundSplitBacklight.button.onClick.Invoke();
+			Assert.Equal(92, (int)SaveManager.I.activeSlot.itemStorage.money);
+			Assert.False(shelf.amountObject.activeSelf);
+			shelf.refundSplitBacklight.button.onClick.Invoke();
+			Assert.Equal(92, ItemManager.I.money);
 		}
 
 		[Fact]
@@ -183,6 +206,28 @@ namespace Game.Tests
 			foreach (int action in actions)
 			{
 				this.presser.actions.Enqueue(action);
+			}
+		}
+
+		/// <summary>
+		/// Boots the start with no console input, and waits until the start's console reader has read the end of it: a
+		/// reader still to start would otherwise take the next test's console as its own.
+		/// </summary>
+		internal static void Boot()
+		{
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				Start.InputDriver driver = Object.FindObjectOfType<Start.InputDriver>();
+				Start.ConsoleInput input = (Start.ConsoleInput)typeof(Start.InputDriver).GetField("input", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(driver);
+				Assert.True(SpinWait.SpinUntil(() => input.ended, 5000));
+			}
+			finally
+			{
+				Console.SetIn(stdin);
 			}
 		}
 
@@ -382,12 +427,12 @@ namespace Game.Tests
 			return variable;
 		}
 
-		private static ToolItemPreset Tool(int id, ModificatorName name)
+		private static ToolItemPreset Tool(int id, ModificatorName name, ItemAccess access)
 		{
 			ToolItemPreset preset = ScriptableObject.CreateInstance<ToolItemPreset>();
 			Set(preset, "_id", id);
 			Set(preset, "_cost", 30);
-			Set(preset, "_access", ItemAccess.Open);
+			Set(preset, "_access", access);
 			Set(preset, "_state", ItemState.Buy);
 			Set(preset, "_modName", (ModificatorNameStableEnum)name);
 			Set(preset, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
