@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using Obstacles.BridgeInternal;
+using Obstacles.RockInternal;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceDamageTests : SaveFolderTest, IDisposable
+	{
+		public RaceDamageTests()
+		{
+			RaceStage.Open();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		/// <summary>A damager's collider as the obstacle prefab holds it: tagged Damager.</summary>
+		private static Collider2D Damager<T>(string name) where T : Component
+		{
+			GameObject gameObject = new GameObject(name);
+			gameObject.tag = "Damager";
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			return collider;
+		}
+
+		// Damagers touching the vehicle's body report to its damage handler: single ones (rocks) add a damage point
+		// each, a permanent one changes the state: the bridge cliff leaves it almost stuck, no fail; the abyss under it makes it
+		// fallen, the fail controller runs with FailType.Fallen and the switcher reloads the race scene.
+		[Fact]
+		public void SingleDamagersAddDamageAndTheAbyssFailsTheRaceBackToItsScene()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			CarManager.I.carName = CarName.Handicraft;
+			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
+			manager.worldBuilder.Init();
+			BodyTriggerController body = (BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger");
+			List<IVehicleDamager> damages = new List<IVehicleDamager>();
+			vehicle.onUsualDamage += damages.Add;
+			List<VehicleState> states = new List<VehicleState>();
+			vehicle.onStateChanged += states.Add;
+			List<FailType> fails = new List<FailType>();
+			manager.failController.onRun += fails.Add;
+
+			Collider2D rock = Damager<RockDamager>("Rock");
+			RaceStage.Send(body, "OnTriggerEnter2D", Damager<RockDamager>("Rock1"));
+			RaceStage.Send(body, "OnTriggerEnter2D", rock);
+			Assert.Equal(2, vehicle.damage);
+			Assert.Equal(2, damages.Count);
+			Assert.Same(rock.GetComponent<RockDamager>(), vehicle.lastHitDamager);
+			// An untagged collider is no damager.
+			RaceStage.Send(body, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
+			Assert.Equal(2, vehicle.damage);
+
+			RaceStage.Send(body, "OnTriggerEnter2D", Damager<BridgeCliffDamager>("Cliff"));
+			Assert.Equal(new[] { VehicleState.AlmostStuck }, states);
+			Assert.Empty(fails);
+
+			RaceStage.Send(body, "OnTriggerEnter2D", Damager<BridgeAbyssDamager>("Abyss"));
+			Assert.Equal(VehicleState.Fallen, states[states.Count - 1]);
+			Assert.Equal(new[] { FailType.Fallen }, fails);
+			Assert.Equal(2, vehicle.damage);
+
+			// After the eclipse the race scene is loaded anew: the old scene's objects are gone.
+			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 300));
+			Assert.Equal(SceneName.KCR, SceneLoadManager.I.currentSceneName);
+			Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
+		}
+	}
+}
