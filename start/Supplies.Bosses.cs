@@ -46,6 +46,8 @@ namespace Start
 				"_markerGenerator",
 				"_chuchunya",
 				"_winController._finishBushLink")),
+			new Supply(null, typeof(WFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_crowBoss._animator")),
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.kBossRaceFields,
 				"_crow._animator",
 				"_crow._damageAudio",

@@ -72,6 +72,46 @@ namespace Game.Tests
 			Assert.False(landslide.isRunning);
 		}
 
+		// WFB: the crow boss announces each attack, strikes after the announcement and, when the rider is still driving
+		// once it is over, reports a miss. Its periodic attacks wait for the intro attack to end rather than overlap it;
+		// leaving ends the attacks, and an attack cut short by leaving is no miss.
+		[Fact]
+		public void TheWinterForestCrowNeverOverlapsItsAttacksAndReportsASurvivedOneAsAMiss()
+		{
+			BossScenes.BootIntoSlot();
+			WFB_Manager manager = BossScenes.Load<WFB_Manager>(SceneName.WFB);
+			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
+			WFB.CrowBossController crow = manager.crowBoss;
+			// The attack period as the scene sets it (announcement 1.5 s, attack 2 s by default).
+			Set(crow, "_attackPeriod", new FloatRange(3f, 3f));
+			List<string> events = new List<string>();
+			crow.onFirstReveal += () => events.Add("reveal");
+			crow.onPreAttack += () => events.Add("attack@" + Mathf.RoundToInt(Time.time * 2f) / 2f);
+			crow.onWeaponMiss += () => events.Add("miss@" + Mathf.RoundToInt(Time.time * 2f) / 2f);
+			float start = Time.time;
+
+			// As WFB_Manager's intro does: the first reveal, then one attack after its delay.
+			crow.Init(vehicle);
+			crow.Run(WFB.CrowBossController.RevealType.First);
+			crow.IntroAttack(2f);
+			Assert.Equal(new[] { "reveal" }, events);
+			EngineLoop.RunUntil(() => Time.time - start >= 9.75f, kDeltaTime, 1200);
+			// Intro attack at 2 s, over at 5.5 s; the periodic one due at 3 s waits for it, and is over at 9 s.
+			Assert.Equal(new[] { "reveal", At("attack@", start + 2f), At("miss@", start + 5.5f), At("attack@", start + 5.5f), At("miss@", start + 9f) }, events);
+
+			// The next periodic attack comes 3 s later; leaving during it: no miss, and no attack after it.
+			Assert.True(EngineLoop.RunUntil(() => crow.isAttacking, kDeltaTime, 600));
+			crow.Leave();
+			EngineLoop.RunUntil(() => Time.time - start >= 25f, kDeltaTime, 1200);
+			Assert.Equal(6, events.Count);
+			Assert.StartsWith("attack@", events[5]);
+		}
+
+		private static string At(string name, float time)
+		{
+			return name + Mathf.RoundToInt(time * 2f) / 2f;
+		}
+
 		// DDB: the clash of the crow's and the mountain's beams ends in a flash or in spikes each time the rider reaches an
 		// attack trigger during a clash. From even odds, a flash makes the next attack spikes and spikes make the next a
 		// flash (the odds then come back to even): every second attack is the other kind than the one before it.
