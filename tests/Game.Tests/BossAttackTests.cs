@@ -112,6 +112,43 @@ namespace Game.Tests
 			return name + Mathf.RoundToInt(time * 2f) / 2f;
 		}
 
+		// RMB: the salt the rider's cannon fires flies at the eye boss's salt target; each shot that arrives hurts the eye,
+		// the third is the final hit, and shots after it count for nothing.
+		[Fact]
+		public void ThreeSaltShotsFinishTheEyeBossAndLaterShotsDoNotCount()
+		{
+			GameObject eyeObject = new GameObject("EyeBoss");
+			EyeBoss eye = eyeObject.AddComponent<EyeBoss>();
+			GameObject saltTarget = Child(eyeObject, "SaltTarget");
+			saltTarget.transform.position = new Vector3(4f, 2f, 0f);
+			Set(eye, "_saltTarget", saltTarget.transform);
+			Set(eye, "_animator", eyeObject.AddComponent<Animator>());
+			List<bool> hits = new List<bool>();
+			eye.onDamage += hits.Add;
+
+			GameObject vehicle = new GameObject("Vehicle");
+			CannonModificatorHolder cannon = Child(vehicle, "Cannon").AddComponent<CannonModificatorHolder>();
+			Set(cannon, "_launchPoint", Child(cannon.gameObject, "LaunchPoint").transform);
+			GameObject projectileObject = Child(vehicle, "Salt");
+			projectileObject.SetActive(false);
+			SaltProjectile salt = projectileObject.AddComponent<SaltProjectile>();
+			Set(salt, "_trailParticles", Child(projectileObject, "Trail").AddComponent<ParticleSystem>());
+			Set(salt, "_explosionParticles", Child(projectileObject, "Explosion").AddComponent<ParticleSystem>());
+			Set(salt, "_hitAudio", projectileObject.AddComponent<AudioSource>());
+			Set(salt, "_preset", ScriptableObject.CreateInstance<SaltProjectilePreset>());
+			projectileObject.SetActive(true);
+			salt.Init(cannon);
+
+			for (int shot = 1; shot <= 4; shot++)
+			{
+				salt.Launch(eye);
+				Assert.True(EngineLoop.RunUntil(() => hits.Count == Math.Min(shot, 3), kDeltaTime, 60));
+				EngineLoop.Run(30, kDeltaTime);
+				Assert.Equal(Math.Min(shot, 3), eye.damage);
+			}
+			Assert.Equal(new[] { false, false, true }, hits);
+		}
+
 		// DDB: the clash of the crow's and the mountain's beams ends in a flash or in spikes each time the rider reaches an
 		// attack trigger during a clash. From even odds, a flash makes the next attack spikes and spikes make the next a
 		// flash (the odds then come back to even): every second attack is the other kind than the one before it.
