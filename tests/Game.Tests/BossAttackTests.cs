@@ -15,8 +15,8 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 
 		// The final crow picks its next attack by weight; each run halves the attack's weight. Its yellow attack (the
-		// landslide) ends when the rider passes the final landslide, which the crow reports as a miss with that eye
-		// crying; after its pause the crow attacks again, until it is stopped.
+		// landslide) ends when the rider passes the final landslide, which the crow reports as a miss of that attack;
+		// after its pause the crow attacks again, until it is stopped.
 		[Fact]
 		public void TheFinalCrowRepeatsItsLandslideAtADecayingWeightAndReportsAPassedLandslideAsAMiss()
 		{
@@ -84,11 +84,13 @@ namespace Game.Tests
 			WFB.CrowBossController crow = manager.crowBoss;
 			// The attack period as the scene sets it (announcement 1.5 s, attack 2 s by default).
 			Set(crow, "_attackPeriod", new FloatRange(3f, 3f));
-			List<string> events = new List<string>();
-			crow.onFirstReveal += () => events.Add("reveal");
-			crow.onPreAttack += () => events.Add("attack@" + Mathf.RoundToInt(Time.time * 2f) / 2f);
-			crow.onWeaponMiss += () => events.Add("miss@" + Mathf.RoundToInt(Time.time * 2f) / 2f);
+			// Each event with its time from the reveal, to the half second.
 			float start = Time.time;
+			List<string> events = new List<string>();
+			Func<string, string> at = name => name + "@" + Mathf.RoundToInt((Time.time - start) * 2f) / 2f;
+			crow.onFirstReveal += () => events.Add("reveal");
+			crow.onPreAttack += () => events.Add(at("attack"));
+			crow.onWeaponMiss += () => events.Add(at("miss"));
 
 			// As WFB_Manager's intro does: the first reveal, then one attack after its delay.
 			crow.Init(vehicle);
@@ -97,19 +99,13 @@ namespace Game.Tests
 			Assert.Equal(new[] { "reveal" }, events);
 			EngineLoop.RunUntil(() => Time.time - start >= 9.75f, kDeltaTime, 1200);
 			// Intro attack at 2 s, over at 5.5 s; the periodic one due at 3 s waits for it, and is over at 9 s.
-			Assert.Equal(new[] { "reveal", At("attack@", start + 2f), At("miss@", start + 5.5f), At("attack@", start + 5.5f), At("miss@", start + 9f) }, events);
+			Assert.Equal(new[] { "reveal", "attack@2", "miss@5.5", "attack@5.5", "miss@9" }, events);
 
 			// The next periodic attack comes 3 s later; leaving during it: no miss, and no attack after it.
 			Assert.True(EngineLoop.RunUntil(() => crow.isAttacking, kDeltaTime, 600));
 			crow.Leave();
 			EngineLoop.RunUntil(() => Time.time - start >= 25f, kDeltaTime, 1200);
-			Assert.Equal(6, events.Count);
-			Assert.StartsWith("attack@", events[5]);
-		}
-
-		private static string At(string name, float time)
-		{
-			return name + Mathf.RoundToInt(time * 2f) / 2f;
+			Assert.Equal(new[] { "reveal", "attack@2", "miss@5.5", "attack@5.5", "miss@9", "attack@12" }, events);
 		}
 
 		// RMB: the salt the rider's cannon fires flies at the eye boss's salt target; each shot that arrives hurts the eye,
