@@ -15,8 +15,8 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 
 		// The final crow picks its next attack by weight; each run halves the attack's weight. Its yellow attack (the
-		// landslide) ends when the rider passes the final landslide, which the crow reports as a miss with that eye
-		// crying; after its pause the crow attacks again, until it is stopped.
+		// landslide) ends when the rider passes the final landslide, which the crow reports as a miss of that attack;
+		// after its pause the crow attacks again, until it is stopped.
 		[Fact]
 		public void TheFinalCrowRepeatsItsLandslideAtADecayingWeightAndReportsAPassedLandslideAsAMiss()
 		{
@@ -70,6 +70,79 @@ namespace Game.Tests
 			EngineLoop.Run(300, kDeltaTime);
 			Assert.Equal(2, preAttacks);
 			Assert.False(landslide.isRunning);
+		}
+
+		// WFB: the crow boss announces each attack, strikes after the announcement and, when the rider is still driving
+		// once it is over, reports a miss. Its periodic attacks wait for the intro attack to end rather than overlap it;
+		// leaving ends the attacks, and an attack cut short by leaving is no miss.
+		[Fact]
+		public void TheWinterForestCrowNeverOverlapsItsAttacksAndReportsASurvivedOneAsAMiss()
+		{
+			BossScenes.BootIntoSlot();
+			WFB_Manager manager = BossScenes.Load<WFB_Manager>(SceneName.WFB);
+			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
+			WFB.CrowBossController crow = manager.crowBoss;
+			// The attack period as the scene sets it (announcement 1.5 s, attack 2 s by default).
+			Set(crow, "_attackPeriod", new FloatRange(3f, 3f));
+			// Each event with its time from the reveal, to the half second.
+			float start = Time.time;
+			List<string> events = new List<string>();
+			Func<string, string> at = name => name + "@" + Mathf.RoundToInt((Time.time - start) * 2f) / 2f;
+			crow.onFirstReveal += () => events.Add("reveal");
+			crow.onPreAttack += () => events.Add(at("attack"));
+			crow.onWeaponMiss += () => events.Add(at("miss"));
+
+			// As WFB_Manager's intro does: the first reveal, then one attack after its delay.
+			crow.Init(vehicle);
+			crow.Run(WFB.CrowBossController.RevealType.First);
+			crow.IntroAttack(2f);
+			Assert.Equal(new[] { "reveal" }, events);
+			EngineLoop.RunUntil(() => Time.time - start >= 9.75f, kDeltaTime, 1200);
+			// Intro attack at 2 s, over at 5.5 s; the periodic one due at 3 s waits for it, and is over at 9 s.
+			Assert.Equal(new[] { "reveal", "attack@2", "miss@5.5", "attack@5.5", "miss@9" }, events);
+
+			// The next periodic attack comes 3 s later; leaving during it: no miss, and no attack after it.
+			Assert.True(EngineLoop.RunUntil(() => crow.isAttacking, kDeltaTime, 600));
+			crow.Leave();
+			EngineLoop.RunUntil(() => Time.time - start >= 25f, kDeltaTime, 1200);
+			Assert.Equal(new[] { "reveal", "attack@2", "miss@5.5", "attack@5.5", "miss@9", "attack@12" }, events);
+		}
+
+		// RMB: the salt the rider's cannon fires flies at the eye boss's salt target; each shot that arrives hurts the eye,
+		// the third is the final hit, and shots after it count for nothing.
+		[Fact]
+		public void ThreeSaltShotsFinishTheEyeBossAndLaterShotsDoNotCount()
+		{
+			GameObject eyeObject = new GameObject("EyeBoss");
+			EyeBoss eye = eyeObject.AddComponent<EyeBoss>();
+			GameObject saltTarget = Child(eyeObject, "SaltTarget");
+			saltTarget.transform.position = new Vector3(4f, 2f, 0f);
+			Set(eye, "_saltTarget", saltTarget.transform);
+			Set(eye, "_animator", eyeObject.AddComponent<Animator>());
+			List<bool> hits = new List<bool>();
+			eye.onDamage += hits.Add;
+
+			GameObject vehicle = new GameObject("Vehicle");
+			CannonModificatorHolder cannon = Child(vehicle, "Cannon").AddComponent<CannonModificatorHolder>();
+			Set(cannon, "_launchPoint", Child(cannon.gameObject, "LaunchPoint").transform);
+			GameObject projectileObject = Child(vehicle, "Salt");
+			projectileObject.SetActive(false);
+			SaltProjectile salt = projectileObject.AddComponent<SaltProjectile>();
+			Set(salt, "_trailParticles", Child(projectileObject, "Trail").AddComponent<ParticleSystem>());
+			Set(salt, "_explosionParticles", Child(projectileObject, "Explosion").AddComponent<ParticleSystem>());
+			Set(salt, "_hitAudio", projectileObject.AddComponent<AudioSource>());
+			Set(salt, "_preset", ScriptableObject.CreateInstance<SaltProjectilePreset>());
+			projectileObject.SetActive(true);
+			salt.Init(cannon);
+
+			for (int shot = 1; shot <= 4; shot++)
+			{
+				salt.Launch(eye);
+				Assert.True(EngineLoop.RunUntil(() => hits.Count == Math.Min(shot, 3), kDeltaTime, 60));
+				EngineLoop.Run(30, kDeltaTime);
+				Assert.Equal(Math.Min(shot, 3), eye.damage);
+			}
+			Assert.Equal(new[] { false, false, true }, hits);
 		}
 
 		// DDB: the clash of the crow's and the mountain's beams ends in a flash or in spikes each time the rider reaches an
