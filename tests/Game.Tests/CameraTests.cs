@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	using UnityEngine;
 
-	/// <summary>The WunderCamera rig as a race scene holds it (slave camera with anchors, guide, encloser) with a follower and a shaker as its late effectors.</summary>
+	/// <summary>The WunderCamera rig as a race scene holds it (slave camera with anchors, guide, encloser) with a follower and a shaker as its late effectors and the parallax as its subordinate.</summary>
 	[Collection("Engine")]
 	public class CameraTests : SaveFolderTest
 	{
@@ -16,6 +16,7 @@ namespace Game.Tests
 		private readonly WunderCamera camera;
 		private readonly WunderCameraFollower follower;
 		private readonly WunderCameraShaker shaker;
+		private readonly WunderCameraParallax parallax;
 		private readonly Camera view;
 
 		public CameraTests()
@@ -36,7 +37,10 @@ namespace Game.Tests
 			effectors.Add(this.shaker);
 			this.camera = root.AddComponent<WunderCamera>();
 			Set(this.camera, "_lateEffectors", effectors);
-			Set(this.camera, "_lateSubordinates", new WunderCamera.SubordinateList());
+			this.parallax = root.AddComponent<WunderCameraParallax>();
+			WunderCamera.SubordinateList subordinates = new WunderCamera.SubordinateList();
+			subordinates.Add(this.parallax);
+			Set(this.camera, "_lateSubordinates", subordinates);
 			root.SetActive(true);
 			EngineLoop.Step(kDeltaTime);
 		}
@@ -102,6 +106,31 @@ namespace Game.Tests
 			WunderCameraHelper.DoRelativeZoom(this.camera, 2f, 1f);
 			EngineLoop.Run(70, kDeltaTime);
 			Assert.Equal(2f, this.camera.zoom, 3);
+		}
+
+		[Fact]
+		public void AParallaxLayerMovesWithTheCameraByTheShareItDoesNotKeepToTheWorld()
+		{
+			// As a set piece registers its far layer with the race's parallax: half kept to the world across, all of it up and down.
+			WunderCameraParallaxLayer far = new GameObject("Far").AddComponent<WunderCameraParallaxLayer>();
+			far.factor = new Vector2(0.5f, 1f);
+			this.camera.parallax.Add(far);
+			Assert.Same(far, this.parallax["Far"]);
+
+			this.camera.transform.position = new Vector3(10f, 6f, 0f);
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal(new Vector3(5f, 0f, 0f), far.transform.position);
+			// A point of the layer put there now sits at x 20 once the camera has got there.
+			Assert.Equal(-5f, far.GetParallaxOffsetX(20f), 3);
+
+			// A switched-off layer stays where it is and takes up the camera's later moves only.
+			far.enabled = false;
+			this.camera.transform.position = new Vector3(30f, 6f, 0f);
+			EngineLoop.Step(kDeltaTime);
+			far.enabled = true;
+			this.camera.transform.position = new Vector3(32f, 6f, 0f);
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal(new Vector3(6f, 0f, 0f), far.transform.position);
 		}
 
 		private static GameObject Child(GameObject parent, string name)
