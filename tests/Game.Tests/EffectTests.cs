@@ -26,6 +26,7 @@ namespace Game.Tests
 			EffectConfigGroup low = EffectConfigGroup.Default;
 			low.bloom.enabled = false;
 			low.vignette.enabled = false;
+			low.chromaticAberration.fast = true;
 			low.lensFlares = false;
 			low.isPostProcessingStackEngaged = false;
 			EffectConfigGroupLevelContainer.Pair lowPair = new EffectConfigGroupLevelContainer.Pair();
@@ -72,8 +73,9 @@ namespace Game.Tests
 			Assert.True(occlusion.enabled);
 			Assert.True(Effect<Bloom>(volume).enabled.value);
 			Assert.True(Effect<Vignette>(volume).enabled.value);
+			Assert.False(Effect<PostProcessing.ChromaticShift>(volume).fastMode.value);
 
-			// The options menu applies the Low level: HDR, the stack, lens flares, bloom and vignette go off.
+			// The options menu applies the Low level: HDR, the stack, lens flares, bloom and vignette go off; the chromatic shift goes fast with the aberration.
 			SettingsData settings = OptionsManager.I.settings;
 			settings.effectsLevel = EffectsLevel.Low;
 			OptionsManager.I.Apply(settings);
@@ -82,6 +84,7 @@ namespace Game.Tests
 			Assert.False(occlusion.enabled);
 			Assert.False(Effect<Bloom>(volume).enabled.value);
 			Assert.False(Effect<Vignette>(volume).enabled.value);
+			Assert.True(Effect<PostProcessing.ChromaticShift>(volume).fastMode.value);
 
 			// Custom takes the player's own set.
 			settings.effectsLevel = EffectsLevel.Custom;
