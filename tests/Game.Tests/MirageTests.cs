@@ -171,6 +171,8 @@ namespace Game.Tests
 			Assert.True(mushrooms.enabled);
 			Assert.False(vehicle.isInvulnerable);
 			Assert.True(SaveManager.I.activeSlot.mirageStorage.puya);
+			// Seen once, the mirage is no longer possible in this slot.
+			Assert.False(mirage.trigger.isPossible);
 
 			// The flag is saved with the slot and read back in the next session.
 			EngineLoop.Reset();
