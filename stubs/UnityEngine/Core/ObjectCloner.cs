@@ -377,11 +377,14 @@ namespace UnityEngine
 			{
 				clone = RuntimeHelpers.GetUninitializedObject(type);
 			}
+			// A serializable class with serialization callbacks goes through them, as the engine's copy by serialization does.
+			(value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
 			IEnumerable<FieldInfo> fields = ObjectCloner.IsEngineType(type) ? (IEnumerable<FieldInfo>)SerializedFields.AllStateFields(type) : SerializedFields.Of(type);
 			foreach (FieldInfo field in fields)
 			{
 				field.SetValue(clone, ObjectCloner.CloneValue(field.GetValue(value), map, depth + 1));
 			}
+			(clone as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 			return clone;
 		}
 	}
