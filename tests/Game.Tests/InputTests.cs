@@ -72,7 +72,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePadPressedAtTheTitleGoesToPlayerOneAndPlayerTwoTakesTheBestFreePadOrTheKeyboard()
+		public void ThePadPressedAtTheTitleGoesToPlayerOnePlayerTwoTakesTheBestFreePadOrTheKeyboardAndRumbleFollowsTheSetting()
 		{
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
@@ -97,6 +97,16 @@ namespace Game.Tests
 			Assert.Equal(InputType.GamepadUnknown, two.type);
 			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[1]).controllers.ContainsController(another));
 			Assert.True(Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[0]).controllers.ContainsController(unknown));
+
+			// A pad taken rumbles briefly at the vibration setting's force; rumble goes to the players playing only (no co-op: player one).
+			Assert.Equal(0.64f, another.GetVibration(0), 3);
+			Frames(10);
+			SettingsData settings = OptionsManager.I.settings;
+			settings.vibrationForce = 0.5f;
+			OptionsManager.I.Apply(settings);
+			InputManager.I.VibrateAllAssigned(1f, 1f);
+			Assert.Equal(0.5f, unknown.GetVibration(0), 3);
+			Assert.Equal(0f, another.GetVibration(0));
 		}
 	}
 }
