@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using DALRITRO.Items;
@@ -21,6 +20,7 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
+		// The tools of the Resources folder and the UI sound player, then a game started in slot 1 and the boot.
 		public InventoryTests()
 		{
 			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
@@ -30,7 +30,6 @@ namespace Game.Tests
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
 			Boot();
-
 		}
 
 		public new void Dispose()
