@@ -71,6 +71,39 @@ namespace Game.Tests
 			Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster }, Draw(generator, 4));
 		}
 
+		// The assisted rules take over once the same race was restarted three times; on Hard no rule applies.
+		[Fact]
+		public void RestartsBringTheAssistedRulesAndHardDifficultyDrawsWithoutRules()
+		{
+			Set(this.profile.gameplay.assistedModificatorRules, "_isSimultaneousRuleUsed", true);
+			System.Collections.Generic.IList<string> buildScenes = EngineLoop.BuildSceneNames;
+			EngineLoop.BuildSceneNames = new List<string> { "Master", "KCR" };
+			try
+			{
+				UnityEngine.SceneManagement.SceneManager.LoadScene("Master");
+				EngineLoop.Step(1f / 60f);
+				Assert.False(AssistanceManager.I.isAssistanceRequired);
+				for (int i = 0; i < 4; i++)
+				{
+					SceneLoadManager.I.LoadScene(SceneName.KCR);
+					EngineLoop.Step(1f / 60f);
+				}
+				Assert.True(AssistanceManager.I.isAssistanceRequired);
+				(UsualModificatorGenerator generator, _) = Generator(3, 3);
+				Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Bat }, Draw(generator, 3));
+
+				GameplayData gameplay = OptionsManager.I.gameplay;
+				gameplay.slots[SaveManager.I.activeSlotID].difficulty = GameDifficulty.Hard;
+				OptionsManager.I.Apply(gameplay);
+				(generator, _) = Generator(3, 3);
+				Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster }, Draw(generator, 3));
+			}
+			finally
+			{
+				EngineLoop.BuildSceneNames = buildScenes;
+			}
+		}
+
 		// A race's stash and generator as its scene holds them, over the slot's stock of boosters and bats.
 		private static (UsualModificatorGenerator, AModificatorStash) Generator(int boosters, int bats)
 		{
