@@ -4,6 +4,7 @@
 // The frame after a press releases it; the next line is pressed on the frame after that.
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using Rewired;
@@ -29,7 +30,9 @@ namespace Start
 		public static ConsoleInput Begin()
 		{
 			ConsoleInput input = new ConsoleInput();
-			Thread reader = new Thread(input.Read);
+			// The reader keeps to the standard input of its start, whatever Console.In is set to later.
+			TextReader stdin = Console.In;
+			Thread reader = new Thread(() => input.Read(stdin));
 			reader.IsBackground = true;
 			reader.Name = "Console input";
 			reader.Start();
@@ -41,10 +44,10 @@ namespace Start
 			return input;
 		}
 
-		private void Read()
+		private void Read(TextReader stdin)
 		{
 			string line;
-			while ((line = Console.In.ReadLine()) != null)
+			while ((line = stdin.ReadLine()) != null)
 			{
 				this.lines.Enqueue(line);
 			}
