@@ -1,6 +1,6 @@
 // The build's scenes. Scenes are not written, so a scene's content is its manager: the class its name gives
-// (Master -> MasterManager, KCR -> KCR_Manager, NFL -> NFL_Manager), made on a GameObject with its serialized
-// fields set as a scene file would set them (Supplies). A scene with no manager class in the build stays empty.
+// (Master -> MasterManager, KCR -> KCR_Manager, NFL -> NFL_Manager; a few by a table), made on a GameObject with its
+// serialized fields set as a scene file would set them (Supplies). A scene with no manager class in the build stays empty.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -11,6 +11,15 @@ namespace Start
 {
 	public static class Scenes
 	{
+		// Scenes whose manager is not named after them: the biomes' shops share one manager, and two event scenes'
+		// managers carry the race-event prefix.
+		private static readonly Dictionary<string, string> kManagerNames = new Dictionary<string, string>
+		{
+			{ "NFS", "ShopManager" }, { "WFS", "ShopManager" }, { "GFS", "ShopManager" }, { "STS", "ShopManager" },
+			{ "RMS", "ShopManager" }, { "KCS", "ShopManager" }, { "DDS", "ShopManager" }, { "SWS", "ShopManager" },
+			{ "FBS", "ShopManager" }, { "GFE", "GFRE_Manager" }, { "STE", "STRE_Manager" },
+		};
+
 		/// <summary>The scene names of SceneName in declaration order, aliases skipped: the build settings.</summary>
 		public static List<string> BuildSceneNames()
 		{
@@ -38,9 +47,11 @@ namespace Start
 			{
 				types = Array.FindAll(e.Types, t => t != null);
 			}
+			string named;
+			Scenes.kManagerNames.TryGetValue(sceneName, out named);
 			foreach (Type type in types)
 			{
-				if ((type.Name == sceneName + "Manager" || type.Name == sceneName + "_Manager")
+				if ((type.Name == sceneName + "Manager" || type.Name == sceneName + "_Manager" || type.Name == named)
 					&& !type.IsAbstract && !type.ContainsGenericParameters && typeof(MonoBehaviour).IsAssignableFrom(type))
 				{
 					return type;
