@@ -12,6 +12,7 @@ namespace Start
 		private static readonly Supply[] kEventScenes =
 		{
 			// GFE: the manager's GameObject also holds the audio and fail controllers (GFRE_AudioController, GFRE_FailController).
+			// The scene name GFE does not name GFRE_Manager, so Scenes does not build it from a load (nor STE's STRE_Manager).
 			new Supply(null, typeof(GFRE_Manager),
 				"_eclipse",
 				"_startEclipsePreset",

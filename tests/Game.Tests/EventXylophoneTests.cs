@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
-	using UnityEngine.SceneManagement;
 
+	/// <summary>The glowing forest's xylophone challenge (GFRE): the rhythm game of coloured hints and keys.</summary>
 	[Collection("Engine")]
 	public class EventXylophoneTests : SaveFolderTest
 	{
