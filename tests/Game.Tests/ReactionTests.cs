@@ -14,7 +14,14 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// The race's lines in the localization sheets the Resources folder holds.
+		private readonly WheelVehicleController vehicle;
+		private readonly SimpleTextSpeechBubble bubble;
+		private readonly Text bubbleText;
+		private readonly RaceDialoguePlayer player;
+		private readonly ReactionController controller;
+		private readonly ReactionAspectHolderList aspects;
+
+		// The race's lines in the localization sheets the Resources folder holds; the reactions started as the race starts them.
 		public ReactionTests()
 		{
 			Resources.Register(Localization.Options.kFilePath, new TextAsset("{\"spreadsheets\":[\"Race\"]}"));
@@ -24,41 +31,31 @@ namespace Game.Tests
 			System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
 			LocalizationManager manager = LocalizationManager.I;
 			System.Globalization.CultureInfo.CurrentUICulture = culture;
-		}
 
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
-		}
-
-		[Fact]
-		public void AHigherPriorityReactionCutsInAndALowerOneWaitsUntilTheLineEnds()
-		{
 			// The vehicle as the race's loader leaves it (not woken here): drivers seated, horn silent.
 			GameObject vehicleObject = new GameObject("Vehicle");
 			vehicleObject.SetActive(false);
-			WheelVehicleController vehicle = vehicleObject.AddComponent<WheelVehicleController>();
+			this.vehicle = vehicleObject.AddComponent<WheelVehicleController>();
 			VehicleHornController horn = vehicleObject.AddComponent<VehicleHornController>();
 			horn.isAllowed = false;
-			Set(vehicle, "_hornController", horn);
-			Set(vehicle, "_chuDriver", vehicleObject.AddComponent<ChuDriverController>());
-			Set(vehicle, "_broDriver", vehicleObject.AddComponent<BroDriverController>());
+			Set(this.vehicle, "_hornController", horn);
+			Set(this.vehicle, "_chuDriver", vehicleObject.AddComponent<ChuDriverController>());
+			Set(this.vehicle, "_broDriver", vehicleObject.AddComponent<BroDriverController>());
 
 			// Chu and its speech bubble.
 			GameObject chuObject = new GameObject("Chu");
 			Speaker chu = chuObject.AddComponent<Speaker>();
 			Set(chu, "_speakerName", SpeakerName.Chu);
-			SimpleTextSpeechBubble bubble = chuObject.AddComponent<SimpleTextSpeechBubble>();
-			Text bubbleText = new GameObject("BubbleText").AddComponent<Text>();
-			Set(bubble, "_localizableTarget", bubbleText);
-			Set(bubble, "_positioner", Positioner());
-			chu.speechBubble = bubble;
+			this.bubble = chuObject.AddComponent<SimpleTextSpeechBubble>();
+			this.bubbleText = new GameObject("BubbleText").AddComponent<Text>();
+			Set(this.bubble, "_localizableTarget", this.bubbleText);
+			Set(this.bubble, "_positioner", Positioner());
+			chu.speechBubble = this.bubble;
 
 			// The reaction controller and its aspects.
 			GameObject root = new GameObject("Reactions");
 			root.SetActive(false);
-			RaceDialoguePlayer player = root.AddComponent<RaceDialoguePlayer>();
+			this.player = root.AddComponent<RaceDialoguePlayer>();
 			ReactionPoseDispatcher poseDispatcher = root.AddComponent<ReactionPoseDispatcher>();
 			Set(poseDispatcher, "_eventBindings", new BaseDialogEventBindingList());
 			DistanceMarkerReactionAspect markerAspect = root.AddComponent<DistanceMarkerReactionAspect>();
@@ -75,46 +72,76 @@ namespace Game.Tests
 			Set(hornAspect, "_dialogues", hornLines);
 			Set(markerAspect, "_silenceProbability", 0f);
 			Set(hornAspect, "_silenceProbability", 0f);
-			ReactionAspectHolderList aspects = new ReactionAspectHolderList();
-			aspects.Add(new ReactionAspectHolder { priority = 1, aspect = markerAspect });
-			aspects.Add(new ReactionAspectHolder { priority = 2, aspect = hornAspect });
-			ReactionController controller = root.AddComponent<ReactionController>();
-			Set(controller, "_dialoguePlayer", player);
-			Set(controller, "_poseDispatcher", poseDispatcher);
-			Set(controller, "_aspects", aspects);
+			this.aspects = new ReactionAspectHolderList();
+			this.aspects.Add(new ReactionAspectHolder { priority = 1, aspect = markerAspect });
+			this.aspects.Add(new ReactionAspectHolder { priority = 2, aspect = hornAspect });
+			this.controller = root.AddComponent<ReactionController>();
+			Set(this.controller, "_dialoguePlayer", this.player);
+			Set(this.controller, "_poseDispatcher", poseDispatcher);
+			Set(this.controller, "_aspects", this.aspects);
 			root.SetActive(true);
 			EngineLoop.Step(kDeltaTime);
 
 			// As the race manager starts it, with the vehicle loaded; the seated driver then speaks through the player.
-			controller.Init(new ReactionController.Dependency { vehicle = vehicle });
-			player.AddSpeaker(chu);
+			this.controller.Init(new ReactionController.Dependency { vehicle = this.vehicle });
+			this.player.AddSpeaker(chu);
+		}
 
-			// A marker passed: its line plays on the free player.
+		public new void Dispose()
+		{
+			base.Dispose();
+			Resources.ClearRegistry();
+		}
+
+		[Fact]
+		public void AHigherPriorityReactionCutsInAndALowerOneWaitsUntilTheLineEnds()
+		{
+			// A marker passed: its line plays on the free this.player.
 			PassMarker();
 			EngineLoop.Step(kDeltaTime);
-			Assert.Equal("Three to go!", bubbleText.text);
-			Assert.True(player.isPlaying);
+			Assert.Equal("Three to go!", this.bubbleText.text);
+			Assert.True(this.player.isPlaying);
 
 			// The horn (priority 2) cuts the marker line off.
-			vehicle.Horn();
+			this.vehicle.Horn();
 			EngineLoop.Step(kDeltaTime);
-			Assert.Equal("Beep beep!", bubbleText.text);
+			Assert.Equal("Beep beep!", this.bubbleText.text);
 
 			// A second later, another marker (priority 1) does not cut the horn line, nor does a second horn (equal priority).
 			EngineLoop.Run(60, kDeltaTime);
 			PassMarker();
-			vehicle.Horn();
+			this.vehicle.Horn();
 			EngineLoop.Step(kDeltaTime);
-			Assert.Equal("Beep beep!", bubbleText.text);
+			Assert.Equal("Beep beep!", this.bubbleText.text);
 
 			// The first horn line ends after its two seconds; the player is free and the next marker speaks again.
 			EngineLoop.Run(65, kDeltaTime);
-			Assert.False(player.isPlaying);
-			Assert.False(bubble.isShown);
+			Assert.False(this.player.isPlaying);
+			Assert.False(this.bubble.isShown);
 			PassMarker();
 			EngineLoop.Step(kDeltaTime);
-			Assert.Equal("Three to go!", bubbleText.text);
-			Assert.True(bubble.isShown);
+			Assert.Equal("Three to go!", this.bubbleText.text);
+			Assert.True(this.bubble.isShown);
+		}
+
+		[Fact]
+		public void AnAspectSwitchedOffOrAControllerDisabledPlaysNothing()
+		{
+			// The horn aspect switched off (as a mirage switches the pose aspects off): the horn stays silent, the marker still speaks.
+			this.aspects[1].aspect.enabled = false;
+			this.vehicle.Horn();
+			EngineLoop.Step(kDeltaTime);
+			Assert.False(this.player.isPlaying);
+			PassMarker();
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal("Three to go!", this.bubbleText.text);
+
+			// A disabled controller refuses every line.
+			this.player.Stop();
+			this.controller.enabled = false;
+			PassMarker();
+			EngineLoop.Step(kDeltaTime);
+			Assert.False(this.player.isPlaying);
 		}
 
 		/// <summary>The bubble's positioner on the race's overlay canvas, its frame and four arrows.</summary>
