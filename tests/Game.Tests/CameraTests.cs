@@ -28,8 +28,8 @@ namespace Game.Tests
 			this.view.orthographic = true;
 			slave.AddComponent<WunderCameraSlave>();
 			slave.AddComponent<WunderCameraAnchors>();
-			Child(root, "Guide").AddComponent<WunderCameraGuide>();
-			Child(root, "Encloser").AddComponent<WunderCameraEncloser>();
+			Child(root, "Guide", true).AddComponent<WunderCameraGuide>();
+			Child(root, "Encloser", true).AddComponent<WunderCameraEncloser>();
 			this.follower = root.AddComponent<WunderCameraFollower>();
 			this.shaker = root.AddComponent<WunderCameraShaker>();
 			WunderCamera.EffectorList effectors = new WunderCamera.EffectorList();
@@ -133,10 +133,55 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(6f, 0f, 0f), far.transform.position);
 		}
 
-		private static GameObject Child(GameObject parent, string name)
+		[Fact]
+		public void AZoneZoomsTheCameraWhileItsTriggerIsInsideUnlessTheTriggerIsRaisedToTheZonesLevel()
+		{
+			// The rig's trigger (as a race leaves it before any crash) and a zone zooming to half.
+			GameObject triggerObject = Child(this.camera.gameObject, "Trigger");
+			Collider2D triggerCollider = triggerObject.AddComponent<BoxCollider2D>();
+			WunderCameraTrigger trigger = triggerObject.AddComponent<WunderCameraTrigger>();
+			trigger.camera = this.camera;
+			trigger.level = WunderCameraHelper.TriggerLevel.NonePartly;
+			GameObject zoneObject = new GameObject("Zone");
+			zoneObject.SetActive(false);
+			zoneObject.AddComponent<BoxCollider2D>();
+			ZoomModifier zoom = zoneObject.AddComponent<ZoomModifier>();
+			Set(zoom, "_targetZoom", 0.5f);
+			Set(zoom, "_enterDuration", 0.5f);
+			Set(zoom, "_exitDuration", 0.5f);
+			WunderCameraZone zone = zoneObject.AddComponent<WunderCameraZone>();
+			WunderCameraZone.ModifierList modifiers = new WunderCameraZone.ModifierList();
+			Set(modifiers, "_list", new BaseWunderCameraModifier[] { zoom });
+			Set(zone, "_modifiers", modifiers);
+			Set(zone, "_level", (WunderCameraHelper.TriggerLevelStableEnum)WunderCameraHelper.TriggerLevel.IfNotCrashed);
+			zoneObject.SetActive(true);
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal("WunderCameraTrigger", triggerObject.tag);
+
+			Message(zone, "OnTriggerEnter2D", triggerCollider);
+			EngineLoop.Run(40, kDeltaTime);
+			Assert.Equal(0.5f, this.camera.zoom, 3);
+			Message(zone, "OnTriggerExit2D", triggerCollider);
+			EngineLoop.Run(40, kDeltaTime);
+			Assert.Equal(1f, this.camera.zoom, 3);
+
+			// After a crash the race raises the trigger to IfNotCrashed: the zone no longer takes it.
+			trigger.level = WunderCameraHelper.TriggerLevel.IfNotCrashed;
+			Message(zone, "OnTriggerEnter2D", triggerCollider);
+			EngineLoop.Run(40, kDeltaTime);
+			Assert.Equal(1f, this.camera.zoom, 3);
+		}
+
+		/// <summary>The engine's trigger message to the component.</summary>
+		private static void Message(Component target, string message, Collider2D other)
+		{
+			target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { other });
+		}
+
+		private static GameObject Child(GameObject parent, string name, bool isRect = false)
 		{
 			GameObject child = new GameObject(name);
-			if (name != "Slave")
+			if (isRect)
 			{
 				child.AddComponent<RectTransform>();
 			}
