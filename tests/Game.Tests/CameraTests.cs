@@ -88,6 +88,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheFloaterSwaysTheRenderingCameraOnceRunAndFadesOutWhenStopped()
+		{
+			// As a gate scene starts its float: the preset's sway, faded in over a second.
+			WunderCameraFloater floater = this.camera.gameObject.AddComponent<WunderCameraFloater>();
+			this.camera.AddEffector(floater);
+			WunderCameraFloaterPreset preset = ScriptableObject.CreateInstance<WunderCameraFloaterPreset>();
+			preset.amplitude = new Vector2(0f, 1f);
+			preset.frequency = new Vector2(0f, 0.5f);
+			floater.ApplyPreset(preset);
+			EngineLoop.Step(kDeltaTime);
+			float rigY = this.camera.transform.position.y;
+			Assert.Equal(rigY, this.view.transform.position.y, 3);
+
+			floater.Run(1f);
+			EngineLoop.Run(90, kDeltaTime);
+			Assert.True(Mathf.Abs(this.view.transform.position.y - rigY) > 0.5f);
+			Assert.Equal(rigY, this.camera.transform.position.y);
+
+			floater.Stop(0.5f);
+			EngineLoop.Run(40, kDeltaTime);
+			Assert.Equal(rigY, this.view.transform.position.y, 3);
+		}
+
+		[Fact]
 		public void ZoomScalesTheViewAndARelativeZoomTweensFromTheCurrentZoom()
 		{
 			float size = this.view.orthographicSize;
