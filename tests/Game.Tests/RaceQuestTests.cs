@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DALRITRO.Utilities;
 using Quests;
 using Xunit;
@@ -79,6 +80,54 @@ namespace Game.Tests
 			RaceStage.Send(berry, "OnTriggerEnter2D", taker);
 			Assert.Equal(2, quest.doneStepCount);
 			Assert.Equal(QuestState.Completed, quest.state);
+		}
+
+		// The world builder's obstacle generator gives a quest obstacle no weight while its quest is not selected: nothing
+		// is laid as the camera moves on; once the quest is selected, berries are laid on the track's path.
+		[Fact]
+		public void TheObstacleGeneratorLaysQuestObstaclesOnlyWhileTheirQuestIsSelected()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			WorldBuilder builder = manager.worldBuilder;
+			ObstacleGenerator obstacles = new GameObject("Obstacles").AddComponent<ObstacleGenerator>();
+			obstacles.transform.SetParent(builder.transform, false);
+			BlueberryQuest prefab = RaceStage.Prefab<BlueberryQuest>("Blueberry");
+			((Component)RaceStage.Get(prefab, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			RaceStage.Set(prefab, "_hintCameraZone", null);
+			ObstacleConfig config = new ObstacleConfig();
+			RaceStage.Set(config, "_obstacle", prefab);
+			RaceStage.Set(config, "_pathGenerator", builder.surfacePathGenerator);
+			RaceStage.Set(config, "_parent", obstacles.transform);
+			RaceStage.Set(config, "_poolSize", 16);
+			ObstacleConfigList configs = new ObstacleConfigList();
+			RaceStage.Set(configs, "_list", new[] { config });
+			RaceStage.Set(obstacles, "_configsList", configs);
+			RaceStage.Set(obstacles, "_periodRange", new FloatRange(5f, 5f));
+			RaceStage.Set(builder, "_obstacleGenerator", obstacles);
+			builder.Init();
+
+			manager.camera.transform.position = new Vector3(30f, 0f, 0f);
+			EngineLoop.Run(20, RaceStage.kDeltaTime);
+			Assert.Empty(obstacles.GetComponentsInChildren<BlueberryQuest>());
+
+			QuestManager.I.SelectSideQuest(QuestName.WF_Blueberries);
+			manager.camera.transform.position = new Vector3(60f, 0f, 0f);
+			EngineLoop.Run(30, RaceStage.kDeltaTime);
+			// One every period (5), on the path.
+			BlueberryQuest[] berries = obstacles.GetComponentsInChildren<BlueberryQuest>().OrderBy(b => b.transform.position.x).ToArray();
+			Assert.True(berries.Length > 1);
+			for (int i = 0; i < berries.Length; i++)
+			{
+				BlueberryQuest berry = berries[i];
+				Vector2 point = berry.transform.position;
+				if (i > 0)
+				{
+					Assert.Equal(5f, point.x - berries[i - 1].transform.position.x, 3);
+				}
+				Assert.True(builder.surfacePathGenerator.Sample(ref point, out Vector2 self, true));
+				// Lifted by its preset's offset.
+				Assert.Equal(point.y + 0.8f, berry.transform.position.y, 3);
+			}
 		}
 
 		private static WunderCameraExtra.WunderCameraZone Hint(BlueberryQuest berry)
