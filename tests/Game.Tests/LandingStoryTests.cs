@@ -116,7 +116,7 @@ namespace Game.Tests
 		}
 
 		// A screen fade to black in one second, as the scenes' presets hold it.
-		private static EclipsePreset FadePreset()
+		internal static EclipsePreset FadePreset()
 		{
 			EclipsePreset preset = ScriptableObject.CreateInstance<EclipsePreset>();
 			Set(preset, "_fragmentsMask", EclipsePreset.Fragment.To | EclipsePreset.Fragment.Duration);
@@ -125,7 +125,7 @@ namespace Game.Tests
 		}
 
 		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.
-		private static void Frames(int count)
+		internal static void Frames(int count)
 		{
 			for (int i = 0; i < count; i++)
 			{
@@ -179,7 +179,7 @@ namespace Game.Tests
 
 		// The start's scenes and Resources, with no Master scene: the game goes on in a slot already played. The menu's
 		// slot card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
-		private static void Boot()
+		internal static void Boot()
 		{
 			TextReader stdin = Console.In;
 			Console.SetIn(TextReader.Null);
@@ -226,7 +226,7 @@ namespace Game.Tests
 			return preset;
 		}
 
-		private static T Container<T>(string field, object values) where T : ScriptableObject
+		internal static T Container<T>(string field, object values) where T : ScriptableObject
 		{
 			T container = ScriptableObject.CreateInstance<T>();
 			Set(container, field, values);
@@ -254,7 +254,7 @@ namespace Game.Tests
 		}
 
 		// A dotted path of serialized fields.
-		private static object Get(object owner, string path)
+		internal static object Get(object owner, string path)
 		{
 			foreach (string name in path.Split('.'))
 			{
@@ -263,6 +263,6 @@ namespace Game.Tests
 			return owner;
 		}
 
-		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+		internal static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
 	}
 }
