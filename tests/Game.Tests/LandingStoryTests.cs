@@ -157,7 +157,7 @@ namespace Game.Tests
 			};
 		}
 
-		private static LND_CarController Car(CarName name)
+		internal static LND_CarController Car(CarName name)
 		{
 			LND_CarController car = EngineLoop.CreatePrefab("Car").AddComponent<LND_CarController>();
 			Set(car, "_carName", (CarNameStableEnum)name);

@@ -1,0 +1,105 @@
+using System;
+using DALRITRO.Landings;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using static LandingStoryTests;
+
+	[Collection("Engine")]
+	public class LandingCarTests : SaveFolderTest, IDisposable
+	{
+		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			EngineLoop.SceneContent = this.sceneContent;
+			Resources.ClearRegistry();
+		}
+
+		// Back from a race, the car is towed in while the repair box waits. Pressing the box stops the tow and the
+		// car stands broken (the box asks for repair); the next press repairs it (the box says go); the next one
+		// sends it off. Leaving the landing keeps the repaired car in the slot; three kicks break it again.
+		[Fact]
+		public void TheRepairBoxStopsTheTowRepairsTheCarAndReleasesIt()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			Boot();
+			int broken = 0, repaired = 0, goodToGo = 0;
+			Action onBroken = () => broken++, onRepair = () => repaired++, onGoodToGo = () => goodToGo++;
+			LND_CarManager.onBroken += onBroken;
+			LND_CarManager.onRepair += onRepair;
+			LND_CarManager.onGoodToGo += onGoodToGo;
+			try
+			{
+				(LND_CarManager car, LND_NeonRepairBox box) = Landing();
+				car.Init(LND_CarState.IsBeingPulled);
+				box.Init(LND_RepairBoxState.Wait);
+				Transform repairBoxParent = (Transform)Get(car, "_repairBoxParent");
+
+				box.OnPress();
+				Assert.Equal(1, broken);
+				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
+				Assert.NotNull(repairBoxParent.GetComponentInChildren<LND_CarController>());
+
+				box.OnPress();
+				Assert.Equal(1, repaired);
+				Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
+				Assert.Equal(0, goodToGo);
+
+				box.OnPress();
+				Assert.Equal(1, goodToGo);
+
+				Object.Destroy(car.gameObject);
+				Frames(1);
+				Assert.True(SaveManager.I.activeSlot.isCarRepaired);
+
+				// The next visit: the car is read as repaired; the player kicks it three times.
+				(LND_CarManager next, _) = Landing();
+				next.Init();
+				LND_CarController controller = next.GetComponentInChildren<LND_CarController>();
+				controller.OnKickEvent();
+				controller.OnKickEvent();
+				Assert.Equal(1, broken);
+				controller.OnKickEvent();
+				Assert.Equal(2, broken);
+				Object.Destroy(next.gameObject);
+				Frames(1);
+				Assert.False(SaveManager.I.activeSlot.isCarRepaired);
+			}
+			finally
+			{
+				LND_CarManager.onBroken -= onBroken;
+				LND_CarManager.onRepair -= onRepair;
+				LND_CarManager.onGoodToGo -= onGoodToGo;
+			}
+		}
+
+		// A landing's car and repair box as its scene holds them.
+		private static (LND_CarManager, LND_NeonRepairBox) Landing()
+		{
+			LND_CarManager car = new GameObject("Car").AddComponent<LND_CarManager>();
+			foreach (string point in new[] { "_chuParent", "_repairBoxParent", "_spiritParent", "_spiritStartPoint", "_spiritEndPoint" })
+			{
+				Transform transform = new GameObject(point).transform;
+				transform.SetParent(car.transform, false);
+				Set(car, point, transform);
+			}
+			Set(car, "_breakCarAch", ScriptableObject.CreateInstance<SimpleAchievement>());
+			LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
+			Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
+			Set(car, "_container", Container<LND_CarContainer>("_cars", cars));
+
+			GameObject boxObject = new GameObject("RepairBox");
+			boxObject.AddComponent<BoxCollider2D>();
+			LND_NeonRepairBox box = boxObject.AddComponent<LND_NeonRepairBox>();
+			Set(box, "_kickable", boxObject.AddComponent<KickableMaster>());
+			Set(box, "_animator", boxObject.AddComponent<Animator>());
+			return (car, box);
+		}
+	}
+}
