@@ -26,7 +26,11 @@ namespace Game.Tests
 		{
 			Resources.Register(Localization.Options.kFilePath, new TextAsset("{\"spreadsheets\":[\"Race\"]}"));
 			Resources.Register("Localization/Race", new TextAsset("Key,Description,Reserved,English\nmarker,,,Three to go!\nhorn,,,Beep beep!\n"));
-			// An English system (the server's first language is the system's).
+			// OptionsManager (the server's language) listens to HardwareManager, which needs the InputManager prefab.
+			GameObject inputPrefab = EngineLoop.CreatePrefab("InputManager");
+			inputPrefab.AddComponent<InputManager>();
+			Resources.Register("Prefabs/Managers/InputManager", inputPrefab);
+			// An English system (the options' first language is the system's).
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentUICulture;
 			System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
 			LocalizationManager manager = LocalizationManager.I;
