@@ -91,6 +91,97 @@ namespace Game.Tests
 			}
 		}
 
+		private static void SetField(object owner, string name, object value)
+		{
+			for (Type type = owner.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (field != null)
+				{
+					field.SetValue(owner, value);
+					return;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		// The menu prefab's character confirmation table under the table root, in the start's table syntax (as the prefab
+		// holds it), its input zone in the table zone pool, the journey table sharing its portrait depot, the slot
+		// portraits' buttons and the card prefab's own RectTransform; set before the menu is first made from the prefab.
+		private static void AddConfirmationTableToTheMenuPrefab()
+		{
+			GameObject prefab = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu");
+			MasterMenuController controller = Field<MasterMenuController>(prefab.GetComponent<MasterMenu>(), "_controller");
+			GameObject tableObject = new GameObject("CharacterConfirmationTable", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
+			tableObject.transform.SetParent(controller.tableRoot, false);
+			CharacterConfirmationTable table = tableObject.AddComponent<CharacterConfirmationTable>();
+			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { table, tableObject.transform, new[]
+			{
+				"_content",
+				"_cardSpawnPoint",
+				"_portraitDepot+RectTransform",
+				"_portraitDepot._portraitUpPoint",
+				"_portraitDepot._portraitDownPoint",
+				"_portraitDepot._portraitCenterPoint",
+				"_transitionEclipsePreset",
+				"_playButtonBacklight._button+Image",
+				"_inputZone:CharacterConfirmationInputZone",
+				"_inputZone._defaultRouteBacklight=_playButtonBacklight",
+			} });
+			MasterMenuBaseInputZone zone = Field<MasterMenuBaseInputZone>(table, "_inputZone");
+			SetField(zone, "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableCharacterConfirmation);
+			zone.transform.SetParent(Field<RectTransform>(controller.inputZoneManager, "_tableZonePool"), false);
+			SetField(controller.journeySelectioTable, "_portraitDepot", Field<MasterMenuPortraitDepot>(table, "_portraitDepot"));
+			foreach (UIBacklightButton portrait in controller.journeySelectioTable.GetComponentsInChildren<UIBacklightButton>(true))
+			{
+				SetField(portrait, "_button", portrait.gameObject.AddComponent<UnityEngine.UI.Button>());
+				portrait.gameObject.AddComponent<UnityEngine.UI.Image>();
+			}
+			MasterMenuSlotCardContainer cards = controller.slotCardController.cardPrefabContainer;
+			cards[SlotCardColor.Brown].gameObject.AddComponent<RectTransform>();
+		}
+
+		[Fact]
+		public void ASlotSavedInOneSessionIsContinuedInTheNextIntoItsScene()
+		{
+			// The first session: a journey begun in slot 0 and brought past the tutorial to the steppe; ending the session saves it.
+			SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
+			SaveManager.I.SelectSlot(0);
+			SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
+			SaveManager.I.activeSlot.biomeName.value = BiomeName.Steppe;
+			EngineLoop.Reset();
+
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
+			{
+				// The next session boots and the menu opens with the slot's card on its portrait.
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				AddConfirmationTableToTheMenuPrefab();
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				typed.lines.Add("");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+				MasterMenuController controller = Field<MasterMenuController>(MasterMenu.I, "_controller");
+				JourneySelectionSlot slot = Field<JourneySelectionSlot[]>(controller.journeySelectioTable, "_slots")[0];
+				Assert.NotNull(Field<MasterMenuSlotCard>(slot, "_card"));
+
+				// The slot picked goes to the confirmation table; its play button, once shown, continues the journey.
+				slot.Select();
+				CharacterConfirmationTable table = (CharacterConfirmationTable)controller.tableSlider[MasterMenuTable.Name.CharacterConfirmation];
+				UIBacklightButton play = Field<UIBacklightButton>(table, "_playButtonBacklight");
+				Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == table && play.isAccessible, kDeltaTime, 300));
+				play.Press();
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.STL && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
+				Assert.Equal(0, SaveManager.I.activeSlotID);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
 		[Fact]
 		public void TheSchedulerSendsEachTutorialStateToItsScene()
 		{
