@@ -1,15 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using UnityEngine;
 
 namespace TicTacToe
 {
 	/// <summary>
 	/// A 3x3 tic-tac-toe game: X moves first, the turn alternates, three in a line wins and a full
-	/// board without a line is a draw. Moves can be undone.
+	/// board without a line is a draw. Moves can be undone. Its moves are what is saved.
 	/// </summary>
 	[Serializable]
-	public class Game
+	public class Game : ISerializationCallbackReceiver
 	{
 		private const int kSize = 3;
 
@@ -29,13 +30,34 @@ namespace TicTacToe
 		};
 
 		private readonly Piece[,] _board = new Piece[kSize, kSize];
-		private readonly List<Move> _moves = new List<Move>(kSize * kSize);
+		[SerializeField]
+		private List<Move> _moves = new List<Move>(kSize * kSize);
 		private Piece _turn = Piece.X;
 		private bool _isGameOver;
 		private Piece _winner = Piece.None;
 		private Move[] _winRow = new Move[0];
 
 		public event Action onGameOver;
+
+		void ISerializationCallbackReceiver.OnBeforeSerialize()
+		{
+		}
+
+		// The saved moves are played again on a cleared board, which brings back the turn and the result.
+		void ISerializationCallbackReceiver.OnAfterDeserialize()
+		{
+			Move[] moves = this._moves.ToArray();
+			this._moves.Clear();
+			Array.Clear(this._board, 0, this._board.Length);
+			this._turn = Piece.X;
+			this._isGameOver = false;
+			this._winner = Piece.None;
+			this._winRow = new Move[0];
+			foreach (Move move in moves)
+			{
+				this.MakeMove(move);
+			}
+		}
 
 		/// <summary>
 		/// The cells, indexed [line, column]; the search fills and clears cells in place.

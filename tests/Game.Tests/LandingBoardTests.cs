@@ -23,8 +23,8 @@ namespace Game.Tests
 		}
 
 		// KCL's tic-tac-toe board on a new game (hard: the computer plays X and starts). Each visit the computer
-		// makes its move; the player's piece, placed by pressing a cell, is kept in the slot's board; a second press
-		// in the same visit moves that piece instead of adding one.
+		// makes its move; the player's piece, placed by pressing a cell, is kept in the slot's board (saved with the
+		// slot); a second press in the same visit moves that piece instead of adding one.
 		[Fact]
 		public void TheComputerMovesOncePerVisitAndThePlayersMoveIsKeptInTheSlot()
 		{
@@ -50,7 +50,12 @@ namespace Game.Tests
 			Assert.Equal(Piece.None, storage.game.board[free.line, free.column]);
 			Assert.Equal(Piece.O, storage.game.board[other.line, other.column]);
 
-			// The next visit: the board is read from the slot and the computer answers.
+			// The next visit, in a later session: the board is read from the saved slot and the computer answers.
+			SaveManager.I.Save(true);
+			EngineLoop.Reset();
+			Boot();
+			storage = SaveManager.I.activeSlot.xoStorage;
+			Assert.Equal(Piece.O, storage.game.board[other.line, other.column]);
 			(KCL_XOBoardManager next, _) = Board();
 			next.Init(true);
 			Assert.Equal(3, storage.game.moveCount);
