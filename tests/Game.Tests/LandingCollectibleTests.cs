@@ -12,7 +12,7 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// A game started in slot 1 (first biome, 100 mushrooms).
+		// A game started in slot 1 (first biome, 100 mushrooms, NFL's gum not yet thrown).
 		public LandingCollectibleTests()
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
@@ -51,6 +51,65 @@ namespace Game.Tests
 			later.Kick(null);
 			later.Kick(null);
 			Assert.Equal(102, ItemManager.I.money);
+		}
+
+		// NFL's gum: kicking the mouse makes it throw the gum, which lands (the slot keeps it on the ground) and is
+		// picked up once, counted with the player's gum; on later visits it stays collected.
+		[Fact]
+		public void TheMouseThrowsTheGumWhichIsPickedUpOnceAndStaysCollected()
+		{
+			SlotBiomeData.PersistentBiomeData.NF.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.nf.landing;
+			int gums = GumDataManager.I.count;
+			(NFL_Mouse mouse, NFL_Gum gum) = MouseAndGum();
+			Assert.Equal(NFL_Gum.State.Hidden, landing.gumState);
+			Assert.False(gum.gameObject.activeSelf);
+
+			// A kick on the mouse plays its throw; the animation's events land the gum.
+			mouse.OnKickEvent();
+			Assert.Equal(NFL_Gum.State.OnGround, landing.gumState);
+			Assert.False(mouse.gameObject.activeSelf);
+			Message(gum, "AnimEvent_JumpEnd");
+			Assert.True(((Collider2D)Get(gum, "_trigger")).enabled);
+
+			// The helper walks into its trigger.
+			gum.OnReceive();
+			gum.OnReceive();
+			Assert.Equal(NFL_Gum.State.Received, landing.gumState);
+			Assert.Equal(gums + 1, GumDataManager.I.count);
+
+			(NFL_Mouse later, NFL_Gum laterGum) = MouseAndGum();
+			Assert.False(laterGum.gameObject.activeSelf);
+			Assert.True(later.gameObject.activeSelf);
+			later.OnKickEvent();
+			Assert.Equal(NFL_Gum.State.Received, landing.gumState);
+			Assert.Equal(gums + 1, GumDataManager.I.count);
+		}
+
+		private static (NFL_Mouse, NFL_Gum) MouseAndGum()
+		{
+			NFL_Gum gum = new GameObject("Gum").AddComponent<NFL_Gum>();
+			Set(gum, "_animator", gum.gameObject.AddComponent<Animator>());
+			Set(gum, "_trigger", gum.gameObject.AddComponent<BoxCollider2D>());
+			Set(gum, "_splash", gum.gameObject.AddComponent<ParticleSystem>());
+			Set(gum, "_body", new GameObject("Body"));
+			Set(gum, "_receiveAudio", gum.gameObject.AddComponent<AudioSource>());
+
+			GameObject mouseObject = new GameObject("Mouse");
+			mouseObject.SetActive(false);
+			mouseObject.AddComponent<BoxCollider2D>();
+			KickableMaster kickable = mouseObject.AddComponent<KickableMaster>();
+			NFL_Mouse mouse = mouseObject.AddComponent<NFL_Mouse>();
+			Set(mouse, "_animator", mouseObject.AddComponent<Animator>());
+			Set(mouse, "_kickable", kickable);
+			Set(mouse, "_gum", gum);
+			mouseObject.SetActive(true);
+			return (mouse, gum);
+		}
+
+		// An animation event, sent as the engine's animator would.
+		private static void Message(object target, string name)
+		{
+			target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
 		}
 
 		private static LND_KickableEmptyResponseStash Stash()
