@@ -11,6 +11,7 @@ namespace Start
 				"_mixerGroup"),
 		};
 
+		// The landings' own zone manager and world zone are not among the game's classes: the intro's stand in.
 		private static readonly Supply[] kLandingScenes =
 		{
 			new Supply(null, typeof(DALRITRO.Landings.NFL_Manager),

@@ -177,8 +177,8 @@ namespace Game.Tests
 			return car;
 		}
 
-		// The start's scenes and Resources, with no Master scene: the game goes on in a slot already played. The menu's
-		// slot card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
+		// The program's start, booted to its Master scene over a slot already played (made before the call). The menu
+		// shows the slot's card: the card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
 		internal static void Boot()
 		{
 			TextReader stdin = Console.In;
