@@ -186,6 +186,11 @@ namespace Game.Tests
 			try
 			{
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				// The program's reader of standard input ends on the empty input before the console's own is given
+				// back: a reader left behind would take the lines of a later test.
+				Start.InputDriver driver = Object.FindObjectOfType<Start.InputDriver>();
+				Start.ConsoleInput input = (Start.ConsoleInput)typeof(Start.InputDriver).GetField("input", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(driver);
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => input.ended, 5000));
 			}
 			finally
 			{
