@@ -7,9 +7,8 @@ namespace DALRITRO.Landings
 	/// <summary>
 	/// Base of the landing scene managers. On Start it captures the save slot, the managers and
 	/// where the player came from, inits the zones and the callboard's tasks and runs InitLanding,
-	/// then subscribes. Subclasses
-	/// set up their scene state there; the base offers the race start (with the task reminder
-	/// first), the pre-boss check and the travel book catch-ups.
+	/// then subscribes. Subclasses set up their scene state there; the base offers the race start
+	/// (with the task reminder first), the pre-boss check and the travel book catch-ups.
 	/// </summary>
 	public abstract partial class LND_Manager<T> : BaseSceneManager<T>
 		where T : LND_Manager<T>
