@@ -177,8 +177,8 @@ namespace Game.Tests
 			return car;
 		}
 
-		// The start's scenes and Resources, with no Master scene: the game goes on in a slot already played. The menu's
-		// slot card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
+		// The program's start, booted to its Master scene over a slot already played (made before the call). The menu
+		// shows the slot's card: the card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
 		internal static void Boot()
 		{
 			TextReader stdin = Console.In;
@@ -186,6 +186,11 @@ namespace Game.Tests
 			try
 			{
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				// The program's reader of standard input ends on the empty input before the console's own is given
+				// back: a reader left behind would take the lines of a later test.
+				Start.InputDriver driver = Object.FindObjectOfType<Start.InputDriver>();
+				Start.ConsoleInput input = (Start.ConsoleInput)typeof(Start.InputDriver).GetField("input", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(driver);
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => input.ended, 5000));
 			}
 			finally
 			{
