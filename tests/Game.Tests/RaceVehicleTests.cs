@@ -88,5 +88,20 @@ namespace Game.Tests
 			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Bro).driver.vehicle);
 			Assert.Equal(0, vehicle.damage);
 		}
+
+		// The damage the slot carries from a boss win is put back on the car only in the new biome's first race.
+		[Fact]
+		public void CarriedDamageIsRestoredOnlyWhenEnteringANewBiome()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			SaveSlot slot = SaveManager.I.activeSlot;
+			slot.vehicleDamage = 1;
+
+			slot.isNewBiome = true;
+			Assert.Equal(1, Loader(manager).Load().damage);
+
+			slot.isNewBiome = false;
+			Assert.Equal(0, Loader(manager).Load().damage);
+		}
 	}
 }
