@@ -1,4 +1,5 @@
 using System;
+using DALRITRO.Utilities;
 using Race;
 using Xunit;
 
@@ -34,9 +35,9 @@ namespace Game.Tests
 		}
 
 		// The pet the slot selected (PetManager over PetServer) is the one the race's pet controller brings: the owl
-		// out of the container of owl and fox, made hidden under the controller's root; run, it shows and works.
+		// out of the container of owl and fox, made hidden under the controller's root; the horn taken, it shows and works.
 		[Fact]
-		public void TheRaceBringsTheSelectedPetHiddenUntilItRuns()
+		public void TheRaceBringsTheSelectedPetHiddenUntilTheHornCallsIt()
 		{
 			KCR_Manager manager = RaceStage.Scene();
 			CarManager.I.carName = CarName.Handicraft;
@@ -66,8 +67,23 @@ namespace Game.Tests
 			Assert.False(owl.gameObject.activeSelf);
 			Assert.False(controller.hasPetRun);
 
-			controller.Run();
+			// The horn pick-up is what calls the pet: the generator weighs its prefab while a pet waits; taken, it runs the
+			// pet, and then weighs nothing.
+			RaceStage.Set(manager, "_petController", controller);
+			HornPowerup prefab = RaceStage.Prefab<HornPowerup>("Horn");
+			((Component)RaceStage.Get(prefab, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			prefab.InitPrefab();
+			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, manager.worldBuilder.transform);
+			HornPowerup horn = (HornPowerup)pool.Pop();
+			horn.Init(hinted => { });
+			horn.OnSpawn(new Vector3(4f, 0f, 0f));
+			Assert.Equal(1f, prefab.probabilityFactor);
+			Collider2D taker = new GameObject("VehicleTaker") { tag = "CollectableTaker" }.AddComponent<BoxCollider2D>();
+			RaceStage.Set(taker.gameObject.AddComponent<VehicleCollectableTaker>(), "_vehicle", manager.vehicle);
+			RaceStage.Send(horn, "OnTriggerEnter2D", taker);
+
 			Assert.True(owl.gameObject.activeSelf);
+			Assert.Equal(0f, prefab.probabilityFactor);
 			Assert.True(controller.isPetRunning);
 			Assert.Equal(PetName.Owl, controller.lastRunningPet);
 			EngineLoop.Run(3, RaceStage.kDeltaTime);
