@@ -71,7 +71,6 @@ namespace Game.Tests
 			// pet, and then weighs nothing.
 			RaceStage.Set(manager, "_petController", controller);
 			HornPowerup prefab = RaceStage.Prefab<HornPowerup>("Horn");
-			((Component)RaceStage.Get(prefab, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
 			prefab.InitPrefab();
 			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, manager.worldBuilder.transform);
 			HornPowerup horn = (HornPowerup)pool.Pop();

@@ -35,7 +35,6 @@ namespace Game.Tests
 			RaceStage.Set(taker.gameObject.AddComponent<VehicleCollectableTaker>(), "_vehicle", vehicle);
 
 			BubblePowerup prefab = RaceStage.Prefab<BubblePowerup>("Bubble");
-			((Component)RaceStage.Get(prefab, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
 			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, manager.worldBuilder.transform);
 			BubblePowerup bubble = (BubblePowerup)pool.Pop();
 			List<bool> hints = new List<bool>();
@@ -64,6 +63,30 @@ namespace Game.Tests
 			{
 				BubblePowerup.onStateChange -= onShield;
 			}
+		}
+
+		// A mushroom the riders' taker touches pays one into the slot's money, and is spent: its collider goes off
+		// (the engine sends no more contacts); another trigger than a taker pays nothing.
+		[Fact]
+		public void AMushroomTakenPaysOneIntoTheSlotsMoney()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			UsualMushroomController prefab = RaceStage.Prefab<UsualMushroomController>("Mushroom");
+			ComponentPool<UsualMushroomController> pool = new ComponentPool<UsualMushroomController>(1, prefab, manager.worldBuilder.transform);
+			UsualMushroomController mushroom = pool.Pop();
+			mushroom.Spawn(new Vector2(2f, 1f));
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			int money = ItemManager.I.money;
+			Collider2D collider = (Collider2D)RaceStage.Get(mushroom, "_collider");
+			Assert.True(collider.enabled);
+
+			RaceStage.Send(mushroom, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
+			Assert.Equal(money, ItemManager.I.money);
+			Collider2D taker = new GameObject("Taker") { tag = "CollectableTaker" }.AddComponent<BoxCollider2D>();
+			RaceStage.Send(mushroom, "OnTriggerEnter2D", taker);
+			Assert.Equal(money + 1, ItemManager.I.money);
+			Assert.Equal(money + 1, (int)SaveManager.I.activeSlot.itemStorage.money);
+			Assert.False(collider.enabled);
 		}
 
 		private static Collider2D Rock(string name)

@@ -48,8 +48,6 @@ namespace Game.Tests
 			KCR_Manager manager = RaceStage.Scene();
 			manager.worldBuilder.Init();
 			BlueberryQuest prefab = RaceStage.Prefab<BlueberryQuest>("Blueberry");
-			((Component)RaceStage.Get(prefab, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
-			((Component)RaceStage.Get(prefab, "_hintCameraZone")).gameObject.AddComponent<BoxCollider2D>();
 			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, prefab, manager.worldBuilder.transform);
 			QuestObstaclePerformStorage performed = SaveManager.I.activeSlot.questObstaclePerformStorage;
 			Collider2D taker = new GameObject("Taker") { tag = "CollectableTaker" }.AddComponent<BoxCollider2D>();
@@ -92,7 +90,6 @@ namespace Game.Tests
 			ObstacleGenerator obstacles = new GameObject("Obstacles").AddComponent<ObstacleGenerator>();
 			obstacles.transform.SetParent(builder.transform, false);
 			BlueberryQuest prefab = RaceStage.Prefab<BlueberryQuest>("Blueberry");
-			((Component)RaceStage.Get(prefab, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
 			RaceStage.Set(prefab, "_hintCameraZone", null);
 			ObstacleConfig config = new ObstacleConfig();
 			RaceStage.Set(config, "_obstacle", prefab);
