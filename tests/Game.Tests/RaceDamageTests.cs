@@ -74,5 +74,29 @@ namespace Game.Tests
 			Assert.Equal(SceneName.KCR, SceneLoadManager.I.currentSceneName);
 			Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
 		}
+
+		// An event that takes a fail over (the gates) disables the fail controller: its listeners still hear the fail,
+		// the co-op second player is still made the first, but the race scene is not left.
+		[Fact]
+		public void ADisabledFailControllerTellsItsListenersButLeavesTheSceneAlone()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			CarManager.I.carName = CarName.Handicraft;
+			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
+			manager.worldBuilder.Init();
+			List<FailType> fails = new List<FailType>();
+			manager.failController.onPrepare += fails.Add;
+			manager.failController.onRun += fails.Add;
+			CoopManager.I.state = CoopState.Secondary;
+
+			manager.failController.enabled = false;
+			RaceStage.Send((BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", Damager<BridgeAbyssDamager>("Abyss"));
+			Assert.Equal(new[] { FailType.Fallen, FailType.Fallen }, fails);
+			Assert.Equal(CoopState.Secondary, manager.failController.lastCoopState);
+			Assert.Equal(CoopState.Primary, CoopManager.I.state);
+
+			EngineLoop.Run(300, RaceStage.kDeltaTime);
+			Assert.True(manager != null);
+		}
 	}
 }
