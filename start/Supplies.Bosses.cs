@@ -5,6 +5,8 @@ namespace Start
 	{
 		private static readonly Supply[] kBossResources =
 		{
+			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (read before kBossScenes: same file, textual order).
@@ -26,7 +28,8 @@ namespace Start
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
 			"_vehicleLoader:UsualVehicleLoader",
 			"_failController",
-			"_switcher",
+			"_switcher._config:RaceSceneSwitcherConfig._eclipsePreset",
+			"_switcher._eclipse",
 			"_weatherController",
 			"_reactionController",
 			"_projectileRoot",
@@ -42,7 +45,8 @@ namespace Start
 			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.kBossRaceFields,
 				"_markerGenerator",
 				"_chuchunya",
-				"_winController._finishBushLink")),
+				"_winController._finishBushLink",
+				"_winController._completeAchievement")),
 			new Supply(null, typeof(WFB_Manager), Supplies.With(Supplies.kBossRaceFields,
 				"_crowBoss._animator")),
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.kBossRaceFields,
