@@ -78,6 +78,21 @@ namespace Start
 				"_clash._flashController._mountain=_clash._mountain",
 				"_clash._flashController._rays",
 				"_clash._flashController._audio")),
+			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_markerGenerator",
+				"_winController._finishBushLink",
+				"_boss._animator",
+				"_boss._vortexParticles",
+				"_boss._strokesParticles",
+				"_boss._shade._shade",
+				"_boss._cameraController._cameraFollowPoint",
+				"_boss._points",
+				"_boss._attackController._rubbish",
+				"_boss._attackController._sucker._trigger._trigger:BoxCollider2D",
+				"_boss._attackController._sucker._damager._collider:BoxCollider2D",
+				"_boss._attackController._chaser._glitch._cameraGameObject",
+				"_boss._attackController._chaser._glitch._animator",
+				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
 		};
 
 		private static string[] With(string[] common, params string[] own)
