@@ -5,6 +5,8 @@ namespace Start
 	{
 		private static readonly Supply[] kBossResources =
 		{
+			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (read before kBossScenes: same file, textual order).
@@ -26,7 +28,8 @@ namespace Start
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
 			"_vehicleLoader:UsualVehicleLoader",
 			"_failController",
-			"_switcher",
+			"_switcher._config:RaceSceneSwitcherConfig._eclipsePreset",
+			"_switcher._eclipse",
 			"_weatherController",
 			"_reactionController",
 			"_projectileRoot",
@@ -42,7 +45,8 @@ namespace Start
 			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.kBossRaceFields,
 				"_markerGenerator",
 				"_chuchunya",
-				"_winController._finishBushLink")),
+				"_winController._finishBushLink",
+				"_winController._completeAchievement")),
 			new Supply(null, typeof(WFB_Manager), Supplies.With(Supplies.kBossRaceFields,
 				"_crowBoss._animator")),
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.kBossRaceFields,
@@ -74,6 +78,21 @@ namespace Start
 				"_clash._flashController._mountain=_clash._mountain",
 				"_clash._flashController._rays",
 				"_clash._flashController._audio")),
+			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_markerGenerator",
+				"_winController._finishBushLink",
+				"_boss._animator",
+				"_boss._vortexParticles",
+				"_boss._strokesParticles",
+				"_boss._shade._shade",
+				"_boss._cameraController._cameraFollowPoint",
+				"_boss._points",
+				"_boss._attackController._rubbish",
+				"_boss._attackController._sucker._trigger._trigger:BoxCollider2D",
+				"_boss._attackController._sucker._damager._collider:BoxCollider2D",
+				"_boss._attackController._chaser._glitch._cameraGameObject",
+				"_boss._attackController._chaser._glitch._animator",
+				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
 		};
 
 		private static string[] With(string[] common, params string[] own)
