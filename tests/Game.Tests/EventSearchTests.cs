@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -67,6 +68,61 @@ namespace Game.Tests
 				DDE_LockedObject.lockedObjectClicked -= onLocked;
 				Console.SetIn(stdin);
 			}
+		}
+
+		// The mummy's offers (its dialogue's MummyProposeGame event opens the choice popup): declined, the popup closes and
+		// nothing starts; offered again and accepted, the popup closes and Chu walks to the chair; sitting down (the chair
+		// animation's event) asks for the TV, which switches from its show to the game.
+		[Fact]
+		public void TheMummysGameOfferPlaysOnTheTvOnlyWhenAccepted()
+		{
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				EventScenes.Boot();
+				SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.state = DDE_SceneState.Search;
+				LoadDde();
+				DDE_Manager manager = DDE_Manager.I;
+				DDE_ChoicePopup popup = (DDE_ChoicePopup)EventScenes.Get(manager, "_choicePopup");
+				CanvasGroup window = (CanvasGroup)EventScenes.Get(popup, "_canvasGroup");
+				DDE_TV tv = (DDE_TV)EventScenes.Get(manager, "_tv");
+				Animator tvAnimator = (Animator)EventScenes.Get(tv, "_animator");
+				Transform chuBody = manager.chu.transform;
+				Transform chair = (Transform)EventScenes.Get(manager.chu, "_chuChairPoint");
+				chair.localPosition = chuBody.localPosition + new Vector3(0.5f, 0f, 0f);
+				((FloatVariable)EventScenes.Get(manager.chu, "_scriptWalkSpeed")).value = 1f;
+
+				popup.OnProposeGame();
+				Assert.Equal(1f, window.alpha);
+				Assert.True(((GameObject)EventScenes.Get(popup, "_buttonsRoot")).activeSelf);
+				((Button)EventScenes.Get(popup, "_rightButton")).onClick.Invoke();
+				EventScenes.Frames(60);
+				Assert.Equal(0f, window.alpha);
+				Assert.False(tvAnimator.GetBool(Animator.StringToHash("IsGameShowing")));
+				Assert.NotEqual(chair.localPosition.x, chuBody.localPosition.x);
+
+				popup.OnProposeGame();
+				((Button)EventScenes.Get(popup, "_leftButton")).onClick.Invoke();
+				Assert.Equal(0f, window.alpha);
+				Assert.False(tvAnimator.GetBool(Animator.StringToHash("IsGameShowing")));
+				Assert.True(EngineLoop.RunUntil(() => chuBody.localPosition.x == chair.localPosition.x, 1f / 60f, 600));
+				DDE_ChuAnimationEventHandler handler = (DDE_ChuAnimationEventHandler)EventScenes.Get(manager.chu, "_animEventHandler");
+				typeof(DDE_ChuAnimationEventHandler).GetMethod("AnimEvent_SitDownOnChair", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(handler, null);
+				Assert.True(tvAnimator.GetBool(Animator.StringToHash("IsGameShowing")));
+				Assert.False(tvAnimator.GetBool(Animator.StringToHash("IsTvShowing")));
+			}
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+		}
+
+		private static void LoadDde()
+		{
+			SceneLoadManager.I.LoadScene(SceneName.DDE);
+			Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, 1f / 60f, 10));
+			EventScenes.Frames(5);
 		}
 
 		private static T SceneObject<T>(string name) where T : DDE_SearchableObject
