@@ -1,0 +1,93 @@
+// The race's scenery obstacles (lianas, piranhas) as the obstacle generator's pool hands them out, met by the loaded race vehicle.
+using System;
+using LianasInternal;
+using PiranhasInternal;
+using Xunit;
+
+namespace Game.Tests
+{
+	using DALRITRO.Utilities;
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class WorldObstacleTests : SaveFolderTest, IDisposable
+	{
+		public WorldObstacleTests()
+		{
+			RaceStage.Open();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		/// <summary>The race scene with its vehicle loaded; the vehicle's body trigger as its prefab holds it (tagged, with a collider).</summary>
+		private static Collider2D RaceBody(out BaseVehicleController vehicle)
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			CarManager.I.carName = CarName.Handicraft;
+			vehicle = RaceVehicleTests.Loader(manager).Load();
+			manager.worldBuilder.Init();
+			BodyTriggerController body = (BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger");
+			body.tag = CompareTagConsts.kVehicleBody;
+			return body.gameObject.AddComponent<BoxCollider2D>();
+		}
+
+		// The vines take a vehicle's speed and jump while it is inside and give them back as it leaves; one that stops inside
+		// is lifted and, after the fail delay, meets the damager. An invulnerable vehicle finds the vines open.
+		[Fact]
+		public void LianasHoldTheVehicleWhileInsideAndLiftAndHitOneThatStops()
+		{
+			Collider2D body = RaceBody(out BaseVehicleController vehicle);
+			GameObject prefab = EngineLoop.CreatePrefab("Lianas");
+			LianasObstacle lianas = prefab.AddComponent<LianasObstacle>();
+			Collider2D trigger = prefab.AddComponent<BoxCollider2D>();
+			RaceStage.Set(lianas, "_triggerCollider", trigger);
+			RectTransform flowers = new GameObject("Flowers").AddComponent<RectTransform>();
+			flowers.SetParent(prefab.transform, false);
+			RaceStage.Set(lianas, "_flowersController", flowers.gameObject.AddComponent<LianasFlowersController>());
+			RaceStage.Fill(lianas, prefab.transform, 0);
+			((AreaEffector2D)RaceStage.Get(lianas, "_viscosity")).gameObject.AddComponent<BoxCollider2D>();
+			((RecyclerSlave)RaceStage.Get(lianas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			LianasDamager damager = (LianasDamager)RaceStage.Get(lianas, "_damager");
+			RaceStage.Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, lianas, new GameObject("Obstacles").transform);
+			BaseObstacle spawned = pool.Pop();
+			spawned.OnSpawn(new Vector2(10f, 0f));
+			Assert.False(((LianasDamager)RaceStage.Get(spawned, "_damager")).state);
+
+			vehicle.bodyRigidbody.velocity = new Vector2(2f, 0f);
+			float jumpFactor = vehicle.jumpFactor;
+			RaceStage.Send(spawned, "OnTriggerEnter2D", body);
+			EngineLoop.Run(90, RaceStage.kDeltaTime);
+			Assert.Equal(0f, vehicle.targetSpeedFactor);
+			Assert.Equal(0f, vehicle.jumpFactor);
+			Assert.False(vehicle.condition.isFlyable);
+
+			RaceStage.Send(spawned, "OnTriggerExit2D", body);
+			Assert.Equal(jumpFactor, vehicle.jumpFactor);
+			Assert.True(vehicle.condition.isFlyable);
+			EngineLoop.Run(90, RaceStage.kDeltaTime);
+			Assert.Equal(1f, vehicle.targetSpeedFactor);
+
+			// Stopped inside: lifted (no control, no riding) after the pull delay, the damager armed after the fail delay.
+			RaceStage.Send(spawned, "OnTriggerEnter2D", body);
+			vehicle.bodyRigidbody.velocity = Vector2.zero;
+			LianasDamager spawnedDamager = (LianasDamager)RaceStage.Get(spawned, "_damager");
+			EngineLoop.RunUntil(() => spawnedDamager.state, RaceStage.kDeltaTime, 120);
+			Assert.True(spawnedDamager.state);
+			Assert.False(vehicle.condition.isControllable);
+			Assert.False(vehicle.condition.isRidable);
+
+			// An invulnerable vehicle in the outer trigger opens the capture trigger and the viscosity.
+			vehicle.isInvulnerable = true;
+			LianasVehicleTrigger vehicleTrigger = (LianasVehicleTrigger)RaceStage.Get(spawned, "_vehicleTrigger");
+			RaceStage.Send(vehicleTrigger, "OnTriggerEnter2D", body);
+			RaceStage.Send(vehicleTrigger, "OnTriggerStay2D", body);
+			Assert.False(((Collider2D)RaceStage.Get(spawned, "_triggerCollider")).enabled);
+			Assert.False(((AreaEffector2D)RaceStage.Get(spawned, "_viscosity")).GetComponent<Collider2D>().enabled);
+		}
+	}
+}
