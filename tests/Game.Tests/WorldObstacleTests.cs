@@ -89,5 +89,43 @@ namespace Game.Tests
 			Assert.False(((Collider2D)RaceStage.Get(spawned, "_triggerCollider")).enabled);
 			Assert.False(((AreaEffector2D)RaceStage.Get(spawned, "_viscosity")).GetComponent<Collider2D>().enabled);
 		}
+
+		// Each spawn arms the piranhas: the body entering their trigger sets them running and spends the trigger, the first
+		// bite spends the damager; the next spawn of the pooled obstacle arms both again.
+		[Fact]
+		public void PiranhasAreArmedOnEachSpawnAndSpentByTheVehicle()
+		{
+			Collider2D body = RaceBody(out _);
+			GameObject prefab = EngineLoop.CreatePrefab("Piranhas");
+			PiranhasObstacle piranhas = prefab.AddComponent<PiranhasObstacle>();
+			RaceStage.Fill(piranhas, prefab.transform, 0);
+			// The surface asset's slopes down into the pond and up out of it.
+			PiranhasSurfaceGenerator surface = (PiranhasSurfaceGenerator)RaceStage.Get(piranhas, "_segmentGenerator");
+			RaceStage.Set(RaceStage.Get(surface, "_topSegment"), "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, -0.5f) } });
+			RaceStage.Set(RaceStage.Get(surface, "_bottomSegment"), "_path", new[] { new BezierCurve { p0 = new Vector2(0f, -0.5f), p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, 0f) } });
+			((RecyclerSlave)RaceStage.Get(piranhas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			foreach (Component part in new[] { (Component)RaceStage.Get(piranhas, "_damager"), (Component)RaceStage.Get(piranhas, "_trigger") })
+			{
+				RaceStage.Set(part, part is PiranhasDamager ? "_collider" : "_trigger", part.gameObject.AddComponent<BoxCollider2D>());
+			}
+			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, piranhas, new GameObject("Obstacles").transform);
+			BaseObstacle spawned = pool.Pop();
+			PiranhasDamager damager = (PiranhasDamager)RaceStage.Get(spawned, "_damager");
+			PiranhasVehicleTrigger trigger = (PiranhasVehicleTrigger)RaceStage.Get(spawned, "_trigger");
+			spawned.OnSpawn(new Vector2(10f, 0f));
+			Assert.True(damager.state && trigger.state);
+
+			RaceStage.Send(trigger, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
+			Assert.True(trigger.state);
+			RaceStage.Send(trigger, "OnTriggerEnter2D", body);
+			RaceStage.Send(damager, "OnTriggerEnter2D", body);
+			Assert.False(trigger.state);
+			Assert.False(damager.state);
+
+			spawned.Recycle();
+			Assert.Same(spawned, pool.Pop());
+			spawned.OnSpawn(new Vector2(30f, 0f));
+			Assert.True(damager.state && trigger.state);
+		}
 	}
 }
