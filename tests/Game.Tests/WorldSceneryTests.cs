@@ -1,10 +1,13 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using HillInternal;
+using HutsInternal;
 using Xunit;
 
 namespace Game.Tests
 {
+	using DALRITRO.Utilities;
 	using UnityEngine;
 
 	/// <summary>A hill's engine triggers as the HillObstacle prefab holds them, and a vehicle riding with its engine on.</summary>
@@ -65,6 +68,51 @@ namespace Game.Tests
 			EngineLoop.Run(120, kDeltaTime);
 			Assert.Equal(1.8f, vehicle.normalSpeed);
 			Assert.Equal(vehicle.normalSpeed, vehicle.targetSpeed, 3);
+		}
+
+		// A hut from the environment generator's pool shows one module of each group (the hidden ones too) at its spawn point,
+		// and another one of each group at its next spawn.
+		[Fact]
+		public void EachHutSpawnShowsOneOtherModuleOfEachGroup()
+		{
+			GameObject prefab = EngineLoop.CreatePrefab("Hut");
+			Hut hut = prefab.AddComponent<Hut>();
+			Transform[] groups = new Transform[2];
+			for (int g = 0; g < groups.Length; g++)
+			{
+				groups[g] = new GameObject("Group" + g).AddComponent<HutModuleGroup>().transform;
+				groups[g].SetParent(prefab.transform, false);
+				for (int m = 0; m < 3; m++)
+				{
+					GameObject module = new GameObject("Module" + m);
+					module.AddComponent<HutModule>();
+					module.transform.SetParent(groups[g], false);
+					module.SetActive(false);
+				}
+			}
+			groups[1].gameObject.SetActive(false);
+			ComponentPool<EnvironmentItem> pool = new ComponentPool<EnvironmentItem>(1, hut, new GameObject("Environment").transform);
+
+			EnvironmentItem spawned = pool.Pop();
+			spawned.OnSpawn(new Vector3(12f, 1f, 0f), null);
+			Assert.Equal(new Vector3(12f, 1f, 0f), spawned.transform.position);
+			int[] shown = Shown(spawned);
+			spawned.Recycle();
+			Assert.Same(spawned, pool.Pop());
+			spawned.OnSpawn(new Vector3(40f, 1f, 0f), null);
+			int[] next = Shown(spawned);
+			Assert.All(Enumerable.Range(0, 2), g => Assert.NotEqual(shown[g], next[g]));
+		}
+
+		/// <summary>The module each group of the hut shows; exactly one per group.</summary>
+		private static int[] Shown(Component hut)
+		{
+			return hut.GetComponentsInChildren<HutModuleGroup>(true).Select(group =>
+			{
+				HutModule[] modules = group.GetComponentsInChildren<HutModule>(true);
+				Assert.Single(modules, module => module.gameObject.activeSelf);
+				return Array.FindIndex(modules, module => module.gameObject.activeSelf);
+			}).ToArray();
 		}
 
 		/// <summary>The engine's trigger message to the component.</summary>
