@@ -1,5 +1,8 @@
-// The race's scenery obstacles (lianas, piranhas) as the obstacle generator's pool hands them out, met by the loaded race vehicle.
+// The race's scenery obstacles (lianas, piranhas) as the obstacle generator's pool hands them out, met by the loaded race vehicle,
+// and the gangway fence as the environment generator's pool hands it out over the race track.
 using System;
+using System.Linq;
+using GangwayFenceInternal;
 using LianasInternal;
 using PiranhasInternal;
 using Xunit;
@@ -126,6 +129,63 @@ namespace Game.Tests
 			Assert.Same(spawned, pool.Pop());
 			spawned.OnSpawn(new Vector2(30f, 0f));
 			Assert.True(damager.state && trigger.state);
+		}
+
+		// A spawned fence sets its stakes on the track only as the world moment passes them, a lath joining every second
+		// stake to the one two back; pushed to the pool it gives back every stake and lath, and its next spawn starts anew.
+		[Fact]
+		public void AGangwayFenceRisesAsTheMomentReachesItAndClearsWhenPushed()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			WorldBuilder builder = manager.worldBuilder;
+			builder.Init();
+			GameObject prefab = EngineLoop.CreatePrefab("GangwayFence");
+			GangwayFenceProxy fence = prefab.AddComponent<GangwayFenceProxy>();
+			GangwayFencePreset preset = ScriptableObject.CreateInstance<GangwayFencePreset>();
+			RaceStage.Set(preset, "_lengthRange", new FloatRange(3f, 3f));
+			RaceStage.Set(preset, "_stakePrefab", RaceStage.Prefab<GangwayFenceStake>("Stake"));
+			RaceStage.Set(preset, "_lathPrefab", RaceStage.Prefab<GangwayFenceLath>("Lath"));
+			RaceStage.Fill(preset, prefab.transform, 1);
+			RaceStage.Set(fence, "_preset", preset);
+			RaceStage.Fill(fence, prefab.transform, 0);
+			((RecyclerSlave)RaceStage.Get(fence, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			ComponentPool<EnvironmentItem> pool = new ComponentPool<EnvironmentItem>(1, fence, new GameObject("Environment").transform);
+
+			EnvironmentItem spawned = pool.Pop();
+			spawned.OnSpawn(new Vector3(10f, 0f, 0f), builder.surfacePathGenerator);
+			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			Assert.Empty(Shown<GangwayFenceStake>(spawned));
+
+			// Moment 12: the stakes up to x 11 stand (3 / 31 apart), on the track or dug into it; laths at stakes 2, 4, ... 10.
+			manager.camera.transform.position = new Vector3(10f, 0f, 0f);
+			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			GangwayFenceStake[] stakes = Shown<GangwayFenceStake>(spawned);
+			Assert.Equal(11, stakes.Length);
+			Assert.Equal(5, Shown<GangwayFenceLath>(spawned).Length);
+			foreach (GangwayFenceStake stake in stakes)
+			{
+				Vector2 ground = new Vector2(stake.point.x, 0f);
+				builder.surfacePathGenerator.SampleDeep(ref ground, true);
+				Assert.InRange(stake.point.y, ground.y - 0.4f, ground.y);
+			}
+			manager.camera.transform.position = new Vector3(20f, 0f, 0f);
+			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			Assert.Equal(31, Shown<GangwayFenceStake>(spawned).Length);
+			Assert.Equal(15, Shown<GangwayFenceLath>(spawned).Length);
+
+			spawned.Recycle();
+			Assert.Empty(Shown<GangwayFenceStake>(spawned));
+			Assert.Empty(Shown<GangwayFenceLath>(spawned));
+			Assert.Same(spawned, pool.Pop());
+			spawned.OnSpawn(new Vector3(30f, 0f, 0f), builder.surfacePathGenerator);
+			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			Assert.Empty(Shown<GangwayFenceStake>(spawned));
+		}
+
+		/// <summary>The fence's parts out of their pools.</summary>
+		private static T[] Shown<T>(Component fence) where T : Component
+		{
+			return fence.GetComponentsInChildren<T>(true).Where(part => part.gameObject.activeSelf).ToArray();
 		}
 	}
 }
