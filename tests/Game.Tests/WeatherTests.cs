@@ -65,6 +65,78 @@ namespace Game.Tests
 			Assert.Empty(storage.lastWeatherTypes);
 		}
 
+		// The rain a race begins (as the rainy power-up does through the controller) plays its drops, fading their emission in,
+		// flashes its lightning and tells its listeners; ended, it tells them, fades the drops out and stops emitting.
+		[Fact]
+		public void BegunRainFadesInWithLightningAndEndedRainFadesOut()
+		{
+			GameObject rainObject = EngineLoop.CreatePrefab("Rain");
+			Rain rainPrefab = rainObject.AddComponent<Rain>();
+			ParticleSystem drops = new GameObject("Drops").AddComponent<ParticleSystem>();
+			drops.transform.SetParent(rainObject.transform, false);
+			SetField(rainPrefab, "_particles", drops);
+			GameObject pin = new GameObject("Pin");
+			pin.transform.SetParent(rainObject.transform, false);
+			SetField(rainPrefab, "_particlesPin", pin.AddComponent<WunderCameraExtra.WunderCameraAnchorPin>());
+			GameObject flashObject = new GameObject("Flash");
+			flashObject.transform.SetParent(rainObject.transform, false);
+			SetField(rainPrefab, "_flash", flashObject);
+			SetField(rainPrefab, "_preset", ScriptableObject.CreateInstance<RainWeatherPreset>());
+			WeatherConfig config = new WeatherConfig();
+			SetField(config, "_prefabs", new BaseWeather[] { rainPrefab });
+			WeatherConfigList configs = new WeatherConfigList();
+			SetField(configs, "_list", new[] { config });
+			WeatherContainer container = ScriptableObject.CreateInstance<WeatherContainer>();
+			SetField(container, "_configs", configs);
+
+			// The race's camera rig (the drops are pinned to it) and its weather controller, starting with no weather.
+			GameObject cameraObject = new GameObject("WunderCamera");
+			cameraObject.SetActive(false);
+			GameObject slave = new GameObject("Slave");
+			slave.transform.SetParent(cameraObject.transform, false);
+			slave.AddComponent<Camera>().orthographic = true;
+			slave.AddComponent<WunderCameraSlave>();
+			slave.AddComponent<WunderCameraAnchors>();
+			WunderCamera camera = cameraObject.AddComponent<WunderCamera>();
+			SetField(camera, "_lateEffectors", new WunderCamera.EffectorList());
+			SetField(camera, "_lateSubordinates", new WunderCamera.SubordinateList());
+			cameraObject.SetActive(true);
+			GameObject go = new GameObject("Weather");
+			go.SetActive(false);
+			WeatherController controller = go.AddComponent<WeatherController>();
+			SetField(controller, "_camera", camera);
+			SetField(controller, "_container", container);
+			SetField(controller, "_root", go.transform);
+			SetField(controller, "_startMode", (StartModeStableEnum)StartMode.Manual);
+			go.SetActive(true);
+			EngineLoop.Step(kDeltaTime);
+			Rain rain = (Rain)controller.Get(WeatherType.Rain);
+			ParticleSystem particles = rain.GetComponentInChildren<ParticleSystem>();
+			GameObject flash = rain.transform.Find("Flash").gameObject;
+			System.Collections.Generic.List<bool> changes = new System.Collections.Generic.List<bool>();
+			rain.onStateChange += changes.Add;
+			Assert.False(rain.state || particles.isPlaying);
+
+			Assert.True(controller.Begin(WeatherType.Rain));
+			Assert.False(controller.Begin(WeatherType.Rain));
+			Assert.True(particles.isEmitting);
+			Assert.Equal(0f, particles.emission.rateOverTime.constant);
+			Assert.True(EngineLoop.RunUntil(() => flash.activeSelf, kDeltaTime, 60));
+			Assert.True(EngineLoop.RunUntil(() => !flash.activeSelf, kDeltaTime, 12));
+			EngineLoop.Run(120, kDeltaTime);
+			Assert.Equal(10f, particles.emission.rateOverTime.constant);
+
+			Assert.True(controller.End(WeatherType.Rain));
+			Assert.False(rain.state);
+			EngineLoop.Run(60, kDeltaTime);
+			Assert.True(particles.isEmitting);
+			Assert.InRange(particles.emission.rateOverTime.constant, 0.1f, 9.9f);
+			EngineLoop.Run(70, kDeltaTime);
+			Assert.Equal(0f, particles.emission.rateOverTime.constant);
+			Assert.False(particles.isEmitting);
+			Assert.Equal(new[] { true, false }, changes);
+		}
+
 		/// <summary>A fresh scene object holding the controller, a day part handler and a Cloudy prefab under one config; Awake then one frame for Start.</summary>
 		private static (WeatherController, BaseDayPartHandler) StartScene(StartMode mode)
 		{
