@@ -1,7 +1,8 @@
 // The race's scenery obstacles (lianas, piranhas) as the obstacle generator's pool hands them out, met by the loaded race vehicle,
-// and the gangway fence as the environment generator's pool hands it out over the race track.
+// and the gangway fence and cavern chambers as the environment generators' pools hand them out over the race track.
 using System;
 using System.Linq;
+using Caverns;
 using GangwayFenceInternal;
 using LianasInternal;
 using PiranhasInternal;
@@ -180,6 +181,58 @@ namespace Game.Tests
 			spawned.OnSpawn(new Vector3(30f, 0f, 0f), builder.surfacePathGenerator);
 			EngineLoop.Run(2, RaceStage.kDeltaTime);
 			Assert.Empty(Shown<GangwayFenceStake>(spawned));
+		}
+
+		// The scene's cavern manager gives each parallax layer its pools of holes; a chamber spawned on the track takes one hole
+		// from each layer, sized on its own scale, and gives them back when pushed to its pool.
+		[Fact]
+		public void ACavernChamberTakesAHoleOnEachLayerAndGivesThemBack()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			WorldBuilder builder = manager.worldBuilder;
+			builder.Init();
+			WunderCameraExtra.WunderCameraParallax parallax = manager.camera.gameObject.AddComponent<WunderCameraExtra.WunderCameraParallax>();
+			manager.camera.AddSubordinate(parallax);
+			GameObject prefab = EngineLoop.CreatePrefab("Hole");
+			prefab.AddComponent<MeshFilter>();
+			prefab.AddComponent<MeshRenderer>();
+			prefab.AddComponent<CavernHole>();
+			LayerArray layers = new LayerArray();
+			Layer[] list = new Layer[2];
+			Transform[] layerRoots = new Transform[2];
+			for (int i = 0; i < list.Length; i++)
+			{
+				WunderCameraExtra.WunderCameraParallaxLayer parallaxLayer = new GameObject("Layer" + i).AddComponent<WunderCameraExtra.WunderCameraParallaxLayer>();
+				parallaxLayer.factor = new Vector2(1f - 0.5f * i, 1f);
+				parallax.Add(parallaxLayer);
+				layerRoots[i] = parallaxLayer.transform;
+				list[i] = new Layer();
+				RaceStage.Set(list[i], "_parallaxLayer", parallaxLayer);
+				RaceStage.Set(list[i], "_holePrefabs", new[] { prefab.GetComponent<CavernHole>() });
+				RaceStage.Set(list[i], "_splitPrefabs", new[] { RaceStage.Prefab<CavernSplit>("Split") });
+			}
+			RaceStage.Set(layers, "_list", list);
+			GameObject cavernObject = new GameObject("CavernManager");
+			cavernObject.SetActive(false);
+			CavernManager caverns = cavernObject.AddComponent<CavernManager>();
+			RaceStage.Set(caverns, "_masterPathGenerator", builder.surfacePathGenerator);
+			RaceStage.Set(caverns, "_preset", ScriptableObject.CreateInstance<CavernsPreset>());
+			RaceStage.Set(caverns, "_layers", layers);
+			cavernObject.SetActive(true);
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			ComponentPool<BaseEnvironmentSurfaceSlice> pool = new ComponentPool<BaseEnvironmentSurfaceSlice>(1, RaceStage.Prefab<CavernChamber>("Chamber"), new GameObject("Chambers").transform);
+
+			BaseEnvironmentSurfaceSlice chamber = pool.Pop();
+			chamber.OnSpawn(new Vector2(20f, 0f));
+			Assert.InRange(chamber.offset, 1.8f, 2.2f);
+			foreach (Transform root in layerRoots)
+			{
+				CavernHole hole = Assert.Single(Shown<CavernHole>(root));
+				Assert.NotEqual(Vector3.one, hole.transform.localScale);
+			}
+
+			chamber.PushToPool();
+			Assert.All(layerRoots, root => Assert.Empty(Shown<CavernHole>(root)));
 		}
 
 		/// <summary>The fence's parts out of their pools.</summary>
