@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using Xunit;
 
@@ -11,18 +10,6 @@ namespace Game.Tests
 	public class InputTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-
-		// Standard input as the test types it: ReadLine waits for the next typed line.
-		private sealed class TypedLines : TextReader
-		{
-			public readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-			public override string ReadLine()
-			{
-				string line;
-				return this.lines.TryTake(out line, -1) ? line : null;
-			}
-		}
 
 		// The start's Main ends by asking the engine to quit, after which EngineLoop.Run runs no frame; RunUntil still does.
 		private static void Frames(int count)
@@ -51,7 +38,7 @@ namespace Game.Tests
 			{
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.lines.Add("");
+				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 
 				// Twenty idle seconds keep it open; by thirty-odd it has faded back to the title, which waits for a button.
@@ -61,7 +48,7 @@ namespace Game.Tests
 				Frames(120);
 				Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
 
-				typed.lines.Add("");
+				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 			}
 			finally

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using MasterMenuInternal;
@@ -14,17 +13,6 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		private sealed class TypedLines : TextReader
-		{
-			public readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-			public override string ReadLine()
-			{
-				string line;
-				return this.lines.TryTake(out line, -1) ? line : null;
-			}
-		}
-
 		private static T Field<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
@@ -34,7 +22,7 @@ namespace Game.Tests
 		{
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-			typed.lines.Add("");
+			typed.Type("");
 			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 			return Field<MasterMenuController>(MasterMenu.I, "_controller");
 		}
@@ -160,7 +148,7 @@ namespace Game.Tests
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 				AddConfirmationTableToTheMenuPrefab();
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.lines.Add("");
+				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 				MasterMenuController controller = Field<MasterMenuController>(MasterMenu.I, "_controller");
 				JourneySelectionSlot slot = Field<JourneySelectionSlot[]>(controller.journeySelectioTable, "_slots")[0];

@@ -1,6 +1,5 @@
 // The options progress table: a slot with progress is cleared, after its confirmation popup, through the game's table.
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using MasterMenuInternal;
@@ -15,17 +14,6 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 		private const BindingFlags kFields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
-
-		private sealed class TypedLines : TextReader
-		{
-			public readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-			public override string ReadLine()
-			{
-				string line;
-				return this.lines.TryTake(out line, -1) ? line : null;
-			}
-		}
 
 		private static FieldInfo FieldOf(object owner, string name)
 		{
@@ -109,7 +97,7 @@ namespace Game.Tests
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 				AddProgressTableToTheMenuPrefab();
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.lines.Add("");
+				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 				MasterMenuController controller = Get<MasterMenuController>(MasterMenu.I, "_controller");
 				OptionsProgressTable table = (OptionsProgressTable)controller.tableSlider[MasterMenuTable.Name.OptionsProgress];

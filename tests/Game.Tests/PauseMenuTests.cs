@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using MasterMenuInternal;
@@ -14,17 +13,6 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 		private const BindingFlags kFields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-		private sealed class TypedLines : TextReader
-		{
-			public readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-			public override string ReadLine()
-			{
-				string line;
-				return this.lines.TryTake(out line, -1) ? line : null;
-			}
-		}
 
 		private static object Get(object owner, string name)
 		{
@@ -113,7 +101,7 @@ namespace Game.Tests
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 				AddPauseTableToTheMenuPrefab();
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.lines.Add("");
+				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 				MasterMenuController controller = (MasterMenuController)Get(MasterMenu.I, "_controller");
 				IngameTable table = controller.ingameTable;

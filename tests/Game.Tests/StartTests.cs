@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using Xunit;
 
@@ -11,18 +10,6 @@ namespace Game.Tests
 	public class StartTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-
-		// Standard input as the test types it: ReadLine waits for the next typed line.
-		private sealed class TypedLines : TextReader
-		{
-			public readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-			public override string ReadLine()
-			{
-				string line;
-				return this.lines.TryTake(out line, -1) ? line : null;
-			}
-		}
 
 		[Fact]
 		public void TheStartBootsToTheTitleAndATypedLineOpensTheMasterMenu()
@@ -40,7 +27,7 @@ namespace Game.Tests
 				EngineLoop.RunUntil(() => false, kDeltaTime, 600); // Main asked the engine to quit: Run would run no frame.
 				Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
 
-				typed.lines.Add("");
+				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
 				Assert.True(SaveManager.I.isConsistent && OptionsManager.I.isConsistent);
 			}
