@@ -205,13 +205,17 @@ namespace UnityEngine
 		/// <summary>Destroys every object, stops every coroutine, resets Time and the scenes (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject root in EngineLoop.roots.ToArray())
+			// An object made while others are destroyed (a singleton asked for in an OnDestroy) goes in the next round.
+			for (int round = 0; round < 8 && (EngineLoop.roots.Count > 0 || EngineLoop.scriptableObjects.Count > 0); round++)
 			{
-				EngineLoop.DestroyNow(root);
-			}
-			foreach (ScriptableObject instance in EngineLoop.scriptableObjects.ToArray())
-			{
-				EngineLoop.DestroyNow(instance);
+				foreach (GameObject root in EngineLoop.roots.ToArray())
+				{
+					EngineLoop.DestroyNow(root);
+				}
+				foreach (ScriptableObject instance in EngineLoop.scriptableObjects.ToArray())
+				{
+					EngineLoop.DestroyNow(instance);
+				}
 			}
 			EngineLoop.roots.Clear();
 			EngineLoop.behaviours.Clear();
