@@ -16,6 +16,99 @@ namespace Game.Tests
 		[Fact]
 		public void TheTornadoChaseIsAMissOnlyWhenItRunsOutWithoutHittingTheRider()
 		{
+			(STB_TornaBoss boss, BaseVehicleController vehicle) = Tornado();
+			TornadoChaser chaser = (TornadoChaser)RaceStage.Get(RaceStage.Get(boss, "_attackController"), "_chaser");
+			// The chase's duration as the scene sets it.
+			RaceStage.Set(chaser, "_durationRange", new FloatRange(2f, 2f));
+			int misses = 0;
+			chaser.onMiss += () => misses++;
+
+			chaser.Run();
+			EngineLoop.Step(BossScenes.kDeltaTime);
+			Assert.Equal(Point.AttackChase, boss.destination);
+			Assert.True(chaser.wait.keepWaiting);
+			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 300));
+			Assert.Equal(1, misses);
+			Assert.Equal(Point.Distant, boss.destination);
+
+			// Reaching the rider's body ends the chase: no miss.
+			chaser.Run();
+			Frames(30);
+			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
+			RaceStage.Send((Component)RaceStage.Get(chaser, "_damager"), "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 10));
+			Assert.Equal(1, misses);
+
+			// Cancelled (the boss leaves): no miss either.
+			chaser.Run();
+			Frames(30);
+			chaser.Cancel();
+			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 10));
+			Assert.Equal(1, misses);
+			Assert.Equal(Point.Distant, boss.destination);
+		}
+		// The suction slows the rider until its trigger catches the vehicle's body; the rider loses control and is lifted.
+		// With the stormshield up the tornado throws the vehicle forward: a miss, control comes back. Without it the vehicle
+		// is held, carried and dropped on the damager: no miss.
+		[Fact]
+		public void TheTornadoSuctionIsAMissOnlyWhenTheStormshieldIsUp()
+		{
+			(STB_TornaBoss boss, BaseVehicleController vehicle) = Tornado();
+			TornadoSucker sucker = (TornadoSucker)RaceStage.Get(RaceStage.Get(boss, "_attackController"), "_sucker");
+			StormshieldModificator shield = (StormshieldModificator)vehicle.modificatorController.GetModificator(ModificatorName.Stormshield);
+			// The lift's timings and end points as the scene sets them.
+			RaceStage.Set(sucker, "_liftGoodDuration", 1f);
+			RaceStage.Set(sucker, "_liftBadDuration", 1f);
+			RaceStage.Set(sucker, "_liftBadAfterDelay", 0.5f);
+			RaceStage.Set(sucker, "_moveForwardDuration", 1f);
+			((Transform)RaceStage.Get(sucker, "_liftEndGoodPoint")).position = new Vector3(3f, 4f, 0f);
+			((Transform)RaceStage.Get(sucker, "_liftEndBadPoint")).position = new Vector3(-3f, 6f, 0f);
+			int misses = 0;
+			sucker.onMiss += () => misses++;
+			Component trigger = (Component)RaceStage.Get(sucker, "_trigger");
+			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
+			Collider2D bodyCollider = body.AddComponent<BoxCollider2D>();
+
+			shield.Use();
+			sucker.Run();
+			Frames(60);
+			Assert.True(vehicle.targetSpeedFactor < 1f);
+			Assert.True(vehicle.isControllable);
+			RaceStage.Send(trigger, "OnTriggerEnter2D", bodyCollider);
+			EngineLoop.Step(BossScenes.kDeltaTime);
+			Assert.False(vehicle.isControllable);
+			Assert.Equal(1f, vehicle.targetSpeedFactor);
+			Assert.True(EngineLoop.RunUntil(() => !sucker.wait.keepWaiting, BossScenes.kDeltaTime, 120));
+			Assert.Equal(1, misses);
+			Assert.True(vehicle.isControllable);
+			Assert.True(Vector2.Distance(new Vector2(3f, 4f), vehicle.transform.position) < 0.2f);
+
+			// Without the shield: held at the bad end point, carried and dropped; the damager under it ends the attack.
+			shield.Unuse();
+			sucker.Run();
+			EngineLoop.Step(BossScenes.kDeltaTime);
+			RaceStage.Send(trigger, "OnTriggerEnter2D", bodyCollider);
+			Frames(80);
+			Assert.True(Vector2.Distance(new Vector2(-3f, 6f), vehicle.transform.position) < 0.2f);
+			Assert.False(vehicle.isControllable);
+			Assert.True(EngineLoop.RunUntil(() => !sucker.wait.keepWaiting, BossScenes.kDeltaTime, 120));
+			RaceStage.Send((Component)RaceStage.Get(sucker, "_damager"), "OnTriggerEnter2D", bodyCollider);
+			Assert.True(vehicle.isControllable);
+			Assert.Equal(1, misses);
+		}
+
+		// The start's own run ended (Quit): frames are stepped one by one.
+		private static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step(BossScenes.kDeltaTime);
+			}
+		}
+
+		// The STB scene from the start, its vehicle handed over with its stormshield, and the boss set up and revealed.
+		private static (STB_TornaBoss, BaseVehicleController) Tornado()
+		{
 			BossScenes.BootIntoSlot();
 			STB_Manager manager = BossScenes.Load<STB_Manager>(SceneName.STB);
 			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
@@ -35,35 +128,7 @@ namespace Game.Tests
 			boss.Init(vehicle);
 			boss.Reveal();
 			Assert.Equal(Point.Distant, boss.destination);
-			TornadoChaser chaser = (TornadoChaser)RaceStage.Get(RaceStage.Get(boss, "_attackController"), "_chaser");
-			// The chase's duration as the scene sets it.
-			RaceStage.Set(chaser, "_durationRange", new FloatRange(2f, 2f));
-			int misses = 0;
-			chaser.onMiss += () => misses++;
-
-			chaser.Run();
-			EngineLoop.Step(BossScenes.kDeltaTime);
-			Assert.Equal(Point.AttackChase, boss.destination);
-			Assert.True(chaser.wait.keepWaiting);
-			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 300));
-			Assert.Equal(1, misses);
-			Assert.Equal(Point.Distant, boss.destination);
-
-			// Reaching the rider's body ends the chase: no miss.
-			chaser.Run();
-			EngineLoop.Run(30, BossScenes.kDeltaTime);
-			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
-			RaceStage.Send((Component)RaceStage.Get(chaser, "_damager"), "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
-			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 10));
-			Assert.Equal(1, misses);
-
-			// Cancelled (the boss leaves): no miss either.
-			chaser.Run();
-			EngineLoop.Run(30, BossScenes.kDeltaTime);
-			chaser.Cancel();
-			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 10));
-			Assert.Equal(1, misses);
-			Assert.Equal(Point.Distant, boss.destination);
+			return (boss, vehicle);
 		}
 	}
 }
