@@ -32,10 +32,13 @@ namespace Game.Tests
 				build = EngineLoop.SceneContent;
 				EngineLoop.SceneContent = scene =>
 				{
-					build(scene);
 					if (scene.name == "STE")
 					{
-						GiveSceneItsAssets(STRE_Manager.I);
+						BuildTemple();
+					}
+					else
+					{
+						build(scene);
 					}
 				};
 				SceneLoadManager.I.LoadScene(SceneName.STE);
@@ -116,8 +119,19 @@ namespace Game.Tests
 			throw new InvalidOperationException("no such tile");
 		}
 
-		// What the scene file holds beyond the plainest scene: the maze's tile prefabs and sprite sets, Frank, the camera's
-		// follower effector, and the stone head's tips (three ranges each way, one dialogue each).
+		// The scene as the start builds it (Scenes.Build: the manager inactive, its fields from the start's table), with what
+		// the scene file holds beyond the table before it wakes: the maze's tile prefabs and sprite sets, Frank's sprite, the
+		// camera's follower effector, and the stone head's tips (three ranges each way, one dialogue each).
+		private static void BuildTemple()
+		{
+			GameObject root = new GameObject("STRE_Manager");
+			root.SetActive(false);
+			STRE_Manager manager = root.AddComponent<STRE_Manager>();
+			Start.Supplies.SupplyScene(manager);
+			GiveSceneItsAssets(manager);
+			root.SetActive(true);
+		}
+
 		private static void GiveSceneItsAssets(STRE_Manager manager)
 		{
 			STRE_MazeController maze = (STRE_MazeController)EventScenes.Get(manager, "_mazeController");
@@ -158,8 +172,7 @@ namespace Game.Tests
 
 			WunderCamera camera = (WunderCamera)EventScenes.Get(manager, "_wunderCamera");
 			WunderCameraExtra.WunderCameraFollower follower = Child(camera.gameObject, "Follower").AddComponent<WunderCameraExtra.WunderCameraFollower>();
-			camera.AddEffector(follower);
-			EventScenes.Set(camera, "_follower", follower);
+			((WunderCamera.EffectorList)EventScenes.Get(camera, "_lateEffectors")).Add(follower);
 
 			STRE_StoneHeadController head = (STRE_StoneHeadController)EventScenes.Get(manager, "_insideStoneHead");
 			EventScenes.Set(head, "_stoneHeadTipsClose", new[] { Container<STE_DialogueContainer>(), Container<STE_DialogueContainer>(), Container<STE_DialogueContainer>() });
