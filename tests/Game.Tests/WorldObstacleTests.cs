@@ -40,7 +40,7 @@ namespace Game.Tests
 		}
 
 		// The vines take a vehicle's speed and jump while it is inside and give them back as it leaves; one that stops inside
-		// is lifted and, after the fail delay, meets the damager. An invulnerable vehicle finds the vines open.
+		// is lifted and, after the fail delay, meets the damager (spent on the hit). An invulnerable vehicle finds the vines open.
 		[Fact]
 		public void LianasHoldTheVehicleWhileInsideAndLiftAndHitOneThatStops()
 		{
@@ -84,6 +84,8 @@ namespace Game.Tests
 			Assert.True(spawnedDamager.state);
 			Assert.False(vehicle.condition.isControllable);
 			Assert.False(vehicle.condition.isRidable);
+			RaceStage.Send(spawnedDamager, "OnTriggerEnter2D", body);
+			Assert.False(spawnedDamager.state);
 
 			// An invulnerable vehicle in the outer trigger opens the capture trigger and the viscosity.
 			vehicle.isInvulnerable = true;
@@ -143,7 +145,8 @@ namespace Game.Tests
 			GameObject prefab = EngineLoop.CreatePrefab("GangwayFence");
 			GangwayFenceProxy fence = prefab.AddComponent<GangwayFenceProxy>();
 			GangwayFencePreset preset = ScriptableObject.CreateInstance<GangwayFencePreset>();
-			RaceStage.Set(preset, "_lengthRange", new FloatRange(3f, 3f));
+			// One length, its 31 stakes just within the pool sized from the range (the pool does not grow).
+			RaceStage.Set(preset, "_lengthRange", new FloatRange(2.98f, 2.98f));
 			RaceStage.Set(preset, "_stakePrefab", RaceStage.Prefab<GangwayFenceStake>("Stake"));
 			RaceStage.Set(preset, "_lathPrefab", RaceStage.Prefab<GangwayFenceLath>("Lath"));
 			RaceStage.Fill(preset, prefab.transform, 1);
@@ -157,7 +160,7 @@ namespace Game.Tests
 			EngineLoop.Run(2, RaceStage.kDeltaTime);
 			Assert.Empty(Shown<GangwayFenceStake>(spawned));
 
-			// Moment 12: the stakes up to x 11 stand (3 / 31 apart), on the track or dug into it; laths at stakes 2, 4, ... 10.
+			// Moment 12: the stakes up to x 11 stand (2.98 / 31 apart), on the track or dug into it; laths at stakes 2, 4, ... 10.
 			manager.camera.transform.position = new Vector3(10f, 0f, 0f);
 			EngineLoop.Run(2, RaceStage.kDeltaTime);
 			GangwayFenceStake[] stakes = Shown<GangwayFenceStake>(spawned);
