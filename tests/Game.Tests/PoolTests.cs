@@ -42,6 +42,10 @@ namespace Game.Tests
 			Assert.True(a.gameObject.activeSelf && !a.isInPool);
 			Assert.Null(pool.Pop());
 			Assert.True(pool.isEmpty);
+			// Pop(out) grows an empty pool instead (the fences' stakes): false says the instance is new.
+			Assert.False(pool.Pop(out PoolToken c));
+			Assert.True(c != null && c.gameObject.activeSelf && !c.isInPool);
+			Assert.Equal(3, pool.size);
 
 			// A second push of the same instance is ignored.
 			a.PushToPool();

@@ -7,7 +7,8 @@ namespace DALRITRO.Utilities
 {
 	/// <summary>
 	/// Fixed set of instances made up front under a root. Push deactivates an instance and keeps it
-	/// for reuse; Pop activates a free one, or gives null when none is free (the pool never grows).
+	/// for reuse; Pop activates a free one, or gives null when none is free. Pop(out) grows the pool instead,
+	/// where the pool can make one more: false then tells the caller the instance is new.
 	/// </summary>
 	public abstract class BaseComponentPool<T> : IPool<T> where T : Component, IPoolable<T>
 	{
@@ -123,7 +124,20 @@ namespace DALRITRO.Utilities
 		public bool Pop(out T poolable)
 		{
 			poolable = this.Pop();
-			return poolable != null;
+			if (poolable != null)
+			{
+				return true;
+			}
+			poolable = this.Grow();
+			return false;
+		}
+
+		/// <summary>
+		/// Makes one more instance and pops it; null where the pool cannot make one.
+		/// </summary>
+		protected virtual T Grow()
+		{
+			return null;
 		}
 	}
 }

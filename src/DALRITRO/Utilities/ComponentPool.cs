@@ -21,5 +21,11 @@ namespace DALRITRO.Utilities
 		{
 			get { return this._prefab; }
 		}
+
+		protected override T Grow()
+		{
+			this.Instantiate(this._prefab, 1);
+			return this.Pop();
+		}
 	}
 }
