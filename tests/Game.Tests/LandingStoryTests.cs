@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DALRITRO.Landings;
 using MasterMenuInternal;
@@ -51,6 +52,72 @@ namespace Game.Tests
 			Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
 			Assert.Equal(SceneName.NFL, SceneLoadManager.I.previousSceneName);
+		}
+
+		// A slot in the plain mid-game step of every biome (a task to do, nothing pending): each landing the program
+		// loads from the start builds its manager, which takes the biome's landing save from the slot, keeps its step
+		// and sets the scene up for it (the car pulled in, the repair box waiting), with no fault logged on the way.
+		[Fact]
+		public void EveryLandingLoadsFromTheStartAndReadsItsStepFromTheSlot()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SlotBiomeData.PersistentBiomeData biomes = SaveManager.I.activeSlot.persistentBiomeData;
+			biomes.nf.landing.sceneState = NFL_SceneState.Usual;
+			biomes.wf.landing.sceneState = WFL_SceneState.Usual;
+			biomes.gf.landing.sceneState = GFL_SceneState.Usual;
+			biomes.st.landing.sceneState = STL_SceneState.Usual;
+			biomes.rm.landing.sceneState = RML_SceneState.Usual;
+			biomes.kc.landing.sceneState = KCL_SceneState.Usual;
+			biomes.dd.landing.sceneState = DDL_SceneState.Usual;
+			biomes.dd.landing.carRestored = true;
+			biomes.sw.landing.sceneState = SWL_SceneState.Usual;
+			biomes.fb.landing.sceneState = FBL_SceneState.Usual;
+			Boot();
+			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest),
+				Quest(QuestName.WF_Ashberries, QuestType.General, BiomeName.WinterForest),
+				Quest(QuestName.GF_Frogs, QuestType.General, BiomeName.GreenForest),
+				Quest(QuestName.ST_Billboards, QuestType.General, BiomeName.Steppe),
+				Quest(QuestName.RM_Sticks, QuestType.General, BiomeName.RockyMountains),
+				Quest(QuestName.KC_MushroomJuice, QuestType.General, BiomeName.KeleCity),
+				Quest(QuestName.DD_CactusJuice, QuestType.General, BiomeName.DustyDesert),
+				Quest(QuestName.SW_Gifts, QuestType.General, BiomeName.Swamp),
+				Quest(QuestName.FB_Crow, QuestType.General, BiomeName.Final));
+			GiveTheLandingItsAssets();
+			(SceneName scene, Func<MonoBehaviour> manager, object save, Func<object> step, object usual)[] landings =
+			{
+				(SceneName.NFL, () => NFL_Manager.I, biomes.nf.landing, () => biomes.nf.landing.sceneState.value, NFL_SceneState.Usual),
+				(SceneName.WFL, () => WFL_Manager.I, biomes.wf.landing, () => biomes.wf.landing.sceneState.value, WFL_SceneState.Usual),
+				(SceneName.GFL, () => GFL_Manager.I, biomes.gf.landing, () => biomes.gf.landing.sceneState.value, GFL_SceneState.Usual),
+				(SceneName.STL, () => STL_Manager.I, biomes.st.landing, () => biomes.st.landing.sceneState.value, STL_SceneState.Usual),
+				(SceneName.RML, () => RML_Manager.I, biomes.rm.landing, () => biomes.rm.landing.sceneState.value, RML_SceneState.Usual),
+				(SceneName.KCL, () => KCL_Manager.I, biomes.kc.landing, () => biomes.kc.landing.sceneState.value, KCL_SceneState.Usual),
+				(SceneName.DDL, () => DDL_Manager.I, biomes.dd.landing, () => biomes.dd.landing.sceneState.value, DDL_SceneState.Usual),
+				(SceneName.SWL, () => SWL_Manager.I, biomes.sw.landing, () => biomes.sw.landing.sceneState.value, SWL_SceneState.Usual),
+				(SceneName.FBL, () => FBL_Manager.I, biomes.fb.landing, () => biomes.fb.landing.sceneState.value, FBL_SceneState.Usual),
+			};
+			TextWriter stderr = Console.Error;
+			try
+			{
+				foreach ((SceneName scene, Func<MonoBehaviour> manager, object save, Func<object> step, object usual) in landings)
+				{
+					StringWriter faults = new StringWriter();
+					Console.SetError(faults);
+					SceneLoadManager.I.LoadScene(scene);
+					Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
+					Frames(2);
+					Console.SetError(stderr);
+					Assert.True(faults.ToString().Length == 0, scene + ": " + faults);
+					Assert.NotNull(manager());
+					Assert.Same(save, Get(manager(), "_sceneSave"));
+					Assert.Equal(usual, step());
+					Assert.Equal((scene, LND_RepairBoxState.Wait), (scene, Get(manager(), "_repairBox._state")));
+				}
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
 		}
 
 		// On the callboard of a landing reached from a race, pressing the biome's task selects it as the main quest
@@ -137,6 +204,10 @@ namespace Game.Tests
 		// and the race starter's fade preset.
 		private static void GiveTheLandingItsAssets()
 		{
+			// FBL's callboard preset (made here: the stand-in enables an asset as it is created, before its fields are set).
+			FBL_CallboardPreset.TaskList list = new FBL_CallboardPreset.TaskList();
+			Set(list, "_list", new FBL_CallboardPreset.TaskData[0]);
+			FBL_CallboardPreset callboard = Container<FBL_CallboardPreset>("_tasks", list);
 			Action<Scene> build = EngineLoop.SceneContent;
 			EngineLoop.SceneContent = scene =>
 			{
@@ -148,6 +219,10 @@ namespace Game.Tests
 						LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
 						Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
 						Set(manager, "_container", Container<LND_CarContainer>("_cars", cars));
+					}
+					foreach (FBL_TaskManager tasks in root.GetComponentsInChildren<FBL_TaskManager>(true))
+					{
+						Set(tasks, "_presets", new[] { callboard });
 					}
 					foreach (LND_RaceStarter starter in root.GetComponentsInChildren<LND_RaceStarter>(true))
 					{
@@ -209,13 +284,16 @@ namespace Game.Tests
 		// The biome's quests as the Resources folder holds them.
 		private static void RegisterQuests(params QuestPreset[] presets)
 		{
-			QuestPresetContainer.BiomeQuestPreset row = new QuestPresetContainer.BiomeQuestPreset();
-			Set(row, "_biomeName", (BiomeNameStableEnum)presets[0].biomeName);
-			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			Set(list, "_list", presets);
-			Set(row, "_quests", list);
 			QuestPresetContainer.BiomeQuestPresetList rows = new QuestPresetContainer.BiomeQuestPresetList();
-			Set(rows, "_list", new[] { row });
+			Set(rows, "_list", presets.GroupBy(preset => preset.biomeName).Select(biome =>
+			{
+				QuestPresetContainer.BiomeQuestPreset row = new QuestPresetContainer.BiomeQuestPreset();
+				Set(row, "_biomeName", (BiomeNameStableEnum)biome.Key);
+				QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
+				Set(list, "_list", biome.ToArray());
+				Set(row, "_quests", list);
+				return row;
+			}).ToArray());
 			Resources.Register("ScriptableObjects/QuestPresetContainer", Container<QuestPresetContainer>("_questList", rows));
 		}
 
