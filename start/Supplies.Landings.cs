@@ -707,7 +707,10 @@ namespace Start
 			{
 				"_zoneManager:IntroZoneManager+IntroWorldZone",
 				"_rootCanvasGroup",
-				"_bro._bro",
+				"_bro._bro._animator",
+				"_bro._bro._kickPoint",
+				"_bro._bro._swingSource",
+				"_bro._bro._stepsPlayer:RandomPitchAudioClipPlayer._source",
 				"_bro._walk",
 				"_bro._gumPresenter",
 				"_car._container",

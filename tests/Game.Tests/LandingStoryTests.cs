@@ -54,9 +54,10 @@ namespace Game.Tests
 			Assert.Equal(SceneName.NFL, SceneLoadManager.I.previousSceneName);
 		}
 
-		// A slot in the plain mid-game step of every biome (a task to do, nothing pending): each landing the program
-		// loads from the start builds its manager, which takes the biome's landing save from the slot, keeps its step
-		// and sets the scene up for it (the car pulled in, the repair box waiting), with no fault logged on the way.
+		// A slot in the plain mid-game step of every biome (a task to do, nothing pending, co-op open but no second
+		// player): each landing the program loads from the start builds its manager, which takes the biome's landing
+		// save from the slot, keeps its step and sets the scene up for it (the car pulled in, the repair box waiting,
+		// the second player's bro away), with no fault logged on the way.
 		[Fact]
 		public void EveryLandingLoadsFromTheStartAndReadsItsStepFromTheSlot()
 		{
@@ -73,6 +74,7 @@ namespace Game.Tests
 			biomes.dd.landing.carRestored = true;
 			biomes.sw.landing.sceneState = SWL_SceneState.Usual;
 			biomes.fb.landing.sceneState = FBL_SceneState.Usual;
+			SaveManager.I.activeSlot.coopAccess = CoopAccess.Unlocked;
 			Boot();
 			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest),
 				Quest(QuestName.WF_Ashberries, QuestType.General, BiomeName.WinterForest),
@@ -112,6 +114,7 @@ namespace Game.Tests
 					Assert.Same(save, Get(manager(), "_sceneSave"));
 					Assert.Equal(usual, step());
 					Assert.Equal((scene, LND_RepairBoxState.Wait), (scene, Get(manager(), "_repairBox._state")));
+					Assert.Equal((scene, BroState.Inactive), (scene, BroManager.I.state));
 				}
 			}
 			finally
