@@ -205,7 +205,7 @@ namespace Game.Tests
 
 		// The assets a landing's scene file refers to: its car container, holding the landing car of the slot's car,
 		// and the race starter's fade preset.
-		private static void GiveTheLandingItsAssets()
+		internal static void GiveTheLandingItsAssets()
 		{
 			// FBL's callboard preset (made here: the stand-in enables an asset as it is created, before its fields are set).
 			FBL_CallboardPreset.TaskList list = new FBL_CallboardPreset.TaskList();
@@ -285,7 +285,7 @@ namespace Game.Tests
 		}
 
 		// The biome's quests as the Resources folder holds them.
-		private static void RegisterQuests(params QuestPreset[] presets)
+		internal static void RegisterQuests(params QuestPreset[] presets)
 		{
 			QuestPresetContainer.BiomeQuestPresetList rows = new QuestPresetContainer.BiomeQuestPresetList();
 			Set(rows, "_list", presets.GroupBy(preset => preset.biomeName).Select(biome =>
@@ -300,7 +300,7 @@ namespace Game.Tests
 			Resources.Register("ScriptableObjects/QuestPresetContainer", Container<QuestPresetContainer>("_questList", rows));
 		}
 
-		private static QuestPreset Quest(QuestName name, QuestType type, BiomeName biome)
+		internal static QuestPreset Quest(QuestName name, QuestType type, BiomeName biome)
 		{
 			QuestPreset preset = ScriptableObject.CreateInstance<QuestPreset>();
 			Set(preset, "_questName", (QuestNameStableEnum)name);
