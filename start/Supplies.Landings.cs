@@ -671,6 +671,7 @@ namespace Start
 				"_yeti._stay._movableRoot",
 				"_yeti._stay._point"),
 			Landing(typeof(DALRITRO.Landings.FBL_Manager), "FBL_TaskManager",
+				"_taskManager._presets[1]",
 				"_bro._locationHelper:FBL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",

@@ -207,10 +207,6 @@ namespace Game.Tests
 		// and the race starter's fade preset.
 		internal static void GiveTheLandingItsAssets()
 		{
-			// FBL's callboard preset (made here: the stand-in enables an asset as it is created, before its fields are set).
-			FBL_CallboardPreset.TaskList list = new FBL_CallboardPreset.TaskList();
-			Set(list, "_list", new FBL_CallboardPreset.TaskData[0]);
-			FBL_CallboardPreset callboard = Container<FBL_CallboardPreset>("_tasks", list);
 			Action<Scene> build = EngineLoop.SceneContent;
 			EngineLoop.SceneContent = scene =>
 			{
@@ -222,10 +218,6 @@ namespace Game.Tests
 						LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
 						Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
 						Set(manager, "_container", Container<LND_CarContainer>("_cars", cars));
-					}
-					foreach (FBL_TaskManager tasks in root.GetComponentsInChildren<FBL_TaskManager>(true))
-					{
-						Set(tasks, "_presets", new[] { callboard });
 					}
 					foreach (LND_RaceStarter starter in root.GetComponentsInChildren<LND_RaceStarter>(true))
 					{

@@ -375,6 +375,12 @@ namespace UnityEngine
 			EngineLoop.scriptableObjects.Add(instance);
 		}
 
+		/// <summary>Sends Awake and OnEnable to an asset made without them (Activator), once its fields are read, as the engine does on loading an asset.</summary>
+		public static void AssetLoaded(ScriptableObject asset)
+		{
+			EngineLoop.ScriptableObjectCreated(asset);
+		}
+
 		internal static void ScriptableObjectCreated(ScriptableObject instance)
 		{
 			Messages messages = EngineLoop.MessagesOf(instance.GetType());
