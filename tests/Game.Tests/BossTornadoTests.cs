@@ -17,9 +17,9 @@ namespace Game.Tests
 		public void TheTornadoChaseIsAMissOnlyWhenItRunsOutWithoutHittingTheRider()
 		{
 			(STB_TornaBoss boss, BaseVehicleController vehicle) = Tornado();
-			TornadoChaser chaser = (TornadoChaser)RaceStage.Get(RaceStage.Get(boss, "_attackController"), "_chaser");
+			TornadoChaser chaser = (TornadoChaser)Fields.Get(Fields.Get(boss, "_attackController"), "_chaser");
 			// The chase's duration as the scene sets it.
-			RaceStage.Set(chaser, "_durationRange", new FloatRange(2f, 2f));
+			Fields.Set(chaser, "_durationRange", new FloatRange(2f, 2f));
 			int misses = 0;
 			chaser.onMiss += () => misses++;
 
@@ -35,7 +35,7 @@ namespace Game.Tests
 			chaser.Run();
 			Frames(30);
 			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
-			RaceStage.Send((Component)RaceStage.Get(chaser, "_damager"), "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+			RaceStage.Send((Component)Fields.Get(chaser, "_damager"), "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
 			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 10));
 			Assert.Equal(1, misses);
 
@@ -54,18 +54,18 @@ namespace Game.Tests
 		public void TheTornadoSuctionIsAMissOnlyWhenTheStormshieldIsUp()
 		{
 			(STB_TornaBoss boss, BaseVehicleController vehicle) = Tornado();
-			TornadoSucker sucker = (TornadoSucker)RaceStage.Get(RaceStage.Get(boss, "_attackController"), "_sucker");
+			TornadoSucker sucker = (TornadoSucker)Fields.Get(Fields.Get(boss, "_attackController"), "_sucker");
 			StormshieldModificator shield = (StormshieldModificator)vehicle.modificatorController.GetModificator(ModificatorName.Stormshield);
 			// The lift's timings and end points as the scene sets them.
-			RaceStage.Set(sucker, "_liftGoodDuration", 1f);
-			RaceStage.Set(sucker, "_liftBadDuration", 1f);
-			RaceStage.Set(sucker, "_liftBadAfterDelay", 0.5f);
-			RaceStage.Set(sucker, "_moveForwardDuration", 1f);
-			((Transform)RaceStage.Get(sucker, "_liftEndGoodPoint")).position = new Vector3(3f, 4f, 0f);
-			((Transform)RaceStage.Get(sucker, "_liftEndBadPoint")).position = new Vector3(-3f, 6f, 0f);
+			Fields.Set(sucker, "_liftGoodDuration", 1f);
+			Fields.Set(sucker, "_liftBadDuration", 1f);
+			Fields.Set(sucker, "_liftBadAfterDelay", 0.5f);
+			Fields.Set(sucker, "_moveForwardDuration", 1f);
+			((Transform)Fields.Get(sucker, "_liftEndGoodPoint")).position = new Vector3(3f, 4f, 0f);
+			((Transform)Fields.Get(sucker, "_liftEndBadPoint")).position = new Vector3(-3f, 6f, 0f);
 			int misses = 0;
 			sucker.onMiss += () => misses++;
-			Component trigger = (Component)RaceStage.Get(sucker, "_trigger");
+			Component trigger = (Component)Fields.Get(sucker, "_trigger");
 			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
 			Collider2D bodyCollider = body.AddComponent<BoxCollider2D>();
 
@@ -92,7 +92,7 @@ namespace Game.Tests
 			Assert.True(Vector2.Distance(new Vector2(-3f, 6f), vehicle.transform.position) < 0.2f);
 			Assert.False(vehicle.isControllable);
 			Assert.True(EngineLoop.RunUntil(() => !sucker.wait.keepWaiting, BossScenes.kDeltaTime, 120));
-			RaceStage.Send((Component)RaceStage.Get(sucker, "_damager"), "OnTriggerEnter2D", bodyCollider);
+			RaceStage.Send((Component)Fields.Get(sucker, "_damager"), "OnTriggerEnter2D", bodyCollider);
 			Assert.True(vehicle.isControllable);
 			Assert.Equal(1, misses);
 		}
@@ -116,14 +116,14 @@ namespace Game.Tests
 			// made by the dispatcher from the holder container.
 			ModificatorController modificators = vehicle.modificatorController;
 			ModificatorHolderContainer holders = ScriptableObject.CreateInstance<ModificatorHolderContainer>();
-			RaceStage.Set(RaceStage.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
+			Fields.Set(Fields.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
 			RaceStage.Enable(holders);
-			RaceStage.Set(modificators.gameObject.AddComponent<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
+			Fields.Set(modificators.gameObject.AddComponent<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
 			// In the prefab the dispatcher sits beside the controller when the controller's Awake takes it: sent again here.
 			RaceStage.Send(modificators, "Awake");
-			RaceStage.Set(modificators, "_persistentModificators", new BaseModificator[] { RaceStage.Child<StormshieldModificator>(modificators.transform, "Stormshield") });
+			Fields.Set(modificators, "_persistentModificators", new BaseModificator[] { RaceStage.Child<StormshieldModificator>(modificators.transform, "Stormshield") });
 			modificators.Init(vehicle);
-			STB_TornaBoss boss = (STB_TornaBoss)RaceStage.Get(manager, "_boss");
+			STB_TornaBoss boss = (STB_TornaBoss)Fields.Get(manager, "_boss");
 			// As STB_Manager's start and run do: the boss set up, then revealed at its distant point.
 			boss.Init(vehicle);
 			boss.Reveal();

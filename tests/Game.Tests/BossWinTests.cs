@@ -20,17 +20,17 @@ namespace Game.Tests
 			// The Resources folder's quest presets: the Night Forest boss quest.
 			QuestPreset boss = ScriptableObject.CreateInstance<QuestPreset>();
 			RaceStage.Fill(boss, null, 0);
-			RaceStage.Set(boss, "_questName", (QuestNameStableEnum)QuestName.NF_Chuchunia);
-			RaceStage.Set(boss, "_type", QuestType.Boss);
-			RaceStage.Set(boss, "_state", QuestState.Unlocked);
-			RaceStage.Set(boss, "_biomeName", (BiomeNameStableEnum)BiomeName.NightForest);
+			Fields.Set(boss, "_questName", (QuestNameStableEnum)QuestName.NF_Chuchunia);
+			Fields.Set(boss, "_type", QuestType.Boss);
+			Fields.Set(boss, "_state", QuestState.Unlocked);
+			Fields.Set(boss, "_biomeName", (BiomeNameStableEnum)BiomeName.NightForest);
 			QuestPresetContainer.BiomeQuestPreset biome = new QuestPresetContainer.BiomeQuestPreset();
-			RaceStage.Set(biome, "_biomeName", (BiomeNameStableEnum)BiomeName.NightForest);
+			Fields.Set(biome, "_biomeName", (BiomeNameStableEnum)BiomeName.NightForest);
 			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			RaceStage.Set(list, "_list", new[] { boss });
-			RaceStage.Set(biome, "_quests", list);
+			Fields.Set(list, "_list", new[] { boss });
+			Fields.Set(biome, "_quests", list);
 			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
-			RaceStage.Set(RaceStage.Get(container, "_questList"), "_list", new[] { biome });
+			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biome });
 			RaceStage.Enable(container);
 			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
 
@@ -45,18 +45,18 @@ namespace Game.Tests
 				// The damage the slot held from the race before; the boss race's vehicle is unhurt.
 				SaveManager.I.activeSlot.vehicleDamage = 2;
 				// The scene's switcher leads on to the Winter Forest landing; its win controller names the achievement.
-				RaceStage.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.WFL);
+				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.WFL);
 				RaceStage.Enable(manager.switcher.config);
-				NFB_WinController win = (NFB_WinController)RaceStage.Get(manager, "_winController");
-				RaceStage.Set(RaceStage.Get(win, "_completeAchievement"), "_key", "NF_Boss");
-				HashSet<string> earned = (HashSet<string>)RaceStage.Get(AchievementProviderManager.I, "_triggeredKeys");
+				NFB_WinController win = (NFB_WinController)Fields.Get(manager, "_winController");
+				Fields.Set(Fields.Get(win, "_completeAchievement"), "_key", "NF_Boss");
+				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
 				// The scene's backpack (the start supplies none); the UI takes it and the gums as the manager's start hands on the vehicle.
 				GameObject bag = new GameObject("RaceInventory");
 				bag.SetActive(false);
 				RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
 				RaceInventory inventory = bag.AddComponent<RaceInventory>();
 				RaceStage.Fill(inventory, bag.transform, 0);
-				RaceStage.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
+				Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
 				bag.SetActive(true);
 				manager.uiController.Init(vehicle);
 				win.Init();

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using WunderCameraExtra;
 using Xunit;
+using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
@@ -213,18 +214,5 @@ namespace Game.Tests
 			return child;
 		}
 
-		private static void Set(object owner, string name, object value)
-		{
-			for (Type type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(owner, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
 	}
 }

@@ -10,6 +10,7 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.UI;
 	using static ShopSceneTests;
+	using static Fields;
 
 	/// <summary>
 	/// The race backpack as a race scene holds it (RaceInventory with its tool tab, note and power-up slots), over a

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using DALRITRO.Landings;
 using Xunit;
+using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
@@ -138,21 +139,5 @@ namespace Game.Tests
 			return stash;
 		}
 
-		private static FieldInfo Field(Type type, string name)
-		{
-			for (; type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return field;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
-
-		private static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
-
-		private static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
 	}
 }

@@ -318,29 +318,16 @@ namespace Game.Tests
 			return container;
 		}
 
-		private static FieldInfo Field(Type type, string name)
-		{
-			for (; type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return field;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
-
 		// A dotted path of serialized fields.
 		internal static object Get(object owner, string path)
 		{
 			foreach (string name in path.Split('.'))
 			{
-				owner = Field(owner.GetType(), name).GetValue(owner);
+				owner = Fields.Field(owner.GetType(), name).GetValue(owner);
 			}
 			return owner;
 		}
 
-		internal static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
+		internal static void Set(object owner, string name, object value) => Fields.Field(owner.GetType(), name).SetValue(owner, value);
 	}
 }

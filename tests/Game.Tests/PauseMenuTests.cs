@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using MasterMenuInternal;
 using Xunit;
+using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
@@ -27,19 +28,6 @@ namespace Game.Tests
 			throw new MissingFieldException(name);
 		}
 
-		private static void Set(object owner, string name, object value)
-		{
-			for (Type type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, kFields | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(owner, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
 
 		// The menu prefab's pause table, in the start's table syntax (as the prefab holds it), and its confirmation popups
 		// under the popup pool; set before the menu is first made from the prefab.

@@ -17,15 +17,15 @@ namespace Game.Tests
 		{
 			RaceStage.Open();
 			ToolItemPreset brake = ScriptableObject.CreateInstance<ToolItemPreset>();
-			RaceStage.Set(brake, "_id", 10);
-			RaceStage.Set(brake, "_access", ItemAccess.Unlocked);
-			RaceStage.Set(brake, "_state", ItemState.Buy);
-			RaceStage.Set(brake, "_modName", (ModificatorNameStableEnum)ModificatorName.Brake);
-			RaceStage.Set(brake, "_probability", 1f);
-			RaceStage.Set(brake, "_isNormalizable", true);
-			RaceStage.Set(brake, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
+			Fields.Set(brake, "_id", 10);
+			Fields.Set(brake, "_access", ItemAccess.Unlocked);
+			Fields.Set(brake, "_state", ItemState.Buy);
+			Fields.Set(brake, "_modName", (ModificatorNameStableEnum)ModificatorName.Brake);
+			Fields.Set(brake, "_probability", 1f);
+			Fields.Set(brake, "_isNormalizable", true);
+			Fields.Set(brake, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
 			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
-			RaceStage.Set(RaceStage.Get(tools, "_items"), "_list", new[] { brake });
+			Fields.Set(Fields.Get(tools, "_items"), "_list", new[] { brake });
 			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
 			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
 		}
@@ -45,15 +45,15 @@ namespace Game.Tests
 			CarManager.I.carName = CarName.Handicraft;
 			UsualVehicleLoader loader = RaceVehicleTests.Loader(manager);
 			// The car prefab's modificators hold the brake, as the vehicle prefab does.
-			VehicleContainer vehicles = (VehicleContainer)RaceStage.Get(loader, "_vehicleContainer");
-			BaseVehicleController prefab = ((BaseVehicleController[])RaceStage.Get(RaceStage.Get(vehicles, "_vehicles"), "_list")).First(v => v.carName == CarName.Handicraft);
+			VehicleContainer vehicles = (VehicleContainer)Fields.Get(loader, "_vehicleContainer");
+			BaseVehicleController prefab = ((BaseVehicleController[])Fields.Get(Fields.Get(vehicles, "_vehicles"), "_list")).First(v => v.carName == CarName.Handicraft);
 			BrakeModificator brake = prefab.modificatorController.gameObject.AddComponent<BrakeModificator>();
 			BrakeModificatorPreset config = ScriptableObject.CreateInstance<BrakeModificatorPreset>();
-			RaceStage.Set(config, "_speed", 2f);
-			RaceStage.Set(config, "_decelerationDuration", 0.5f);
-			RaceStage.Set(config, "_keepDuration", 1f);
-			RaceStage.Set(brake, "_config", config);
-			RaceStage.Set(prefab.modificatorController, "_persistentModificators", new BaseModificator[] { brake });
+			Fields.Set(config, "_speed", 2f);
+			Fields.Set(config, "_decelerationDuration", 0.5f);
+			Fields.Set(config, "_keepDuration", 1f);
+			Fields.Set(brake, "_config", config);
+			Fields.Set(prefab.modificatorController, "_persistentModificators", new BaseModificator[] { brake });
 			BaseVehicleController vehicle = loader.Load();
 
 			// The race's stash, generator and zones, and the backpack's power-up slots with the brake's icon.
@@ -61,13 +61,13 @@ namespace Game.Tests
 			zones.SetActive(false);
 			RaceZoneManager zoneManager = zones.AddComponent<RaceZoneManager>();
 			RaceMainZone mainZone = zones.AddComponent<RaceMainZone>();
-			RaceStage.Set(mainZone, "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
+			Fields.Set(mainZone, "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
 			Fill(mainZone, 1);
-			RaceStage.Set(manager, "_zoneManager", zoneManager);
+			Fields.Set(manager, "_zoneManager", zoneManager);
 			GameObject draw = new GameObject("Modificators");
 			UsualModificatorStash stash = draw.AddComponent<UsualModificatorStash>();
 			UsualModificatorGenerator generator = draw.AddComponent<UsualModificatorGenerator>();
-			RaceStage.Set(generator, "_stash", stash);
+			Fields.Set(generator, "_stash", stash);
 			GameObject root = new GameObject("RaceInventory", typeof(RectTransform));
 			root.SetActive(false);
 			RaceInventory inventory = root.AddComponent<RaceInventory>();
@@ -78,22 +78,22 @@ namespace Game.Tests
 			{
 				points[i] = Child<RectTransform>(slots.transform, "Point" + i);
 				slotArray[i] = Child<InventoryModificatorSlot>(slots.transform, "Slot" + i);
-				RaceStage.Set(slotArray[i], "_button", slotArray[i].gameObject.AddComponent<Button>());
-				RaceStage.Set(slotArray[i], "_backlight", Fill(Child<UIBacklightButton>(slotArray[i].transform, "Backlight"), 2));
+				Fields.Set(slotArray[i], "_button", slotArray[i].gameObject.AddComponent<Button>());
+				Fields.Set(slotArray[i], "_backlight", Fill(Child<UIBacklightButton>(slotArray[i].transform, "Backlight"), 2));
 			}
 			GameObject iconPrefab = EngineLoop.CreatePrefab("BrakeIcon");
 			iconPrefab.AddComponent<RectTransform>();
 			UIModificatorController icon = iconPrefab.AddComponent<UIModificatorController>();
-			RaceStage.Set(icon, "_name", (ModificatorNameStableEnum)ModificatorName.Brake);
+			Fields.Set(icon, "_name", (ModificatorNameStableEnum)ModificatorName.Brake);
 			UIModificatorControllerContainer container = ScriptableObject.CreateInstance<UIModificatorControllerContainer>();
-			RaceStage.Set(container, "_values", new BaseUIModificatorController[] { Fill(icon, 2) });
+			Fields.Set(container, "_values", new BaseUIModificatorController[] { Fill(icon, 2) });
 			RaceStage.Enable(container);
-			RaceStage.Set(slots, "_container", container);
-			RaceStage.Set(slots, "_points", points);
-			RaceStage.Set(slots, "_slots", slotArray);
+			Fields.Set(slots, "_container", container);
+			Fields.Set(slots, "_points", points);
+			Fields.Set(slots, "_slots", slotArray);
 			Fill(slots, 1);
 			Fill(inventory, 2);
-			RaceStage.Set(inventory, "_lives", null);
+			Fields.Set(inventory, "_lives", null);
 			root.SetActive(true);
 
 			// The race's start: the generator, the slots registered with the race's master and fed, and the bag shown.
@@ -107,7 +107,7 @@ namespace Game.Tests
 			EngineLoop.Step(RaceStage.kDeltaTime);
 
 			InventoryModificatorSlot pressed = (InventoryModificatorSlot)slots.slotToHighlight;
-			((Button)RaceStage.Get(pressed, "_button")).onClick.Invoke();
+			((Button)Fields.Get(pressed, "_button")).onClick.Invoke();
 
 			Assert.True(vehicle.modificatorController.GetModificator(ModificatorName.Brake).isUsed);
 			Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Brake).amount);

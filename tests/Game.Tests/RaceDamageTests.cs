@@ -42,7 +42,7 @@ namespace Game.Tests
 			CarManager.I.carName = CarName.Handicraft;
 			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
 			manager.worldBuilder.Init();
-			BodyTriggerController body = (BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger");
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
 			List<IVehicleDamager> damages = new List<IVehicleDamager>();
 			vehicle.onUsualDamage += damages.Add;
 			List<VehicleState> states = new List<VehicleState>();
@@ -90,7 +90,7 @@ namespace Game.Tests
 			CoopManager.I.state = CoopState.Secondary;
 
 			manager.failController.enabled = false;
-			RaceStage.Send((BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", Damager<BridgeAbyssDamager>("Abyss"));
+			RaceStage.Send((BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", Damager<BridgeAbyssDamager>("Abyss"));
 			Assert.Equal(new[] { FailType.Fallen, FailType.Fallen }, fails);
 			Assert.Equal(CoopState.Secondary, manager.failController.lastCoopState);
 			Assert.Equal(CoopState.Primary, CoopManager.I.state);

@@ -34,14 +34,14 @@ namespace Game.Tests
 			KCR_Manager manager = RaceStage.Scene();
 			CarManager.I.carName = CarName.Handicraft;
 			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			RaceStage.Set(manager, "_vehicle", vehicle);
-			RaceStage.Set(manager, "_rootCanvasGroup", new GameObject("RootCanvas").AddComponent<CanvasGroup>());
-			BodyTriggerController body = (BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger");
+			Fields.Set(manager, "_vehicle", vehicle);
+			Fields.Set(manager, "_rootCanvasGroup", new GameObject("RootCanvas").AddComponent<CanvasGroup>());
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
 
 			GumManager prefab = RaceStage.Prefab<GumManager>("RaceGumManager", 2);
-			RaceStage.Set(prefab, "_prefab", RaceStage.Prefab<Gum>("Gum"));
-			RaceStage.Set(prefab, "_uiPrefab", RaceStage.Prefab<GumUIPiece>("GumUIPiece"));
-			RaceStage.Set(prefab, "_tip", RaceStage.Prefab<SingleSpriteRendererTip>("GumTip"));
+			Fields.Set(prefab, "_prefab", RaceStage.Prefab<Gum>("Gum"));
+			Fields.Set(prefab, "_uiPrefab", RaceStage.Prefab<GumUIPiece>("GumUIPiece"));
+			Fields.Set(prefab, "_tip", RaceStage.Prefab<SingleSpriteRendererTip>("GumTip"));
 			Resources.Register("Prefabs/Managers/RaceGumManager", prefab.gameObject);
 			GumDataManager.I.count = 2;
 			CoopManager.I.state = CoopState.Secondary;

@@ -30,9 +30,9 @@ namespace Game.Tests
 			KCR_Manager manager = RaceStage.Scene();
 			CarManager.I.carName = CarName.Handicraft;
 			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			BodyTriggerController body = (BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger");
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
 			Collider2D taker = new GameObject("VehicleTaker") { tag = "CollectableTaker" }.AddComponent<BoxCollider2D>();
-			RaceStage.Set(taker.gameObject.AddComponent<VehicleCollectableTaker>(), "_vehicle", vehicle);
+			Fields.Set(taker.gameObject.AddComponent<VehicleCollectableTaker>(), "_vehicle", vehicle);
 
 			BubblePowerup prefab = RaceStage.Prefab<BubblePowerup>("Bubble");
 			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, manager.worldBuilder.transform);
@@ -77,7 +77,7 @@ namespace Game.Tests
 			mushroom.Spawn(new Vector2(2f, 1f));
 			EngineLoop.Step(RaceStage.kDeltaTime);
 			int money = ItemManager.I.money;
-			Collider2D collider = (Collider2D)RaceStage.Get(mushroom, "_collider");
+			Collider2D collider = (Collider2D)Fields.Get(mushroom, "_collider");
 			Assert.True(collider.enabled);
 
 			RaceStage.Send(mushroom, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());

@@ -18,18 +18,18 @@ namespace Game.Tests
 			SaveManager.I.activeSlot.biomeName = BiomeName.WinterForest;
 			QuestPreset berries = ScriptableObject.CreateInstance<QuestPreset>();
 			RaceStage.Fill(berries, null, 0);
-			RaceStage.Set(berries, "_questName", (QuestNameStableEnum)QuestName.WF_Blueberries);
-			RaceStage.Set(berries, "_type", QuestType.Side);
-			RaceStage.Set(berries, "_state", QuestState.Unlocked);
-			RaceStage.Set(berries, "_requiredStepCount", 2);
-			RaceStage.Set(berries, "_biomeName", (BiomeNameStableEnum)BiomeName.WinterForest);
+			Fields.Set(berries, "_questName", (QuestNameStableEnum)QuestName.WF_Blueberries);
+			Fields.Set(berries, "_type", QuestType.Side);
+			Fields.Set(berries, "_state", QuestState.Unlocked);
+			Fields.Set(berries, "_requiredStepCount", 2);
+			Fields.Set(berries, "_biomeName", (BiomeNameStableEnum)BiomeName.WinterForest);
 			QuestPresetContainer.BiomeQuestPreset biome = new QuestPresetContainer.BiomeQuestPreset();
-			RaceStage.Set(biome, "_biomeName", (BiomeNameStableEnum)BiomeName.WinterForest);
+			Fields.Set(biome, "_biomeName", (BiomeNameStableEnum)BiomeName.WinterForest);
 			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			RaceStage.Set(list, "_list", new[] { berries });
-			RaceStage.Set(biome, "_quests", list);
+			Fields.Set(list, "_list", new[] { berries });
+			Fields.Set(biome, "_quests", list);
 			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
-			RaceStage.Set(RaceStage.Get(container, "_questList"), "_list", new[] { biome });
+			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biome });
 			RaceStage.Enable(container);
 			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
 		}
@@ -90,17 +90,17 @@ namespace Game.Tests
 			ObstacleGenerator obstacles = new GameObject("Obstacles").AddComponent<ObstacleGenerator>();
 			obstacles.transform.SetParent(builder.transform, false);
 			BlueberryQuest prefab = RaceStage.Prefab<BlueberryQuest>("Blueberry");
-			RaceStage.Set(prefab, "_hintCameraZone", null);
+			Fields.Set(prefab, "_hintCameraZone", null);
 			ObstacleConfig config = new ObstacleConfig();
-			RaceStage.Set(config, "_obstacle", prefab);
-			RaceStage.Set(config, "_pathGenerator", builder.surfacePathGenerator);
-			RaceStage.Set(config, "_parent", obstacles.transform);
-			RaceStage.Set(config, "_poolSize", 16);
+			Fields.Set(config, "_obstacle", prefab);
+			Fields.Set(config, "_pathGenerator", builder.surfacePathGenerator);
+			Fields.Set(config, "_parent", obstacles.transform);
+			Fields.Set(config, "_poolSize", 16);
 			ObstacleConfigList configs = new ObstacleConfigList();
-			RaceStage.Set(configs, "_list", new[] { config });
-			RaceStage.Set(obstacles, "_configsList", configs);
-			RaceStage.Set(obstacles, "_periodRange", new FloatRange(5f, 5f));
-			RaceStage.Set(builder, "_obstacleGenerator", obstacles);
+			Fields.Set(configs, "_list", new[] { config });
+			Fields.Set(obstacles, "_configsList", configs);
+			Fields.Set(obstacles, "_periodRange", new FloatRange(5f, 5f));
+			Fields.Set(builder, "_obstacleGenerator", obstacles);
 			builder.Init();
 
 			manager.camera.transform.position = new Vector3(30f, 0f, 0f);
@@ -129,7 +129,7 @@ namespace Game.Tests
 
 		private static WunderCameraExtra.WunderCameraZone Hint(BlueberryQuest berry)
 		{
-			return (WunderCameraExtra.WunderCameraZone)RaceStage.Get(berry, "_hintCameraZone");
+			return (WunderCameraExtra.WunderCameraZone)Fields.Get(berry, "_hintCameraZone");
 		}
 	}
 }

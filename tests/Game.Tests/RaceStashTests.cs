@@ -18,16 +18,16 @@ namespace Game.Tests
 			RaceStage.Open();
 			ToolItemPreset booster = ScriptableObject.CreateInstance<ToolItemPreset>();
 			RaceStage.Fill(booster, null, 0);
-			RaceStage.Set(booster, "_id", kBooster);
-			RaceStage.Set(booster, "_cost", 30);
-			RaceStage.Set(booster, "_access", ItemAccess.Open);
-			RaceStage.Set(booster, "_state", ItemState.Buy);
-			RaceStage.Set(booster, "_probability", 1f);
-			RaceStage.Set(booster, "_isNormalizable", true);
-			RaceStage.Set(booster, "_modName", (ModificatorNameStableEnum)ModificatorName.Booster);
-			RaceStage.Set(booster, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
+			Fields.Set(booster, "_id", kBooster);
+			Fields.Set(booster, "_cost", 30);
+			Fields.Set(booster, "_access", ItemAccess.Open);
+			Fields.Set(booster, "_state", ItemState.Buy);
+			Fields.Set(booster, "_probability", 1f);
+			Fields.Set(booster, "_isNormalizable", true);
+			Fields.Set(booster, "_modName", (ModificatorNameStableEnum)ModificatorName.Booster);
+			Fields.Set(booster, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
 			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
-			RaceStage.Set(RaceStage.Get(tools, "_items"), "_list", new[] { booster });
+			Fields.Set(Fields.Get(tools, "_items"), "_list", new[] { booster });
 			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
 			ItemManager.I.AlterShopItemState(kBooster);
 			ItemManager.I.AlterShopItemState(kBooster);
@@ -49,7 +49,7 @@ namespace Game.Tests
 			GameObject holder = new GameObject("Modificators");
 			UsualModificatorStash stash = holder.AddComponent<UsualModificatorStash>();
 			UsualModificatorGenerator generator = holder.AddComponent<UsualModificatorGenerator>();
-			RaceStage.Set(generator, "_stash", stash);
+			Fields.Set(generator, "_stash", stash);
 
 			generator.Init();
 			Assert.Equal(2, stash.totalAmount);

@@ -31,15 +31,15 @@ namespace Game.Tests
 			holder.transform.SetParent(builder.transform, false);
 			TutorialObstacleGenerator obstacles = holder.AddComponent<TutorialObstacleGenerator>();
 			ObstacleConfig config = new ObstacleConfig();
-			RaceStage.Set(config, "_obstacle", RaceStage.Prefab<SnowdriftObstacle>("Snowdrift"));
-			RaceStage.Set(config, "_pathGenerator", builder.surfacePathGenerator);
-			RaceStage.Set(config, "_parent", holder.transform);
-			RaceStage.Set(config, "_poolSize", 2);
+			Fields.Set(config, "_obstacle", RaceStage.Prefab<SnowdriftObstacle>("Snowdrift"));
+			Fields.Set(config, "_pathGenerator", builder.surfacePathGenerator);
+			Fields.Set(config, "_parent", holder.transform);
+			Fields.Set(config, "_poolSize", 2);
 			ObstacleConfigList configs = new ObstacleConfigList();
-			RaceStage.Set(configs, "_list", new[] { config });
-			RaceStage.Set(obstacles, "_configsList", configs);
+			Fields.Set(configs, "_list", new[] { config });
+			Fields.Set(obstacles, "_configsList", configs);
 			holder.SetActive(true);
-			RaceStage.Set(builder, "_obstacleGenerator", obstacles);
+			Fields.Set(builder, "_obstacleGenerator", obstacles);
 			builder.Init();
 
 			manager.camera.transform.position = new Vector3(10f, 0f, 0f);

@@ -23,15 +23,15 @@ namespace Game.Tests
 		internal static WheelVehicleController VehiclePrefab(CarName carName)
 		{
 			WheelVehicleController vehicle = RaceStage.Prefab<WheelVehicleController>(carName.ToString());
-			RaceStage.Set(vehicle, "_carName", (CarNameStableEnum)carName);
+			Fields.Set(vehicle, "_carName", (CarNameStableEnum)carName);
 			Seat[] seats = new Seat[2];
 			for (int i = 0; i < seats.Length; i++)
 			{
 				seats[i] = new Seat();
-				RaceStage.Set(seats[i], "_name", (PlayerName)i);
+				Fields.Set(seats[i], "_name", (PlayerName)i);
 				RaceStage.Fill(seats[i], vehicle.transform, 1);
 			}
-			RaceStage.Set(vehicle, "_seats", seats);
+			Fields.Set(vehicle, "_seats", seats);
 			return vehicle;
 		}
 
@@ -39,7 +39,7 @@ namespace Game.Tests
 		private static T Rider<T>(string name) where T : BaseDriverController
 		{
 			T rider = RaceStage.Prefab<T>(name);
-			GameObject crash = (GameObject)RaceStage.Get(rider, "_crashControllerObject");
+			GameObject crash = (GameObject)Fields.Get(rider, "_crashControllerObject");
 			crash.AddComponent<Rigidbody2D>();
 			crash.AddComponent<BoxCollider2D>();
 			return rider;
@@ -52,23 +52,23 @@ namespace Game.Tests
 			root.SetActive(false);
 			UsualVehicleLoader loader = root.AddComponent<UsualVehicleLoader>();
 			VehicleContainer vehicles = ScriptableObject.CreateInstance<VehicleContainer>();
-			RaceStage.Set(RaceStage.Get(vehicles, "_vehicles"), "_list", new BaseVehicleController[] { VehiclePrefab(CarName.Handicraft), VehiclePrefab(CarName.Ghost) });
+			Fields.Set(Fields.Get(vehicles, "_vehicles"), "_list", new BaseVehicleController[] { VehiclePrefab(CarName.Handicraft), VehiclePrefab(CarName.Ghost) });
 			// The engine enables an asset after deserializing it: the list is read then.
 			RaceStage.Enable(vehicles);
-			RaceStage.Set(loader, "_vehicleContainer", vehicles);
-			RaceStage.Set(loader, "_follower", manager.camera.follower);
+			Fields.Set(loader, "_vehicleContainer", vehicles);
+			Fields.Set(loader, "_follower", manager.camera.follower);
 			DriverLoader drivers = RaceStage.Child<DriverLoader>(root.transform, "DriverLoader", 0);
 			DriverContainer riders = ScriptableObject.CreateInstance<DriverContainer>();
-			RaceStage.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu"));
-			RaceStage.Set(riders, "_broDriverPrefab", Rider<BroDriverController>("Bro"));
-			RaceStage.Set(riders, "_chuSpeechBubbleHolderPrefab", RaceStage.Prefab<FlectiveSpeechBubbleHolder>("ChuBubble"));
-			RaceStage.Set(riders, "_broSpeechBubbleHolderPrefab", RaceStage.Prefab<FlectiveSpeechBubbleHolder>("BroBubble"));
-			RaceStage.Set(drivers, "_drivers", riders);
-			RaceStage.Set(drivers, "_slideParticlesPrefab", EngineLoop.CreatePrefab("SlideParticles"));
-			RaceStage.Set(loader, "_driverLoader", drivers);
+			Fields.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu"));
+			Fields.Set(riders, "_broDriverPrefab", Rider<BroDriverController>("Bro"));
+			Fields.Set(riders, "_chuSpeechBubbleHolderPrefab", RaceStage.Prefab<FlectiveSpeechBubbleHolder>("ChuBubble"));
+			Fields.Set(riders, "_broSpeechBubbleHolderPrefab", RaceStage.Prefab<FlectiveSpeechBubbleHolder>("BroBubble"));
+			Fields.Set(drivers, "_drivers", riders);
+			Fields.Set(drivers, "_slideParticlesPrefab", EngineLoop.CreatePrefab("SlideParticles"));
+			Fields.Set(loader, "_driverLoader", drivers);
 			RaceStage.Fill(loader, root.transform, 1);
 			root.SetActive(true);
-			RaceStage.Set(manager, "_vehicleLoader", loader);
+			Fields.Set(manager, "_vehicleLoader", loader);
 			return loader;
 		}
 

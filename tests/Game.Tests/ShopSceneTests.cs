@@ -7,6 +7,7 @@ using DALRITRO.Items;
 using DALRITRO.Shops;
 using DALRITRO.Utilities;
 using Xunit;
+using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
@@ -444,22 +445,6 @@ namespace Game.Tests
 			return UnityEngine.Sprite.Create(new Texture2D(8, 8, TextureFormat.RGBA32, false), new Rect(0f, 0f, 8f, 8f), Vector2.zero);
 		}
 
-		private static FieldInfo Field(Type type, string name)
-		{
-			for (; type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return field;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
-
-		internal static object Get(object owner, string name) => Field(owner.GetType(), name).GetValue(owner);
-
-		internal static void Set(object owner, string name, object value) => Field(owner.GetType(), name).SetValue(owner, value);
 	}
 
 	internal static class ShopSceneGameObjectExtensions

@@ -34,7 +34,7 @@ namespace Game.Tests
 			CarManager.I.carName = CarName.Handicraft;
 			vehicle = RaceVehicleTests.Loader(manager).Load();
 			manager.worldBuilder.Init();
-			BodyTriggerController body = (BodyTriggerController)RaceStage.Get(vehicle, "_bodyTrigger");
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
 			body.tag = CompareTagConsts.kVehicleBody;
 			return body.gameObject.AddComponent<BoxCollider2D>();
 		}
@@ -48,19 +48,19 @@ namespace Game.Tests
 			GameObject prefab = EngineLoop.CreatePrefab("Lianas");
 			LianasObstacle lianas = prefab.AddComponent<LianasObstacle>();
 			Collider2D trigger = prefab.AddComponent<BoxCollider2D>();
-			RaceStage.Set(lianas, "_triggerCollider", trigger);
+			Fields.Set(lianas, "_triggerCollider", trigger);
 			RectTransform flowers = new GameObject("Flowers").AddComponent<RectTransform>();
 			flowers.SetParent(prefab.transform, false);
-			RaceStage.Set(lianas, "_flowersController", flowers.gameObject.AddComponent<LianasFlowersController>());
+			Fields.Set(lianas, "_flowersController", flowers.gameObject.AddComponent<LianasFlowersController>());
 			RaceStage.Fill(lianas, prefab.transform, 0);
-			((AreaEffector2D)RaceStage.Get(lianas, "_viscosity")).gameObject.AddComponent<BoxCollider2D>();
-			((RecyclerSlave)RaceStage.Get(lianas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
-			LianasDamager damager = (LianasDamager)RaceStage.Get(lianas, "_damager");
-			RaceStage.Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			((AreaEffector2D)Fields.Get(lianas, "_viscosity")).gameObject.AddComponent<BoxCollider2D>();
+			((RecyclerSlave)Fields.Get(lianas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			LianasDamager damager = (LianasDamager)Fields.Get(lianas, "_damager");
+			Fields.Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
 			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, lianas, new GameObject("Obstacles").transform);
 			BaseObstacle spawned = pool.Pop();
 			spawned.OnSpawn(new Vector2(10f, 0f));
-			Assert.False(((LianasDamager)RaceStage.Get(spawned, "_damager")).state);
+			Assert.False(((LianasDamager)Fields.Get(spawned, "_damager")).state);
 
 			vehicle.bodyRigidbody.velocity = new Vector2(2f, 0f);
 			float jumpFactor = vehicle.jumpFactor;
@@ -79,7 +79,7 @@ namespace Game.Tests
 			// Stopped inside: lifted (no control, no riding) after the pull delay, the damager armed after the fail delay.
 			RaceStage.Send(spawned, "OnTriggerEnter2D", body);
 			vehicle.bodyRigidbody.velocity = Vector2.zero;
-			LianasDamager spawnedDamager = (LianasDamager)RaceStage.Get(spawned, "_damager");
+			LianasDamager spawnedDamager = (LianasDamager)Fields.Get(spawned, "_damager");
 			EngineLoop.RunUntil(() => spawnedDamager.state, RaceStage.kDeltaTime, 120);
 			Assert.True(spawnedDamager.state);
 			Assert.False(vehicle.condition.isControllable);
@@ -89,11 +89,11 @@ namespace Game.Tests
 
 			// An invulnerable vehicle in the outer trigger opens the capture trigger and the viscosity.
 			vehicle.isInvulnerable = true;
-			LianasVehicleTrigger vehicleTrigger = (LianasVehicleTrigger)RaceStage.Get(spawned, "_vehicleTrigger");
+			LianasVehicleTrigger vehicleTrigger = (LianasVehicleTrigger)Fields.Get(spawned, "_vehicleTrigger");
 			RaceStage.Send(vehicleTrigger, "OnTriggerEnter2D", body);
 			RaceStage.Send(vehicleTrigger, "OnTriggerStay2D", body);
-			Assert.False(((Collider2D)RaceStage.Get(spawned, "_triggerCollider")).enabled);
-			Assert.False(((AreaEffector2D)RaceStage.Get(spawned, "_viscosity")).GetComponent<Collider2D>().enabled);
+			Assert.False(((Collider2D)Fields.Get(spawned, "_triggerCollider")).enabled);
+			Assert.False(((AreaEffector2D)Fields.Get(spawned, "_viscosity")).GetComponent<Collider2D>().enabled);
 		}
 
 		// Each spawn arms the piranhas: the body entering their trigger sets them running and spends the trigger, the first
@@ -106,18 +106,18 @@ namespace Game.Tests
 			PiranhasObstacle piranhas = prefab.AddComponent<PiranhasObstacle>();
 			RaceStage.Fill(piranhas, prefab.transform, 0);
 			// The surface asset's slopes down into the pond and up out of it.
-			PiranhasSurfaceGenerator surface = (PiranhasSurfaceGenerator)RaceStage.Get(piranhas, "_segmentGenerator");
-			RaceStage.Set(RaceStage.Get(surface, "_topSegment"), "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, -0.5f) } });
-			RaceStage.Set(RaceStage.Get(surface, "_bottomSegment"), "_path", new[] { new BezierCurve { p0 = new Vector2(0f, -0.5f), p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, 0f) } });
-			((RecyclerSlave)RaceStage.Get(piranhas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
-			foreach (Component part in new[] { (Component)RaceStage.Get(piranhas, "_damager"), (Component)RaceStage.Get(piranhas, "_trigger") })
+			PiranhasSurfaceGenerator surface = (PiranhasSurfaceGenerator)Fields.Get(piranhas, "_segmentGenerator");
+			Fields.Set(Fields.Get(surface, "_topSegment"), "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, -0.5f) } });
+			Fields.Set(Fields.Get(surface, "_bottomSegment"), "_path", new[] { new BezierCurve { p0 = new Vector2(0f, -0.5f), p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, 0f) } });
+			((RecyclerSlave)Fields.Get(piranhas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			foreach (Component part in new[] { (Component)Fields.Get(piranhas, "_damager"), (Component)Fields.Get(piranhas, "_trigger") })
 			{
-				RaceStage.Set(part, part is PiranhasDamager ? "_collider" : "_trigger", part.gameObject.AddComponent<BoxCollider2D>());
+				Fields.Set(part, part is PiranhasDamager ? "_collider" : "_trigger", part.gameObject.AddComponent<BoxCollider2D>());
 			}
 			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, piranhas, new GameObject("Obstacles").transform);
 			BaseObstacle spawned = pool.Pop();
-			PiranhasDamager damager = (PiranhasDamager)RaceStage.Get(spawned, "_damager");
-			PiranhasVehicleTrigger trigger = (PiranhasVehicleTrigger)RaceStage.Get(spawned, "_trigger");
+			PiranhasDamager damager = (PiranhasDamager)Fields.Get(spawned, "_damager");
+			PiranhasVehicleTrigger trigger = (PiranhasVehicleTrigger)Fields.Get(spawned, "_trigger");
 			spawned.OnSpawn(new Vector2(10f, 0f));
 			Assert.True(damager.state && trigger.state);
 
@@ -146,13 +146,13 @@ namespace Game.Tests
 			GangwayFenceProxy fence = prefab.AddComponent<GangwayFenceProxy>();
 			GangwayFencePreset preset = ScriptableObject.CreateInstance<GangwayFencePreset>();
 			// One length, its 31 stakes just within the pool sized from the range (the pool does not grow).
-			RaceStage.Set(preset, "_lengthRange", new FloatRange(2.98f, 2.98f));
-			RaceStage.Set(preset, "_stakePrefab", RaceStage.Prefab<GangwayFenceStake>("Stake"));
-			RaceStage.Set(preset, "_lathPrefab", RaceStage.Prefab<GangwayFenceLath>("Lath"));
+			Fields.Set(preset, "_lengthRange", new FloatRange(2.98f, 2.98f));
+			Fields.Set(preset, "_stakePrefab", RaceStage.Prefab<GangwayFenceStake>("Stake"));
+			Fields.Set(preset, "_lathPrefab", RaceStage.Prefab<GangwayFenceLath>("Lath"));
 			RaceStage.Fill(preset, prefab.transform, 1);
-			RaceStage.Set(fence, "_preset", preset);
+			Fields.Set(fence, "_preset", preset);
 			RaceStage.Fill(fence, prefab.transform, 0);
-			((RecyclerSlave)RaceStage.Get(fence, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
+			((RecyclerSlave)Fields.Get(fence, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
 			ComponentPool<EnvironmentItem> pool = new ComponentPool<EnvironmentItem>(1, fence, new GameObject("Environment").transform);
 
 			EnvironmentItem spawned = pool.Pop();
@@ -210,17 +210,17 @@ namespace Game.Tests
 				parallax.Add(parallaxLayer);
 				layerRoots[i] = parallaxLayer.transform;
 				list[i] = new Layer();
-				RaceStage.Set(list[i], "_parallaxLayer", parallaxLayer);
-				RaceStage.Set(list[i], "_holePrefabs", new[] { prefab.GetComponent<CavernHole>() });
-				RaceStage.Set(list[i], "_splitPrefabs", new[] { RaceStage.Prefab<CavernSplit>("Split") });
+				Fields.Set(list[i], "_parallaxLayer", parallaxLayer);
+				Fields.Set(list[i], "_holePrefabs", new[] { prefab.GetComponent<CavernHole>() });
+				Fields.Set(list[i], "_splitPrefabs", new[] { RaceStage.Prefab<CavernSplit>("Split") });
 			}
-			RaceStage.Set(layers, "_list", list);
+			Fields.Set(layers, "_list", list);
 			GameObject cavernObject = new GameObject("CavernManager");
 			cavernObject.SetActive(false);
 			CavernManager caverns = cavernObject.AddComponent<CavernManager>();
-			RaceStage.Set(caverns, "_masterPathGenerator", builder.surfacePathGenerator);
-			RaceStage.Set(caverns, "_preset", ScriptableObject.CreateInstance<CavernsPreset>());
-			RaceStage.Set(caverns, "_layers", layers);
+			Fields.Set(caverns, "_masterPathGenerator", builder.surfacePathGenerator);
+			Fields.Set(caverns, "_preset", ScriptableObject.CreateInstance<CavernsPreset>());
+			Fields.Set(caverns, "_layers", layers);
 			cavernObject.SetActive(true);
 			EngineLoop.Step(RaceStage.kDeltaTime);
 			ComponentPool<BaseEnvironmentSurfaceSlice> pool = new ComponentPool<BaseEnvironmentSurfaceSlice>(1, RaceStage.Prefab<CavernChamber>("Chamber"), new GameObject("Chambers").transform);

@@ -4,6 +4,7 @@ using System.Reflection;
 using HillInternal;
 using HutsInternal;
 using Xunit;
+using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
@@ -121,18 +122,5 @@ namespace Game.Tests
 			target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { other });
 		}
 
-		private static void Set(object owner, string name, object value)
-		{
-			for (Type type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(owner, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
 	}
 }
