@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Reflection;
+using MasterMenuInternal;
+using Xunit;
+using static Game.Tests.Fields;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class MenuTableTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		private readonly TextReader stdin = Console.In;
+		private readonly TypedLines typed = new TypedLines();
+
+		public MenuTableTests()
+		{
+			Console.SetIn(this.typed);
+		}
+
+		public new void Dispose()
+		{
+			this.typed.lines.CompleteAdding();
+			Console.SetIn(this.stdin);
+			base.Dispose();
+		}
+
+		// The start booted into a landing (KCL) with the menu slid down to its pause table. The menu prefab gets the
+		// pause table and the exit confirmation table as it holds them (the start's menu has neither); each zone's name
+		// is set as the prefab holds it (the start's tables give a ZoneNameStableEnum no value: every zone is World).
+		private MasterMenuController BootIntoALanding()
+		{
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			GameObject prefab = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu");
+			MasterMenu menu = prefab.GetComponent<MasterMenu>();
+			MethodInfo fillAll = typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.Static | BindingFlags.NonPublic);
+			fillAll.Invoke(null, new object[] { menu, prefab.transform, new[]
+			{
+				"_controller._cameraLowPoint",
+				"_controller._quitEclipsePreset",
+				"_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
+				"_controller._ingameTable._content",
+				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
+				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
+				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
+			} });
+			object controller = Get(menu, "_controller");
+			Set(Get(Get(controller, "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
+			GameObject exit = new GameObject("ExitConfirmationTable", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
+			exit.transform.SetParent((Transform)Get(controller, "_tableRoot"), false);
+			GameObject zone = new GameObject("ExitConfirmationZone");
+			zone.transform.SetParent((Transform)Get(Get(controller, "_inputZoneManager"), "_tableZonePool"), false);
+			DoubleButtonInputZone exitZone = zone.AddComponent<DoubleButtonInputZone>();
+			MethodInfo deserialize = typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.Static | BindingFlags.NonPublic);
+			deserialize.Invoke(null, new object[] { exitZone, 0 });
+			Set(exitZone, "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableExitConfirmation);
+			fillAll.Invoke(null, new object[] { exitZone, zone.transform, new[] { "_leftButton._button+Image", "_rightButton._button+Image", "_defaultRouteBacklight=_leftButton" } });
+			ExitConfirmationTable exitTable = exit.AddComponent<ExitConfirmationTable>();
+			deserialize.Invoke(null, new object[] { exitTable, 0 });
+			Set(exitTable, "_inputZone", exitZone);
+
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			this.typed.Type("");
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+			SceneLoadManager.I.LoadScene(SceneName.KCL);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 10));
+			MasterMenu.I.SlideDownAndHide();
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
+			return (MasterMenuController)Get(MasterMenu.I, "_controller");
+		}
+
+		// A button pressed through the console (the start presses the named action for a frame), then a few frames.
+		private void Press(string action)
+		{
+			this.typed.Type(action);
+			EngineLoop.RunUntil(() => false, kDeltaTime, 4);
+		}
+
+		[Fact]
+		public void ThePauseButtonOpensThePauseTableInALandingAndPressedAgainResumes()
+		{
+			MasterMenuController controller = this.BootIntoALanding();
+			IngameTable table = controller.ingameTable;
+			// The prefab's resume button calls the table's ResumeGame.
+			((UIBacklightButton)Get(Get(table, "_inputZone"), "_resumeBacklight")).button.onClick.AddListener(table.ResumeGame);
+
+			this.Press("Button_Start"); // the pause action (InputAction.PauseMenu)
+			Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
+			Assert.Same(table, controller.tableSlider.activeTable);
+			Assert.Equal(0f, Time.timeScale);
+
+			this.Press("Button_Start");
+			Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void ExitToDesktopAsksFirstBackReturnsToThePauseTableAndConfirmingStartsTheQuit()
+		{
+			MasterMenuController controller = this.BootIntoALanding();
+			IngameTable table = controller.ingameTable;
+			MasterMenuTable exit = controller.tableSlider[MasterMenuTable.Name.ExitConfirmation];
+			DoubleButtonInputZone zone = (DoubleButtonInputZone)Get(exit, "_inputZone");
+			// The prefab's confirmation buttons: the left one quits, the right one goes back (the menu's back button).
+			((UIBacklightButton)Get(zone, "_leftButton")).button.onClick.AddListener(controller.QuitApp);
+			((UIBacklightButton)Get(zone, "_rightButton")).button.onClick.AddListener(controller.cornerButtonsController.backButton.GoBack);
+			this.Press("Button_Start"); // paused
+
+			// The pause table's exit slides to the confirmation, whose zone takes the input; back returns to the pause table.
+			table.ExitToDesktop();
+			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == exit && zone.isUnlocked, kDeltaTime, 120));
+			Assert.Same(zone, controller.inputZoneManager.currentZone);
+			this.Press("DPad_Left"); // back (InputAction.Back)
+			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == table, kDeltaTime, 120));
+
+			// Asked again and confirmed with the focused left button: the quit locks the menu's input and shows the saving mark.
+			table.ExitToDesktop();
+			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == exit && zone.isUnlocked, kDeltaTime, 120));
+			this.Press("DPad_Up"); // use (InputAction.Use)
+			Assert.False(zone.isUnlocked);
+			Assert.True((float)Get(SaveIndicator.I, "_timeLeft") > 0f);
+		}
+	}
+}
