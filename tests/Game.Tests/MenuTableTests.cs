@@ -31,7 +31,7 @@ namespace Game.Tests
 
 		// The start booted into a landing (KCL) with the menu slid down to its pause table. The menu prefab gets the
 		// pause table and the exit confirmation table as it holds them (the start's menu has neither); each zone's name
-		// is set as the prefab holds it (the start's tables give a ZoneNameStableEnum no value: every zone is World).
+		// is set as the prefab holds it; so is the leave-challenge popup (the start's tables give a ZoneNameStableEnum no value: every zone is World).
 		private MasterMenuController BootIntoALanding()
 		{
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
@@ -47,6 +47,7 @@ namespace Game.Tests
 				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
 				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
 				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
+				"_controller._ingameTable._leaveChallengeButton",
 			} });
 			object controller = Get(menu, "_controller");
 			Set(Get(Get(controller, "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
@@ -62,6 +63,11 @@ namespace Game.Tests
 			ExitConfirmationTable exitTable = exit.AddComponent<ExitConfirmationTable>();
 			deserialize.Invoke(null, new object[] { exitTable, 0 });
 			Set(exitTable, "_inputZone", exitZone);
+			GameObject popupObject = new GameObject("LeaveChallengePopup", typeof(RectTransform), typeof(CanvasGroup));
+			popupObject.transform.SetParent((Transform)Get(Get(controller, "_popupController"), "_popupPool"), false);
+			MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
+			Set(popup, "_name", MasterMenuPopup.Name.LeaveChallenge);
+			fillAll.Invoke(null, new object[] { popup, popupObject.transform, new[] { "_buttons[2]._button+Image" } });
 
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 			this.typed.Type("");
@@ -123,6 +129,25 @@ namespace Game.Tests
 			this.Press("DPad_Up"); // use (InputAction.Use)
 			Assert.False(zone.isUnlocked);
 			Assert.True((float)Get(SaveIndicator.I, "_timeLeft") > 0f);
+		}
+
+		[Fact]
+		public void LeavingTheChallengeAsksFirstThenClosesTheMenuAndTellsTheChallenge()
+		{
+			MasterMenuController controller = this.BootIntoALanding();
+			bool left = false;
+			MasterMenu.I.leaveChallengeButton.onLeave += () => left = true;
+			this.Press("Button_Start"); // paused
+
+			controller.ingameTable.ConfirmLeaveChallenge();
+			MasterMenuPopup popup = controller.popupController[MasterMenuPopup.Name.LeaveChallenge];
+			Assert.True(popup.gameObject.activeSelf);
+			Assert.False(left);
+			((UIBacklightButton[])Get(popup, "_buttons"))[0].button.onClick.Invoke(); // confirm, at the end of the frame
+			EngineLoop.Step(kDeltaTime);
+			Assert.True(left);
+			Assert.False(popup.gameObject.activeSelf);
+			Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
 		}
 	}
 }
