@@ -149,5 +149,41 @@ namespace Game.Tests
 			Assert.False(popup.gameObject.activeSelf);
 			Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
 		}
+
+		[Fact]
+		public void ACreditsLineHighlightedFadesAndGrowsWhileTheMenuPausesTheGameAndLeftReturns()
+		{
+			// A credits line as the credits table holds it: its text, its backlight, a color fader and a scaler.
+			GameObject line = new GameObject("CreditsLine", typeof(RectTransform));
+			line.SetActive(false);
+			line.AddComponent<UnityEngine.UI.Image>();
+			OptionsCreditsItemFader fader = line.AddComponent<OptionsCreditsItemFader>();
+			Set(fader, "_duration", (FloatReference)0.5f);
+			Set(fader, "_normalColor", (ColorReference)Color.black);
+			Set(fader, "_highlightedColor", (ColorReference)Color.white);
+			OptionsCreditsItemScaler scaler = line.AddComponent<OptionsCreditsItemScaler>();
+			Set(scaler, "_duration", (FloatReference)0.5f);
+			Set(scaler, "_normalScale", (Vector3Reference)Vector3.one);
+			Set(scaler, "_highlightedScale", (Vector3Reference)(Vector3.one * 1.2f));
+			UIBacklightButton backlight = line.AddComponent<UIBacklightButton>();
+			Set(backlight, "_button", line.AddComponent<UnityEngine.UI.Button>());
+			OptionsCreditsItem item = line.AddComponent<OptionsCreditsItem>();
+			Set(item, "_backlight", backlight);
+			Set(item, "_effectors", new OptionsCreditsItemEffector[] { fader, scaler });
+			line.SetActive(true);
+			UnityEngine.UI.Graphic text = line.GetComponent<UnityEngine.UI.Graphic>();
+			Assert.Equal(Color.black, text.color);
+
+			// The open menu stops game time; the highlight's effects run on real time.
+			Time.timeScale = 0f;
+			backlight.Show();
+			EngineLoop.Run(40, kDeltaTime);
+			Assert.Equal(Color.white, text.color);
+			Assert.Equal(Vector3.one * 1.2f, line.transform.localScale);
+			backlight.Hide();
+			EngineLoop.Run(40, kDeltaTime);
+			Assert.Equal(Color.black, text.color);
+			Assert.Equal(Vector3.one, line.transform.localScale);
+		}
 	}
 }
