@@ -29,9 +29,10 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		// The start booted into a landing (KCL) with the menu slid down to its pause table. The menu prefab gets the
-		// pause table and the exit confirmation table as it holds them (the start's menu has neither); each zone's name
-		// is set as the prefab holds it; so is the leave-challenge popup (the start's tables give a ZoneNameStableEnum no value: every zone is World).
+		// The start booted into a landing (KCL) with the menu slid down to its pause table. The menu prefab gets, as it
+		// holds them, the pause table, the exit confirmation table, a debug table and the leave-challenge popup (the
+		// start's menu has none of them); each zone's name is set here, since the start's tables give a
+		// ZoneNameStableEnum no value (every zone would be World, and the zone manager takes each name once).
 		private MasterMenuController BootIntoALanding()
 		{
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
@@ -63,6 +64,9 @@ namespace Game.Tests
 			ExitConfirmationTable exitTable = exit.AddComponent<ExitConfirmationTable>();
 			deserialize.Invoke(null, new object[] { exitTable, 0 });
 			Set(exitTable, "_inputZone", exitZone);
+			GameObject debug = new GameObject("DebugResetTable", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
+			debug.transform.SetParent((Transform)Get(controller, "_tableRoot"), false);
+			fillAll.Invoke(null, new object[] { debug.AddComponent<DebugResetTable>(), debug.transform, new[] { "_resetAchBacklight._button+Image" } });
 			GameObject popupObject = new GameObject("LeaveChallengePopup", typeof(RectTransform), typeof(CanvasGroup));
 			popupObject.transform.SetParent((Transform)Get(Get(controller, "_popupController"), "_popupPool"), false);
 			MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
@@ -184,6 +188,14 @@ namespace Game.Tests
 			EngineLoop.Run(40, kDeltaTime);
 			Assert.Equal(Color.black, text.color);
 			Assert.Equal(Vector3.one, line.transform.localScale);
+		}
+
+		[Fact]
+		public void TheDebugTablesGoWithTheirSliderOnceTheMenuIsMade()
+		{
+			MasterMenuController controller = this.BootIntoALanding();
+			Assert.True(controller.debugTableSlider == null);
+			Assert.True(controller.tableSlider[MasterMenuTable.Name.DebugReset] == null);
 		}
 	}
 }
