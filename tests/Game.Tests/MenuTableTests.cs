@@ -10,7 +10,7 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class MenuTableTests : SaveFolderTest
+	public class MenuTableTests : SaveFolderTest, IDisposable
 	{
 		private const float kDeltaTime = 1f / 60f;
 
