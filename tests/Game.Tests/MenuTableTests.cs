@@ -29,50 +29,20 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		// The start booted into a landing (KCL) with the menu slid down to its pause table. The menu prefab gets, as it
-		// holds them, the pause table, the exit confirmation table, a debug table and the leave-challenge popup (the
-		// start's menu has none of them); each zone's name is set here, since the start's tables give a
-		// ZoneNameStableEnum no value (every zone would be World, and the zone manager takes each name once).
+		// The start booted into a landing (KCL) with the menu slid down to its pause table. The menu prefab also gets, as
+		// it holds it, a debug table (the start's menu has none).
 		private MasterMenuController BootIntoALanding()
 		{
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			GameObject prefab = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu");
-			MasterMenu menu = prefab.GetComponent<MasterMenu>();
-			MethodInfo fillAll = typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.Static | BindingFlags.NonPublic);
-			fillAll.Invoke(null, new object[] { menu, prefab.transform, new[]
+			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[]
 			{
-				"_controller._cameraLowPoint",
-				"_controller._quitEclipsePreset",
-				"_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
-				"_controller._ingameTable._content",
-				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
-				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
-				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
-				"_controller._ingameTable._leaveChallengeButton",
-			} });
-			object controller = Get(menu, "_controller");
-			Set(Get(Get(controller, "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
-			GameObject exit = new GameObject("ExitConfirmationTable", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
-			exit.transform.SetParent((Transform)Get(controller, "_tableRoot"), false);
-			GameObject zone = new GameObject("ExitConfirmationZone");
-			zone.transform.SetParent((Transform)Get(Get(controller, "_inputZoneManager"), "_tableZonePool"), false);
-			DoubleButtonInputZone exitZone = zone.AddComponent<DoubleButtonInputZone>();
-			MethodInfo deserialize = typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.Static | BindingFlags.NonPublic);
-			deserialize.Invoke(null, new object[] { exitZone, 0 });
-			Set(exitZone, "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableExitConfirmation);
-			fillAll.Invoke(null, new object[] { exitZone, zone.transform, new[] { "_leftButton._button+Image", "_rightButton._button+Image", "_defaultRouteBacklight=_leftButton" } });
-			ExitConfirmationTable exitTable = exit.AddComponent<ExitConfirmationTable>();
-			deserialize.Invoke(null, new object[] { exitTable, 0 });
-			Set(exitTable, "_inputZone", exitZone);
-			GameObject debug = new GameObject("DebugResetTable", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
-			debug.transform.SetParent((Transform)Get(controller, "_tableRoot"), false);
-			fillAll.Invoke(null, new object[] { debug.AddComponent<DebugResetTable>(), debug.transform, new[] { "_resetAchBacklight._button+Image" } });
-			GameObject popupObject = new GameObject("LeaveChallengePopup", typeof(RectTransform), typeof(CanvasGroup));
-			popupObject.transform.SetParent((Transform)Get(Get(controller, "_popupController"), "_popupPool"), false);
-			MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
-			Set(popup, "_name", MasterMenuPopup.Name.LeaveChallenge);
-			fillAll.Invoke(null, new object[] { popup, popupObject.transform, new[] { "_buttons[2]._button+Image" } });
-
+				prefab.GetComponent<MasterMenu>(), prefab.transform, new[]
+				{
+					"/DebugResetTable:DebugResetTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
+					"/DebugResetTable._resetAchBacklight._button+Image",
+				},
+			});
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 			this.typed.Type("");
 			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));

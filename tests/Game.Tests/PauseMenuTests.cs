@@ -29,48 +29,6 @@ namespace Game.Tests
 		}
 
 
-		// The menu prefab's pause table, in the start's table syntax (as the prefab holds it), and its confirmation popups
-		// under the popup pool; set before the menu is first made from the prefab.
-		private static void AddPauseTableToTheMenuPrefab()
-		{
-			GameObject prefab = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu");
-			MasterMenu menu = prefab.GetComponent<MasterMenu>();
-			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { menu, prefab.transform, new[]
-			{
-				"_controller._cameraLowPoint",
-				"_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
-				"_controller._ingameTable._content",
-				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
-				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
-				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
-				"_controller._ingameTable._leaveRaceButton",
-				"_controller._ingameTable._leaveChallengeButton",
-				"_controller._ingameTable._leaveRaceEclipsePreset",
-				"_controller._ingameTable._leaveSessionInEclipsePreset",
-				"_controller._ingameTable._leaveSessionOutEclipsePreset",
-			} });
-			object zone = Get(Get(Get(menu, "_controller"), "_ingameTable"), "_inputZone");
-			Set(zone, "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
-			RectTransform pool = (RectTransform)Get(Get(Get(menu, "_controller"), "_popupController"), "_popupPool");
-			foreach (MasterMenuPopup.Name name in new[] { MasterMenuPopup.Name.AbandonSession, MasterMenuPopup.Name.LeaveRace })
-			{
-				GameObject popupObject = new GameObject(name.ToString(), typeof(RectTransform), typeof(CanvasGroup));
-				popupObject.transform.SetParent(pool, false);
-				MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
-				Set(popup, "_name", name);
-				UIBacklightButton[] buttons = new UIBacklightButton[2];
-				for (int i = 0; i < buttons.Length; i++)
-				{
-					GameObject buttonObject = new GameObject("Button" + i, typeof(RectTransform));
-					buttonObject.transform.SetParent(popupObject.transform, false);
-					buttons[i] = buttonObject.AddComponent<UIBacklightButton>();
-					Set(buttons[i], "_button", buttonObject.AddComponent<UnityEngine.UI.Button>());
-					Set(buttons[i], "_raycastGraphic", buttonObject.AddComponent<UnityEngine.UI.Image>());
-				}
-				Set(popup, "_buttons", buttons);
-			}
-		}
-
 		private static void Confirm(MasterMenuPopup.Name name)
 		{
 			MasterMenuPopup popup = ((MasterMenuController)Get(MasterMenu.I, "_controller")).popupController[name];
@@ -87,7 +45,6 @@ namespace Game.Tests
 			try
 			{
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				AddPauseTableToTheMenuPrefab();
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
