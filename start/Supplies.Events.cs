@@ -81,6 +81,8 @@ namespace Start
 				"_dialoguePlayer",
 				"_dialogueEventContainer",
 				"_arrivalDialogue:Dialogue",
+				"_mediumLevellDialogues:Dialogue[2]",
+				"_highLevelDialogue:Dialogue",
 				"_challengeCompleteDialogue:Dialogue",
 				"_artPresentation._eclipse",
 				"_artPresentation._canvas",
