@@ -98,6 +98,48 @@ namespace Game.Tests
 			}
 		}
 
+		// The crane on its rail, its bucket on the rope: it moves along the rail and refuses a move within 0.01 of a
+		// border; the bucket caught on its left side (its side sensor's contact) stops moves to the left and lifting the
+		// rope, while lowering still turns the wheel; freed (the contact ends), it moves left again.
+		[Fact]
+		public void TheCraneKeepsToItsRailAndNeitherMovesNorLiftsABucketCaughtOnThatSide()
+		{
+			GameObject root = new GameObject("Construction");
+			root.SetActive(false);
+			RME_Bucket bucket = Part<RME_Bucket>(root, "Bucket");
+			RME_Rope rope = Part<RME_Rope>(root, "Rope", "_bucket", bucket);
+			Transform left = new GameObject("LeftBorder").transform, right = new GameObject("RightBorder").transform;
+			left.localPosition = new Vector3(-1f, 0f, 0f);
+			right.localPosition = new Vector3(0.005f, 0f, 0f);
+			RME_PurpurYoke crane = Part<RME_PurpurYoke>(root, "Crane", "_bucket", bucket, "_rope", rope, "_leftBorder", left, "_rightBorder", right);
+			RME_BucketStuckTrigger sensor = Part<RME_BucketStuckTrigger>(root, "LeftSensor", "_bucket", bucket);
+			root.SetActive(true);
+			EventScenes.Frames(1);
+			Transform yoke = (Transform)Fields.Get(crane, "_yokeTransform");
+			Transform wheel = (Transform)Fields.Get(crane, "_wheel");
+			Rigidbody2D ropeTop = (Rigidbody2D)Fields.Get(rope, "_yokeRb");
+
+			crane.MoveRight();
+			Assert.Equal(0f, yoke.localPosition.x);
+			crane.MoveLeft();
+			float x = yoke.localPosition.x;
+			Assert.True(x < 0f);
+			Assert.Equal(x, ropeTop.position.x, 5);
+
+			RaceStage.Send(sensor, "OnTriggerEnter2D", root.AddComponent<BoxCollider2D>());
+			crane.MoveLeft();
+			Assert.Equal(x, yoke.localPosition.x);
+			Quaternion turn = wheel.localRotation;
+			crane.RotateCounterClockwise();
+			Assert.Equal(turn, wheel.localRotation);
+			crane.RotateClockwise();
+			Assert.NotEqual(turn, wheel.localRotation);
+
+			RaceStage.Send(sensor, "OnTriggerExit2D", root.GetComponent<BoxCollider2D>());
+			crane.MoveLeft();
+			Assert.True(yoke.localPosition.x < x);
+		}
+
 		// A part of the scene under root: the given fields set as the scene file has them, the others plainest.
 		private static T Part<T>(GameObject root, string name, params object[] fields) where T : Component
 		{
