@@ -140,6 +140,25 @@ namespace Game.Tests
 			Assert.True(yoke.localPosition.x < x);
 		}
 
+		// The water the pipes pour into the bucket is counted in bursts: reports 0.1 s apart or closer add up to the 50
+		// drops that fill it; a longer gap starts the count again.
+		[Fact]
+		public void TheBucketFillsOnlyFromAnUnbrokenFlow()
+		{
+			GameObject root = new GameObject("Crane");
+			RME_BucketCollisionsCounter counter = Part<RME_BucketCollisionsCounter>(root, "BucketCounter");
+			RME_Bucket bucket = Part<RME_Bucket>(root, "Bucket", "_blockCollider", Collider(root, "BucketBlock"));
+			Rigidbody2D body = (Rigidbody2D)Fields.Get(bucket, "_rigidbody");
+			counter.ParticleTrigger(30);
+			EventScenes.Frames(12);
+			counter.ParticleTrigger(30);
+			Assert.Equal(1f, body.mass);
+			counter.ParticleTrigger(5);
+			EventScenes.Frames(3);
+			counter.ParticleTrigger(15);
+			Assert.Equal(5f, body.mass);
+		}
+
 		// A part of the scene under root: the given fields set as the scene file has them, the others plainest.
 		private static T Part<T>(GameObject root, string name, params object[] fields) where T : Component
 		{
