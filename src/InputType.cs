@@ -1,5 +1,6 @@
 /// <summary>
-/// Kinds of input device a player can be using.
+/// Kinds of input device a player can be using. The input system sets the first names; some
+/// callers name the same devices otherwise (the aliases below).
 /// </summary>
 public enum InputType
 {
@@ -11,15 +12,15 @@ public enum InputType
 	GamepadDualShock,
 	GamepadSteam,
 	GamepadUnknown,
-
-	PC,
-	Touchscreen,
-	Xbox,
-	XBox,
-	PlayStation,
 	PS4,
-	DualShock4,
-	SteamController,
 	Switch,
-	Generic,
+
+	PC = Keyboard,
+	Touchscreen = Touch,
+	Xbox = GamepadXbox,
+	XBox = GamepadXbox,
+	PlayStation = GamepadDualShock,
+	DualShock4 = GamepadDualShock,
+	SteamController = GamepadSteam,
+	Generic = GamepadUnknown,
 }

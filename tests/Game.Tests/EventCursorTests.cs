@@ -22,15 +22,7 @@ namespace Game.Tests
 		public void TheKeysTakeTheVirtualCursorFromTheMousePointerAndTheMouseTakesItBack()
 		{
 			this.LoadSearch();
-			GameObject gameObject = new GameObject("VirtualCursor");
-			gameObject.SetActive(false);
-			DDE_VirtualCursor cursor = gameObject.AddComponent<DDE_VirtualCursor>();
-			RectTransform rect = new GameObject("Cursor").AddComponent<RectTransform>();
-			rect.SetParent(gameObject.transform, false);
-			Fields.Set(cursor, "_cursorRectTransform", rect);
-			Fields.Set(cursor, "_cursorAppearPoint", gameObject.transform);
-			gameObject.SetActive(true);
-			EventScenes.Frames(1);
+			DDE_VirtualCursor cursor = MakeCursor(out RectTransform rect);
 			// Chu standing at the search point tells the scene the search is on.
 			DDE_Manager.I.RaiseSearchStateEvent(true);
 			Rewired.ReInput.controllers.Mouse.SetScreenPosition(new Vector2(100f, 300f));
@@ -94,6 +86,35 @@ namespace Game.Tests
 				manager.searchStateChanged -= onSearch;
 				DDE_TV.interactionFinished -= onFinished;
 			}
+		}
+
+		[Fact]
+		public void WithAGamepadTheVirtualCursorShowsAsSoonAsTheSearchBegins()
+		{
+			this.LoadSearch();
+			DDE_VirtualCursor cursor = MakeCursor(out RectTransform rect);
+			// The input system gives player one an Xbox pad.
+			Rewired.Joystick pad = Rewired.ReInput.controllers.AddJoystick("Xbox pad", new Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115"), 2);
+			InputManager.I.primaryPlayerInternal.SetInputType(InputType.GamepadXbox, pad);
+
+			DDE_Manager.I.RaiseSearchStateEvent(true);
+			Assert.True(cursor.isEnabled);
+			Assert.True(rect.gameObject.activeSelf);
+		}
+
+		// The scene's virtual cursor, with its cursor image.
+		private static DDE_VirtualCursor MakeCursor(out RectTransform rect)
+		{
+			GameObject gameObject = new GameObject("VirtualCursor");
+			gameObject.SetActive(false);
+			DDE_VirtualCursor cursor = gameObject.AddComponent<DDE_VirtualCursor>();
+			rect = new GameObject("Cursor").AddComponent<RectTransform>();
+			rect.SetParent(gameObject.transform, false);
+			Fields.Set(cursor, "_cursorRectTransform", rect);
+			Fields.Set(cursor, "_cursorAppearPoint", gameObject.transform);
+			gameObject.SetActive(true);
+			EventScenes.Frames(1);
+			return cursor;
 		}
 
 		// DDE loaded from the booted start, the slot saved in the search state.
