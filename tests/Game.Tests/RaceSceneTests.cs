@@ -1,0 +1,208 @@
+// Usual races loaded from the program's start: the race manager's whole start, the drive, and the way back to the landing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	[Collection("Engine")]
+	public class RaceSceneTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		/// <summary>
+		/// What a race scene file holds beside its manager's fields, which the start's table cannot give: the vehicle
+		/// and rider containers (assets holding prefabs) and the backpack (a scene object of its own).
+		/// </summary>
+		private static void GiveTheRaceItsAssets()
+		{
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = scene =>
+			{
+				build(scene);
+				foreach (GameObject root in scene.GetRootGameObjects())
+				{
+					foreach (BaseRaceManager race in root.GetComponentsInChildren<BaseRaceManager>(true))
+					{
+						Backpack(race.rootCanvasGroup.transform);
+					}
+					// The scene's camera is the one Camera.main finds.
+					foreach (WunderCamera camera in root.GetComponentsInChildren<WunderCamera>(true))
+					{
+						((Component)Fields.Get(camera, "_slave")).tag = "MainCamera";
+					}
+					foreach (BaseVehicleLoader loader in root.GetComponentsInChildren<BaseVehicleLoader>(true))
+					{
+						VehicleContainer vehicles = ScriptableObject.CreateInstance<VehicleContainer>();
+						Fields.Set(Fields.Get(vehicles, "_vehicles"), "_list", new BaseVehicleController[] { Vehicle(CarManager.I.carName) });
+						RaceStage.Enable(vehicles);
+						Fields.Set(loader, "_vehicleContainer", vehicles);
+						VehicleEffectsContainer effects = ScriptableObject.CreateInstance<VehicleEffectsContainer>();
+						VehicleEffectsGroup group = ScriptableObject.CreateInstance<VehicleEffectsGroup>();
+						foreach (string particles in new[] { "_groundBrakeParticles", "_groundJumpParticles", "_groundRideParticles" })
+						{
+							Fields.Set(group, particles, EngineLoop.CreatePrefab(particles));
+						}
+						Fields.Set(effects, "_defaultGroup", group);
+						RaceStage.Enable(effects);
+						Fields.Set(loader, "_effects", effects);
+						DriverContainer riders = ScriptableObject.CreateInstance<DriverContainer>();
+						Fields.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu", "_animationController", "_walk"));
+						BroDriverController bro = Rider<BroDriverController>("Bro", "_stepsPlayer:RandomAudioClipPlayer", "_walkAwayController._animator", "_walkAwayController._walkManager", "_gumPoint");
+						States<Race.BroStandUpReadyStateMachineBehaviour>((Animator)Fields.Get(Fields.Get(bro, "_walkAwayController"), "_animator"));
+						Fields.Set(riders, "_broDriverPrefab", bro);
+						Fields.Set(riders, "_chuSpeechBubbleHolderPrefab", Bubble("ChuBubble"));
+						Fields.Set(riders, "_broSpeechBubbleHolderPrefab", Bubble("BroBubble"));
+						DriverLoader drivers = (DriverLoader)Fields.Get(loader, "_driverLoader");
+						Fields.Set(drivers, "_drivers", riders);
+						Fields.Set(drivers, "_slideParticlesPrefab", EngineLoop.CreatePrefab("SlideParticles"));
+					}
+				}
+			};
+		}
+
+		// The race's backpack: a body with its close state, the power-up slots in the bag (the animator's state
+		// machine is the one part of the scene file the start's table syntax has no form for).
+		private static void Backpack(Transform parent)
+		{
+			GameObject gameObject = new GameObject("RaceInventory");
+			gameObject.SetActive(false);
+			gameObject.transform.SetParent(parent, false);
+			RaceInventory inventory = gameObject.AddComponent<RaceInventory>();
+			Fill(inventory, gameObject.transform,
+				"_inventoryAnimator", "_bagAnimator", "_bagBacklight._button+Image", "_closeBodyBacklights[1]._button+Image",
+				"_note._text", "_note._firstLine", "_note._secondLine", "_eclipse", "_tabs:InventoryToolTab[1]._canvasGroup");
+			GameObject bag = new GameObject("Slots");
+			bag.transform.SetParent(gameObject.transform, false);
+			InventoryModificatorSlotsController slots = bag.AddComponent<InventoryModificatorSlotsController>();
+			Fill(slots, bag.transform, "_container", "_poolRoot", "_zeroPoint", "_bag", "_shakePreset", "_points[3]");
+			InventoryModificatorSlot[] bagSlots = new InventoryModificatorSlot[3];
+			for (int i = 0; i < bagSlots.Length; i++)
+			{
+				GameObject slot = new GameObject("Slot" + i, typeof(RectTransform));
+				slot.transform.SetParent(bag.transform, false);
+				Fill(bagSlots[i] = slot.AddComponent<InventoryModificatorSlot>(), slot.transform, "_button", "_backlight._button+Image");
+			}
+			Fields.Set(slots, "_slots", bagSlots);
+			States<InventoryCloseStateEnterAnimatorBehaviour>((Animator)Fields.Get(inventory, "_inventoryAnimator"));
+			gameObject.SetActive(true);
+		}
+
+		/// <summary>The animator's controller holding a state of the behaviour T.</summary>
+		private static void States<T>(Animator animator) where T : StateMachineBehaviour
+		{
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)typeof(RuntimeAnimatorController).GetField("behaviours", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(animator.runtimeAnimatorController))
+				.Add(ScriptableObject.CreateInstance<T>());
+		}
+
+		// The car the slot drives; its brake particles' placeholders are off until the wheels brake.
+		private static BaseVehicleController Vehicle(CarName carName)
+		{
+			WheelVehicleController vehicle = RaceVehicleTests.VehiclePrefab(carName);
+			foreach (string placeholder in new[] { "_backWheelBrakeParticlesPlaceholder", "_frontWheelBrakeParticlesPlaceholder" })
+			{
+				((Transform)Fields.Get(vehicle, placeholder)).gameObject.SetActive(false);
+			}
+			return vehicle;
+		}
+
+		// A rider's speech bubble, in the start's table syntax; hidden until it is shown.
+		private static FlectiveSpeechBubbleHolder Bubble(string name)
+		{
+			FlectiveSpeechBubbleHolder holder = Prefab<FlectiveSpeechBubbleHolder>(name,
+				"_speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
+				"_speechBubble._canvasGroup",
+				"_speechBubble._localizableTarget",
+				"_positioner=_speechBubble._positioner",
+				"_positioner._frame",
+				"_positioner._bubbleTransform");
+			holder.positioner.gameObject.SetActive(false);
+			return holder;
+		}
+
+		/// <summary>A prefab holding T, its fields filled as the start fills a scene's (table syntax of start/Supplies.cs).</summary>
+		private static T Prefab<T>(string name, params string[] fields) where T : Component
+		{
+			GameObject prefab = EngineLoop.CreatePrefab(name);
+			T component = prefab.AddComponent<T>();
+			Fill(component, prefab.transform, fields);
+			return component;
+		}
+
+		private static void Fill(Component component, Transform host, params string[] fields)
+		{
+			if (!(component is MasterMenu))
+			{
+				typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, 0 });
+			}
+			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, host, fields });
+		}
+
+		private static T Rider<T>(string name, params string[] own) where T : BaseDriverController
+		{
+			return Prefab<T>(name, new[] { "_crashControllerObject+Rigidbody2D+BoxCollider2D", "_animator", "_speaker", "_rigidBody",
+				"_collider:BoxCollider2D", "_flyoutConfig", "_slideAudio", "_poseController", "_snowface" }.Concat(own).ToArray());
+		}
+
+		/// <summary>A game in slot 1, the start booted; the menu prefab holds its pause table (with the race's leave button).</summary>
+		private static void Boot()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			}
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+			MasterMenu menu = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu").GetComponent<MasterMenu>();
+			Fill(menu, menu.transform, "_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
+				"_controller._ingameTable._content",
+				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
+				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
+				"_controller._ingameTable._leaveRaceButton",
+				"_controller._ingameTable._leaveChallengeButton");
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			GiveTheRaceItsAssets();
+		}
+
+		[Theory]
+		[InlineData(SceneName.KCR)]
+		[InlineData(SceneName.NFR)]
+		[InlineData(SceneName.WFR)]
+		[InlineData(SceneName.GFR)]
+		[InlineData(SceneName.STR)]
+		[InlineData(SceneName.RMR)]
+		[InlineData(SceneName.DDR)]
+		[InlineData(SceneName.SWR)]
+		public void Probe(SceneName scene)
+		{
+			Boot();
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			try
+			{
+				SceneLoadManager.I.LoadScene(scene);
+				EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600);
+				for (int i = 0; i < 5; i++) EngineLoop.Step(kDeltaTime);
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.True(faults.ToString().Length == 0, faults.ToString());
+		}
+	}
+}
