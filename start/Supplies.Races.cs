@@ -11,7 +11,7 @@ namespace Start
 		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes.
 		private static readonly string[] kUsualRaceFields =
 		{
-			"_zoneManager:RaceZoneManager",
+			"_zoneManager:RaceZoneManager+RaceMainZone",
 			"_rootCanvasGroup",
 			"_camera",
 			"_camera._follower",

@@ -31,6 +31,11 @@ namespace Game.Tests
 					foreach (BaseRaceManager race in root.GetComponentsInChildren<BaseRaceManager>(true))
 					{
 						Backpack(race.rootCanvasGroup.transform);
+						// The values the table has no form for: the biome's landing the race goes back to, the race zone's
+						// name; the switcher's config is enabled once its fields are read.
+						Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)(SceneName)Enum.Parse(typeof(SceneName), scene.name.Substring(0, 2) + "L"));
+						Fields.Set(race.zoneManager.GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
+						RaceStage.Enable(race.switcher.config);
 					}
 					// The scene's camera is the one Camera.main finds.
 					foreach (WunderCamera camera in root.GetComponentsInChildren<WunderCamera>(true))
@@ -173,36 +178,92 @@ namespace Game.Tests
 				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
 				"_controller._ingameTable._leaveRaceButton",
 				"_controller._ingameTable._leaveChallengeButton");
+			Fields.Set(Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 			GiveTheRaceItsAssets();
 		}
 
-		[Theory]
-		[InlineData(SceneName.KCR)]
-		[InlineData(SceneName.NFR)]
-		[InlineData(SceneName.WFR)]
-		[InlineData(SceneName.GFR)]
-		[InlineData(SceneName.STR)]
-		[InlineData(SceneName.RMR)]
-		[InlineData(SceneName.DDR)]
-		[InlineData(SceneName.SWR)]
-		public void Probe(SceneName scene)
+		/// <summary>Loads the race through the game's scene switch and runs its first frames; returns what was logged as a fault.</summary>
+		private static string Load(SceneName scene)
 		{
-			Boot();
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
 			Console.SetError(faults);
 			try
 			{
 				SceneLoadManager.I.LoadScene(scene);
-				EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600);
-				for (int i = 0; i < 5; i++) EngineLoop.Step(kDeltaTime);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
+				for (int i = 0; i < 120; i++)
+				{
+					EngineLoop.Step(kDeltaTime);
+				}
 			}
 			finally
 			{
 				Console.SetError(stderr);
 			}
-			Assert.True(faults.ToString().Length == 0, faults.ToString());
+			return faults.ToString();
+		}
+
+		// Each usual race the program loads from the start runs its manager's whole start with no fault: the slot's car
+		// is loaded with both riders seated, the backpack and the world built, and the world builder lays the ground
+		// ahead of the car's start.
+		[Theory]
+		[InlineData(SceneName.NFR)]
+		[InlineData(SceneName.WFR)]
+		[InlineData(SceneName.GFR)]
+		[InlineData(SceneName.STR)]
+		[InlineData(SceneName.RMR)]
+		[InlineData(SceneName.KCR)]
+		[InlineData(SceneName.DDR)]
+		[InlineData(SceneName.SWR)]
+		public void EveryUsualRaceRunsItsWholeStartFromTheStart(SceneName scene)
+		{
+			Boot();
+			CarManager.I.carName = CarName.Ghost;
+
+			string faults = Load(scene);
+
+			Assert.True(faults.Length == 0, scene + ": " + faults);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			Assert.Equal(CarName.Ghost, vehicle.carName);
+			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Chu).driver.vehicle);
+			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Bro).driver.vehicle);
+			Assert.True(MasterMenu.I.leaveRaceButton.state);
+			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
+			Assert.True(planks.Max(p => p.end.x) >= 4f);
+		}
+
+		// A race that fails goes back to the biome's landing through the race's scene switcher; the power-up drawn and
+		// used in the race stays off the slot's items, the one left stays on.
+		[Fact]
+		public void AFailedRaceSwitchesBackToItsLandingAndTheSlotKeepsWhatWasLeft()
+		{
+			Boot();
+			ToolItemPreset booster = ScriptableObject.CreateInstance<ToolItemPreset>();
+			RaceStage.Fill(booster, null, 0);
+			Fields.Set(booster, "_id", 10);
+			Fields.Set(booster, "_access", ItemAccess.Open);
+			Fields.Set(booster, "_state", ItemState.Buy);
+			Fields.Set(booster, "_probability", 1f);
+			Fields.Set(booster, "_isNormalizable", true);
+			Fields.Set(booster, "_modName", (ModificatorNameStableEnum)ModificatorName.Booster);
+			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
+			Fields.Set(Fields.Get(tools, "_items"), "_list", new[] { booster });
+			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
+			ItemManager.I.AlterShopItemState(10);
+			ItemManager.I.AlterShopItemState(10);
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			Assert.Equal(2, BaseRaceManager.I.modificatorStash.totalAmount);
+
+			BaseRaceManager.I.modificatorStash.UseModificator(ModificatorName.Booster);
+			BaseRaceManager.I.failController.Prepare(FailType.Crash);
+			BaseRaceManager.I.failController.Run();
+
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 600));
+			Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
+			Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Booster).amount);
 		}
 	}
 }
