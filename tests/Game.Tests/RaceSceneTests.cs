@@ -12,13 +12,23 @@ namespace Game.Tests
 	using UnityEngine.SceneManagement;
 
 	[Collection("Engine")]
-	public class RaceSceneTests : SaveFolderTest
+	public class RaceSceneTests : SaveFolderTest, IDisposable
 	{
 		private const float kDeltaTime = 1f / 60f;
 
+		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			EngineLoop.SceneContent = this.sceneContent;
+			Resources.ClearRegistry();
+		}
+
 		/// <summary>
-		/// What a race scene file holds beside its manager's fields, which the start's table cannot give: the vehicle
-		/// and rider containers (assets holding prefabs) and the backpack (a scene object of its own).
+		/// What a race scene file holds that the start's table has no form for: assets whose OnEnable reads prefabs
+		/// (vehicle, effects and rider containers), the backpack (a scene object no manager field reaches), plain values
+		/// (the landing, the zone's name), the camera's tag and its effector list.
 		/// </summary>
 		private static void GiveTheRaceItsAssets()
 		{
@@ -36,6 +46,8 @@ namespace Game.Tests
 						Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)(SceneName)Enum.Parse(typeof(SceneName), scene.name.Substring(0, 2) + "L"));
 						Fields.Set(race.zoneManager.GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
 						RaceStage.Enable(race.switcher.config);
+						// The scene's camera holds its follower among its effectors.
+						race.camera.AddEffector(race.camera.follower);
 					}
 					// The scene's camera is the one Camera.main finds.
 					foreach (WunderCamera camera in root.GetComponentsInChildren<WunderCamera>(true))
@@ -59,7 +71,7 @@ namespace Game.Tests
 						Fields.Set(loader, "_effects", effects);
 						DriverContainer riders = ScriptableObject.CreateInstance<DriverContainer>();
 						Fields.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu", "_animationController", "_walk"));
-						BroDriverController bro = Rider<BroDriverController>("Bro", "_stepsPlayer:RandomAudioClipPlayer", "_walkAwayController._animator", "_walkAwayController._walkManager", "_gumPoint");
+						BroDriverController bro = Rider<BroDriverController>("Bro", "_stepsPlayer:RandomAudioClipPlayer._source", "_walkAwayController._animator", "_walkAwayController._walkManager", "_gumPoint");
 						States<Race.BroStandUpReadyStateMachineBehaviour>((Animator)Fields.Get(Fields.Get(bro, "_walkAwayController"), "_animator"));
 						Fields.Set(riders, "_broDriverPrefab", bro);
 						Fields.Set(riders, "_chuSpeechBubbleHolderPrefab", Bubble("ChuBubble"));
@@ -72,8 +84,7 @@ namespace Game.Tests
 			};
 		}
 
-		// The race's backpack: a body with its close state, the power-up slots in the bag (the animator's state
-		// machine is the one part of the scene file the start's table syntax has no form for).
+		// The race's backpack: a body with its close state and a tool tab, the power-up slots in the bag.
 		private static void Backpack(Transform parent)
 		{
 			GameObject gameObject = new GameObject("RaceInventory");
@@ -232,6 +243,35 @@ namespace Game.Tests
 			Assert.True(MasterMenu.I.leaveRaceButton.state);
 			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
 			Assert.True(planks.Max(p => p.end.x) >= 4f);
+		}
+
+		// The car driving on (moved as the physics engine would move it): the camera's follower keeps up with it, and
+		// the world builder, led by the camera, keeps laying the ground on under it, each plank on the path.
+		[Fact]
+		public void AsTheCarDrivesOnTheGroundIsLaidAheadOfIt()
+		{
+			Boot();
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
+
+			for (int i = 0; i < 300; i++)
+			{
+				vehicle.transform.position += new Vector3(0.2f, 0f, 0f);
+				EngineLoop.Step(kDeltaTime);
+			}
+
+			float cameraX = BaseRaceManager.I.camera.transform.position.x;
+			Assert.InRange(cameraX, vehicle.transform.position.x - 2f, vehicle.transform.position.x);
+			SWR_SurfacePlank[] planks = ((Component)builder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
+			Assert.True(planks.Max(p => p.end.x) > vehicle.transform.position.x - 4f);
+			foreach (SWR_SurfacePlank plank in planks)
+			{
+				Vector2 point = new Vector2(plank.end.x, 0f);
+				Assert.True(builder.surfacePathGenerator.SampleDeep(ref point, true));
+				Assert.Equal(plank.end.y, point.y, 3);
+			}
 		}
 
 		// A race that fails goes back to the biome's landing through the race's scene switcher; the power-up drawn and
