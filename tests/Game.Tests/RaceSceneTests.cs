@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using DALRITRO.Utilities;
+using MasterMenuInternal;
 using Xunit;
 
 namespace Game.Tests
@@ -167,10 +169,10 @@ namespace Game.Tests
 				"_collider:BoxCollider2D", "_flyoutConfig", "_slideAudio", "_poseController", "_snowface" }.Concat(own).ToArray());
 		}
 
-		/// <summary>A game in slot 1, the start booted; the menu prefab holds its pause table (with the race's leave button).</summary>
+		/// <summary>A game in slot 1 (a card colour the menu prefab holds), the start booted, its menu prefab holding the pause table.</summary>
 		private static void Boot()
 		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.CreateSlot(1, SlotCardColor.Brown);
 			SaveManager.I.SelectSlot(1);
 			TextReader stdin = Console.In;
 			Console.SetIn(TextReader.Null);
@@ -183,24 +185,29 @@ namespace Game.Tests
 				Console.SetIn(stdin);
 			}
 			MasterMenu menu = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu").GetComponent<MasterMenu>();
-			Fill(menu, menu.transform, "_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
+			Fill(menu, menu.transform, "_controller._cameraLowPoint", "_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
 				"_controller._ingameTable._content",
 				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
 				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
+				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
 				"_controller._ingameTable._leaveRaceButton",
-				"_controller._ingameTable._leaveChallengeButton");
+				"_controller._ingameTable._leaveChallengeButton",
+				"_controller._ingameTable._leaveRaceEclipsePreset");
 			Fields.Set(Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
+			// The leave-race popup, asking to confirm.
+			GameObject popupObject = new GameObject("LeaveRace", typeof(RectTransform), typeof(CanvasGroup));
+			popupObject.transform.SetParent((Transform)Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_popupController"), "_popupPool"), false);
+			MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
+			Fill(popup, popupObject.transform, "_buttons[2]._button", "_buttons[2]._raycastGraphic:Image");
+			Fields.Set(popup, "_name", MasterMenuPopup.Name.LeaveRace);
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 			GiveTheRaceItsAssets();
 		}
 
-		/// <summary>Loads the race through the game's scene switch and runs its first frames; returns what was logged as a fault.</summary>
+		/// <summary>Loads the race through the game's scene switch and runs its first two seconds; returns the faults logged.</summary>
 		private static string Load(SceneName scene)
 		{
-			TextWriter stderr = Console.Error;
-			StringWriter faults = new StringWriter();
-			Console.SetError(faults);
-			try
+			return Faults(() =>
 			{
 				SceneLoadManager.I.LoadScene(scene);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
@@ -208,6 +215,18 @@ namespace Game.Tests
 				{
 					EngineLoop.Step(kDeltaTime);
 				}
+			});
+		}
+
+		/// <summary>Runs the frames; returns what was logged as a fault meanwhile.</summary>
+		private static string Faults(Action run)
+		{
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			try
+			{
+				run();
 			}
 			finally
 			{
@@ -274,8 +293,32 @@ namespace Game.Tests
 			}
 		}
 
-		// A race that fails goes back to the biome's landing through the race's scene switcher; the power-up drawn and
-		// used in the race stays off the slot's items, the one left stays on.
+		// Leaving a started race from the pause table (confirmed in its popup) tears the race down cleanly and lands in
+		// the biome's landing; the race's leave button, shown while it ran, is hidden again.
+		[Fact]
+		public void LeavingAStartedRaceFromThePauseTableEndsItInItsLanding()
+		{
+			Boot();
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(MasterMenu.I.leaveRaceButton.state);
+			MasterMenuController controller = (MasterMenuController)Fields.Get(MasterMenu.I, "_controller");
+			// The menu slid away to its pause table when the journey began.
+			MasterMenu.I.SlideDownAndHide();
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
+
+			MasterMenu.I.Show();
+			controller.ingameTable.ConfirmLeaveRace();
+			((UIBacklightButton[])Fields.Get(controller.popupController[MasterMenuPopup.Name.LeaveRace], "_buttons"))[0].button.onClick.Invoke();
+
+			faults = Faults(() => Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 600)));
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(UnitySemiSingleton<BaseRaceManager>.isDestroyed);
+			Assert.False(MasterMenu.I.leaveRaceButton.state);
+		}
+
+		// A race that fails goes back to the biome's landing through the race's scene switcher with no fault; the
+		// power-up drawn and used in the race stays off the slot's items, the one left stays on.
 		[Fact]
 		public void AFailedRaceSwitchesBackToItsLandingAndTheSlotKeepsWhatWasLeft()
 		{
@@ -301,7 +344,8 @@ namespace Game.Tests
 			BaseRaceManager.I.failController.Prepare(FailType.Crash);
 			BaseRaceManager.I.failController.Run();
 
-			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 600));
+			faults = Faults(() => Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 600)));
+			Assert.True(faults.Length == 0, faults);
 			Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
 			Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Booster).amount);
 		}
