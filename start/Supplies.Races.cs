@@ -8,7 +8,10 @@ namespace Start
 		};
 
 		// The fields of BaseUsualRaceManager that every usual race scene sets (read before kRaceScenes: same file, textual
-		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes.
+		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes. What the table
+		// has no form for is not here: assets whose OnEnable reads the prefabs they hold (the vehicle, effects and rider
+		// containers), the backpack (a scene object no manager field reaches), plain values (the switcher's landing, the
+		// race zone's name), the camera's tag and effector list.
 		private static readonly string[] kUsualRaceFields =
 		{
 			"_zoneManager:RaceZoneManager+RaceMainZone",
@@ -16,7 +19,7 @@ namespace Start
 			"_camera",
 			"_camera._follower",
 			"_camera._anchors",
-			"_camera._slave+WunderCameraAnchors+Camera",
+			"_camera._slave+Camera",
 			"_camera._guide",
 			"_camera._encloser",
 			"_cameraParallax",
@@ -61,8 +64,7 @@ namespace Start
 				"_worldBuilder._surfacePathGenerator._master:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
-				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash",
-				"_eventController._modificatorStash")),
+				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash")),
 			new Supply(null, typeof(GFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
 				"_eventGateTrigger")),
 			new Supply(null, typeof(STR_Manager), Supplies.With(Supplies.kUsualRaceFields,
