@@ -8,7 +8,7 @@ using UnityEngine;
 /// back to the pools, and Rebuild takes back every chunk from a moment on and lays it again, e.g.
 /// after the path under it changed.
 /// </summary>
-public abstract class BaseChunkedSurfaceGenerator<T, U, L, K, C, G> : TickableGenerator
+public abstract class BaseChunkedSurfaceGenerator<T, U, L, K, C, G> : TickableGenerator, IGroundSurfaceGenerator
 	where T : BaseSurfaceSlice<T>
 	where U : BaseSurfaceSliceConfig<T>
 	where L : BaseSurfaceSliceConfigList<T, U>

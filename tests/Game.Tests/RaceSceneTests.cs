@@ -317,6 +317,71 @@ namespace Game.Tests
 			Assert.False(MasterMenu.I.leaveRaceButton.state);
 		}
 
+		// When the ground's path is laid anew from a point on (as an obstacle cancelled there does), the world builder
+		// rebuilds the ground and the scenery laid along the same path from that point: each hill stands on the new path.
+		[Fact]
+		public void SceneryAlongTheGroundsPathIsRebuiltWithTheGround()
+		{
+			Boot();
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = scene =>
+			{
+				build(scene);
+				foreach (GameObject root in scene.GetRootGameObjects())
+				{
+					foreach (WorldBuilder builder in root.GetComponentsInChildren<WorldBuilder>(true))
+					{
+						Fields.Set(builder, "_persistentEnvironmentGenerators", new TickableGenerator[] { Hills(builder) });
+						// A track of slopes rising at 10 degrees.
+						ScriptableObject slopes = (ScriptableObject)Fields.Get(Fields.Get(builder, "_surfacePathGenerator"), "_proceduralGeneratorPrototype");
+						Fields.Set(slopes, "_tilt", 10f);
+						RaceStage.Enable(slopes);
+					}
+				}
+			};
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			WorldBuilder world = BaseRaceManager.I.worldBuilder;
+			for (int i = 0; i < 100; i++)
+			{
+				BaseRaceManager.I.vehicle.transform.position += new Vector3(0.2f, 0f, 0f);
+				EngineLoop.Step(kDeltaTime);
+			}
+
+			BasePathGenerator path = world.surfacePathGenerator;
+			path.DiscardAfter(10f);
+			path.GenerateTill(14f);
+			world.RebuildSurfaceDependents(10f);
+
+			FrontHillSurfaceSlice[] hills = world.GetComponentsInChildren<FrontHillSurfaceSlice>().Where(h => h.transform.position.x > 10f).ToArray();
+			Assert.NotEmpty(hills);
+			foreach (FrontHillSurfaceSlice hill in hills)
+			{
+				Vector2 point = new Vector2(hill.transform.position.x, 0f);
+				Assert.True(path.SampleDeep(ref point, true));
+				// A hill's height is kept to steps of 0.002.
+				Assert.InRange(hill.transform.position.y, point.y - 0.002f, point.y + 0.002f);
+			}
+		}
+
+		// Hills one unit wide laid along the ground's path.
+		private static SimpleEnvironmentSurfaceGenerator Hills(WorldBuilder builder)
+		{
+			GameObject gameObject = new GameObject("Hills");
+			gameObject.transform.SetParent(builder.transform, false);
+			SimpleEnvironmentSurfaceGenerator hills = gameObject.AddComponent<SimpleEnvironmentSurfaceGenerator>();
+			FrontHillSurfaceSlice hill = Prefab<FrontHillSurfaceSlice>("Hill", "_sprite", "_sprites");
+			((SpriteRenderer)Fields.Get(hill, "_sprite")).size = Vector2.one;
+			BaseEnvironmentSurfaceSliceConfig config = new BaseEnvironmentSurfaceSliceConfig();
+			Fields.Set(config, "_prefab", hill);
+			Fields.Set(config, "_poolSize", 64);
+			BaseEnvironmentSurfaceSliceConfigList configs = new BaseEnvironmentSurfaceSliceConfigList();
+			Fields.Set(configs, "_list", new[] { config });
+			Fields.Set(hills, "_configsList", configs);
+			Fields.Set(hills, "_pathGenerator", builder.surfacePathGenerator);
+			return hills;
+		}
+
 		// A race that fails goes back to the biome's landing through the race's scene switcher with no fault; the
 		// power-up drawn and used in the race stays off the slot's items, the one left stays on.
 		[Fact]
