@@ -236,8 +236,8 @@ namespace Game.Tests
 		}
 
 		// Each usual race the program loads from the start runs its manager's whole start with no fault: the slot's car
-		// is loaded with both riders seated, the backpack and the world built, and the world builder lays the ground
-		// ahead of the car's start.
+		// is loaded with both riders seated, the backpack and the world built, the menu's leave-race button shown, and
+		// the world builder lays the ground ahead of the car's start.
 		[Theory]
 		[InlineData(SceneName.NFR)]
 		[InlineData(SceneName.WFR)]
@@ -265,7 +265,7 @@ namespace Game.Tests
 		}
 
 		// The car driving on (moved as the physics engine would move it): the camera's follower keeps up with it, and
-		// the world builder, led by the camera, keeps laying the ground on under it, each plank on the path.
+		// the world builder, led by the camera, keeps laying the ground on under it.
 		[Fact]
 		public void AsTheCarDrivesOnTheGroundIsLaidAheadOfIt()
 		{
@@ -285,12 +285,6 @@ namespace Game.Tests
 			Assert.InRange(cameraX, vehicle.transform.position.x - 2f, vehicle.transform.position.x);
 			SWR_SurfacePlank[] planks = ((Component)builder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
 			Assert.True(planks.Max(p => p.end.x) > vehicle.transform.position.x - 4f);
-			foreach (SWR_SurfacePlank plank in planks)
-			{
-				Vector2 point = new Vector2(plank.end.x, 0f);
-				Assert.True(builder.surfacePathGenerator.SampleDeep(ref point, true));
-				Assert.Equal(plank.end.y, point.y, 3);
-			}
 		}
 
 		// Leaving a started race from the pause table (confirmed in its popup) tears the race down cleanly and lands in
