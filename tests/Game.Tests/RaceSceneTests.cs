@@ -1,0 +1,412 @@
+// Usual races loaded from the program's start: the race manager's whole start, the drive, and the way back to the landing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DALRITRO.Utilities;
+using MasterMenuInternal;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	[Collection("Engine")]
+	public class RaceSceneTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			EngineLoop.SceneContent = this.sceneContent;
+			Resources.ClearRegistry();
+		}
+
+		/// <summary>
+		/// What a race scene file holds that the start's table has no form for: assets whose OnEnable reads prefabs
+		/// (vehicle, effects and rider containers), the backpack (a scene object no manager field reaches), plain values
+		/// (the landing, the zone's name), the camera's tag and its effector list.
+		/// </summary>
+		private static void GiveTheRaceItsAssets()
+		{
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = scene =>
+			{
+				build(scene);
+				foreach (GameObject root in scene.GetRootGameObjects())
+				{
+					foreach (BaseRaceManager race in root.GetComponentsInChildren<BaseRaceManager>(true))
+					{
+						Backpack(race.rootCanvasGroup.transform);
+						// The values the table has no form for: the biome's landing the race goes back to, the race zone's
+						// name; the switcher's config is enabled once its fields are read.
+						Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)(SceneName)Enum.Parse(typeof(SceneName), scene.name.Substring(0, 2) + "L"));
+						Fields.Set(race.zoneManager.GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
+						RaceStage.Enable(race.switcher.config);
+						// The scene's camera holds its follower among its effectors.
+						race.camera.AddEffector(race.camera.follower);
+					}
+					// The scene's camera is the one Camera.main finds.
+					foreach (WunderCamera camera in root.GetComponentsInChildren<WunderCamera>(true))
+					{
+						((Component)Fields.Get(camera, "_slave")).tag = "MainCamera";
+					}
+					foreach (BaseVehicleLoader loader in root.GetComponentsInChildren<BaseVehicleLoader>(true))
+					{
+						VehicleContainer vehicles = ScriptableObject.CreateInstance<VehicleContainer>();
+						Fields.Set(Fields.Get(vehicles, "_vehicles"), "_list", new BaseVehicleController[] { Vehicle(CarManager.I.carName) });
+						RaceStage.Enable(vehicles);
+						Fields.Set(loader, "_vehicleContainer", vehicles);
+						VehicleEffectsContainer effects = ScriptableObject.CreateInstance<VehicleEffectsContainer>();
+						VehicleEffectsGroup group = ScriptableObject.CreateInstance<VehicleEffectsGroup>();
+						foreach (string particles in new[] { "_groundBrakeParticles", "_groundJumpParticles", "_groundRideParticles" })
+						{
+							Fields.Set(group, particles, EngineLoop.CreatePrefab(particles));
+						}
+						Fields.Set(effects, "_defaultGroup", group);
+						RaceStage.Enable(effects);
+						Fields.Set(loader, "_effects", effects);
+						DriverContainer riders = ScriptableObject.CreateInstance<DriverContainer>();
+						Fields.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu", "_animationController", "_walk"));
+						BroDriverController bro = Rider<BroDriverController>("Bro", "_stepsPlayer:RandomAudioClipPlayer._source", "_walkAwayController._animator", "_walkAwayController._walkManager", "_gumPoint");
+						States<Race.BroStandUpReadyStateMachineBehaviour>((Animator)Fields.Get(Fields.Get(bro, "_walkAwayController"), "_animator"));
+						Fields.Set(riders, "_broDriverPrefab", bro);
+						Fields.Set(riders, "_chuSpeechBubbleHolderPrefab", Bubble("ChuBubble"));
+						Fields.Set(riders, "_broSpeechBubbleHolderPrefab", Bubble("BroBubble"));
+						DriverLoader drivers = (DriverLoader)Fields.Get(loader, "_driverLoader");
+						Fields.Set(drivers, "_drivers", riders);
+						Fields.Set(drivers, "_slideParticlesPrefab", EngineLoop.CreatePrefab("SlideParticles"));
+					}
+				}
+			};
+		}
+
+		// The race's backpack: a body with its close state and a tool tab, the power-up slots in the bag.
+		private static void Backpack(Transform parent)
+		{
+			GameObject gameObject = new GameObject("RaceInventory");
+			gameObject.SetActive(false);
+			gameObject.transform.SetParent(parent, false);
+			RaceInventory inventory = gameObject.AddComponent<RaceInventory>();
+			Fill(inventory, gameObject.transform,
+				"_inventoryAnimator", "_bagAnimator", "_bagBacklight._button+Image", "_closeBodyBacklights[1]._button+Image",
+				"_note._text", "_note._firstLine", "_note._secondLine", "_eclipse", "_tabs:InventoryToolTab[1]._canvasGroup");
+			GameObject bag = new GameObject("Slots");
+			bag.transform.SetParent(gameObject.transform, false);
+			InventoryModificatorSlotsController slots = bag.AddComponent<InventoryModificatorSlotsController>();
+			Fill(slots, bag.transform, "_container", "_poolRoot", "_zeroPoint", "_bag", "_shakePreset", "_points[3]");
+			InventoryModificatorSlot[] bagSlots = new InventoryModificatorSlot[3];
+			for (int i = 0; i < bagSlots.Length; i++)
+			{
+				GameObject slot = new GameObject("Slot" + i, typeof(RectTransform));
+				slot.transform.SetParent(bag.transform, false);
+				Fill(bagSlots[i] = slot.AddComponent<InventoryModificatorSlot>(), slot.transform, "_button", "_backlight._button+Image");
+			}
+			Fields.Set(slots, "_slots", bagSlots);
+			States<InventoryCloseStateEnterAnimatorBehaviour>((Animator)Fields.Get(inventory, "_inventoryAnimator"));
+			gameObject.SetActive(true);
+		}
+
+		/// <summary>The animator's controller holding a state of the behaviour T.</summary>
+		private static void States<T>(Animator animator) where T : StateMachineBehaviour
+		{
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)typeof(RuntimeAnimatorController).GetField("behaviours", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(animator.runtimeAnimatorController))
+				.Add(ScriptableObject.CreateInstance<T>());
+		}
+
+		// The car the slot drives; its brake particles' placeholders are off until the wheels brake.
+		private static BaseVehicleController Vehicle(CarName carName)
+		{
+			WheelVehicleController vehicle = RaceVehicleTests.VehiclePrefab(carName);
+			foreach (string placeholder in new[] { "_backWheelBrakeParticlesPlaceholder", "_frontWheelBrakeParticlesPlaceholder" })
+			{
+				((Transform)Fields.Get(vehicle, placeholder)).gameObject.SetActive(false);
+			}
+			return vehicle;
+		}
+
+		// A rider's speech bubble, in the start's table syntax; hidden until it is shown.
+		private static FlectiveSpeechBubbleHolder Bubble(string name)
+		{
+			FlectiveSpeechBubbleHolder holder = Prefab<FlectiveSpeechBubbleHolder>(name,
+				"_speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
+				"_speechBubble._canvasGroup",
+				"_speechBubble._localizableTarget",
+				"_positioner=_speechBubble._positioner",
+				"_positioner._frame",
+				"_positioner._bubbleTransform");
+			holder.positioner.gameObject.SetActive(false);
+			return holder;
+		}
+
+		/// <summary>A prefab holding T, its fields filled as the start fills a scene's (table syntax of start/Supplies.cs).</summary>
+		private static T Prefab<T>(string name, params string[] fields) where T : Component
+		{
+			GameObject prefab = EngineLoop.CreatePrefab(name);
+			T component = prefab.AddComponent<T>();
+			Fill(component, prefab.transform, fields);
+			return component;
+		}
+
+		private static void Fill(Component component, Transform host, params string[] fields)
+		{
+			if (!(component is MasterMenu))
+			{
+				typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, 0 });
+			}
+			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, host, fields });
+		}
+
+		private static T Rider<T>(string name, params string[] own) where T : BaseDriverController
+		{
+			return Prefab<T>(name, new[] { "_crashControllerObject+Rigidbody2D+BoxCollider2D", "_animator", "_speaker", "_rigidBody",
+				"_collider:BoxCollider2D", "_flyoutConfig", "_slideAudio", "_poseController", "_snowface" }.Concat(own).ToArray());
+		}
+
+		/// <summary>A game in slot 1 (a card colour the menu prefab holds), the start booted, its menu prefab holding the pause table.</summary>
+		private static void Boot()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Brown);
+			SaveManager.I.SelectSlot(1);
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			}
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+			MasterMenu menu = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu").GetComponent<MasterMenu>();
+			Fill(menu, menu.transform, "_controller._cameraLowPoint", "_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
+				"_controller._ingameTable._content",
+				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
+				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
+				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
+				"_controller._ingameTable._leaveRaceButton",
+				"_controller._ingameTable._leaveChallengeButton",
+				"_controller._ingameTable._leaveRaceEclipsePreset");
+			Fields.Set(Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
+			// The leave-race popup, asking to confirm.
+			GameObject popupObject = new GameObject("LeaveRace", typeof(RectTransform), typeof(CanvasGroup));
+			popupObject.transform.SetParent((Transform)Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_popupController"), "_popupPool"), false);
+			MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
+			Fill(popup, popupObject.transform, "_buttons[2]._button", "_buttons[2]._raycastGraphic:Image");
+			Fields.Set(popup, "_name", MasterMenuPopup.Name.LeaveRace);
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			GiveTheRaceItsAssets();
+		}
+
+		/// <summary>Loads the race through the game's scene switch and runs its first two seconds; returns the faults logged.</summary>
+		private static string Load(SceneName scene)
+		{
+			return Faults(() =>
+			{
+				SceneLoadManager.I.LoadScene(scene);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
+				for (int i = 0; i < 120; i++)
+				{
+					EngineLoop.Step(kDeltaTime);
+				}
+			});
+		}
+
+		/// <summary>Runs the frames; returns what was logged as a fault meanwhile.</summary>
+		private static string Faults(Action run)
+		{
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			try
+			{
+				run();
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			return faults.ToString();
+		}
+
+		// Each usual race the program loads from the start runs its manager's whole start with no fault: the slot's car
+		// is loaded with both riders seated, the backpack and the world built, the menu's leave-race button shown, and
+		// the world builder lays the ground ahead of the car's start.
+		[Theory]
+		[InlineData(SceneName.NFR)]
+		[InlineData(SceneName.WFR)]
+		[InlineData(SceneName.GFR)]
+		[InlineData(SceneName.STR)]
+		[InlineData(SceneName.RMR)]
+		[InlineData(SceneName.KCR)]
+		[InlineData(SceneName.DDR)]
+		[InlineData(SceneName.SWR)]
+		public void EveryUsualRaceRunsItsWholeStartFromTheStart(SceneName scene)
+		{
+			Boot();
+			CarManager.I.carName = CarName.Ghost;
+
+			string faults = Load(scene);
+
+			Assert.True(faults.Length == 0, scene + ": " + faults);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			Assert.Equal(CarName.Ghost, vehicle.carName);
+			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Chu).driver.vehicle);
+			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Bro).driver.vehicle);
+			Assert.True(MasterMenu.I.leaveRaceButton.state);
+			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
+			Assert.True(planks.Max(p => p.end.x) >= 4f);
+		}
+
+		// The car driving on (moved as the physics engine would move it): the camera's follower keeps up with it, and
+		// the world builder, led by the camera, keeps laying the ground on under it.
+		[Fact]
+		public void AsTheCarDrivesOnTheGroundIsLaidAheadOfIt()
+		{
+			Boot();
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
+
+			for (int i = 0; i < 300; i++)
+			{
+				vehicle.transform.position += new Vector3(0.2f, 0f, 0f);
+				EngineLoop.Step(kDeltaTime);
+			}
+
+			float cameraX = BaseRaceManager.I.camera.transform.position.x;
+			Assert.InRange(cameraX, vehicle.transform.position.x - 2f, vehicle.transform.position.x);
+			SWR_SurfacePlank[] planks = ((Component)builder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
+			Assert.True(planks.Max(p => p.end.x) > vehicle.transform.position.x - 4f);
+		}
+
+		// Leaving a started race from the pause table (confirmed in its popup) tears the race down cleanly and lands in
+		// the biome's landing; the race's leave button, shown while it ran, is hidden again.
+		[Fact]
+		public void LeavingAStartedRaceFromThePauseTableEndsItInItsLanding()
+		{
+			Boot();
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(MasterMenu.I.leaveRaceButton.state);
+			MasterMenuController controller = (MasterMenuController)Fields.Get(MasterMenu.I, "_controller");
+			// The menu slid away to its pause table when the journey began.
+			MasterMenu.I.SlideDownAndHide();
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
+
+			MasterMenu.I.Show();
+			controller.ingameTable.ConfirmLeaveRace();
+			((UIBacklightButton[])Fields.Get(controller.popupController[MasterMenuPopup.Name.LeaveRace], "_buttons"))[0].button.onClick.Invoke();
+
+			faults = Faults(() => Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 600)));
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(UnitySemiSingleton<BaseRaceManager>.isDestroyed);
+			Assert.False(MasterMenu.I.leaveRaceButton.state);
+		}
+
+		// When the ground's path is laid anew from a point on (as an obstacle cancelled there does), the world builder
+		// rebuilds the ground and the scenery laid along the same path from that point: each hill stands on the new path.
+		[Fact]
+		public void SceneryAlongTheGroundsPathIsRebuiltWithTheGround()
+		{
+			Boot();
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = scene =>
+			{
+				build(scene);
+				foreach (GameObject root in scene.GetRootGameObjects())
+				{
+					foreach (WorldBuilder builder in root.GetComponentsInChildren<WorldBuilder>(true))
+					{
+						Fields.Set(builder, "_persistentEnvironmentGenerators", new TickableGenerator[] { Hills(builder) });
+						// A track of slopes rising at 10 degrees.
+						ScriptableObject slopes = (ScriptableObject)Fields.Get(Fields.Get(builder, "_surfacePathGenerator"), "_proceduralGeneratorPrototype");
+						Fields.Set(slopes, "_tilt", 10f);
+						RaceStage.Enable(slopes);
+					}
+				}
+			};
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			WorldBuilder world = BaseRaceManager.I.worldBuilder;
+			for (int i = 0; i < 100; i++)
+			{
+				BaseRaceManager.I.vehicle.transform.position += new Vector3(0.2f, 0f, 0f);
+				EngineLoop.Step(kDeltaTime);
+			}
+
+			BasePathGenerator path = world.surfacePathGenerator;
+			path.DiscardAfter(10f);
+			path.GenerateTill(14f);
+			world.RebuildSurfaceDependents(10f);
+
+			FrontHillSurfaceSlice[] hills = world.GetComponentsInChildren<FrontHillSurfaceSlice>().Where(h => h.transform.position.x > 10f).ToArray();
+			Assert.NotEmpty(hills);
+			foreach (FrontHillSurfaceSlice hill in hills)
+			{
+				Vector2 point = new Vector2(hill.transform.position.x, 0f);
+				Assert.True(path.SampleDeep(ref point, true));
+				// A hill's height is kept to steps of 0.002.
+				Assert.InRange(hill.transform.position.y, point.y - 0.002f, point.y + 0.002f);
+			}
+		}
+
+		// Hills one unit wide laid along the ground's path.
+		private static SimpleEnvironmentSurfaceGenerator Hills(WorldBuilder builder)
+		{
+			GameObject gameObject = new GameObject("Hills");
+			gameObject.transform.SetParent(builder.transform, false);
+			SimpleEnvironmentSurfaceGenerator hills = gameObject.AddComponent<SimpleEnvironmentSurfaceGenerator>();
+			FrontHillSurfaceSlice hill = Prefab<FrontHillSurfaceSlice>("Hill", "_sprite", "_sprites");
+			((SpriteRenderer)Fields.Get(hill, "_sprite")).size = Vector2.one;
+			BaseEnvironmentSurfaceSliceConfig config = new BaseEnvironmentSurfaceSliceConfig();
+			Fields.Set(config, "_prefab", hill);
+			Fields.Set(config, "_poolSize", 64);
+			BaseEnvironmentSurfaceSliceConfigList configs = new BaseEnvironmentSurfaceSliceConfigList();
+			Fields.Set(configs, "_list", new[] { config });
+			Fields.Set(hills, "_configsList", configs);
+			Fields.Set(hills, "_pathGenerator", builder.surfacePathGenerator);
+			return hills;
+		}
+
+		// A race that fails goes back to the biome's landing through the race's scene switcher with no fault; the
+		// power-up drawn and used in the race stays off the slot's items, the one left stays on.
+		[Fact]
+		public void AFailedRaceSwitchesBackToItsLandingAndTheSlotKeepsWhatWasLeft()
+		{
+			Boot();
+			ToolItemPreset booster = ScriptableObject.CreateInstance<ToolItemPreset>();
+			RaceStage.Fill(booster, null, 0);
+			Fields.Set(booster, "_id", 10);
+			Fields.Set(booster, "_access", ItemAccess.Open);
+			Fields.Set(booster, "_state", ItemState.Buy);
+			Fields.Set(booster, "_probability", 1f);
+			Fields.Set(booster, "_isNormalizable", true);
+			Fields.Set(booster, "_modName", (ModificatorNameStableEnum)ModificatorName.Booster);
+			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
+			Fields.Set(Fields.Get(tools, "_items"), "_list", new[] { booster });
+			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
+			ItemManager.I.AlterShopItemState(10);
+			ItemManager.I.AlterShopItemState(10);
+			string faults = Load(SceneName.KCR);
+			Assert.True(faults.Length == 0, faults);
+			Assert.Equal(2, BaseRaceManager.I.modificatorStash.totalAmount);
+
+			BaseRaceManager.I.modificatorStash.UseModificator(ModificatorName.Booster);
+			BaseRaceManager.I.failController.Prepare(FailType.Crash);
+			BaseRaceManager.I.failController.Run();
+
+			faults = Faults(() => Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, kDeltaTime, 600)));
+			Assert.True(faults.Length == 0, faults);
+			Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
+			Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Booster).amount);
+		}
+	}
+}
