@@ -156,10 +156,7 @@ namespace Game.Tests
 
 		private static void Fill(Component component, Transform host, params string[] fields)
 		{
-			if (!(component is MasterMenu))
-			{
-				typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, 0 });
-			}
+			typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, 0 });
 			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, host, fields });
 		}
 
@@ -169,7 +166,7 @@ namespace Game.Tests
 				"_collider:BoxCollider2D", "_flyoutConfig", "_slideAudio", "_poseController", "_snowface" }.Concat(own).ToArray());
 		}
 
-		/// <summary>A game in slot 1 (a card colour the menu prefab holds), the start booted, its menu prefab holding the pause table.</summary>
+		/// <summary>A game in slot 1 (a card colour the menu prefab holds), the start booted.</summary>
 		private static void Boot()
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Brown);
@@ -184,22 +181,6 @@ namespace Game.Tests
 			{
 				Console.SetIn(stdin);
 			}
-			MasterMenu menu = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu").GetComponent<MasterMenu>();
-			Fill(menu, menu.transform, "_controller._cameraLowPoint", "_controller._ingameTable+RectTransform+Canvas+CanvasGroup@_controller._tableRoot",
-				"_controller._ingameTable._content",
-				"_controller._ingameTable._inputZone:IngameInputZone@_controller._inputZoneManager._tableZonePool",
-				"_controller._ingameTable._inputZone._resumeBacklight._button+Image",
-				"_controller._ingameTable._inputZone._defaultRouteBacklight=_controller._ingameTable._inputZone._resumeBacklight",
-				"_controller._ingameTable._leaveRaceButton",
-				"_controller._ingameTable._leaveChallengeButton",
-				"_controller._ingameTable._leaveRaceEclipsePreset");
-			Fields.Set(Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_ingameTable"), "_inputZone"), "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableIngame);
-			// The leave-race popup, asking to confirm.
-			GameObject popupObject = new GameObject("LeaveRace", typeof(RectTransform), typeof(CanvasGroup));
-			popupObject.transform.SetParent((Transform)Fields.Get(Fields.Get(Fields.Get(menu, "_controller"), "_popupController"), "_popupPool"), false);
-			MasterMenuPopup popup = popupObject.AddComponent<MasterMenuPopup>();
-			Fill(popup, popupObject.transform, "_buttons[2]._button", "_buttons[2]._raycastGraphic:Image");
-			Fields.Set(popup, "_name", MasterMenuPopup.Name.LeaveRace);
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 			GiveTheRaceItsAssets();
 		}
