@@ -1,0 +1,154 @@
+// Boss races: the rules of the bosses' attacks left by BossAttackTests and BossTornadoTests, driven through the bosses'
+// own classes; each contact, animation event and animator state the engine would report is sent as it would send it.
+using System;
+using System.Collections.Generic;
+using Xunit;
+using static Game.Tests.Fields;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class BossRuleTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = RaceStage.kDeltaTime;
+		private static readonly int kHeadTurned = Animator.StringToHash("IsHeadTurned");
+
+		public BossRuleTests()
+		{
+			RaceStage.Open();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		// ---- KCB: the giant ----
+
+		// The giant takes a pierce trigger only once it walks beside the rider (not while approaching). The attack stops the
+		// obstacles, shows the tongue; once the tongue's idle state is entered it strikes ahead of the vehicle after its
+		// delay. The hide event ends it: a miss unless the tongue's damager touched the vehicle's body (which the vehicle's
+		// damage handler takes as a hit); either way the obstacles come back.
+		[Fact]
+		public void TheGiantsPierceTongueIsAMissOnlyWhenItsDamagerNeverTouchedTheVehicle()
+		{
+			(GiantBoss giant, BaseVehicleController vehicle) = Giant();
+			GiantPierceTongue tongue = (GiantPierceTongue)Get(giant, "_pierceTongue");
+			Animator animator = (Animator)Get(giant, "_animator");
+			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			int tongues = 0, misses = 0;
+			giant.onTongue += () => tongues++;
+			giant.onMiss += () => misses++;
+
+			// Revealed behind the rider: still approaching, the trigger is let pass.
+			giant.RevealBehind();
+			EngineLoop.Step(kDeltaTime);
+			Trigger(GiantBaseTongue.Type.Pierce);
+			Assert.Equal(0, tongues);
+			// Beside the rider it walks on (its head no longer turned back): now the triggers count.
+			Assert.True(animator.GetBool(kHeadTurned));
+			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 1200));
+
+			for (int attack = 0; attack < 2; attack++)
+			{
+				Trigger(GiantBaseTongue.Type.Pierce);
+				Assert.Equal(attack + 1, tongues);
+				Assert.False(obstacles.enabled);
+				Assert.True(animator.GetBool(Animator.StringToHash("IsTongueShown")));
+				// The animator reaches the tongue's idle state.
+				EngineLoop.Run(30, kDeltaTime);
+				Assert.False(tongue.wait.keepWaiting);
+				TongueIdle(animator).OnStateEnter(animator, default, 0);
+				Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 120));
+				Assert.True(tongue.transform.position.x > vehicle.transform.position.x);
+				GiantTongueDamager damager = (GiantTongueDamager)Get(tongue, "_damager");
+				Assert.True(damager.state);
+				if (attack == 1)
+				{
+					// The second tongue reaches the vehicle's body: the damager and the body both report the contact.
+					RaceStage.Send(damager, "OnTriggerEnter2D", Body(vehicle));
+					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+					Assert.False(damager.state);
+				}
+				// The hide animation's end event.
+				RaceStage.Send(tongue, "AnimEvent_OnHide");
+				EngineLoop.Step(kDeltaTime);
+				Assert.False(animator.GetBool(Animator.StringToHash("IsTongueShown")));
+				Assert.True(obstacles.enabled);
+				Assert.Equal(1, misses);
+				Assert.Equal(attack, vehicle.damage);
+			}
+		}
+
+		// The KCB giant as its scene holds it, beside the race scene's loaded vehicle: tongues with their damagers (tagged,
+		// with colliders), the animator's controller listing the tongue's idle-state behaviour; set up as KCB_Manager does.
+		private static (GiantBoss, BaseVehicleController) Giant()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			CarManager.I.carName = CarName.Handicraft;
+			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
+			// As the race's start hands it to its manager.
+			Set(manager, "_vehicle", vehicle);
+			Set(manager.worldBuilder, "_obstacleGenerator", RaceStage.Child<ObstacleGenerator>(manager.worldBuilder.transform, "Obstacles", 2));
+			// KCB's surface path lies over a master path (the ground the giant walks on).
+			SimplePathGenerator master = new GameObject("MasterPath").AddComponent<SimplePathGenerator>();
+			Set(master, "_proceduralGeneratorPrototype", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
+			Set(manager.worldBuilder.surfacePathGenerator, "_master", master);
+			manager.worldBuilder.Init();
+			GameObject root = new GameObject("Giant");
+			root.SetActive(false);
+			Animator animator = root.AddComponent<Animator>();
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			EnterExitStateAnimatorBehaviour idle = ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>();
+			Set(idle, "_behaviourName", "TongueIdle");
+			((List<StateMachineBehaviour>)Get(animator.runtimeAnimatorController, "behaviours")).Add(idle);
+			GiantBoss giant = root.AddComponent<GiantBoss>();
+			Set(giant, "_animator", animator);
+			RaceStage.Fill(giant, root.transform, 1);
+			foreach (string name in new[] { "_pierceTongue", "_spankTongue", "_crawlTongue" })
+			{
+				Component damager = (Component)Get(Get(giant, name), "_damager");
+				damager.tag = "Damager";
+				Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			}
+			// The crawling tongue's animated points, base to tip.
+			Transform points = (Transform)Get(Get(giant, "_crawlTongue"), "_animatedPointsRoot");
+			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Base");
+			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Tip");
+			root.SetActive(true);
+			giant.Init(vehicle);
+			return (giant, vehicle);
+		}
+
+		private static EnterExitStateAnimatorBehaviour TongueIdle(Animator animator)
+		{
+			return animator.GetBehaviour<EnterExitStateAnimatorBehaviour>();
+		}
+
+		// The rider's body reaches one of the giant's attack triggers on the road, as the engine reports the contact.
+		private static void Trigger(GiantBaseTongue.Type type)
+		{
+			// Made by the obstacle generator's pool.
+			GameObject gameObject = new GameObject("AttackTrigger");
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			GiantBossAttackTrigger trigger = gameObject.AddComponent<GiantBossAttackTrigger>();
+			RaceStage.Fill(trigger, gameObject.transform, 2);
+			Set(trigger, "_type", type);
+			Set(trigger, "_trigger", collider);
+			trigger.OnInstantiate();
+			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
+			RaceStage.Send(trigger, "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+		}
+
+		// The vehicle's body collider, tagged as its prefab holds it.
+		private static Collider2D Body(BaseVehicleController vehicle)
+		{
+			Component body = (Component)Get(vehicle, "_bodyTrigger");
+			body.tag = "VehicleBody";
+			return body.GetComponent<Collider2D>() ?? body.gameObject.AddComponent<BoxCollider2D>();
+		}
+	}
+}
