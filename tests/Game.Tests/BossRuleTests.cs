@@ -83,16 +83,111 @@ namespace Game.Tests
 			}
 		}
 
+		// ---- NFB: Chuchunya ----
+
+		// Chuchunya attacks at an attack trigger it sees only while the attack probability of the current stretch is above
+		// zero; each distance marker it sees moves on to the next stretch's probability. The attack comes after its
+		// scream, with its damager on; it calms down on its own when the attack runs out (no hit), or at once when its
+		// vehicle trigger meets the rider's body (the vehicle's damage handler takes the damager's hit). At the last
+		// marker it hides.
+		[Fact]
+		public void ChuchunyaAttacksOnlyOnAStretchWithAChanceAndCalmsDownOnAHitOrWhenTheAttackRunsOut()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			ChuchunyaController boss = Chuchunya();
+			ChuchunyaDamager damager = (ChuchunyaDamager)Get(boss, "_damager");
+			Component vision = (Component)Get(boss, "_visionTrigger");
+			List<ChuchunyaController.State> states = new List<ChuchunyaController.State>();
+			boss.onStateChanged += (from, to) => states.Add(to);
+			// As NFB_Manager's start does, out of the intro; it runs 5 s after its start.
+			boss.Init(vehicle, false);
+			Assert.True(EngineLoop.RunUntil(() => states.Contains(ChuchunyaController.State.Normal), kDeltaTime, 400));
+
+			// The first stretch's chance is zero: no attack.
+			RaceStage.Send(vision, "OnTriggerEnter2D", Tagged<ChuchunyaAttackTrigger>("Damager"));
+			EngineLoop.Run(60, kDeltaTime);
+			Assert.Equal(new[] { ChuchunyaController.State.Normal }, states);
+
+			// Past a marker (the first of three) the chance is one: the scream first, then the attack until it runs out.
+			SimpleDistanceMarker marker = (SimpleDistanceMarker)Tagged<SimpleDistanceMarker>("DistanceMarker").GetComponent<BaseDistanceMarker>();
+			marker.Init(0, 3);
+			RaceStage.Send(vision, "OnTriggerEnter2D", marker.GetComponent<Collider2D>());
+			RaceStage.Send(vision, "OnTriggerEnter2D", Tagged<ChuchunyaAttackTrigger>("Damager"));
+			Assert.Equal(ChuchunyaController.State.PreAttack, states[states.Count - 1]);
+			Assert.False(damager.state);
+			Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
+			Assert.Equal(ChuchunyaController.State.Attack, states[states.Count - 1]);
+			Assert.True(EngineLoop.RunUntil(() => !damager.state, kDeltaTime, 400));
+			Assert.Equal(ChuchunyaController.State.CalmDownNoHit, states[states.Count - 1]);
+
+			// The next attack reaches the rider: calmed down at once, after a hit.
+			EngineLoop.Run(60, kDeltaTime);
+			RaceStage.Send(vision, "OnTriggerEnter2D", Tagged<ChuchunyaAttackTrigger>("Damager"));
+			Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
+			RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+			RaceStage.Send((Component)Get(boss, "_vehicleTrigger"), "OnTriggerEnter2D", Body(vehicle));
+			Assert.Equal(ChuchunyaController.State.CalmDownAfterHit, states[states.Count - 1]);
+			Assert.False(damager.state);
+			Assert.Equal(1, vehicle.damage);
+
+			// The last marker: it hides.
+			marker.Init(2, 3);
+			RaceStage.Send(vision, "OnTriggerEnter2D", marker.GetComponent<Collider2D>());
+			Assert.Equal(ChuchunyaController.State.Hide, states[states.Count - 1]);
+		}
+
+		// Chuchunya as the NFB scene holds it: its triggers (each with its collider, awake before the boss takes them), its
+		// body, the damager's collider, the scream durations and the chance of each stretch of the road.
+		private static ChuchunyaController Chuchunya()
+		{
+			GameObject root = new GameObject("Chuchunya");
+			root.SetActive(false);
+			ChuchunyaController boss = root.AddComponent<ChuchunyaController>();
+			foreach ((string field, Type type) in new[] { ("_visionTrigger", typeof(ChuchunyaVisionTrigger)), ("_vehicleTrigger", typeof(ChuchunyaVehicleTrigger)) })
+			{
+				GameObject trigger = new GameObject(field);
+				trigger.AddComponent<BoxCollider2D>();
+				Set(boss, field, trigger.AddComponent(type));
+				trigger.transform.SetParent(root.transform, false);
+			}
+			RaceStage.Fill(boss, root.transform, 1);
+			Set(boss, "_body", root.AddComponent<Rigidbody2D>());
+			Set(boss, "_collider", root.AddComponent<CircleCollider2D>());
+			Component damager = (Component)Get(boss, "_damager");
+			Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			Set(boss, "_attackScreamDuration", 0.5f);
+			Set(boss, "_calmDownScreamDuration", 0.5f);
+			Set(boss, "_attackProbabilities", new[] { 0f, 1f, 1f });
+			root.SetActive(true);
+			return boss;
+		}
+
+		// A collider on the road, tagged as its prefab is, holding T.
+		private static Collider2D Tagged<T>(string tag) where T : Component
+		{
+			GameObject gameObject = new GameObject(typeof(T).Name) { tag = tag };
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			return collider;
+		}
+
+		// The race scene's vehicle, loaded and handed to its manager as the race's start does; the scene's obstacle generator.
+		private static BaseVehicleController RaceVehicle(KCR_Manager manager)
+		{
+			CarManager.I.carName = CarName.Handicraft;
+			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
+			Set(manager, "_vehicle", vehicle);
+			Set(manager.worldBuilder, "_obstacleGenerator", RaceStage.Child<ObstacleGenerator>(manager.worldBuilder.transform, "Obstacles", 2));
+			return vehicle;
+		}
+
 		// The KCB giant as its scene holds it, beside the race scene's loaded vehicle: tongues with their damagers (tagged,
 		// with colliders), the animator's controller listing the tongue's idle-state behaviour; set up as KCB_Manager does.
 		private static (GiantBoss, BaseVehicleController) Giant()
 		{
 			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			// As the race's start hands it to its manager.
-			Set(manager, "_vehicle", vehicle);
-			Set(manager.worldBuilder, "_obstacleGenerator", RaceStage.Child<ObstacleGenerator>(manager.worldBuilder.transform, "Obstacles", 2));
+			BaseVehicleController vehicle = RaceVehicle(manager);
 			// KCB's surface path lies over a master path (the ground the giant walks on).
 			SimplePathGenerator master = new GameObject("MasterPath").AddComponent<SimplePathGenerator>();
 			Set(master, "_proceduralGeneratorPrototype", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
