@@ -172,6 +172,77 @@ namespace Game.Tests
 			return collider;
 		}
 
+		// ---- ALDAREX: the final crow ----
+
+		// The red attack: the crow's head takes aim; the beam turns on (the rider's vehicle masked, the damager armed) only
+		// once the animator has left the red attack's ready state and the aiming turn is over, sweeps for its duration,
+		// turns off and the head turns back. Then the attack stops: a miss of the red attack unless the beam's damager met
+		// the rider's body (a shock on the vehicle, the damage handler takes the hit). The crow attacks again after its pause.
+		[Fact]
+		public void TheFinalCrowsBeamMasksTheVehicleWhileOnAndIsAMissOnlyWithoutAHit()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			ALDAREX.CrowRedAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowRedAttackReadyStateAnimatorBehaviour>();
+			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowBeamAttack>(ALDAREX.CrowAttackType.Red, ready);
+			ALDAREX.CrowBeamAttack beam = (ALDAREX.CrowBeamAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
+			ALDAREX.ALDAREX_BeamDamager damager = (ALDAREX.ALDAREX_BeamDamager)Get(beam, "_damager");
+			Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			damager.tag = "Damager";
+			Material material = new Material((Shader)null);
+			Set(Get(beam, "_vehicleMaterialController"), "_material", material);
+			ParticleSystem shock = (ParticleSystem)Get(Get(beam, "_shock"), "_particles");
+			List<ALDAREX.CrowAttackType> misses = new List<ALDAREX.CrowAttackType>();
+			crow.onMiss += misses.Add;
+			crow.Init(false);
+
+			for (int attack = 0; attack < 2; attack++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => beam.isRunning, kDeltaTime, 400));
+				// Aimed and waiting for the animator: no beam yet, however long it waits.
+				EngineLoop.Run(480, kDeltaTime);
+				Assert.False(damager.state);
+				// The animator leaves the red attack's ready state.
+				ready.OnStateExit(crow.animator, default, 0);
+				Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
+				Assert.Equal(1f, material.GetFloat(Shader.PropertyToID("_Masked")));
+				if (attack == 1)
+				{
+					// The beam sweeps over the rider's body: the damager and the body report the contact.
+					RaceStage.Send(damager, "OnTriggerEnter2D", Body(vehicle));
+					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+					Assert.False(damager.state);
+					Assert.True(shock.isPlaying);
+				}
+				Assert.True(EngineLoop.RunUntil(() => material.GetFloat(Shader.PropertyToID("_Masked")) == 0f, kDeltaTime, 300));
+				Assert.False(damager.state);
+				Assert.True(beam.isRunning);
+				Assert.True(EngineLoop.RunUntil(() => !beam.isRunning, kDeltaTime, 300));
+				Assert.Equal(new[] { ALDAREX.CrowAttackType.Red }, misses);
+				Assert.Equal(attack, vehicle.damage);
+			}
+		}
+
+		// The final crow as the ALDAREX scene holds it, with one attack of type T (its fields filled) and the eye of its colour;
+		// its animator's controller lists the given state behaviours.
+		private static ALDAREX.ALDAREX_Crow Crow<T>(ALDAREX.CrowAttackType type, params StateMachineBehaviour[] behaviours) where T : ALDAREX.BaseCrowAttack
+		{
+			GameObject root = new GameObject("Crow");
+			root.SetActive(false);
+			Animator animator = root.AddComponent<Animator>();
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)Get(animator.runtimeAnimatorController, "behaviours")).AddRange(behaviours);
+			ALDAREX.ALDAREX_Crow crow = root.AddComponent<ALDAREX.ALDAREX_Crow>();
+			ALDAREX.ALDAREX_CrowEye eye = RaceStage.Child<ALDAREX.ALDAREX_CrowEye>(root.transform, "Eye");
+			Set(eye, "_type", new ALDAREX.CrowAttackTypeStableEnum { value = type });
+			Set(crow, "_animator", animator);
+			Set(crow, "_eyes", new[] { eye });
+			Set(crow, "_attacks", new ALDAREX.BaseCrowAttack[] { RaceStage.Child<T>(root.transform, "Attack", 1) });
+			RaceStage.Fill(crow, root.transform, 2);
+			root.SetActive(true);
+			return crow;
+		}
+
 		// The race scene's vehicle, loaded and handed to its manager as the race's start does; the scene's obstacle generator.
 		private static BaseVehicleController RaceVehicle(KCR_Manager manager)
 		{
