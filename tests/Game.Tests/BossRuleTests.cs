@@ -243,6 +243,39 @@ namespace Game.Tests
 			return crow;
 		}
 
+		// ---- RMB: the eye boss ----
+
+		// During the eye boss's intro the power-up generator is in single mode: nothing comes until the manager allows
+		// manual generation, then one salt at a time; the next comes only once the salt out is used (the stash reports
+		// it) or refused (the bag's shuffle hands it back). In auto mode it draws from the stash as usual races do.
+		[Fact]
+		public void TheEyeBossStageHandsOutOneSaltAtATimeUntilItIsUsedOrRefused()
+		{
+			GameObject holder = new GameObject("Modificators");
+			UsualModificatorStash stash = holder.AddComponent<UsualModificatorStash>();
+			RMB_ModificatorGenerator generator = holder.AddComponent<RMB_ModificatorGenerator>();
+			Set(generator, "_stash", stash);
+			generator.Init();
+			Assert.False(generator.canGenerate);
+
+			// As RMB_Manager's intro does once its start dialogue is over.
+			generator.mode = RMB_ModificatorGenerator.Mode.Single;
+			generator.allowManualGeneration = true;
+			Assert.True(generator.canGenerate);
+			Assert.Equal(ModificatorName.Salt, generator.Generate());
+			Assert.False(generator.canGenerate);
+			generator.Refuse(ModificatorName.Salt);
+			Assert.True(generator.canGenerate);
+			Assert.Equal(ModificatorName.Salt, generator.Generate());
+			Assert.False(generator.canGenerate);
+			generator.Use(ModificatorName.Salt);
+			Assert.True(generator.canGenerate);
+
+			// After the intro: the usual draw, from a stash the slot left empty.
+			generator.mode = RMB_ModificatorGenerator.Mode.Auto;
+			Assert.False(generator.canGenerate);
+		}
+
 		// The race scene's vehicle, loaded and handed to its manager as the race's start does; the scene's obstacle generator.
 		private static BaseVehicleController RaceVehicle(KCR_Manager manager)
 		{
