@@ -172,6 +172,41 @@ namespace Game.Tests
 			return collider;
 		}
 
+		// ---- GFB: the bear's machine ----
+
+		// A totem, hedgehogs or a blast reaching the bear's obstacle hit trigger hurts it only while it takes part in the
+		// race: not while passive (its reveal), and of the damagers only those three kinds. Once the rider crashes the bear
+		// retreats and takes no more hits.
+		[Fact]
+		public void TheBearIsHurtByTotemsOnlyWhileActiveAndNotOnceItRetreats()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			GameObject root = new GameObject("BearBoss");
+			root.SetActive(false);
+			GFB_BearBoss bear = RaceStage.Child<GFB_BearBoss>(root.transform, "Bear");
+			Component hitTrigger = (Component)Get(bear, "_obstacleHitTrigger");
+			root.SetActive(true);
+			int hits = 0;
+			bear.onHit += () => hits++;
+			// As GFB_Manager's start and its main stage do: set up, revealed passive, then active.
+			bear.Init(vehicle);
+			bear.Run(GFB_BearBossHelper.State.Passive);
+			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
+			Assert.Equal(0, hits);
+			bear.SetActive();
+			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<Obstacles.RockInternal.RockDamager>("Damager"));
+			Assert.Equal(0, hits);
+			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
+			Assert.Equal(1, hits);
+
+			// The rider crashes (the vehicle's crash animation event).
+			RaceStage.Send(vehicle, "AnimEvent_Crash");
+			Assert.Equal(VehicleState.Crashed, vehicle.state);
+			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
+			Assert.Equal(1, hits);
+		}
+
 		// ---- ALDAREX: the final crow ----
 
 		// The red attack: the crow's head takes aim; the beam turns on (the rider's vehicle masked, the damager armed) only
