@@ -258,6 +258,63 @@ namespace Game.Tests
 			}
 		}
 
+		// The blue attack: once the animator has left the blue attack's ready state the feathers fan out and are shot, all
+		// armed. The first feather to meet the rider's body disarms them all. The attack ends when the feathers pass the
+		// camera's recycler: a miss of the blue attack unless a feather hit.
+		[Fact]
+		public void TheFinalCrowsFeathersAreAMissOnlyWhenNoneHitsAndOneHitDisarmsThemAll()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			manager.worldBuilder.Init();
+			ALDAREX.CrowBlueAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowBlueAttackReadyStateAnimatorBehaviour>();
+			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowFeathersAttack>(ALDAREX.CrowAttackType.Blue, ready);
+			ALDAREX.CrowFeathersAttack feathers = (ALDAREX.CrowFeathersAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
+			// The feather prefab (its damager with its collider) and the three places each feather goes from and to.
+			ALDAREX.ALDAREX_Feather prefab = RaceStage.Prefab<ALDAREX.ALDAREX_Feather>("Feather");
+			Component prefabDamager = (Component)Get(prefab, "_damager");
+			Set(prefabDamager, "_collider", prefabDamager.gameObject.AddComponent<BoxCollider2D>());
+			prefabDamager.tag = "Damager";
+			Set(feathers, "_featherPrefab", prefab);
+			Transform places = (Transform)Get(feathers, "_relativeRoot");
+			for (int i = 0; i < 3; i++)
+			{
+				RaceStage.Child<ALDAREX.ALDAREX_FeathersStartPlaceholder>(places, "Start" + i);
+				RaceStage.Child<ALDAREX.ALDAREX_FeathersEndPlaceholder>(places, "End" + i);
+			}
+			RecyclerSlave recycler = (RecyclerSlave)Get(feathers, "_recycler");
+			List<ALDAREX.CrowAttackType> misses = new List<ALDAREX.CrowAttackType>();
+			crow.onMiss += misses.Add;
+			crow.Init(false);
+			ALDAREX.ALDAREX_FeatherDamager[] damagers = Array.ConvertAll((ALDAREX.ALDAREX_Feather[])Get(feathers, "_feathers"), f => (ALDAREX.ALDAREX_FeatherDamager)Get(f, "_damager"));
+			Assert.Equal(3, damagers.Length);
+
+			for (int attack = 0; attack < 2; attack++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => feathers.isRunning, kDeltaTime, 400));
+				EngineLoop.Run(120, kDeltaTime);
+				Assert.All(damagers, d => Assert.False(d.state));
+				// The animator leaves the blue attack's ready state: the feathers fan out and are shot.
+				ready.OnStateExit(crow.animator, default, 0);
+				Assert.True(EngineLoop.RunUntil(() => Array.TrueForAll(damagers, d => d.state), kDeltaTime, 600));
+				Assert.True(recycler.state);
+				if (attack == 1)
+				{
+					// The second feather meets the rider's body, which takes the hit.
+					RaceStage.Send(damagers[1], "OnTriggerEnter2D", Body(vehicle));
+					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damagers[1].GetComponent<Collider2D>());
+					Assert.All(damagers, d => Assert.False(d.state));
+				}
+				// The feathers pass the camera's recycler.
+				GameObject master = new GameObject("Recycler");
+				master.AddComponent<BoxCollider2D>();
+				RaceStage.Send(master.AddComponent<RecyclerMaster>(), "OnTriggerEnter2D", recycler.trigger);
+				Assert.False(feathers.isRunning);
+				Assert.Equal(new[] { ALDAREX.CrowAttackType.Blue }, misses);
+				Assert.Equal(attack, vehicle.damage);
+			}
+		}
+
 		// The final crow as the ALDAREX scene holds it, with one attack of type T (its fields filled) and the eye of its colour;
 		// its animator's controller lists the given state behaviours.
 		private static ALDAREX.ALDAREX_Crow Crow<T>(ALDAREX.CrowAttackType type, params StateMachineBehaviour[] behaviours) where T : ALDAREX.BaseCrowAttack
