@@ -315,6 +315,56 @@ namespace Game.Tests
 			}
 		}
 
+		// The green attack: once the animator has left the green attack's ready state the crow strikes the ground, but not
+		// while the rider is in the air; after the ground hit state the wave runs back along the ground with its damager,
+		// and the attack stops after its delay: a miss of the green attack unless the wave met the rider's body.
+		[Fact]
+		public void TheFinalCrowsHitWaveWaitsForTheRiderToLandAndIsAMissOnlyWithoutAHit()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			manager.worldBuilder.Init();
+			ALDAREX.CrowGreenAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowGreenAttackReadyStateAnimatorBehaviour>();
+			ALDAREX.CrowGreenAttackGroundHitStateAnimatorBehaviour groundHit = ScriptableObject.CreateInstance<ALDAREX.CrowGreenAttackGroundHitStateAnimatorBehaviour>();
+			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowHitWaveAttack>(ALDAREX.CrowAttackType.Green, ready, groundHit);
+			ALDAREX.CrowHitWaveAttack wave = (ALDAREX.CrowHitWaveAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
+			Set(wave, "_piecePrefab", RaceStage.Prefab<ALDAREX.ALDAREX_HitWavePiece>("WavePiece"));
+			ALDAREX.ALDAREX_HitWaveDamager damager = (ALDAREX.ALDAREX_HitWaveDamager)Get(wave, "_damager");
+			Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			damager.tag = "Damager";
+			List<ALDAREX.CrowAttackType> misses = new List<ALDAREX.CrowAttackType>();
+			crow.onMiss += misses.Add;
+			crow.Init(false);
+
+			for (int attack = 0; attack < 2; attack++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => wave.isRunning, kDeltaTime, 400));
+				// The rider is in the air (its ground reporters report leaving the ground) when the animator leaves the ready
+				// state: the crow holds its strike, and a ground hit state now is not the strike.
+				RaceStage.Send(vehicle, "OnExitRidableSurface");
+				Assert.True(vehicle.condition.isInAir);
+				ready.OnStateExit(crow.animator, default, 0);
+				EngineLoop.Run(30, kDeltaTime);
+				groundHit.OnStateExit(crow.animator, default, 0);
+				EngineLoop.Run(300, kDeltaTime);
+				Assert.True(wave.isRunning);
+				// Landed: the strike; the ground hit state sends the wave, its damager armed as it starts along it.
+				RaceStage.Send(vehicle, "OnEnterRidableSurface");
+				EngineLoop.Step(kDeltaTime);
+				groundHit.OnStateExit(crow.animator, default, 0);
+				Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
+				if (attack == 1)
+				{
+					RaceStage.Send(damager, "OnTriggerEnter2D", Body(vehicle));
+					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+					Assert.False(damager.state);
+				}
+				Assert.True(EngineLoop.RunUntil(() => !wave.isRunning, kDeltaTime, 300));
+				Assert.Equal(new[] { ALDAREX.CrowAttackType.Green }, misses);
+				Assert.Equal(attack, vehicle.damage);
+			}
+		}
+
 		// The final crow as the ALDAREX scene holds it, with one attack of type T (its fields filled) and the eye of its colour;
 		// its animator's controller lists the given state behaviours.
 		private static ALDAREX.ALDAREX_Crow Crow<T>(ALDAREX.CrowAttackType type, params StateMachineBehaviour[] behaviours) where T : ALDAREX.BaseCrowAttack
