@@ -428,6 +428,42 @@ namespace Game.Tests
 			return vehicle;
 		}
 
+		// The spank is the giant's cunning attack: it drops back behind the camera's left edge first, and only there does
+		// the tongue strike from behind; the obstacles come back at the spank. The attack ends when the tongue's animator
+		// leaves its spank state: a miss without a hit, and the giant walks up to the rider again.
+		[Fact]
+		public void TheGiantSpanksFromTheCamerasLeftEdgeAndComesBackAfterIt()
+		{
+			(GiantBoss giant, BaseVehicleController vehicle) = Giant();
+			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
+			Animator animator = (Animator)Get(giant, "_animator");
+			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			int cunnings = 0, misses = 0;
+			giant.onCunning += () => cunnings++;
+			giant.onMiss += () => misses++;
+			giant.RevealBehind();
+			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 1200));
+
+			Trigger(GiantBaseTongue.Type.Spank);
+			Assert.Equal(1, cunnings);
+			Assert.False(obstacles.enabled);
+			// It falls back out of sight behind the camera's left edge; the rider drives on (the camera follows), the edge
+			// passes the giant: there the tongue strikes.
+			EngineLoop.Run(1800, kDeltaTime);
+			Assert.False(tongue.wait.keepWaiting);
+			vehicle.transform.position += new Vector3(2f, 0f, 0f);
+			Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 600));
+			Assert.True(giant.transform.position.x < BaseRaceManager.I.camera.anchors[WunderCamera.Anchor.Left].x);
+			Assert.True(((GiantTongueDamager)Get(tongue, "_damager")).state);
+			Assert.True(EngineLoop.RunUntil(() => obstacles.enabled, kDeltaTime, 300));
+
+			// The tongue's animator leaves its spank state.
+			TongueIdle((Animator)Get(tongue, "_animator")).OnStateExit(null, default, 0);
+			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 10));
+			Assert.False(animator.GetBool(Animator.StringToHash("IsCunning")));
+			Assert.True(animator.GetBool(kHeadTurned));
+		}
+
 		// The KCB giant as its scene holds it, beside the race scene's loaded vehicle: tongues with their damagers (tagged,
 		// with colliders), the animator's controller listing the tongue's idle-state behaviour; set up as KCB_Manager does.
 		private static (GiantBoss, BaseVehicleController) Giant()
@@ -455,6 +491,10 @@ namespace Game.Tests
 				damager.tag = "Damager";
 				Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
 			}
+			// The spanking tongue's animator: the behaviour on its spank state.
+			Animator spank = (Animator)Get(Get(giant, "_spankTongue"), "_animator");
+			spank.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)Get(spank.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
 			// The crawling tongue's animated points, base to tip.
 			Transform points = (Transform)Get(Get(giant, "_crawlTongue"), "_animatedPointsRoot");
 			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Base");
