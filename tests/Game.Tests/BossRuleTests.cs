@@ -207,6 +207,39 @@ namespace Game.Tests
 			Assert.Equal(1, hits);
 		}
 
+		// ---- STB: the tornado's obstacles ----
+
+		// A mole that has surfaced and is met by the tornado's hit trigger is knocked down: its damager is off, so the rider
+		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again.
+		[Fact]
+		public void TheTornadoKnocksDownASurfacedMoleOncePerRun()
+		{
+			GameObject gameObject = new GameObject("Mole");
+			gameObject.SetActive(false);
+			TornadoBossObstacles.STB_MoleDamager mole = gameObject.AddComponent<TornadoBossObstacles.STB_MoleDamager>();
+			Collider2D damager = gameObject.AddComponent<BoxCollider2D>();
+			Set(mole, "_collider", damager);
+			RaceStage.Fill(mole, gameObject.transform, 1);
+			Component bossTrigger = (Component)Get(mole, "_bossTrigger");
+			Set(bossTrigger, "_trigger", bossTrigger.gameObject.AddComponent<BoxCollider2D>());
+			gameObject.SetActive(true);
+			// As the mole obstacle sets up its damager, then starts each run.
+			mole.Init(null);
+			GameObject tornado = new GameObject("TornadoHitTrigger") { tag = "TornadoBossHitTrigger" };
+			Collider2D tornadoTrigger = tornado.AddComponent<BoxCollider2D>();
+
+			for (int run = 0; run < 2; run++)
+			{
+				mole.Reinit();
+				mole.Run(4f, 2f, 0f);
+				Assert.True(((TornadoBossObstacles.STB_ObstacleBossTrigger)bossTrigger).state);
+				Assert.True(EngineLoop.RunUntil(() => damager.enabled, kDeltaTime, 60));
+				RaceStage.Send(bossTrigger, "OnTriggerEnter2D", tornadoTrigger);
+				Assert.False(damager.enabled);
+				Assert.False(((TornadoBossObstacles.STB_ObstacleBossTrigger)bossTrigger).state);
+			}
+		}
+
 		// ---- ALDAREX: the final crow ----
 
 		// The red attack: the crow's head takes aim; the beam turns on (the rider's vehicle masked, the damager armed) only
