@@ -240,6 +240,51 @@ namespace Game.Tests
 			}
 		}
 
+		// A totem met by the tornado's hit trigger collapses whole: every stacked part falls, and its collider and pass
+		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once.
+		[Fact]
+		public void TheTornadoCollapsesAWholeTotemAndFreesTheRoad()
+		{
+			RaceStage.Scene();
+			GameObject gameObject = new GameObject("Totem");
+			gameObject.SetActive(false);
+			BoxCollider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			TornadoBossObstacles.STB_TotemObstacle totem = gameObject.AddComponent<TornadoBossObstacles.STB_TotemObstacle>();
+			Obstacles.TotemInternal.WoodenTotemPart[] parts = new Obstacles.TotemInternal.WoodenTotemPart[3];
+			for (int i = 0; i < parts.Length; i++)
+			{
+				GameObject part = new GameObject("Part" + i);
+				part.transform.SetParent(gameObject.transform, false);
+				part.AddComponent<BoxCollider2D>();
+				part.AddComponent<SpriteRenderer>();
+				parts[i] = part.AddComponent<Obstacles.TotemInternal.WoodenTotemPart>();
+				RaceStage.Fill(parts[i], part.transform, 2);
+			}
+			Set(totem, "_parts", parts);
+			// The totem's preset, read as the engine reads the asset.
+			TotemPreset preset = ScriptableObject.CreateInstance<TotemPreset>();
+			preset.OnAfterDeserialize();
+			Set(totem, "_preset", preset);
+			RaceStage.Fill(totem, gameObject.transform, 1);
+			Component bossTrigger = (Component)Get(totem, "_bossTrigger");
+			Set(bossTrigger, "_trigger", bossTrigger.gameObject.AddComponent<BoxCollider2D>());
+			gameObject.SetActive(true);
+			// Made by the obstacle generator's pool, then spawned on the road.
+			totem.OnInstantiate();
+			totem.OnSpawn(new Vector2(5f, 0f));
+			Assert.True(collider.enabled);
+			Assert.All(parts, p => Assert.True(p.state));
+			BaseObstaclePassTrigger pass = (BaseObstaclePassTrigger)Get(totem, "_passTrigger");
+			Assert.True(pass.state);
+
+			GameObject tornado = new GameObject("TornadoHitTrigger") { tag = "TornadoBossHitTrigger" };
+			RaceStage.Send(bossTrigger, "OnTriggerEnter2D", tornado.AddComponent<BoxCollider2D>());
+			Assert.All(parts, p => Assert.False(p.state));
+			Assert.False(collider.enabled);
+			Assert.False(pass.state);
+			Assert.False(((TornadoBossObstacles.STB_ObstacleBossTrigger)bossTrigger).state);
+		}
+
 		// ---- ALDAREX: the final crow ----
 
 		// The red attack: the crow's head takes aim; the beam turns on (the rider's vehicle masked, the damager armed) only
