@@ -83,6 +83,102 @@ namespace Game.Tests
 			}
 		}
 
+		// The spank is the giant's cunning attack: it drops back behind the camera's left edge first, and only there does
+		// the tongue strike from behind; the obstacles come back at the spank. The attack ends when the tongue's animator
+		// leaves its spank state: a miss without a hit, and the giant walks up to the rider again.
+		[Fact]
+		public void TheGiantSpanksFromTheCamerasLeftEdgeAndComesBackAfterIt()
+		{
+			(GiantBoss giant, BaseVehicleController vehicle) = Giant();
+			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
+			Animator animator = (Animator)Get(giant, "_animator");
+			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			int cunnings = 0, misses = 0;
+			giant.onCunning += () => cunnings++;
+			giant.onMiss += () => misses++;
+			giant.RevealBehind();
+			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 1200));
+
+			Trigger(GiantBaseTongue.Type.Spank);
+			Assert.Equal(1, cunnings);
+			Assert.False(obstacles.enabled);
+			// It falls back out of sight behind the camera's left edge; the rider drives on (the camera follows), the edge
+			// passes the giant: there the tongue strikes.
+			EngineLoop.Run(1800, kDeltaTime);
+			Assert.False(tongue.wait.keepWaiting);
+			vehicle.transform.position += new Vector3(2f, 0f, 0f);
+			Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 600));
+			Assert.True(giant.transform.position.x < BaseRaceManager.I.camera.anchors[WunderCamera.Anchor.Left].x);
+			Assert.True(((GiantTongueDamager)Get(tongue, "_damager")).state);
+			Assert.True(EngineLoop.RunUntil(() => obstacles.enabled, kDeltaTime, 300));
+
+			// The tongue's animator leaves its spank state.
+			TongueIdle((Animator)Get(tongue, "_animator")).OnStateExit(null, default, 0);
+			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 10));
+			Assert.False(animator.GetBool(Animator.StringToHash("IsCunning")));
+			Assert.True(animator.GetBool(kHeadTurned));
+		}
+
+		// The KCB giant as its scene holds it, beside the race scene's loaded vehicle: tongues with their damagers (tagged,
+		// with colliders), the animator's controller listing the tongue's idle-state behaviour; set up as KCB_Manager does.
+		private static (GiantBoss, BaseVehicleController) Giant()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			// KCB's surface path lies over a master path (the ground the giant walks on).
+			SimplePathGenerator master = new GameObject("MasterPath").AddComponent<SimplePathGenerator>();
+			Set(master, "_proceduralGeneratorPrototype", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
+			Set(manager.worldBuilder.surfacePathGenerator, "_master", master);
+			manager.worldBuilder.Init();
+			GameObject root = new GameObject("Giant");
+			root.SetActive(false);
+			Animator animator = root.AddComponent<Animator>();
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			EnterExitStateAnimatorBehaviour idle = ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>();
+			Set(idle, "_behaviourName", "TongueIdle");
+			((List<StateMachineBehaviour>)Get(animator.runtimeAnimatorController, "behaviours")).Add(idle);
+			GiantBoss giant = root.AddComponent<GiantBoss>();
+			Set(giant, "_animator", animator);
+			RaceStage.Fill(giant, root.transform, 1);
+			foreach (string name in new[] { "_pierceTongue", "_spankTongue", "_crawlTongue" })
+			{
+				Component damager = (Component)Get(Get(giant, name), "_damager");
+				damager.tag = "Damager";
+				Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			}
+			// The spanking tongue's animator: the behaviour on its spank state.
+			Animator spank = (Animator)Get(Get(giant, "_spankTongue"), "_animator");
+			spank.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)Get(spank.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
+			// The crawling tongue's animated points, base to tip.
+			Transform points = (Transform)Get(Get(giant, "_crawlTongue"), "_animatedPointsRoot");
+			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Base");
+			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Tip");
+			root.SetActive(true);
+			giant.Init(vehicle);
+			return (giant, vehicle);
+		}
+
+		private static EnterExitStateAnimatorBehaviour TongueIdle(Animator animator)
+		{
+			return animator.GetBehaviour<EnterExitStateAnimatorBehaviour>();
+		}
+
+		// The rider's body reaches one of the giant's attack triggers on the road, as the engine reports the contact.
+		private static void Trigger(GiantBaseTongue.Type type)
+		{
+			// Made by the obstacle generator's pool.
+			GameObject gameObject = new GameObject("AttackTrigger");
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			GiantBossAttackTrigger trigger = gameObject.AddComponent<GiantBossAttackTrigger>();
+			RaceStage.Fill(trigger, gameObject.transform, 2);
+			Set(trigger, "_type", type);
+			Set(trigger, "_trigger", collider);
+			trigger.OnInstantiate();
+			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
+			RaceStage.Send(trigger, "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+		}
+
 		// ---- NFB: Chuchunya ----
 
 		// Chuchunya attacks at an attack trigger it sees only while the attack probability of the current stretch is above
@@ -161,15 +257,6 @@ namespace Game.Tests
 			Set(boss, "_attackProbabilities", new[] { 0f, 1f, 1f });
 			root.SetActive(true);
 			return boss;
-		}
-
-		// A collider on the road, tagged as its prefab is, holding T.
-		private static Collider2D Tagged<T>(string tag) where T : Component
-		{
-			GameObject gameObject = new GameObject(typeof(T).Name) { tag = tag };
-			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
-			return collider;
 		}
 
 		// ---- GFB: the bear's machine ----
@@ -496,6 +583,8 @@ namespace Game.Tests
 			Assert.False(generator.canGenerate);
 		}
 
+		// ---- Shared set-up ----
+
 		// The race scene's vehicle, loaded and handed to its manager as the race's start does; the scene's obstacle generator.
 		private static BaseVehicleController RaceVehicle(KCR_Manager manager)
 		{
@@ -506,100 +595,13 @@ namespace Game.Tests
 			return vehicle;
 		}
 
-		// The spank is the giant's cunning attack: it drops back behind the camera's left edge first, and only there does
-		// the tongue strike from behind; the obstacles come back at the spank. The attack ends when the tongue's animator
-		// leaves its spank state: a miss without a hit, and the giant walks up to the rider again.
-		[Fact]
-		public void TheGiantSpanksFromTheCamerasLeftEdgeAndComesBackAfterIt()
+		// A collider on the road, tagged as its prefab is, holding T.
+		private static Collider2D Tagged<T>(string tag) where T : Component
 		{
-			(GiantBoss giant, BaseVehicleController vehicle) = Giant();
-			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
-			Animator animator = (Animator)Get(giant, "_animator");
-			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
-			int cunnings = 0, misses = 0;
-			giant.onCunning += () => cunnings++;
-			giant.onMiss += () => misses++;
-			giant.RevealBehind();
-			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 1200));
-
-			Trigger(GiantBaseTongue.Type.Spank);
-			Assert.Equal(1, cunnings);
-			Assert.False(obstacles.enabled);
-			// It falls back out of sight behind the camera's left edge; the rider drives on (the camera follows), the edge
-			// passes the giant: there the tongue strikes.
-			EngineLoop.Run(1800, kDeltaTime);
-			Assert.False(tongue.wait.keepWaiting);
-			vehicle.transform.position += new Vector3(2f, 0f, 0f);
-			Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 600));
-			Assert.True(giant.transform.position.x < BaseRaceManager.I.camera.anchors[WunderCamera.Anchor.Left].x);
-			Assert.True(((GiantTongueDamager)Get(tongue, "_damager")).state);
-			Assert.True(EngineLoop.RunUntil(() => obstacles.enabled, kDeltaTime, 300));
-
-			// The tongue's animator leaves its spank state.
-			TongueIdle((Animator)Get(tongue, "_animator")).OnStateExit(null, default, 0);
-			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 10));
-			Assert.False(animator.GetBool(Animator.StringToHash("IsCunning")));
-			Assert.True(animator.GetBool(kHeadTurned));
-		}
-
-		// The KCB giant as its scene holds it, beside the race scene's loaded vehicle: tongues with their damagers (tagged,
-		// with colliders), the animator's controller listing the tongue's idle-state behaviour; set up as KCB_Manager does.
-		private static (GiantBoss, BaseVehicleController) Giant()
-		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			// KCB's surface path lies over a master path (the ground the giant walks on).
-			SimplePathGenerator master = new GameObject("MasterPath").AddComponent<SimplePathGenerator>();
-			Set(master, "_proceduralGeneratorPrototype", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
-			Set(manager.worldBuilder.surfacePathGenerator, "_master", master);
-			manager.worldBuilder.Init();
-			GameObject root = new GameObject("Giant");
-			root.SetActive(false);
-			Animator animator = root.AddComponent<Animator>();
-			animator.runtimeAnimatorController = new RuntimeAnimatorController();
-			EnterExitStateAnimatorBehaviour idle = ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>();
-			Set(idle, "_behaviourName", "TongueIdle");
-			((List<StateMachineBehaviour>)Get(animator.runtimeAnimatorController, "behaviours")).Add(idle);
-			GiantBoss giant = root.AddComponent<GiantBoss>();
-			Set(giant, "_animator", animator);
-			RaceStage.Fill(giant, root.transform, 1);
-			foreach (string name in new[] { "_pierceTongue", "_spankTongue", "_crawlTongue" })
-			{
-				Component damager = (Component)Get(Get(giant, name), "_damager");
-				damager.tag = "Damager";
-				Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
-			}
-			// The spanking tongue's animator: the behaviour on its spank state.
-			Animator spank = (Animator)Get(Get(giant, "_spankTongue"), "_animator");
-			spank.runtimeAnimatorController = new RuntimeAnimatorController();
-			((List<StateMachineBehaviour>)Get(spank.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
-			// The crawling tongue's animated points, base to tip.
-			Transform points = (Transform)Get(Get(giant, "_crawlTongue"), "_animatedPointsRoot");
-			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Base");
-			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Tip");
-			root.SetActive(true);
-			giant.Init(vehicle);
-			return (giant, vehicle);
-		}
-
-		private static EnterExitStateAnimatorBehaviour TongueIdle(Animator animator)
-		{
-			return animator.GetBehaviour<EnterExitStateAnimatorBehaviour>();
-		}
-
-		// The rider's body reaches one of the giant's attack triggers on the road, as the engine reports the contact.
-		private static void Trigger(GiantBaseTongue.Type type)
-		{
-			// Made by the obstacle generator's pool.
-			GameObject gameObject = new GameObject("AttackTrigger");
+			GameObject gameObject = new GameObject(typeof(T).Name) { tag = tag };
 			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			GiantBossAttackTrigger trigger = gameObject.AddComponent<GiantBossAttackTrigger>();
-			RaceStage.Fill(trigger, gameObject.transform, 2);
-			Set(trigger, "_type", type);
-			Set(trigger, "_trigger", collider);
-			trigger.OnInstantiate();
-			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
-			RaceStage.Send(trigger, "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			return collider;
 		}
 
 		// The vehicle's body collider, tagged as its prefab holds it.
