@@ -267,17 +267,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheBearIsHurtByTotemsOnlyWhileActiveAndNotOnceItRetreats()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			GameObject root = new GameObject("BearBoss");
-			root.SetActive(false);
-			GFB_BearBoss bear = RaceStage.Child<GFB_BearBoss>(root.transform, "Bear");
+			(GFB_BearBoss bear, BaseVehicleController vehicle) = Bear();
 			Component hitTrigger = (Component)Get(bear, "_obstacleHitTrigger");
-			root.SetActive(true);
 			int hits = 0;
 			bear.onHit += () => hits++;
-			// As GFB_Manager's start and its main stage do: set up, revealed passive, then active.
-			bear.Init(vehicle);
+			// As GFB_Manager's main stage does: revealed passive, then active.
 			bear.Run(GFB_BearBossHelper.State.Passive);
 			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
 			Assert.Equal(0, hits);
@@ -292,6 +286,63 @@ namespace Game.Tests
 			Assert.Equal(VehicleState.Crashed, vehicle.state);
 			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
 			Assert.Equal(1, hits);
+		}
+
+		// The dipper drops only when it is up (or half up); each drop starts the miss watch, which reports a miss once the
+		// hit wave's time and a short delay are over, unless the dipper or its hit wave met the rider's body meanwhile.
+		[Fact]
+		public void TheBearsDipperDropIsAMissUnlessTheDipperOrItsWaveHitsTheRider()
+		{
+			(GFB_BearBoss bear, BaseVehicleController vehicle) = Bear();
+			GFB_Dipper dipper = (GFB_Dipper)Get(bear, "_dipper");
+			GFB_BearBossMissDetector watch = (GFB_BearBossMissDetector)Get(dipper, "_missDetector");
+			int misses = 0;
+			watch.onMiss += () => misses++;
+			// The travel book the dipper unlocks the bear's photo in (a manager from the Resources folder).
+			Resources.Register("Prefabs/Managers/TravelBookManager", RaceStage.Prefab<TravelBook.TravelBookManager>("TravelBookManager").gameObject);
+			// Revealed, as GFB_Manager's main stage does.
+			bear.Run(GFB_BearBossHelper.State.Passive);
+			EngineLoop.Step(kDeltaTime);
+
+			// Down: nothing to drop.
+			Assert.False(dipper.Drop());
+			EngineLoop.Run(120, kDeltaTime);
+			Assert.Equal(0, misses);
+
+			// The lift animation's event: up. Dropped onto nothing: a miss.
+			RaceStage.Send(dipper, "AnimEvent_DipperUp");
+			Assert.True(dipper.Drop());
+			EngineLoop.Run(30, kDeltaTime);
+			Assert.Equal(0, misses);
+			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 120));
+
+			// Dropped again onto the rider, then the wave reaches the rider after a drop: no miss either time.
+			foreach (string damager in new[] { "_dipperDamager", "_hitWave" })
+			{
+				Assert.True(dipper.Drop());
+				Component hit = (Component)Get(watch, damager);
+				RaceStage.Send(hit is GFB_HitWave wave ? wave.damager : hit, "OnTriggerEnter2D", Body(vehicle));
+				EngineLoop.Run(180, kDeltaTime);
+				Assert.Equal(1, misses);
+			}
+		}
+
+		// The GFB bear as its scene holds it: its dipper's miss watch takes the dipper's damager and the bear's hit wave;
+		// set up beside the race scene's vehicle as GFB_Manager's start does.
+		private static (GFB_BearBoss, BaseVehicleController) Bear()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			GameObject root = new GameObject("BearBoss");
+			root.SetActive(false);
+			GFB_BearBoss bear = RaceStage.Child<GFB_BearBoss>(root.transform, "Bear");
+			Component watch = (Component)Get(Get(bear, "_dipper"), "_missDetector");
+			Set(watch, "_hitWave", Get(bear, "_hitWave"));
+			Component dipperDamager = (Component)Get(watch, "_dipperDamager");
+			Set(dipperDamager, "_collider", dipperDamager.gameObject.AddComponent<BoxCollider2D>());
+			root.SetActive(true);
+			bear.Init(vehicle);
+			return (bear, vehicle);
 		}
 
 		// ---- STB: the tornado's obstacles ----
