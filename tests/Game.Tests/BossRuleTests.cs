@@ -61,7 +61,7 @@ namespace Game.Tests
 				// The animator reaches the tongue's idle state.
 				EngineLoop.Run(30, kDeltaTime);
 				Assert.False(tongue.wait.keepWaiting);
-				TongueIdle(animator).OnStateEnter(animator, default, 0);
+				EnterExit(animator).OnStateEnter(animator, default, 0);
 				Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 120));
 				Assert.True(tongue.transform.position.x > vehicle.transform.position.x);
 				GiantTongueDamager damager = (GiantTongueDamager)Get(tongue, "_damager");
@@ -113,7 +113,7 @@ namespace Game.Tests
 			Assert.True(EngineLoop.RunUntil(() => obstacles.enabled, kDeltaTime, 300));
 
 			// The tongue's animator leaves its spank state.
-			TongueIdle((Animator)Get(tongue, "_animator")).OnStateExit(null, default, 0);
+			EnterExit((Animator)Get(tongue, "_animator")).OnStateExit(null, default, 0);
 			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 10));
 			Assert.False(animator.GetBool(Animator.StringToHash("IsCunning")));
 			Assert.True(animator.GetBool(kHeadTurned));
@@ -159,7 +159,8 @@ namespace Game.Tests
 			return (giant, vehicle);
 		}
 
-		private static EnterExitStateAnimatorBehaviour TongueIdle(Animator animator)
+		// The enter/exit behaviour on an animator's state (the giant's tongue idle, the spanking tongue's spank).
+		private static EnterExitStateAnimatorBehaviour EnterExit(Animator animator)
 		{
 			return animator.GetBehaviour<EnterExitStateAnimatorBehaviour>();
 		}
