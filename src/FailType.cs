@@ -1,6 +1,6 @@
 /// <summary>
 /// How a race was failed. The vehicle reports Crash, Rollback, Stuck and Fallen; the other
-/// spellings used by some listeners name the same values.
+/// spellings used by some listeners name the same values (the gates' Fall and Lose: the crash slide's fail).
 /// </summary>
 public enum FailType
 {
@@ -9,10 +9,10 @@ public enum FailType
 	Rollback,
 	Stuck,
 	Fallen,
-	Lose,
 
 	Deafult = Default,
 	BasicCrash = Crash,
-	Fall = Fallen,
-	Loser = Lose,
+	Fall = Crash,
+	Lose = Crash,
+	Loser = Crash,
 }

@@ -1,0 +1,163 @@
+// The story gates into the event scenes: a gate trigger of the race scene spawns its gate while the biome's main quests
+// come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene.
+using System;
+using System.Collections.Generic;
+using Race;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceGateTests : SaveFolderTest, IDisposable
+	{
+		public RaceGateTests()
+		{
+			RaceStage.Open();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		/// <summary>The biome's main quests as the quest presets (Resources) list them: the first completed ones done.</summary>
+		private static void MainQuests(BiomeName biome, int completed, params QuestName[] names)
+		{
+			SaveManager.I.activeSlot.biomeName = biome;
+			QuestPreset[] presets = new QuestPreset[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				presets[i] = ScriptableObject.CreateInstance<QuestPreset>();
+				RaceStage.Fill(presets[i], null, 0);
+				Fields.Set(presets[i], "_questName", (QuestNameStableEnum)names[i]);
+				Fields.Set(presets[i], "_type", QuestType.General);
+				Fields.Set(presets[i], "_state", i < completed ? QuestState.Completed : QuestState.Unlocked);
+				Fields.Set(presets[i], "_requiredStepCount", 1);
+				Fields.Set(presets[i], "_biomeName", (BiomeNameStableEnum)biome);
+			}
+			QuestPresetContainer.BiomeQuestPreset biomeQuests = new QuestPresetContainer.BiomeQuestPreset();
+			Fields.Set(biomeQuests, "_biomeName", (BiomeNameStableEnum)biome);
+			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
+			Fields.Set(list, "_list", presets);
+			Fields.Set(biomeQuests, "_quests", list);
+			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
+			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biomeQuests });
+			RaceStage.Enable(container);
+			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
+		}
+
+		/// <summary>The race scene with its vehicle loaded and its world built (obstacle, pick-up and mushroom generators on).</summary>
+		private static BaseVehicleController Race(KCR_Manager manager)
+		{
+			WorldBuilder builder = manager.worldBuilder;
+			Fields.Set(builder, "_obstacleGenerator", RaceStage.Child<ObstacleGenerator>(builder.transform, "Obstacles", 1));
+			Fields.Set(builder, "_powerupGenerator", RaceStage.Child<UsualPowerupGenerator>(builder.transform, "Powerups", 1));
+			Fields.Set(builder, "_mushroomGenerator", RaceStage.Child<DummyMushroomGenerator>(builder.transform, "Mushrooms", 1));
+			// The master menu's in-game table, its leave button shown during the race.
+			GameObject table = new GameObject("IngameTable");
+			table.SetActive(false);
+			MasterMenuInternal.IngameTable ingame = table.AddComponent<MasterMenuInternal.IngameTable>();
+			Fields.Set(ingame, "_leaveRaceButton", new GameObject("LeaveRace").AddComponent<MasterMenuInternal.LeaveButtonExposed>());
+			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", ingame);
+			// The scene's main camera (speech bubbles are placed on its view) and the race camera's parallax.
+			new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
+			WunderCameraExtra.WunderCameraParallax parallax = manager.camera.gameObject.AddComponent<WunderCameraExtra.WunderCameraParallax>();
+			manager.camera.AddSubordinate(parallax);
+			Fields.Set(manager.camera, "_parallax", parallax);
+			((RectTransform)Fields.Get(manager, "_speechBubbleRoot")).gameObject.AddComponent<Canvas>();
+			CarManager.I.carName = CarName.Handicraft;
+			UsualVehicleLoader loader = RaceVehicleTests.Loader(manager);
+			// Chu's prefab walks by himself: walk manager, auto walk and walk worker on his own GameObject.
+			ChuDriverController chu = (ChuDriverController)Fields.Get(Fields.Get(Fields.Get(loader, "_driverLoader"), "_drivers"), "_chuDriverPrefab");
+			chu.gameObject.AddComponent<Rigidbody2D>();
+			chu.animator.gameObject.AddComponent<SpriteRenderer>();
+			ChuWalkManager walk = chu.gameObject.AddComponent<ChuWalkManager>();
+			Fields.Set(walk, "_autoWalkController", chu.gameObject.AddComponent<RaceAutoPhysWalkController>());
+			RaceStage.Fill(chu.gameObject.AddComponent<RaceWalkWorker>(), chu.transform, 2);
+			FloatVariable speed = ScriptableObject.CreateInstance<FloatVariable>();
+			speed.value = 3f;
+			Fields.Set(walk, "_walkSpeed", speed);
+			Fields.Set(walk, "_animator", chu.animator);
+			Fields.Set(chu, "_walk", walk);
+			BaseVehicleController vehicle = loader.Load();
+			Fields.Set(manager, "_vehicle", vehicle);
+			builder.Init();
+			return vehicle;
+		}
+
+		/// <summary>A gate's predefined ground: flat, 20 long.</summary>
+		private static void Flat(PredefinedSegmentGenerator segment)
+		{
+			Fields.Set(segment, "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(10f, 0f), p2 = new Vector2(20f, 0f) } });
+		}
+
+		/// <summary>The camera's trigger collider (tagged, its level the lowest).</summary>
+		private static Collider2D CameraTrigger(WunderCamera camera)
+		{
+			GameObject gameObject = new GameObject("CameraTrigger") { tag = "WunderCameraTrigger" };
+			gameObject.AddComponent<WunderCameraExtra.WunderCameraTrigger>().camera = camera;
+			return gameObject.AddComponent<BoxCollider2D>();
+		}
+
+		/// <summary>Three hits and the vehicle animator's crash event, then the thrown Chu touching the ground.</summary>
+		private static void Crash(BaseVehicleController vehicle)
+		{
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject rock = new GameObject("Rock") { tag = "Damager" };
+				Collider2D collider = rock.AddComponent<BoxCollider2D>();
+				RaceStage.Fill(rock.AddComponent<Obstacles.RockInternal.RockDamager>(), rock.transform, 2);
+				RaceStage.Send(body, "OnTriggerEnter2D", collider);
+			}
+			RaceStage.Send(vehicle, "AnimEvent_Crash");
+			Collider2D ground = new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>();
+			RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", ground);
+		}
+
+		// KC: two main quests done (the challenge open) make the gate required; the crash stops the scene switcher and clears the
+		// track beyond the screen, the slide's fail places the gate and takes the fail over (no reload), Chu stands up, walks
+		// into the gate's stop zone and, at the end of his walk, the switcher loads the event scene.
+		[Fact]
+		public void KCECrashIntoTheRequiredGateLeadsIntoTheEventScene()
+		{
+			MainQuests(BiomeName.KeleCity, 2, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
+			EngineLoop.BuildSceneNames = new List<string> { "KCR", "KCL", "KCE" };
+			KCR_Manager manager = RaceStage.Scene();
+			Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.KCE);
+			KCEGate_Trigger trigger = RaceStage.Child<KCEGate_Trigger>(manager.transform, "EventGate", 0);
+			KCEGate_Controller gate = RaceStage.Prefab<KCEGate_Controller>("KCEGate");
+			Fields.Set(gate, "_chuTintMaterial", new Material((Shader)null));
+			Flat((PredefinedSegmentGenerator)Fields.Get(gate, "_segmentGenerator"));
+			Fields.Set(trigger, "_prefab", gate);
+			Fields.Set(manager, "_eventGateTrigger", trigger);
+			BaseVehicleController vehicle = Race(manager);
+			trigger.Init(vehicle);
+			KCEGate_Controller spawned = (KCEGate_Controller)Fields.Get(trigger, "_controller");
+			Assert.NotSame(gate, spawned);
+			Assert.False(spawned.gameObject.activeSelf);
+
+			Crash(vehicle);
+			Assert.False(manager.switcher.enabled);
+			Assert.False(MasterMenu.I.leaveRaceButton.state);
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+			EngineLoop.RunUntil(() => spawned.gameObject.activeSelf, RaceStage.kDeltaTime, 600);
+			Assert.True(spawned.gameObject.activeSelf);
+			EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600);
+			Assert.False(manager.failController.enabled);
+			Assert.True(manager != null);
+
+			// Chu's stand-up ends (the animator's event): Bro walks away, Chu speaks, then his walk is the player's.
+			RaceStage.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
+			BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
+			Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, RaceStage.kDeltaTime, 600));
+			// The player walks him into the gate's stop zone (the camera's trigger enters it); he walks on by himself into the gate.
+			RaceStage.Send((Component)Fields.Get(spawned, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
+			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 3000));
+			Assert.Equal(SceneName.KCE, SceneLoadManager.I.currentSceneName);
+		}
+	}
+}
