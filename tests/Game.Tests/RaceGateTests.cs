@@ -2,6 +2,7 @@
 // come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Race;
 using Xunit;
 
@@ -88,6 +89,22 @@ namespace Game.Tests
 			return vehicle;
 		}
 
+		/// <summary>Another biome's race scene: its manager in place of KCR's, on the same scene parts.</summary>
+		private static T Biome<T>(KCR_Manager race) where T : BaseUsualRaceManager
+		{
+			T manager = race.gameObject.AddComponent<T>();
+			for (Type t = typeof(BaseUsualRaceManager); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					field.SetValue(manager, field.GetValue(race));
+				}
+			}
+			Object.DestroyImmediate(race);
+			Fields.Set(manager, "_hiddableEnvironmentGenerators", new TickableGenerator[0]);
+			return manager;
+		}
+
 		/// <summary>A gate's predefined ground: flat, 20 long.</summary>
 		private static void Flat(PredefinedSegmentGenerator segment)
 		{
@@ -102,20 +119,24 @@ namespace Game.Tests
 			return gameObject.AddComponent<BoxCollider2D>();
 		}
 
-		/// <summary>Three hits and the vehicle animator's crash event, then the thrown Chu touching the ground.</summary>
-		private static void Crash(BaseVehicleController vehicle)
+		/// <summary>A damager's collider as its obstacle prefab holds it (tagged Damager).</summary>
+		private static Collider2D Damager<T>() where T : Component
+		{
+			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			return collider;
+		}
+
+		/// <summary>Two rocks and a last hit on the vehicle's body, then the vehicle animator's crash event.</summary>
+		private static void Crash(BaseVehicleController vehicle, Collider2D lastHit)
 		{
 			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
-			for (int i = 0; i < 3; i++)
+			foreach (Collider2D hit in new[] { Damager<Obstacles.RockInternal.RockDamager>(), Damager<Obstacles.RockInternal.RockDamager>(), lastHit })
 			{
-				GameObject rock = new GameObject("Rock") { tag = "Damager" };
-				Collider2D collider = rock.AddComponent<BoxCollider2D>();
-				RaceStage.Fill(rock.AddComponent<Obstacles.RockInternal.RockDamager>(), rock.transform, 2);
-				RaceStage.Send(body, "OnTriggerEnter2D", collider);
+				RaceStage.Send(body, "OnTriggerEnter2D", hit);
 			}
 			RaceStage.Send(vehicle, "AnimEvent_Crash");
-			Collider2D ground = new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>();
-			RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", ground);
 		}
 
 		// KC: two main quests done (the challenge open) make the gate required; the crash stops the scene switcher and clears the
@@ -140,10 +161,12 @@ namespace Game.Tests
 			Assert.NotSame(gate, spawned);
 			Assert.False(spawned.gameObject.activeSelf);
 
-			Crash(vehicle);
+			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>());
 			Assert.False(manager.switcher.enabled);
 			Assert.False(MasterMenu.I.leaveRaceButton.state);
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+			// The thrown Chu touches the ground and slides.
+			RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>());
 			EngineLoop.RunUntil(() => spawned.gameObject.activeSelf, RaceStage.kDeltaTime, 600);
 			Assert.True(spawned.gameObject.activeSelf);
 			EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600);
@@ -158,6 +181,32 @@ namespace Game.Tests
 			RaceStage.Send((Component)Fields.Get(spawned, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
 			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 3000));
 			Assert.Equal(SceneName.KCE, SceneLoadManager.I.currentSceneName);
+		}
+	
+		// ST: below the minimum of done main quests no gate is spawned; at the minimum only a crash on a fence's vegetable starts
+		// it; at the maximum any crash does; while the pants quest is the main quest it never does.
+		[Theory]
+		[InlineData(1, false, false, false)]
+		[InlineData(2, false, false, false)]
+		[InlineData(2, true, false, true)]
+		[InlineData(3, false, false, true)]
+		[InlineData(2, true, true, false)]
+		public void STEGateStartsOnAFenceCrashAtTheMinimumAndOnAnyCrashAtTheMaximum(int done, bool fence, bool pants, bool started)
+		{
+			MainQuests(BiomeName.Steppe, done, QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat, QuestName.ST_Pants);
+			QuestManager.I.SelectMainQuest(pants ? QuestName.ST_Pants : QuestName.ST_Hat);
+			KCR_Manager race = RaceStage.Scene();
+			BaseVehicleController vehicle = Race(race);
+			STR_Manager manager = Biome<STR_Manager>(race);
+			Assert.Same(manager, BaseRaceManager.I);
+			STEGate_Trigger trigger = RaceStage.Child<STEGate_Trigger>(manager.transform, "EventGate", 0);
+			Fields.Set(trigger, "_prefab", RaceStage.Prefab<STEGate_Controller>("STEGate"));
+			trigger.Init(vehicle);
+			Assert.Equal(!pants, Fields.Get(trigger, "_controller") != null);
+
+			Crash(vehicle, fence ? Damager<Obstacles.FenceInternal.Vegetable>() : Damager<Obstacles.RockInternal.RockDamager>());
+			Assert.Equal(started, !manager.switcher.enabled);
+			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
 		}
 	}
 }
