@@ -1,0 +1,130 @@
+// The race's obstacle kinds with rules of their own, as the obstacle generator's pool hands them out over the race track:
+// the totem's stack of parts and the breakable box.
+using System;
+using System.Linq;
+using Obstacles.TotemInternal;
+using Xunit;
+
+namespace Game.Tests
+{
+	using DALRITRO.Utilities;
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceObstacleKindTests : SaveFolderTest, IDisposable
+	{
+		public RaceObstacleKindTests()
+		{
+			RaceStage.Open();
+			RaceStage.Scene().worldBuilder.Init();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		/// <summary>A collider tagged as the hitter's (the vehicle's body, its bumper, the goat pet), with its own body.</summary>
+		private static Collider2D Hitter(string tag)
+		{
+			GameObject gameObject = new GameObject(tag) { tag = tag };
+			gameObject.AddComponent<Rigidbody2D>();
+			return gameObject.AddComponent<BoxCollider2D>();
+		}
+
+		/// <summary>The obstacle out of its pool (OnInstantiate, OnPop), spawned on the track.</summary>
+		private static T Spawn<T>(ComponentPool<BaseObstacle> pool) where T : BaseObstacle
+		{
+			BaseObstacle obstacle = pool.Pop();
+			obstacle.OnSpawn(new Vector2(10f, 0f));
+			return (T)obstacle;
+		}
+
+		private static ComponentPool<BaseObstacle> Pool(BaseObstacle prefab)
+		{
+			return new ComponentPool<BaseObstacle>(1, prefab, new GameObject("Obstacles").transform);
+		}
+
+		// A wooden totem stacks four parts of height 1 (its preset's count) on each spawn. A part hit by the vehicle falls alone:
+		// the pass fails, the totem's collider goes off; by the bumper: the pass holds and the parts can't be hit any more; by the
+		// goat: the part and the preset's goat count above it fall, the totem still stands in the way. Parts above slide down.
+		[Theory]
+		[InlineData("VehicleBody", 1, UsualObstaclePassState.Failure, false)]
+		[InlineData("Bumper", 1, UsualObstaclePassState.Success, false)]
+		[InlineData("Goat", 2, UsualObstaclePassState.Success, true)]
+		public void ATotemPartHitDropsPartsByWhatHitIt(string hitter, int fallen, UsualObstaclePassState pass, bool blocking)
+		{
+			GameObject prefab = EngineLoop.CreatePrefab("Totem");
+			BoxCollider2D collider = prefab.AddComponent<BoxCollider2D>();
+			WoodenTotemObstacle totem = prefab.AddComponent<WoodenTotemObstacle>();
+			WoodenTotemPart[] parts = new WoodenTotemPart[4];
+			for (int i = 0; i < parts.Length; i++)
+			{
+				GameObject part = new GameObject("Part" + i);
+				part.transform.SetParent(prefab.transform, false);
+				part.AddComponent<SpriteRenderer>();
+				part.AddComponent<BoxCollider2D>();
+				parts[i] = part.AddComponent<WoodenTotemPart>();
+				RaceStage.Fill(parts[i], part.transform, 2);
+			}
+			Fields.Set(totem, "_parts", parts);
+			TotemPreset preset = ScriptableObject.CreateInstance<TotemPreset>();
+			Fields.Set(preset, "_partsCountRange", new IntRange(4, 4));
+			Fields.Set(preset, "_goatPartsCount", (IntReference)1);
+			preset.OnAfterDeserialize();
+			Fields.Set(totem, "_preset", preset);
+			RaceStage.Fill(totem, prefab.transform, 0);
+
+			totem = Spawn<WoodenTotemObstacle>(Pool(totem));
+			collider = totem.GetComponent<BoxCollider2D>();
+			parts = totem.GetComponentsInChildren<WoodenTotemPart>().OrderBy(part => part.index).ToArray();
+			Assert.All(parts, part => Assert.True(part.state && part.GetComponent<SpriteRenderer>().enabled));
+			Assert.Equal(new[] { 0f, 1f, 2f, 3f }, parts.Select(part => part.transform.localPosition.y + 0.02f).Select(y => (float)Math.Round(y, 3)));
+			Assert.Equal(4f, collider.size.y, 3);
+
+			Collider2D hit = Hitter(hitter);
+			RaceStage.Send(parts[1], "OnTriggerEnter2D", hit);
+			// The same body touching the part below breaks nothing more.
+			RaceStage.Send(parts[0], "OnTriggerEnter2D", hit);
+			Assert.True(parts[0].state);
+			Assert.Equal(4 - fallen, parts.Count(part => part.state));
+			Assert.False(parts[1].GetComponent<SpriteRenderer>().enabled);
+			Assert.Equal(pass, totem.passState);
+			Assert.Equal(blocking, collider.enabled);
+			Assert.Equal(4f - fallen, collider.size.y, 3);
+			Assert.Equal(hitter != "Bumper", parts[3].collider.enabled);
+			EngineLoop.Run(60, RaceStage.kDeltaTime);
+			Assert.Equal(3f - fallen, parts[3].transform.localPosition.y + 0.02f, 3);
+		}
+	
+		// A box breaks (sprite hidden, its collider off) when the vehicle's body, its bumper or the goat hits it; only the body
+		// fails its pass; other contacts leave it whole. Back from the pool and spawned anew it stands whole.
+		[Theory]
+		[InlineData("VehicleBody", true, UsualObstaclePassState.Failure)]
+		[InlineData("Bumper", true, UsualObstaclePassState.Success)]
+		[InlineData("Goat", true, UsualObstaclePassState.Success)]
+		[InlineData("Surface", false, UsualObstaclePassState.Success)]
+		public void ABoxBreaksOnTheVehicleItsBumperOrTheGoatAndStandsAgainWhenRespawned(string hitter, bool broken, UsualObstaclePassState pass)
+		{
+			RandomBoxObstacle prefab = RaceStage.Prefab<RandomBoxObstacle>("Box");
+			Fields.Set(prefab, "_sprites", null);
+			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			RandomBoxObstacle box = Spawn<RandomBoxObstacle>(pool);
+			SpriteRenderer sprite = (SpriteRenderer)Fields.Get(box, "_sprite");
+			Collider2D collider = box.GetComponent<Collider2D>();
+			Assert.True(sprite.enabled && collider.enabled);
+
+			RaceStage.Send(box, "OnTriggerEnter2D", Hitter(hitter));
+			Assert.Equal(broken, !sprite.enabled);
+			Assert.Equal(broken, !collider.enabled);
+			Assert.Equal(pass, box.passState);
+
+			box.Recycle();
+			Assert.False(sprite.enabled);
+			Assert.Same(box, Spawn<RandomBoxObstacle>(pool));
+			Assert.True(sprite.enabled && collider.enabled);
+			Assert.Equal(UsualObstaclePassState.Success, box.passState);
+		}
+	}
+}
