@@ -1,7 +1,9 @@
 // The race's obstacle kinds with rules of their own, as the obstacle generator's pool hands them out over the race track:
-// the totem's stack of parts and the breakable box.
+// the totem's stack of parts, the breakable box and the fence's vegetables.
 using System;
 using System.Linq;
+using Obstacles;
+using Obstacles.FenceInternal;
 using Obstacles.TotemInternal;
 using Xunit;
 
@@ -125,6 +127,37 @@ namespace Game.Tests
 			Assert.Same(box, Spawn<RandomBoxObstacle>(pool));
 			Assert.True(sprite.enabled && collider.enabled);
 			Assert.Equal(UsualObstaclePassState.Success, box.passState);
+		}
+	
+		// A fence lays vegetables along its random length; the vehicle's body touching one of them stops every vegetable of
+		// the fence from damaging (one hit per fence) and fails the fence's pass.
+		[Fact]
+		public void AVegetableHitDisarmsTheWholeFenceAndFailsItsPass()
+		{
+			GameObject prefab = EngineLoop.CreatePrefab("Fence");
+			FenceObstacle fence = prefab.AddComponent<FenceObstacle>();
+			FenceObstaclePreset preset = ScriptableObject.CreateInstance<FenceObstaclePreset>();
+			Vegetable carrot = RaceStage.Prefab<Vegetable>("Carrot");
+			Fields.Set(carrot, "_collider", carrot.gameObject.AddComponent<BoxCollider2D>());
+			Fields.Set(preset, "_vegetablePrefabs", new[] { carrot });
+			Fields.Set(preset, "_lengthRange", new FloatRange(1f, 1f));
+			Fields.Set(preset, "_scarecrowCounts", new[] { 0 });
+			RaceStage.Fill(preset, null, 1);
+			RaceStage.Enable(preset);
+			Fields.Set(fence, "_preset", preset);
+			RaceStage.Fill(fence, prefab.transform, 0);
+			FenceBuilder builder = (FenceBuilder)Fields.Get(fence, "_fenceBuilder");
+			Fields.Set(builder, "_stakePrefab", RaceStage.Prefab<FenceStake>("Stake"));
+			Fields.Set(builder, "_lathPrefab", RaceStage.Prefab<FenceLath>("Lath"));
+
+			fence = Spawn<FenceObstacle>(Pool(fence));
+			Vegetable[] vegetables = UnityEngine.Object.FindObjectsOfType<Vegetable>().Where(v => v.gameObject.activeInHierarchy).ToArray();
+			Assert.True(vegetables.Length > 5);
+			Assert.All(vegetables, v => Assert.True(((Collider2D)Fields.Get(v, "_collider")).enabled));
+
+			RaceStage.Send(vegetables[2], "OnTriggerEnter2D", Hitter("VehicleBody"));
+			Assert.All(vegetables, v => Assert.False(((Collider2D)Fields.Get(v, "_collider")).enabled));
+			Assert.Equal(UsualObstaclePassState.Failure, fence.passState);
 		}
 	}
 }
