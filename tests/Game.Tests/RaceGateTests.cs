@@ -24,8 +24,8 @@ namespace Game.Tests
 			RaceStage.Close();
 		}
 
-		/// <summary>The biome's main quests as the quest presets (Resources) list them: the first completed ones done.</summary>
-		private static void MainQuests(BiomeName biome, int completed, params QuestName[] names)
+		/// <summary>The biome's main quests (of the given steps) as the quest presets (Resources) list them: the first completed ones done.</summary>
+		internal static void MainQuests(BiomeName biome, int completed, int steps, params QuestName[] names)
 		{
 			SaveManager.I.activeSlot.biomeName = biome;
 			QuestPreset[] presets = new QuestPreset[names.Length];
@@ -36,7 +36,7 @@ namespace Game.Tests
 				Fields.Set(presets[i], "_questName", (QuestNameStableEnum)names[i]);
 				Fields.Set(presets[i], "_type", QuestType.General);
 				Fields.Set(presets[i], "_state", i < completed ? QuestState.Completed : QuestState.Unlocked);
-				Fields.Set(presets[i], "_requiredStepCount", 1);
+				Fields.Set(presets[i], "_requiredStepCount", steps);
 				Fields.Set(presets[i], "_biomeName", (BiomeNameStableEnum)biome);
 			}
 			QuestPresetContainer.BiomeQuestPreset biomeQuests = new QuestPresetContainer.BiomeQuestPreset();
@@ -51,10 +51,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>The race scene with its vehicle loaded and its world built (obstacle, pick-up and mushroom generators on).</summary>
-		private static BaseVehicleController Race(KCR_Manager manager)
+		internal static BaseVehicleController Race(KCR_Manager manager, ObstacleGenerator obstacles = null)
 		{
 			WorldBuilder builder = manager.worldBuilder;
-			Fields.Set(builder, "_obstacleGenerator", RaceStage.Child<ObstacleGenerator>(builder.transform, "Obstacles", 1));
+			Fields.Set(builder, "_obstacleGenerator", obstacles ?? RaceStage.Child<ObstacleGenerator>(builder.transform, "Obstacles", 1));
 			Fields.Set(builder, "_powerupGenerator", RaceStage.Child<UsualPowerupGenerator>(builder.transform, "Powerups", 1));
 			Fields.Set(builder, "_mushroomGenerator", RaceStage.Child<DummyMushroomGenerator>(builder.transform, "Mushrooms", 1));
 			// The master menu's in-game table, its leave button shown during the race.
@@ -90,7 +90,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Another biome's race scene: its manager in place of KCR's, on the same scene parts.</summary>
-		private static T Biome<T>(KCR_Manager race) where T : BaseUsualRaceManager
+		internal static T Biome<T>(KCR_Manager race) where T : BaseUsualRaceManager
 		{
 			T manager = race.gameObject.AddComponent<T>();
 			for (Type t = typeof(BaseUsualRaceManager); t != typeof(MonoBehaviour); t = t.BaseType)
@@ -106,13 +106,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>A gate's predefined ground: flat, 20 long.</summary>
-		private static void Flat(PredefinedSegmentGenerator segment)
+		internal static void Flat(PredefinedSegmentGenerator segment)
 		{
 			Fields.Set(segment, "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(10f, 0f), p2 = new Vector2(20f, 0f) } });
 		}
 
 		/// <summary>The camera's trigger collider (tagged, its level the lowest).</summary>
-		private static Collider2D CameraTrigger(WunderCamera camera)
+		internal static Collider2D CameraTrigger(WunderCamera camera)
 		{
 			GameObject gameObject = new GameObject("CameraTrigger") { tag = "WunderCameraTrigger" };
 			gameObject.AddComponent<WunderCameraExtra.WunderCameraTrigger>().camera = camera;
@@ -120,7 +120,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A damager's collider as its obstacle prefab holds it (tagged Damager).</summary>
-		private static Collider2D Damager<T>() where T : Component
+		internal static Collider2D Damager<T>() where T : Component
 		{
 			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
 			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
@@ -128,8 +128,9 @@ namespace Game.Tests
 			return collider;
 		}
 
-		/// <summary>Two rocks and a last hit on the vehicle's body, then the vehicle animator's crash event.</summary>
-		private static void Crash(BaseVehicleController vehicle, Collider2D lastHit)
+		/// <summary>Two rocks and a last hit on the vehicle's body, then the vehicle animator's crash event (the thrown Chu
+		/// touching the ground and sliding if slide).</summary>
+		internal static void Crash(BaseVehicleController vehicle, Collider2D lastHit, bool slide = false)
 		{
 			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
 			foreach (Collider2D hit in new[] { Damager<Obstacles.RockInternal.RockDamager>(), Damager<Obstacles.RockInternal.RockDamager>(), lastHit })
@@ -137,6 +138,10 @@ namespace Game.Tests
 				RaceStage.Send(body, "OnTriggerEnter2D", hit);
 			}
 			RaceStage.Send(vehicle, "AnimEvent_Crash");
+			if (slide)
+			{
+				RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>());
+			}
 		}
 
 		// KC: two main quests done (the challenge open) make the gate required; the crash stops the scene switcher and clears the
@@ -145,7 +150,7 @@ namespace Game.Tests
 		[Fact]
 		public void KCECrashIntoTheRequiredGateLeadsIntoTheEventScene()
 		{
-			MainQuests(BiomeName.KeleCity, 2, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
+			MainQuests(BiomeName.KeleCity, 2, 1, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
 			EngineLoop.BuildSceneNames = new List<string> { "KCR", "KCL", "KCE" };
 			KCR_Manager manager = RaceStage.Scene();
 			Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.KCE);
@@ -161,12 +166,10 @@ namespace Game.Tests
 			Assert.NotSame(gate, spawned);
 			Assert.False(spawned.gameObject.activeSelf);
 
-			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>());
+			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>(), true);
 			Assert.False(manager.switcher.enabled);
 			Assert.False(MasterMenu.I.leaveRaceButton.state);
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
-			// The thrown Chu touches the ground and slides.
-			RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>());
 			EngineLoop.RunUntil(() => spawned.gameObject.activeSelf, RaceStage.kDeltaTime, 600);
 			Assert.True(spawned.gameObject.activeSelf);
 			EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600);
@@ -193,7 +196,7 @@ namespace Game.Tests
 		[InlineData(2, true, true, false)]
 		public void STEGateStartsOnAFenceCrashAtTheMinimumAndOnAnyCrashAtTheMaximum(int done, bool fence, bool pants, bool started)
 		{
-			MainQuests(BiomeName.Steppe, done, QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat, QuestName.ST_Pants);
+			MainQuests(BiomeName.Steppe, done, 1, QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat, QuestName.ST_Pants);
 			QuestManager.I.SelectMainQuest(pants ? QuestName.ST_Pants : QuestName.ST_Hat);
 			KCR_Manager race = RaceStage.Scene();
 			BaseVehicleController vehicle = Race(race);

@@ -1,4 +1,5 @@
-// Quest obstacles whose performing does more than count a step: the travel book photo the dead tree's chop unlocks.
+// Quest obstacles whose performing does more than count a step: the travel book photo the dead tree's chop unlocks, and the
+// steppe race's pants quest, which takes the crash over and plays its sub-scene.
 using System;
 using Quests;
 using TravelBook;
@@ -25,36 +26,15 @@ namespace Game.Tests
 			RaceStage.Close();
 		}
 
-		/// <summary>The biome's quest presets (Resources): the one quest, unlocked, of the given steps.</summary>
-		private static void Quest(BiomeName biome, QuestName name, QuestType type, int steps)
-		{
-			SaveManager.I.activeSlot.biomeName = biome;
-			QuestPreset preset = ScriptableObject.CreateInstance<QuestPreset>();
-			RaceStage.Fill(preset, null, 0);
-			Fields.Set(preset, "_questName", (QuestNameStableEnum)name);
-			Fields.Set(preset, "_type", type);
-			Fields.Set(preset, "_state", QuestState.Unlocked);
-			Fields.Set(preset, "_requiredStepCount", steps);
-			Fields.Set(preset, "_biomeName", (BiomeNameStableEnum)biome);
-			QuestPresetContainer.BiomeQuestPreset biomeQuests = new QuestPresetContainer.BiomeQuestPreset();
-			Fields.Set(biomeQuests, "_biomeName", (BiomeNameStableEnum)biome);
-			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			Fields.Set(list, "_list", new[] { preset });
-			Fields.Set(biomeQuests, "_quests", list);
-			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
-			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biomeQuests });
-			RaceStage.Enable(container);
-			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
-		}
-
 		// The axe's chop (its animation event, its ray meeting the tree's chop trigger) performs a spawned dead tree: a done
 		// step for the dead trees quest, the slot's perform storage marked, the dead tree photo unlocked in the travel book;
 		// the chop trigger is off, so the same tree is chopped once.
 		[Fact]
 		public void ChoppingADeadTreeCountsAStepAndUnlocksItsPhoto()
 		{
-			Quest(BiomeName.NightForest, QuestName.NF_DeadTrees, QuestType.General, 3);
+			RaceGateTests.MainQuests(BiomeName.NightForest, 0, 3, QuestName.NF_DeadTrees);
 			QuestManager.I.SelectMainQuest(QuestName.NF_DeadTrees);
+			Quest quest = QuestManager.I.mainQuest;
 			KCR_Manager manager = RaceStage.Scene();
 			Fields.Set(manager, "_cameraParallax", manager.camera.gameObject.AddComponent<WunderCameraExtra.WunderCameraParallax>());
 			manager.worldBuilder.Init();
@@ -66,10 +46,51 @@ namespace Game.Tests
 			Assert.Equal(ContentState.Locked, TravelBookManager.I.GetContentState(ContentName.NF_Photo_DeadTree));
 
 			tree.Perform();
-			Assert.Equal(1, QuestManager.I.mainQuest.doneStepCount);
+			Assert.Equal(1, quest.doneStepCount);
 			Assert.True(SaveManager.I.activeSlot.questObstaclePerformStorage.isPerformed[QuestObstaclePerformSaveKey.DeadTree]);
 			Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.NF_Photo_DeadTree));
 			Assert.False(chop.gameObject.activeSelf);
+		}
+	
+		// ST, the pants quest selected: the quest obstacle spawned on the track places its sub-scene ahead. The vehicle crashes:
+		// the crash's fail is taken over (no reload), Chu stands up, hears the drums and walks into the stop zone; he walks on
+		// to the witchdoctor (the witchdoctor photo is unlocked), the drum presentation plays (its animator's state enter and
+		// exit), and the race scene is loaded anew.
+		[Fact]
+		public void ThePantsQuestTakesTheCrashOverAndLeadsChuToTheWitchdoctor()
+		{
+			RaceGateTests.MainQuests(BiomeName.Steppe, 0, 1, QuestName.ST_Pants);
+			QuestManager.I.SelectMainQuest(QuestName.ST_Pants);
+			EngineLoop.BuildSceneNames = new System.Collections.Generic.List<string> { "STR" };
+			KCR_Manager race = RaceStage.Scene();
+			Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)SceneName.STR);
+			STR_ObstacleGenerator obstacles = RaceStage.Child<STR_ObstacleGenerator>(race.worldBuilder.transform, "Obstacles", 1);
+			BaseVehicleController vehicle = RaceGateTests.Race(race, obstacles);
+			STR_Manager manager = RaceGateTests.Biome<STR_Manager>(race);
+			PantsQuest prefab = RaceStage.Prefab<PantsQuest>("Pants");
+			PantsQuestController controller = (PantsQuestController)Fields.Get(prefab, "_controller");
+			RaceGateTests.Flat((PredefinedSegmentGenerator)Fields.Get(controller, "_segmentGenerator"));
+			Fields.Set(controller, "_drumPresentationPrefab", RaceStage.Prefab<DrumPresentation>("Drum"));
+			PantsQuest pants = (PantsQuest)new ComponentPool<BaseObstacle>(1, prefab, obstacles.transform).Pop();
+			controller = (PantsQuestController)Fields.Get(pants, "_controller");
+			pants.OnSpawn(new Vector2(10f, 0f));
+			Assert.True(controller.gameObject.activeSelf);
+
+			RaceGateTests.Crash(vehicle, RaceGateTests.Damager<Obstacles.RockInternal.RockDamager>(), true);
+			Assert.True(EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600));
+			RaceStage.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
+			BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
+			Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, RaceStage.kDeltaTime, 600));
+
+			RaceStage.Send((Component)Fields.Get(controller, "_stopZone"), "OnTriggerEnter2D", RaceGateTests.CameraTrigger(manager.camera));
+			Assert.True(EngineLoop.RunUntil(() => TravelBookManager.I.GetContentState(ContentName.ST_Photo_Witchdoctor) == ContentState.Unlocked, RaceStage.kDeltaTime, 3000));
+			BaseItemPresentation drum = (BaseItemPresentation)Fields.Get(controller, "_drumPresentation");
+			Assert.True(EngineLoop.RunUntil(() => drum.gameObject.activeSelf, RaceStage.kDeltaTime, 600));
+			((IAnimatorStateEnterSubscriber)drum).OnStateEnter(null, default, 0);
+			EngineLoop.Run(10, RaceStage.kDeltaTime);
+			((IAnimatorStateExitSubscriber)drum).OnStateExit(null, default, 0);
+			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 1200));
+			Assert.Equal(SceneName.STR, SceneLoadManager.I.currentSceneName);
 		}
 	}
 }
