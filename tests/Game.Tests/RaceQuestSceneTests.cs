@@ -1,5 +1,5 @@
 // Quest obstacles whose performing does more than count a step: the travel book photo the dead tree's chop unlocks, and the
-// steppe race's pants quest, which takes the crash over and plays its sub-scene.
+// steppe's and swamp's sub-scene quests, which take the crash over and play their scene.
 using System;
 using Quests;
 using TravelBook;
@@ -52,28 +52,37 @@ namespace Game.Tests
 			Assert.False(chop.gameObject.activeSelf);
 		}
 	
-		// ST, the pants quest selected: the quest obstacle spawned on the track places its sub-scene ahead. The vehicle crashes:
-		// the crash's fail is taken over (no reload), Chu stands up, hears the drums and walks into the stop zone; he walks on
-		// to the witchdoctor (the witchdoctor photo is unlocked), the drum presentation plays (its animator's state enter and
-		// exit), and the race scene is loaded anew.
-		[Fact]
-		public void ThePantsQuestTakesTheCrashOverAndLeadsChuToTheWitchdoctor()
+		// The sub-scene quests (the steppe's pants, the swamp's girlfriend), selected: the quest obstacle spawned on the track
+		// places its sub-scene ahead. The vehicle crashes: the crash's fail is taken over (no reload), Chu stands up and walks into
+		// the stop zone; the scene plays on (ST: Chu walks on to the witchdoctor, his photo is unlocked, the drum presentation
+		// plays, its animator's state enter and exit) and the race scene is loaded anew.
+		[Theory]
+		[InlineData(BiomeName.Steppe)]
+		[InlineData(BiomeName.Swamp)]
+		public void ASubSceneQuestTakesTheCrashOverAndPlaysItsScene(BiomeName biome)
 		{
-			RaceGateTests.MainQuests(BiomeName.Steppe, 0, 1, QuestName.ST_Pants);
-			QuestManager.I.SelectMainQuest(QuestName.ST_Pants);
-			EngineLoop.BuildSceneNames = new System.Collections.Generic.List<string> { "STR" };
+			bool steppe = biome == BiomeName.Steppe;
+			QuestName name = steppe ? QuestName.ST_Pants : QuestName.SW_Girlfriend;
+			SceneName scene = steppe ? SceneName.STR : SceneName.SWR;
+			RaceGateTests.MainQuests(biome, 0, 1, name);
+			QuestManager.I.SelectMainQuest(name);
+			EngineLoop.BuildSceneNames = new System.Collections.Generic.List<string> { scene.ToString() };
 			KCR_Manager race = RaceStage.Scene();
-			Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)SceneName.STR);
-			STR_ObstacleGenerator obstacles = RaceStage.Child<STR_ObstacleGenerator>(race.worldBuilder.transform, "Obstacles", 1);
+			Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)scene);
+			Transform builder = race.worldBuilder.transform;
+			ObstacleGenerator obstacles = steppe ? RaceStage.Child<STR_ObstacleGenerator>(builder, "Obstacles", 1) : (ObstacleGenerator)RaceStage.Child<SWR_ObstacleGenerator>(builder, "Obstacles", 1);
 			BaseVehicleController vehicle = RaceGateTests.Race(race, obstacles);
-			STR_Manager manager = RaceGateTests.Biome<STR_Manager>(race);
-			PantsQuest prefab = RaceStage.Prefab<PantsQuest>("Pants");
-			PantsQuestController controller = (PantsQuestController)Fields.Get(prefab, "_controller");
+			BaseUsualRaceManager manager = steppe ? RaceGateTests.Biome<STR_Manager>(race) : (BaseUsualRaceManager)RaceGateTests.Biome<SWR_Manager>(race);
+			BaseQuestObstacle prefab = steppe ? RaceStage.Prefab<PantsQuest>("Pants") : (BaseQuestObstacle)RaceStage.Prefab<GirlfriendQuest>("Girlfriend");
+			MonoBehaviour controller = (MonoBehaviour)Fields.Get(prefab, "_controller");
 			RaceGateTests.Flat((PredefinedSegmentGenerator)Fields.Get(controller, "_segmentGenerator"));
-			Fields.Set(controller, "_drumPresentationPrefab", RaceStage.Prefab<DrumPresentation>("Drum"));
-			PantsQuest pants = (PantsQuest)new ComponentPool<BaseObstacle>(1, prefab, obstacles.transform).Pop();
-			controller = (PantsQuestController)Fields.Get(pants, "_controller");
-			pants.OnSpawn(new Vector2(10f, 0f));
+			if (steppe)
+			{
+				Fields.Set(controller, "_drumPresentationPrefab", RaceStage.Prefab<DrumPresentation>("Drum"));
+			}
+			BaseObstacle quest = new ComponentPool<BaseObstacle>(1, prefab, obstacles.transform).Pop();
+			controller = (MonoBehaviour)Fields.Get(quest, "_controller");
+			quest.OnSpawn(new Vector2(10f, 0f));
 			Assert.True(controller.gameObject.activeSelf);
 
 			RaceGateTests.Crash(vehicle, RaceGateTests.Damager<Obstacles.RockInternal.RockDamager>(), true);
@@ -83,14 +92,17 @@ namespace Game.Tests
 			Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, RaceStage.kDeltaTime, 600));
 
 			RaceStage.Send((Component)Fields.Get(controller, "_stopZone"), "OnTriggerEnter2D", RaceGateTests.CameraTrigger(manager.camera));
-			Assert.True(EngineLoop.RunUntil(() => TravelBookManager.I.GetContentState(ContentName.ST_Photo_Witchdoctor) == ContentState.Unlocked, RaceStage.kDeltaTime, 3000));
-			BaseItemPresentation drum = (BaseItemPresentation)Fields.Get(controller, "_drumPresentation");
-			Assert.True(EngineLoop.RunUntil(() => drum.gameObject.activeSelf, RaceStage.kDeltaTime, 600));
-			((IAnimatorStateEnterSubscriber)drum).OnStateEnter(null, default, 0);
-			EngineLoop.Run(10, RaceStage.kDeltaTime);
-			((IAnimatorStateExitSubscriber)drum).OnStateExit(null, default, 0);
+			if (steppe)
+			{
+				Assert.True(EngineLoop.RunUntil(() => TravelBookManager.I.GetContentState(ContentName.ST_Photo_Witchdoctor) == ContentState.Unlocked, RaceStage.kDeltaTime, 3000));
+				BaseItemPresentation drum = (BaseItemPresentation)Fields.Get(controller, "_drumPresentation");
+				Assert.True(EngineLoop.RunUntil(() => drum.gameObject.activeSelf, RaceStage.kDeltaTime, 600));
+				((IAnimatorStateEnterSubscriber)drum).OnStateEnter(null, default, 0);
+				EngineLoop.Run(10, RaceStage.kDeltaTime);
+				((IAnimatorStateExitSubscriber)drum).OnStateExit(null, default, 0);
+			}
 			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 1200));
-			Assert.Equal(SceneName.STR, SceneLoadManager.I.currentSceneName);
+			Assert.Equal(scene, SceneLoadManager.I.currentSceneName);
 		}
 	}
 }
