@@ -144,36 +144,58 @@ namespace Game.Tests
 			}
 		}
 
-		// KC: two main quests done (the challenge open) make the gate required; the crash stops the scene switcher and clears the
-		// track beyond the screen, the slide's fail places the gate and takes the fail over (no reload), Chu stands up, walks
-		// into the gate's stop zone and, at the end of his walk, the switcher loads the event scene.
-		[Fact]
-		public void KCECrashIntoTheRequiredGateLeadsIntoTheEventScene()
+		// KC (two main quests done) and GF (three), the challenge open: the gate is required. The crash stops the scene switcher
+		// and clears the track beyond the screen, the slide's fail places the gate and takes the fail over (no reload), Chu stands
+		// up, walks into the gate's stop zone and, at the end of his walk, the switcher loads the event scene.
+		[Theory]
+		[InlineData(SceneName.KCE)]
+		[InlineData(SceneName.GFE)]
+		public void ACrashIntoTheRequiredGateLeadsIntoTheEventScene(SceneName scene)
 		{
-			MainQuests(BiomeName.KeleCity, 2, 1, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
-			EngineLoop.BuildSceneNames = new List<string> { "KCR", "KCL", "KCE" };
-			KCR_Manager manager = RaceStage.Scene();
-			Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.KCE);
-			KCEGate_Trigger trigger = RaceStage.Child<KCEGate_Trigger>(manager.transform, "EventGate", 0);
-			KCEGate_Controller gate = RaceStage.Prefab<KCEGate_Controller>("KCEGate");
-			Fields.Set(gate, "_chuTintMaterial", new Material((Shader)null));
-			Flat((PredefinedSegmentGenerator)Fields.Get(gate, "_segmentGenerator"));
-			Fields.Set(trigger, "_prefab", gate);
-			Fields.Set(manager, "_eventGateTrigger", trigger);
-			BaseVehicleController vehicle = Race(manager);
-			trigger.Init(vehicle);
-			KCEGate_Controller spawned = (KCEGate_Controller)Fields.Get(trigger, "_controller");
-			Assert.NotSame(gate, spawned);
-			Assert.False(spawned.gameObject.activeSelf);
+			bool kc = scene == SceneName.KCE;
+			if (kc)
+			{
+				MainQuests(BiomeName.KeleCity, 2, 1, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
+			}
+			else
+			{
+				MainQuests(BiomeName.GreenForest, 3, 1, QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns, QuestName.GF_Hares);
+			}
+			EngineLoop.BuildSceneNames = new List<string> { "KCR", scene.ToString() };
+			KCR_Manager race = RaceStage.Scene();
+			Fields.Set(race.switcher, "_nextBiomeScene", (SceneNameStableEnum)scene);
+			BaseVehicleController vehicle = Race(race);
+			BaseUsualRaceManager manager = kc ? race : Biome<GFR_Manager>(race);
+			MonoBehaviour gate;
+			if (kc)
+			{
+				KCEGate_Trigger trigger = RaceStage.Child<KCEGate_Trigger>(manager.transform, "EventGate", 0);
+				KCEGate_Controller prefab = RaceStage.Prefab<KCEGate_Controller>("KCEGate");
+				Fields.Set(prefab, "_chuTintMaterial", new Material((Shader)null));
+				Flat((PredefinedSegmentGenerator)Fields.Get(prefab, "_segmentGenerator"));
+				Fields.Set(trigger, "_prefab", prefab);
+				trigger.Init(vehicle);
+				gate = (MonoBehaviour)Fields.Get(trigger, "_controller");
+			}
+			else
+			{
+				GFEGate_Trigger trigger = RaceStage.Child<GFEGate_Trigger>(manager.transform, "EventGate", 0);
+				GFEGate_Controller prefab = RaceStage.Prefab<GFEGate_Controller>("GFEGate");
+				Fields.Set(prefab, "_zoomModifier", RaceStage.Child<WunderCameraExtra.ZoomModifier>(prefab.transform, "Zoom", 1));
+				Flat((PredefinedSegmentGenerator)Fields.Get(prefab, "_segmentGenerator"));
+				Fields.Set(trigger, "_prefab", prefab);
+				trigger.Init(vehicle);
+				gate = (MonoBehaviour)Fields.Get(trigger, "_controller");
+			}
+			Assert.NotNull(gate);
+			Assert.False(gate.gameObject.activeSelf);
 
 			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>(), true);
 			Assert.False(manager.switcher.enabled);
 			Assert.False(MasterMenu.I.leaveRaceButton.state);
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
-			EngineLoop.RunUntil(() => spawned.gameObject.activeSelf, RaceStage.kDeltaTime, 600);
-			Assert.True(spawned.gameObject.activeSelf);
-			EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600);
-			Assert.False(manager.failController.enabled);
+			Assert.True(EngineLoop.RunUntil(() => gate.gameObject.activeSelf, RaceStage.kDeltaTime, 600));
+			Assert.True(EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600));
 			Assert.True(manager != null);
 
 			// Chu's stand-up ends (the animator's event): Bro walks away, Chu speaks, then his walk is the player's.
@@ -181,11 +203,11 @@ namespace Game.Tests
 			BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 			Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, RaceStage.kDeltaTime, 600));
 			// The player walks him into the gate's stop zone (the camera's trigger enters it); he walks on by himself into the gate.
-			RaceStage.Send((Component)Fields.Get(spawned, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
+			RaceStage.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
 			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 3000));
-			Assert.Equal(SceneName.KCE, SceneLoadManager.I.currentSceneName);
+			Assert.Equal(scene, SceneLoadManager.I.currentSceneName);
 		}
-	
+
 		// ST: below the minimum of done main quests no gate is spawned; at the minimum only a crash on a fence's vegetable starts
 		// it; at the maximum any crash does; while the pants quest is the main quest it never does.
 		[Theory]
