@@ -62,6 +62,9 @@ namespace Game.Tests
 			table.SetActive(false);
 			MasterMenuInternal.IngameTable ingame = table.AddComponent<MasterMenuInternal.IngameTable>();
 			Fields.Set(ingame, "_leaveRaceButton", new GameObject("LeaveRace").AddComponent<MasterMenuInternal.LeaveButtonExposed>());
+			GameObject leaveChallenge = new GameObject("LeaveChallenge");
+			leaveChallenge.SetActive(false);
+			Fields.Set(ingame, "_leaveChallengeButton", leaveChallenge.AddComponent<MasterMenuInternal.LeaveButtonExposed>());
 			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", ingame);
 			// The scene's main camera (speech bubbles are placed on its view) and the race camera's parallax.
 			new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
@@ -232,6 +235,46 @@ namespace Game.Tests
 			Crash(vehicle, fence ? Damager<Obstacles.FenceInternal.Vegetable>() : Damager<Obstacles.RockInternal.RockDamager>());
 			Assert.Equal(started, !manager.switcher.enabled);
 			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
+		}
+	
+		// NF: the deer encounter's saved stage sets the count of done main quests it needs (first: two, second: three; the gate
+		// spawned one quest ahead while a main quest is on); a crash then starts it: the track is cleared, the race can't be
+		// left but the challenge can. Once finished it never spawns.
+		[Theory]
+		[InlineData(NFE_Helper.State.First, 1, true, false)]
+		[InlineData(NFE_Helper.State.First, 2, true, true)]
+		[InlineData(NFE_Helper.State.Second, 2, true, false)]
+		[InlineData(NFE_Helper.State.Second, 3, true, true)]
+		[InlineData(NFE_Helper.State.Finished, 3, false, false)]
+		public void NFEStartsOnACrashOnceItsStageHasEnoughQuestsDone(NFE_Helper.State stage, int done, bool spawned, bool started)
+		{
+			SaveManager.I.activeSlot.persistentBiomeData.nf.challenge.state = stage;
+			MainQuests(BiomeName.NightForest, done, 1, QuestName.NF_Mushrooms, QuestName.NF_RareTrees, QuestName.NF_DeadTrees, QuestName.NF_Saplings);
+			QuestManager.I.SelectMainQuest(QuestName.NF_Saplings);
+			KCR_Manager race = RaceStage.Scene();
+			BaseVehicleController vehicle = Race(race);
+			NFR_Manager manager = Biome<NFR_Manager>(race);
+			// The scene's UI root and input zones, where the encounter moves its popup and artifact panel.
+			Fields.Set(manager, "_rootCanvasGroup", new GameObject("UI").AddComponent<CanvasGroup>());
+			Fields.Set(manager, "_zoneManager", RaceStage.Child<RaceZoneManager>(manager.transform, "Zones", 1));
+			manager.zoneManager.Init();
+			NFE_Trigger trigger = RaceStage.Child<NFE_Trigger>(manager.transform, "EventTrigger", 0);
+			NFE_Controller prefab = RaceStage.Prefab<NFE_Controller>("NFE");
+			GameObject artifact = EngineLoop.CreatePrefab("Artifact");
+			artifact.AddComponent<RectTransform>();
+			RaceStage.Fill(artifact.AddComponent<ArtifactPresentationController>(), artifact.transform, 1);
+			Fields.Set(prefab, "_artifactPresentationPrefab", artifact.GetComponent<ArtifactPresentationController>());
+			NFE_ChoicePopup popup = (NFE_ChoicePopup)Fields.Get(prefab, "_popup");
+			Fields.Set(popup, "_inputZone", RaceStage.Child<ChoicePopupZone>(popup.transform, "Zone", 1));
+			Fields.Set(trigger, "_prefab", prefab);
+			trigger.Init(vehicle);
+			Assert.Equal(spawned, Fields.Get(trigger, "_controller") != null);
+
+			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>());
+			Assert.Equal(started, !manager.switcher.enabled);
+			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
+			Assert.Equal(!started, MasterMenu.I.leaveRaceButton.state);
+			Assert.Equal(started, MasterMenu.I.leaveChallengeButton.state);
 		}
 	}
 }
