@@ -48,6 +48,10 @@ namespace Game.Tests
 			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biomeQuests });
 			RaceStage.Enable(container);
 			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
+			QuestManagerProfile profile = ScriptableObject.CreateInstance<QuestManagerProfile>();
+			RaceStage.Fill(profile, null, 1);
+			RaceStage.Enable(profile);
+			Resources.Register("Profiles/QuestManagerProfile", profile);
 		}
 
 		/// <summary>The race scene with its vehicle loaded and its world built (obstacle, pick-up and mushroom generators on).</summary>
@@ -104,7 +108,7 @@ namespace Game.Tests
 				}
 			}
 			Object.DestroyImmediate(race);
-			Fields.Set(manager, "_hiddableEnvironmentGenerators", new TickableGenerator[0]);
+			typeof(T).GetField("_hiddableEnvironmentGenerators", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(manager, new TickableGenerator[0]);
 			return manager;
 		}
 
@@ -275,6 +279,34 @@ namespace Game.Tests
 			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
 			Assert.Equal(!started, MasterMenu.I.leaveRaceButton.state);
 			Assert.Equal(started, MasterMenu.I.leaveChallengeButton.state);
+		}
+	
+		// WF: by the saved stage, enough done main quests (first: two, second: three) make the wind event required: the vehicle
+		// is kept alive through its crash from the start; one quest fewer with a main quest on makes it possible: the vehicle is
+		// kept alive once a main quest is completed in this race. Finished: never.
+		[Theory]
+		[InlineData(WFE_Helper.State.First, 2, true, true)]
+		[InlineData(WFE_Helper.State.First, 1, false, true)]
+		[InlineData(WFE_Helper.State.Second, 2, false, true)]
+		[InlineData(WFE_Helper.State.Finished, 3, false, false)]
+		public void WFEKeepsTheVehicleAliveOnceItsStageHasEnoughQuestsDone(WFE_Helper.State stage, int done, bool alive, bool aliveAfterQuest)
+		{
+			SaveManager.I.activeSlot.persistentBiomeData.wf.challenge.state = stage;
+			MainQuests(BiomeName.WinterForest, done, 1, QuestName.WF_Ashberries, QuestName.WF_Sleepers, QuestName.WF_Snowmen, QuestName.WF_Hares);
+			QuestManager.I.SelectMainQuest(QuestName.WF_Hares);
+			KCR_Manager race = RaceStage.Scene();
+			BaseVehicleController vehicle = Race(race);
+			WFR_Manager manager = Biome<WFR_Manager>(race);
+			// The scene's landscape path under the track's, and its race inventory.
+			Fields.Set(manager.worldBuilder.surfacePathGenerator, "_master", RaceStage.Child<SimplePathGenerator>(manager.transform, "Landscape", 1));
+			RaceStage.Child<RaceInventory>(manager.transform, "Inventory", 1);
+			WFE_Controller wind = RaceStage.Child<WFE_Controller>(manager.transform, "WFE", 1);
+			Fields.Set(Fields.Get(wind, "_modificatorGenerator"), "_stash", Fields.Get(wind, "_modificatorStash"));
+			wind.Init(vehicle);
+			Assert.Equal(alive, vehicle.keepAlive);
+
+			QuestManager.I.IncreaseDoneStepsCount(QuestName.WF_Hares, 1);
+			Assert.Equal(aliveAfterQuest, vehicle.keepAlive);
 		}
 	}
 }
