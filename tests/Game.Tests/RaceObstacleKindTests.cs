@@ -1,5 +1,5 @@
 // The race's obstacle kinds with rules of their own, as the obstacle generator's pool hands them out over the race track:
-// the totem's stack of parts, the breakable box and the fence's vegetables.
+// the totem's stack of parts, the breakable box, the fence's vegetables and the lava lake.
 using System;
 using System.Linq;
 using Obstacles;
@@ -158,6 +158,55 @@ namespace Game.Tests
 			RaceStage.Send(vegetables[2], "OnTriggerEnter2D", Hitter("VehicleBody"));
 			Assert.All(vegetables, v => Assert.False(((Collider2D)Fields.Get(v, "_collider")).enabled));
 			Assert.Equal(UsualObstaclePassState.Failure, fence.passState);
+		}
+	
+		// A lava lake met by the vehicle's body: a vulnerable vehicle finds its damaging trigger (the real surface off), leaving it
+		// unlocks the lava lake photo, and the crash turns the lake solid; an invulnerable one finds the real surface, the lake
+		// is safe and its pass unlocks nothing.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ALavaLakeIsSolidForAnInvulnerableVehicleAndUnlocksItsPhotoOnlyWhenCrossedUnsafe(bool invulnerable)
+		{
+			Resources.Register("Prefabs/Managers/TravelBookManager", RaceStage.Prefab<TravelBook.TravelBookManager>("TravelBookManager").gameObject);
+			KCR_Manager manager = (KCR_Manager)BaseRaceManager.I;
+			CarManager.I.carName = CarName.Handicraft;
+			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
+			Fields.Set(manager, "_vehicle", vehicle);
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
+			body.tag = "VehicleBody";
+			Collider2D bodyCollider = body.gameObject.AddComponent<BoxCollider2D>();
+			Obstacles.LakeInternal.LavaLakeObstacle prefab = RaceStage.Prefab<Obstacles.LakeInternal.LavaLakeObstacle>("LavaLake");
+			// Its surface asset: a flat slope down, the lake's middle and a flat slope up.
+			CompositeSurfaceGenerator ground = ScriptableObject.CreateInstance<CompositeSurfaceGenerator>();
+			Fields.Set(ground, "_begin", null);
+			Fields.Set(ground, "_endProto", null);
+			foreach (string slope in new[] { "_beginSlope", "_endSlopeProto" })
+			{
+				PredefinedSegmentGenerator flat = ScriptableObject.CreateInstance<PredefinedSegmentGenerator>();
+				RaceGateTests.Flat(flat);
+				Fields.Set(ground, slope, flat);
+			}
+			Fields.Set(ground, "_middleProto", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
+			Fields.Set(prefab, "_segmentGeneratorProto", ground);
+			Obstacles.LakeInternal.LakeVehicleTrigger trigger = (Obstacles.LakeInternal.LakeVehicleTrigger)Fields.Get(prefab, "_vehicleTrigger");
+			Fields.Set(trigger, "_collider", trigger.gameObject.AddComponent<BoxCollider2D>());
+			Obstacles.LakeInternal.LavaLakeObstacle lake = Spawn<Obstacles.LakeInternal.LavaLakeObstacle>(Pool(prefab));
+			trigger = (Obstacles.LakeInternal.LakeVehicleTrigger)Fields.Get(lake, "_vehicleTrigger");
+			BoxCollider2D damaging = (BoxCollider2D)Fields.Get(lake, "_triggerCollider");
+			BoxCollider2D surface = (BoxCollider2D)Fields.Get(lake, "_surfaceCollider");
+
+			vehicle.isInvulnerable = invulnerable;
+			RaceStage.Send(trigger, "OnTriggerEnter2D", bodyCollider);
+			RaceStage.Send(trigger, "OnTriggerStay2D", bodyCollider);
+			Assert.Equal(!invulnerable, damaging.enabled);
+			Assert.Equal(invulnerable, surface.enabled);
+			lake.OnPassTrigger(ObstaclePassTriggerState.Exit);
+			Assert.Equal(invulnerable ? TravelBook.ContentState.Locked : TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.KC_Photo_LavaLake));
+
+			RaceStage.Send(vehicle, "AnimEvent_Crash");
+			Assert.False(damaging.enabled);
+			Assert.True(surface.enabled);
 		}
 	}
 }
