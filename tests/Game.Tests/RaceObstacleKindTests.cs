@@ -1,5 +1,5 @@
 // The race's obstacle kinds with rules of their own, as the obstacle generator's pool hands them out over the race track:
-// the totem's stack of parts, the breakable box, the fence's vegetables and the lava lake.
+// the totem's stack of parts, the breakable box, the fence's vegetables, the lava lake and the mole.
 using System;
 using System.Linq;
 using Obstacles;
@@ -207,6 +207,47 @@ namespace Game.Tests
 			RaceStage.Send(vehicle, "AnimEvent_Crash");
 			Assert.False(damaging.enabled);
 			Assert.True(surface.enabled);
+		}
+	
+		// The vehicle's body entering a mole's trigger sets the mole running underground after it (from the preset's offset, for
+		// its distance), its damaging collider off; surfaced, it hits the body once: the car takes a damage point
+		// through its damage handler and the mole's pass fails.
+		[Fact]
+		public void AMoleRunsUndergroundThenSurfacesAndHitsTheVehicleOnce()
+		{
+			KCR_Manager manager = (KCR_Manager)BaseRaceManager.I;
+			CarManager.I.carName = CarName.Handicraft;
+			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
+			body.tag = "VehicleBody";
+			Collider2D bodyCollider = body.gameObject.AddComponent<BoxCollider2D>();
+			MoleObstacle prefab = RaceStage.Prefab<MoleObstacle>("Mole");
+			Fields.Set(prefab, "_trigger", prefab.gameObject.AddComponent<BoxCollider2D>());
+			Obstacles.MoleInternal.MoleDamager damager = (Obstacles.MoleInternal.MoleDamager)Fields.Get(prefab, "_damager");
+			damager.tag = "Damager";
+			Fields.Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
+			MoleObstaclePreset preset = (MoleObstaclePreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_distance", new FloatRange(3f, 3f));
+			Fields.Set(preset, "_startOffset", new FloatRange(1f, 1f));
+			MoleObstacle mole = Spawn<MoleObstacle>(Pool(prefab));
+			damager = (Obstacles.MoleInternal.MoleDamager)Fields.Get(mole, "_damager");
+			Collider2D hitter = (Collider2D)Fields.Get(damager, "_collider");
+			Assert.Equal(4f, mole.length);
+
+			RaceStage.Send(mole, "OnTriggerEnter2D", bodyCollider);
+			Assert.False(((Collider2D)Fields.Get(mole, "_trigger")).enabled);
+			// Underground its damaging collider is off.
+			EngineLoop.Run(10, RaceStage.kDeltaTime);
+			Assert.False(hitter.enabled);
+			Assert.InRange(damager.transform.position.x, 11f, 14f);
+
+			Assert.True(EngineLoop.RunUntil(() => hitter.enabled, RaceStage.kDeltaTime, 1200));
+			Assert.InRange(damager.transform.position.x, 14f, 14.5f);
+			RaceStage.Send(body, "OnTriggerEnter2D", hitter);
+			RaceStage.Send(damager, "OnTriggerEnter2D", bodyCollider);
+			Assert.Equal(1, vehicle.damage);
+			Assert.False(hitter.enabled);
+			Assert.Equal(UsualObstaclePassState.Failure, mole.passState);
 		}
 	}
 }
