@@ -1,18 +1,19 @@
 /// <summary>
 /// How a race was failed. The vehicle reports Crash, Rollback, Stuck and Fallen; the other
-/// spellings used by some listeners name the same values.
+/// spellings used by some listeners name the same values (the gates' and sub-scene quests'
+/// Default, Fall and Lose: the crash slide's fail).
 /// </summary>
 public enum FailType
 {
-	Default,
 	Crash,
 	Rollback,
 	Stuck,
 	Fallen,
-	Lose,
 
-	Deafult = Default,
+	Default = Crash,
+	Deafult = Crash,
 	BasicCrash = Crash,
-	Fall = Fallen,
-	Loser = Lose,
+	Fall = Crash,
+	Lose = Crash,
+	Loser = Crash,
 }

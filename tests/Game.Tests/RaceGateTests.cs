@@ -1,0 +1,312 @@
+// The story gates into the event scenes: a gate trigger of the race scene spawns its gate while the biome's main quests
+// come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Race;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceGateTests : SaveFolderTest, IDisposable
+	{
+		public RaceGateTests()
+		{
+			RaceStage.Open();
+		}
+
+		public new void Dispose()
+		{
+			base.Dispose();
+			RaceStage.Close();
+		}
+
+		/// <summary>The biome's main quests (of the given steps) as the quest presets (Resources) list them: the first completed ones done.</summary>
+		internal static void MainQuests(BiomeName biome, int completed, int steps, params QuestName[] names)
+		{
+			SaveManager.I.activeSlot.biomeName = biome;
+			QuestPreset[] presets = new QuestPreset[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				presets[i] = ScriptableObject.CreateInstance<QuestPreset>();
+				RaceStage.Fill(presets[i], null, 0);
+				Fields.Set(presets[i], "_questName", (QuestNameStableEnum)names[i]);
+				Fields.Set(presets[i], "_type", QuestType.General);
+				Fields.Set(presets[i], "_state", i < completed ? QuestState.Completed : QuestState.Unlocked);
+				Fields.Set(presets[i], "_requiredStepCount", steps);
+				Fields.Set(presets[i], "_biomeName", (BiomeNameStableEnum)biome);
+			}
+			QuestPresetContainer.BiomeQuestPreset biomeQuests = new QuestPresetContainer.BiomeQuestPreset();
+			Fields.Set(biomeQuests, "_biomeName", (BiomeNameStableEnum)biome);
+			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
+			Fields.Set(list, "_list", presets);
+			Fields.Set(biomeQuests, "_quests", list);
+			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
+			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biomeQuests });
+			RaceStage.Enable(container);
+			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
+			QuestManagerProfile profile = ScriptableObject.CreateInstance<QuestManagerProfile>();
+			RaceStage.Fill(profile, null, 1);
+			RaceStage.Enable(profile);
+			Resources.Register("Profiles/QuestManagerProfile", profile);
+		}
+
+		/// <summary>The race scene with its vehicle loaded and its world built (obstacle, pick-up and mushroom generators on).</summary>
+		internal static BaseVehicleController Race(KCR_Manager manager, ObstacleGenerator obstacles = null)
+		{
+			WorldBuilder builder = manager.worldBuilder;
+			Fields.Set(builder, "_obstacleGenerator", obstacles ?? RaceStage.Child<ObstacleGenerator>(builder.transform, "Obstacles", 1));
+			Fields.Set(builder, "_powerupGenerator", RaceStage.Child<UsualPowerupGenerator>(builder.transform, "Powerups", 1));
+			Fields.Set(builder, "_mushroomGenerator", RaceStage.Child<DummyMushroomGenerator>(builder.transform, "Mushrooms", 1));
+			// The master menu's in-game table, its leave button shown during the race.
+			GameObject table = new GameObject("IngameTable");
+			table.SetActive(false);
+			MasterMenuInternal.IngameTable ingame = table.AddComponent<MasterMenuInternal.IngameTable>();
+			Fields.Set(ingame, "_leaveRaceButton", new GameObject("LeaveRace").AddComponent<MasterMenuInternal.LeaveButtonExposed>());
+			GameObject leaveChallenge = new GameObject("LeaveChallenge");
+			leaveChallenge.SetActive(false);
+			Fields.Set(ingame, "_leaveChallengeButton", leaveChallenge.AddComponent<MasterMenuInternal.LeaveButtonExposed>());
+			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", ingame);
+			// The scene's main camera (speech bubbles are placed on its view) and the race camera's parallax.
+			new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
+			WunderCameraExtra.WunderCameraParallax parallax = manager.camera.gameObject.AddComponent<WunderCameraExtra.WunderCameraParallax>();
+			manager.camera.AddSubordinate(parallax);
+			Fields.Set(manager.camera, "_parallax", parallax);
+			((RectTransform)Fields.Get(manager, "_speechBubbleRoot")).gameObject.AddComponent<Canvas>();
+			CarManager.I.carName = CarName.Handicraft;
+			UsualVehicleLoader loader = RaceVehicleTests.Loader(manager);
+			// Chu's prefab walks by himself: walk manager, auto walk and walk worker on his own GameObject.
+			ChuDriverController chu = (ChuDriverController)Fields.Get(Fields.Get(Fields.Get(loader, "_driverLoader"), "_drivers"), "_chuDriverPrefab");
+			chu.gameObject.AddComponent<Rigidbody2D>();
+			chu.animator.gameObject.AddComponent<SpriteRenderer>();
+			ChuWalkManager walk = chu.gameObject.AddComponent<ChuWalkManager>();
+			Fields.Set(walk, "_autoWalkController", chu.gameObject.AddComponent<RaceAutoPhysWalkController>());
+			RaceStage.Fill(chu.gameObject.AddComponent<RaceWalkWorker>(), chu.transform, 2);
+			FloatVariable speed = ScriptableObject.CreateInstance<FloatVariable>();
+			speed.value = 3f;
+			Fields.Set(walk, "_walkSpeed", speed);
+			Fields.Set(walk, "_animator", chu.animator);
+			Fields.Set(chu, "_walk", walk);
+			BaseVehicleController vehicle = loader.Load();
+			Fields.Set(manager, "_vehicle", vehicle);
+			builder.Init();
+			return vehicle;
+		}
+
+		/// <summary>Another biome's race scene: its manager in place of KCR's, on the same scene parts.</summary>
+		internal static T Biome<T>(KCR_Manager race) where T : BaseUsualRaceManager
+		{
+			T manager = race.gameObject.AddComponent<T>();
+			for (Type t = typeof(BaseUsualRaceManager); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					field.SetValue(manager, field.GetValue(race));
+				}
+			}
+			Object.DestroyImmediate(race);
+			typeof(T).GetField("_hiddableEnvironmentGenerators", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(manager, new TickableGenerator[0]);
+			return manager;
+		}
+
+		/// <summary>A gate's predefined ground: flat, 20 long.</summary>
+		internal static void Flat(PredefinedSegmentGenerator segment)
+		{
+			Fields.Set(segment, "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(10f, 0f), p2 = new Vector2(20f, 0f) } });
+		}
+
+		/// <summary>The camera's trigger collider (tagged, its level the lowest).</summary>
+		internal static Collider2D CameraTrigger(WunderCamera camera)
+		{
+			GameObject gameObject = new GameObject("CameraTrigger") { tag = "WunderCameraTrigger" };
+			gameObject.AddComponent<WunderCameraExtra.WunderCameraTrigger>().camera = camera;
+			return gameObject.AddComponent<BoxCollider2D>();
+		}
+
+		/// <summary>A damager's collider as its obstacle prefab holds it (tagged Damager).</summary>
+		internal static Collider2D Damager<T>() where T : Component
+		{
+			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			return collider;
+		}
+
+		/// <summary>Two rocks and a last hit on the vehicle's body, then the vehicle animator's crash event (the thrown Chu
+		/// touching the ground and sliding if slide).</summary>
+		internal static void Crash(BaseVehicleController vehicle, Collider2D lastHit, bool slide = false)
+		{
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
+			foreach (Collider2D hit in new[] { Damager<Obstacles.RockInternal.RockDamager>(), Damager<Obstacles.RockInternal.RockDamager>(), lastHit })
+			{
+				RaceStage.Send(body, "OnTriggerEnter2D", hit);
+			}
+			RaceStage.Send(vehicle, "AnimEvent_Crash");
+			if (slide)
+			{
+				RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>());
+			}
+		}
+
+		// KC (two main quests done) and GF (three), the challenge open: the gate is required. The crash stops the scene switcher
+		// and clears the track beyond the screen, the slide's fail places the gate and takes the fail over (no reload), Chu stands
+		// up, walks into the gate's stop zone and, at the end of his walk, the switcher loads the event scene.
+		[Theory]
+		[InlineData(SceneName.KCE)]
+		[InlineData(SceneName.GFE)]
+		public void ACrashIntoTheRequiredGateLeadsIntoTheEventScene(SceneName scene)
+		{
+			bool kc = scene == SceneName.KCE;
+			if (kc)
+			{
+				MainQuests(BiomeName.KeleCity, 2, 1, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
+			}
+			else
+			{
+				MainQuests(BiomeName.GreenForest, 3, 1, QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns, QuestName.GF_Hares);
+			}
+			EngineLoop.BuildSceneNames = new List<string> { "KCR", scene.ToString() };
+			KCR_Manager race = RaceStage.Scene();
+			Fields.Set(race.switcher, "_nextBiomeScene", (SceneNameStableEnum)scene);
+			BaseVehicleController vehicle = Race(race);
+			BaseUsualRaceManager manager = kc ? race : Biome<GFR_Manager>(race);
+			MonoBehaviour gate;
+			if (kc)
+			{
+				KCEGate_Trigger trigger = RaceStage.Child<KCEGate_Trigger>(manager.transform, "EventGate", 0);
+				KCEGate_Controller prefab = RaceStage.Prefab<KCEGate_Controller>("KCEGate");
+				Fields.Set(prefab, "_chuTintMaterial", new Material((Shader)null));
+				Flat((PredefinedSegmentGenerator)Fields.Get(prefab, "_segmentGenerator"));
+				Fields.Set(trigger, "_prefab", prefab);
+				trigger.Init(vehicle);
+				gate = (MonoBehaviour)Fields.Get(trigger, "_controller");
+			}
+			else
+			{
+				GFEGate_Trigger trigger = RaceStage.Child<GFEGate_Trigger>(manager.transform, "EventGate", 0);
+				GFEGate_Controller prefab = RaceStage.Prefab<GFEGate_Controller>("GFEGate");
+				Fields.Set(prefab, "_zoomModifier", RaceStage.Child<WunderCameraExtra.ZoomModifier>(prefab.transform, "Zoom", 1));
+				Flat((PredefinedSegmentGenerator)Fields.Get(prefab, "_segmentGenerator"));
+				Fields.Set(trigger, "_prefab", prefab);
+				trigger.Init(vehicle);
+				gate = (MonoBehaviour)Fields.Get(trigger, "_controller");
+			}
+			Assert.NotNull(gate);
+			Assert.False(gate.gameObject.activeSelf);
+
+			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>(), true);
+			Assert.False(manager.switcher.enabled);
+			Assert.False(MasterMenu.I.leaveRaceButton.state);
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+			Assert.True(EngineLoop.RunUntil(() => gate.gameObject.activeSelf, RaceStage.kDeltaTime, 600));
+			Assert.True(EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600));
+			Assert.True(manager != null);
+
+			// Chu's stand-up ends (the animator's event): Bro walks away, Chu speaks, then his walk is the player's.
+			RaceStage.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
+			BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
+			Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, RaceStage.kDeltaTime, 600));
+			// The player walks him into the gate's stop zone (the camera's trigger enters it); he walks on by himself into the gate.
+			RaceStage.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
+			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 3000));
+			Assert.Equal(scene, SceneLoadManager.I.currentSceneName);
+		}
+
+		// ST: below the minimum of done main quests no gate is spawned; at the minimum only a crash on a fence's vegetable starts
+		// it; at the maximum any crash does; while the pants quest is the main quest it never does.
+		[Theory]
+		[InlineData(1, false, false, false)]
+		[InlineData(2, false, false, false)]
+		[InlineData(2, true, false, true)]
+		[InlineData(3, false, false, true)]
+		[InlineData(2, true, true, false)]
+		public void STEGateStartsOnAFenceCrashAtTheMinimumAndOnAnyCrashAtTheMaximum(int done, bool fence, bool pants, bool started)
+		{
+			MainQuests(BiomeName.Steppe, done, 1, QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat, QuestName.ST_Pants);
+			QuestManager.I.SelectMainQuest(pants ? QuestName.ST_Pants : QuestName.ST_Hat);
+			KCR_Manager race = RaceStage.Scene();
+			BaseVehicleController vehicle = Race(race);
+			STR_Manager manager = Biome<STR_Manager>(race);
+			Assert.Same(manager, BaseRaceManager.I);
+			STEGate_Trigger trigger = RaceStage.Child<STEGate_Trigger>(manager.transform, "EventGate", 0);
+			Fields.Set(trigger, "_prefab", RaceStage.Prefab<STEGate_Controller>("STEGate"));
+			trigger.Init(vehicle);
+			Assert.Equal(!pants, Fields.Get(trigger, "_controller") != null);
+
+			Crash(vehicle, fence ? Damager<Obstacles.FenceInternal.Vegetable>() : Damager<Obstacles.RockInternal.RockDamager>());
+			Assert.Equal(started, !manager.switcher.enabled);
+			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
+		}
+	
+		// NF: the deer encounter's saved stage sets the count of done main quests it needs (first: two, second: three; the gate
+		// spawned one quest ahead while a main quest is on); a crash then starts it: the track is cleared, the race can't be
+		// left but the challenge can. Once finished it never spawns.
+		[Theory]
+		[InlineData(NFE_Helper.State.First, 1, true, false)]
+		[InlineData(NFE_Helper.State.First, 2, true, true)]
+		[InlineData(NFE_Helper.State.Second, 2, true, false)]
+		[InlineData(NFE_Helper.State.Second, 3, true, true)]
+		[InlineData(NFE_Helper.State.Finished, 3, false, false)]
+		public void NFEStartsOnACrashOnceItsStageHasEnoughQuestsDone(NFE_Helper.State stage, int done, bool spawned, bool started)
+		{
+			SaveManager.I.activeSlot.persistentBiomeData.nf.challenge.state = stage;
+			MainQuests(BiomeName.NightForest, done, 1, QuestName.NF_Mushrooms, QuestName.NF_RareTrees, QuestName.NF_DeadTrees, QuestName.NF_Saplings);
+			QuestManager.I.SelectMainQuest(QuestName.NF_Saplings);
+			KCR_Manager race = RaceStage.Scene();
+			BaseVehicleController vehicle = Race(race);
+			NFR_Manager manager = Biome<NFR_Manager>(race);
+			// The scene's UI root and input zones, where the encounter moves its popup and artifact panel.
+			Fields.Set(manager, "_rootCanvasGroup", new GameObject("UI").AddComponent<CanvasGroup>());
+			Fields.Set(manager, "_zoneManager", RaceStage.Child<RaceZoneManager>(manager.transform, "Zones", 1));
+			manager.zoneManager.Init();
+			NFE_Trigger trigger = RaceStage.Child<NFE_Trigger>(manager.transform, "EventTrigger", 0);
+			NFE_Controller prefab = RaceStage.Prefab<NFE_Controller>("NFE");
+			GameObject artifact = EngineLoop.CreatePrefab("Artifact");
+			artifact.AddComponent<RectTransform>();
+			RaceStage.Fill(artifact.AddComponent<ArtifactPresentationController>(), artifact.transform, 1);
+			Fields.Set(prefab, "_artifactPresentationPrefab", artifact.GetComponent<ArtifactPresentationController>());
+			NFE_ChoicePopup popup = (NFE_ChoicePopup)Fields.Get(prefab, "_popup");
+			Fields.Set(popup, "_inputZone", RaceStage.Child<ChoicePopupZone>(popup.transform, "Zone", 1));
+			Fields.Set(trigger, "_prefab", prefab);
+			trigger.Init(vehicle);
+			Assert.Equal(spawned, Fields.Get(trigger, "_controller") != null);
+
+			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>());
+			Assert.Equal(started, !manager.switcher.enabled);
+			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
+			Assert.Equal(!started, MasterMenu.I.leaveRaceButton.state);
+			Assert.Equal(started, MasterMenu.I.leaveChallengeButton.state);
+		}
+	
+		// WF: by the saved stage, enough done main quests (first: two, second: three) make the wind event required: the vehicle
+		// is kept alive through its crash from the start; one quest fewer with a main quest on makes it possible: the vehicle is
+		// kept alive once a main quest is completed in this race. Finished: never.
+		[Theory]
+		[InlineData(WFE_Helper.State.First, 2, true, true)]
+		[InlineData(WFE_Helper.State.First, 1, false, true)]
+		[InlineData(WFE_Helper.State.Second, 2, false, true)]
+		[InlineData(WFE_Helper.State.Finished, 3, false, false)]
+		public void WFEKeepsTheVehicleAliveOnceItsStageHasEnoughQuestsDone(WFE_Helper.State stage, int done, bool alive, bool aliveAfterQuest)
+		{
+			SaveManager.I.activeSlot.persistentBiomeData.wf.challenge.state = stage;
+			MainQuests(BiomeName.WinterForest, done, 1, QuestName.WF_Ashberries, QuestName.WF_Sleepers, QuestName.WF_Snowmen, QuestName.WF_Hares);
+			QuestManager.I.SelectMainQuest(QuestName.WF_Hares);
+			KCR_Manager race = RaceStage.Scene();
+			BaseVehicleController vehicle = Race(race);
+			WFR_Manager manager = Biome<WFR_Manager>(race);
+			// The scene's landscape path under the track's, and its race inventory.
+			Fields.Set(manager.worldBuilder.surfacePathGenerator, "_master", RaceStage.Child<SimplePathGenerator>(manager.transform, "Landscape", 1));
+			RaceStage.Child<RaceInventory>(manager.transform, "Inventory", 1);
+			WFE_Controller wind = RaceStage.Child<WFE_Controller>(manager.transform, "WFE", 1);
+			Fields.Set(Fields.Get(wind, "_modificatorGenerator"), "_stash", Fields.Get(wind, "_modificatorStash"));
+			wind.Init(vehicle);
+			Assert.Equal(alive, vehicle.keepAlive);
+
+			QuestManager.I.IncreaseDoneStepsCount(QuestName.WF_Hares, 1);
+			Assert.Equal(aliveAfterQuest, vehicle.keepAlive);
+		}
+	}
+}
