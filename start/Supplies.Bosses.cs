@@ -9,8 +9,14 @@ namespace Start
 				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
 		};
 
-		// The fields of BaseRaceManager that every boss scene sets (read before kBossScenes: same file, textual order).
-		private static readonly string[] kBossRaceFields =
+		private static readonly string[] kDriverFields =
+		{
+			"_animator", "_poseController", "_crashControllerObject+Rigidbody2D+BoxCollider2D", "_snowface", "_speaker", "_rigidBody", "_collider:BoxCollider2D",
+			"_flyoutConfig", "_slideAudio",
+		};
+
+		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).
+		private static readonly string[] kBossManagerFields =
 		{
 			"_zoneManager:RaceZoneManager",
 			"_rootCanvasGroup",
@@ -22,8 +28,14 @@ namespace Start
 			"_cameraParallax",
 			"_eclipse",
 			"_uiController",
-			"_raceCounters",
+			"_raceCounters._canvasGroup",
 			"_worldBuilder._obstacleGenerator",
+			"_worldBuilder._surfaceGenerator:SWR_GroundSurfaceGenerator._pathGenerator:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
+			"_worldBuilder._surfaceGenerator._spawnParent",
+			"_worldBuilder._surfaceGenerator._plankPrefab._sprite",
+			"_worldBuilder._surfaceGenerator._plankPrefab._rainGlow._rainGlowSprite",
+			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
+			"_worldBuilder._surfacePathGenerator=_worldBuilder._surfaceGenerator._pathGenerator",
 			"_worldBuilder._mushroomGenerator:DummyMushroomGenerator",
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
 			"_vehicleLoader:UsualVehicleLoader",
@@ -31,14 +43,39 @@ namespace Start
 			"_switcher._config:RaceSceneSwitcherConfig._eclipsePreset",
 			"_switcher._eclipse",
 			"_weatherController",
-			"_reactionController",
+			"_reactionController._dialoguePlayer",
+			"_reactionController._poseDispatcher",
 			"_projectileRoot",
 			"_speechBubbleRoot",
 			"_overlayCanvas",
 			"_dialoguePlayer",
 			"_modificatorGenerator:UsualModificatorGenerator",
 			"_modificatorStash:UsualModificatorStash",
+			"_modificatorGenerator._stash=_modificatorStash",
+			"_vehicleLoader._effects._defaultGroup._groundBrakeParticles",
+			"_vehicleLoader._effects._defaultGroup._groundJumpParticles",
+			"_vehicleLoader._effects._defaultGroup._groundRideParticles",
+			"_vehicleLoader._follower=_camera._follower",
+			"_vehicleLoader._driverLoader._slideParticlesPrefab",
+			"_vehicleLoader._coopHandler",
 		};
+
+		// The loader's vehicle prefab (in its container; the fields its Init reads) and drivers with their speech bubbles.
+		private static readonly string[] kBossRaceFields = Supplies.Join(Supplies.kBossManagerFields,
+			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1].",
+				"_config", "_audioPreset", "_engineLoopSource", "_engineStartSource", "_bodyTrigger", "_animator", "_bodyRigidbody",
+				"_sidecar:WheelSidecarController", "_hornController",
+				"_modificatorController+ModificatorHolderDispatcher._persistentModificators:StormshieldModificator[1]",
+				"_bodyGroundReporter", "_backWheelGroundReporter", "_frontWheelGroundReporter", "_backSurfaceProbe", "_frontSurfaceProbe",
+				"_rideParticlesPlaceholder", "_backWheelBrakeParticlesPlaceholder", "_frontWheelBrakeParticlesPlaceholder",
+				"_slideAudioController._audio", "_seats[2]._placeholder", "_seats[2]._rigidbody", "_seats[2]._joint"),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab.", Supplies.kDriverFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab.", "_animationController", "_walk", "_chameleonPivot"),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab.", Supplies.kDriverFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab.", "_stepsPlayer:RandomAudioClipPlayer", "_walkAwayController._animator", "_walkAwayController._walkManager+RaceWalkWorker", "_gumPoint"),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._", "chuSpeechBubbleHolderPrefab._speechBubble:SimpleTextSpeechBubble",
+				"chuSpeechBubbleHolderPrefab._positioner:SideSpeechBubblePositioner", "broSpeechBubbleHolderPrefab._speechBubble:SimpleTextSpeechBubble",
+				"broSpeechBubbleHolderPrefab._positioner:SideSpeechBubblePositioner"));
 
 		private static readonly Supply[] kBossScenes =
 		{
@@ -129,6 +166,16 @@ namespace Start
 				"_boss._attackController._chaser._glitch._animator",
 				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
 		};
+
+		private static string[] Join(params string[][] lists)
+		{
+			return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(lists, list => list));
+		}
+
+		private static string[] Under(string prefix, params string[] paths)
+		{
+			return System.Array.ConvertAll(paths, path => prefix + path);
+		}
 
 		private static string[] With(string[] common, params string[] own)
 		{

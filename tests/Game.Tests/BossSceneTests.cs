@@ -12,6 +12,23 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class BossSceneTests : SaveFolderTest
 	{
+		// Each boss scene, loaded with the whole race start, reads its biome's intro flag and clears it as the intro plays
+		// (the intro shows once a session), and keeps the obstacles off and the race UI hidden while it does.
+		[Theory]
+		[InlineData(SceneName.STB, "st", "boss")]
+		public void ABossSceneClearsItsIntroFlagAndPlaysTheIntroWithGameplayOff(SceneName scene, string biome, string part)
+		{
+			BossScenes.BootIntoSlot();
+			object flags = Fields.Get(Fields.Get(SaveManager.I.activeSlot.sessionBiomeData, biome), part);
+			Assert.True((bool)Fields.Get(flags, "intro"));
+
+			BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
+
+			Assert.False((bool)Fields.Get(flags, "intro"));
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+			Assert.Equal(0f, ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha);
+		}
+
 		// Each boss scene's win controller, set up as its manager's start does (with the scene's boss), wins at the last
 		// distance marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after
 		// the win's delay the achievement is earned and the switcher loads the next scene.
@@ -45,6 +62,58 @@ namespace Game.Tests
 			{
 				BossSceneTests.Clean();
 			}
+		}
+
+		/// <summary>Loads the boss scene as the start builds it, completed as its scene file is (Complete), so that the race's
+		/// whole start runs.</summary>
+		private static BaseRaceManager LoadWhole(SceneName scene)
+		{
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = loaded =>
+			{
+				build(loaded);
+				if (loaded.name == scene.ToString())
+				{
+					BossSceneTests.Complete(Object.FindObjectOfType<BaseRaceManager>());
+				}
+			};
+			return BossScenes.Load<BaseRaceManager>(scene);
+		}
+
+		/// <summary>What the boss scene's file holds beyond the start's table: the vehicle prefab's seats named for the two
+		/// players, its container enabled once its list is read, and the scene's backpack.</summary>
+		private static void Complete(BaseRaceManager manager)
+		{
+			object loader = Fields.Get(manager, "_vehicleLoader");
+			VehicleContainer container = (VehicleContainer)Fields.Get(loader, "_vehicleContainer");
+			BaseVehicleController vehicle = ((BaseVehicleController[])Fields.Get(Fields.Get(container, "_vehicles"), "_list"))[0];
+			Seat[] seats = (Seat[])Fields.Get(vehicle, "_seats");
+			Fields.Set(seats[1], "_name", PlayerName.Bro);
+			Fields.Set(Fields.Get(vehicle, "_slideAudioController"), "_reporter", Fields.Get(vehicle, "_bodyGroundReporter"));
+			RaceStage.Enable(container);
+			RaceStage.Enable((ScriptableObject)Fields.Get(loader, "_effects"));
+			// The holder of the vehicle's stormshield (the tornado's suction reads the shield).
+			ModificatorHolderContainer holders = ScriptableObject.CreateInstance<ModificatorHolderContainer>();
+			Fields.Set(Fields.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
+			RaceStage.Enable(holders);
+			Fields.Set(vehicle.GetComponentInChildren<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
+			GameObject bag = new GameObject("RaceInventory");
+			bag.SetActive(false);
+			RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
+			RaceInventory inventory = bag.AddComponent<RaceInventory>();
+			Fields.Set(inventory, "_tabs", new InventoryTabBase[] { RaceStage.Child<InventoryToolTab>(bag.transform, "Tools") });
+			Animator body = RaceStage.Child<Animator>(bag.transform, "Body");
+			body.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)Fields.Get(body.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<InventoryCloseStateEnterAnimatorBehaviour>());
+			Fields.Set(inventory, "_inventoryAnimator", body);
+			RaceStage.Fill(inventory, bag.transform, 0);
+			Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
+			bag.SetActive(true);
+			// The master menu's in-game table, with the leave-race button a boss race shows (the start's menu has none).
+			GameObject table = new GameObject("IngameTable");
+			table.SetActive(false);
+			Fields.Set(table.AddComponent<MasterMenuInternal.IngameTable>(), "_leaveRaceButton", table.AddComponent<MasterMenuInternal.LeaveButtonExposed>());
+			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", table.GetComponent<MasterMenuInternal.IngameTable>());
 		}
 
 		// The Resources folder's quest presets: the biome's boss quest.
