@@ -15,7 +15,9 @@ namespace Game.Tests
 		// Each boss scene, loaded with the whole race start, reads its biome's intro flag and clears it as the intro plays
 		// (the intro shows once a session), and keeps the obstacles off and the race UI hidden while it does.
 		[Theory]
+		[InlineData(SceneName.KCB, "kc", "boss")]
 		[InlineData(SceneName.STB, "st", "boss")]
+		[InlineData(SceneName.DDB, "dd", "boss")]
 		public void ABossSceneClearsItsIntroFlagAndPlaysTheIntroWithGameplayOff(SceneName scene, string biome, string part)
 		{
 			BossScenes.BootIntoSlot();
@@ -24,9 +26,11 @@ namespace Game.Tests
 
 			BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
 
-			Assert.False((bool)Fields.Get(flags, "intro"));
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
 			Assert.Equal(0f, ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha);
+			// Most clear it as the intro starts; the crow's clears it once the boss has shown up.
+			Assert.True(EngineLoop.RunUntil(() => !(bool)Fields.Get(flags, "intro"), 0.1f, 200));
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
 		}
 
 		// Each boss scene's win controller, set up as its manager's start does (with the scene's boss), wins at the last
@@ -99,7 +103,18 @@ namespace Game.Tests
 			Fields.Set(vehicle.GetComponentInChildren<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
 			GameObject bag = new GameObject("RaceInventory");
 			bag.SetActive(false);
-			RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
+			InventoryModificatorSlotsController slots = RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
+			InventoryModificatorSlot[] slotList = new InventoryModificatorSlot[3];
+			for (int i = 0; i < slotList.Length; i++)
+			{
+				slotList[i] = RaceStage.Child<InventoryModificatorSlot>(slots.transform, "Slot" + i);
+				Fields.Set(slotList[i], "_button", slotList[i].gameObject.AddComponent<UnityEngine.UI.Button>());
+				UIBacklightButton backlight = RaceStage.Child<UIBacklightButton>(slotList[i].transform, "Backlight");
+				Fields.Set(backlight, "_raycastGraphic", backlight.gameObject.AddComponent<UnityEngine.UI.Image>());
+				Fields.Set(slotList[i], "_backlight", backlight);
+			}
+			Fields.Set(slots, "_slots", slotList);
+			Fields.Set(slots, "_points", Array.ConvertAll(slotList, slot => slot.gameObject.AddComponent<RectTransform>()));
 			RaceInventory inventory = bag.AddComponent<RaceInventory>();
 			Fields.Set(inventory, "_tabs", new InventoryTabBase[] { RaceStage.Child<InventoryToolTab>(bag.transform, "Tools") });
 			Animator body = RaceStage.Child<Animator>(bag.transform, "Body");
@@ -109,6 +124,13 @@ namespace Game.Tests
 			RaceStage.Fill(inventory, bag.transform, 0);
 			Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
 			bag.SetActive(true);
+			if (manager is KCB_Manager)
+			{
+				// The points of the giant's crawling tongue, under their root in its prefab.
+				Transform points = (Transform)Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_crawlTongue"), "_animatedPointsRoot");
+				new GameObject("Point0").transform.SetParent(points, false);
+				new GameObject("Point1").transform.SetParent(points, false);
+			}
 			// The master menu's in-game table, with the leave-race button a boss race shows (the start's menu has none).
 			GameObject table = new GameObject("IngameTable");
 			table.SetActive(false);
