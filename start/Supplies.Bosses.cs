@@ -18,13 +18,14 @@ namespace Start
 		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).
 		private static readonly string[] kBossManagerFields =
 		{
-			"_zoneManager:RaceZoneManager",
+			"_zoneManager:RaceZoneManager+RaceMainZone",
 			"_rootCanvasGroup",
 			"_camera",
 			// The scene file has the follower in the camera's effector list, from which the camera's Init takes it; the
 			// table fills no lists, so the field the camera keeps it in is set.
 			"_camera._follower",
 			"_camera._anchors",
+			"_camera._slave._camera",
 			"_cameraParallax",
 			"_eclipse",
 			"_uiController",
@@ -93,6 +94,16 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_markerGenerator",
+				"_introStageController._cameraController._bearWunderCamera._slave._camera",
+				"_introStageController._cameraController._mainListener",
+				"_introStageController._cameraController._bearListener",
+				"_introStageController._segmentGenerator:PredefinedSegmentGenerator._path[1]",
+				"_introStageController._bearBoss=_boss",
+				"_introStageController._introDialogue",
+				"_boss._dipper",
+				"_boss._vehicleDipperTrigger",
+				"_boss._obstacleHitTrigger",
 				"_boss._appearPoint",
 				"_boss._hitWave._prefab._wave",
 				"_boss._hitWave._prefab._particles",
@@ -110,7 +121,6 @@ namespace Start
 				"_boss._damagers._dipperDamager._collider:BoxCollider2D",
 				"_boss._damagers._hitWaveDamager._collider:BoxCollider2D",
 				"_physicsSettings",
-				"_introStageController",
 				"_boss._damagers",
 				"_boss._machine",
 				"_winController._finishBushLink",
@@ -137,6 +147,13 @@ namespace Start
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
 			// before the common fields.
 			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.kBossRaceFields),
+				"_boss._stonesController._animator",
+				"_boss._spawningBoxController._animator",
+				"_boss._spawningBoxController._iris",
+				"_boss._spawningBoxController._spawnPoint",
+				"_boss._spawningBoxController._spawnEndPoint",
+				"_boss._spawningBoxController._effectPrefab._animator",
+				"_boss._spawningBoxController._effectPrefab._audio:RandomAudioClipPlayer",
 				"_boss._beamController._iris",
 				"_boss._beamController._marker",
 				"_boss._beamController._damager._rigidbody",
@@ -147,8 +164,6 @@ namespace Start
 				"_witchdoctor._animator",
 				"_birdsFlock",
 				"_boss._beamController._animator",
-				"_boss._stonesController",
-				"_boss._spawningBoxController",
 				"_boss",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),

@@ -15,8 +15,11 @@ namespace Game.Tests
 		// Each boss scene, loaded with the whole race start, reads its biome's intro flag and clears it as the intro plays
 		// (the intro shows once a session), and keeps the obstacles off and the race UI hidden while it does.
 		[Theory]
+		[InlineData(SceneName.GFB, "gf", "boss")]
 		[InlineData(SceneName.KCB, "kc", "boss")]
+		[InlineData(SceneName.RMB, "rm", "boss")]
 		[InlineData(SceneName.STB, "st", "boss")]
+		[InlineData(SceneName.WFB, "wf", "boss")]
 		[InlineData(SceneName.DDB, "dd", "boss")]
 		public void ABossSceneClearsItsIntroFlagAndPlaysTheIntroWithGameplayOff(SceneName scene, string biome, string part)
 		{
@@ -124,6 +127,13 @@ namespace Game.Tests
 			RaceStage.Fill(inventory, bag.transform, 0);
 			Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
 			bag.SetActive(true);
+			// The race's main input zone beside its zone manager, named so.
+			Fields.Set(((Component)Fields.Get(manager, "_zoneManager")).GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
+			if (manager is RMB_Manager)
+			{
+				// The material the eye's beam sets on the vehicle.
+				Fields.Set(Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_beamController"), "_vehicleMaterialController"), "_material", new Material((Shader)null));
+			}
 			if (manager is KCB_Manager)
 			{
 				// The points of the giant's crawling tongue, under their root in its prefab.
