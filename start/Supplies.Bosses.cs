@@ -147,6 +147,9 @@ namespace Start
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
 			// before the common fields.
 			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.kBossRaceFields),
+				"_startDialogue",
+				"_endDialogue",
+				"_boss._animator",
 				"_boss._stonesController._animator",
 				"_boss._spawningBoxController._animator",
 				"_boss._spawningBoxController._iris",

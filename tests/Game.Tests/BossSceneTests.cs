@@ -36,6 +36,27 @@ namespace Game.Tests
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
 		}
 
+		// The eye boss's intro plays its opening dialogue, then goads the player until the eye is first hit (by a salt shot):
+		// that hit ends it, and the boss photo is unlocked in the travel book.
+		[Fact]
+		public void TheRockyMountainBossIntroUnlocksItsPhotoOnceTheEyeIsHit()
+		{
+			BossScenes.BootIntoSlot();
+			RMB_Manager manager = (RMB_Manager)BossSceneTests.LoadWhole(SceneName.RMB);
+			// The opening dialogue starts after 10 s; the goading lines come 8 to 12 s after it.
+			for (int i = 0; i < 120; i++)
+			{
+				EngineLoop.Step(0.1f);
+			}
+			Assert.Equal(TravelBook.ContentState.Locked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
+
+			manager.boss.Hit();
+			EngineLoop.Step(0.1f);
+			EngineLoop.Step(0.1f);
+
+			Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
+		}
+
 		// Each boss scene's win controller, set up as its manager's start does (with the scene's boss), wins at the last
 		// distance marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after
 		// the win's delay the achievement is earned and the switcher loads the next scene.
