@@ -57,28 +57,33 @@ namespace Game.Tests
 			Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
 		}
 
-		// Each boss scene's win controller, set up as its manager's start does (with the scene's boss), wins at the last
-		// distance marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after
-		// the win's delay the achievement is earned and the switcher loads the next scene.
+		// Each boss scene's win controller, set up by its manager's start with the scene's boss, wins at the last distance
+		// marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after the win's
+		// delay the achievement is earned and the switcher loads the next scene.
 		[Theory]
-		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, "_boss")]
-		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, "_boss")]
-		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, "_boss")]
-		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, "_crowBoss")]
-		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName, string bossField)
+		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear)]
+		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant)]
+		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye)]
+		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado)]
+		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow)]
+		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName)
 		{
 			BossSceneTests.RegisterBossQuest(biome, questName);
 			try
 			{
 				BossScenes.BootIntoSlot();
-				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(scene);
+				BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				Assert.Equal(questName, quest.questName);
-				BossWinController win = (BossWinController)Fields.Get(manager, "_winController");
-				HashSet<string> earned = BossSceneTests.ReadyToWin(manager, SceneName.NFL);
-				win.GetType().GetMethod("Init").Invoke(win, new[] { Fields.Get(manager, bossField) });
+				// The scene's switcher leads to NFL; its win controller names the achievement.
+				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
+				RaceStage.Enable(manager.switcher.config);
+				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
+				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
 
+				BossScenes.PassMarker(3, 5);
+				Assert.False(SaveManager.I.activeSlot.isNewBiome);
 				BossScenes.PassMarker(4, 5);
 				Assert.True(SaveManager.I.activeSlot.isNewBiome);
 				Assert.Equal(QuestState.Completed, quest.state);
@@ -187,28 +192,6 @@ namespace Game.Tests
 			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biome });
 			RaceStage.Enable(container);
 			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
-		}
-
-		/// <summary>
-		/// What the race's start would hand on before the win (it stops at the vehicle loader here): the vehicle, the
-		/// scene's backpack and the UI set up with them; the scene's switcher leads to next, its achievement is "Boss".
-		/// Returns the achievements earned.
-		/// </summary>
-		private static HashSet<string> ReadyToWin(BaseRaceManager manager, SceneName next)
-		{
-			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
-			Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)next);
-			RaceStage.Enable(manager.switcher.config);
-			Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
-			GameObject bag = new GameObject("RaceInventory");
-			bag.SetActive(false);
-			RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
-			RaceInventory inventory = bag.AddComponent<RaceInventory>();
-			RaceStage.Fill(inventory, bag.transform, 0);
-			Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
-			bag.SetActive(true);
-			manager.uiController.Init(vehicle);
-			return (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
 		}
 
 		// An earlier test of the suite leaves its SaveManager alive through the engine's reset, and later tests reuse its
