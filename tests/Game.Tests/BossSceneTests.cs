@@ -1,4 +1,5 @@
-// Boss races: the win of each boss scene as the start builds it, through its *_WinController on BossWinController.
+// Boss races: each boss scene as the start builds it, with the race's whole start: its intro once a session, the RMB
+// intro's photo, and its win through its *_WinController on BossWinController.
 using System;
 using System.Collections.Generic;
 using Quests;
@@ -113,8 +114,10 @@ namespace Game.Tests
 			return BossScenes.Load<BaseRaceManager>(scene);
 		}
 
-		/// <summary>What the boss scene's file holds beyond the start's table: the vehicle prefab's seats named for the two
-		/// players, its container enabled once its list is read, and the scene's backpack.</summary>
+		/// <summary>What the boss scene's file holds beyond what the start's table can write (values, nested assets enabled
+		/// once read, children): the vehicle prefab's seats named for the two players, its container and effects enabled,
+		/// its stormshield's holder, the scene's backpack, the main input zone's name, the boss's own parts, and the master
+		/// menu's leave-race button.</summary>
 		private static void Complete(BaseRaceManager manager)
 		{
 			object loader = Fields.Get(manager, "_vehicleLoader");
