@@ -1,0 +1,208 @@
+// Boss races: each boss scene as the start builds it, with the race's whole start: its intro once a session, the RMB
+// intro's photo, and its win through its *_WinController on BossWinController.
+using System;
+using System.Collections.Generic;
+using Quests;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	[Collection("Engine")]
+	public class BossSceneTests : SaveFolderTest
+	{
+		// Each boss scene, loaded with the whole race start, reads its biome's intro flag and clears it as the intro plays
+		// (the intro shows once a session), and keeps the obstacles off and the race UI hidden while it does.
+		[Theory]
+		[InlineData(SceneName.GFB, "gf", "boss")]
+		[InlineData(SceneName.KCB, "kc", "boss")]
+		[InlineData(SceneName.RMB, "rm", "boss")]
+		[InlineData(SceneName.STB, "st", "boss")]
+		[InlineData(SceneName.WFB, "wf", "boss")]
+		[InlineData(SceneName.DDB, "dd", "boss")]
+		public void ABossSceneClearsItsIntroFlagAndPlaysTheIntroWithGameplayOff(SceneName scene, string biome, string part)
+		{
+			BossScenes.BootIntoSlot();
+			object flags = Fields.Get(Fields.Get(SaveManager.I.activeSlot.sessionBiomeData, biome), part);
+			Assert.True((bool)Fields.Get(flags, "intro"));
+
+			BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
+
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+			Assert.Equal(0f, ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha);
+			// Most clear it as the intro starts; the crow's clears it once the boss has shown up.
+			Assert.True(EngineLoop.RunUntil(() => !(bool)Fields.Get(flags, "intro"), 0.1f, 200));
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+		}
+
+		// The eye boss's intro plays its opening dialogue, then goads the player until the eye is first hit (by a salt shot):
+		// that hit ends it, and the boss photo is unlocked in the travel book.
+		[Fact]
+		public void TheRockyMountainBossIntroUnlocksItsPhotoOnceTheEyeIsHit()
+		{
+			BossScenes.BootIntoSlot();
+			RMB_Manager manager = (RMB_Manager)BossSceneTests.LoadWhole(SceneName.RMB);
+			// The opening dialogue starts after 10 s; the goading lines come 8 to 12 s after it.
+			for (int i = 0; i < 120; i++)
+			{
+				EngineLoop.Step(0.1f);
+			}
+			Assert.Equal(TravelBook.ContentState.Locked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
+
+			manager.boss.Hit();
+			EngineLoop.Step(0.1f);
+			EngineLoop.Step(0.1f);
+
+			Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
+		}
+
+		// Each boss scene's win controller, set up by its manager's start with the scene's boss, wins at the last distance
+		// marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after the win's
+		// delay the achievement is earned and the switcher loads the next scene.
+		[Theory]
+		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear)]
+		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant)]
+		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye)]
+		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado)]
+		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow)]
+		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName)
+		{
+			BossSceneTests.RegisterBossQuest(biome, questName);
+			try
+			{
+				BossScenes.BootIntoSlot();
+				BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
+				QuestManager.I.SelectBossQuest();
+				Quest quest = QuestManager.I.mainQuest;
+				Assert.Equal(questName, quest.questName);
+				// The scene's switcher leads to NFL; its win controller names the achievement.
+				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
+				RaceStage.Enable(manager.switcher.config);
+				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
+				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
+
+				BossScenes.PassMarker(3, 5);
+				Assert.False(SaveManager.I.activeSlot.isNewBiome);
+				BossScenes.PassMarker(4, 5);
+				Assert.True(SaveManager.I.activeSlot.isNewBiome);
+				Assert.Equal(QuestState.Completed, quest.state);
+				Assert.True(manager.vehicle.isInvulnerable);
+				Assert.True(EngineLoop.RunUntil(() => earned.Contains("Boss"), BossScenes.kDeltaTime, 400));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 300));
+			}
+			finally
+			{
+				BossSceneTests.Clean();
+			}
+		}
+
+		/// <summary>Loads the boss scene as the start builds it, completed as its scene file is (Complete), so that the race's
+		/// whole start runs.</summary>
+		private static BaseRaceManager LoadWhole(SceneName scene)
+		{
+			Action<Scene> build = EngineLoop.SceneContent;
+			EngineLoop.SceneContent = loaded =>
+			{
+				build(loaded);
+				if (loaded.name == scene.ToString())
+				{
+					BossSceneTests.Complete(Object.FindObjectOfType<BaseRaceManager>());
+				}
+			};
+			return BossScenes.Load<BaseRaceManager>(scene);
+		}
+
+		/// <summary>What the boss scene's file holds beyond what the start's table can write (values, nested assets enabled
+		/// once read, children): the vehicle prefab's seats named for the two players, its container and effects enabled,
+		/// its stormshield's holder, the scene's backpack, the main input zone's name, the boss's own parts, and the master
+		/// menu's leave-race button.</summary>
+		private static void Complete(BaseRaceManager manager)
+		{
+			object loader = Fields.Get(manager, "_vehicleLoader");
+			VehicleContainer container = (VehicleContainer)Fields.Get(loader, "_vehicleContainer");
+			BaseVehicleController vehicle = ((BaseVehicleController[])Fields.Get(Fields.Get(container, "_vehicles"), "_list"))[0];
+			Seat[] seats = (Seat[])Fields.Get(vehicle, "_seats");
+			Fields.Set(seats[1], "_name", PlayerName.Bro);
+			Fields.Set(Fields.Get(vehicle, "_slideAudioController"), "_reporter", Fields.Get(vehicle, "_bodyGroundReporter"));
+			RaceStage.Enable(container);
+			RaceStage.Enable((ScriptableObject)Fields.Get(loader, "_effects"));
+			// The holder of the vehicle's stormshield (the tornado's suction reads the shield).
+			ModificatorHolderContainer holders = ScriptableObject.CreateInstance<ModificatorHolderContainer>();
+			Fields.Set(Fields.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
+			RaceStage.Enable(holders);
+			Fields.Set(vehicle.GetComponentInChildren<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
+			GameObject bag = new GameObject("RaceInventory");
+			bag.SetActive(false);
+			InventoryModificatorSlotsController slots = RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
+			InventoryModificatorSlot[] slotList = new InventoryModificatorSlot[3];
+			for (int i = 0; i < slotList.Length; i++)
+			{
+				slotList[i] = RaceStage.Child<InventoryModificatorSlot>(slots.transform, "Slot" + i);
+				Fields.Set(slotList[i], "_button", slotList[i].gameObject.AddComponent<UnityEngine.UI.Button>());
+				UIBacklightButton backlight = RaceStage.Child<UIBacklightButton>(slotList[i].transform, "Backlight");
+				Fields.Set(backlight, "_raycastGraphic", backlight.gameObject.AddComponent<UnityEngine.UI.Image>());
+				Fields.Set(slotList[i], "_backlight", backlight);
+			}
+			Fields.Set(slots, "_slots", slotList);
+			Fields.Set(slots, "_points", Array.ConvertAll(slotList, slot => slot.gameObject.AddComponent<RectTransform>()));
+			RaceInventory inventory = bag.AddComponent<RaceInventory>();
+			Fields.Set(inventory, "_tabs", new InventoryTabBase[] { RaceStage.Child<InventoryToolTab>(bag.transform, "Tools") });
+			Animator body = RaceStage.Child<Animator>(bag.transform, "Body");
+			body.runtimeAnimatorController = new RuntimeAnimatorController();
+			((List<StateMachineBehaviour>)Fields.Get(body.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<InventoryCloseStateEnterAnimatorBehaviour>());
+			Fields.Set(inventory, "_inventoryAnimator", body);
+			RaceStage.Fill(inventory, bag.transform, 0);
+			Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
+			bag.SetActive(true);
+			// The race's main input zone beside its zone manager, named so.
+			Fields.Set(((Component)Fields.Get(manager, "_zoneManager")).GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
+			if (manager is RMB_Manager)
+			{
+				// The material the eye's beam sets on the vehicle.
+				Fields.Set(Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_beamController"), "_vehicleMaterialController"), "_material", new Material((Shader)null));
+			}
+			if (manager is KCB_Manager)
+			{
+				// The points of the giant's crawling tongue, under their root in its prefab.
+				Transform points = (Transform)Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_crawlTongue"), "_animatedPointsRoot");
+				new GameObject("Point0").transform.SetParent(points, false);
+				new GameObject("Point1").transform.SetParent(points, false);
+			}
+			// The master menu's in-game table, with the leave-race button a boss race shows (the start's menu has none).
+			GameObject table = new GameObject("IngameTable");
+			table.SetActive(false);
+			Fields.Set(table.AddComponent<MasterMenuInternal.IngameTable>(), "_leaveRaceButton", table.AddComponent<MasterMenuInternal.LeaveButtonExposed>());
+			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", table.GetComponent<MasterMenuInternal.IngameTable>());
+		}
+
+		// The Resources folder's quest presets: the biome's boss quest.
+		private static void RegisterBossQuest(BiomeName biomeName, QuestName questName)
+		{
+			QuestPreset boss = ScriptableObject.CreateInstance<QuestPreset>();
+			RaceStage.Fill(boss, null, 0);
+			Fields.Set(boss, "_questName", (QuestNameStableEnum)questName);
+			Fields.Set(boss, "_type", QuestType.Boss);
+			Fields.Set(boss, "_state", QuestState.Unlocked);
+			Fields.Set(boss, "_biomeName", (BiomeNameStableEnum)biomeName);
+			QuestPresetContainer.BiomeQuestPreset biome = new QuestPresetContainer.BiomeQuestPreset();
+			Fields.Set(biome, "_biomeName", (BiomeNameStableEnum)biomeName);
+			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
+			Fields.Set(list, "_list", new[] { boss });
+			Fields.Set(biome, "_quests", list);
+			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
+			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biome });
+			RaceStage.Enable(container);
+			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
+		}
+
+		// An earlier test of the suite leaves its SaveManager alive through the engine's reset, and later tests reuse its
+		// slot 1: the slot a win marked is emptied for them, and the quest presets go.
+		private static void Clean()
+		{
+			SaveManager.I.ClearSlot(1);
+			Resources.Register("ScriptableObjects/QuestPresetContainer", null);
+		}
+	}
+}
