@@ -116,8 +116,7 @@ namespace Game.Tests
 
 		/// <summary>What the boss scene's file holds beyond what the start's table can write (values, nested assets enabled
 		/// once read, children): the vehicle prefab's seats named for the two players, its container and effects enabled,
-		/// its stormshield's holder, the scene's backpack, the main input zone's name, the boss's own parts, and the master
-		/// menu's leave-race button.</summary>
+		/// its stormshield's holder, the scene's backpack, the main input zone's name, and the boss's own parts.</summary>
 		private static void Complete(BaseRaceManager manager)
 		{
 			object loader = Fields.Get(manager, "_vehicleLoader");
@@ -170,11 +169,6 @@ namespace Game.Tests
 				new GameObject("Point0").transform.SetParent(points, false);
 				new GameObject("Point1").transform.SetParent(points, false);
 			}
-			// The master menu's in-game table, with the leave-race button a boss race shows (the start's menu has none).
-			GameObject table = new GameObject("IngameTable");
-			table.SetActive(false);
-			Fields.Set(table.AddComponent<MasterMenuInternal.IngameTable>(), "_leaveRaceButton", table.AddComponent<MasterMenuInternal.LeaveButtonExposed>());
-			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", table.GetComponent<MasterMenuInternal.IngameTable>());
 		}
 
 		// The Resources folder's quest presets: the biome's boss quest.
