@@ -63,6 +63,22 @@ namespace Game.Tests
 			return collider;
 		}
 
+		/// <summary>A surface asset as an obstacle's prefab holds it: a flat slope down, the middle and a flat slope up.</summary>
+		private static void Ground(Component obstacle)
+		{
+			CompositeSurfaceGenerator ground = ScriptableObject.CreateInstance<CompositeSurfaceGenerator>();
+			Fields.Set(ground, "_begin", null);
+			Fields.Set(ground, "_endProto", null);
+			foreach (string slope in new[] { "_beginSlope", "_endSlopeProto" })
+			{
+				PredefinedSegmentGenerator flat = ScriptableObject.CreateInstance<PredefinedSegmentGenerator>();
+				RaceGateTests.Flat(flat);
+				Fields.Set(ground, slope, flat);
+			}
+			Fields.Set(ground, "_middleProto", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
+			Fields.Set(obstacle, "_segmentGeneratorProto", ground);
+		}
+
 		/// <summary>A damager touching the vehicle body: the body's trigger reports it to the damage handler, the damager hears the body.</summary>
 		private void Hit(Component damager)
 		{
@@ -108,6 +124,57 @@ namespace Game.Tests
 			Assert.True(trigger.enabled);
 			Assert.Equal(340f, damager.transform.eulerAngles.z, 2);
 			Assert.Equal(UsualObstaclePassState.Success, tree.passState);
+		}
+
+		// A bridge 4 long (sagging 1, bars 1 long) hangs 5 bars. The vehicle body entering its fall zone turns the zone off and,
+		// unless the vehicle is invulnerable, the bars fall one by one (a body made dynamic each bar delay), tearing their ropes;
+		// 2 s after the last one the bars go back to their pool. Respawned, the bridge hangs whole again.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ABridgeFallsBarByBarUnderAVulnerableVehicle(bool invulnerable)
+		{
+			BridgeObstacle prefab = RaceStage.Prefab<BridgeObstacle>("Bridge");
+			Ground(prefab);
+			BridgeObstaclePreset preset = (BridgeObstaclePreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_lengthRange", new FloatRange(4f, 4f));
+			Fields.Set(preset, "_xPosStep", 1f);
+			Fields.Set(preset, "_sagging", 1f);
+			Fields.Set(preset, "_barSize", 1f);
+			Fields.Set(preset, "_barFallDelay", 0.1f);
+			Fields.Set(preset, "_ropeFactor", 0.5f);
+			Fields.Set(preset, "_ropeBarFillFactor", 0.5f);
+			Fields.Set(preset, "_barPrefab", RaceStage.Prefab<Obstacles.BridgeInternal.BridgeBar>("Bar"));
+			Fields.Set(preset, "_ropePrefab", RaceStage.Prefab<Obstacles.BridgeInternal.BridgeRope>("Rope"));
+			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			BridgeObstacle bridge = Spawn<BridgeObstacle>(pool);
+			Obstacles.BridgeInternal.BridgeBar[] bars = ((System.Collections.Generic.List<Obstacles.BridgeInternal.BridgeBar>)Fields.Get(bridge, "_bars")).ToArray();
+			Func<int> fallen = () => bars.Count(bar => bar.surfaceBody.bodyType == RigidbodyType2D.Dynamic);
+			SplineLineRenderer[] ropes = ((Transform)Fields.Get(bridge, "_ropeRoot")).GetComponentsInChildren<SplineLineRenderer>(true);
+			Obstacles.BridgeInternal.BridgeVehicleTrigger trigger = (Obstacles.BridgeInternal.BridgeVehicleTrigger)Fields.Get(bridge, "_vehicleTrigger");
+			Assert.Equal(5, bars.Length);
+			Assert.Equal(0, fallen());
+			Assert.Equal(2, ropes.Count(rope => rope.gameObject.activeInHierarchy));
+			Assert.True(trigger.state);
+
+			this.vehicle.isInvulnerable = invulnerable;
+			RaceStage.Send(trigger, "OnTriggerEnter2D", this.bodyCollider);
+			Assert.False(trigger.state);
+			Assert.Equal(invulnerable ? 0 : 1, fallen());
+			EngineLoop.Run(15, RaceStage.kDeltaTime);
+			Assert.Equal(invulnerable ? 0 : 3, fallen());
+			EngineLoop.Run(30, RaceStage.kDeltaTime);
+			Assert.Equal(invulnerable ? 0 : 5, fallen());
+			Assert.Equal(invulnerable ? 0 : 2, ropes.Count(rope => rope.gameObject.activeInHierarchy && rope.enabled));
+			EngineLoop.Run(125, RaceStage.kDeltaTime);
+			Assert.Equal(invulnerable ? 5 : 0, bars.Count(bar => bar.gameObject.activeSelf));
+
+			bridge.Recycle();
+			Assert.Same(bridge, Spawn<BridgeObstacle>(pool));
+			bars = ((System.Collections.Generic.List<Obstacles.BridgeInternal.BridgeBar>)Fields.Get(bridge, "_bars")).ToArray();
+			Assert.Equal(5, bars.Count(bar => bar.gameObject.activeSelf));
+			Assert.Equal(0, fallen());
+			Assert.True(trigger.state);
 		}
 	}
 }
