@@ -176,5 +176,53 @@ namespace Game.Tests
 			Assert.Equal(0, fallen());
 			Assert.True(trigger.state);
 		}
+
+		// A row of 3 hedgehogs runs from its spawn; the vehicle body reaching the first turns the row's trigger off and stops them
+		// one per hop delay. One hedgehog hitting the body: a damage point, every hedgehog of the row disarmed, the pass failed.
+		// The vehicle's crash sets them running again after the run start delay. Respawned, the row runs armed again.
+		[Fact]
+		public void HedgehogsStopOneByOneForTheVehicleHitItOnceAndRunAgainAfterItsCrash()
+		{
+			HedgehogsObstacle prefab = RaceStage.Prefab<HedgehogsObstacle>("Hedgehogs");
+			Collider(Fields.Get(prefab, "_trigger") as Component, "_trigger");
+			Obstacles.HedgehogsInternal.HedgehogDamager hedgehog = RaceStage.Prefab<Obstacles.HedgehogsInternal.HedgehogDamager>("Hedgehog");
+			Collider(hedgehog, "_collider", "Damager");
+			Collider(Fields.Get(hedgehog, "_vehicleTrigger") as Component, "_trigger");
+			Fields.Set(prefab, "_prefab", hedgehog);
+			HedgehogsObstaclePreset preset = (HedgehogsObstaclePreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_countRange", new IntRange(3, 3));
+			Fields.Set(preset, "_hopDelay", 0.1f);
+			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			HedgehogsObstacle row = Spawn<HedgehogsObstacle>(pool);
+			Func<Obstacles.HedgehogsInternal.HedgehogDamager[]> hedgehogs = () => ((Transform)Fields.Get(row, "_hedgehogsRoot"))
+				.GetComponentsInChildren<Obstacles.HedgehogsInternal.HedgehogDamager>(true).Where(h => h.gameObject.activeSelf).OrderBy(h => h.transform.position.x).ToArray();
+			Func<bool[]> running = () => hedgehogs().Select(h => h.isRunning).ToArray();
+			Component trigger = (Component)Fields.Get(row, "_trigger");
+			Assert.Equal(new[] { true, true, true }, running());
+
+			RaceStage.Send(trigger, "OnTriggerEnter2D", this.bodyCollider);
+			Assert.False(((Collider2D)Fields.Get(trigger, "_trigger")).enabled);
+			Assert.Equal(new[] { false, true, true }, running());
+			EngineLoop.Run(7, RaceStage.kDeltaTime);
+			Assert.Equal(new[] { false, false, true }, running());
+			EngineLoop.Run(7, RaceStage.kDeltaTime);
+			Assert.Equal(new[] { false, false, false }, running());
+
+			this.Hit(hedgehogs()[1]);
+			Assert.Equal(1, this.vehicle.damage);
+			Assert.All(hedgehogs(), h => Assert.False(h.GetComponent<Collider2D>().enabled));
+			Assert.Equal(UsualObstaclePassState.Failure, row.passState);
+
+			RaceStage.Send(this.vehicle, "AnimEvent_Crash");
+			EngineLoop.Run(30, RaceStage.kDeltaTime);
+			Assert.Equal(new[] { false, false, false }, running());
+			Assert.True(EngineLoop.RunUntil(() => running().All(r => r), RaceStage.kDeltaTime, 120));
+
+			row.Recycle();
+			Assert.Same(row, Spawn<HedgehogsObstacle>(pool));
+			Assert.Equal(new[] { true, true, true }, running());
+			Assert.All(hedgehogs(), h => Assert.True(h.GetComponent<Collider2D>().enabled));
+			Assert.Equal(UsualObstaclePassState.Success, row.passState);
+		}
 	}
 }
