@@ -224,5 +224,49 @@ namespace Game.Tests
 			Assert.All(hedgehogs(), h => Assert.True(h.GetComponent<Collider2D>().enabled));
 			Assert.Equal(UsualObstaclePassState.Success, row.passState);
 		}
+
+		// A row of 3 rolling stones shakes the camera near the vehicle by the share of stones still whole: the goat in a stone's
+		// trigger makes it break itself (its damager off, the shake weaker); a stone hitting the vehicle body: a damage point,
+		// the row disarmed, the pass failed. The vehicle's crash turns the stones' triggers off and fades the shake out.
+		[Fact]
+		public void RollingStonesShakeByTheStonesLeftHitTheVehicleOnceAndCalmAfterItsCrash()
+		{
+			RollingStonesObstacle prefab = RaceStage.Prefab<RollingStonesObstacle>("RollingStones");
+			Obstacles.RollingStonesInternal.RollingStoneDamager stone = RaceStage.Prefab<Obstacles.RollingStonesInternal.RollingStoneDamager>("Stone");
+			Collider(stone, "_collider", "Damager");
+			Collider(Fields.Get(stone, "_vehicleTrigger") as Component, "_trigger");
+			Fields.Set(prefab, "_prefab", stone);
+			RollingStonesObstaclePreset preset = (RollingStonesObstaclePreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_countRange", new IntRange(3, 3));
+			Fields.Set(preset, "_sizeRange", new FloatRange(1f, 1f));
+			Fields.Set(preset, "_shakeMinDistance", 100f);
+			Fields.Set(preset, "_shakeForceCurve", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+			RollingStonesObstacle row = Spawn<RollingStonesObstacle>(Pool(prefab));
+			Obstacles.RollingStonesInternal.RollingStoneDamager[] stones = ((Transform)Fields.Get(row, "_stonesRoot"))
+				.GetComponentsInChildren<Obstacles.RollingStonesInternal.RollingStoneDamager>(true).Where(h => h.gameObject.activeSelf).ToArray();
+			Func<Obstacles.RollingStonesInternal.RollingStoneDamager, Component> trigger = s => (Component)Fields.Get(s, "_vehicleTrigger");
+			WunderCameraExtra.WunderCameraShakeFloater floater = (WunderCameraExtra.WunderCameraShakeFloater)Fields.Get(row, "_floater");
+			Assert.Equal(3, stones.Length);
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			Assert.Equal(1f, floater.factor, 3);
+
+			RaceStage.Send(trigger(stones[0]), "OnTriggerEnter2D", new GameObject("Goat") { tag = "Goat" }.AddComponent<BoxCollider2D>());
+			Assert.False(stones[0].GetComponent<Collider2D>().enabled);
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			Assert.Equal(2f / 3f, floater.factor, 3);
+			Assert.Equal(UsualObstaclePassState.Success, row.passState);
+
+			this.Hit(stones[2]);
+			Assert.Equal(1, this.vehicle.damage);
+			Assert.All(stones, s => Assert.False(s.GetComponent<Collider2D>().enabled));
+			Assert.Equal(UsualObstaclePassState.Failure, row.passState);
+
+			RaceStage.Send(this.vehicle, "AnimEvent_Crash");
+			Assert.All(stones, s => Assert.False(((Collider2D)Fields.Get(trigger(s), "_trigger")).enabled));
+			EngineLoop.Run(150, RaceStage.kDeltaTime);
+			Assert.InRange(floater.factor, 0.1f, 0.5f);
+			EngineLoop.Run(160, RaceStage.kDeltaTime);
+			Assert.Equal(0f, floater.factor);
+		}
 	}
 }
