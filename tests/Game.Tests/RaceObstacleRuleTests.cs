@@ -268,5 +268,69 @@ namespace Game.Tests
 			EngineLoop.Run(160, RaceStage.kDeltaTime);
 			Assert.Equal(0f, floater.factor);
 		}
+
+		// The preset picks the beetle's way at each spawn. A flying one, met by the vehicle body, swaps its ground damager for the
+		// flying and hero ones and rises by its fly offset; its hero damager hitting the body: a damage point, the beetle bursts
+		// (body gone, damagers off), the pass failed. Respawned as a chasing one: the vehicle turns its pass trigger off, its
+		// chase trigger sends it along its chase offset and, at the end, it reports its pass itself; a bumper bursts it harmlessly.
+		[Fact]
+		public void ADesertBeetleFliesOrChasesByItsPresetAndBurstsOnAHit()
+		{
+			DesertBeetleObstacle prefab = RaceStage.Prefab<DesertBeetleObstacle>("Beetle");
+			foreach (string trigger in new[] { "_vehicleTrigger", "_chaseTrigger" })
+			{
+				Collider(Fields.Get(prefab, trigger) as Component, "_trigger");
+			}
+			Collider(prefab, "_chasingDamager", "Damager");
+			Collider(prefab, "_flyingDamager");
+			Collider(Fields.Get(prefab, "_heroDamager") as Component, "_trigger", "Damager");
+			DesertBeetleObstaclePreset preset = (DesertBeetleObstaclePreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_chaseVsRiseRatio", 1f);
+			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			DesertBeetleObstacle beetle = Spawn<DesertBeetleObstacle>(pool);
+			Collider2D chasing = (Collider2D)Fields.Get(beetle, "_chasingDamager");
+			Collider2D flying = (Collider2D)Fields.Get(beetle, "_flyingDamager");
+			Collider2D hero = ((Component)Fields.Get(beetle, "_heroDamager")).GetComponent<Collider2D>();
+			GameObject body = (GameObject)Fields.Get(beetle, "_body");
+			Component vehicleTrigger = (Component)Fields.Get(beetle, "_vehicleTrigger");
+			Assert.Equal(UsualObstacleType.FlyingBeetle, beetle.type);
+
+			RaceStage.Send(vehicleTrigger, "OnTriggerEnter2D", this.bodyCollider);
+			Assert.Equal(new[] { false, true, true }, new[] { chasing.enabled, flying.enabled, hero.enabled });
+			// Risen by the fly offset (3 s), then swinging on.
+			EngineLoop.Run(190, RaceStage.kDeltaTime);
+			Assert.InRange(beetle.transform.position.y, 0.355f, 0.4f);
+			this.Hit(hero.GetComponent<DesertBeetleHeroDamager>());
+			Assert.Equal(1, this.vehicle.damage);
+			Assert.False(body.activeSelf);
+			Assert.Equal(new[] { false, false, false }, new[] { chasing.enabled, flying.enabled, hero.enabled });
+			Assert.Equal(UsualObstaclePassState.Failure, beetle.passState);
+
+			beetle.Recycle();
+			Fields.Set(preset, "_chaseVsRiseRatio", 0f);
+			Assert.Same(beetle, Spawn<DesertBeetleObstacle>(pool));
+			Assert.Equal(UsualObstacleType.ChasingBeetle, beetle.type);
+			Assert.True(body.activeSelf && chasing.enabled);
+			RaceStage.Send(vehicleTrigger, "OnTriggerEnter2D", this.bodyCollider);
+			Assert.False(((BaseObstaclePassTrigger)Fields.Get(beetle, "_passTrigger")).state);
+			System.Collections.Generic.List<IObstacle> passed = new System.Collections.Generic.List<IObstacle>();
+			BaseObstaclePassInformer.onPass += passed.Add;
+			try
+			{
+				RaceStage.Send((Component)Fields.Get(beetle, "_chaseTrigger"), "OnTriggerEnter2D", this.bodyCollider);
+				EngineLoop.Run(150, RaceStage.kDeltaTime);
+				Assert.Empty(passed);
+				Assert.True(EngineLoop.RunUntil(() => passed.Count > 0, RaceStage.kDeltaTime, 60));
+				Assert.Equal(new IObstacle[] { beetle }, passed);
+				Assert.Equal(0.36f, beetle.transform.position.y, 2);
+			}
+			finally
+			{
+				BaseObstaclePassInformer.onPass -= passed.Add;
+			}
+			RaceStage.Send(beetle, "OnTriggerEnter2D", new GameObject("Bumper") { tag = "Bumper" }.AddComponent<BoxCollider2D>());
+			Assert.False(body.activeSelf || chasing.enabled);
+			Assert.Equal(UsualObstaclePassState.Success, beetle.passState);
+		}
 	}
 }
