@@ -332,5 +332,73 @@ namespace Game.Tests
 			Assert.False(body.activeSelf || chasing.enabled);
 			Assert.Equal(UsualObstaclePassState.Success, beetle.passState);
 		}
+
+		// The vehicle body waking the big goat (its animator's Awake, Jump Start and Jump Finish events sent as the clips would):
+		// it jumps its jump width ahead, then runs ahead of a vehicle still behind it (then rams it from the front), or rams a
+		// vehicle already past it from behind (then runs away), at speeds between the vehicle's normal (1.8) and booster (3.2)
+		// speeds; the Turn clip's event starts the next phase. Its trigger hitting the body: a damage point, the trigger off, the
+		// salto, the pass failed and reported. Back in the pool it stands where it was, harmless.
+		[Theory]
+		[InlineData(false, 1.94f, -2.5f)]
+		[InlineData(true, 3.2f, -1.8f)]
+		public void TheBigGoatJumpsAheadAndRunsOrRamsByWhereTheVehicleIs(bool vehiclePast, float speed, float nextSpeed)
+		{
+			Race.Obstacles.BigGoatObstacle prefab = RaceStage.Prefab<Race.Obstacles.BigGoatObstacle>("BigGoat");
+			Collider(Fields.Get(prefab, "_trigger") as Component, "_trigger");
+			Race.Obstacles.BigGoatController controller = (Race.Obstacles.BigGoatController)Fields.Get(prefab, "_movableController");
+			Collider(Fields.Get(controller, "_vehicleTrigger") as Component, "_trigger", "Damager");
+			BigGoatObstaclePreset preset = (BigGoatObstaclePreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_normalVsDelayedRatio", 0f);
+			object attack = Fields.Get(preset, "_normalAttack");
+			Fields.Set(attack, "runAheadDurationRange", new FloatRange(1f, 1f));
+			Fields.Set(attack, "ramBackDuration", 1f);
+			Fields.Set(attack, "runAwaySpeed", 0f);
+			Fields.Set(preset, "_normalAttack", attack);
+			RaceStage.Enable(preset);
+			Fields.Set(controller, "_preset", preset);
+			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			Race.Obstacles.BigGoatObstacle goat = Spawn<Race.Obstacles.BigGoatObstacle>(pool);
+			controller = (Race.Obstacles.BigGoatController)Fields.Get(goat, "_movableController");
+			Rigidbody2D goatBody = (Rigidbody2D)Fields.Get(controller, "_body");
+			Component trigger = (Component)Fields.Get(controller, "_vehicleTrigger");
+			Assert.False(trigger.GetComponent<Collider2D>().enabled);
+
+			RaceStage.Send((Component)Fields.Get(goat, "_trigger"), "OnTriggerEnter2D", this.bodyCollider);
+			RaceStage.Send(controller, "AnimEvent_Awake");
+			RaceStage.Send(controller, "AnimEvent_JumpStart");
+			EngineLoop.Run(70, RaceStage.kDeltaTime);
+			Assert.Equal(12f, controller.transform.position.x, 3);
+			this.vehicle.transform.position = new Vector3(vehiclePast ? 100f : 0f, 0f, 0f);
+			RaceStage.Send(controller, "AnimEvent_JumpFinish");
+			Assert.True(trigger.GetComponent<Collider2D>().enabled);
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			Assert.True(goatBody.simulated);
+			Assert.Equal(speed, goatBody.velocity.x, 3);
+			Assert.True(EngineLoop.RunUntil(() => !goatBody.simulated, RaceStage.kDeltaTime, 70));
+			RaceStage.Send(controller, "Attack");
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			Assert.Equal(nextSpeed, goatBody.velocity.x, 3);
+
+			System.Collections.Generic.List<BaseUsualObstacle> passed = new System.Collections.Generic.List<BaseUsualObstacle>();
+			UsualObstaclePassInformer.onPass += passed.Add;
+			try
+			{
+				this.Hit(trigger);
+			}
+			finally
+			{
+				UsualObstaclePassInformer.onPass -= passed.Add;
+			}
+			Assert.Equal(1, this.vehicle.damage);
+			Assert.False(trigger.GetComponent<Collider2D>().enabled);
+			Assert.True(goatBody.freezeRotation);
+			Assert.Equal(UsualObstaclePassState.Failure, goat.passState);
+			Assert.Equal(new BaseUsualObstacle[] { goat }, passed);
+
+			goat.Recycle();
+			Assert.Same(goat.transform, controller.transform.parent);
+			Assert.Equal(Vector3.zero, controller.transform.localPosition);
+			Assert.False(goatBody.simulated || goatBody.freezeRotation);
+		}
 	}
 }
