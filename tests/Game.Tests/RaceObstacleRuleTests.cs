@@ -400,5 +400,51 @@ namespace Game.Tests
 			Assert.Equal(Vector3.zero, controller.transform.localPosition);
 			Assert.False(goatBody.simulated || goatBody.freezeRotation);
 		}
+
+		// The stalactites' own rules short of their fall (each falls to the ground a raycast finds): the placeholders of the
+		// prefab are replaced by the preset's stalactite in their spots; the preset's ahead/behind ratio arms one of the two
+		// vehicle triggers per spawn; one stalactite hitting the vehicle body: a damage point, all of them disarmed, the pass
+		// failed. Respawned, they hang armed again.
+		[Theory]
+		[InlineData(0f, true)]
+		[InlineData(1f, false)]
+		public void StalactitesTakeTheirPlaceholdersSpotsArmATriggerByThePresetAndHitTheVehicleOnce(float behindRatio, bool ahead)
+		{
+			StalactitesObstacle prefab = RaceStage.Prefab<StalactitesObstacle>("Stalactites");
+			Ground(prefab);
+			foreach (string trigger in new[] { "_aheadTrigger", "_behindTrigger" })
+			{
+				Collider(Fields.Get(prefab, trigger) as Component, "_trigger");
+			}
+			((Component)Fields.Get(prefab, "_passTrigger")).transform.localPosition = new Vector3(6f, 0f, 0f);
+			foreach (float x in new[] { 3f, 1f, 2f })
+			{
+				RaceStage.Child<Obstacles.StalactitesInternal.StalactitePlaceholder>(prefab.transform, "Placeholder").transform.localPosition = new Vector3(x, 4f, 0f);
+			}
+			Obstacles.StalactitesInternal.Stalactite stalactite = RaceStage.Prefab<Obstacles.StalactitesInternal.Stalactite>("Stalactite");
+			Collider(stalactite, "_collider", "Damager");
+			StalactitesPreset preset = (StalactitesPreset)Fields.Get(prefab, "_preset");
+			Fields.Set(preset, "_stalactitePrefabs", new[] { stalactite });
+			Fields.Set(preset, "_aheadBehindRatio", behindRatio);
+			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			StalactitesObstacle obstacle = Spawn<StalactitesObstacle>(pool);
+			EngineLoop.Step(RaceStage.kDeltaTime);
+			Assert.Empty(obstacle.GetComponentsInChildren<Obstacles.StalactitesInternal.StalactitePlaceholder>(true));
+			Obstacles.StalactitesInternal.Stalactite[] stalactites = obstacle.GetComponentsInChildren<Obstacles.StalactitesInternal.Stalactite>(true);
+			Assert.Equal(new[] { 11f, 12f, 13f }, stalactites.Select(s => s.transform.position.x).OrderBy(x => x));
+			Assert.All(stalactites, s => Assert.True(s.GetComponent<Collider2D>().enabled));
+			Assert.Equal(ahead, ((Obstacles.StalactitesInternal.StalactiteVehicleTrigger)Fields.Get(obstacle, "_aheadTrigger")).state);
+			Assert.Equal(!ahead, ((Obstacles.StalactitesInternal.StalactiteVehicleTrigger)Fields.Get(obstacle, "_behindTrigger")).state);
+
+			this.Hit(stalactites[1]);
+			Assert.Equal(1, this.vehicle.damage);
+			Assert.All(stalactites, s => Assert.False(s.GetComponent<Collider2D>().enabled));
+			Assert.Equal(UsualObstaclePassState.Failure, obstacle.passState);
+
+			obstacle.Recycle();
+			Assert.Same(obstacle, Spawn<StalactitesObstacle>(pool));
+			Assert.All(stalactites, s => Assert.True(s.GetComponent<Collider2D>().enabled));
+			Assert.Equal(UsualObstaclePassState.Success, obstacle.passState);
+		}
 	}
 }
