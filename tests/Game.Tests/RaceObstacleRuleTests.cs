@@ -92,7 +92,7 @@ namespace Game.Tests
 		public void ATreeFallsOnceOnTheVehicleAndHitsItOnce()
 		{
 			TreefallObstacle prefab = RaceStage.Prefab<TreefallObstacle>("Treefall");
-			Collider2D trigger = Collider(prefab, "_trigger");
+			Collider(prefab, "_trigger");
 			Obstacles.TreefallInternal.TreefallDamager damager = (Obstacles.TreefallInternal.TreefallDamager)Fields.Get(prefab, "_damager");
 			Collider(damager, "_collider", "Damager");
 			TreefallPreset preset = (TreefallPreset)Fields.Get(prefab, "_preset");
@@ -103,6 +103,7 @@ namespace Game.Tests
 			TreefallObstacle tree = Spawn<TreefallObstacle>(pool);
 			damager = (Obstacles.TreefallInternal.TreefallDamager)Fields.Get(tree, "_damager");
 			Collider2D hitter = damager.GetComponent<Collider2D>();
+			Collider2D trigger = (Collider2D)Fields.Get(tree, "_trigger");
 			Assert.False(hitter.enabled);
 			Assert.Equal(340f, damager.transform.eulerAngles.z, 2);
 
