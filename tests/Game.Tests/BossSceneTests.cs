@@ -22,6 +22,7 @@ namespace Game.Tests
 		[InlineData(SceneName.STB, "st", "boss")]
 		[InlineData(SceneName.WFB, "wf", "boss")]
 		[InlineData(SceneName.DDB, "dd", "boss")]
+		[InlineData(SceneName.ALDAREX, "fb", "fight")]
 		public void ABossSceneClearsItsIntroFlagAndPlaysTheIntroWithGameplayOff(SceneName scene, string biome, string part)
 		{
 			BossScenes.BootIntoSlot();
@@ -62,12 +63,13 @@ namespace Game.Tests
 		// marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after the win's
 		// delay the achievement is earned and the switcher loads the next scene.
 		[Theory]
-		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear)]
-		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant)]
-		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye)]
-		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado)]
-		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow)]
-		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName)
+		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.NFL)]
+		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.NFL)]
+		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.NFL)]
+		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, SceneName.NFL)]
+		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, SceneName.NFL)]
+		[InlineData(SceneName.ALDAREX, BiomeName.Final, QuestName.FB_Crow, SceneName.Outro)]
+		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName, SceneName next)
 		{
 			BossSceneTests.RegisterBossQuest(biome, questName);
 			try
@@ -77,8 +79,8 @@ namespace Game.Tests
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				Assert.Equal(questName, quest.questName);
-				// The scene's switcher leads to NFL; its win controller names the achievement.
-				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
+				// The scene's switcher leads on (the final crow's to the outro); its win controller names the achievement.
+				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)next);
 				RaceStage.Enable(manager.switcher.config);
 				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
 				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
@@ -90,7 +92,7 @@ namespace Game.Tests
 				Assert.Equal(QuestState.Completed, quest.state);
 				Assert.True(manager.vehicle.isInvulnerable);
 				Assert.True(EngineLoop.RunUntil(() => earned.Contains("Boss"), BossScenes.kDeltaTime, 400));
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 300));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 300));
 			}
 			finally
 			{
@@ -116,7 +118,7 @@ namespace Game.Tests
 
 		/// <summary>What the boss scene's file holds beyond what the start's table can write (values, nested assets enabled
 		/// once read, children): the vehicle prefab's seats named for the two players, its container and effects enabled,
-		/// its stormshield's holder, the scene's backpack, the main input zone's name, and the boss's own parts.</summary>
+		/// its stormshield's holder, the scene's backpack, the main input zone's name, and the boss's own parts (materials, points).</summary>
 		private static void Complete(BaseRaceManager manager)
 		{
 			object loader = Fields.Get(manager, "_vehicleLoader");
@@ -161,6 +163,11 @@ namespace Game.Tests
 			{
 				// The material the eye's beam sets on the vehicle.
 				Fields.Set(Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_beamController"), "_vehicleMaterialController"), "_material", new Material((Shader)null));
+			}
+			if (manager is ALDAREX_Manager)
+			{
+				// The sky material the crow's intro brightens (and puts back when the scene goes).
+				Fields.Set(Fields.Get(manager, "_introStage"), "_skyMaterial", new Material((Shader)null));
 			}
 			if (manager is KCB_Manager)
 			{
