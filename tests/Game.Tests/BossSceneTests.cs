@@ -1,5 +1,5 @@
 // Boss races: each boss scene as the start builds it, with the race's whole start: its intro once a session, the RMB
-// intro's photo, and its win through its *_WinController on BossWinController.
+// intro's photo, and its win through its *_WinController on BossWinController (the Dead Desert's through its clash).
 using System;
 using System.Collections.Generic;
 using Quests;
@@ -100,6 +100,40 @@ namespace Game.Tests
 			}
 		}
 
+		// The Dead Desert boss wins through its clash: the last marker turns the running clash into the final push onto the
+		// mountain, which ends in the final flash, and only then is the slot saved, the quest completed and, after the win's
+		// delay, the next scene loaded through the win's own switcher config.
+		[Fact]
+		public void PassingTheLastMarkerOfTheDeadDesertBossEndsItsClashInTheFinalFlashAndMovesOn()
+		{
+			BossSceneTests.RegisterBossQuest(BiomeName.DustyDesert, QuestName.DD_TitansClash);
+			try
+			{
+				BossScenes.BootIntoSlot();
+				BaseRaceManager manager = BossSceneTests.LoadWhole(SceneName.DDB);
+				QuestManager.I.SelectBossQuest();
+				Quest quest = QuestManager.I.mainQuest;
+				DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Fields.Get(manager, "_clash");
+				DDB.IAttack flash = (DDB.IAttack)Fields.Get(clash, "_flashController");
+				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
+				RaceStage.Enable((ScriptableObject)Fields.Get(Fields.Get(manager, "_winController"), "_switcherConfig"));
+				// The intro: the crow rises from beneath, then the beams clash.
+				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, BossScenes.kDeltaTime, 60 * 20));
+
+				BossScenes.PassMarker(4, 5);
+				Assert.False(SaveManager.I.activeSlot.isNewBiome);
+				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.isNewBiome, BossScenes.kDeltaTime, 60 * 5));
+				Assert.True(flash.isRunning);
+				Assert.Equal(QuestState.Completed, quest.state);
+				Assert.True(manager.vehicle.isInvulnerable);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 60 * 12));
+			}
+			finally
+			{
+				BossSceneTests.Clean();
+			}
+		}
+
 		/// <summary>Loads the boss scene as the start builds it, completed as its scene file is (Complete), so that the race's
 		/// whole start runs.</summary>
 		private static BaseRaceManager LoadWhole(SceneName scene)
@@ -118,7 +152,7 @@ namespace Game.Tests
 
 		/// <summary>What the boss scene's file holds beyond what the start's table can write (values, nested assets enabled
 		/// once read, children): the vehicle prefab's seats named for the two players, its container and effects enabled,
-		/// its stormshield's holder, the scene's backpack, the main input zone's name, and the boss's own parts (materials, points).</summary>
+		/// its stormshield's holder, the scene's backpack, the main input zone's name, and the boss's own parts (materials, points, the DDB crow's flight points apart).</summary>
 		private static void Complete(BaseRaceManager manager)
 		{
 			object loader = Fields.Get(manager, "_vehicleLoader");
@@ -168,6 +202,17 @@ namespace Game.Tests
 			{
 				// The sky material the crow's intro brightens (and puts back when the scene goes).
 				Fields.Set(Fields.Get(manager, "_introStage"), "_skyMaterial", new Material((Shader)null));
+			}
+			if (manager is DDB.DDB_Manager)
+			{
+				// The crow's flight points, apart as in the scene: it rises from beneath to its start point, flies between the
+				// left and right points, and away to the end point.
+				object crow = Fields.Get(manager, "_crow");
+				((Component)crow).transform.localPosition = new Vector3(0f, -2f, 0f);
+				((Transform)Fields.Get(crow, "_startPoint")).localPosition = Vector3.zero;
+				((Transform[])Fields.Get(crow, "_leftPoints"))[0].localPosition = new Vector3(-2f, 1f, 0f);
+				((Transform[])Fields.Get(crow, "_rightPoints"))[0].localPosition = new Vector3(2f, 1f, 0f);
+				((Transform)Fields.Get(crow, "_endPoint")).localPosition = new Vector3(6f, 6f, 0f);
 			}
 			if (manager is KCB_Manager)
 			{
