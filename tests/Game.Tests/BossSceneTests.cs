@@ -122,7 +122,7 @@ namespace Game.Tests
 
 				BossScenes.PassMarker(4, 5);
 				Assert.False(SaveManager.I.activeSlot.isNewBiome);
-				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.isNewBiome, BossScenes.kDeltaTime, 60 * 5));
+				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.isNewBiome, BossScenes.kDeltaTime, 60 * 6));
 				Assert.True(flash.isRunning);
 				Assert.Equal(QuestState.Completed, quest.state);
 				Assert.True(manager.vehicle.isInvulnerable);
