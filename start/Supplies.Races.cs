@@ -1,4 +1,7 @@
 // The Resources and scene fields of the usual race scenes, in the table syntax of Supplies.cs.
+using System;
+using System.Linq;
+
 namespace Start
 {
 	public static partial class Supplies
@@ -7,19 +10,112 @@ namespace Start
 		{
 		};
 
+		// A car prefab's fields (under the path of the cars in the vehicle container).
+		private static readonly string[] kVehicleFields =
+		{
+			"._config",
+			"._audioPreset",
+			"._engineStartSource",
+			"._engineLoopSource",
+			"._highSuspensionSource",
+			"._lowSuspensionSource",
+			"._slideSource",
+			"._damageAudioPlayer:RandomAudioClipPlayer._source",
+			"._forcePoint",
+			"._bubblePoint",
+			"._trailerPoint",
+			"._bodyTrigger",
+			"._specialTriggerHolder",
+			"._animator",
+			"._bodyRigidbody",
+			"._crashCollider:BoxCollider2D",
+			"._sidecar:WheelSidecarController._animator",
+			"._sidecar._rigidBody",
+			"._sidecar._collider:BoxCollider2D",
+			"._sidecar._joint",
+			"._sidecar._mount",
+			"._sidecar._seatRigidBody",
+			"._modificatorController",
+			"._hornController._audio",
+			"._hornController._vehicleCanvasTransform",
+			"._hornController._ring",
+			"._seats[2]._placeholder",
+			"._seats[2]._rigidbody",
+			"._seats[2]._joint",
+			"._backWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
+			"._frontWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
+			"._rideParticlesPlaceholder",
+			"._bodyGroundReporter",
+			"._backWheelGroundReporter",
+			"._frontWheelGroundReporter",
+			"._backWheelTrigger:BoxCollider2D",
+			"._frontWheelTrigger:BoxCollider2D",
+			"._backSurfaceProbe",
+			"._frontSurfaceProbe",
+			"._backSpring",
+			"._frontSpring",
+			"._slideAudioController._audio",
+		};
+
+		// A rider prefab's fields (under the path of the rider's field in the riders' container).
+		private static readonly string[] kRiderFields =
+		{
+			"._crashControllerObject+Rigidbody2D+BoxCollider2D",
+			"._animator",
+			"._speaker",
+			"._rigidBody",
+			"._collider:BoxCollider2D",
+			"._flyoutConfig",
+			"._slideAudio",
+			"._poseController",
+			"._snowface",
+		};
+
+		// A rider's speech bubble prefab, hidden until it is shown.
+		private static readonly string[] kBubbleFields =
+		{
+			"._speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
+			"._speechBubble._canvasGroup",
+			"._speechBubble._localizableTarget",
+			"._positioner=._speechBubble._positioner",
+			"._positioner._frame",
+			"._positioner._bubbleTransform",
+			"._positioner.gameObject.SetActive#False",
+		};
+
 		// The fields of BaseUsualRaceManager that every usual race scene sets (read before kRaceScenes: same file, textual
-		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes. What the table
-		// has no form for is not here: assets whose OnEnable reads the prefabs they hold (the vehicle, effects and rider
-		// containers), the backpack (a scene object no manager field reaches), plain values (the switcher's landing, the
-		// race zone's name), the camera's tag and effector list.
-		private static readonly string[] kUsualRaceFields =
+		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes. The cars the
+		// slot may drive are prefabs of the loader's vehicle container; the backpack is a child of the root canvas.
+		private static readonly string[] kUsualRaceFields = Supplies.All(new[]
 		{
 			"_zoneManager:RaceZoneManager+RaceMainZone",
+			"/_zoneManager:RaceMainZone._name#RaceMain",
 			"_rootCanvasGroup",
+			"/RaceInventory:RaceInventory@_rootCanvasGroup",
+			"/RaceInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
+			"/RaceInventory._bagAnimator",
+			"/RaceInventory._bagBacklight._button+Image",
+			"/RaceInventory._closeBodyBacklights[1]._button+Image",
+			"/RaceInventory._note._text",
+			"/RaceInventory._note._firstLine",
+			"/RaceInventory._note._secondLine",
+			"/RaceInventory._eclipse",
+			"/RaceInventory._tabs:InventoryToolTab[1]._canvasGroup",
+			"/Slots:InventoryModificatorSlotsController@/RaceInventory",
+			"/Slots._container",
+			"/Slots._poolRoot",
+			"/Slots._zeroPoint",
+			"/Slots._bag",
+			"/Slots._shakePreset",
+			"/Slots._points[3]",
+			"/Slots._slots[3]+RectTransform._button",
+			"/Slots._slots[3]._backlight._button+Image",
 			"_camera",
 			"_camera._follower",
+			"_camera._lateEffectors.0=_camera._follower",
 			"_camera._anchors",
 			"_camera._slave+Camera",
+			"_camera._slave.tag#MainCamera",
 			"_camera._guide",
 			"_camera._encloser",
 			"_cameraParallax",
@@ -37,7 +133,17 @@ namespace Start
 			"_worldBuilder._mushroomGenerator:DummyMushroomGenerator",
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
 			"_vehicleLoader:UsualVehicleLoader._follower=_camera._follower",
-			"_vehicleLoader._driverLoader",
+			"_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[2]",
+			"_vehicleLoader._effects._defaultGroup._groundBrakeParticles",
+			"_vehicleLoader._effects._defaultGroup._groundJumpParticles",
+			"_vehicleLoader._effects._defaultGroup._groundRideParticles",
+			"_vehicleLoader._driverLoader._slideParticlesPrefab",
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animationController",
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._walk",
+			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._stepsPlayer:RandomAudioClipPlayer._source",
+			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._walkAwayController._animator.runtimeAnimatorController.behaviours.0:BroStandUpReadyStateMachineBehaviour",
+			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._walkAwayController._walkManager",
+			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._gumPoint",
 			"_vehicleLoader._coopHandler",
 			"_failController",
 			"_switcher._config:RaceSceneSwitcherConfig._eclipsePreset",
@@ -53,28 +159,63 @@ namespace Start
 			"_overlayCanvas",
 			"_modificatorStash:UsualModificatorStash",
 			"_modificatorGenerator:UsualModificatorGenerator._stash=_modificatorStash",
-		};
+		},
+			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.kVehicleFields),
+			new[]
+			{
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Handicraft",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._carName#Ghost",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._seats.1._name#Bro",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.0",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.0._bodyGroundReporter",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
+			},
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.kRiderFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.kRiderFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.kBubbleFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.kBubbleFields));
+
+		// The entries with the path of an object put before each of their paths (those begun with a dot).
+		private static string[] Under(string prefix, string[] fields)
+		{
+			return Array.ConvertAll(fields, f => prefix + f.Replace("=.", "=" + prefix + "."));
+		}
+
+		private static string[] All(params string[][] lists)
+		{
+			return lists.SelectMany(list => list).ToArray();
+		}
 
 		private static readonly Supply[] kRaceScenes =
 		{
 			new Supply(null, typeof(NFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger")),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
 			new Supply(null, typeof(WFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#WFL",
 				"_worldBuilder._surfacePathGenerator._master:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash")),
 			new Supply(null, typeof(GFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger")),
 			new Supply(null, typeof(STR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger")),
 			new Supply(null, typeof(RMR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger")),
 			new Supply(null, typeof(KCR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#KCL",
 				"_eventGateTrigger")),
-			new Supply(null, typeof(DDR_Manager), Supplies.kUsualRaceFields),
-			new Supply(null, typeof(SWR_Manager), Supplies.kUsualRaceFields),
+			new Supply(null, typeof(DDR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#DDL")),
+			new Supply(null, typeof(SWR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_switcher._currentBiomeScene#SWL")),
 		};
 	}
 }

@@ -1,6 +1,5 @@
 // Usual races loaded from the program's start: the race manager's whole start, the drive, and the way back to the landing.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -27,124 +26,6 @@ namespace Game.Tests
 			Resources.ClearRegistry();
 		}
 
-		/// <summary>
-		/// What a race scene file holds that the start's table has no form for: assets whose OnEnable reads prefabs
-		/// (vehicle, effects and rider containers), the backpack (a scene object no manager field reaches), plain values
-		/// (the landing, the zone's name), the camera's tag and its effector list.
-		/// </summary>
-		private static void GiveTheRaceItsAssets()
-		{
-			Action<Scene> build = EngineLoop.SceneContent;
-			EngineLoop.SceneContent = scene =>
-			{
-				build(scene);
-				foreach (GameObject root in scene.GetRootGameObjects())
-				{
-					foreach (BaseRaceManager race in root.GetComponentsInChildren<BaseRaceManager>(true))
-					{
-						Backpack(race.rootCanvasGroup.transform);
-						// The values the table has no form for: the biome's landing the race goes back to, the race zone's
-						// name; the switcher's config is enabled once its fields are read.
-						Fields.Set(race.switcher, "_currentBiomeScene", (SceneNameStableEnum)(SceneName)Enum.Parse(typeof(SceneName), scene.name.Substring(0, 2) + "L"));
-						Fields.Set(race.zoneManager.GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
-						RaceStage.Enable(race.switcher.config);
-						// The scene's camera holds its follower among its effectors.
-						race.camera.AddEffector(race.camera.follower);
-					}
-					// The scene's camera is the one Camera.main finds.
-					foreach (WunderCamera camera in root.GetComponentsInChildren<WunderCamera>(true))
-					{
-						((Component)Fields.Get(camera, "_slave")).tag = "MainCamera";
-					}
-					foreach (BaseVehicleLoader loader in root.GetComponentsInChildren<BaseVehicleLoader>(true))
-					{
-						VehicleContainer vehicles = ScriptableObject.CreateInstance<VehicleContainer>();
-						Fields.Set(Fields.Get(vehicles, "_vehicles"), "_list", new BaseVehicleController[] { Vehicle(CarManager.I.carName) });
-						RaceStage.Enable(vehicles);
-						Fields.Set(loader, "_vehicleContainer", vehicles);
-						VehicleEffectsContainer effects = ScriptableObject.CreateInstance<VehicleEffectsContainer>();
-						VehicleEffectsGroup group = ScriptableObject.CreateInstance<VehicleEffectsGroup>();
-						foreach (string particles in new[] { "_groundBrakeParticles", "_groundJumpParticles", "_groundRideParticles" })
-						{
-							Fields.Set(group, particles, EngineLoop.CreatePrefab(particles));
-						}
-						Fields.Set(effects, "_defaultGroup", group);
-						RaceStage.Enable(effects);
-						Fields.Set(loader, "_effects", effects);
-						DriverContainer riders = ScriptableObject.CreateInstance<DriverContainer>();
-						Fields.Set(riders, "_chuDriverPrefab", Rider<ChuDriverController>("Chu", "_animationController", "_walk"));
-						BroDriverController bro = Rider<BroDriverController>("Bro", "_stepsPlayer:RandomAudioClipPlayer._source", "_walkAwayController._animator", "_walkAwayController._walkManager", "_gumPoint");
-						States<Race.BroStandUpReadyStateMachineBehaviour>((Animator)Fields.Get(Fields.Get(bro, "_walkAwayController"), "_animator"));
-						Fields.Set(riders, "_broDriverPrefab", bro);
-						Fields.Set(riders, "_chuSpeechBubbleHolderPrefab", Bubble("ChuBubble"));
-						Fields.Set(riders, "_broSpeechBubbleHolderPrefab", Bubble("BroBubble"));
-						DriverLoader drivers = (DriverLoader)Fields.Get(loader, "_driverLoader");
-						Fields.Set(drivers, "_drivers", riders);
-						Fields.Set(drivers, "_slideParticlesPrefab", EngineLoop.CreatePrefab("SlideParticles"));
-					}
-				}
-			};
-		}
-
-		// The race's backpack: a body with its close state and a tool tab, the power-up slots in the bag.
-		private static void Backpack(Transform parent)
-		{
-			GameObject gameObject = new GameObject("RaceInventory");
-			gameObject.SetActive(false);
-			gameObject.transform.SetParent(parent, false);
-			RaceInventory inventory = gameObject.AddComponent<RaceInventory>();
-			Fill(inventory, gameObject.transform,
-				"_inventoryAnimator", "_bagAnimator", "_bagBacklight._button+Image", "_closeBodyBacklights[1]._button+Image",
-				"_note._text", "_note._firstLine", "_note._secondLine", "_eclipse", "_tabs:InventoryToolTab[1]._canvasGroup");
-			GameObject bag = new GameObject("Slots");
-			bag.transform.SetParent(gameObject.transform, false);
-			InventoryModificatorSlotsController slots = bag.AddComponent<InventoryModificatorSlotsController>();
-			Fill(slots, bag.transform, "_container", "_poolRoot", "_zeroPoint", "_bag", "_shakePreset", "_points[3]");
-			InventoryModificatorSlot[] bagSlots = new InventoryModificatorSlot[3];
-			for (int i = 0; i < bagSlots.Length; i++)
-			{
-				GameObject slot = new GameObject("Slot" + i, typeof(RectTransform));
-				slot.transform.SetParent(bag.transform, false);
-				Fill(bagSlots[i] = slot.AddComponent<InventoryModificatorSlot>(), slot.transform, "_button", "_backlight._button+Image");
-			}
-			Fields.Set(slots, "_slots", bagSlots);
-			States<InventoryCloseStateEnterAnimatorBehaviour>((Animator)Fields.Get(inventory, "_inventoryAnimator"));
-			gameObject.SetActive(true);
-		}
-
-		/// <summary>The animator's controller holding a state of the behaviour T.</summary>
-		private static void States<T>(Animator animator) where T : StateMachineBehaviour
-		{
-			animator.runtimeAnimatorController = new RuntimeAnimatorController();
-			((List<StateMachineBehaviour>)typeof(RuntimeAnimatorController).GetField("behaviours", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(animator.runtimeAnimatorController))
-				.Add(ScriptableObject.CreateInstance<T>());
-		}
-
-		// The car the slot drives; its brake particles' placeholders are off until the wheels brake.
-		private static BaseVehicleController Vehicle(CarName carName)
-		{
-			WheelVehicleController vehicle = RaceVehicleTests.VehiclePrefab(carName);
-			foreach (string placeholder in new[] { "_backWheelBrakeParticlesPlaceholder", "_frontWheelBrakeParticlesPlaceholder" })
-			{
-				((Transform)Fields.Get(vehicle, placeholder)).gameObject.SetActive(false);
-			}
-			return vehicle;
-		}
-
-		// A rider's speech bubble, in the start's table syntax; hidden until it is shown.
-		private static FlectiveSpeechBubbleHolder Bubble(string name)
-		{
-			FlectiveSpeechBubbleHolder holder = Prefab<FlectiveSpeechBubbleHolder>(name,
-				"_speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
-				"_speechBubble._canvasGroup",
-				"_speechBubble._localizableTarget",
-				"_positioner=_speechBubble._positioner",
-				"_positioner._frame",
-				"_positioner._bubbleTransform");
-			holder.positioner.gameObject.SetActive(false);
-			return holder;
-		}
-
 		/// <summary>A prefab holding T, its fields filled as the start fills a scene's (table syntax of start/Supplies.cs).</summary>
 		private static T Prefab<T>(string name, params string[] fields) where T : Component
 		{
@@ -158,12 +39,6 @@ namespace Game.Tests
 		{
 			typeof(Start.Supplies).GetMethod("Deserialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, 0 });
 			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, host, fields });
-		}
-
-		private static T Rider<T>(string name, params string[] own) where T : BaseDriverController
-		{
-			return Prefab<T>(name, new[] { "_crashControllerObject+Rigidbody2D+BoxCollider2D", "_animator", "_speaker", "_rigidBody",
-				"_collider:BoxCollider2D", "_flyoutConfig", "_slideAudio", "_poseController", "_snowface" }.Concat(own).ToArray());
 		}
 
 		/// <summary>A game in slot 1 (a card colour the menu prefab holds), the start booted.</summary>
@@ -182,7 +57,6 @@ namespace Game.Tests
 				Console.SetIn(stdin);
 			}
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-			GiveTheRaceItsAssets();
 		}
 
 		/// <summary>Loads the race through the game's scene switch and runs its first two seconds; returns the faults logged.</summary>
