@@ -264,9 +264,10 @@ namespace Start
 			return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(lists, list => list));
 		}
 
+		// The paths under a prefix; a reference "=.x" is to x under the same prefix.
 		private static string[] Under(string prefix, params string[] paths)
 		{
-			return System.Array.ConvertAll(paths, path => prefix + path);
+			return System.Array.ConvertAll(paths, path => prefix + path.Replace("=.", "=" + prefix + "."));
 		}
 
 		private static string[] With(string[] common, params string[] own)
