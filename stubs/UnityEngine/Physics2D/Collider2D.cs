@@ -1,4 +1,5 @@
-// Stand-in for the engine's 2D colliders: shapes, flags and world bounds computed from the transform; no contacts are found.
+// Stand-in for the engine's 2D colliders: shapes, flags and world bounds computed from the transform; a ray meets the shape
+// (Physics2D.Raycast); no contacts are found.
 namespace UnityEngine
 {
 	public class Collider2D : Behaviour
@@ -42,6 +43,60 @@ namespace UnityEngine
 			min = this.offset;
 			max = this.offset;
 		}
+
+		// Where a ray (unit direction) first meets the world shape within distance; from inside a closed shape, at once.
+		internal virtual bool Raycast(Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
+		{
+			hitDistance = 0f;
+			normal = Vector2.zero;
+			return false;
+		}
+
+		// The same against a path of local points (closed: a polygon) placed by the transform.
+		internal bool RaycastPath(Vector2[] localPoints, bool closed, Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
+		{
+			Vector2[] points = new Vector2[localPoints.Length];
+			for (int i = 0; i < points.Length; i++)
+			{
+				points[i] = this.transform.TransformPoint(this.offset + localPoints[i]);
+			}
+			hitDistance = float.PositiveInfinity;
+			normal = -direction;
+			bool inside = false;
+			for (int i = 0, count = closed ? points.Length : points.Length - 1; i < count; i++)
+			{
+				Vector2 a = points[i];
+				Vector2 b = points[(i + 1) % points.Length];
+				if ((a.y > origin.y) != (b.y > origin.y) && origin.x < a.x + (origin.y - a.y) / (b.y - a.y) * (b.x - a.x))
+				{
+					inside = !inside;
+				}
+				Vector2 edge = b - a;
+				Vector2 w = a - origin;
+				float denominator = direction.x * edge.y - direction.y * edge.x;
+				if (Mathf.Abs(denominator) < 1e-7f)
+				{
+					continue;
+				}
+				float t = (w.x * edge.y - w.y * edge.x) / denominator;
+				float s = (w.x * direction.y - w.y * direction.x) / denominator;
+				if (t >= 0f && t <= distance && s >= 0f && s <= 1f && t < hitDistance)
+				{
+					hitDistance = t;
+					normal = new Vector2(-edge.y, edge.x).normalized;
+					if (Vector2.Dot(normal, direction) > 0f)
+					{
+						normal = -normal;
+					}
+				}
+			}
+			if (closed && inside)
+			{
+				hitDistance = 0f;
+				normal = -direction;
+			}
+			return hitDistance <= distance;
+		}
 	}
 
 	public sealed class BoxCollider2D : Collider2D
@@ -52,6 +107,13 @@ namespace UnityEngine
 		{
 			min = this.offset - this.size * 0.5f;
 			max = this.offset + this.size * 0.5f;
+		}
+
+		internal override bool Raycast(Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
+		{
+			Vector2 h = this.size * 0.5f;
+			Vector2[] corners = new Vector2[] { new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y) };
+			return this.RaycastPath(corners, true, origin, direction, distance, out hitDistance, out normal);
 		}
 	}
 
@@ -64,6 +126,19 @@ namespace UnityEngine
 			Vector2 r = new Vector2(this.radius, this.radius);
 			min = this.offset - r;
 			max = this.offset + r;
+		}
+
+		internal override bool Raycast(Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
+		{
+			Vector3 scale = this.transform.lossyScale;
+			float radius = this.radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y));
+			Vector2 center = this.transform.TransformPoint(this.offset);
+			Vector2 f = origin - center;
+			float b = Vector2.Dot(f, direction);
+			float c = Vector2.Dot(f, f) - radius * radius;
+			hitDistance = c <= 0f ? 0f : -b - Mathf.Sqrt(Mathf.Max(b * b - c, 0f));
+			normal = c <= 0f ? -direction : (f + direction * hitDistance).normalized;
+			return b * b - c >= 0f && hitDistance >= 0f && hitDistance <= distance;
 		}
 	}
 
@@ -87,6 +162,11 @@ namespace UnityEngine
 				min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
 				max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
 			}
+		}
+
+		internal override bool Raycast(Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
+		{
+			return this.RaycastPath(this.pointsValue, false, origin, direction, distance, out hitDistance, out normal);
 		}
 	}
 

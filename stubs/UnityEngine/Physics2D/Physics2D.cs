@@ -1,4 +1,7 @@
-// Stand-in for the engine's 2D physics queries: no physics world exists, so every query finds nothing.
+// Stand-in for the engine's 2D physics queries: raycasts meet the shapes of the active colliders in the loaded scenes;
+// the other queries (casts of shapes, overlaps) find nothing.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public struct RaycastHit2D
@@ -42,19 +45,55 @@ namespace UnityEngine
 	{
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
+		// Triggers are met as by the engine's default (queriesHitTriggers on).
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
-			return new RaycastHit2D();
+			List<RaycastHit2D> hits = Physics2D.Cast(origin, direction, distance, layerMask, true);
+			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
 		}
 
 		public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance)
 		{
-			return 0;
+			int layerMask = contactFilter.useLayerMask ? contactFilter.layerMask.value : ~0;
+			return Physics2D.Fill(Physics2D.Cast(origin, direction, distance, layerMask, contactFilter.useTriggers), results);
 		}
 
 		public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
 		{
-			return 0;
+			return Physics2D.Fill(Physics2D.Cast(origin, direction, distance, layerMask, true), results);
+		}
+
+		private static int Fill(List<RaycastHit2D> hits, RaycastHit2D[] results)
+		{
+			int count = System.Math.Min(hits.Count, results.Length);
+			hits.CopyTo(0, results, 0, count);
+			return count;
+		}
+
+		// The hits of the enabled colliders on the mask's layers along the ray within distance, nearest first.
+		private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 direction, float distance, int layerMask, bool hitTriggers)
+		{
+			List<RaycastHit2D> hits = new List<RaycastHit2D>();
+			Vector2 unit = direction.normalized;
+			if (unit == Vector2.zero)
+			{
+				return hits;
+			}
+			foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
+			{
+				if (!collider.isActiveAndEnabled || (collider.isTrigger && !hitTriggers) || (layerMask & (1 << collider.gameObject.layer)) == 0)
+				{
+					continue;
+				}
+				float hitDistance;
+				Vector2 normal;
+				if (collider.Raycast(origin, unit, distance, out hitDistance, out normal))
+				{
+					hits.Add(new RaycastHit2D { collider = collider, point = origin + unit * hitDistance, normal = normal, distance = hitDistance });
+				}
+			}
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits;
 		}
 
 		public static int BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance)
