@@ -13,7 +13,6 @@ namespace Game.Tests
 	{
 		public RacePickupPlacementTests()
 		{
-			RacePickupPlacementTests.NameLayers(true);
 			RaceStage.Open();
 		}
 
@@ -21,20 +20,19 @@ namespace Game.Tests
 		{
 			base.Dispose();
 			RaceStage.Close();
-			RacePickupPlacementTests.NameLayers(false);
 		}
 
-		/// <summary>The project's layer settings: the game's user layers from 8 on, in the order of its layer list
-		/// (or unnamed again, as the other tests have them).</summary>
-		internal static void NameLayers(bool named)
+		/// <summary>The project's layer settings, there before any code runs (the game's code reads them into static
+		/// filters): the game's user layers from 8 on, in the order of its layer list.</summary>
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void NameLayers()
 		{
 			int layer = 8;
 			foreach (SmartTagsAndLayers.Layer name in SmartTagsAndLayers.Layers.List)
 			{
-				int index = LayerMask.NameToLayer(name.Name);
-				if (index < 0 || index >= 8)
+				if (LayerMask.NameToLayer(name.Name) < 0)
 				{
-					LayerMask.SetLayerName(layer++, named ? name.Name : null);
+					LayerMask.SetLayerName(layer++, name.Name);
 				}
 			}
 		}
