@@ -63,8 +63,8 @@ namespace Game.Tests
 			RaceStage.Close();
 		}
 
-		// Chuchunya appears off the camera's left edge on the ground the ray meets. A hill trigger under it sends it back
-		// until the hill is passed; a jump trigger under it throws it up once per ground contact.
+		// Chuchunya appears off the camera's left edge on the ground the ray meets. A hill spawned under it (its boss
+		// trigger on) sends it back until the hill is gone; a jump trigger under it throws it up once per ground contact.
 		[Fact]
 		public void ChuchunyaAppearsOnTheGroundRetreatsOverHillsAndJumpsOncePerGroundContact()
 		{
@@ -74,8 +74,12 @@ namespace Game.Tests
 			Fields.Set(manager, "_vehicle", vehicle);
 			EdgeCollider2D ground = RacePickupPlacementTests.Surface<EdgeCollider2D>(SurfaceType.Ground, new Vector3(0f, -1f, 0f), 0f);
 			ground.points = new[] { new Vector2(-50f, 0f), new Vector2(50f, 0f) };
-			BoxCollider2D hill = BossChuchunyaTests.Trigger("Chuchunya_Hill");
-			BoxCollider2D jump = BossChuchunyaTests.Trigger("Chuchunya_Jump");
+			// An NFB hill as its prefab holds it: its boss trigger's collider tagged for the boss, on the raycast-only layer.
+			NFB_HillObstacle hillPrefab = RaceStage.Prefab<NFB_HillObstacle>("Hill", 2);
+			Fields.Set(Fields.Get(hillPrefab, "_bossTrigger"), "_trigger", BossChuchunyaTests.Trigger("Chuchunya_Hill", hillPrefab.transform));
+			Fields.Set(hillPrefab.segmentGenerator, "_path", new[] { new BezierCurve { p1 = new Vector2(1f, 1f), p2 = new Vector2(2f, 0f) } });
+			ComponentPool<BaseObstacle> hills = new ComponentPool<BaseObstacle>(1, hillPrefab, new GameObject("Obstacles").transform);
+			BoxCollider2D jump = BossChuchunyaTests.Trigger("Chuchunya_Jump", null);
 			// Chuchunya as the NFB scene holds it, its triggers awake before it takes them.
 			GameObject root = new GameObject("Chuchunya");
 			root.SetActive(false);
@@ -97,10 +101,11 @@ namespace Game.Tests
 			Assert.Equal(-1f + 0.5f + 0.01f, boss.transform.position.y, 3);
 
 			int count = states.Count;
-			hill.enabled = true;
+			BaseObstacle hill = hills.Pop();
+			hill.OnSpawn(new Vector2(boss.transform.position.x, -1f));
 			EngineLoop.Step(RaceStage.kDeltaTime);
 			Assert.Equal(ChuchunyaController.State.Retreat, states[count]);
-			hill.enabled = false;
+			hill.Recycle();
 			EngineLoop.Step(RaceStage.kDeltaTime);
 			Assert.Equal(ChuchunyaController.State.Normal, states[states.Count - 1]);
 
@@ -119,10 +124,11 @@ namespace Game.Tests
 			Assert.Equal(2.5f, body.velocity.y);
 		}
 
-		// A trigger of the road the boss raycasts for, on the raycast-only layer, under the whole road; off at first.
-		private static BoxCollider2D Trigger(string tag)
+		// A trigger of the road the boss raycasts for, on the raycast-only layer, 100 units wide; off at first.
+		private static BoxCollider2D Trigger(string tag, Transform parent)
 		{
 			GameObject gameObject = new GameObject(tag) { tag = tag, layer = SmartTagsAndLayers.Layers.RaycastOnly.Get };
+			gameObject.transform.SetParent(parent, false);
 			BoxCollider2D trigger = gameObject.AddComponent<BoxCollider2D>();
 			trigger.isTrigger = true;
 			trigger.size = new Vector2(100f, 2f);
