@@ -1,5 +1,5 @@
 // Race pick-up placement tests: the pick-up generator casts down at its moment and sets the pick-up on the first surface
-// it accepts; the race stage's ground gets a collider as the scene's ground holds one.
+// it accepts; the ground and the surfaces over it are colliders tagged and layered as the scene's are.
 using System;
 using DALRITRO.Utilities;
 using Xunit;
@@ -23,7 +23,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The project's layer settings, there before any code runs (the game's code reads them into static
-		/// filters): the game's user layers from 8 on, in the order of its layer list.</summary>
+		/// filters): the game's user layers from 8 on, in the order of its layer list (the settings' own indices are not at hand).</summary>
 		[System.Runtime.CompilerServices.ModuleInitializer]
 		internal static void NameLayers()
 		{
