@@ -28,6 +28,21 @@ namespace Start
 			get { return Program.gameAssembly; }
 		}
 
+		/// <summary>The project's layer settings, there before any of the game's code runs (it reads them into static
+		/// filters): the game's user layers from 8 on, in the order of its layer list (the settings' own indices are not at
+		/// hand).</summary>
+		public static void NameLayers()
+		{
+			int layer = 8;
+			foreach (SmartTagsAndLayers.Layer name in SmartTagsAndLayers.Layers.List)
+			{
+				if (LayerMask.NameToLayer(name.Name) < 0)
+				{
+					LayerMask.SetLayerName(layer++, name.Name);
+				}
+			}
+		}
+
 		public static int Main(string[] args)
 		{
 			int frames = -1;
@@ -43,6 +58,7 @@ namespace Start
 			}
 
 			Program.gameAssembly = typeof(MasterManager).Assembly;
+			Program.NameLayers();
 			EngineLoop.BuildSceneNames = Scenes.BuildSceneNames();
 			EngineLoop.SceneContent = Program.OnSceneContent;
 			Supplies.RegisterResources();

@@ -22,19 +22,11 @@ namespace Game.Tests
 			RaceStage.Close();
 		}
 
-		/// <summary>The project's layer settings, there before any code runs (the game's code reads them into static
-		/// filters): the game's user layers from 8 on, in the order of its layer list (the settings' own indices are not at hand).</summary>
+		/// <summary>The project's layer settings, named by the start, there before any of the game's code runs.</summary>
 		[System.Runtime.CompilerServices.ModuleInitializer]
 		internal static void NameLayers()
 		{
-			int layer = 8;
-			foreach (SmartTagsAndLayers.Layer name in SmartTagsAndLayers.Layers.List)
-			{
-				if (LayerMask.NameToLayer(name.Name) < 0)
-				{
-					LayerMask.SetLayerName(layer++, name.Name);
-				}
-			}
+			Start.Program.NameLayers();
 		}
 
 		/// <summary>A surface of the given type on the Ground layer, its collider placed by its transform.</summary>
