@@ -582,6 +582,84 @@ namespace Game.Tests
 			}
 		}
 
+		// The pink attack: once the animator has left the pink attack's ready state the effects play in a row along the
+		// spawn line; as each effect's animation ends, the generator sets the obstacle its config holds for the effect's type
+		// where the effect was, the pass trigger on the last only. The attack stops after its delay: a miss of the pink
+		// attack unless a failed pass came meanwhile (the rider's body broke a box). The boxes' drop to the ground rests on
+		// a raycast and is not looked at.
+		[Fact]
+		public void TheFinalCrowsSpawnedBoxesStandWhereTheEffectsEndedAndAreAMissOnlyWithoutAFailedPass()
+		{
+			KCR_Manager manager = RaceStage.Scene();
+			BaseVehicleController vehicle = RaceVehicle(manager);
+			manager.worldBuilder.Init();
+			ALDAREX.CrowPinkAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowPinkAttackReadyStateAnimatorBehaviour>();
+			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowSpawningAttack>(ALDAREX.CrowAttackType.Pink, ready);
+			ALDAREX.CrowSpawningAttack spawning = (ALDAREX.CrowSpawningAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
+			// Three spawns a unit apart along a level line.
+			ALDAREX.CrowSpawningAttack.Attack pattern = ALDAREX.CrowSpawningAttack.Attack.Default;
+			pattern.countRange = new IntRange(3, 3);
+			Set(Get(spawning, "_attacks"), "_list", new[] { pattern });
+			Set(spawning, "_spawnStep", 1f);
+			((Transform)Get(spawning, "_spawnPoint")).localPosition = new Vector3(2f, 3f, 0f);
+			((Transform)Get(spawning, "_spawnEndPoint")).localPosition = new Vector3(9f, 3f, 0f);
+			// The box effect in the effects asset; the generator's config for the box (its pass trigger, its collider).
+			ALDAREX.CrowSpawningObstacleEffect effect = RaceStage.Prefab<ALDAREX.CrowSpawningObstacleEffect>("BoxEffect");
+			Set(effect, "_spawningType", new ALDAREX.CrowSpawningObstacleTypeStableEnum { value = ALDAREX.CrowSpawningObstacleType.Box });
+			ScriptableObject effects = (ScriptableObject)Get(spawning, "_effectsContainer");
+			Set(Get(effects, "_effects"), "_list", new[] { effect });
+			RaceStage.Enable(effects);
+			ALDAREX.CrowSpawningRandomBoxObstacle box = RaceStage.Prefab<ALDAREX.CrowSpawningRandomBoxObstacle>("Box");
+			Set(box, "_spawningType", new ALDAREX.CrowSpawningObstacleTypeStableEnum { value = ALDAREX.CrowSpawningObstacleType.Box });
+			ALDAREX.ALDAREX_ObstacleGenerator generator = new GameObject("Obstacles").AddComponent<ALDAREX.ALDAREX_ObstacleGenerator>();
+			ObstacleConfig config = new ObstacleConfig();
+			Set(config, "_obstacle", box);
+			Set(config, "_pathGenerator", manager.worldBuilder.surfacePathGenerator);
+			Set(config, "_parent", generator.transform);
+			Set(config, "_poolSize", 6);
+			ObstacleConfigList configs = new ObstacleConfigList();
+			Set(configs, "_list", new[] { config });
+			Set(generator, "_configsList", configs);
+			generator.Init();
+			Set(crow, "_obstacleGenerator", generator);
+			List<ALDAREX.CrowAttackType> misses = new List<ALDAREX.CrowAttackType>();
+			crow.onMiss += misses.Add;
+			List<BaseObstacle> spawned = new List<BaseObstacle>();
+			generator.onSpawn += spawned.Add;
+			crow.Init(false);
+			Func<ALDAREX.CrowSpawningObstacleEffect[]> playing = ((Transform)Get(spawning, "_spawnRoot")).GetComponentsInChildren<ALDAREX.CrowSpawningObstacleEffect>;
+
+			for (int attack = 0; attack < 2; attack++)
+			{
+				Assert.True(EngineLoop.RunUntil(() => spawning.isRunning, kDeltaTime, 400));
+				EngineLoop.Run(120, kDeltaTime);
+				Assert.Empty(playing());
+				// The animator leaves the pink attack's ready state: the effects play one after another.
+				ready.OnStateExit(crow.animator, default, 0);
+				Assert.True(EngineLoop.RunUntil(() => playing().Length == 3, kDeltaTime, 120));
+				ALDAREX.CrowSpawningObstacleEffect[] played = playing();
+				Array.Sort(played, (a, b) => a.position.x.CompareTo(b.position.x));
+				Assert.Equal(new[] { 2f, 3f, 4f }, Array.ConvertAll(played, e => e.transform.localPosition.x));
+				EngineLoop.Run(120, kDeltaTime);
+				Assert.Equal(3 * attack, spawned.Count);
+				// Each effect's animation ends (its end event): a box where it was.
+				Array.ForEach(played, e => RaceStage.Send(e, "AnimEvent_OnEnd"));
+				EngineLoop.Step(kDeltaTime);
+				BaseObstacle[] boxes = spawned.GetRange(3 * attack, 3).ToArray();
+				Assert.Equal(Array.ConvertAll(played, e => e.position.x), Array.ConvertAll(boxes, b => b.transform.position.x));
+				Assert.Equal(new[] { false, false, true }, Array.ConvertAll(boxes, b => ((BaseObstaclePassTrigger)Get(b, "_passTrigger")).state));
+				if (attack == 1)
+				{
+					// The rider's body breaks the last box, then leaves its pass trigger.
+					RaceStage.Send(boxes[2], "OnTriggerEnter2D", Body(vehicle));
+					GameObject pass = new GameObject("VehiclePassTrigger") { tag = "VehiclePassTrigger" };
+					RaceStage.Send(((BaseObstaclePassTrigger)Get(boxes[2], "_passTrigger")).exit, "OnTriggerExit2D", pass.AddComponent<BoxCollider2D>());
+				}
+				Assert.True(EngineLoop.RunUntil(() => !spawning.isRunning, kDeltaTime, 300));
+				Assert.Equal(new[] { ALDAREX.CrowAttackType.Pink }, misses);
+			}
+		}
+
 		// The final crow as the ALDAREX scene holds it, with one attack of type T (its fields filled) and the eye of its colour;
 		// its animator's controller lists the given state behaviours.
 		private static ALDAREX.ALDAREX_Crow Crow<T>(ALDAREX.CrowAttackType type, params StateMachineBehaviour[] behaviours) where T : ALDAREX.BaseCrowAttack
