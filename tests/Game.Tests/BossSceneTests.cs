@@ -136,7 +136,7 @@ namespace Game.Tests
 
 		/// <summary>Loads the boss scene as the start builds it, completed as its scene file is (Complete), so that the race's
 		/// whole start runs.</summary>
-		private static BaseRaceManager LoadWhole(SceneName scene)
+		internal static BaseRaceManager LoadWhole(SceneName scene)
 		{
 			Action<Scene> build = EngineLoop.SceneContent;
 			EngineLoop.SceneContent = loaded =>

@@ -1,4 +1,5 @@
 // The swamp's boss race (MIVOTRA): the race manager and the trailer the vehicle tows.
+using System.Collections.Generic;
 using MIVOTRA;
 using TravelBook;
 using Xunit;
@@ -6,29 +7,25 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
+	using UnityEngine.SceneManagement;
 
 	[Collection("Engine")]
 	public class EventTrailerTests : SaveFolderTest
 	{
-		// MIVOTRA loaded from the booted start: its manager wakes with the session's intro flag (the race's own start
-		// stops before the vehicle, which is handed to it as its loader would). The trailer hitched as the manager's start
-		// does sits behind the vehicle, its joint on the vehicle's body. The vehicle's propeller used: the trailer's
-		// balloons show and the yeti photo is unlocked; the propeller's time over (takeoff and keep, 4.5 s), they hide.
+		// MIVOTRA loaded with the whole race start (BossSceneTests.LoadWhole): the manager's start hitches the trailer behind
+		// the vehicle, its joint on the vehicle's body at the vehicle's trailer point. The vehicle's propeller used: the
+		// trailer's balloons show and the yeti photo is unlocked; the propeller's time over (takeoff and keep, 4.5 s), they hide.
 		[Fact]
 		public void ThePropellerLiftsTheTrailerOnItsBalloonsUntilItsTimeIsOverAndUnlocksTheYetiPhoto()
 		{
 			BossScenes.BootIntoSlot();
-			MIVOTRA_Manager manager = BossScenes.Load<MIVOTRA_Manager>(SceneName.MIVOTRA);
-			Assert.True(manager.isIntro);
-			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
-			Transform hitch = new GameObject("TrailerPoint").transform;
-			hitch.SetParent(vehicle.transform, false);
-			Fields.Set(vehicle, "_trailerPoint", hitch);
+			MIVOTRA_Manager manager = (MIVOTRA_Manager)BossSceneTests.LoadWhole(SceneName.MIVOTRA);
+			BaseVehicleController vehicle = manager.vehicle;
 			Trailer trailer = (Trailer)Fields.Get(manager, "_trailer");
-			trailer.Init(vehicle);
 			Assert.Equal(vehicle.transform.position + new Vector3(-0.4f, 0.2f, 0f), trailer.transform.position);
 			AnchoredJoint2D joint = ((AnchoredJoint2D[])Fields.Get(trailer, "_connectionJoints"))[0];
 			Assert.Same(vehicle.bodyRigidbody, joint.connectedBody);
+			Assert.Equal((Vector2)vehicle.trailerPoint.localPosition, joint.connectedAnchor);
 			Assert.True(joint.enabled);
 			GameObject[] balloons = System.Array.ConvertAll((MIVOTRA.TrailerInternal.TrailerBalloons[])Fields.Get(trailer, "_balloons"),
 				b => (GameObject)Fields.Get(b, "_view"));
@@ -53,6 +50,61 @@ namespace Game.Tests
 			Assert.All(balloons, view => Assert.True(view.activeSelf));
 			EventScenes.Frames(60);
 			Assert.All(balloons, view => Assert.False(view.activeSelf));
+		}
+
+		// MIVOTRA loaded with the whole race start (BossSceneTests.LoadWhole) reads the swamp boss's intro flag and clears it
+		// as the intro starts (once a session). While the intro plays, the trailer is held in its intro mode and the
+		// generators, the distance markers and the race UI are off; once both intro dialogues are over, they are back on.
+		[Fact]
+		public void TheSwampBossSceneClearsItsIntroFlagAndPlaysTheIntroWithGameplayOff()
+		{
+			BossScenes.BootIntoSlot();
+			SlotBiomeData.SessionBiomeData session = SaveManager.I.activeSlot.sessionBiomeData;
+			Assert.True(session.sw.boss.intro);
+
+			MIVOTRA_Manager manager = (MIVOTRA_Manager)BossSceneTests.LoadWhole(SceneName.MIVOTRA);
+
+			Assert.True(manager.isIntro);
+			Assert.False(session.sw.boss.intro);
+			Trailer trailer = (Trailer)Fields.Get(manager, "_trailer");
+			Behaviour markers = (Behaviour)Fields.Get(manager, "_markerGenerator");
+			Assert.Equal(Trailer.Mode.Intro, trailer.mode);
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled || markers.enabled);
+			Assert.Equal(0f, ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha);
+			Assert.True(EngineLoop.RunUntil(() => manager.worldBuilder.obstacleGenerator.enabled, BossScenes.kDeltaTime, 60 * 20));
+			Assert.True(markers.enabled);
+			Assert.Equal(Trailer.Mode.Usual, trailer.mode);
+		}
+
+		// MIVOTRA's win controller, set up by its manager's start, wins at the last distance marker only: the slot is marked
+		// for a new biome and the vehicle made invulnerable, and after the win's delay the achievement is earned and the
+		// switcher loads the next scene. (The swamp has no boss quest.)
+		[Fact]
+		public void PassingTheLastMarkerOfTheSwampBossSceneSavesAndMovesOn()
+		{
+			try
+			{
+				BossScenes.BootIntoSlot();
+				BaseRaceManager manager = BossSceneTests.LoadWhole(SceneName.MIVOTRA);
+				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
+				RaceStage.Enable(manager.switcher.config);
+				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
+				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
+
+				BossScenes.PassMarker(3, 5);
+				Assert.False(SaveManager.I.activeSlot.isNewBiome);
+				BossScenes.PassMarker(4, 5);
+				Assert.True(SaveManager.I.activeSlot.isNewBiome);
+				Assert.True(manager.vehicle.isInvulnerable);
+				Assert.True(EngineLoop.RunUntil(() => earned.Contains("Boss"), BossScenes.kDeltaTime, 400));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 300));
+			}
+			finally
+			{
+				// Later tests of the suite reuse slot 1 (the SaveManager outlives the engine's reset): the slot the win marked
+				// is emptied.
+				SaveManager.I.ClearSlot(1);
+			}
 		}
 	}
 }
