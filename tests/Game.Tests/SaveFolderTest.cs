@@ -5,7 +5,8 @@ namespace Game.Tests
 {
 	using UnityEngine;
 
-	/// <summary>A fresh GAME_DATA_PATH and an empty engine for each test; both restored after it.</summary>
+	/// <summary>A fresh GAME_DATA_PATH and an empty engine for each test; both restored after it, and the pads a test
+	/// plugged in unplugged.</summary>
 	public abstract class SaveFolderTest : IDisposable
 	{
 		private readonly string previous;
@@ -22,6 +23,10 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			foreach (Rewired.Joystick pad in new System.Collections.Generic.List<Rewired.Joystick>(Rewired.ReInput.controllers.Joysticks))
+			{
+				Rewired.ReInput.controllers.RemoveJoystick(pad);
+			}
 			EngineLoop.Reset();
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", this.previous);
 			Directory.Delete(this.folder, true);
