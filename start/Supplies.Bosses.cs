@@ -63,6 +63,40 @@ namespace Start
 			"_vehicleLoader._coopHandler",
 		};
 
+		// What else every boss race's scene holds for its start (after kBossRaceFields, and in the MIVOTRA entry below: the
+		// race of Supplies.Events.cs keeps an older copy of them). Each entry makes what it steps through with its type, as
+		// the MIVOTRA entry is read before that race's own. The main input zone beside the zone manager, named so; the
+		// backpack, a child of the root canvas (as in kUsualRaceFields of Supplies.Races.cs, copied: partial files' fields
+		// are set in no set order); the vehicle's second seat for the second player, its slide audio on its body's reporter.
+		private static readonly string[] kBossStartFields =
+		{
+			"_zoneManager:RaceZoneManager+RaceMainZone",
+			"/_zoneManager:RaceMainZone._name#RaceMain",
+			"_rootCanvasGroup",
+			"/RaceInventory:RaceInventory@_rootCanvasGroup",
+			"/RaceInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
+			"/RaceInventory._bagAnimator",
+			"/RaceInventory._bagBacklight._button+Image",
+			"/RaceInventory._closeBodyBacklights[1]._button+Image",
+			"/RaceInventory._note._text",
+			"/RaceInventory._note._firstLine",
+			"/RaceInventory._note._secondLine",
+			"/RaceInventory._eclipse",
+			"/RaceInventory._tabs:InventoryToolTab[1]._canvasGroup",
+			"/Slots:InventoryModificatorSlotsController@/RaceInventory",
+			"/Slots._container",
+			"/Slots._poolRoot",
+			"/Slots._zeroPoint",
+			"/Slots._bag",
+			"/Slots._shakePreset",
+			"/Slots._points[3]",
+			"/Slots._slots[3]+RectTransform._button",
+			"/Slots._slots[3]._backlight._button+Image",
+			"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._seats[2]",
+			"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
+			"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.0._bodyGroundReporter",
+		};
+
 		// The loader's vehicle prefab (in its container; the fields its Init reads) and drivers with their speech bubbles.
 		private static readonly string[] kBossRaceFields = Supplies.Join(Supplies.kBossManagerFields,
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1].",
@@ -78,7 +112,9 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab.", "_stepsPlayer:RandomAudioClipPlayer", "_walkAwayController._animator", "_walkAwayController._walkManager+RaceWalkWorker", "_gumPoint"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._", "chuSpeechBubbleHolderPrefab._speechBubble:SimpleTextSpeechBubble",
 				"chuSpeechBubbleHolderPrefab._positioner:SideSpeechBubblePositioner", "broSpeechBubbleHolderPrefab._speechBubble:SimpleTextSpeechBubble",
-				"broSpeechBubbleHolderPrefab._positioner:SideSpeechBubblePositioner"));
+				"broSpeechBubbleHolderPrefab._positioner:SideSpeechBubblePositioner"),
+			Supplies.kBossStartFields);
+
 
 		private static readonly Supply[] kBossScenes =
 		{
@@ -146,6 +182,9 @@ namespace Start
 				"_boss._pierceTongue",
 				"_boss._spankTongue",
 				"_boss._crawlTongue",
+				// The points of the crawling tongue, under their root.
+				"/Point0:Transform@_boss._crawlTongue._animatedPointsRoot",
+				"/Point1:Transform@_boss._crawlTongue._animatedPointsRoot",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
@@ -257,6 +296,7 @@ namespace Start
 				"_boss._attackController._chaser._glitch._cameraGameObject",
 				"_boss._attackController._chaser._glitch._animator",
 				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.kBossStartFields),
 		};
 
 		private static string[] Join(params string[][] lists)

@@ -150,49 +150,18 @@ namespace Game.Tests
 			return BossScenes.Load<BaseRaceManager>(scene);
 		}
 
-		/// <summary>What the boss scene's file holds beyond what the start's table can write (values, nested assets enabled
-		/// once read, children): the vehicle prefab's seats named for the two players, its container and effects enabled,
-		/// its stormshield's holder, the scene's backpack, the main input zone's name, and the boss's own parts (materials, points, the DDB crow's flight points apart).</summary>
+		/// <summary>What the boss scene's file holds beyond what the start's table can write: the holder prefabs of the
+		/// vehicle's stormshield (on the dispatcher beside its modificator controller, which no field names), materials (no
+		/// plain value) and the DDB crow's flight points apart (positions: no table value).</summary>
 		private static void Complete(BaseRaceManager manager)
 		{
-			object loader = Fields.Get(manager, "_vehicleLoader");
-			VehicleContainer container = (VehicleContainer)Fields.Get(loader, "_vehicleContainer");
+			VehicleContainer container = (VehicleContainer)Fields.Get(Fields.Get(manager, "_vehicleLoader"), "_vehicleContainer");
 			BaseVehicleController vehicle = ((BaseVehicleController[])Fields.Get(Fields.Get(container, "_vehicles"), "_list"))[0];
-			Seat[] seats = (Seat[])Fields.Get(vehicle, "_seats");
-			Fields.Set(seats[1], "_name", PlayerName.Bro);
-			Fields.Set(Fields.Get(vehicle, "_slideAudioController"), "_reporter", Fields.Get(vehicle, "_bodyGroundReporter"));
-			RaceStage.Enable(container);
-			RaceStage.Enable((ScriptableObject)Fields.Get(loader, "_effects"));
 			// The holder of the vehicle's stormshield (the tornado's suction reads the shield).
 			ModificatorHolderContainer holders = ScriptableObject.CreateInstance<ModificatorHolderContainer>();
 			Fields.Set(Fields.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
 			RaceStage.Enable(holders);
 			Fields.Set(vehicle.GetComponentInChildren<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
-			GameObject bag = new GameObject("RaceInventory");
-			bag.SetActive(false);
-			InventoryModificatorSlotsController slots = RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
-			InventoryModificatorSlot[] slotList = new InventoryModificatorSlot[3];
-			for (int i = 0; i < slotList.Length; i++)
-			{
-				slotList[i] = RaceStage.Child<InventoryModificatorSlot>(slots.transform, "Slot" + i);
-				Fields.Set(slotList[i], "_button", slotList[i].gameObject.AddComponent<UnityEngine.UI.Button>());
-				UIBacklightButton backlight = RaceStage.Child<UIBacklightButton>(slotList[i].transform, "Backlight");
-				Fields.Set(backlight, "_raycastGraphic", backlight.gameObject.AddComponent<UnityEngine.UI.Image>());
-				Fields.Set(slotList[i], "_backlight", backlight);
-			}
-			Fields.Set(slots, "_slots", slotList);
-			Fields.Set(slots, "_points", Array.ConvertAll(slotList, slot => slot.gameObject.AddComponent<RectTransform>()));
-			RaceInventory inventory = bag.AddComponent<RaceInventory>();
-			Fields.Set(inventory, "_tabs", new InventoryTabBase[] { RaceStage.Child<InventoryToolTab>(bag.transform, "Tools") });
-			Animator body = RaceStage.Child<Animator>(bag.transform, "Body");
-			body.runtimeAnimatorController = new RuntimeAnimatorController();
-			((List<StateMachineBehaviour>)Fields.Get(body.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<InventoryCloseStateEnterAnimatorBehaviour>());
-			Fields.Set(inventory, "_inventoryAnimator", body);
-			RaceStage.Fill(inventory, bag.transform, 0);
-			Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
-			bag.SetActive(true);
-			// The race's main input zone beside its zone manager, named so.
-			Fields.Set(((Component)Fields.Get(manager, "_zoneManager")).GetComponent<RaceMainZone>(), "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
 			if (manager is RMB_Manager)
 			{
 				// The material the eye's beam sets on the vehicle.
@@ -213,13 +182,6 @@ namespace Game.Tests
 				((Transform[])Fields.Get(crow, "_leftPoints"))[0].localPosition = new Vector3(-2f, 1f, 0f);
 				((Transform[])Fields.Get(crow, "_rightPoints"))[0].localPosition = new Vector3(2f, 1f, 0f);
 				((Transform)Fields.Get(crow, "_endPoint")).localPosition = new Vector3(6f, 6f, 0f);
-			}
-			if (manager is KCB_Manager)
-			{
-				// The points of the giant's crawling tongue, under their root in its prefab.
-				Transform points = (Transform)Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_crawlTongue"), "_animatedPointsRoot");
-				new GameObject("Point0").transform.SetParent(points, false);
-				new GameObject("Point1").transform.SetParent(points, false);
 			}
 		}
 
