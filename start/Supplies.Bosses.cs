@@ -63,8 +63,8 @@ namespace Start
 			"_vehicleLoader._coopHandler",
 		};
 
-		// What else every boss race's scene holds for its start (after kBossRaceFields, and in the MIVOTRA entry below: the
-		// race of Supplies.Events.cs keeps an older copy of them). Each entry makes what it steps through with its type, as
+		// What else every boss race's scene holds for its start (at the end of kBossRaceFields, and in the MIVOTRA entry below:
+		// that race's entry in Supplies.Events.cs holds an older copy of kBossRaceFields without them). Each entry makes what it steps through with its type, as
 		// the MIVOTRA entry is read before that race's own. The main input zone beside the zone manager, named so; the
 		// backpack, a child of the root canvas (as in kUsualRaceFields of Supplies.Races.cs, copied: partial files' fields
 		// are set in no set order); the vehicle's second seat for the second player, its slide audio on its body's reporter.
