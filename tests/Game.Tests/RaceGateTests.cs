@@ -308,5 +308,51 @@ namespace Game.Tests
 			QuestManager.I.IncreaseDoneStepsCount(QuestName.WF_Hares, 1);
 			Assert.Equal(aliveAfterQuest, vehicle.keepAlive);
 		}
+
+		// RM: the wall-split decoration comes at its moment where the ray there meets a surface, at the path's height; the RME
+		// gate pauses it while the gate is possible (one main quest short, a main quest on) or required (three done), never
+		// once the challenge is complete.
+		[Theory]
+		[InlineData(1, true, false, true)]
+		[InlineData(2, true, false, false)]
+		[InlineData(2, false, false, true)]
+		[InlineData(3, false, false, false)]
+		[InlineData(3, false, true, true)]
+		public void TheRMEGatePausesTheWallSplitDecorationsPlacedOnTheSurface(int done, bool main, bool complete, bool placed)
+		{
+			SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete = complete;
+			MainQuests(BiomeName.RockyMountains, done, 1, QuestName.RM_Sticks, QuestName.RM_BlackSlime, QuestName.RM_Salt, QuestName.RM_Feathers);
+			if (main)
+			{
+				QuestManager.I.SelectMainQuest(QuestName.RM_Feathers);
+			}
+			RMR_Manager manager = Biome<RMR_Manager>(RaceStage.Scene());
+			Fields.Set(manager, "_eventGateTrigger", RaceStage.Child<RMEGate_Trigger>(manager.transform, "EventGate", 0));
+			WallSplitDecorationGenerator generator = RaceStage.Child<WallSplitDecorationGenerator>(manager.worldBuilder.transform, "WallSplit", 1);
+			foreach (string material in new[] { "_baseCloudMaterial", "_normalCloudMaterial", "_meteoriteCloudMaterial", "_baseTintableMaterial", "_normalTintableMaterial", "_meteoriteTintableMaterial" })
+			{
+				Fields.Set(Fields.Get(generator, "_preset"), material, new Material((Shader)null));
+			}
+			DecorationConfig config = new DecorationConfig();
+			Fields.Set(config, "_decoration", RaceStage.Prefab<ValleyWallSplitDecoration>("ValleyWallSplit"));
+			Fields.Set(Fields.Get(generator, "_configsList"), "_list", new[] { config });
+			Fields.Set(generator, "_firstMomentRange", new FloatRange(5f, 5f));
+			PredefinedPathGenerator path = RaceStage.Child<PredefinedPathGenerator>(manager.worldBuilder.transform, "Path", 1);
+			Fields.Set(Fields.Get(path, "_segmentGenerator"), "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(10f, 5f), p2 = new Vector2(20f, 10f) } });
+			Fields.Set(generator, "_pathGenerator", path);
+
+			RacePickupPlacementTests.Surface<EdgeCollider2D>(SurfaceType.Ground, Vector3.zero, 0f).points = new[] { Vector2.zero, new Vector2(20f, 10f) };
+			EngineLoop.Step(RaceStage.kDeltaTime);
+
+			generator.Init();
+			generator.Tick(6f);
+			ValleyWallSplitDecoration decoration = generator.GetComponentInChildren<ValleyWallSplitDecoration>();
+			Assert.Equal(placed, decoration != null);
+			if (placed)
+			{
+				Assert.Equal(5f, decoration.transform.position.x, 3);
+				Assert.Equal(2.5f, decoration.transform.position.y, 3);
+			}
+		}
 	}
 }
