@@ -38,13 +38,10 @@ namespace Game.Tests
 				build = EngineLoop.SceneContent;
 				EngineLoop.SceneContent = scene =>
 				{
+					build(scene);
 					if (scene.name == "SWE")
 					{
-						slots = Show();
-					}
-					else
-					{
-						build(scene);
+						slots = GiveInventorySlots();
 					}
 				};
 				SceneLoadManager.I.LoadScene(SceneName.SWE);
@@ -100,39 +97,21 @@ namespace Game.Tests
 			return preset;
 		}
 
-		// The scene as the start builds it (its manager's fields from the start's table), with what its file holds beyond
-		// the table before it wakes: the song's clips, a firefly point, the bell as the show's artefact, and the inventory
-		// window with three slots and the item prefabs of both arts.
-		private static SWE_InventoryArtSlot[] Show()
+		// What the scene's inventory window holds beyond the start's table (set once the manager woke, before its Start):
+		// three slots and the item prefabs of both arts.
+		private static SWE_InventoryArtSlot[] GiveInventorySlots()
 		{
-			GameObject root = new GameObject("SWE_Manager");
-			root.SetActive(false);
-			SWE_Manager manager = root.AddComponent<SWE_Manager>();
-			Start.Supplies.SupplyScene(manager);
-			object song = Fields.Get(manager, "_bossanovaSong");
-			foreach (string wrapper in new[] { "_introSourceWrapper", "_loopSourceWrapper", "_outroSourceWrapper" })
-			{
-				((AudioSource)Fields.Get(Fields.Get(song, wrapper), "_audioSource")).clip = (AudioClip)Activator.CreateInstance(typeof(AudioClip), true);
-			}
-			Transform points = ((Component)Fields.Get(Fields.Get(manager, "_fireFliesManager"), "_scenePositionsHelper")).transform;
-			new GameObject("Point").transform.SetParent(points, false);
-			Fields.Set(manager.artefacts, "_artefacts", new SWE_Artefact[] { (SWE_Artefact)Fields.Get(manager, "_bell") });
-			GameObject window = new GameObject("Inventory");
-			window.transform.SetParent(root.transform, false);
+			SWE_Inventory inventory = SWE_Manager.I.GetComponentInChildren<SWE_Inventory>(true);
 			SWE_InventoryArtSlot[] slots = new SWE_InventoryArtSlot[3];
 			for (int i = 0; i < slots.Length; i++)
 			{
-				slots[i] = RaceStage.Child<SWE_InventoryArtSlot>(window.transform, "Slot" + i);
+				slots[i] = RaceStage.Child<SWE_InventoryArtSlot>(inventory.transform, "Slot" + i);
 				UIBacklightSimple backlight = slots[i].gameObject.AddComponent<UIBacklightSimple>();
 				RaceStage.Fill(backlight, slots[i].transform, 0);
 				Fields.Set(slots[i], "_backlight", backlight);
 			}
-			InventoryArtSlotItem[] items = { Item(ArtName.Bell), Item(ArtName.Meteorite) };
-			SWE_Inventory inventory = window.AddComponent<SWE_Inventory>();
 			Fields.Set(inventory, "_slots", slots);
-			Fields.Set(inventory, "_itemPrefabs", items);
-			RaceStage.Fill(inventory, window.transform, 0);
-			root.SetActive(true);
+			Fields.Set(inventory, "_itemPrefabs", new[] { Item(ArtName.Bell), Item(ArtName.Meteorite) });
 			return slots;
 		}
 
