@@ -32,13 +32,10 @@ namespace Game.Tests
 				build = EngineLoop.SceneContent;
 				EngineLoop.SceneContent = scene =>
 				{
+					build(scene);
 					if (scene.name == "STE")
 					{
-						BuildTemple();
-					}
-					else
-					{
-						build(scene);
+						GiveSceneItsPrefabs(STRE_Manager.I);
 					}
 				};
 				SceneLoadManager.I.LoadScene(SceneName.STE);
@@ -119,20 +116,9 @@ namespace Game.Tests
 			throw new InvalidOperationException("no such tile");
 		}
 
-		// The scene as the start builds it (Scenes.Build: the manager inactive, its fields from the start's table), with what
-		// the scene file holds beyond the table before it wakes: the maze's tile prefabs and sprite sets, Frank's sprite, the
-		// camera's follower effector, and the stone head's tips (three ranges each way, one dialogue each).
-		private static void BuildTemple()
-		{
-			GameObject root = new GameObject("STRE_Manager");
-			root.SetActive(false);
-			STRE_Manager manager = root.AddComponent<STRE_Manager>();
-			Start.Supplies.SupplyScene(manager);
-			GiveSceneItsAssets(manager);
-			root.SetActive(true);
-		}
-
-		private static void GiveSceneItsAssets(STRE_Manager manager)
+		// What the scene file holds beyond the start's table (set once the manager woke, before its start builds the maze):
+		// the maze's tile, sun ray, dark void and floor button prefabs (prefabs the table cannot make for a scene object's fields).
+		private static void GiveSceneItsPrefabs(STRE_Manager manager)
 		{
 			STRE_MazeController maze = (STRE_MazeController)EventScenes.Get(manager, "_mazeController");
 			EventScenes.Set(maze, "wallPrefab", Tile("Wall", typeof(STRE_WallTileHelper), "wall", "ceil"));
@@ -157,26 +143,6 @@ namespace Game.Tests
 			EventScenes.Set(lines, "_containersArray", new DialogueContainer[] { Container<DialogueContainer>() });
 			EventScenes.Set(mazeTrigger, "_dialogues", lines);
 			EventScenes.Set(maze, "floorTriggerPrefab", trigger);
-
-			STRE_TileCollection tiles = maze.GetComponent<STRE_TileCollection>();
-			tiles.ceils = Sprites(1);
-			tiles.fullCeils = Sprites(1);
-			tiles.walls = Sprites(1);
-			tiles.floors = Sprites(1);
-			tiles.wallShadows = Sprites(8);
-
-			GameObject frank = (GameObject)EventScenes.Get(maze, "frank");
-			STRE_FrankController frankController = frank.GetComponent<STRE_FrankController>();
-			EventScenes.Set(frankController, "_spriteRenderer", Child(frank, "Sprite").AddComponent<SpriteRenderer>());
-			EventScenes.Set(frankController, "_dialogueSystem", manager.dialogueSystem);
-
-			WunderCamera camera = (WunderCamera)EventScenes.Get(manager, "_wunderCamera");
-			WunderCameraExtra.WunderCameraFollower follower = Child(camera.gameObject, "Follower").AddComponent<WunderCameraExtra.WunderCameraFollower>();
-			((WunderCamera.EffectorList)EventScenes.Get(camera, "_lateEffectors")).Add(follower);
-
-			STRE_StoneHeadController head = (STRE_StoneHeadController)EventScenes.Get(manager, "_insideStoneHead");
-			EventScenes.Set(head, "_stoneHeadTipsClose", new[] { Container<STE_DialogueContainer>(), Container<STE_DialogueContainer>(), Container<STE_DialogueContainer>() });
-			EventScenes.Set(head, "_stoneHeadTipsFar", new[] { Container<STE_DialogueContainer>(), Container<STE_DialogueContainer>(), Container<STE_DialogueContainer>() });
 		}
 
 		private static GameObject Tile(string name, Type helperType, string first, string second)
@@ -195,18 +161,6 @@ namespace Game.Tests
 			GameObject child = new GameObject(name);
 			child.transform.SetParent(parent.transform, false);
 			return child;
-		}
-
-		private static RawSpriteContainer Sprites(int count)
-		{
-			RawSpriteContainer container = ScriptableObject.CreateInstance<RawSpriteContainer>();
-			Sprite[] sprites = new Sprite[count];
-			for (int i = 0; i < count; i++)
-			{
-				sprites[i] = Sprite.Create(new Texture2D(8, 8, TextureFormat.RGBA32, false), new Rect(0, 0, 8, 8), Vector2.zero);
-			}
-			EventScenes.Set(container, "_sprites", sprites);
-			return container;
 		}
 
 		private static T Container<T>() where T : DialogueContainer
