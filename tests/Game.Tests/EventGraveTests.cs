@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 namespace Game.Tests
@@ -13,28 +12,19 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventGraveTests : SaveFolderTest
 	{
-		// RMF loaded from the booted start. Its closing dialogue's event ends the scene: the biome-complete achievement is
-		// earned at once, the end eclipse fades in over its second, and its end loads the next biome's landing, KCL.
+		// RMF loaded from the booted start (its table gives the achievement's key and an end eclipse from 0 to 1 over 1 s).
+		// Its closing dialogue's event ends the scene: the biome-complete achievement is earned at once, the end eclipse
+		// fades in over its second, and its end loads the next biome's landing, KCL.
 		[Fact]
 		public void TheFinalEclipseEarnsTheBiomeAchievementAndLoadsTheNextLanding()
 		{
 			TextReader stdin = Console.In;
 			Console.SetIn(TextReader.Null);
-			// The scene's assets as their files hold them: the achievement's key and an end eclipse from 0 to 1 over 1 s.
-			UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) =>
-			{
-				EventScenes.Set(EventScenes.Get(RMF_Manager.I, "_biomeCompleteAchievement"), "_key", "RM_Complete");
-				EclipsePreset end = (EclipsePreset)EventScenes.Get(RMF_Manager.I, "_endEclipsePreset");
-				EventScenes.Set(end, "_fragmentsMask", EclipsePreset.Fragment.From | EclipsePreset.Fragment.To | EclipsePreset.Fragment.Duration);
-				typeof(EclipsePreset).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(end, null);
-			};
 			try
 			{
 				EventScenes.Boot();
-				SceneManager.sceneLoaded += onLoaded;
 				SceneLoadManager.I.LoadScene(SceneName.RMF);
 				Assert.True(EngineLoop.RunUntil(() => RMF_Manager.I != null, 1f / 60f, 10));
-				SceneManager.sceneLoaded -= onLoaded;
 				EventScenes.Frames(5);
 				HashSet<string> earned = (HashSet<string>)EventScenes.Get(AchievementProviderManager.I, "_triggeredKeys");
 				Assert.DoesNotContain("RM_Complete", earned);
@@ -47,7 +37,6 @@ namespace Game.Tests
 			}
 			finally
 			{
-				SceneManager.sceneLoaded -= onLoaded;
 				Console.SetIn(stdin);
 			}
 		}
