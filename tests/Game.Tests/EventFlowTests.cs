@@ -80,8 +80,6 @@ namespace Game.Tests
 				Resources.Register("ScriptableObjects/ArtItemPresetContainer", arts);
 				EventScenes.Boot();
 				RME_Manager manager = LoadChallenge();
-				ArtifactPresentationController presentation = (ArtifactPresentationController)EventScenes.Get(manager, "_artPresentation");
-				GiveArt(presentation);
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
 
 				manager.ChallengeComplete();
@@ -95,28 +93,6 @@ namespace Game.Tests
 				Resources.ClearRegistry();
 				Console.SetIn(stdin);
 			}
-		}
-
-		// The presentation's assets as the scene holds them: the art container with the meteorite art, and the bag's stop
-		// point for it (the manager's Awake found neither in the plainest scene, so the presentation is set up again).
-		private static void GiveArt(ArtifactPresentationController presentation)
-		{
-			GameObject artPrefab = EngineLoop.CreatePrefab("MeteoriteArt");
-			MeteoriteArt art = artPrefab.AddComponent<MeteoriteArt>();
-			EventScenes.Set(art, "_itemRectTransform", artPrefab.AddComponent<RectTransform>());
-			EventScenes.Set(art, "_rootCanvasGroup", artPrefab.AddComponent<CanvasGroup>());
-			EventScenes.Set(art, "_itemCanvasGroup", artPrefab.GetComponent<CanvasGroup>());
-			EventScenes.Set(art, "_achievement", ScriptableObject.CreateInstance<SimpleAchievement>());
-			EventScenes.Set(art, "_backlights", new BaseBacklight[0]);
-			ArtifactContainer container = (ArtifactContainer)EventScenes.Get(presentation, "_container");
-			ArtifactContainer.Pair pair = new ArtifactContainer.Pair();
-			EventScenes.Set(pair, "_art", art);
-			((ArtifactContainer.PairList)EventScenes.Get(container, "_arts")).Add(pair);
-			typeof(BaseKeyValueContainer<ArtName, Art>).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(container, null);
-			RectTransform stop = (RectTransform)EventScenes.Get(presentation, "_bagStopPoint");
-			EventScenes.Set(stop.gameObject.AddComponent<ArtifactPresentationPosition>(), "_name", (ArtNameStableEnum)ArtName.Meteorite);
-			WunderCamera camera = (WunderCamera)EventScenes.Get(RME_Manager.I, "_wunderCamera");
-			presentation.Init(ArtName.Meteorite, camera.transform, camera.slave.camera);
 		}
 
 		private static RME_Manager LoadChallenge()
