@@ -363,11 +363,13 @@ namespace Start
 				"_zoomModifier+BoxCollider2D",
 				"_perfectShowAch._key#SW_PerfectShow",
 				"_endEclipsePreset._fragmentsMask#From, To, Duration",
-				// The artefact inventory (SWE_Inventory.I), a child no field names.
+				// The artefact inventory (SWE_Inventory.I, a child no field names) with three slots.
 				"/Inventory:SWE_Inventory._animator",
 				"/Inventory:SWE_Inventory._artParent",
 				"/Inventory:SWE_Inventory._eclipse",
-				"/Inventory:SWE_Inventory._audios"),
+				"/Inventory:SWE_Inventory._audios",
+				"/Inventory:SWE_Inventory._slots[3]._itemParent",
+				"/Inventory:SWE_Inventory._slots[3]._backlight:UIBacklightSimple._graphic:Image"),
 			// MIVOTRA: the swamp's boss race with the towed trailer. Its first fields are every boss race's (kBossRaceFields of
 			// Supplies.Bosses.cs, written out again: partial files' fields are set in no set order).
 			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.Join(new[]

@@ -41,7 +41,7 @@ namespace Game.Tests
 					build(scene);
 					if (scene.name == "SWE")
 					{
-						slots = GiveInventorySlots();
+						slots = GiveInventoryItems();
 					}
 				};
 				SceneLoadManager.I.LoadScene(SceneName.SWE);
@@ -97,22 +97,13 @@ namespace Game.Tests
 			return preset;
 		}
 
-		// What the scene's inventory window holds beyond the start's table (set once the manager woke, before its Start):
-		// three slots and the item prefabs of both arts.
-		private static SWE_InventoryArtSlot[] GiveInventorySlots()
+		// What the scene's inventory window holds beyond the start's table (three slots), set once the manager woke, before
+		// its Start: the item prefabs of both arts.
+		private static SWE_InventoryArtSlot[] GiveInventoryItems()
 		{
 			SWE_Inventory inventory = SWE_Manager.I.GetComponentInChildren<SWE_Inventory>(true);
-			SWE_InventoryArtSlot[] slots = new SWE_InventoryArtSlot[3];
-			for (int i = 0; i < slots.Length; i++)
-			{
-				slots[i] = RaceStage.Child<SWE_InventoryArtSlot>(inventory.transform, "Slot" + i);
-				UIBacklightSimple backlight = slots[i].gameObject.AddComponent<UIBacklightSimple>();
-				RaceStage.Fill(backlight, slots[i].transform, 0);
-				Fields.Set(slots[i], "_backlight", backlight);
-			}
-			Fields.Set(inventory, "_slots", slots);
 			Fields.Set(inventory, "_itemPrefabs", new[] { Item(ArtName.Bell), Item(ArtName.Meteorite) });
-			return slots;
+			return (SWE_InventoryArtSlot[])Fields.Get(inventory, "_slots");
 		}
 
 		private static InventoryArtSlotItem Item(ArtName name)
