@@ -104,7 +104,7 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>What the event tests share: the booted start with a slot, and the master menu's pause table.</summary>
+	/// <summary>What the event tests share: the booted start with a slot, and the master menu's leave-challenge button.</summary>
 	internal static class EventScenes
 	{
 		private const float kDeltaTime = 1f / 60f;
@@ -116,23 +116,7 @@ namespace Game.Tests
 			SaveManager.I.SelectSlot(1);
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-			return GiveMenuItsLeaveButton();
-		}
-
-		// The master menu prefab's pause table and its leave-challenge button (the boot's plainest menu has no pause table).
-		public static LeaveButtonExposed GiveMenuItsLeaveButton()
-		{
-			MasterMenuController controller = (MasterMenuController)Field(typeof(MasterMenu), "_controller").GetValue(MasterMenu.I);
-			GameObject table = new GameObject("IngameTable");
-			table.transform.SetParent(controller.transform, false);
-			IngameTable ingame = table.AddComponent<IngameTable>();
-			GameObject button = new GameObject("LeaveChallengeButton");
-			button.transform.SetParent(table.transform, false);
-			LeaveButtonExposed leave = button.AddComponent<LeaveButtonExposed>();
-			button.SetActive(false);
-			Field(typeof(IngameTable), "_leaveChallengeButton").SetValue(ingame, leave);
-			Field(typeof(MasterMenuController), "_ingameTable").SetValue(controller, ingame);
-			return leave;
+			return (LeaveButtonExposed)MasterMenu.I.leaveChallengeButton;
 		}
 
 		/// <summary>Frames stepped one by one: the start's own loop has ended (Main with --frames 0 quits), so EngineLoop.Run runs none.</summary>
