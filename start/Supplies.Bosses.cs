@@ -63,11 +63,10 @@ namespace Start
 			"_vehicleLoader._coopHandler",
 		};
 
-		// What else every boss race's scene holds for its start (at the end of kBossRaceFields, and in the MIVOTRA entry below:
-		// that race's entry in Supplies.Events.cs holds an older copy of kBossRaceFields without them). Each entry makes what it steps through with its type, as
-		// the MIVOTRA entry is read before that race's own. The main input zone beside the zone manager, named so; the
-		// backpack, a child of the root canvas (as in kUsualRaceFields of Supplies.Races.cs, copied: partial files' fields
-		// are set in no set order); the vehicle's second seat for the second player, its slide audio on its body's reporter.
+		// What else every boss race's scene holds for its start (at the end of kBossRaceFields). The main input zone beside
+		// the zone manager, named so; the backpack, a child of the root canvas (as in kUsualRaceFields of Supplies.Races.cs,
+		// copied: partial files' fields are set in no set order); the vehicle's second seat for the second player, its slide
+		// audio on its body's reporter.
 		private static readonly string[] kBossStartFields =
 		{
 			"_zoneManager:RaceZoneManager+RaceMainZone",
@@ -296,7 +295,35 @@ namespace Start
 				"_boss._attackController._chaser._glitch._cameraGameObject",
 				"_boss._attackController._chaser._glitch._animator",
 				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
-			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.kBossStartFields),
+			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._trailerPoint",
+				"_ostController._raceMixer",
+				"_ostController._ambience",
+				"_ostController._ostLoop._source",
+				"_ostController._ostEnd",
+				"_winController._finishBushLink",
+				"_winController._completeAchievement",
+				"_markerGenerator",
+				"_trailer._preset",
+				"_trailer._rope._spline",
+				"_trailer._rope._joint",
+				"_trailer._rope._begin",
+				"_trailer._rope._end",
+				"_trailer._balloons[2]._view",
+				"_trailer._bodyRigidbody",
+				"_trailer._connectionJoints:DistanceJoint2D[1]",
+				"_trailer._animator",
+				"_trailer._backSurfaceProbe",
+				"_trailer._frontSurfaceProbe",
+				"_trailer._backSpring",
+				"_trailer._frontSpring",
+				"_trailer._highSuspensionAudio._source",
+				"_trailer._lowSuspensionAudio._source",
+				"_introEclipsePreset",
+				"_introDialogue0",
+				"_introDialogue1",
+				"_introCameraBounds")),
 		};
 
 		private static string[] Join(params string[][] lists)
