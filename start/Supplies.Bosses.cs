@@ -9,12 +9,6 @@ namespace Start
 				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
 		};
 
-		private static readonly string[] kDriverFields =
-		{
-			"_animator", "_poseController", "_crashControllerObject+Rigidbody2D+BoxCollider2D", "_snowface", "_speaker", "_rigidBody", "_collider:BoxCollider2D",
-			"_flyoutConfig", "_slideAudio",
-		};
-
 		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).
 		private static readonly string[] kBossManagerFields =
 		{
@@ -63,38 +57,14 @@ namespace Start
 			"_vehicleLoader._coopHandler",
 		};
 
-		// What else every boss race's scene holds for its start (at the end of kBossRaceFields). The main input zone beside
-		// the zone manager, named so; the backpack, a child of the root canvas (as in kUsualRaceFields of Supplies.Races.cs,
-		// copied: partial files' fields are set in no set order); the vehicle's second seat for the second player, its slide
-		// audio on its body's reporter.
-		private static readonly string[] kBossStartFields =
+		// What else every boss race's scene holds for its start (at the end of kBossRaceFields): the race's zone and backpack,
+		// the vehicle's second seat for the second player, its slide audio on its body's reporter.
+		private static readonly string[] kBossStartFields = Supplies.Join(Supplies.RaceZoneAndBackpack(), new[]
 		{
-			"_zoneManager:RaceZoneManager+RaceMainZone",
-			"/_zoneManager:RaceMainZone._name#RaceMain",
-			"_rootCanvasGroup",
-			"/RaceInventory:RaceInventory@_rootCanvasGroup",
-			"/RaceInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
-			"/RaceInventory._bagAnimator",
-			"/RaceInventory._bagBacklight._button+Image",
-			"/RaceInventory._closeBodyBacklights[1]._button+Image",
-			"/RaceInventory._note._text",
-			"/RaceInventory._note._firstLine",
-			"/RaceInventory._note._secondLine",
-			"/RaceInventory._eclipse",
-			"/RaceInventory._tabs:InventoryToolTab[1]._canvasGroup",
-			"/Slots:InventoryModificatorSlotsController@/RaceInventory",
-			"/Slots._container",
-			"/Slots._poolRoot",
-			"/Slots._zeroPoint",
-			"/Slots._bag",
-			"/Slots._shakePreset",
-			"/Slots._points[3]",
-			"/Slots._slots[3]+RectTransform._button",
-			"/Slots._slots[3]._backlight._button+Image",
 			"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._seats[2]",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.0._bodyGroundReporter",
-		};
+		});
 
 		// The loader's vehicle prefab (in its container; the fields its Init reads) and drivers with their speech bubbles.
 		private static readonly string[] kBossRaceFields = Supplies.Join(Supplies.kBossManagerFields,
@@ -105,9 +75,9 @@ namespace Start
 				"_bodyGroundReporter", "_backWheelGroundReporter", "_frontWheelGroundReporter", "_backSurfaceProbe", "_frontSurfaceProbe",
 				"_rideParticlesPlaceholder", "_backWheelBrakeParticlesPlaceholder", "_frontWheelBrakeParticlesPlaceholder",
 				"_slideAudioController._audio", "_seats[2]._placeholder", "_seats[2]._rigidbody", "_seats[2]._joint"),
-			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab.", Supplies.kDriverFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab.", "_animationController", "_walk", "_chameleonPivot"),
-			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab.", Supplies.kDriverFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab.", "_stepsPlayer:RandomAudioClipPlayer", "_walkAwayController._animator", "_walkAwayController._walkManager+RaceWalkWorker", "_gumPoint"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._", "chuSpeechBubbleHolderPrefab._speechBubble:SimpleTextSpeechBubble",
 				"chuSpeechBubbleHolderPrefab._positioner:SideSpeechBubblePositioner", "broSpeechBubbleHolderPrefab._speechBubble:SimpleTextSpeechBubble",

@@ -56,19 +56,23 @@ namespace Start
 			"._slideAudioController._audio",
 		};
 
-		// A rider prefab's fields (under the path of the rider's field in the riders' container).
-		private static readonly string[] kRiderFields =
+		// A rider prefab's fields (under the path of the rider's field in the riders' container; a method: partial files'
+		// static fields are set in no set order, and the boss table reads it too).
+		private static string[] RiderFields()
 		{
-			"._crashControllerObject+Rigidbody2D+BoxCollider2D",
-			"._animator",
-			"._speaker",
-			"._rigidBody",
-			"._collider:BoxCollider2D",
-			"._flyoutConfig",
-			"._slideAudio",
-			"._poseController",
-			"._snowface",
-		};
+			return new[]
+			{
+				"._crashControllerObject+Rigidbody2D+BoxCollider2D",
+				"._animator",
+				"._speaker",
+				"._rigidBody",
+				"._collider:BoxCollider2D",
+				"._flyoutConfig",
+				"._slideAudio",
+				"._poseController",
+				"._snowface",
+			};
+		}
 
 		// A rider's speech bubble prefab, hidden until it is shown.
 		private static readonly string[] kBubbleFields =
@@ -82,33 +86,42 @@ namespace Start
 			"._positioner.gameObject.SetActive#False",
 		};
 
+		// The race's main input zone beside its zone manager, named so, and the backpack, a child of the root canvas: every
+		// usual and boss race scene holds them (a method: partial files' static fields are set in no set order).
+		private static string[] RaceZoneAndBackpack()
+		{
+			return new[]
+			{
+				"_zoneManager:RaceZoneManager+RaceMainZone",
+				"/_zoneManager:RaceMainZone._name#RaceMain",
+				"_rootCanvasGroup",
+				"/RaceInventory:RaceInventory@_rootCanvasGroup",
+				"/RaceInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
+				"/RaceInventory._bagAnimator",
+				"/RaceInventory._bagBacklight._button+Image",
+				"/RaceInventory._closeBodyBacklights[1]._button+Image",
+				"/RaceInventory._note._text",
+				"/RaceInventory._note._firstLine",
+				"/RaceInventory._note._secondLine",
+				"/RaceInventory._eclipse",
+				"/RaceInventory._tabs:InventoryToolTab[1]._canvasGroup",
+				"/Slots:InventoryModificatorSlotsController@/RaceInventory",
+				"/Slots._container",
+				"/Slots._poolRoot",
+				"/Slots._zeroPoint",
+				"/Slots._bag",
+				"/Slots._shakePreset",
+				"/Slots._points[3]",
+				"/Slots._slots[3]+RectTransform._button",
+				"/Slots._slots[3]._backlight._button+Image",
+			};
+		}
+
 		// The fields of BaseUsualRaceManager that every usual race scene sets (read before kRaceScenes: same file, textual
 		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes. The cars the
-		// slot may drive are prefabs of the loader's vehicle container; the backpack is a child of the root canvas.
-		private static readonly string[] kUsualRaceFields = Supplies.Join(new[]
+		// slot may drive are prefabs of the loader's vehicle container.
+		private static readonly string[] kUsualRaceFields = Supplies.Join(Supplies.RaceZoneAndBackpack(), new[]
 		{
-			"_zoneManager:RaceZoneManager+RaceMainZone",
-			"/_zoneManager:RaceMainZone._name#RaceMain",
-			"_rootCanvasGroup",
-			"/RaceInventory:RaceInventory@_rootCanvasGroup",
-			"/RaceInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
-			"/RaceInventory._bagAnimator",
-			"/RaceInventory._bagBacklight._button+Image",
-			"/RaceInventory._closeBodyBacklights[1]._button+Image",
-			"/RaceInventory._note._text",
-			"/RaceInventory._note._firstLine",
-			"/RaceInventory._note._secondLine",
-			"/RaceInventory._eclipse",
-			"/RaceInventory._tabs:InventoryToolTab[1]._canvasGroup",
-			"/Slots:InventoryModificatorSlotsController@/RaceInventory",
-			"/Slots._container",
-			"/Slots._poolRoot",
-			"/Slots._zeroPoint",
-			"/Slots._bag",
-			"/Slots._shakePreset",
-			"/Slots._points[3]",
-			"/Slots._slots[3]+RectTransform._button",
-			"/Slots._slots[3]._backlight._button+Image",
 			"_camera",
 			"_camera._follower",
 			"_camera._lateEffectors.0=_camera._follower",
@@ -171,8 +184,8 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.0._bodyGroundReporter",
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
-			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.kRiderFields),
-			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.kRiderFields),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.kBubbleFields),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.kBubbleFields));
 

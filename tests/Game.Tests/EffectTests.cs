@@ -13,7 +13,7 @@ namespace Game.Tests
 
 	/// <summary>The EffectManager prefab as the Resources folder holds it (a Low level group and an all-on fallback), and a scene camera with the post-processing layer and lens flares.</summary>
 	[Collection("Engine")]
-	public class EffectTests : SaveFolderTest, IDisposable
+	public class EffectTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
 		private const int kEffectsLayer = 8;
@@ -43,12 +43,6 @@ namespace Game.Tests
 			Set(manager, "_layers", (LayerMask)(1 << kEffectsLayer));
 			Set(manager, "_container", levels);
 			Resources.Register("Prefabs/Managers/EffectManager", prefab);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

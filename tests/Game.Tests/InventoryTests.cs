@@ -17,7 +17,7 @@ namespace Game.Tests
 	/// booted game whose slot holds brakes and sprays, set up by the race manager's own inventory step.
 	/// </summary>
 	[Collection("Engine")]
-	public class InventoryTests : SaveFolderTest, IDisposable
+	public class InventoryTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
 
@@ -31,12 +31,6 @@ namespace Game.Tests
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
 			Boot();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

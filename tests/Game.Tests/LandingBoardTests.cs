@@ -11,16 +11,8 @@ namespace Game.Tests
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
-	public class LandingBoardTests : SaveFolderTest, IDisposable
+	public class LandingBoardTests : SaveFolderTest
 	{
-		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		// KCL's tic-tac-toe board on a new game (hard: the computer plays X and starts). Each visit the computer
 		// makes its move; the player's piece, placed by pressing a cell, is kept in the slot's board (saved with the

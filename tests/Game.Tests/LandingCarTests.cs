@@ -9,16 +9,8 @@ namespace Game.Tests
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
-	public class LandingCarTests : SaveFolderTest, IDisposable
+	public class LandingCarTests : SaveFolderTest
 	{
-		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		// Back from a race, the car is towed in while the repair box waits. Pressing the box stops the tow and the
 		// car stands broken (the box asks for repair); the next press repairs it (the box says go); the next one

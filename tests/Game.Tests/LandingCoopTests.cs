@@ -9,25 +9,13 @@ namespace Game.Tests
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
-	public class LandingCoopTests : SaveFolderTest, IDisposable
+	public class LandingCoopTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
 
 		private readonly Action<UnityEngine.SceneManagement.Scene> sceneContent = EngineLoop.SceneContent;
 
 		private Rewired.Joystick pad;
-
-		public new void Dispose()
-		{
-			// The pad is unplugged: the next test starts with none.
-			if (this.pad != null)
-			{
-				Rewired.ReInput.controllers.RemoveJoystick(this.pad);
-			}
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		// A thumb pressing a pad's first button every other physics step.
 		private sealed class PadPresser : MonoBehaviour

@@ -9,16 +9,8 @@ namespace Game.Tests
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
-	public class LandingDialogueTests : SaveFolderTest, IDisposable
+	public class LandingDialogueTests : SaveFolderTest
 	{
-		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		// NFL's dialogues before the boss: chatter plays; the boss server, unlocked, shows its clue; tapping it plays
 		// the boss talk, which stops the chatter and keeps it out while it plays (one dialogue at a time, the

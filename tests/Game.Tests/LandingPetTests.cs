@@ -9,16 +9,8 @@ namespace Game.Tests
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
-	public class LandingPetTests : SaveFolderTest, IDisposable
+	public class LandingPetTests : SaveFolderTest
 	{
-		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		// A landing's tame pets: while the robot is locked, its owner stays empty. Tamed (unlocked and selected, as a
 		// landing does at the end of its pet's story), it is kept so in the slot, and on the next visit the landing's

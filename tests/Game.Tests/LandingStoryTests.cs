@@ -12,19 +12,10 @@ namespace Game.Tests
 	using UnityEngine.SceneManagement;
 
 	[Collection("Engine")]
-	public class LandingStoryTests : SaveFolderTest, IDisposable
+	public class LandingStoryTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
 		private const QuestName kFirstTask = QuestName.NF_Mushrooms;
-
-		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		// A saved game continued from the menu lands in NFL after the shop's introduction: the manager reads that step
 		// from the slot and sets the scene up for it (co-op opens, the car is ready); pressing the repair box of a

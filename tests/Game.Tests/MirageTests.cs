@@ -12,7 +12,7 @@ namespace Game.Tests
 
 	/// <summary>A race scene's PuyaMirageController (the race manager's camera, world builder, UI, weather and reactions as the scene holds them) over slot 1 with the Puya quest as main quest.</summary>
 	[Collection("Engine")]
-	public class MirageTests : SaveFolderTest, IDisposable
+	public class MirageTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
 		private const QuestName kQuest = QuestName.ST_Pants;
@@ -23,12 +23,6 @@ namespace Game.Tests
 			GameObject input = EngineLoop.CreatePrefab("InputManager");
 			input.AddComponent<InputManager>();
 			Resources.Register("Prefabs/Managers/InputManager", input);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ namespace Game.Tests
 
 	/// <summary>The power-up draw over a slot holding boosters and bats bought in the shop.</summary>
 	[Collection("Engine")]
-	public class PowerUpTests : SaveFolderTest, IDisposable
+	public class PowerUpTests : SaveFolderTest
 	{
 		private readonly ConfigProfile profile;
 
@@ -31,12 +31,6 @@ namespace Game.Tests
 
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

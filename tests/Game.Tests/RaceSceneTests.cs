@@ -13,18 +13,9 @@ namespace Game.Tests
 	using UnityEngine.SceneManagement;
 
 	[Collection("Engine")]
-	public class RaceSceneTests : SaveFolderTest, IDisposable
+	public class RaceSceneTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-
-		private readonly Action<Scene> sceneContent = EngineLoop.SceneContent;
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			EngineLoop.SceneContent = this.sceneContent;
-			Resources.ClearRegistry();
-		}
 
 		/// <summary>A prefab holding T, its fields filled as the start fills a scene's (table syntax of start/Supplies.cs).</summary>
 		private static T Prefab<T>(string name, params string[] fields) where T : Component

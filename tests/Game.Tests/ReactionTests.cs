@@ -11,7 +11,7 @@ namespace Game.Tests
 
 	/// <summary>A race's ReactionController as its scene holds it: a distance-marker aspect (priority 1) and a horn aspect (priority 2), one dialogue player with Chu as speaker.</summary>
 	[Collection("Engine")]
-	public class ReactionTests : SaveFolderTest, IDisposable
+	public class ReactionTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
 
@@ -90,12 +90,6 @@ namespace Game.Tests
 			// As the race manager starts it, with the vehicle loaded; the seated driver then speaks through the player.
 			this.controller.Init(new ReactionController.Dependency { vehicle = this.vehicle });
 			this.player.AddSpeaker(chu);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

@@ -5,11 +5,12 @@ namespace Game.Tests
 {
 	using UnityEngine;
 
-	/// <summary>A fresh GAME_DATA_PATH and an empty engine for each test; both restored after it, and the pads a test
-	/// plugged in unplugged.</summary>
+	/// <summary>A fresh GAME_DATA_PATH and an empty engine for each test; both restored after it, with the engine's scene
+	/// hook, the Resources a test registered gone and the pads it plugged in unplugged.</summary>
 	public abstract class SaveFolderTest : IDisposable
 	{
 		private readonly string previous;
+		private readonly Action<UnityEngine.SceneManagement.Scene> sceneContent = EngineLoop.SceneContent;
 		protected readonly string folder;
 
 		protected SaveFolderTest()
@@ -28,6 +29,8 @@ namespace Game.Tests
 				Rewired.ReInput.controllers.RemoveJoystick(pad);
 			}
 			EngineLoop.Reset();
+			EngineLoop.SceneContent = this.sceneContent;
+			Resources.ClearRegistry();
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", this.previous);
 			Directory.Delete(this.folder, true);
 		}

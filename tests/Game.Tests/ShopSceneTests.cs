@@ -43,7 +43,7 @@ namespace Game.Tests
 			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
 			Set(this.achievement, "_key", "Konami");
 
-			Action<Scene> start = this.sceneContent = EngineLoop.SceneContent;
+			Action<Scene> start = EngineLoop.SceneContent;
 			EngineLoop.SceneContent = scene =>
 			{
 				if (scene.name == SceneName.NFS.ToString())
@@ -57,8 +57,6 @@ namespace Game.Tests
 			};
 		}
 
-		private readonly Action<Scene> sceneContent;
-
 		// The input library outlives the engine's reset: no button is left held for the next test.
 		public new void Dispose()
 		{
@@ -67,9 +65,7 @@ namespace Game.Tests
 			{
 				player.SetButton(action, false);
 			}
-			EngineLoop.SceneContent = this.sceneContent;
 			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

@@ -9,7 +9,7 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class ShopTests : SaveFolderTest, IDisposable
+	public class ShopTests : SaveFolderTest
 	{
 		private const int kTool = 10, kHandicraft = 20, kGhost = 21;
 
@@ -41,12 +41,6 @@ namespace Game.Tests
 			// A game started in slot 1 (first biome, 100 mushrooms).
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		[Fact]

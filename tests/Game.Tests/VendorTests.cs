@@ -10,18 +10,12 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class VendorTests : SaveFolderTest, IDisposable
+	public class VendorTests : SaveFolderTest
 	{
 		// OptionsManager listens to HardwareManager, which needs the InputManager prefab of the Resources folder.
 		public VendorTests()
 		{
 			Resources.Register("Prefabs/Managers/InputManager", EngineLoop.CreatePrefab("InputManager").AddComponent<InputManager>().gameObject);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			Resources.ClearRegistry();
 		}
 
 		// No Steam runs: VendorManager's Steam attempt is refused and the fallback serves the host's language to the
