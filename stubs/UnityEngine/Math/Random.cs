@@ -68,11 +68,11 @@ namespace UnityEngine
 			get { return (NextUInt() & 0x7FFFFFu) / (float)0x7FFFFF; }
 		}
 
-		// A float in [minInclusive, maxInclusive].
+		// A float in [minInclusive, maxInclusive]; an empty range gives its one value exactly.
 		public static float Range(float minInclusive, float maxInclusive)
 		{
 			float t = value;
-			return minInclusive * (1f - t) + maxInclusive * t;
+			return minInclusive + (maxInclusive - minInclusive) * t;
 		}
 
 		// An int in [minInclusive, maxExclusive); when max is below min the range runs downward from min.
