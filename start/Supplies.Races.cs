@@ -9,52 +9,55 @@ namespace Start
 		{
 		};
 
-		// A car prefab's fields (under the path of the cars in the vehicle container).
-		private static readonly string[] kVehicleFields =
+		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too).
+		private static string[] VehicleFields()
 		{
-			"._config",
-			"._audioPreset",
-			"._engineStartSource",
-			"._engineLoopSource",
-			"._highSuspensionSource",
-			"._lowSuspensionSource",
-			"._slideSource",
-			"._damageAudioPlayer:RandomAudioClipPlayer._source",
-			"._forcePoint",
-			"._bubblePoint",
-			"._trailerPoint",
-			"._bodyTrigger",
-			"._specialTriggerHolder",
-			"._animator",
-			"._bodyRigidbody",
-			"._crashCollider:BoxCollider2D",
-			"._sidecar:WheelSidecarController._animator",
-			"._sidecar._rigidBody",
-			"._sidecar._collider:BoxCollider2D",
-			"._sidecar._joint",
-			"._sidecar._mount",
-			"._sidecar._seatRigidBody",
-			"._modificatorController",
-			"._hornController._audio",
-			"._hornController._vehicleCanvasTransform",
-			"._hornController._ring",
-			"._seats[2]._placeholder",
-			"._seats[2]._rigidbody",
-			"._seats[2]._joint",
-			"._backWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
-			"._frontWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
-			"._rideParticlesPlaceholder",
-			"._bodyGroundReporter",
-			"._backWheelGroundReporter",
-			"._frontWheelGroundReporter",
-			"._backWheelTrigger:BoxCollider2D",
-			"._frontWheelTrigger:BoxCollider2D",
-			"._backSurfaceProbe",
-			"._frontSurfaceProbe",
-			"._backSpring",
-			"._frontSpring",
-			"._slideAudioController._audio",
-		};
+			return new[]
+			{
+				"._config",
+				"._audioPreset",
+				"._engineStartSource",
+				"._engineLoopSource",
+				"._highSuspensionSource",
+				"._lowSuspensionSource",
+				"._slideSource",
+				"._damageAudioPlayer:RandomAudioClipPlayer._source",
+				"._forcePoint",
+				"._bubblePoint",
+				"._trailerPoint",
+				"._bodyTrigger",
+				"._specialTriggerHolder",
+				"._animator",
+				"._bodyRigidbody",
+				"._crashCollider:BoxCollider2D",
+				"._sidecar:WheelSidecarController._animator",
+				"._sidecar._rigidBody",
+				"._sidecar._collider:BoxCollider2D",
+				"._sidecar._joint",
+				"._sidecar._mount",
+				"._sidecar._seatRigidBody",
+				"._modificatorController",
+				"._hornController._audio",
+				"._hornController._vehicleCanvasTransform",
+				"._hornController._ring",
+				"._seats[2]._placeholder",
+				"._seats[2]._rigidbody",
+				"._seats[2]._joint",
+				"._backWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
+				"._frontWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
+				"._rideParticlesPlaceholder",
+				"._bodyGroundReporter",
+				"._backWheelGroundReporter",
+				"._frontWheelGroundReporter",
+				"._backWheelTrigger:BoxCollider2D",
+				"._frontWheelTrigger:BoxCollider2D",
+				"._backSurfaceProbe",
+				"._frontSurfaceProbe",
+				"._backSpring",
+				"._frontSpring",
+				"._slideAudioController._audio",
+			};
+		}
 
 		// A rider prefab's fields (under the path of the rider's field in the riders' container; a method: partial files'
 		// static fields are set in no set order, and the boss table reads it too).
@@ -75,16 +78,19 @@ namespace Start
 		}
 
 		// A rider's speech bubble prefab, hidden until it is shown.
-		private static readonly string[] kBubbleFields =
+		private static string[] BubbleFields()
 		{
-			"._speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
-			"._speechBubble._canvasGroup",
-			"._speechBubble._localizableTarget",
-			"._positioner=._speechBubble._positioner",
-			"._positioner._frame",
-			"._positioner._bubbleTransform",
-			"._positioner.gameObject.SetActive#False",
-		};
+			return new[]
+			{
+				"._speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
+				"._speechBubble._canvasGroup",
+				"._speechBubble._localizableTarget",
+				"._positioner=._speechBubble._positioner",
+				"._positioner._frame",
+				"._positioner._bubbleTransform",
+				"._positioner.gameObject.SetActive#False",
+			};
+		}
 
 		// The race's main input zone beside its zone manager, named so, and the backpack, a child of the root canvas: every
 		// usual and boss race scene holds them (a method: partial files' static fields are set in no set order).
@@ -172,7 +178,7 @@ namespace Start
 			"_modificatorStash:UsualModificatorStash",
 			"_modificatorGenerator:UsualModificatorGenerator._stash=_modificatorStash",
 		},
-			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.kVehicleFields),
+			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Handicraft",
@@ -186,8 +192,8 @@ namespace Start
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
-			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.kBubbleFields),
-			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.kBubbleFields));
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =

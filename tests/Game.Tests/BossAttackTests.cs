@@ -81,22 +81,19 @@ namespace Game.Tests
 		{
 			BossScenes.BootIntoSlot();
 			WFB_Manager manager = BossScenes.Load<WFB_Manager>(SceneName.WFB);
-			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
 			WFB.CrowBossController crow = manager.crowBoss;
 			// The attack period as the scene sets it (announcement 1.5 s, attack 2 s by default).
 			Set(crow, "_attackPeriod", new FloatRange(3f, 3f));
 			// Each event with its time from the reveal, to the half second.
-			float start = Time.time;
+			float start = 0f;
 			List<string> events = new List<string>();
 			Func<string, string> at = name => name + "@" + Mathf.RoundToInt((Time.time - start) * 2f) / 2f;
-			crow.onFirstReveal += () => events.Add("reveal");
+			crow.onFirstReveal += () => { start = Time.time; events.Add("reveal"); };
 			crow.onPreAttack += () => events.Add(at("attack"));
 			crow.onWeaponMiss += () => events.Add(at("miss"));
 
-			// As WFB_Manager's intro does: the first reveal, then one attack after its delay.
-			crow.Init(vehicle);
-			crow.Run(WFB.CrowBossController.RevealType.First);
-			crow.IntroAttack(2f);
+			// WFB_Manager's intro: after the normal crow's dialogue, the first reveal, then one attack after 2 s.
+			Assert.True(EngineLoop.RunUntil(() => events.Count > 0, kDeltaTime, 60 * 30));
 			Assert.Equal(new[] { "reveal" }, events);
 			EngineLoop.RunUntil(() => Time.time - start >= 9.75f, kDeltaTime, 1200);
 			// Intro attack at 2 s, over at 5.5 s; the periodic one due at 3 s waits for it, and is over at 9 s.
@@ -154,21 +151,18 @@ namespace Game.Tests
 		{
 			BossScenes.BootIntoSlot();
 			DDB.DDB_Manager manager = BossScenes.Load<DDB.DDB_Manager>(SceneName.DDB);
-			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
 			DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Get(manager, "_clash");
 			DDB.IAttack flash = (DDB.IAttack)Get(clash, "_flashController");
 			DDB.IAttack spikes = (DDB.IAttack)Get(clash, "_spikeController");
 			// The spikes' timings as the scene sets them.
 			Set(spikes, "_normalTimings", new DDB.SpikesTimings { delay = 0.5f, duration = 1f });
-			// As DDB_Manager's start and its usual stage do.
-			clash.Init(vehicle);
-			clash.Run();
 
 			// Each time the rider reaches a trigger while the beams are clashing, the clash ends in an attack.
 			List<DDB.IAttack> attacks = new List<DDB.IAttack>();
 			for (int i = 0; i < 6; i++)
 			{
-				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, kDeltaTime, 600));
+				// The first clash comes after DDB_Manager's intro: the crow rises from beneath, then the beams clash.
+				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, kDeltaTime, 60 * 20));
 				ReachAttackTrigger();
 				Assert.True(EngineLoop.RunUntil(() => flash.isRunning || spikes.isRunning, kDeltaTime, 600));
 				attacks.Add(flash.isRunning ? flash : spikes);

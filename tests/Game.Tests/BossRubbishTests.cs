@@ -21,7 +21,11 @@ namespace Game.Tests
 		{
 			BossScenes.BootIntoSlot();
 			STB_Manager manager = BossScenes.Load<STB_Manager>(SceneName.STB);
-			RubbishController rubbish = (RubbishController)Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_attackController"), "_rubbish");
+			// The tornado revealed at once as the manager's run reveals it (that run stopped): its rubbish attack driven alone.
+			manager.StopAllCoroutines();
+			STB_TornaBoss boss = (STB_TornaBoss)Fields.Get(manager, "_boss");
+			boss.Reveal();
+			RubbishController rubbish = (RubbishController)Fields.Get(Fields.Get(boss, "_attackController"), "_rubbish");
 			// The attack's points, roots, audio, prefabs and timings as the scene sets them.
 			RaceStage.Fill(rubbish, rubbish.transform, 2);
 			RubbishGroup prefabs = (RubbishGroup)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RubbishGroup));

@@ -29,7 +29,7 @@ namespace Game.Tests
 			object flags = Fields.Get(Fields.Get(SaveManager.I.activeSlot.sessionBiomeData, biome), part);
 			Assert.True((bool)Fields.Get(flags, "intro"));
 
-			BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
+			BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(scene);
 
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
 			Assert.Equal(0f, ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha);
@@ -44,7 +44,7 @@ namespace Game.Tests
 		public void TheRockyMountainBossIntroUnlocksItsPhotoOnceTheEyeIsHit()
 		{
 			BossScenes.BootIntoSlot();
-			RMB_Manager manager = (RMB_Manager)BossSceneTests.LoadWhole(SceneName.RMB);
+			RMB_Manager manager = BossScenes.Load<RMB_Manager>(SceneName.RMB);
 			// The opening dialogue starts after 10 s; the goading lines come 8 to 12 s after it.
 			for (int i = 0; i < 120; i++)
 			{
@@ -75,7 +75,7 @@ namespace Game.Tests
 			try
 			{
 				BossScenes.BootIntoSlot();
-				BaseRaceManager manager = BossSceneTests.LoadWhole(scene);
+				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(scene);
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				Assert.Equal(questName, quest.questName);
@@ -110,7 +110,7 @@ namespace Game.Tests
 			try
 			{
 				BossScenes.BootIntoSlot();
-				BaseRaceManager manager = BossSceneTests.LoadWhole(SceneName.DDB);
+				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(SceneName.DDB);
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Fields.Get(manager, "_clash");
@@ -131,57 +131,6 @@ namespace Game.Tests
 			finally
 			{
 				BossSceneTests.Clean();
-			}
-		}
-
-		/// <summary>Loads the boss scene as the start builds it, completed as its scene file is (Complete), so that the race's
-		/// whole start runs.</summary>
-		internal static BaseRaceManager LoadWhole(SceneName scene)
-		{
-			Action<Scene> build = EngineLoop.SceneContent;
-			EngineLoop.SceneContent = loaded =>
-			{
-				build(loaded);
-				if (loaded.name == scene.ToString())
-				{
-					BossSceneTests.Complete(Object.FindObjectOfType<BaseRaceManager>());
-				}
-			};
-			return BossScenes.Load<BaseRaceManager>(scene);
-		}
-
-		/// <summary>What the boss scene's file holds beyond what the start's table can write: the holder prefabs of the
-		/// vehicle's stormshield (on the dispatcher beside its modificator controller, which no field names), materials (no
-		/// plain value) and the DDB crow's flight points apart (positions: no table value).</summary>
-		private static void Complete(BaseRaceManager manager)
-		{
-			VehicleContainer container = (VehicleContainer)Fields.Get(Fields.Get(manager, "_vehicleLoader"), "_vehicleContainer");
-			BaseVehicleController vehicle = ((BaseVehicleController[])Fields.Get(Fields.Get(container, "_vehicles"), "_list"))[0];
-			// The holder of the vehicle's stormshield (the tornado's suction reads the shield).
-			ModificatorHolderContainer holders = ScriptableObject.CreateInstance<ModificatorHolderContainer>();
-			Fields.Set(Fields.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
-			RaceStage.Enable(holders);
-			Fields.Set(vehicle.GetComponentInChildren<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
-			if (manager is RMB_Manager)
-			{
-				// The material the eye's beam sets on the vehicle.
-				Fields.Set(Fields.Get(Fields.Get(Fields.Get(manager, "_boss"), "_beamController"), "_vehicleMaterialController"), "_material", new Material((Shader)null));
-			}
-			if (manager is ALDAREX_Manager)
-			{
-				// The sky material the crow's intro brightens (and puts back when the scene goes).
-				Fields.Set(Fields.Get(manager, "_introStage"), "_skyMaterial", new Material((Shader)null));
-			}
-			if (manager is DDB.DDB_Manager)
-			{
-				// The crow's flight points, apart as in the scene: it rises from beneath to its start point, flies between the
-				// left and right points, and away to the end point.
-				object crow = Fields.Get(manager, "_crow");
-				((Component)crow).transform.localPosition = new Vector3(0f, -2f, 0f);
-				((Transform)Fields.Get(crow, "_startPoint")).localPosition = Vector3.zero;
-				((Transform[])Fields.Get(crow, "_leftPoints"))[0].localPosition = new Vector3(-2f, 1f, 0f);
-				((Transform[])Fields.Get(crow, "_rightPoints"))[0].localPosition = new Vector3(2f, 1f, 0f);
-				((Transform)Fields.Get(crow, "_endPoint")).localPosition = new Vector3(6f, 6f, 0f);
 			}
 		}
 

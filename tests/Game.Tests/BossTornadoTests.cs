@@ -106,26 +106,15 @@ namespace Game.Tests
 			}
 		}
 
-		// The STB scene from the start, its vehicle handed over with its stormshield, and the boss set up and revealed.
+		// The STB scene from the start (its vehicle's stormshield and the shield's holder as the prefab holds them), and the
+		// boss its start set up, revealed at once as the manager's run reveals it (that run stopped).
 		private static (STB_TornaBoss, BaseVehicleController) Tornado()
 		{
 			BossScenes.BootIntoSlot();
 			STB_Manager manager = BossScenes.Load<STB_Manager>(SceneName.STB);
-			BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
-			// The vehicle's modificators as its prefab holds them: the stormshield the tornado's attacks read, its holder
-			// made by the dispatcher from the holder container.
-			ModificatorController modificators = vehicle.modificatorController;
-			ModificatorHolderContainer holders = ScriptableObject.CreateInstance<ModificatorHolderContainer>();
-			Fields.Set(Fields.Get(holders, "_holders"), "_list", new[] { new ModificatorHolderContainer.Entry { type = ModificatorHelper.GetHolderType(ModificatorName.Stormshield), prefab = RaceStage.Prefab<StormshieldModificatorHolder>("StormshieldHolder") } });
-			RaceStage.Enable(holders);
-			Fields.Set(modificators.gameObject.AddComponent<ModificatorHolderDispatcher>(), "_holderPrefabs", holders);
-			// In the prefab the dispatcher sits beside the controller when the controller's Awake takes it: sent again here.
-			RaceStage.Send(modificators, "Awake");
-			Fields.Set(modificators, "_persistentModificators", new BaseModificator[] { RaceStage.Child<StormshieldModificator>(modificators.transform, "Stormshield") });
-			modificators.Init(vehicle);
+			BaseVehicleController vehicle = manager.vehicle;
+			manager.StopAllCoroutines();
 			STB_TornaBoss boss = (STB_TornaBoss)Fields.Get(manager, "_boss");
-			// As STB_Manager's start and run do: the boss set up, then revealed at its distant point.
-			boss.Init(vehicle);
 			boss.Reveal();
 			Assert.Equal(Point.Distant, boss.destination);
 			return (boss, vehicle);

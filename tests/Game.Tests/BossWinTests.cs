@@ -41,7 +41,7 @@ namespace Game.Tests
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				Assert.Equal(QuestName.NF_Chuchunia, quest.questName);
-				BaseVehicleController vehicle = BossScenes.HandVehicle(manager);
+				BaseVehicleController vehicle = manager.vehicle;
 				// The damage the slot held from the race before; the boss race's vehicle is unhurt.
 				SaveManager.I.activeSlot.vehicleDamage = 2;
 				// The scene's switcher leads on to the Winter Forest landing; its win controller names the achievement.
@@ -50,16 +50,6 @@ namespace Game.Tests
 				NFB_WinController win = (NFB_WinController)Fields.Get(manager, "_winController");
 				Fields.Set(Fields.Get(win, "_completeAchievement"), "_key", "NF_Boss");
 				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
-				// The scene's backpack (the start supplies none); the UI takes it and the gums as the manager's start hands on the vehicle.
-				GameObject bag = new GameObject("RaceInventory");
-				bag.SetActive(false);
-				RaceStage.Child<InventoryModificatorSlotsController>(bag.transform, "Slots");
-				RaceInventory inventory = bag.AddComponent<RaceInventory>();
-				RaceStage.Fill(inventory, bag.transform, 0);
-				Fields.Set(inventory.bagBacklight, "_raycastGraphic", inventory.bagBacklight.gameObject.AddComponent<UnityEngine.UI.Image>());
-				bag.SetActive(true);
-				manager.uiController.Init(vehicle);
-				win.Init();
 
 				BossScenes.PassMarker(3, 5);
 				Assert.False(SaveManager.I.activeSlot.isNewBiome);

@@ -12,14 +12,14 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventTrailerTests : SaveFolderTest
 	{
-		// MIVOTRA loaded with the whole race start (BossSceneTests.LoadWhole): the manager's start hitches the trailer behind
+		// MIVOTRA loaded from the start: the manager's start hitches the trailer behind
 		// the vehicle, its joint on the vehicle's body at the vehicle's trailer point. The vehicle's propeller used: the
 		// trailer's balloons show and the yeti photo is unlocked; the propeller's time over (takeoff and keep, 4.5 s), they hide.
 		[Fact]
 		public void ThePropellerLiftsTheTrailerOnItsBalloonsUntilItsTimeIsOverAndUnlocksTheYetiPhoto()
 		{
 			BossScenes.BootIntoSlot();
-			MIVOTRA_Manager manager = (MIVOTRA_Manager)BossSceneTests.LoadWhole(SceneName.MIVOTRA);
+			MIVOTRA_Manager manager = BossScenes.Load<MIVOTRA_Manager>(SceneName.MIVOTRA);
 			BaseVehicleController vehicle = manager.vehicle;
 			Trailer trailer = (Trailer)Fields.Get(manager, "_trailer");
 			Assert.Equal(vehicle.transform.position + new Vector3(-0.4f, 0.2f, 0f), trailer.transform.position);
@@ -52,7 +52,7 @@ namespace Game.Tests
 			Assert.All(balloons, view => Assert.False(view.activeSelf));
 		}
 
-		// MIVOTRA loaded with the whole race start (BossSceneTests.LoadWhole) reads the swamp boss's intro flag and clears it
+		// MIVOTRA loaded from the start reads the swamp boss's intro flag and clears it
 		// as the intro starts (once a session). While the intro plays, the trailer is held in its intro mode and the
 		// generators, the distance markers and the race UI are off; once both intro dialogues are over, they are back on.
 		[Fact]
@@ -62,7 +62,7 @@ namespace Game.Tests
 			SlotBiomeData.SessionBiomeData session = SaveManager.I.activeSlot.sessionBiomeData;
 			Assert.True(session.sw.boss.intro);
 
-			MIVOTRA_Manager manager = (MIVOTRA_Manager)BossSceneTests.LoadWhole(SceneName.MIVOTRA);
+			MIVOTRA_Manager manager = BossScenes.Load<MIVOTRA_Manager>(SceneName.MIVOTRA);
 
 			Assert.True(manager.isIntro);
 			Assert.False(session.sw.boss.intro);
@@ -85,7 +85,7 @@ namespace Game.Tests
 			try
 			{
 				BossScenes.BootIntoSlot();
-				BaseRaceManager manager = BossSceneTests.LoadWhole(SceneName.MIVOTRA);
+				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(SceneName.MIVOTRA);
 				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
 				RaceStage.Enable(manager.switcher.config);
 				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
