@@ -85,9 +85,6 @@ namespace Game.Tests
 			IngameTable table = controller.ingameTable;
 			MasterMenuTable exit = controller.tableSlider[MasterMenuTable.Name.ExitConfirmation];
 			DoubleButtonInputZone zone = (DoubleButtonInputZone)Get(exit, "_inputZone");
-			// The prefab's confirmation buttons: the left one quits, the right one goes back (the menu's back button).
-			((UIBacklightButton)Get(zone, "_leftButton")).button.onClick.AddListener(controller.QuitApp);
-			((UIBacklightButton)Get(zone, "_rightButton")).button.onClick.AddListener(controller.cornerButtonsController.backButton.GoBack);
 			this.Press("Button_Start"); // paused
 
 			// The pause table's exit slides to the confirmation, whose zone takes the input; back returns to the pause table.

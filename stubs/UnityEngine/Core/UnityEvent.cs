@@ -1,4 +1,5 @@
-// Stand-in for the engine's UnityEvent family: runtime listener lists (no persistent, inspector-set calls).
+// Stand-in for the engine's UnityEvent family: runtime listener lists, and for UnityEvent the persistent calls a scene or
+// prefab holds.
 using System;
 using System.Collections.Generic;
 
@@ -47,6 +48,22 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
+		// An object and the name of its public method taking no value: copied by Instantiate onto the copy's own objects.
+		[Serializable]
+		private sealed class PersistentCall
+		{
+			public UnityEngine.Object target;
+			public string methodName;
+		}
+
+		private List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+		/// <summary>A persistent call to the listener's method, as the editor sets one (its target is an engine object).</summary>
+		public void AddPersistentListener(UnityAction call)
+		{
+			this.persistentCalls.Add(new PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+		}
+
 		public void AddListener(UnityAction call)
 		{
 			this.AddDelegate(call);
@@ -59,6 +76,11 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			// The persistent calls first, then the runtime listeners.
+			foreach (PersistentCall persistent in this.persistentCalls.ToArray())
+			{
+				((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), persistent.target, persistent.methodName))();
+			}
 			foreach (Delegate call in this.Snapshot())
 			{
 				((UnityAction)call)();
