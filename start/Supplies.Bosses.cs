@@ -84,9 +84,12 @@ namespace Start
 			Supplies.kBossStartFields);
 
 
+		// Each boss scene's switcher goes back to its biome's landing and on to the next biome's (BiomeName's order).
 		private static readonly Supply[] kBossScenes =
 		{
 			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#NFL",
+				"_switcher._nextBiomeScene#WFL",
 				"_markerGenerator",
 				"_chuchunya+Rigidbody2D+CircleCollider2D",
 				"_chuchunya._body=_chuchunya.Rigidbody2D",
@@ -105,6 +108,8 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			new Supply(null, typeof(WFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#WFL",
+				"_switcher._nextBiomeScene#GFL",
 				"_crowNormal._animator",
 				"_markerGenerator",
 				"_crowDialogue",
@@ -113,6 +118,8 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#GFL",
+				"_switcher._nextBiomeScene#STL",
 				"_markerGenerator",
 				"_introStageController._cameraController._bearWunderCamera._slave._camera",
 				"_introStageController._cameraController._bearWunderCamera._guide",
@@ -150,6 +157,8 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			new Supply(null, typeof(KCB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#KCL",
+				"_switcher._nextBiomeScene#DDL",
 				"_boss._crawlTongue._dynamicPointsRoot",
 				"_boss._crawlTongue._blendedPointsRoot",
 				"_boss._crawlTongue._spline",
@@ -174,6 +183,8 @@ namespace Start
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
 			// before the common fields.
 			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.kBossRaceFields),
+				"_switcher._currentBiomeScene#RML",
+				"_switcher._nextBiomeScene#KCL",
 				"_startDialogue",
 				"_endDialogue",
 				"_boss._animator",
@@ -198,6 +209,8 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#FBL",
+				"_switcher._nextBiomeScene#Outro",
 				"_commonData.crow._root",
 				"_commonData.audioController._swampAmbience",
 				"_commonData.audioController._swampLoop+AudioSource",
@@ -214,6 +227,8 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement")),
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#DDL",
+				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement",
@@ -264,6 +279,8 @@ namespace Start
 				"_clash._flashController._audio",
 				"_winController._flashController=_clash._flashController")),
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#STL",
+				"_switcher._nextBiomeScene#RML",
 				"_markerGenerator",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement",
@@ -290,6 +307,8 @@ namespace Start
 				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
 			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_switcher._currentBiomeScene#SWL",
+				"_switcher._nextBiomeScene#FBL",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._trailerPoint",
 				"_ostController._raceMixer",
 				"_ostController._ambience",

@@ -63,11 +63,11 @@ namespace Game.Tests
 		// marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after the win's
 		// delay the achievement is earned and the switcher loads the next scene.
 		[Theory]
-		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.NFL)]
-		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.NFL)]
-		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.NFL)]
-		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, SceneName.NFL)]
-		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, SceneName.NFL)]
+		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.STL)]
+		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.DDL)]
+		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.KCL)]
+		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, SceneName.RML)]
+		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, SceneName.GFL)]
 		[InlineData(SceneName.ALDAREX, BiomeName.Final, QuestName.FB_Crow, SceneName.Outro)]
 		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName, SceneName next)
 		{
@@ -79,8 +79,8 @@ namespace Game.Tests
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				Assert.Equal(questName, quest.questName);
-				// The scene's switcher leads on (the final crow's to the outro); its win controller names the achievement.
-				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)next);
+				// The scene's switcher leads on to the next biome's landing (the final crow's to the outro); its win controller
+				// names the achievement.
 				RaceStage.Enable(manager.switcher.config);
 				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
 				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
@@ -115,7 +115,6 @@ namespace Game.Tests
 				Quest quest = QuestManager.I.mainQuest;
 				DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Fields.Get(manager, "_clash");
 				DDB.IAttack flash = (DDB.IAttack)Fields.Get(clash, "_flashController");
-				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
 				RaceStage.Enable((ScriptableObject)Fields.Get(Fields.Get(manager, "_winController"), "_switcherConfig"));
 				// The intro: the crow rises from beneath, then the beams clash.
 				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, BossScenes.kDeltaTime, 60 * 20));
@@ -126,7 +125,7 @@ namespace Game.Tests
 				Assert.True(flash.isRunning);
 				Assert.Equal(QuestState.Completed, quest.state);
 				Assert.True(manager.vehicle.isInvulnerable);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 60 * 12));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SWL", BossScenes.kDeltaTime, 60 * 12));
 			}
 			finally
 			{

@@ -45,7 +45,6 @@ namespace Game.Tests
 				// The damage the slot held from the race before; the boss race's vehicle is unhurt.
 				SaveManager.I.activeSlot.vehicleDamage = 2;
 				// The scene's switcher leads on to the Winter Forest landing; its win controller names the achievement.
-				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.WFL);
 				RaceStage.Enable(manager.switcher.config);
 				NFB_WinController win = (NFB_WinController)Fields.Get(manager, "_winController");
 				Fields.Set(Fields.Get(win, "_completeAchievement"), "_key", "NF_Boss");

@@ -86,7 +86,6 @@ namespace Game.Tests
 			{
 				BossScenes.BootIntoSlot();
 				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(SceneName.MIVOTRA);
-				Fields.Set(manager.switcher, "_nextBiomeScene", (SceneNameStableEnum)SceneName.NFL);
 				RaceStage.Enable(manager.switcher.config);
 				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
 				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
@@ -97,7 +96,7 @@ namespace Game.Tests
 				Assert.True(SaveManager.I.activeSlot.isNewBiome);
 				Assert.True(manager.vehicle.isInvulnerable);
 				Assert.True(EngineLoop.RunUntil(() => earned.Contains("Boss"), BossScenes.kDeltaTime, 400));
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 300));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "FBL", BossScenes.kDeltaTime, 300));
 			}
 			finally
 			{
