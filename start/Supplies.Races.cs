@@ -224,6 +224,38 @@ namespace Start
 				"_switcher._currentBiomeScene#DDL")),
 			new Supply(null, typeof(SWR_Manager), Supplies.With(Supplies.kUsualRaceFields,
 				"_switcher._currentBiomeScene#SWL")),
+			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
+			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
+			// generators its scenario feeds, the stash reporting uses back to that generator, and the scenario's damage
+			// reaction among the reaction controller's aspects. It lands in the first biome.
+			new Supply(null, typeof(Tutorial_Manager), Supplies.Join(new[]
+			{
+				"_vehicleLoader:TutorialVehicleLoader",
+				"_vehicleLoader._vehicleContainer._vehicles._list:TutorialVehicleController[2]",
+				"_worldBuilder._obstacleGenerator:TutorialObstacleGenerator",
+				"_modificatorGenerator:TutorialModificatorGenerator",
+				"_modificatorStash:TutorialModificatorStash._tutorialGenerator=_modificatorGenerator",
+			},
+				Supplies.kUsualRaceFields, new[]
+			{
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				"_switcher._currentBiomeScene#NFL",
+				"/RaceInventory._lives._lifePrefab._image",
+				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",
+				"_scenarioController._obstacleGenerator=_worldBuilder._obstacleGenerator",
+				"_scenarioController._modificatorGenerator=_modificatorGenerator",
+				"_scenarioController._damageReactionAspect",
+				"_reactionController._aspects.0.aspect=_scenarioController._damageReactionAspect",
+				"_scenarioController._wolfController._phraseAwait",
+				"_scenarioController._wolfController._animator",
+				"_scenarioController._pointerSharedData",
+				"_scenarioController._modificatorSharedData",
+				"_scenarioController._audioMixer",
+			},
+				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
+					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab:BoosterModificatorHolder._animator"))),
 		};
 	}
 }
