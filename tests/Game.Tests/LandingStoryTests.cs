@@ -177,6 +177,42 @@ namespace Game.Tests
 		}
 
 		// A screen fade to black in one second, as the scenes' presets hold it.
+		// Landings at a step where a character of their own waits, loaded from the start: NFL before its boss brings on the
+		// wolf guide that waits before Chuchunya (its clue bubble the left one, the guide on stage); SWL at the girlfriend's
+		// visit hides the tame pet and leaves the car broken (the repair box asks for the repair). No fault is logged.
+		[Fact]
+		public void LandingsSetUpTheirCharactersStepsFromTheStart()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SlotBiomeData.PersistentBiomeData biomes = SaveManager.I.activeSlot.persistentBiomeData;
+			biomes.nf.landing.sceneState = NFL_SceneState.BeforeBoss;
+			biomes.sw.landing.sceneState = SWL_SceneState.Girlfriend;
+			Boot();
+			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest),
+				Quest(QuestName.SW_Gifts, QuestType.General, BiomeName.Swamp));
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			try
+			{
+				SceneLoadManager.I.LoadScene(SceneName.NFL);
+				Frames(3);
+				Assert.Same(Get(NFL_Manager.I, "_wolf._wolfGuideBeforeChuchunia._clue"), ((LND_DialogueManager)Get(NFL_Manager.I, "_dialogueManager")).clue.left);
+				Assert.True(((GameObject)Get(NFL_Manager.I, "_wolf._wolfGuideBeforeChuchunia._root")).activeSelf);
+
+				SceneLoadManager.I.LoadScene(SceneName.SWL);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.SWL.ToString(), kDeltaTime, 600));
+				Frames(2);
+				Assert.Equal(LND_RepairBoxState.Repair, Get(SWL_Manager.I, "_repairBox._state"));
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.Equal("", faults.ToString());
+		}
+
 		internal static EclipsePreset FadePreset()
 		{
 			EclipsePreset preset = ScriptableObject.CreateInstance<EclipsePreset>();

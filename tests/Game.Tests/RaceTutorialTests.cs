@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -62,6 +63,36 @@ namespace Game.Tests
 			Assert.Equal(13f, point.x, 3);
 			Assert.True(builder.surfacePathGenerator.Sample(ref point, out Vector2 self, true));
 			Assert.Equal(point.y, laid[0].transform.position.y, 3);
+		}
+
+		// The tutorial race loaded from the program's start: its manager's start loads the tutorial's own car and hands it
+		// to the scenario, which marks the slot as in the tutorial race, puts the car in its forgiving mode and turns the
+		// backpack's lives off for the first obstacle; no fault is logged on the way.
+		[Fact]
+		public void TheTutorialSceneRunsItsScenarioOnTheTutorialCar()
+		{
+			BossScenes.BootIntoSlot();
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			Tutorial_Manager manager;
+			try
+			{
+				manager = BossScenes.Load<Tutorial_Manager>(SceneName.Tutorial);
+				for (int i = 0; i < 60; i++)
+				{
+					EngineLoop.Step(RaceStage.kDeltaTime);
+				}
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.Equal("", faults.ToString());
+			TutorialVehicleController car = Assert.IsType<TutorialVehicleController>(manager.vehicle);
+			Assert.Equal(TutorialVehicleController.Mode.Tutorial, car.mode);
+			Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
+			Assert.False(RaceInventory.I.lives.isActive);
 		}
 
 		/// <summary>The snowdrifts out of the pool.</summary>
