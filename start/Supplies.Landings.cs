@@ -160,6 +160,9 @@ namespace Start
 				"_owl._wingbeatPlayer._source",
 				"_owl._gum._trigger:BoxCollider2D"),
 			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager",
+				// The tame pet manager its story steps hide and bring back.
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
 				"_bro._locationHelper:GFL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -227,6 +230,9 @@ namespace Start
 				"_deerman._mouth._rightPoint",
 				"_deerman._mouth._mushroomParticleRoot"),
 			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager",
+				// The tame pet manager its story steps hide and bring back.
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
 				"_bro._locationHelper:STL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -325,6 +331,9 @@ namespace Start
 				"_banjoBand._members:STL_Beaver[1]._sleepParticleSystem",
 				"_banjoBand._members:STL_Beaver[1]._source"),
 			Landing(typeof(DALRITRO.Landings.RML_Manager), "LND_TaskManager",
+				// The tame pet manager its story steps hide and bring back.
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
 				"_bro._locationHelper:RML_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -396,6 +405,9 @@ namespace Start
 				"_witchDoctor._fly._speaker._speechBubble._localizableTarget",
 				"_witchDoctor._fly._speaker._audioSource"),
 			Landing(typeof(DALRITRO.Landings.KCL_Manager), "LND_TaskManager",
+				// The tame pet manager its story steps hide and bring back.
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
 				"_bro._locationHelper:KCL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -509,6 +521,9 @@ namespace Start
 				"_robot._charge._chargePoint",
 				"_robot._wait._waitPoint"),
 			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager",
+				// The tame pet manager its story steps hide and bring back.
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
 				"_bro._locationHelper:DDL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
