@@ -16,18 +16,14 @@ namespace Game.Tests
 	using UnityEngine.UI;
 
 	/// <summary>
-	/// The first biome's shop (NFS) entered from the booted game through SceneLoadManager. The start names a scene's
-	/// manager after the scene, and no class is named after a shop scene, so here the scene hook builds the shop
-	/// scene as its file holds it: ShopManager with its zones, shelves, tabs and routes, and the hidden arrow code.
+	/// The first biome's shop (NFS) entered from the booted game through SceneLoadManager, as the start builds it:
+	/// ShopManager with its zones, shelves, tabs and routes, and the hidden arrow code.
 	/// </summary>
 	[Collection("Engine")]
 	public class ShopSceneTests : SaveFolderTest, IDisposable
 	{
 		private const float kDeltaTime = 1f / 60f;
 		private const int kFirstTool = 10, kSecondTool = 11, kPrize = 250;
-
-		private readonly Sprite[] arrowSprites = { Sprite(), Sprite(), Sprite(), Sprite() };
-		private readonly SimpleAchievement achievement = ScriptableObject.CreateInstance<SimpleAchievement>();
 
 		public ShopSceneTests()
 		{
@@ -36,25 +32,10 @@ namespace Game.Tests
 			SaveManager.I.SelectSlot(1);
 			Boot();
 
-			// Two tools on the shop's shelves, and the UI sound player of the Resources folder.
+			// Two tools on the shop's shelves, in the Resources folder.
 			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
 			Set(Get(tools, "_items"), "_list", new[] { Tool(kFirstTool, ModificatorName.Booster, ItemAccess.Open), Tool(kSecondTool, ModificatorName.Bat, ItemAccess.Unlocked) });
 			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
-			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
-			Set(this.achievement, "_key", "Konami");
-
-			Action<Scene> start = EngineLoop.SceneContent;
-			EngineLoop.SceneContent = scene =>
-			{
-				if (scene.name == SceneName.NFS.ToString())
-				{
-					this.BuildShop();
-				}
-				else
-				{
-					start(scene);
-				}
-			};
 		}
 
 		// The input library outlives the engine's reset: no button is left held for the next test.
@@ -133,15 +114,20 @@ namespace Game.Tests
 		{
 			ShopManager shop = EnterShop();
 			ShopKonamiCode konami = shop.GetComponentInChildren<ShopKonamiCode>();
-			ScrollRect tools = konami.GetComponentInParent<ShopManager>().GetComponentInChildren<ScrollRect>();
+			ScrollRect tools = (ScrollRect)Get(((Array)Get(Get(shop, "_tabSwitcher"), "_tabs")).GetValue(0), "scrollRect");
+			Set(Get(konami, "_achievement"), "_key", "Konami");
+			((IntVariable)Get(konami, "_mushroomPrize")).value = kPrize;
+			((FloatVariable)Get(konami, "_visibleScrollRectY")).value = 0.1f;
+			((FloatVariable)Get(konami, "_konamiCounterDuration")).value = 0.5f;
 
 			// The code as the arrows show it: each arrow's sprite is its direction (down, left, right, up).
 			int[] kActions = { InputAction.Down, InputAction.Left, InputAction.Right, InputAction.Up };
+			Sprite[] sprites = (Sprite[])Get(konami, "_arrowSprites");
 			Transform arrows = ((Transform)Get(konami, "_arrowParent"));
 			int[] code = new int[arrows.childCount];
 			for (int i = 0; i < code.Length; i++)
 			{
-				code[i] = kActions[Array.IndexOf(this.arrowSprites, arrows.GetChild(i).GetComponent<Image>().sprite)];
+				code[i] = kActions[Array.IndexOf(sprites, arrows.GetChild(i).GetComponent<Image>().sprite)];
 			}
 			Assert.Equal(4, code.Length);
 
@@ -150,7 +136,9 @@ namespace Game.Tests
 			Frames(code.Length * 2 + 2);
 			Assert.Equal(100, ItemManager.I.money);
 
-			// Scrolled to the bottom shelf: the code pays the prize once, marks the biome solved and fires the achievement.
+			// Scrolled to the bottom shelf (the shelves' content ten times the view's height, as the layout pass sizes it):
+			// the code pays the prize once, marks the biome solved and fires the achievement.
+			tools.content.sizeDelta = new Vector2(100f, 1000f);
 			tools.verticalNormalizedPosition = 0f;
 			Press(code);
 			Frames(code.Length * 2 + 2);
@@ -246,108 +234,6 @@ namespace Game.Tests
 			return UnitySemiSingleton<ShopManager>.I;
 		}
 
-		// The shop scene: the manager on the scene's root with its zone manager and main zone, the shelf generator with
-		// its shelf prefab and one parent per tab, the tab switcher's three tabs and the route helper's buttons.
-		private void BuildShop()
-		{
-			GameObject root = new GameObject("ShopManager");
-			root.SetActive(false);
-			ShopZoneManager zones = root.AddComponent<ShopZoneManager>();
-			ShopMainZone mainZone = root.AddComponent<ShopMainZone>();
-			Set(mainZone, "_persistentBacklights", new BaseBacklight[0]);
-			ShopManager shop = root.AddComponent<ShopManager>();
-			Set(shop, "_landingSceneName", (SceneNameStableEnum)SceneName.NFL);
-			Set(shop, "_zoneManager", zones);
-			Set(shop, "_doorOpenSound", ScriptableObject.CreateInstance<GameUIAudioClipPreset>());
-
-			ShopTabSwitcher switcher = Child<ShopTabSwitcher>(root.transform, "Tabs");
-			Set(switcher, "_tabSound", ScriptableObject.CreateInstance<GameUIAudioClipPreset>());
-			Type tabType = typeof(ShopTabSwitcher).GetNestedType("Tab", BindingFlags.NonPublic);
-			Array tabs = Array.CreateInstance(tabType, 3);
-			Transform[] parents = new Transform[3];
-			ScrollRect[] scrollRects = new ScrollRect[3];
-			for (int i = 0; i < 3; i++)
-			{
-				object tab = Activator.CreateInstance(tabType, true);
-				GameObject tabRoot = new GameObject("Tab" + i, typeof(RectTransform));
-				tabRoot.transform.SetParent(switcher.transform, false);
-				Set(tab, "tabType", (ItemType)i);
-				Set(tab, "root", tabRoot);
-				scrollRects[i] = ScrollView(tabRoot.transform, out parents[i]);
-				Set(tab, "scrollRect", scrollRects[i]);
-				Set(tab, "animator", tabRoot.AddComponent<Animator>());
-				Set(tab, "frame", new GameObject("Frame"));
-				tabs.SetValue(tab, i);
-			}
-			Set(switcher, "_tabs", tabs);
-			Set(mainZone, "_tabSwitcher", switcher);
-			Set(shop, "_tabSwitcher", switcher);
-
-			ShopShelfGenerator generator = Child<ShopShelfGenerator>(root.transform, "Shelves");
-			GameObject shelf = EngineLoop.CreatePrefab("Shelf");
-			shelf.AddComponent<RectTransform>();
-			Fill(shelf.AddComponent<ShopShelfData>(), 3);
-			Set(generator, "_prefab", shelf);
-			Set(generator, "_parents", parents);
-			Set(shop, "_shelfGen", generator);
-
-			ShopInputHelper routes = Child<ShopInputHelper>(root.transform, "Routes");
-			Set(routes, "_exitBacklight", Fill(Child<UIBacklightButton>(root.transform, "Exit"), 2));
-			Set(routes, "_tabBacklights", new BaseBacklight[] { Fill(Child<UIBacklightButton>(root.transform, "ToolTab"), 2), Fill(Child<UIBacklightButton>(root.transform, "GearTab"), 2), Fill(Child<UIBacklightButton>(root.transform, "LookTab"), 2) });
-			ScrollRectHelper[] helpers = Array.ConvertAll(scrollRects, scrollRect => scrollRect.gameObject.AddComponent<ScrollRectHelper>());
-			Set(routes, "_centerers", helpers);
-			Set(shop, "_routeHelper", routes);
-
-			// Down on a bottom shelf pulls the open tab's list.
-			ShopBottomShelfPuller puller = Child<ShopBottomShelfPuller>(root.transform, "Puller");
-			Type pullerType = typeof(ShopBottomShelfPuller).GetNestedType("ScrollRectPuller", BindingFlags.NonPublic);
-			Array pullers = Array.CreateInstance(pullerType, 3);
-			for (int i = 0; i < 3; i++)
-			{
-				object scrollRectPuller = Activator.CreateInstance(pullerType, true);
-				Set(scrollRectPuller, "_scrollRectHelper", helpers[i]);
-				pullers.SetValue(scrollRectPuller, i);
-			}
-			Set(puller, "_scrollRects", pullers);
-			Set(puller, "_pullSound", ScriptableObject.CreateInstance<GameUIAudioClipPreset>());
-			Set(mainZone, "_shelfPuller", puller);
-
-			// The hidden arrow code: its root, the arrows' parent and prefab, the greeting, the money counter, and the
-			// tabs' scroll views it watches.
-			ShopKonamiCode konami = Child<ShopKonamiCode>(root.transform, "Konami");
-			GameObject konamiRoot = Child<RectTransform>(konami.transform, "Root").gameObject;
-			Set(konami, "_root", konamiRoot);
-			Set(konami, "_arrowParent", Child<RectTransform>(konamiRoot.transform, "Arrows"));
-			Set(konami, "_helloImage", Child<Image>(konamiRoot.transform, "Hello"));
-			Set(konami, "_imagePrefab", EngineLoop.CreatePrefab("Arrow").AddComponent<Image>());
-			ShroomCounter counter = Child<ShroomCounter>(root.transform, "Mushrooms");
-			Set(counter, "_countText", counter.gameObject.AddComponent<Text>());
-			Set(konami, "_mushroomCounter", counter);
-			Set(konami, "_equipSource", Child<AudioSource>(konami.transform, "Equip"));
-			Set(konami, "_shelfScrollRects", scrollRects);
-			Set(konami, "_arrowSprites", this.arrowSprites);
-			Set(konami, "_achievement", this.achievement);
-			Set(konami, "_mushroomPrize", Variable<IntVariable, int>(kPrize));
-			Set(konami, "_visibleScrollRectY", Variable<FloatVariable, float>(0.1f));
-			Set(konami, "_konamiCounterDuration", Variable<FloatVariable, float>(0.5f));
-
-			root.SetActive(true);
-		}
-
-		// A scroll view whose content (the shelves' parent) is ten times the height of its viewport.
-		private static ScrollRect ScrollView(Transform parent, out Transform content)
-		{
-			ScrollRect scrollRect = Child<ScrollRect>(parent, "ScrollView");
-			RectTransform viewport = Child<RectTransform>(scrollRect.transform, "Viewport");
-			viewport.sizeDelta = new Vector2(100f, 100f);
-			RectTransform rect = Child<RectTransform>(viewport, "Content");
-			rect.sizeDelta = new Vector2(100f, 1000f);
-			scrollRect.viewport = viewport;
-			scrollRect.content = rect;
-			content = rect;
-			return scrollRect;
-		}
-
 		internal static T Child<T>(Transform parent, string name) where T : Component
 		{
 			GameObject child = new GameObject(name, typeof(RectTransform));
@@ -416,14 +302,6 @@ namespace Game.Tests
 			return target;
 		}
 
-		private static V Variable<V, T>(T value) where V : BaseVariable<T>
-		{
-			V variable = ScriptableObject.CreateInstance<V>();
-			Set(variable, "_value", value);
-			variable.value = value;
-			return variable;
-		}
-
 		private static ToolItemPreset Tool(int id, ModificatorName name, ItemAccess access)
 		{
 			ToolItemPreset preset = ScriptableObject.CreateInstance<ToolItemPreset>();
@@ -435,12 +313,6 @@ namespace Game.Tests
 			Set(preset, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
 			return preset;
 		}
-
-		private static Sprite Sprite()
-		{
-			return UnityEngine.Sprite.Create(new Texture2D(8, 8, TextureFormat.RGBA32, false), new Rect(0f, 0f, 8f, 8f), Vector2.zero);
-		}
-
 	}
 
 	internal static class ShopSceneGameObjectExtensions
