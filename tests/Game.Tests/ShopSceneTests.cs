@@ -115,6 +115,8 @@ namespace Game.Tests
 			ShopManager shop = EnterShop();
 			ShopKonamiCode konami = shop.GetComponentInChildren<ShopKonamiCode>();
 			ScrollRect tools = (ScrollRect)Get(((Array)Get(Get(shop, "_tabSwitcher"), "_tabs")).GetValue(0), "scrollRect");
+
+			// What the test chooses for the scene's assets: the achievement's key, the prize, the scroll threshold, the count's duration.
 			Set(Get(konami, "_achievement"), "_key", "Konami");
 			((IntVariable)Get(konami, "_mushroomPrize")).value = kPrize;
 			((FloatVariable)Get(konami, "_visibleScrollRectY")).value = 0.1f;
