@@ -3,8 +3,14 @@ namespace Start
 {
 	public static partial class Supplies
 	{
+		// The tools the shops sell (the first one's shelf is where a shop's routes begin): one, open to buy.
 		private static readonly Supply[] kShopResources =
 		{
+			new Supply("ScriptableObjects/ToolItemPresetContainer", typeof(ToolItemPresetContainer),
+				"_items._list:ToolItemPreset[1]._modName#Booster",
+				"_items._list.0._access#Open",
+				"_items._list.0._state#Buy",
+				"_items._list.0._unlockInBiome#NightForest"),
 		};
 
 		// The biomes' shops share one manager; each goes back to its biome's landing.
