@@ -1,13 +1,11 @@
 using System;
 using System.IO;
-using System.Reflection;
 using SC.Math;
 using Xunit;
 
 namespace Game.Tests
 {
 	using UnityEngine;
-	using UnityEngine.SceneManagement;
 
 	/// <summary>The stone temple challenge (STE, STRE_Manager) from the start: the maze built into the scene and the stone head's tips.</summary>
 	[Collection("Engine")]
@@ -25,19 +23,9 @@ namespace Game.Tests
 		{
 			TextReader stdin = Console.In;
 			Console.SetIn(TextReader.Null);
-			Action<Scene> build = null;
 			try
 			{
 				EventScenes.Boot();
-				build = EngineLoop.SceneContent;
-				EngineLoop.SceneContent = scene =>
-				{
-					build(scene);
-					if (scene.name == "STE")
-					{
-						GiveSceneItsPrefabs(STRE_Manager.I);
-					}
-				};
 				SceneLoadManager.I.LoadScene(SceneName.STE);
 				Assert.True(EngineLoop.RunUntil(() => STRE_Manager.I != null, kDeltaTime, 10));
 				EventScenes.Frames(2);
@@ -96,7 +84,6 @@ namespace Game.Tests
 			}
 			finally
 			{
-				EngineLoop.SceneContent = build;
 				Console.SetIn(stdin);
 			}
 		}
@@ -114,62 +101,6 @@ namespace Game.Tests
 				}
 			}
 			throw new InvalidOperationException("no such tile");
-		}
-
-		// What the scene file holds beyond the start's table (set once the manager woke, before its start builds the maze):
-		// the maze's tile, sun ray, dark void and floor button prefabs (prefabs the table cannot make for a scene object's fields).
-		private static void GiveSceneItsPrefabs(STRE_Manager manager)
-		{
-			STRE_MazeController maze = (STRE_MazeController)EventScenes.Get(manager, "_mazeController");
-			EventScenes.Set(maze, "wallPrefab", Tile("Wall", typeof(STRE_WallTileHelper), "wall", "ceil"));
-			EventScenes.Set(maze, "wallFullPrefab", Tile("WallFull", typeof(STRE_WallFullTileHelper), "wall", "ceil"));
-			EventScenes.Set(maze, "floorPrefab", Tile("Floor", typeof(STRE_FloorTileHelper), "floor", "shadow"));
-			GameObject rays = EngineLoop.CreatePrefab("SunRays");
-			rays.AddComponent<Animator>();
-			STRE_SunRaysController raysController = rays.AddComponent<STRE_SunRaysController>();
-			EventScenes.Set(raysController, "raysRoot", Child(rays, "Rays").transform);
-			EventScenes.Set(raysController, "rays", new[] { Child(rays, "Ray").AddComponent<SpriteRenderer>() });
-			EventScenes.Set(maze, "sunRaysPrefab", rays);
-			GameObject darkVoid = EngineLoop.CreatePrefab("DarkVoid");
-			darkVoid.AddComponent<BoxCollider2D>();
-			darkVoid.AddComponent<STRE_DarkVoidController>();
-			EventScenes.Set(maze, "darkVoidPrefab", darkVoid);
-			GameObject trigger = EngineLoop.CreatePrefab("FloorTrigger");
-			trigger.AddComponent<BoxCollider2D>();
-			STRE_MazeTrigger mazeTrigger = trigger.AddComponent<STRE_MazeTrigger>();
-			EventScenes.Set(mazeTrigger, "button", Child(trigger, "Button").AddComponent<SpriteRenderer>());
-			EventScenes.Set(mazeTrigger, "_audioSource", trigger.AddComponent<AudioSource>());
-			STRE_StoneHeadTriggersHelper lines = ScriptableObject.CreateInstance<STRE_StoneHeadTriggersHelper>();
-			EventScenes.Set(lines, "_containersArray", new DialogueContainer[] { Container<DialogueContainer>() });
-			EventScenes.Set(mazeTrigger, "_dialogues", lines);
-			EventScenes.Set(maze, "floorTriggerPrefab", trigger);
-		}
-
-		private static GameObject Tile(string name, Type helperType, string first, string second)
-		{
-			GameObject prefab = EngineLoop.CreatePrefab(name);
-			STRE_TileController controller = prefab.AddComponent<STRE_TileController>();
-			controller.tile = Child(prefab, "Tile").transform;
-			Component helper = prefab.AddComponent(helperType);
-			EventScenes.Set(helper, first, Child(controller.tile.gameObject, first).AddComponent<SpriteRenderer>());
-			EventScenes.Set(helper, second, Child(controller.tile.gameObject, second).AddComponent<SpriteRenderer>());
-			return prefab;
-		}
-
-		private static GameObject Child(GameObject parent, string name)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.SetParent(parent.transform, false);
-			return child;
-		}
-
-		private static T Container<T>() where T : DialogueContainer
-		{
-			T container = ScriptableObject.CreateInstance<T>();
-			BaseDialogueArray dialogues = new BaseDialogueArray();
-			EventScenes.Set(dialogues, "_list", new BaseDialogue[] { ScriptableObject.CreateInstance<Dialogue>() });
-			EventScenes.Set(container, "_list", dialogues);
-			return container;
 		}
 	}
 }

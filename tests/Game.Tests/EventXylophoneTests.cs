@@ -17,8 +17,7 @@ namespace Game.Tests
 
 		private enum Play { Hit, WrongKey, Miss }
 
-		// The GFE scene (the start has no scene of that name for its manager, GFRE_Manager, so the test builds it as the
-		// start builds a scene, from the start's table). The arrival dialogue's end schedules the first tutorial melody on
+		// The GFE scene loaded from the start. The arrival dialogue's end schedules the first tutorial melody on
 		// the music's clock; its hints rise into the frame, and the player strikes the key of each hint's colour. All
 		// struck: the loop is won and the next tutorial melody comes. A wrong key, or a hint leaving the frame unstruck,
 		// fails the loop and the same melody is repeated. The game's result (its dialogue's GameSuccess event) wins the
@@ -31,7 +30,7 @@ namespace Game.Tests
 			try
 			{
 				EventScenes.Boot();
-				GFRE_Manager manager = BuildScene();
+				GFRE_Manager manager = LoadScene();
 				EventScenes.Frames(2);
 				List<GFRE.NoteColor> order = (List<GFRE.NoteColor>)EventScenes.Get(EventScenes.Get(manager, "_hintManager"), "_shuffledColorOrder");
 				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
@@ -104,76 +103,28 @@ namespace Game.Tests
 			return seen;
 		}
 
-		// The GFE scene as its scene file holds it: the manager's GameObject with the audio and fail controllers, the fields
-		// from the start's table, the references between them, and the music's clips and melodies.
-		private static GFRE_Manager BuildScene()
+		// The GFE scene loaded from the start (GFRE_Manager, its audio and fail controllers, from the start's table), with
+		// the test's melodies in the music's loops.
+		private static GFRE_Manager LoadScene()
 		{
-			GameObject root = new GameObject("GFRE_Manager");
-			root.SetActive(false);
-			GFRE_AudioController audio = root.AddComponent<GFRE_AudioController>();
-			GFRE_FailController fail = root.AddComponent<GFRE_FailController>();
-			GFRE_Manager manager = root.AddComponent<GFRE_Manager>();
-			Start.Supplies.SupplyScene(audio);
-			Start.Supplies.SupplyScene(fail);
-			Start.Supplies.SupplyScene(manager);
-			object xylo = EventScenes.Get(manager, "_xylo");
-			object hints = EventScenes.Get(manager, "_hintManager");
-			EventScenes.Set(audio, "_xylo", xylo);
-			EventScenes.Set(audio, "_hintsManager", hints);
-			EventScenes.Set(audio, "_failController", fail);
-			EventScenes.Set(audio, "_fireflyGenerator", EventScenes.Get(manager, "_fireFlyGenerator"));
-			EventScenes.Set(audio, "_chuManager", EventScenes.Get(manager, "_chuManager"));
-			EventScenes.Set(fail, "hintController", hints);
-			EventScenes.Set(hints, "_failController", fail);
-			EventScenes.Set(xylo, "_audioController", audio);
-			foreach (string source in new[] { "_intro", "_introTutorialSplit", "_tutorialGameSplit", "_gameSplit", "_outro", "_outroImproSplit" })
-			{
-				Clip((Component)EventScenes.Get(audio, source), 4f);
-			}
-			foreach (string loop in new[] { "_introLoop", "_tutorialLoop", "_gameLoop" })
-			{
-				object doubleSource = EventScenes.Get(audio, loop);
-				Clip((Component)EventScenes.Get(doubleSource, "_primary"), 2f);
-				Clip((Component)EventScenes.Get(doubleSource, "_secondary"), 2f);
-			}
+			SceneLoadManager.I.LoadScene(SceneName.GFE);
+			Assert.True(EngineLoop.RunUntil(() => GFRE_Manager.I != null, kDeltaTime, 10));
+			GFRE_AudioController audio = GFRE_Manager.I.GetComponent<GFRE_AudioController>();
 			Melody(EventScenes.Get(audio, "_tutorialLoop"), "1,0,2,0,0,0,0,0", "3,0,4,0,0,0,0,0");
 			Melody(EventScenes.Get(audio, "_gameLoop"), "1,2,0,0,0,0,0,0", "3,4,0,0,0,0,0,0", "2,1,0,0,0,0,0,0");
-			// The buttons show their images (the keys', the deerman's clue bubble); the hint prefab's sprites, particles and containers.
-			UnityEngine.UI.Button clueButton = (UnityEngine.UI.Button)EventScenes.Get(EventScenes.Get(EventScenes.Get(manager, "_deermanController"), "_clue"), "_bubbleButton");
-			clueButton.image = clueButton.GetComponent<UnityEngine.UI.Image>();
-			foreach (GFRE_XyloKey key in (GFRE_XyloKey[])EventScenes.Get(xylo, "_keys"))
-			{
-				SC.UI.PressButton button = (SC.UI.PressButton)EventScenes.Get(key, "_button");
-				button.image = button.GetComponent<UnityEngine.UI.Image>();
-			}
-			GameObject hintPrefab = (GameObject)EventScenes.Get(hints, "_hintPrefab");
-			GFRE_Hint hint = hintPrefab.GetComponent<GFRE_Hint>();
-			EventScenes.Set(hint, "_spriteContainer", EventScenes.Get(((GFRE_XyloKey[])EventScenes.Get(xylo, "_keys"))[0], "_spritesContainer"));
-			EventScenes.Set(hint, "_particleColorsContainer", ScriptableObject.CreateInstance<GFRE_MusicParticleColorContainer>());
-			EventScenes.Set(hint, "_iconSpriteRenderer", hintPrefab.AddComponent<SpriteRenderer>());
-			EventScenes.Set(hint, "_backSpriteRenderer", new GameObject("Back").AddComponent<SpriteRenderer>());
-			EventScenes.Set(hint, "_particleSystem", hintPrefab.AddComponent<ParticleSystem>());
-			hintPrefab.AddComponent<BoxCollider2D>();
-			root.SetActive(true);
-			return manager;
+			return GFRE_Manager.I;
 		}
 
-		private static void Clip(Component musicSource, float seconds)
-		{
-			AudioClip clip = (AudioClip)Activator.CreateInstance(typeof(AudioClip), true);
-			typeof(AudioClip).GetProperty("frequency").SetValue(clip, 1000);
-			typeof(AudioClip).GetProperty("samples").SetValue(clip, (int)(seconds * 1000));
-			musicSource.GetComponent<AudioSource>().clip = clip;
-		}
-
+		// The loop's melody assets (each enabled once its melody is read, as the engine loads an asset).
 		private static void Melody(object doubleSource, params string[] melodies)
 		{
-			GFRE_MelodyObject[] assets = (GFRE_MelodyObject[])EventScenes.Get(doubleSource, "_melodyAssets");
-			for (int i = 0; i < melodies.Length; i++)
+			Fields.Set(doubleSource, "_melodyAssets", Array.ConvertAll(melodies, melody =>
 			{
-				assets[i].melody = melodies[i];
-				typeof(GFRE_MelodyObject).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(assets[i], null);
-			}
+				GFRE_MelodyObject asset = ScriptableObject.CreateInstance<GFRE_MelodyObject>();
+				asset.melody = melody;
+				typeof(GFRE_MelodyObject).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
+				return asset;
+			}));
 		}
 	}
 }
