@@ -70,8 +70,10 @@ namespace Start
 				"_hintManager._anker",
 				"_hintManager._frame",
 				"_hintManager._glow",
-				// The audio and fail controllers: their references, the music's sources and clips (4 s, the loops' 2 s). The loops'
-				// melody assets are not made here: an asset made by the table is enabled with a blank melody, which it cannot read.
+				// The audio and fail controllers: their references, the music's sources and clips (4 s, the loops' 2 s), and a
+				// melody of one note for each tutorial and game loop to win.
+				"GFRE_AudioController._tutorialLoop._melodyAssets:GFRE_MelodyObject[2].melody#1,0,0,0,0,0,0,0",
+				"GFRE_AudioController._gameLoop._melodyAssets:GFRE_MelodyObject[3].melody#1,0,0,0,0,0,0,0",
 				"GFRE_AudioController._xylo=_xylo",
 				"GFRE_AudioController._hintsManager=_hintManager",
 				"GFRE_AudioController._failController=GFRE_FailController",
