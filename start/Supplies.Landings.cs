@@ -571,7 +571,7 @@ namespace Start
 				"_raimond._arrivalPoint",
 				"_chameleon",
 				"_chameleon._blink",
-				"_chameleon._pupil",
+				"_chameleon._pupil._pupil",
 				"_chameleon._defaultPoint@_routeHelper",
 				"_chameleon._chuBackPoint@_chu._movableRoot",
 				"_chameleon._points[1]@_routeHelper",
@@ -760,7 +760,6 @@ namespace Start
 				"_bro._bro._stepsPlayer:RandomPitchAudioClipPlayer._source",
 				"_bro._walk",
 				"_bro._gumPresenter",
-				"_car._container",
 				"_car._camera",
 				"_car._chuParent",
 				"_car._repairBoxParent",
@@ -778,7 +777,7 @@ namespace Start
 				"_dialogueManager._servers:LND_RandomDialogueServer[1]",
 				"_eclipse",
 				"_reminder",
-				"_raceStarter._preset._eclipse",
+				"_raceStarter._preset._eclipse._fragmentsMask#To, Duration",
 				"_raceStarter._eclipse=_eclipse",
 				"_raceStarter._cameraOutPoint",
 				"_raceStarter._cameraTransform",
@@ -798,13 +797,60 @@ namespace Start
 				"_taskManager._tasks:LND_Task[1]._backlight._button+Image",
 				"_taskManager._tasks:LND_Task[1]._localizable",
 			};
-			string[] all = new string[common.Length + fields.Length];
+			string[] cars = Supplies.LandingCars();
+			string[] all = new string[common.Length + cars.Length + fields.Length];
 			for (int i = 0; i < common.Length; i++)
 			{
 				all[i] = string.Format(common[i], taskManager);
 			}
-			fields.CopyTo(all, common.Length);
+			cars.CopyTo(all, common.Length);
+			fields.CopyTo(all, common.Length + cars.Length);
 			return new Supply(null, manager, all);
+		}
+
+		// The car manager's container: a car prefab for each car the slot can have (the tutorial's is the tutorial race's
+		// alone), with the parts its code reads; the car moves by its own transform. An array is filled once with plain
+		// elements, so the ghost car is the second prefab's GameObject given the ghost car's component (the plain car
+		// component it keeps there is in no list and nothing calls it).
+		private static string[] LandingCars()
+		{
+			const string kList = "_car._container._cars._list";
+			string[] each =
+			{
+				"._root=.transform",
+				"._animator",
+				"._kickable",
+				"._sideCar",
+				"._hornRingsCanvas",
+				"._audioControl._repairSource",
+				"._audioControl._ignitionSource.clip",
+				"._audioControl._engineSource",
+				"._animControl",
+			};
+			string[] cars =
+			{
+				kList + "[2]",
+				kList + ".1+LND_GhostCarController",
+				kList + ".1=" + kList + ".1.LND_GhostCarController",
+				kList + ".0._carName#Handicraft",
+				kList + ".1._carName#Ghost",
+				kList + ".1._subRoot",
+				kList + ".1._spiritPrefab._body",
+				kList + ".1._spiritPrefab._source",
+				// The helper's pull of the ghost car: a walk beside its spirit.
+				"_chu._pullManager._ghost:LND_ChuPullGhost._turnDelay",
+				"_chu._pullManager._ghost._walkSpeed.value#1",
+				"_chu._pullManager._ghost._startPoint",
+				"_chu._pullManager._ghost._endPoint",
+			};
+			string[] all = new string[cars.Length + 2 * each.Length];
+			cars.CopyTo(all, 0);
+			for (int i = 0; i < each.Length; i++)
+			{
+				all[cars.Length + 2 * i] = kList + ".0" + each[i].Replace("=.", "=" + kList + ".0.");
+				all[cars.Length + 2 * i + 1] = kList + ".1" + each[i].Replace("=.", "=" + kList + ".1.");
+			}
+			return all;
 		}
 	}
 }

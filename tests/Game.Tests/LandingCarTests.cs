@@ -71,6 +71,27 @@ namespace Game.Tests
 			}
 		}
 
+		// The car of the slot's name, as the container's prefab holds it.
+		private static LND_CarController Car(CarName name)
+		{
+			LND_CarController car = EngineLoop.CreatePrefab("Car").AddComponent<LND_CarController>();
+			Set(car, "_carName", (CarNameStableEnum)name);
+			Set(car, "_root", car.transform);
+			Set(car, "_animator", car.gameObject.AddComponent<Animator>());
+			Set(car, "_kickable", car.gameObject.AddComponent<KickableMaster>());
+			Set(car, "_sideCar", new GameObject("SideCar"));
+			((GameObject)Get(car, "_sideCar")).transform.SetParent(car.transform, false);
+			LND_CarAudioController audio = car.gameObject.AddComponent<LND_CarAudioController>();
+			foreach (string source in new[] { "_repairSource", "_ignitionSource", "_engineSource" })
+			{
+				Set(audio, source, car.gameObject.AddComponent<AudioSource>());
+			}
+			Set(car, "_audioControl", audio);
+			Set(car, "_hornRingsCanvas", car.gameObject.AddComponent<Canvas>());
+			Set(car, "_animControl", car.gameObject.AddComponent<LND_CarAnimationController>());
+			return car;
+		}
+
 		// A landing's car and repair box as its scene holds them.
 		private static (LND_CarManager, LND_NeonRepairBox) Landing()
 		{

@@ -13,8 +13,6 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		private readonly Action<UnityEngine.SceneManagement.Scene> sceneContent = EngineLoop.SceneContent;
-
 		private Rewired.Joystick pad;
 
 		// A thumb pressing a pad's first button every other physics step.
@@ -51,7 +49,6 @@ namespace Game.Tests
 			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
 			Assert.Equal(CoopMode.None, CoopManager.I.mode);
 			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
-			GiveTheLandingItsAssets();
 
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null, kDeltaTime, 600));

@@ -30,7 +30,6 @@ namespace Game.Tests
 			landing.sceneState = NFL_SceneState.AfterShopPresentation;
 			Boot();
 			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
-			GiveTheLandingItsAssets();
 
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Frames(2);
@@ -76,7 +75,6 @@ namespace Game.Tests
 				Quest(QuestName.DD_CactusJuice, QuestType.General, BiomeName.DustyDesert),
 				Quest(QuestName.SW_Gifts, QuestType.General, BiomeName.Swamp),
 				Quest(QuestName.FB_Crow, QuestType.General, BiomeName.Final));
-			GiveTheLandingItsAssets();
 			(SceneName scene, Func<MonoBehaviour> manager, object save, Func<object> step, object usual)[] landings =
 			{
 				(SceneName.NFL, () => NFL_Manager.I, biomes.nf.landing, () => biomes.nf.landing.sceneState.value, NFL_SceneState.Usual),
@@ -106,6 +104,7 @@ namespace Game.Tests
 					Assert.Equal(usual, step());
 					Assert.Equal((scene, LND_RepairBoxState.Wait), (scene, Get(manager(), "_repairBox._state")));
 					Assert.Equal((scene, BroState.Inactive), (scene, BroManager.I.state));
+					Assert.True(Get(manager(), "_car._car") != null, scene + ": no car");
 				}
 			}
 			finally
@@ -124,7 +123,6 @@ namespace Game.Tests
 			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
 			Boot();
 			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
-			GiveTheLandingItsAssets();
 
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Frames(2);
@@ -176,7 +174,6 @@ namespace Game.Tests
 			}
 		}
 
-		// A screen fade to black in one second, as the scenes' presets hold it.
 		// Landings at a step where a character of their own waits, loaded from the start: NFL before its boss brings on the
 		// wolf guide that waits before Chuchunya (its clue bubble the left one, the guide on stage); SWL at the girlfriend's
 		// visit hides the tame pet and leaves the car broken (the repair box asks for the repair). No fault is logged.
@@ -213,6 +210,7 @@ namespace Game.Tests
 			Assert.Equal("", faults.ToString());
 		}
 
+		// A screen fade to black in one second, as the scenes' presets hold it.
 		internal static EclipsePreset FadePreset()
 		{
 			EclipsePreset preset = ScriptableObject.CreateInstance<EclipsePreset>();
@@ -228,50 +226,6 @@ namespace Game.Tests
 			{
 				EngineLoop.Step(kDeltaTime);
 			}
-		}
-
-		// The assets a landing's scene file refers to: its car container, holding the landing car of the slot's car,
-		// and the race starter's fade preset.
-		internal static void GiveTheLandingItsAssets()
-		{
-			Action<Scene> build = EngineLoop.SceneContent;
-			EngineLoop.SceneContent = scene =>
-			{
-				build(scene);
-				foreach (GameObject root in scene.GetRootGameObjects())
-				{
-					foreach (LND_CarManager manager in root.GetComponentsInChildren<LND_CarManager>(true))
-					{
-						LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
-						Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
-						Set(manager, "_container", Container<LND_CarContainer>("_cars", cars));
-					}
-					foreach (LND_RaceStarter starter in root.GetComponentsInChildren<LND_RaceStarter>(true))
-					{
-						Set(Get(starter, "_preset"), "_eclipse", FadePreset());
-					}
-				}
-			};
-		}
-
-		internal static LND_CarController Car(CarName name)
-		{
-			LND_CarController car = EngineLoop.CreatePrefab("Car").AddComponent<LND_CarController>();
-			Set(car, "_carName", (CarNameStableEnum)name);
-			Set(car, "_root", car.transform);
-			Set(car, "_animator", car.gameObject.AddComponent<Animator>());
-			Set(car, "_kickable", car.gameObject.AddComponent<KickableMaster>());
-			Set(car, "_sideCar", new GameObject("SideCar"));
-			((GameObject)Get(car, "_sideCar")).transform.SetParent(car.transform, false);
-			LND_CarAudioController audio = car.gameObject.AddComponent<LND_CarAudioController>();
-			foreach (string source in new[] { "_repairSource", "_ignitionSource", "_engineSource" })
-			{
-				Set(audio, source, car.gameObject.AddComponent<AudioSource>());
-			}
-			Set(car, "_audioControl", audio);
-			Set(car, "_hornRingsCanvas", car.gameObject.AddComponent<Canvas>());
-			Set(car, "_animControl", car.gameObject.AddComponent<LND_CarAnimationController>());
-			return car;
 		}
 
 		// The program's start, booted to its Master scene over a slot already played (made before the call). The menu
