@@ -71,6 +71,31 @@ namespace Game.Tests
 			}
 		}
 
+		// A slot driving the ghost car, back on the first landing from a race: the start's landing spawns the ghost car,
+		// whose body hides while its spirit flies it to the repair box; there the car stands broken (the box asks for
+		// the repair) and the repair brings the body back.
+		[Fact]
+		public void TheGhostCarIsFlownToTheRepairBoxByItsSpirit()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
+			SaveManager.I.activeSlot.carName = CarName.Ghost;
+			Boot();
+			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
+
+			SceneLoadManager.I.LoadScene(SceneName.NFL);
+			Frames(3);
+			GameObject body = (GameObject)Get(NFL_Manager.I, "_car._car._subRoot");
+			LND_BaseRepairBox box = (LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox");
+			Assert.False(body.activeSelf);
+			Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
+
+			box.OnPress();
+			Assert.True(body.activeSelf);
+			Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
+		}
+
 		// The car of the slot's name, as the container's prefab holds it.
 		private static LND_CarController Car(CarName name)
 		{
