@@ -141,19 +141,19 @@ namespace Game.Tests
 			Assert.Equal(QuestState.Unlocked, SaveManager.I.activeSlot.questStorage.quests[kFirstTask].state);
 		}
 
-		// The race starter leaves for the race it was first given: the scene switches once the screen has faded (a
-		// second). A second start while it leaves, even for another race, changes nothing.
+		// The landing's race starter leaves for the race it was first given: the scene switches once the screen has faded
+		// (a second). A second start while it leaves, even for another race, changes nothing.
 		[Fact]
 		public void TheRaceStarterLoadsItsRaceOnceTheScreenHasFaded()
 		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
 			Boot();
-			LND_RaceStarter starter = new GameObject("RaceStarter").AddComponent<LND_RaceStarter>();
-			LND_RaceStarterPreset preset = ScriptableObject.CreateInstance<LND_RaceStarterPreset>();
-			Set(preset, "_eclipse", FadePreset());
-			Set(starter, "_preset", preset);
-			Set(starter, "_eclipse", new GameObject("Eclipse").AddComponent<UIEclipse>());
-			Set(starter, "_cameraOutPoint", new GameObject("Out").transform);
-			Set(starter, "_cameraTransform", new GameObject("Camera").transform);
+			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
+			SceneLoadManager.I.LoadScene(SceneName.NFL);
+			Frames(2);
+			LND_RaceStarter starter = (LND_RaceStarter)Get(NFL_Manager.I, "_raceStarter");
 			int starts = 0;
 			Action onStarting = () => starts++;
 			LND_RaceStarter.onRaceIsStarting += onStarting;
@@ -163,8 +163,8 @@ namespace Game.Tests
 				starter.StartRace(SceneName.KCR);
 				Assert.Equal(1, starts);
 				Frames(30);
-				Assert.Equal(SceneName.Main, SceneLoadManager.I.currentSceneName);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name != "Master", kDeltaTime, 60));
+				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name != SceneName.NFL.ToString(), kDeltaTime, 60));
 				Assert.Equal(SceneName.NFR.ToString(), SceneManager.GetActiveScene().name);
 				Assert.Equal(1, starts);
 			}
@@ -208,15 +208,6 @@ namespace Game.Tests
 				Console.SetError(stderr);
 			}
 			Assert.Equal("", faults.ToString());
-		}
-
-		// A screen fade to black in one second, as the scenes' presets hold it.
-		internal static EclipsePreset FadePreset()
-		{
-			EclipsePreset preset = ScriptableObject.CreateInstance<EclipsePreset>();
-			Set(preset, "_fragmentsMask", EclipsePreset.Fragment.To | EclipsePreset.Fragment.Duration);
-			typeof(EclipsePreset).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(preset, null);
-			return preset;
 		}
 
 		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.
