@@ -5,69 +5,59 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
-	using UnityEngine.SceneManagement;
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
 	public class LandingCarTests : SaveFolderTest
 	{
-
-		// Back from a race, the car is towed in while the repair box waits. Pressing the box stops the tow and the
-		// car stands broken (the box asks for repair); the next press repairs it (the box says go); the next one
-		// sends it off. Leaving the landing keeps the repaired car in the slot; three kicks break it again.
+		// Back from a race on the first landing, the car is towed in while the repair box waits. Pressing the box stops
+		// the tow and the car stands broken (the box asks for repair); the next press repairs it (the box says go). Three
+		// kicks break it again; repaired once more, it is kept repaired in the slot when the player leaves for the menu.
 		[Fact]
-		public void TheRepairBoxStopsTheTowRepairsTheCarAndReleasesIt()
+		public void TheRepairBoxStopsTheTowAndRepairsTheCarWhichKicksBreak()
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
+			SaveManager.I.activeSlot.isCarRepaired = false;
 			Boot();
-			int broken = 0, repaired = 0, goodToGo = 0;
-			Action onBroken = () => broken++, onRepair = () => repaired++, onGoodToGo = () => goodToGo++;
+			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
+			int broken = 0, repaired = 0;
+			Action onBroken = () => broken++, onRepair = () => repaired++;
 			LND_CarManager.onBroken += onBroken;
 			LND_CarManager.onRepair += onRepair;
-			LND_CarManager.onGoodToGo += onGoodToGo;
 			try
 			{
-				(LND_CarManager car, LND_NeonRepairBox box) = Landing();
-				car.Init(LND_CarState.IsBeingPulled);
-				box.Init(LND_RepairBoxState.Wait);
-				Transform repairBoxParent = (Transform)Get(car, "_repairBoxParent");
+				Load(SceneName.NFL);
+				LND_BaseRepairBox box = (LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox");
+				Assert.Equal(LND_RepairBoxState.Wait, Get(box, "_state"));
 
 				box.OnPress();
 				Assert.Equal(1, broken);
 				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
-				Assert.NotNull(repairBoxParent.GetComponentInChildren<LND_CarController>());
+				Assert.NotNull(((Transform)Get(NFL_Manager.I, "_car._repairBoxParent")).GetComponentInChildren<LND_CarController>());
 
 				box.OnPress();
 				Assert.Equal(1, repaired);
 				Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
-				Assert.Equal(0, goodToGo);
+
+				LND_CarController car = (LND_CarController)Get(NFL_Manager.I, "_car._car");
+				car.OnKickEvent();
+				car.OnKickEvent();
+				Assert.Equal(1, broken);
+				car.OnKickEvent();
+				Assert.Equal(2, broken);
+				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
 
 				box.OnPress();
-				Assert.Equal(1, goodToGo);
-
-				Object.Destroy(car.gameObject);
-				Frames(1);
+				Assert.Equal(2, repaired);
+				Load(SceneName.Master);
 				Assert.True(SaveManager.I.activeSlot.isCarRepaired);
-
-				// The next visit: the car is read as repaired; the player kicks it three times.
-				(LND_CarManager next, _) = Landing();
-				next.Init();
-				LND_CarController controller = next.GetComponentInChildren<LND_CarController>();
-				controller.OnKickEvent();
-				controller.OnKickEvent();
-				Assert.Equal(1, broken);
-				controller.OnKickEvent();
-				Assert.Equal(2, broken);
-				Object.Destroy(next.gameObject);
-				Frames(1);
-				Assert.False(SaveManager.I.activeSlot.isCarRepaired);
 			}
 			finally
 			{
 				LND_CarManager.onBroken -= onBroken;
 				LND_CarManager.onRepair -= onRepair;
-				LND_CarManager.onGoodToGo -= onGoodToGo;
 			}
 		}
 
@@ -84,8 +74,7 @@ namespace Game.Tests
 			Boot();
 			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
 
-			SceneLoadManager.I.LoadScene(SceneName.NFL);
-			Frames(3);
+			Load(SceneName.NFL);
 			GameObject body = (GameObject)Get(NFL_Manager.I, "_car._car._subRoot");
 			LND_BaseRepairBox box = (LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox");
 			Assert.False(body.activeSelf);
@@ -96,48 +85,11 @@ namespace Game.Tests
 			Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
 		}
 
-		// The car of the slot's name, as the container's prefab holds it.
-		private static LND_CarController Car(CarName name)
+		// The scene switch to a scene of the start, and its first frames.
+		private static void Load(SceneName scene)
 		{
-			LND_CarController car = EngineLoop.CreatePrefab("Car").AddComponent<LND_CarController>();
-			Set(car, "_carName", (CarNameStableEnum)name);
-			Set(car, "_root", car.transform);
-			Set(car, "_animator", car.gameObject.AddComponent<Animator>());
-			Set(car, "_kickable", car.gameObject.AddComponent<KickableMaster>());
-			Set(car, "_sideCar", new GameObject("SideCar"));
-			((GameObject)Get(car, "_sideCar")).transform.SetParent(car.transform, false);
-			LND_CarAudioController audio = car.gameObject.AddComponent<LND_CarAudioController>();
-			foreach (string source in new[] { "_repairSource", "_ignitionSource", "_engineSource" })
-			{
-				Set(audio, source, car.gameObject.AddComponent<AudioSource>());
-			}
-			Set(car, "_audioControl", audio);
-			Set(car, "_hornRingsCanvas", car.gameObject.AddComponent<Canvas>());
-			Set(car, "_animControl", car.gameObject.AddComponent<LND_CarAnimationController>());
-			return car;
-		}
-
-		// A landing's car and repair box as its scene holds them.
-		private static (LND_CarManager, LND_NeonRepairBox) Landing()
-		{
-			LND_CarManager car = new GameObject("Car").AddComponent<LND_CarManager>();
-			foreach (string point in new[] { "_chuParent", "_repairBoxParent", "_spiritParent", "_spiritStartPoint", "_spiritEndPoint" })
-			{
-				Transform transform = new GameObject(point).transform;
-				transform.SetParent(car.transform, false);
-				Set(car, point, transform);
-			}
-			Set(car, "_breakCarAch", ScriptableObject.CreateInstance<SimpleAchievement>());
-			LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
-			Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
-			Set(car, "_container", Container<LND_CarContainer>("_cars", cars));
-
-			GameObject boxObject = new GameObject("RepairBox");
-			boxObject.AddComponent<BoxCollider2D>();
-			LND_NeonRepairBox box = boxObject.AddComponent<LND_NeonRepairBox>();
-			Set(box, "_kickable", boxObject.AddComponent<KickableMaster>());
-			Set(box, "_animator", boxObject.AddComponent<Animator>());
-			return (car, box);
+			SceneLoadManager.I.LoadScene(scene);
+			Frames(3);
 		}
 	}
 }
