@@ -5,93 +5,91 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
-	using UnityEngine.SceneManagement;
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
 	public class LandingCarTests : SaveFolderTest
 	{
-
-		// Back from a race, the car is towed in while the repair box waits. Pressing the box stops the tow and the
-		// car stands broken (the box asks for repair); the next press repairs it (the box says go); the next one
-		// sends it off. Leaving the landing keeps the repaired car in the slot; three kicks break it again.
+		// Back from a race on the first landing, the car is towed in while the repair box waits. Pressing the box stops
+		// the tow and the car stands broken (the box asks for repair); the next press repairs it (the box says go). Three
+		// kicks break it again; repaired once more, it is kept repaired in the slot when the player leaves for the menu.
 		[Fact]
-		public void TheRepairBoxStopsTheTowRepairsTheCarAndReleasesIt()
+		public void TheRepairBoxStopsTheTowAndRepairsTheCarWhichKicksBreak()
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
+			SaveManager.I.activeSlot.isCarRepaired = false;
 			Boot();
-			int broken = 0, repaired = 0, goodToGo = 0;
-			Action onBroken = () => broken++, onRepair = () => repaired++, onGoodToGo = () => goodToGo++;
+			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
+			int broken = 0, repaired = 0;
+			Action onBroken = () => broken++, onRepair = () => repaired++;
 			LND_CarManager.onBroken += onBroken;
 			LND_CarManager.onRepair += onRepair;
-			LND_CarManager.onGoodToGo += onGoodToGo;
 			try
 			{
-				(LND_CarManager car, LND_NeonRepairBox box) = Landing();
-				car.Init(LND_CarState.IsBeingPulled);
-				box.Init(LND_RepairBoxState.Wait);
-				Transform repairBoxParent = (Transform)Get(car, "_repairBoxParent");
+				Load(SceneName.NFL);
+				LND_BaseRepairBox box = (LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox");
+				Assert.Equal(LND_RepairBoxState.Wait, Get(box, "_state"));
 
 				box.OnPress();
 				Assert.Equal(1, broken);
 				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
-				Assert.NotNull(repairBoxParent.GetComponentInChildren<LND_CarController>());
+				Assert.NotNull(((Transform)Get(NFL_Manager.I, "_car._repairBoxParent")).GetComponentInChildren<LND_CarController>());
 
 				box.OnPress();
 				Assert.Equal(1, repaired);
 				Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
-				Assert.Equal(0, goodToGo);
+
+				LND_CarController car = (LND_CarController)Get(NFL_Manager.I, "_car._car");
+				car.OnKickEvent();
+				car.OnKickEvent();
+				Assert.Equal(1, broken);
+				car.OnKickEvent();
+				Assert.Equal(2, broken);
+				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
 
 				box.OnPress();
-				Assert.Equal(1, goodToGo);
-
-				Object.Destroy(car.gameObject);
-				Frames(1);
+				Assert.Equal(2, repaired);
+				Load(SceneName.Master);
 				Assert.True(SaveManager.I.activeSlot.isCarRepaired);
-
-				// The next visit: the car is read as repaired; the player kicks it three times.
-				(LND_CarManager next, _) = Landing();
-				next.Init();
-				LND_CarController controller = next.GetComponentInChildren<LND_CarController>();
-				controller.OnKickEvent();
-				controller.OnKickEvent();
-				Assert.Equal(1, broken);
-				controller.OnKickEvent();
-				Assert.Equal(2, broken);
-				Object.Destroy(next.gameObject);
-				Frames(1);
-				Assert.False(SaveManager.I.activeSlot.isCarRepaired);
 			}
 			finally
 			{
 				LND_CarManager.onBroken -= onBroken;
 				LND_CarManager.onRepair -= onRepair;
-				LND_CarManager.onGoodToGo -= onGoodToGo;
 			}
 		}
 
-		// A landing's car and repair box as its scene holds them.
-		private static (LND_CarManager, LND_NeonRepairBox) Landing()
+		// A slot driving the ghost car, back on the first landing from a race: the start's landing spawns the ghost car,
+		// whose body hides while its spirit flies it to the repair box; there the car stands broken (the box asks for
+		// the repair) and the repair brings the body back.
+		[Fact]
+		public void TheGhostCarIsFlownToTheRepairBoxByItsSpirit()
 		{
-			LND_CarManager car = new GameObject("Car").AddComponent<LND_CarManager>();
-			foreach (string point in new[] { "_chuParent", "_repairBoxParent", "_spiritParent", "_spiritStartPoint", "_spiritEndPoint" })
-			{
-				Transform transform = new GameObject(point).transform;
-				transform.SetParent(car.transform, false);
-				Set(car, point, transform);
-			}
-			Set(car, "_breakCarAch", ScriptableObject.CreateInstance<SimpleAchievement>());
-			LND_CarContainer.Cars cars = new LND_CarContainer.Cars();
-			Set(cars, "_list", new[] { Car(SaveManager.I.activeSlot.carName.value) });
-			Set(car, "_container", Container<LND_CarContainer>("_cars", cars));
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
+			SaveManager.I.activeSlot.carName = CarName.Ghost;
+			Boot();
+			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
 
-			GameObject boxObject = new GameObject("RepairBox");
-			boxObject.AddComponent<BoxCollider2D>();
-			LND_NeonRepairBox box = boxObject.AddComponent<LND_NeonRepairBox>();
-			Set(box, "_kickable", boxObject.AddComponent<KickableMaster>());
-			Set(box, "_animator", boxObject.AddComponent<Animator>());
-			return (car, box);
+			Load(SceneName.NFL);
+			GameObject body = (GameObject)Get(NFL_Manager.I, "_car._car._subRoot");
+			LND_BaseRepairBox box = (LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox");
+			Assert.False(body.activeSelf);
+			Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
+
+			box.OnPress();
+			Assert.True(body.activeSelf);
+			Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
+		}
+
+		// The scene switch to a scene of the start, and its first frames.
+		private static void Load(SceneName scene)
+		{
+			SceneLoadManager.I.LoadScene(scene);
+			Frames(3);
 		}
 	}
 }
