@@ -809,9 +809,7 @@ namespace Start
 		}
 
 		// The car manager's container: a car prefab for each car the slot can have (the tutorial's is the tutorial race's
-		// alone), with the parts its code reads; the car moves by its own transform. An array is filled once with plain
-		// elements, so the ghost car is the second prefab's GameObject given the ghost car's component (the plain car
-		// component it keeps there is in no list and nothing calls it).
+		// alone), with the parts its code reads; the car moves by its own transform.
 		private static string[] LandingCars()
 		{
 			const string kList = "_car._container._cars._list";
@@ -830,8 +828,7 @@ namespace Start
 			string[] cars =
 			{
 				kList + "[2]",
-				kList + ".1+LND_GhostCarController",
-				kList + ".1=" + kList + ".1.LND_GhostCarController",
+				kList + ".1:LND_GhostCarController",
 				kList + ".0._carName#Handicraft",
 				kList + ".1._carName#Ghost",
 				kList + ".1._subRoot",
