@@ -60,9 +60,11 @@ namespace Game.Tests
 		}
 
 		// Each boss scene's win controller, set up by its manager's start with the scene's boss, wins at the last distance
-		// marker: the boss leaves, the slot is marked for a new biome, the biome's boss quest completes, and after the win's
-		// delay the achievement is earned and the switcher loads the next scene.
+		// marker: the boss leaves, the slot is marked for a new biome with the boss race's (unhurt) vehicle's damage, the
+		// biome's boss quest completes, and after the win's delay the achievement is earned and the switcher loads the next
+		// scene.
 		[Theory]
+		[InlineData(SceneName.NFB, BiomeName.NightForest, QuestName.NF_Chuchunia, SceneName.WFL)]
 		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.STL)]
 		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.DDL)]
 		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.KCL)]
@@ -79,6 +81,8 @@ namespace Game.Tests
 				QuestManager.I.SelectBossQuest();
 				Quest quest = QuestManager.I.mainQuest;
 				Assert.Equal(questName, quest.questName);
+				// The damage the slot held from the race before.
+				SaveManager.I.activeSlot.vehicleDamage = 2;
 				// The scene's switcher leads on to the next biome's landing (the final crow's to the outro); its win controller
 				// names the achievement.
 				RaceStage.Enable(manager.switcher.config);
@@ -89,9 +93,12 @@ namespace Game.Tests
 				Assert.False(SaveManager.I.activeSlot.isNewBiome);
 				BossScenes.PassMarker(4, 5);
 				Assert.True(SaveManager.I.activeSlot.isNewBiome);
+				Assert.Equal(0, SaveManager.I.activeSlot.vehicleDamage);
 				Assert.Equal(QuestState.Completed, quest.state);
 				Assert.True(manager.vehicle.isInvulnerable);
+				Assert.DoesNotContain("Boss", earned);
 				Assert.True(EngineLoop.RunUntil(() => earned.Contains("Boss"), BossScenes.kDeltaTime, 400));
+				Assert.Equal(scene.ToString(), SceneManager.GetActiveScene().name);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 300));
 			}
 			finally
