@@ -16,6 +16,7 @@ namespace Game.Tests
 		// Each boss scene, loaded with the whole race start, reads its biome's intro flag and clears it as the intro plays
 		// (the intro shows once a session), and keeps the obstacles off and the race UI hidden while it does.
 		[Theory]
+		[InlineData(SceneName.NFB, "nf", "boss")]
 		[InlineData(SceneName.GFB, "gf", "boss")]
 		[InlineData(SceneName.KCB, "kc", "boss")]
 		[InlineData(SceneName.RMB, "rm", "boss")]
