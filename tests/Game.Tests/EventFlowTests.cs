@@ -112,10 +112,7 @@ namespace Game.Tests
 		/// <summary>A game started in slot 1, booted through the start to its Master scene; the menu's leave-challenge button.</summary>
 		public static LeaveButtonExposed Boot()
 		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			BossScenes.BootIntoSlot();
 			return (LeaveButtonExposed)MasterMenu.I.leaveChallengeButton;
 		}
 
