@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using MasterMenuInternal;
 using Xunit;
 
@@ -15,7 +14,7 @@ namespace Game.Tests
 
 		private static T Field<T>(object owner, string name)
 		{
-			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+			return (T)Fields.Get(owner, name);
 		}
 
 		private static MasterMenuController BootToOpenMenu(TypedLines typed)
@@ -38,24 +37,8 @@ namespace Game.Tests
 				MasterMenuController controller = BootToOpenMenu(typed);
 				JourneySelectionTable table = controller.journeySelectioTable;
 
-				// The boot supplies no portrait depot; the slot's portrait travels to one, so give it its three points.
-				GameObject depotObject = new GameObject("Depot", typeof(RectTransform));
-				MasterMenuPortraitDepot depot = depotObject.AddComponent<MasterMenuPortraitDepot>();
-				foreach (string point in new[] { "_portraitUpPoint", "_portraitDownPoint", "_portraitCenterPoint" })
-				{
-					RectTransform rect = (RectTransform)new GameObject(point, typeof(RectTransform)).transform;
-					typeof(MasterMenuPortraitDepot).GetField(point, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(depot, rect);
-				}
-				typeof(JourneySelectionTable).GetField("_portraitDepot", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(table, depot);
-
 				JourneySelectionSlot[] slots = Field<JourneySelectionSlot[]>(table, "_slots");
 				int other = SaveManager.I.activeSlotID == 2 ? 1 : 2;
-				// Nor a button under the slot's portrait backlight, which the selection locks.
-				GameObject portrait = slots[other].GetComponentInChildren<UIBacklightButton>(true).gameObject;
-				typeof(UIBacklightButton).GetField("_button", BindingFlags.Instance | BindingFlags.NonPublic)
-					.SetValue(portrait.GetComponent<UIBacklightButton>(), portrait.AddComponent<UnityEngine.UI.Button>());
-				typeof(UIBacklightButton).GetField("_raycastGraphic", BindingFlags.Instance | BindingFlags.NonPublic)
-					.SetValue(portrait.GetComponent<UIBacklightButton>(), portrait.AddComponent<UnityEngine.UI.Image>());
 				Assert.Equal(TutorialState.NotStarted, SaveManager.I.GetSlot(other).tutorialState);
 
 				// A journey chosen earlier left the tutorial scheduled; the new pick has to replace it.
@@ -69,64 +52,14 @@ namespace Game.Tests
 
 				Assert.Equal(other, SaveManager.I.activeSlotID);
 				Assert.Equal(SceneName.Intro, controller.sceneLoader.sceneToLoad);
-				// The portrait's copy went to the depot; the slot's own portrait is hidden.
-				Assert.NotNull(depot.PopPortrait());
+				// The portrait's copy went through the depot the two tables share to the confirmation table.
+				Assert.NotNull(Fields.Get(controller.tableSlider[MasterMenuTable.Name.CharacterConfirmation], "_portrait"));
 			}
 			finally
 			{
 				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
-		}
-
-		private static void SetField(object owner, string name, object value)
-		{
-			for (Type type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(owner, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(name);
-		}
-
-		// The menu prefab's character confirmation table under the table root, in the start's table syntax (as the prefab
-		// holds it), its input zone in the table zone pool, the journey table sharing its portrait depot, the slot
-		// portraits' buttons and the card prefab's own RectTransform; set before the menu is first made from the prefab.
-		private static void AddConfirmationTableToTheMenuPrefab()
-		{
-			GameObject prefab = Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu");
-			MasterMenuController controller = Field<MasterMenuController>(prefab.GetComponent<MasterMenu>(), "_controller");
-			GameObject tableObject = new GameObject("CharacterConfirmationTable", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
-			tableObject.transform.SetParent(controller.tableRoot, false);
-			CharacterConfirmationTable table = tableObject.AddComponent<CharacterConfirmationTable>();
-			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { table, tableObject.transform, new[]
-			{
-				"_content",
-				"_cardSpawnPoint",
-				"_portraitDepot+RectTransform",
-				"_portraitDepot._portraitUpPoint",
-				"_portraitDepot._portraitDownPoint",
-				"_portraitDepot._portraitCenterPoint",
-				"_transitionEclipsePreset",
-				"_playButtonBacklight._button+Image",
-				"_inputZone:CharacterConfirmationInputZone",
-				"_inputZone._defaultRouteBacklight=_playButtonBacklight",
-			} });
-			MasterMenuBaseInputZone zone = Field<MasterMenuBaseInputZone>(table, "_inputZone");
-			SetField(zone, "_name", (ZoneNameStableEnum)ZoneName.MasterMenuTableCharacterConfirmation);
-			zone.transform.SetParent(Field<RectTransform>(controller.inputZoneManager, "_tableZonePool"), false);
-			SetField(controller.journeySelectioTable, "_portraitDepot", Field<MasterMenuPortraitDepot>(table, "_portraitDepot"));
-			foreach (UIBacklightButton portrait in controller.journeySelectioTable.GetComponentsInChildren<UIBacklightButton>(true))
-			{
-				SetField(portrait, "_button", portrait.gameObject.AddComponent<UnityEngine.UI.Button>());
-				portrait.gameObject.AddComponent<UnityEngine.UI.Image>();
-			}
-			MasterMenuSlotCardContainer cards = controller.slotCardController.cardPrefabContainer;
-			cards[SlotCardColor.Brown].gameObject.AddComponent<RectTransform>();
 		}
 
 		[Fact]
@@ -145,12 +78,7 @@ namespace Game.Tests
 			try
 			{
 				// The next session boots and the menu opens with the slot's card on its portrait.
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				AddConfirmationTableToTheMenuPrefab();
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.Type("");
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
-				MasterMenuController controller = Field<MasterMenuController>(MasterMenu.I, "_controller");
+				MasterMenuController controller = BootToOpenMenu(typed);
 				JourneySelectionSlot slot = Field<JourneySelectionSlot[]>(controller.journeySelectioTable, "_slots")[0];
 				Assert.NotNull(Field<MasterMenuSlotCard>(slot, "_card"));
 
