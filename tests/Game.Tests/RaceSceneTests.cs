@@ -32,24 +32,6 @@ namespace Game.Tests
 			typeof(Start.Supplies).GetMethod("FillAll", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component, host, fields });
 		}
 
-		/// <summary>A game in slot 1 (a card colour the menu prefab holds), the start booted.</summary>
-		private static void Boot()
-		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Brown);
-			SaveManager.I.SelectSlot(1);
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-		}
-
 		/// <summary>Loads the race through the game's scene switch and runs its first two seconds; returns the faults logged.</summary>
 		private static string Load(SceneName scene)
 		{
@@ -95,7 +77,7 @@ namespace Game.Tests
 		[InlineData(SceneName.SWR)]
 		public void EveryUsualRaceRunsItsWholeStartFromTheStart(SceneName scene)
 		{
-			Boot();
+			BossScenes.BootIntoSlot();
 			CarManager.I.carName = CarName.Ghost;
 
 			string faults = Load(scene);
@@ -115,7 +97,7 @@ namespace Game.Tests
 		[Fact]
 		public void AsTheCarDrivesOnTheGroundIsLaidAheadOfIt()
 		{
-			Boot();
+			BossScenes.BootIntoSlot();
 			string faults = Load(SceneName.KCR);
 			Assert.True(faults.Length == 0, faults);
 			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
@@ -138,7 +120,7 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingAStartedRaceFromThePauseTableEndsItInItsLanding()
 		{
-			Boot();
+			BossScenes.BootIntoSlot();
 			string faults = Load(SceneName.KCR);
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(MasterMenu.I.leaveRaceButton.state);
@@ -162,7 +144,7 @@ namespace Game.Tests
 		[Fact]
 		public void SceneryAlongTheGroundsPathIsRebuiltWithTheGround()
 		{
-			Boot();
+			BossScenes.BootIntoSlot();
 			Action<Scene> build = EngineLoop.SceneContent;
 			EngineLoop.SceneContent = scene =>
 			{
@@ -227,7 +209,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFailedRaceSwitchesBackToItsLandingAndTheSlotKeepsWhatWasLeft()
 		{
-			Boot();
+			BossScenes.BootIntoSlot();
 			ToolItemPreset booster = ScriptableObject.CreateInstance<ToolItemPreset>();
 			RaceStage.Fill(booster, null, 0);
 			Fields.Set(booster, "_id", 10);
