@@ -36,10 +36,7 @@ namespace Game.Tests
 			Console.SetIn(typed);
 			try
 			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.Type("");
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+				JourneyTests.BootToOpenMenu(typed);
 
 				// Twenty idle seconds keep it open; by thirty-odd it has faded back to the title, which waits for a button.
 				Frames(20 * 60);

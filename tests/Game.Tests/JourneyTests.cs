@@ -17,7 +17,8 @@ namespace Game.Tests
 			return (T)Fields.Get(owner, name);
 		}
 
-		private static MasterMenuController BootToOpenMenu(TypedLines typed)
+		/// <summary>The start booted and the master menu opened by a typed line; its controller.</summary>
+		internal static MasterMenuController BootToOpenMenu(TypedLines typed)
 		{
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));

@@ -24,11 +24,7 @@ namespace Game.Tests
 			Console.SetIn(typed);
 			try
 			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.Type("");
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
-				MasterMenuController controller = (MasterMenuController)Fields.Get(MasterMenu.I, "_controller");
+				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
 				OptionsProgressTable table = (OptionsProgressTable)controller.tableSlider[MasterMenuTable.Name.OptionsProgress];
 				OptionsProgressSlot slot = ((OptionsProgressSlot[])Fields.Get(table, "_slots"))[0];
 				Assert.NotNull(Fields.Get(slot, "_card"));

@@ -44,11 +44,7 @@ namespace Game.Tests
 			Console.SetIn(typed);
 			try
 			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				typed.Type("");
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
-				MasterMenuController controller = (MasterMenuController)Get(MasterMenu.I, "_controller");
+				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
 				IngameTable table = controller.ingameTable;
 
 				// A journey begun (the active slot's), a race loaded, the menu slid away to the pause table.
