@@ -1,26 +1,25 @@
 /// <summary>
-/// Input action ids, as passed to InputPlayer's button and axis reads. The direction ids are the
-/// ones the backlight scroll bar reads by number (17 to 20); the others are picked apart from
-/// every id the code reads as a bare number.
+/// Input action ids, as passed to InputPlayer's button and axis reads: each is the id of its action in
+/// Consts.Input.Action, the ids the code also reads as bare numbers (e.g. 22, Back, in the pause menu).
 /// </summary>
 public static class InputAction
 {
-	public const int Use = 4;
-	public const int Zoom = 5;
-	public const int Back = 6;
-	public const int Skip = 7;
-	public const int MasterMenu = 8;
-	public const int PauseMenu = 10;
-	public const int UI_Confirm = 12;
-	public const int UI_Decline = 13;
-	public const int TurnLeftPage = 14;
-	public const int TurnRightPage = 15;
-	public const int Up = 17;
-	public const int Down = 18;
-	public const int Left = 19;
-	public const int Right = 20;
-	public const int KEY_EVENT_C = 33;
-	public const int KEY_EVENT_V = 34;
-	public const int JOYSTICK_EVENT_C = 35;
-	public const int JOYSTICK_EVENT_V = 36;
+	public const int Use = Consts.Input.Action.Use;
+	public const int Zoom = Consts.Input.Action.Key_Ctrl;
+	public const int Back = Consts.Input.Action.Back;
+	public const int Skip = Consts.Input.Action.Skip;
+	public const int MasterMenu = Consts.Input.Action.Key_Esc;
+	public const int PauseMenu = Consts.Input.Action.Button_Start;
+	public const int UI_Confirm = Consts.Input.Action.Confirm;
+	public const int UI_Decline = Consts.Input.Action.Decline;
+	public const int TurnLeftPage = Consts.Input.Action.LeftClue;
+	public const int TurnRightPage = Consts.Input.Action.RightClue;
+	public const int Up = Consts.Input.Action.Up;
+	public const int Down = Consts.Input.Action.Down;
+	public const int Left = Consts.Input.Action.Left;
+	public const int Right = Consts.Input.Action.Right;
+	public const int KEY_EVENT_C = Consts.Input.Action.Key_CtrlLeft;
+	public const int KEY_EVENT_V = Consts.Input.Action.Key_CtrlRight;
+	public const int JOYSTICK_EVENT_C = Consts.Input.Action.Button_LT;
+	public const int JOYSTICK_EVENT_V = Consts.Input.Action.Button_RT;
 }

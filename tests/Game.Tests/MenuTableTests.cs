@@ -68,7 +68,7 @@ namespace Game.Tests
 			// The prefab's resume button calls the table's ResumeGame.
 			((UIBacklightButton)Get(Get(table, "_inputZone"), "_resumeBacklight")).button.onClick.AddListener(table.ResumeGame);
 
-			this.Press("Button_Start"); // the pause action (InputAction.PauseMenu)
+			this.Press("Button_Start"); // the pause action
 			Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
 			Assert.Same(table, controller.tableSlider.activeTable);
 			Assert.Equal(0f, Time.timeScale);
@@ -91,13 +91,13 @@ namespace Game.Tests
 			table.ExitToDesktop();
 			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == exit && zone.isUnlocked, kDeltaTime, 120));
 			Assert.Same(zone, controller.inputZoneManager.currentZone);
-			this.Press("DPad_Left"); // back (InputAction.Back)
+			this.Press("Back");
 			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == table, kDeltaTime, 120));
 
 			// Asked again and confirmed with the focused left button: the quit locks the menu's input and shows the saving mark.
 			table.ExitToDesktop();
 			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == exit && zone.isUnlocked, kDeltaTime, 120));
-			this.Press("DPad_Up"); // use (InputAction.Use)
+			this.Press("Use");
 			Assert.False(zone.isUnlocked);
 			Assert.True((float)Get(SaveIndicator.I, "_timeLeft") > 0f);
 		}
