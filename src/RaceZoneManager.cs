@@ -1,5 +1,5 @@
 /// <summary>
-/// Input zones of a race scene. Starts in the World zone, whose race main zone (it handles the
+/// Input zones of a race scene. Starts in the RaceMain zone, whose race main zone (it handles the
 /// master menu itself) is exposed to the pets and slot controllers that add handlers and
 /// backlights to it.
 /// </summary>
@@ -16,7 +16,7 @@ public class RaceZoneManager : InputZoneManager
 	{
 		base.Init();
 
-		SetCurrentZone(ZoneName.World);
-		_mainZone = this[ZoneName.World] as RaceMainZone;
+		SetCurrentZone(ZoneName.RaceMain);
+		_mainZone = this[ZoneName.RaceMain] as RaceMainZone;
 	}
 }
