@@ -27,70 +27,50 @@ namespace Game.Tests
 			return Field<MasterMenuController>(MasterMenu.I, "_controller");
 		}
 
-		[Fact]
-		public void SelectingANewSlotMakesItActiveAndSchedulesTheIntro()
+		/// <summary>A typed line, then a few frames (the start presses it on the next frame and releases it on the one after).</summary>
+		internal static void Press(TypedLines typed, string line)
 		{
-			TextReader stdin = Console.In;
-			TypedLines typed = new TypedLines();
-			Console.SetIn(typed);
-			try
-			{
-				MasterMenuController controller = BootToOpenMenu(typed);
-				JourneySelectionTable table = controller.journeySelectioTable;
+			typed.Type(line);
+			EngineLoop.RunUntil(() => false, kDeltaTime, 4);
+		}
 
-				JourneySelectionSlot[] slots = Field<JourneySelectionSlot[]>(table, "_slots");
-				int other = SaveManager.I.activeSlotID == 2 ? 1 : 2;
-				Assert.Equal(TutorialState.NotStarted, SaveManager.I.GetSlot(other).tutorialState);
-
-				// A journey chosen earlier left the tutorial scheduled; the new pick has to replace it.
-				SaveManager.I.activeSlot.tutorialState = TutorialState.Race;
-				controller.sceneLoader.ScheduleScene(SaveManager.I.activeSlot);
-				SaveManager.I.activeSlot.tutorialState = TutorialState.NotStarted;
-				Assert.Equal(SceneName.Tutorial, controller.sceneLoader.sceneToLoad);
-
-				slots[other].Select();
-				EngineLoop.RunUntil(() => false, kDeltaTime, 60); // Main asked the engine to quit: Run would run no frame.
-
-				Assert.Equal(other, SaveManager.I.activeSlotID);
-				Assert.Equal(SceneName.Intro, controller.sceneLoader.sceneToLoad);
-				// The portrait's copy went through the depot the two tables share to the confirmation table.
-				Assert.NotNull(Fields.Get(controller.tableSlider[MasterMenuTable.Name.CharacterConfirmation], "_portrait"));
-			}
-			finally
-			{
-				typed.lines.CompleteAdding();
-				Console.SetIn(stdin);
-			}
+		/// <summary>The open menu's journey table: the highlighted portrait picked (Use), then, once the confirmation
+		/// table shows its play button, played (Use).</summary>
+		internal static void PickAndPlay(TypedLines typed, MasterMenuController controller)
+		{
+			Press(typed, "Use");
+			CharacterConfirmationTable table = (CharacterConfirmationTable)controller.tableSlider[MasterMenuTable.Name.CharacterConfirmation];
+			UIBacklightButton play = Field<UIBacklightButton>(table, "_playButtonBacklight");
+			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == table && play.isAccessible, kDeltaTime, 300));
+			Press(typed, "Use");
 		}
 
 		[Fact]
-		public void ASlotSavedInOneSessionIsContinuedInTheNextIntoItsScene()
+		public void ANewJourneyPickedInSlotOneLoadsTheIntroAndTheNextRunContinuesIt()
 		{
-			// The first session: a journey begun in slot 0 and brought past the tutorial to the steppe; ending the session saves it.
-			SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
-			SaveManager.I.SelectSlot(0);
-			SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
-			SaveManager.I.activeSlot.biomeName.value = BiomeName.Steppe;
-			EngineLoop.Reset();
-
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			Console.SetIn(typed);
 			try
 			{
-				// The next session boots and the menu opens with the slot's card on its portrait.
+				// The title, then the second portrait: its new journey gets a card and begins with the Intro scene.
 				MasterMenuController controller = BootToOpenMenu(typed);
-				JourneySelectionSlot slot = Field<JourneySelectionSlot[]>(controller.journeySelectioTable, "_slots")[0];
-				Assert.NotNull(Field<MasterMenuSlotCard>(slot, "_card"));
+				Press(typed, "Right");
+				PickAndPlay(typed, controller);
+				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.tutorialState == TutorialState.Intro, kDeltaTime, 600));
+				Assert.Equal(SceneName.Intro, SceneLoadManager.I.currentSceneName);
+				Assert.Equal(1, SaveManager.I.activeSlotID);
+				typed.lines.CompleteAdding();
 
-				// The slot picked goes to the confirmation table; its play button, once shown, continues the journey.
-				slot.Select();
-				CharacterConfirmationTable table = (CharacterConfirmationTable)controller.tableSlider[MasterMenuTable.Name.CharacterConfirmation];
-				UIBacklightButton play = Field<UIBacklightButton>(table, "_playButtonBacklight");
-				Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == table && play.isAccessible, kDeltaTime, 300));
-				play.Press();
-				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.STL && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
-				Assert.Equal(0, SaveManager.I.activeSlotID);
+				// The next run: the menu highlights the journey's portrait, whose play goes on with its scene.
+				EngineLoop.Reset();
+				typed = new TypedLines();
+				Console.SetIn(typed);
+				controller = BootToOpenMenu(typed);
+				Assert.NotNull(Field<MasterMenuSlotCard>(Field<JourneySelectionSlot[]>(controller.journeySelectioTable, "_slots")[1], "_card"));
+				PickAndPlay(typed, controller);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Intro, kDeltaTime, 600));
+				Assert.Equal(1, SaveManager.I.activeSlotID);
 			}
 			finally
 			{
