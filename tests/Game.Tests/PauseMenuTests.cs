@@ -1,90 +1,95 @@
+// The pause menu from typed lines: in a landing it opens, resumes and abandons the session to the title; in a race it leaves
+// the race for its landing.
 using System;
 using System.IO;
-using System.Reflection;
 using MasterMenuInternal;
 using Xunit;
-using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class PauseMenuTests : SaveFolderTest
+	public class PauseMenuTests : SaveFolderTest, IDisposable
 	{
 		private const float kDeltaTime = 1f / 60f;
-		private const BindingFlags kFields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-		private static object Get(object owner, string name)
+		private readonly TextReader stdin = Console.In;
+		private TypedLines typed = new TypedLines();
+
+		public new void Dispose()
 		{
-			for (Type type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				FieldInfo field = type.GetField(name, kFields | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return field.GetValue(owner);
-				}
-			}
-			throw new MissingFieldException(name);
+			this.typed.lines.CompleteAdding();
+			Console.SetIn(this.stdin);
+			base.Dispose();
 		}
 
-
-		private static void Confirm(MasterMenuPopup.Name name)
+		private void Press(string line)
 		{
-			MasterMenuPopup popup = ((MasterMenuController)Get(MasterMenu.I, "_controller")).popupController[name];
-			Assert.True(popup.gameObject.activeSelf);
-			((UIBacklightButton[])Get(popup, "_buttons"))[0].button.onClick.Invoke();
+			JourneyTests.Press(this.typed, line);
+		}
+
+		// A journey of slot 0 past the tutorial, in the steppe, saved in an earlier run; this run continues it by typed
+		// lines (the title, its highlighted portrait, play) into its landing.
+		private MasterMenuController ContinueIntoTheLanding()
+		{
+			SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
+			SaveManager.I.SelectSlot(0);
+			SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
+			SaveManager.I.activeSlot.biomeName.value = BiomeName.Steppe;
+			EngineLoop.Reset();
+			Console.SetIn(this.typed);
+			MasterMenuController controller = JourneyTests.BootToOpenMenu(this.typed);
+			JourneyTests.PickAndPlay(this.typed, controller);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.STL && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
+			Assert.Equal(0, SaveManager.I.activeSlotID);
+			return controller;
 		}
 
 		[Fact]
-		public void PauseMenuResumesLeavesTheRaceForItsLandingAndAbandonsTheSessionToMaster()
+		public void InALandingThePauseMenuOpensResumesAndAbandonsTheSessionToTheTitle()
 		{
-			TextReader stdin = Console.In;
-			TypedLines typed = new TypedLines();
-			Console.SetIn(typed);
-			try
-			{
-				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
-				IngameTable table = controller.ingameTable;
+			MasterMenuController controller = this.ContinueIntoTheLanding();
+			SaveManager.I.activeSlot.vehicleDamage = 3;
 
-				// A journey begun (the active slot's), a race loaded, the menu slid away to the pause table.
-				SaveManager.I.activeSlot.vehicleDamage = 3;
-				SceneLoadManager.I.LoadScene(SceneName.KCR);
-				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCR, kDeltaTime, 10));
-				MasterMenu.I.SlideDownAndHide();
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
-				Assert.Same(table, controller.tableSlider.activeTable);
+			this.Press("Button_Start");
+			Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
+			Assert.Same(controller.ingameTable, controller.tableSlider.activeTable);
+			Assert.Equal(0f, Time.timeScale);
+			this.Press("Use"); // resume, the highlighted button
+			Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
+			Assert.Equal(1f, Time.timeScale);
 
-				// Paused (a player's master-menu button, as the race's zone takes it), then resumed.
-				MasterMenu.I.Show();
-				Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
-				Assert.Equal(0f, Time.timeScale);
-				table.ResumeGame();
-				Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
-				Assert.Equal(1f, Time.timeScale);
+			// Paused again: down past the hidden leave buttons to the journey selection, which asks first.
+			this.Press("Button_Start");
+			this.Press("Down");
+			this.Press("Use");
+			Assert.True(controller.popupController[MasterMenuPopup.Name.AbandonSession].gameObject.activeSelf);
+			this.Press("Use");
+			Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.vehicleDamage == 0, kDeltaTime, 600));
+			Assert.Equal(SceneName.Master, SceneLoadManager.I.currentSceneName);
+		}
 
-				// Paused again; leaving the race asks first, then tells the race and goes to its landing.
-				bool left = false;
-				MasterMenu.I.leaveRaceButton.onLeave += () => left = true;
-				MasterMenu.I.Show();
-				table.ConfirmLeaveRace();
-				Confirm(MasterMenuPopup.Name.LeaveRace);
-				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
-				Assert.True(left);
+		[Fact]
+		public void InARaceThePauseMenuLeavesTheRaceForItsLanding()
+		{
+			MasterMenuController controller = this.ContinueIntoTheLanding();
+			bool left = false;
+			MasterMenu.I.leaveRaceButton.onLeave += () => left = true;
+			// The steppe's boss race, loaded as the landing's race starter loads it.
+			SceneLoadManager.I.LoadScene(SceneName.STB);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.STB, kDeltaTime, 10));
+			EngineLoop.RunUntil(() => false, kDeltaTime, 10);
 
-				// Paused again; abandoning the session asks first, then goes back to the Master scene and clears the session.
-				MasterMenu.I.Show();
-				table.GoToJourneySelection();
-				Confirm(MasterMenuPopup.Name.AbandonSession);
-				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.vehicleDamage == 0, kDeltaTime, 600));
-				Assert.Equal(SceneName.Master, SceneLoadManager.I.currentSceneName);
-				Assert.Equal(MasterMenuState.Closed, MasterMenu.I.state);
-			}
-			finally
-			{
-				typed.lines.CompleteAdding();
-				Console.SetIn(stdin);
-			}
+			// Paused through the race's zone; down to leave the race, which asks first.
+			this.Press("Button_Start");
+			Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
+			this.Press("Down");
+			this.Press("Use");
+			Assert.True(controller.popupController[MasterMenuPopup.Name.LeaveRace].gameObject.activeSelf);
+			this.Press("Use");
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.STL && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
+			Assert.True(left);
 		}
 	}
 }
