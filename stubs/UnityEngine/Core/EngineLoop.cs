@@ -14,7 +14,8 @@
 //
 // One Step(deltaTime) is one frame, in this order:
 //   time advances; queued scene loads complete (content hook, sceneLoaded); Start for behaviours not started yet;
-//   FixedUpdate once with Time.fixedDeltaTime, then coroutines waiting on WaitForFixedUpdate;
+//   FixedUpdate once with Time.fixedDeltaTime, the 2D physics step (PhysicsWorld2D: bodies move, contact messages), then
+//   coroutines waiting on WaitForFixedUpdate;
 //   Start again (for behaviours added in FixedUpdate); Update; coroutines (yield null, WaitForSeconds, custom
 //   instructions, AsyncOperation); LateUpdate; coroutines waiting on WaitForEndOfFrame; objects destroyed by
 //   Object.Destroy are destroyed (OnDisable, OnDestroy) and compare equal to null from then on.
@@ -90,6 +91,7 @@ namespace UnityEngine
 			try
 			{
 				EngineLoop.RunMessage(m => m.fixedUpdate);
+				PhysicsWorld2D.Step(Time.fixedDeltaTime);
 				EngineLoop.ResumeCoroutines(CoroutineWait.FixedUpdate);
 			}
 			finally
@@ -225,6 +227,7 @@ namespace UnityEngine
 			EngineLoop.destroyQueue.Clear();
 			EngineLoop.fixedStep = 0;
 			EngineLoop.QuitRequested = false;
+			PhysicsWorld2D.Reset();
 			Time.Reset();
 			SceneManager.ResetState();
 		}

@@ -1,9 +1,16 @@
 // Stand-in for the engine's 2D colliders: shapes, flags and world bounds computed from the transform; a ray meets the shape
-// (Physics2D.Raycast); no contacts are found.
+// (Physics2D.Raycast); the physics step (PhysicsWorld2D) finds their contacts by the same shapes.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
+		public Collider2D()
+		{
+			PhysicsWorld2D.Add(this);
+		}
+
 		public bool isTrigger { get; set; }
 
 		public Vector2 offset { get; set; }
@@ -42,6 +49,22 @@ namespace UnityEngine
 		{
 			min = this.offset;
 			max = this.offset;
+		}
+
+		// The world shape as convex pieces, for the contacts of the physics step.
+		internal virtual void GetWorldShapes(List<PhysicsWorld2D.Shape> shapes)
+		{
+		}
+
+		// The convex piece of local points placed by the transform.
+		internal PhysicsWorld2D.Shape WorldShape(float radius, params Vector2[] localPoints)
+		{
+			Vector2[] points = new Vector2[localPoints.Length];
+			for (int i = 0; i < points.Length; i++)
+			{
+				points[i] = this.transform.TransformPoint(this.offset + localPoints[i]);
+			}
+			return new PhysicsWorld2D.Shape { points = points, radius = radius };
 		}
 
 		// Where a ray (unit direction) first meets the world shape within distance; from inside a closed shape, at once.
@@ -109,6 +132,12 @@ namespace UnityEngine
 			max = this.offset + this.size * 0.5f;
 		}
 
+		internal override void GetWorldShapes(List<PhysicsWorld2D.Shape> shapes)
+		{
+			Vector2 h = this.size * 0.5f;
+			shapes.Add(this.WorldShape(0f, new Vector2(-h.x, -h.y), new Vector2(h.x, -h.y), new Vector2(h.x, h.y), new Vector2(-h.x, h.y)));
+		}
+
 		internal override bool Raycast(Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
 		{
 			Vector2 h = this.size * 0.5f;
@@ -126,6 +155,12 @@ namespace UnityEngine
 			Vector2 r = new Vector2(this.radius, this.radius);
 			min = this.offset - r;
 			max = this.offset + r;
+		}
+
+		internal override void GetWorldShapes(List<PhysicsWorld2D.Shape> shapes)
+		{
+			Vector3 scale = this.transform.lossyScale;
+			shapes.Add(this.WorldShape(this.radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y)), Vector2.zero));
 		}
 
 		internal override bool Raycast(Vector2 origin, Vector2 direction, float distance, out float hitDistance, out Vector2 normal)
@@ -161,6 +196,15 @@ namespace UnityEngine
 				Vector2 p = this.offset + point;
 				min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
 				max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+			}
+		}
+
+		// Each segment is a piece.
+		internal override void GetWorldShapes(List<PhysicsWorld2D.Shape> shapes)
+		{
+			for (int i = 0; i + 1 < this.pointsValue.Length; i++)
+			{
+				shapes.Add(this.WorldShape(0f, this.pointsValue[i], this.pointsValue[i + 1]));
 			}
 		}
 

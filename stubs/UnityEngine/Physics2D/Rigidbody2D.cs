@@ -1,4 +1,5 @@
-// Stand-in for the engine's Rigidbody2D: keeps its body settings and velocities; forces change velocity, nothing is simulated.
+// Stand-in for the engine's Rigidbody2D: keeps its body settings and velocities; forces and impulses change velocity at once;
+// the physics step (PhysicsWorld2D) moves the body by them and by gravity (no joints, no rotation from contacts).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,6 +35,14 @@ namespace UnityEngine
 		private Vector2 velocityValue;
 		[System.NonSerialized]
 		private float angularVelocityValue;
+		// The velocity the last physics step moved the body by (a contact's relative velocity is taken from it).
+		[System.NonSerialized]
+		internal Vector2 stepVelocity;
+
+		public Rigidbody2D()
+		{
+			PhysicsWorld2D.Add(this);
+		}
 
 		public RigidbodyType2D bodyType { get; set; }
 
