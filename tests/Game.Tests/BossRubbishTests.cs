@@ -121,7 +121,8 @@ namespace Game.Tests
 			Assert.Equal(2.5f, body.velocity.y);
 			body.velocity = new Vector2(body.velocity.x, -1f);
 			EngineLoop.Step(RaceStage.kDeltaTime);
-			Assert.Equal(-1f, body.velocity.y);
+			// Still falling (gravity only added to it): no second jump.
+			Assert.True(body.velocity.y <= -1f);
 			RaceStage.Send(reporter, "OnTriggerExit2D", ground);
 			RaceStage.Send(reporter, "OnTriggerEnter2D", ground);
 			EngineLoop.Step(RaceStage.kDeltaTime);

@@ -45,8 +45,11 @@ namespace Game.Tests
 					levels[i] = new GameObject("Level" + i).transform;
 					levels[i].position = new Vector3(0f, i, 0f);
 				}
+				// The water's body is kinematic, as the scene holds it: its tween moves it, gravity does not.
+				Rigidbody2D waterRigidbody = waterBody.AddComponent<Rigidbody2D>();
+				waterRigidbody.bodyType = RigidbodyType2D.Kinematic;
 				RME_Water water = Part<RME_Water>(root, "Water", "_waterLevels", levels, "_water", waterBody.transform,
-					"_rigidbody", waterBody.AddComponent<Rigidbody2D>(), "_craterCounter", crater, "_meteorite", meteorite);
+					"_rigidbody", waterRigidbody, "_craterCounter", crater, "_meteorite", meteorite);
 				RME_YokesManager yokes = new GameObject("Yokes").AddComponent<RME_YokesManager>();
 				yokes.transform.SetParent(root.transform, false);
 				RME_Yoke red = Yoke(root, yokes, "_red"), green = Yoke(root, yokes, "_green"), yellow = Yoke(root, yokes, "_yellow");

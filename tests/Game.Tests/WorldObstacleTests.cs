@@ -78,6 +78,8 @@ namespace Game.Tests
 
 			// Stopped inside: lifted (no control, no riding) after the pull delay, the damager armed after the fail delay.
 			RaceStage.Send(spawned, "OnTriggerEnter2D", body);
+			// No ground holds the hand-built stage's car: it is kept from falling.
+			vehicle.bodyRigidbody.gravityScale = 0f;
 			vehicle.bodyRigidbody.velocity = Vector2.zero;
 			LianasDamager spawnedDamager = (LianasDamager)Fields.Get(spawned, "_damager");
 			EngineLoop.RunUntil(() => spawnedDamager.state, RaceStage.kDeltaTime, 120);
