@@ -3,6 +3,8 @@
 // - moves each simulated Dynamic Rigidbody2D by its velocity (AddForce/AddTorque already changed it), gravityScale times
 //   Physics2D.gravity and its drag, and turns it by its angularVelocity; a Kinematic body moves by its velocity only
 //   (MovePosition moves it at once); a Static body stays. A body moves its GameObject's transform, so its children too;
+//   a body under another simulated non-static body's GameObject is carried by it as if its joints held it fast (its
+//   colliders count as the outer body's; a force on the outer body moves the masses of the dynamic bodies it carries);
 // - pushes a dynamic body out of the solid (non-trigger) colliders of other bodies and of static colliders, along the
 //   shortest axis of overlap, and takes away its velocity into them;
 // - finds which colliders touch (box, circle and edge by their real shapes, within the engine's contact offset) and sends
@@ -11,7 +13,7 @@
 // A pair is met only when one side has a simulated non-static body (a collision: a dynamic one); colliders of one body never
 // meet; every layer meets every other (the stand-in has no layer matrix).
 // It does not: solve rotation from contacts, bounce, rub (no friction), sweep fast bodies (they may pass through thin
-// colliders), sleep, or hold bodies by joints (joints keep their values; nothing is constrained).
+// colliders), sleep, or solve joints (joints keep their values; bodies apart in the hierarchy are not held together).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -135,7 +137,7 @@ namespace UnityEngine
 
 			foreach (Rigidbody2D body in PhysicsWorld2D.bodies.ToArray())
 			{
-				if (PhysicsWorld2D.IsLive(body) && body.simulated)
+				if (PhysicsWorld2D.IsLive(body) && body.simulated && PhysicsWorld2D.Carrier(body) == body)
 				{
 					PhysicsWorld2D.Integrate(body, dt);
 				}
@@ -153,7 +155,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Entry entry = new Entry { collider = collider, body = body };
+				Entry entry = new Entry { collider = collider, body = body != null ? PhysicsWorld2D.Carrier(body) : null };
 				entry.Measure();
 				if (entry.shapes.Count > 0)
 				{
@@ -163,6 +165,22 @@ namespace UnityEngine
 
 			PhysicsWorld2D.Separate(entries);
 			PhysicsWorld2D.Report(entries);
+		}
+
+		// The body that moves this one: the outermost simulated non-static body it is under (itself when none is): a body
+		// under another one's GameObject is carried along with it, as if its joints held it fast.
+		internal static Rigidbody2D Carrier(Rigidbody2D body)
+		{
+			Rigidbody2D carrier = body;
+			for (Transform t = body.transform.parent; t != null; t = t.parent)
+			{
+				Rigidbody2D outer = t.GetComponent<Rigidbody2D>();
+				if (outer != null && outer.simulated && outer.bodyType != RigidbodyType2D.Static)
+				{
+					carrier = outer;
+				}
+			}
+			return carrier;
 		}
 
 		private static void Integrate(Rigidbody2D body, float dt)

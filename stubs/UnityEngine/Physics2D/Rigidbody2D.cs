@@ -1,5 +1,6 @@
-// Stand-in for the engine's Rigidbody2D: keeps its body settings and velocities; forces and impulses change velocity at once;
-// the physics step (PhysicsWorld2D) moves the body by them and by gravity (no joints, no rotation from contacts).
+// Stand-in for the engine's Rigidbody2D: keeps its body settings and velocities; forces and impulses change velocity at once
+// (moving the masses of the dynamic bodies under it too, which the physics step carries along with it); the physics step
+// (PhysicsWorld2D) moves the body by its velocity and gravity (no joints solved, no rotation from contacts).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -116,6 +117,23 @@ namespace UnityEngine
 			get { return this.simulated && this.bodyType == RigidbodyType2D.Dynamic && this.mass > 0f; }
 		}
 
+		// The mass a force moves: the body's and that of the dynamic bodies under it, which the physics step carries with it.
+		private float MovedMass
+		{
+			get
+			{
+				float mass = 0f;
+				foreach (Rigidbody2D part in this.GetComponentsInChildren<Rigidbody2D>())
+				{
+					if (part == this || part.bodyType == RigidbodyType2D.Dynamic)
+					{
+						mass += part.mass;
+					}
+				}
+				return mass;
+			}
+		}
+
 		// An impulse changes velocity at once; a force acts over one fixed step.
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
@@ -124,7 +142,7 @@ namespace UnityEngine
 				return;
 			}
 			float step = mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime;
-			this.velocity = this.velocityValue + force * (step / this.mass);
+			this.velocity = this.velocityValue + force * (step / this.MovedMass);
 		}
 
 		public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
