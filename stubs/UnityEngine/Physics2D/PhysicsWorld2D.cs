@@ -41,6 +41,12 @@ namespace UnityEngine
 			public Vector2 min;
 			public Vector2 max;
 
+			// How far the body moved in this step (the side it came from decides where it is pushed back to).
+			public Vector2 Shift
+			{
+				get { return this.body != null ? this.body.stepVelocity * Time.fixedDeltaTime : Vector2.zero; }
+			}
+
 			public bool IsMoving
 			{
 				get { return this.body != null && this.body.bodyType != RigidbodyType2D.Static; }
@@ -137,6 +143,7 @@ namespace UnityEngine
 
 			foreach (Rigidbody2D body in PhysicsWorld2D.bodies.ToArray())
 			{
+				body.stepVelocity = Vector2.zero;
 				if (PhysicsWorld2D.IsLive(body) && body.simulated && PhysicsWorld2D.Carrier(body) == body)
 				{
 					PhysicsWorld2D.Integrate(body, dt);
@@ -255,6 +262,7 @@ namespace UnityEngine
 		// The deepest overlap of two colliders' shapes (negative: the gap), with the unit normal from a to b.
 		private static bool Overlap(Entry a, Entry b, out Vector2 normal, out float depth)
 		{
+			Vector2 shift = a.Shift - b.Shift;
 			normal = Vector2.zero;
 			depth = float.NegativeInfinity;
 			bool found = false;
@@ -268,7 +276,7 @@ namespace UnityEngine
 				foreach (Shape sb in b.shapes)
 				{
 					Vector2 n;
-					float d = PhysicsWorld2D.Overlap(sa, sb, out n);
+					float d = PhysicsWorld2D.Overlap(sa, sb, shift, out n);
 					if (d > depth)
 					{
 						depth = d;
@@ -281,11 +289,13 @@ namespace UnityEngine
 		}
 
 		// Separating axes of two convex shapes: the least overlap over the axes (negative: apart) and its axis, from a to b.
-		private static float Overlap(Shape a, Shape b, out Vector2 normal)
+		// On each axis the overlap is taken on the side a came from (its centre before its shift relative to b this step),
+		// so a shape that went deep in is pushed back out where it entered.
+		private static float Overlap(Shape a, Shape b, Vector2 shift, out Vector2 normal)
 		{
 			float least = float.PositiveInfinity;
 			normal = Vector2.up;
-			Vector2 centreA = PhysicsWorld2D.Centre(a);
+			Vector2 centreA = PhysicsWorld2D.Centre(a) - shift;
 			Vector2 centreB = PhysicsWorld2D.Centre(b);
 			List<Vector2> axes = new List<Vector2>();
 			PhysicsWorld2D.AddAxes(a, b, axes);
@@ -295,11 +305,12 @@ namespace UnityEngine
 				float minA, maxA, minB, maxB;
 				PhysicsWorld2D.Project(a, axis, out minA, out maxA);
 				PhysicsWorld2D.Project(b, axis, out minB, out maxB);
-				float overlap = Mathf.Min(maxA - minB, maxB - minA);
+				bool forward = Vector2.Dot(centreB - centreA, axis) >= 0f;
+				float overlap = forward ? maxA - minB : maxB - minA;
 				if (overlap < least)
 				{
 					least = overlap;
-					normal = Vector2.Dot(centreB - centreA, axis) < 0f ? -axis : axis;
+					normal = forward ? axis : -axis;
 				}
 			}
 			return least;
@@ -442,8 +453,8 @@ namespace UnityEngine
 			object argument = other;
 			if (!trigger)
 			{
-				Rigidbody2D selfBody = self.attachedRigidbody;
-				Rigidbody2D otherBody = other.isDestroyed ? null : other.attachedRigidbody;
+				Rigidbody2D selfBody = self.attachedRigidbody != null ? PhysicsWorld2D.Carrier(self.attachedRigidbody) : null;
+				Rigidbody2D otherBody = !other.isDestroyed && other.attachedRigidbody != null ? PhysicsWorld2D.Carrier(other.attachedRigidbody) : null;
 				Vector2 selfVelocity = selfBody != null ? selfBody.stepVelocity : Vector2.zero;
 				Vector2 otherVelocity = otherBody != null ? otherBody.stepVelocity : Vector2.zero;
 				argument = new Collision2D { collider = other, relativeVelocity = otherVelocity - selfVelocity };
