@@ -1,19 +1,24 @@
-using System.Collections.Generic;
 using DALRITRO.Utilities;
 
 /// <summary>
-/// Survives scene loads and keeps the achievements earned, by key.
+/// Survives scene loads and keeps the achievements earned, by key, in the local achievements
+/// that SaveManager loads and writes.
 /// </summary>
 public sealed class AchievementProviderManager : UnityAutoSingleton<AchievementProviderManager, UnityAutoSingleton.ImmortalAspect>
 {
-	private readonly HashSet<string> _triggeredKeys = new HashSet<string>();
-
 	/// <summary>
 	/// Earning a key already earned changes nothing.
 	/// </summary>
 	public void Trigger(string key)
 	{
-		_triggeredKeys.Add(key);
+		var keys = SaveManager.I.achievements.simpleAchievements.keys;
+		if (keys.Contains(key))
+		{
+			return;
+		}
+
+		keys.Add(key);
+		SaveManager.I.Save(true);
 	}
 
 	/// <summary>
@@ -21,6 +26,7 @@ public sealed class AchievementProviderManager : UnityAutoSingleton<AchievementP
 	/// </summary>
 	public void ResetAll()
 	{
-		_triggeredKeys.Clear();
+		SaveManager.I.achievements.simpleAchievements.keys.Clear();
+		SaveManager.I.Save(true);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Local achievement progress, kept by SaveManager apart from the save slots and shared by all
@@ -10,6 +11,10 @@ public class AchievementStorage
 	[Serializable]
 	public class SimpleAchievements
 	{
+		/// <summary>
+		/// The keys earned, each once.
+		/// </summary>
+		public List<string> keys = new List<string>();
 	}
 
 	[Serializable]

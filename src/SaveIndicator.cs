@@ -31,10 +31,11 @@ public class SaveIndicator : UnityAutoSingleton<SaveIndicator, UnityAutoSingleto
 	}
 
 	/// <summary>
-	/// Showing again while shown restarts the time.
+	/// Writes the progress and shows the mark; showing again while shown restarts the time.
 	/// </summary>
 	public void Show()
 	{
+		SaveManager.I.Save(true);
 		_timeLeft = _duration;
 		SetVisible(true);
 	}

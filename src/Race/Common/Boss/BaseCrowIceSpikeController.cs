@@ -1,4 +1,3 @@
-using SummerCatchers.Utilities;
 using UnityEngine;
 using System.Collections.Generic;
 using DALRITRO.Utilities;

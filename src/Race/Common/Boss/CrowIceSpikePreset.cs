@@ -1,4 +1,3 @@
-using SummerCatchers.Utilities;
 using UnityEngine;
 
 namespace Race.Common.Boss

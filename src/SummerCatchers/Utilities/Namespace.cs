@@ -1,4 +1,0 @@
-// A namespace that files import and that holds nothing they use.
-namespace SummerCatchers.Utilities
-{
-}
