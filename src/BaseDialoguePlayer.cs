@@ -10,13 +10,13 @@ public partial class BaseDialoguePlayer : MonoBehaviour
 	protected List<Speaker>		_speakers;
 
 	/// <summary>
-	/// Runs once; later calls keep the speakers already added.
+	/// Runs once, taking the speakers placed under the player; later calls keep the speakers already added.
 	/// </summary>
 	public void Init()
 	{
 		if (null == _speakers)
 		{
-			_speakers = new List<Speaker>();
+			_speakers = new List<Speaker>(GetComponentsInChildren<Speaker>(true));
 		}
 	}
 

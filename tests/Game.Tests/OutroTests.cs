@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 namespace Game.Tests
@@ -13,26 +11,38 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
+		private static void BootIntoOutro()
+		{
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			SceneLoadManager.I.LoadScene(SceneName.Outro);
+			Assert.True(EngineLoop.RunUntil(() => OutroManager.I != null, kDeltaTime, 10));
+		}
+
 		[Fact]
-		public void TheOutroSceneRunsItsStageToTheEndAndGrantsTheGameCompleteAchievement()
+		public void TheOutroPlaysItsEventsAndItsAchievementIsKeptForTheNextRunOnce()
 		{
 			TextReader stdin = Console.In;
 			Console.SetIn(TextReader.Null);
 			try
 			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				SceneLoadManager.I.LoadScene(SceneName.Outro);
-				Assert.True(EngineLoop.RunUntil(() => OutroManager.I != null, kDeltaTime, 10));
+				BootIntoOutro();
+				OutroBaseStage stage = ((OutroBaseStage[])Fields.Get(OutroManager.I, "_stages"))[0];
+				Assert.True(EngineLoop.RunUntil(() => !stage.wait.keepWaiting, kDeltaTime, 60 * 120));
 
-				OutroBaseStage stage = ((OutroBaseStage[])typeof(OutroManager).GetField("_stages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(OutroManager.I))[0];
-				EngineLoop.RunUntil(() => false, kDeltaTime, 10);
-				Assert.True(stage.gameObject.activeSelf);
-				Assert.True(stage.wait.keepWaiting);
+				// The dialogue's events ran: the ocean shown, the warm profile blended in, Chu walked to the beach.
+				Assert.True(((GameObject)Fields.Get(stage, "_ocean")).activeSelf);
+				Assert.Equal(1f, ((UnityEngine.Rendering.PostProcessing.PostProcessVolume)Fields.Get(stage, "_postEffectHot")).weight);
+				Transform chu = (Transform)Fields.Get(Fields.Get(stage, "_chu"), "_root");
+				Assert.Equal(((Transform)Fields.Get(Fields.Get(stage, "_chu"), "_beachPoint")).position.x, chu.position.x, 3);
+				Assert.Contains("GameComplete", File.ReadAllText(this.PathOf("Achievements.json")));
 
-				Assert.True(EngineLoop.RunUntil(() => !stage.wait.keepWaiting, kDeltaTime, 60 * 60));
-				HashSet<string> earned = (HashSet<string>)typeof(AchievementProviderManager).GetField("_triggeredKeys", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AchievementProviderManager.I);
-				Assert.Single(earned);
+				// The next run reads the achievement back; earning it again keeps it once.
+				EngineLoop.Reset();
+				BootIntoOutro();
+				Assert.Equal(new[] { "GameComplete" }, SaveManager.I.achievements.simpleAchievements.keys.ToArray());
+				AchievementProviderManager.I.Trigger("GameComplete");
+				Assert.Single(SaveManager.I.achievements.simpleAchievements.keys);
 			}
 			finally
 			{
