@@ -26,7 +26,7 @@ namespace Game.Tests
 				SceneLoadManager.I.LoadScene(SceneName.RMF);
 				Assert.True(EngineLoop.RunUntil(() => RMF_Manager.I != null, 1f / 60f, 10));
 				EventScenes.Frames(5);
-				HashSet<string> earned = (HashSet<string>)EventScenes.Get(AchievementProviderManager.I, "_triggeredKeys");
+				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 				Assert.DoesNotContain("RM_Complete", earned);
 
 				RMF_Manager.I.FinalEclipse();

@@ -47,7 +47,7 @@ namespace Game.Tests
 				typeof(SWE_Artefact).GetMethod("AnimEvent_ArtefactAppeared", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bellArtefact, null);
 				Assert.True(EngineLoop.RunUntil(() => manager.artefacts.installedArtsCount == 1, kDeltaTime, 60 * 10));
 				Assert.False(manager.artefacts.playerHasMusicArts);
-				HashSet<string> earned = (HashSet<string>)EventScenes.Get(AchievementProviderManager.I, "_triggeredKeys");
+				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 				Assert.DoesNotContain("SW_PerfectShow", earned);
 
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ALDAREX", kDeltaTime, 60 * 60));

@@ -88,7 +88,7 @@ namespace Game.Tests
 				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(SceneName.MIVOTRA);
 				RaceStage.Enable(manager.switcher.config);
 				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
-				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
+				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 
 				BossScenes.PassMarker(3, 5);
 				Assert.False(SaveManager.I.activeSlot.isNewBiome);

@@ -147,7 +147,7 @@ namespace Game.Tests
 			Assert.Equal(100 + kPrize, ItemManager.I.money);
 			Assert.Equal(100 + kPrize, (int)SaveManager.I.activeSlot.itemStorage.money);
 			Assert.True(SaveManager.I.activeSlot.konamiStorage.konami[BiomeName.NightForest]);
-			Assert.Contains("Konami", (HashSet<string>)Get(AchievementProviderManager.I, "_triggeredKeys"));
+			Assert.Contains("Konami", SaveManager.I.achievements.simpleAchievements.keys);
 			Press(code);
 			Frames(code.Length * 2 + 2);
 			Assert.Equal(100 + kPrize, ItemManager.I.money);
