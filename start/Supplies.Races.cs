@@ -7,7 +7,42 @@ namespace Start
 	{
 		private static readonly Supply[] kRaceResources =
 		{
+			// The quests QuestName names, per biome (the boss's quest as QuestHelper names it; the side quests are those whose
+			// obstacles are side quest obstacles). A quest's power-up is the one whose modificator or obstacle names it;
+			// the step counts are placeholders.
+			new Supply("ScriptableObjects/QuestPresetContainer", typeof(QuestPresetContainer), Supplies.Join(
+				new[] { "_questList._list[9]" },
+				Supplies.Quests(0, "NightForest", "NF_Mushrooms:Mushroomer", "NF_RareTrees:Spray", "NF_DeadTrees:Axe", "NF_Saplings:Sapling", "NF_Chuchunia:Boss"),
+				Supplies.Quests(1, "WinterForest", "WF_Ashberries", "WF_Sleepers", "WF_Snowmen", "WF_Hares:Carrot", "WF_Crow:Boss", "WF_Blueberries:Side"),
+				Supplies.Quests(2, "GreenForest", "GF_Frogs:Flamethrower", "GF_BearHouses", "GF_Fawns:Carrot", "GF_Hares:Brush", "GF_Bear:Boss"),
+				Supplies.Quests(3, "Steppe", "ST_Billboards", "ST_Dew", "ST_Hat", "ST_Pants", "ST_Tornado:Boss"),
+				Supplies.Quests(4, "RockyMountains", "RM_Sticks", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
+				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano:Bat", "KC_Giant:Boss"),
+				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
+				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
+				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 		};
+
+		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do (a placeholder).
+		private static string[] Quests(int row, string biome, params string[] quests)
+		{
+			string at = "_questList._list." + row;
+			string[] entries = new string[2 + quests.Length * 5];
+			entries[0] = at + "._biomeName#" + biome;
+			entries[1] = at + "._quests._list[" + quests.Length + "]";
+			for (int i = 0; i < quests.Length; i++)
+			{
+				string[] parts = quests[i].Split(':');
+				string tail = parts.Length > 1 ? parts[1] : "";
+				string quest = at + "._quests._list." + i;
+				entries[2 + i * 5] = quest + "._questName#" + parts[0];
+				entries[3 + i * 5] = quest + "._biomeName#" + biome;
+				entries[4 + i * 5] = quest + "._requiredStepCount#3";
+				entries[5 + i * 5] = quest + "._type#" + (tail == "Boss" || tail == "Side" ? tail : "General");
+				entries[6 + i * 5] = quest + "._modName#" + (tail == "Boss" || tail == "Side" || tail == "" ? "None" : tail);
+			}
+			return entries;
+		}
 
 		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too).
 		private static string[] VehicleFields()
