@@ -21,6 +21,9 @@ public class SWR_SurfacePlank : MonoBehaviour
     [SerializeField]
     private SWR_SurfacePlankPreset _preset = null;
 
+    [SerializeField]
+    private BoxCollider2D _collider = null;
+
     private Transform _transform = null;
 
     public Vector2 _start = Vector2.zero;
@@ -67,6 +70,9 @@ public class SWR_SurfacePlank : MonoBehaviour
         _sprite.sprite = _preset.sprite;
         // Width is the distance between the end points, so consecutive planks meet without gaps.
         SpriteRendererUtility.SetWidth(_sprite, length);
+        // The ground the wheels meet: the plank's length, kColliderDepth deep under its top.
+        _collider.size = new Vector2(length, kColliderDepth);
+        _collider.offset = new Vector2(length * 0.5f, -kColliderDepth * 0.5f);
 
         _rainGlow.state = true;
         _rainGlow.length = length;

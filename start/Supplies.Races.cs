@@ -57,6 +57,7 @@ namespace Start
 				"._lowSuspensionSource",
 				"._slideSource",
 				"._damageAudioPlayer:RandomAudioClipPlayer._source",
+				"._damageAudioPlayer._container",
 				"._forcePoint",
 				"._bubblePoint",
 				"._trailerPoint",
@@ -166,20 +167,29 @@ namespace Start
 			"_camera",
 			"_camera._follower",
 			"_camera._lateEffectors.0=_camera._follower",
+			"_camera._lateEffectors.1:WunderCameraShaker",
 			"_camera._anchors",
 			"_camera._slave+Camera",
 			"_camera._slave.tag#MainCamera",
 			"_camera._guide",
 			"_camera._encloser",
 			"_cameraParallax",
+			"_camera._lateSubordinates.0=_cameraParallax",
+			"/Prefabs:Transform",
+			"/Prefabs:Transform.gameObject.SetActive#False",
 			"_eclipse",
 			"_startEclipsePreset",
 			"_uiController",
 			"_raceCounters._canvasGroup",
+			"_worldBuilder._momentOffset#12",
 			"_worldBuilder._obstacleGenerator",
 			"_worldBuilder._surfacePathGenerator:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 			"_worldBuilder._surfaceGenerator:SWR_GroundSurfaceGenerator._pathGenerator=_worldBuilder._surfacePathGenerator",
 			"_worldBuilder._surfaceGenerator._spawnParent",
+			"_worldBuilder._surfaceGenerator._plankPrefab@/Prefabs:Transform",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider+UsualSurface",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider.gameObject.tag#Surface",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider.gameObject.layer#14",
 			"_worldBuilder._surfaceGenerator._plankPrefab._sprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._rainGlow._rainGlowSprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
@@ -230,35 +240,70 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
+		// The race's obstacles: the obstacle generator's configs, each obstacle a prefab under the scene's inactive holder of
+		// prefabs ("/Prefabs"), laid on the ground's path. Obstacles "Type" or "Type:Field#Value:..." (fields of the obstacle).
+		private static string[] Obstacles(params string[] obstacles)
+		{
+			string[] entries = new[] { "_worldBuilder._obstacleGenerator._configsList._list[" + obstacles.Length + "]" };
+			for (int i = 0; i < obstacles.Length; i++)
+			{
+				string[] parts = obstacles[i].Split(':');
+				string at = "_worldBuilder._obstacleGenerator._configsList._list." + i;
+				entries = Supplies.Join(entries, new[]
+				{
+					at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform",
+					at + "._pathGenerator=_worldBuilder._surfacePathGenerator",
+					at + "._parent",
+				}, Supplies.Under(at + "._obstacle", Supplies.ObstacleFields(parts[0])),
+					System.Array.ConvertAll(parts, part => at + "._obstacle." + part)[1..]);
+			}
+			return entries;
+		}
+
+		// An obstacle prefab's fields: its trigger collider and pass trigger (both of its parts' triggers), and those of its kind.
+		private static string[] ObstacleFields(string type)
+		{
+			string[] common =
+			{
+				".BoxCollider2D.isTrigger#True",
+				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+				"._passTrigger._exit+BoxCollider2D",
+				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
+				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
+			};
+			// The boxes: broken by a hit, with its particles, sound and sprite.
+			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
 				"_switcher._currentBiomeScene#NFL",
-				"_eventTrigger")),
+				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
 				"_switcher._currentBiomeScene#WFL",
 				"_worldBuilder._surfacePathGenerator._master:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
-				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash")),
-			new Supply(null, typeof(GFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RockBoxObstacle"), new[] {
 				"_switcher._currentBiomeScene#GFL",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(STR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
 				"_switcher._currentBiomeScene#STL",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(RMR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#RML",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(KCR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {
 				"_switcher._currentBiomeScene#KCL",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(DDR_Manager), Supplies.With(Supplies.kUsualRaceFields,
-				"_switcher._currentBiomeScene#DDL")),
-			new Supply(null, typeof(SWR_Manager), Supplies.With(Supplies.kUsualRaceFields,
-				"_switcher._currentBiomeScene#SWL")),
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+				"_switcher._currentBiomeScene#DDL" })),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+				"_switcher._currentBiomeScene#SWL" })),
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
 			// generators its scenario feeds, the stash reporting uses back to that generator, and the scenario's damage
