@@ -6,7 +6,8 @@ namespace Start
 		private static readonly Supply[] kBossResources =
 		{
 			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
-				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset",
+				"_tip:SingleImageTip+Image", "_tip._tipContainer"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).

@@ -109,7 +109,7 @@ namespace Start
 				"._flyoutConfig",
 				"._slideAudio",
 				"._poseController",
-				"._snowface",
+				"._snowface._animator",
 			};
 		}
 
@@ -124,6 +124,10 @@ namespace Start
 				"._positioner=._speechBubble._positioner",
 				"._positioner._frame",
 				"._positioner._bubbleTransform",
+				"._positioner._upArrow",
+				"._positioner._downArrow",
+				"._positioner._leftArrow",
+				"._positioner._rightArrow",
 				"._positioner.gameObject.SetActive#False",
 			};
 		}
@@ -157,6 +161,39 @@ namespace Start
 				"/Slots._slots[3]+RectTransform._button",
 				"/Slots._slots[3]._backlight._button+Image",
 			};
+		}
+
+		// The reaction controller's aspects, each with its priority and one line of Chu's in each of its dialogue containers
+		// (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the lines' keys are placeholders.
+		private static string[] Aspects()
+		{
+			string[][] aspects =
+			{
+				new[] { "UsualDamageReactionAspect", "3", "_regularDialogues._list" },
+				new[] { "StartReactionAspect", "1", "_regularDialogues._list" },
+				new[] { "HornReactionAspect", "1", "_dialogues._list" },
+				new[] { "DistanceMarkerReactionAspect", "1", "_doneCountDialogues._middleDialogues" },
+				new[] { "QuestObstacleDoneReactionAspect", "2", "_doneCountDialogues._middleDialogues" },
+				new[] { "PowerUpTakenReactionAspect", "2", "_bubbleDialogues._list" },
+				new[] { "PowerUpEndedReactionAspect", "2", "_bubbleDialogues._list" },
+				new[] { "LongJumpReactionAspect", "1", "_dialogues._list" },
+			};
+			string[] entries = new string[0];
+			for (int i = 0; i < aspects.Length; i++)
+			{
+				string at = "_reactionController._aspects." + i;
+				string lines = at + ".aspect." + aspects[i][2];
+				entries = Supplies.Join(entries, new[]
+				{
+					at + ".aspect:" + aspects[i][0],
+					at + ".priority#" + aspects[i][1],
+					lines + "._list:Dialogue[1]",
+					lines + "._list.0._phrases._list[1]",
+					lines + "._list.0._phrases._list.0._speakerName#Chu",
+					lines + "._list.0._phrases._list.0._localizationKey#Race_" + aspects[i][0].Replace("ReactionAspect", ""),
+				});
+			}
+			return entries;
 		}
 
 		// The fields of BaseUsualRaceManager that every usual race scene sets (read before kRaceScenes: same file, textual
@@ -223,6 +260,7 @@ namespace Start
 			"_modificatorStash:UsualModificatorStash",
 			"_modificatorGenerator:UsualModificatorGenerator._stash=_modificatorStash",
 		},
+			Supplies.Aspects(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			new[]
 			{
