@@ -11,12 +11,11 @@ namespace Start
 				"_mixerGroup"),
 		};
 
-		// The landings' own zone manager and world zone are not among the game's classes: the intro's stand in.
 		// Each landing: its manager's parts as its scene file holds them, in their plainest form (an abstract part as
 		// one of the game's subclasses of it; points a character is parented to lie outside that character).
 		private static readonly Supply[] kLandingScenes =
 		{
-			Landing(typeof(DALRITRO.Landings.NFL_Manager), "LND_TaskManager",
+			Landing(typeof(DALRITRO.Landings.NFL_Manager), "LND_TaskManager", 4,
 				"_bro._locationHelper:NFL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -57,6 +56,7 @@ namespace Start
 				"_wolf._wolfGuide._speaker._speechBubble._localizableTarget",
 				"_wolf._wolfGuide._speaker._speechBubble._positioner.gameObject.SetActive#False",
 				"_wolf._wolfGuide._speaker._audioSource",
+				"_wolf._wolfGuide._speaker._speakerName#Wolf",
 				"_wolf._wolfGuide._clue._animator",
 				"_wolf._wolfGuide._clue._canvasGroup",
 				"_wolf._wolfGuide._clue._bubbleButton.m_TargetGraphic:Image",
@@ -68,6 +68,7 @@ namespace Start
 				"_wolf._wolfGuideBeforeChuchunia._speaker._speechBubble._localizableTarget",
 				"_wolf._wolfGuideBeforeChuchunia._speaker._speechBubble._positioner.gameObject.SetActive#False",
 				"_wolf._wolfGuideBeforeChuchunia._speaker._audioSource",
+				"_wolf._wolfGuideBeforeChuchunia._speaker._speakerName#Wolf",
 				"_wolf._wolfGuideBeforeChuchunia._clue._animator",
 				"_wolf._wolfGuideBeforeChuchunia._clue._canvasGroup",
 				"_wolf._wolfGuideBeforeChuchunia._clue._bubbleButton.m_TargetGraphic:Image",
@@ -75,8 +76,45 @@ namespace Start
 				"_mailboxMouse._animator",
 				"_eventContainer",
 				"_audioHelper._doorCloseSource",
-				"_audioHelper._raceMusicSource"),
-			Landing(typeof(DALRITRO.Landings.WFL_Manager), "LND_TaskManager",
+				"_audioHelper._raceMusicSource",
+				// The world: its buttons, the shop's first (where input starts); each presses what it names.
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]:WorldBacklightButton",
+				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
+				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
+				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
+				"_zoneManager.LND_WorldZone._persistentBacklights.3=_routeHelper._mailboxBacklight",
+				"_zoneManager.LND_WorldZone._persistentBacklights.4=_routeHelper._inventoryBagBacklight",
+				"_zoneManager.LND_WorldZone._persistentBacklights.5=_routeHelper._pointerBacklight",
+				"/ShopEntrance:LND_ShopEntrance._shopSceneName#NFS",
+				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
+				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",
+				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
+				"_routeHelper._mailboxBacklight._buttonEvent.AddPersistentListener=/Mailbox.Open",
+				"_zoneManager+LND_CallboardZone",
+				"_zoneManager.LND_CallboardZone._callboard=_callboard",
+				"_zoneManager.LND_CallboardZone._tasks=_taskManager._tasks",
+				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
+				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
+				// The dialogues, the master servers first; each carries the event its step waits for, said by the wolf
+				// guide (the shop's and the callboard's introductions) or the wolf before Chuchunya (the boss talk).
+				"_dialogueManager._servers[4]:LND_RandomDialogueServer",
+				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
+				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
+				"_dialogueManager._servers.2=_dialogueHelper._questServer",
+				"_dialogueManager._servers.3=_dialogueHelper._randomServer",
+				"_dialogueHelper._randomServer._questDialogueContainer",
+				"_dialogueHelper._bossServer._clue=_wolf._wolfGuideBeforeChuchunia._clue",
+				"_eventContainer._events[3]",
+				"_eventContainer._events.0._eventName#ShopEnd",
+				"_eventContainer._events.1._eventName#CallboardEnd",
+				"_eventContainer._events.2._eventName#BossEnd",
+				"_dialogueHelper._cutSceneServer._shopDialogue:Dialogue._phrases._list[1]._speakerName#Wolf",
+				"_dialogueHelper._cutSceneServer._shopDialogue._phrases._list.0._event=_eventContainer._events.0",
+				"_dialogueHelper._cutSceneServer._callboardDialogue:Dialogue._phrases._list[1]._speakerName#Wolf",
+				"_dialogueHelper._cutSceneServer._callboardDialogue._phrases._list.0._event=_eventContainer._events.1",
+				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[1]._speakerName#Wolf",
+				"_dialogueHelper._bossServer._dialogue._phrases._list.0._event=_eventContainer._events.2"),
+			Landing(typeof(DALRITRO.Landings.WFL_Manager), "LND_TaskManager", 4,
 				"_bro._locationHelper:WFL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -159,7 +197,7 @@ namespace Start
 				"_owl._talkPlayer._source",
 				"_owl._wingbeatPlayer._source",
 				"_owl._gum._trigger:BoxCollider2D"),
-			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager",
+			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -229,7 +267,7 @@ namespace Start
 				"_deerman._mouth._leftPoint",
 				"_deerman._mouth._rightPoint",
 				"_deerman._mouth._mushroomParticleRoot"),
-			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager",
+			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -330,7 +368,7 @@ namespace Start
 				"_banjoBand._members:STL_Beaver[1]._animator",
 				"_banjoBand._members:STL_Beaver[1]._sleepParticleSystem",
 				"_banjoBand._members:STL_Beaver[1]._source"),
-			Landing(typeof(DALRITRO.Landings.RML_Manager), "LND_TaskManager",
+			Landing(typeof(DALRITRO.Landings.RML_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -404,7 +442,7 @@ namespace Start
 				"_witchDoctor._fly._speaker._speechBubble._canvasGroup",
 				"_witchDoctor._fly._speaker._speechBubble._localizableTarget",
 				"_witchDoctor._fly._speaker._audioSource"),
-			Landing(typeof(DALRITRO.Landings.KCL_Manager), "LND_TaskManager",
+			Landing(typeof(DALRITRO.Landings.KCL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -520,7 +558,7 @@ namespace Start
 				"_robot._idle._rightPoint",
 				"_robot._charge._chargePoint",
 				"_robot._wait._waitPoint"),
-			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager",
+			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -627,7 +665,7 @@ namespace Start
 				"_raimond._radio._raimond=_raimond",
 				"_raimond._radio._source",
 				"_raimond._radio._particles"),
-			Landing(typeof(DALRITRO.Landings.SWL_Manager), "SWL_TaskManager",
+			Landing(typeof(DALRITRO.Landings.SWL_Manager), "SWL_TaskManager", 4,
 				"_bro._locationHelper:SWL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
@@ -698,7 +736,7 @@ namespace Start
 				"_yeti._stay._point",
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer"),
-			Landing(typeof(DALRITRO.Landings.FBL_Manager), "FBL_TaskManager",
+			Landing(typeof(DALRITRO.Landings.FBL_Manager), "FBL_TaskManager", 4,
 				"_taskManager._presets[1]",
 				"_bro._locationHelper:FBL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
@@ -746,19 +784,22 @@ namespace Start
 				"_audioHelper._arrivalSource"),
 		};
 
-		// What every landing's scene file holds for the parts of LND_Manager (its task manager of the given type),
-		// then the landing's own fields.
-		private static Supply Landing(Type manager, string taskManager, params string[] fields)
+		// What every landing's scene file holds for the parts of LND_Manager (its task manager of the given type, with a
+		// task for each general quest of the biome), then the landing's own fields.
+		private static Supply Landing(Type manager, string taskManager, int tasks, params string[] fields)
 		{
 			string[] common =
 			{
-				"_zoneManager:IntroZoneManager+IntroWorldZone",
+				// The zones: the world's (its buttons, each pressing what it names, are the landing's own), the
+				// mailbox's tabs', and the callboard's for a landing that has one.
+				"_zoneManager:LND_ZoneManager+LND_WorldZone+LND_MailboxMainTabZone+LND_MailboxPostcardTabZone",
+				"_zoneManager.LND_WorldZone._clue=_dialogueManager._clue",
 				"_rootCanvasGroup",
 				"_bro._bro._animator",
 				"_bro._bro._kickPoint",
 				"_bro._bro._swingSource",
 				"_bro._bro._stepsPlayer:RandomPitchAudioClipPlayer._source",
-				"_bro._walk",
+				"_bro._walk._walkSpeed",
 				"_bro._gumPresenter",
 				"_car._camera",
 				"_car._chuParent",
@@ -774,7 +815,6 @@ namespace Start
 				"_dialogueManager._clue._rightClue._canvasGroup",
 				"_dialogueManager._clue._rightClue._bubbleButton.m_TargetGraphic:Image",
 				"_dialogueManager._player",
-				"_dialogueManager._servers:LND_RandomDialogueServer[1]",
 				"_eclipse",
 				"_reminder",
 				"_raceStarter._preset._eclipse._fragmentsMask#To, Duration",
@@ -784,24 +824,68 @@ namespace Start
 				"_mailboxFlagController._raisedFlag",
 				"_mailboxFlagController._loweredFlag",
 				"_mailboxFlagController+LND_MailboxManager",
+				// The mailbox: a postcard (its cost a placeholder) and no pen pals; its window with the main tab (the
+				// postcard's buy button, reached down from the write-letter button where the tab starts) and the postcard's tab.
+				"_mailboxFlagController.LND_MailboxManager._postcard._cost#130",
+				"_mailboxFlagController.LND_MailboxManager._friendPresets",
+				"_mailboxFlagController.LND_MailboxManager._letterCosts",
+				"/Mailbox:LND_Mailbox._manager=_mailboxFlagController.LND_MailboxManager",
+				"/Mailbox._canvasGroup",
+				"/Mailbox._tabAudio",
+				"/Mailbox._tabs[2]:LND_MailboxMainTab",
+				"/Mailbox._tabs.1:LND_MailboxPostcardTab",
+				"/Mailbox._tabs.0._canvasGroup",
+				"/Mailbox._tabs.0._inboxCounter._text",
+				"/Mailbox._tabs.0._postcardBuyButton._image",
+				"/Mailbox._tabs.0._postcardBuyButton._cost._text",
+				"/Mailbox._tabs.0._postcardBuyButton._cost._puncher",
+				"/Mailbox._tabs.0._postcardBuyButton._buyAudio",
+				"/Mailbox._tabs.0._postcardBuyButton._cantBuyAudio",
+				"/Mailbox._tabs.0._postcardOpenButton._image",
+				"/Mailbox._tabs.0._envelope._previewImage",
+				"/Mailbox._tabs.0._backButtonObject",
+				"/Mailbox._tabs.0._inputHelper._mainTabZone=_zoneManager.LND_MailboxMainTabZone",
+				"/Mailbox._tabs.0._inputHelper._writeLetterBacklight:UIBacklightButton._button+Image",
+				"/Mailbox._tabs.0._inputHelper._postcardBuyBacklight:UIBacklightButton._button+Image",
+				"/Mailbox._tabs.0._inputHelper._postcardOpenBacklight:UIBacklightButton._button+Image",
+				"/Mailbox._tabs.0._inputHelper._writeLetterBacklight._button.onClick.AddPersistentListener=/Mailbox._tabs.0.OnWriteLetterButtonPress",
+				"/Mailbox._tabs.0._inputHelper._postcardBuyBacklight._button.onClick.AddPersistentListener=/Mailbox._tabs.0._postcardBuyButton.OnButtonPress",
+				"/Mailbox._tabs.0._inputHelper._postcardOpenBacklight._button.onClick.AddPersistentListener=/Mailbox._tabs.0._postcardOpenButton.OnButtonPress",
+				"/Mailbox._tabs.1._canvasGroup",
+				"/Mailbox._tabs.1._postcardImage",
+				"/Mailbox._tabs.1._close",
+				"/Mailbox._tabs.1._deskCanvasGroup",
+				"/Mailbox._tabs.1._envelope._animator",
+				"/Mailbox._tabs.1._envelope._previewImage",
+				"/Mailbox._tabs.1._envelope._bigImage",
+				"/Mailbox._tabs.1._envelope._rootRect",
+				"/Mailbox._tabs.1._envelope._initialPoint",
+				"/Mailbox._tabs.1._envelope._centerPoint",
+				"_zoneManager.LND_MailboxMainTabZone._mailbox=/Mailbox",
+				"_zoneManager.LND_MailboxMainTabZone._mailboxCloseBacklight:UIBacklightButton._button+Image",
+				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights[2]:UIBacklightButton",
+				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights.0=/Mailbox._tabs.0._inputHelper._writeLetterBacklight",
+				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights.1=/Mailbox._tabs.0._inputHelper._postcardBuyBacklight",
+				"_zoneManager.LND_MailboxPostcardTabZone._mailbox=/Mailbox",
+				"_zoneManager.LND_MailboxPostcardTabZone._mailboxCloseBacklight=_zoneManager.LND_MailboxMainTabZone._mailboxCloseBacklight",
 				"_taskManager:{0}._audioContainer:LND_CallboardCommonAudioContainer._openSound",
 				"_taskManager._audioContainer._closeSound",
 				"_taskManager._audioContainer._selectSound",
 				"_taskManager._audioContainer._deselectSound",
-				"_taskManager._tasks:LND_Task[1]._taskText",
-				"_taskManager._tasks:LND_Task[1]._statisticsText",
-				"_taskManager._tasks:LND_Task[1]._starImage",
-				"_taskManager._tasks:LND_Task[1]._starSpinner",
-				"_taskManager._tasks:LND_Task[1]._strikethrough._crossingPrefab",
-				"_taskManager._tasks:LND_Task[1]._strikethrough._crossingParent",
-				"_taskManager._tasks:LND_Task[1]._backlight._button+Image",
-				"_taskManager._tasks:LND_Task[1]._localizable",
+				"_taskManager._tasks:LND_Task[{1}]._taskText",
+				"_taskManager._tasks:LND_Task[{1}]._statisticsText",
+				"_taskManager._tasks:LND_Task[{1}]._starImage",
+				"_taskManager._tasks:LND_Task[{1}]._starSpinner",
+				"_taskManager._tasks:LND_Task[{1}]._strikethrough._crossingPrefab",
+				"_taskManager._tasks:LND_Task[{1}]._strikethrough._crossingParent",
+				"_taskManager._tasks:LND_Task[{1}]._backlight._button+Image",
+				"_taskManager._tasks:LND_Task[{1}]._localizable",
 			};
 			string[] cars = Supplies.LandingCars();
 			string[] all = new string[common.Length + cars.Length + fields.Length];
 			for (int i = 0; i < common.Length; i++)
 			{
-				all[i] = string.Format(common[i], taskManager);
+				all[i] = string.Format(common[i], taskManager, tasks);
 			}
 			cars.CopyTo(all, common.Length);
 			fields.CopyTo(all, common.Length + cars.Length);

@@ -1,0 +1,153 @@
+// The landings played from the start as a player does: typed lines walk the world's buttons and press them.
+using System;
+using System.IO;
+using DALRITRO.Landings;
+using Xunit;
+using static Game.Tests.Fields;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	[Collection("Engine")]
+	public class LandingWorldTests : SaveFolderTest, IDisposable
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		private readonly TextReader stdin = Console.In;
+		private TypedLines typed;
+
+		// A game in slot 1 (first biome, 100 mushrooms) at the given step of NFL, the start booted over it reading the
+		// typed lines, and NFL loaded from the Master scene (as after a race: the car is towed in).
+		private void BootIntoNFL(NFL_SceneState step)
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = step;
+			this.typed = new TypedLines();
+			Console.SetIn(this.typed);
+			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			SceneLoadManager.I.LoadScene(SceneName.NFL);
+			Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null, kDeltaTime, 60));
+			Frames(3);
+		}
+
+		void IDisposable.Dispose()
+		{
+			if (this.typed != null)
+			{
+				this.typed.lines.CompleteAdding();
+			}
+			Console.SetIn(this.stdin);
+			this.Dispose();
+		}
+
+		// Each line pressed (a frame to press, one to release, one for what it set going).
+		private void Type(params string[] lines)
+		{
+			foreach (string line in lines)
+			{
+				this.typed.Type(line);
+				Frames(3);
+			}
+		}
+
+		private static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step(kDeltaTime);
+			}
+		}
+
+		private static object Landing(string path) => LandingStoryTests.Get(NFL_Manager.I, path);
+
+		private static ZoneName zone => ((InputZone)Get(NFL_Manager.I.zoneManager, "_currentZone")).zoneName;
+
+		// Back from a race on NFL, input starts on the shop: down is the repair box, whose press stops the tow (the car
+		// stands broken); up and left is the callboard, whose press opens it (its own zone) until Back; left again is the
+		// mailbox, opened on its main tab; back to the shop by the right, whose press leaves for the biome's shop.
+		[Fact]
+		public void TheWorldsButtonsAreWalkedToAndPressed()
+		{
+			this.BootIntoNFL(NFL_SceneState.Usual);
+			Assert.Equal(LND_RepairBoxState.Wait, Landing("_repairBox._state"));
+
+			this.Type("Down", "Use");
+			Assert.Equal(LND_RepairBoxState.Repair, Landing("_repairBox._state"));
+
+			this.Type("Up", "Left", "Use");
+			Assert.Equal(ZoneName.Callboard, zone);
+			Assert.True((bool)Landing("_callboard._isOpened"));
+			this.Type("Back");
+			Assert.False((bool)Landing("_callboard._isOpened"));
+			Assert.Equal(ZoneName.World, zone);
+
+			this.Type("Left", "Use");
+			Assert.Equal(ZoneName.MailboxMain, zone);
+			this.Type("Back");
+			Assert.Equal(ZoneName.World, zone);
+
+			this.Type("Right", "Right", "Use");
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
+		}
+
+		// NFL's first step, the shop's introduction: the wolf guide's talk plays by itself, the world locked meanwhile;
+		// its end leaves only the shop to press, and going in moves the story on to the step after the shop's introduction.
+		[Fact]
+		public void TheShopsIntroductionEndsByItsDialogueAndTheShopMovesTheStoryOn()
+		{
+			this.BootIntoNFL(NFL_SceneState.ShopPresentation);
+			LND_DialogueManager dialogues = (LND_DialogueManager)Landing("_dialogueManager");
+			Assert.True(dialogues.player.isPlaying);
+			Assert.False(NFL_Manager.I.zoneManager[ZoneName.World].isUnlocked);
+
+			Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I.zoneManager[ZoneName.World].isUnlocked, kDeltaTime, 600));
+			this.Type("Use");
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
+			Assert.Equal(NFL_SceneState.AfterShopPresentation, SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState.value);
+		}
+
+		// On the callboard, the first task is the one shown: its press makes its quest the main quest (the slot's quest
+		// turns active); a second press drops it.
+		[Fact]
+		public void ATaskPickedOnTheCallboardBecomesTheMainQuest()
+		{
+			this.BootIntoNFL(NFL_SceneState.Usual);
+			LND_BaseTask task = ((LND_BaseTask[])Landing("_taskManager._tasks"))[0];
+			Assert.Equal(QuestState.Unlocked, task.state);
+
+			this.Type("Left", "Use", "Use");
+			Assert.Equal(task.questName, QuestManager.I.mainQuest.questName);
+			Assert.Equal(QuestState.Active, SaveManager.I.activeSlot.questStorage.quests[task.questName].state);
+
+			this.Type("Use");
+			Assert.False(QuestManager.I.hasMainQuest);
+			Assert.Equal(QuestState.Unlocked, SaveManager.I.activeSlot.questStorage.quests[task.questName].state);
+		}
+
+		// The mailbox's postcard (130 mushrooms): with the slot's 100 the buy button is refused and nothing is spent; with
+		// 140 it is paid once, and the postcard's tab opens; a later press of the button spends nothing more.
+		[Fact]
+		public void APostcardIsBoughtOnceAndRefusedWithoutTheMoney()
+		{
+			this.BootIntoNFL(NFL_SceneState.Usual);
+			LND_MailboxManager mailbox = LND_MailboxManager.I;
+
+			this.Type("Left", "Left", "Use", "Down", "Use");
+			Assert.False(mailbox.isPostcardBought);
+			Assert.Equal(100, ItemManager.I.money);
+
+			Assert.True(ItemManager.I.AddMoney(40));
+			this.Type("Use");
+			Assert.True(mailbox.isPostcardBought);
+			Assert.Equal(10, (int)SaveManager.I.activeSlot.itemStorage.money);
+			Assert.Equal(ZoneName.MailboxPostcard, zone);
+
+			this.Type("Back", "Use");
+			Assert.Equal(10, ItemManager.I.money);
+		}
+	}
+}
