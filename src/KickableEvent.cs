@@ -2,12 +2,12 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Forwards each kick to inspector-wired listeners without the kicker argument.
+/// Raises its event on each kick, for listeners that take no kicker.
 /// </summary>
 public class KickableEvent : MonoBehaviour, IKickObserver
 {
     [SerializeField]
-    private UnityEvent   _onKick;
+    private UnityEvent _onKick;
 
     public void Init()
     {
