@@ -1,17 +1,106 @@
 // The Resources and scene fields of the shop scenes, in the table syntax of Supplies.cs.
+using System;
+
 namespace Start
 {
 	public static partial class Supplies
 	{
-		// The tools the shops sell (the first one's shelf is where a shop's routes begin): one, open to buy.
+		// The items (the five containers ItemServer loads), in their plainest form; ids, costs, probabilities and unlock
+		// biomes are placeholders. The tools: every power-up ModificatorName names but the quest's own (the quest cannons'
+		// shots, held as custom items), each new until its unlock biome opens it in that biome's shop; the cars and Chu's
+		// skins: in every biome's row (one biome's row is loaded), the first of each in use, the other to buy; the arts:
+		// each ArtName, locked, those with an Art class holding it as their prefab.
 		private static readonly Supply[] kShopResources =
 		{
-			new Supply("ScriptableObjects/ToolItemPresetContainer", typeof(ToolItemPresetContainer),
-				"_items._list:ToolItemPreset[1]._modName#Booster",
-				"_items._list.0._access#Open",
-				"_items._list.0._state#Buy",
-				"_items._list.0._unlockInBiome#NightForest"),
+			new Supply("ScriptableObjects/ToolItemPresetContainer", typeof(ToolItemPresetContainer), Supplies.ToolItems()),
+			new Supply("ScriptableObjects/GearItemPresetContainer", typeof(GearItemPresetContainer), Supplies.BiomeItems("GearItemPreset",
+				"_carName#Handicraft", "_carName#Ghost", 50)),
+			new Supply("ScriptableObjects/LookItemPresetContainer", typeof(LookItemPresetContainer), Supplies.BiomeItems("LookItemPreset",
+				"_chuSkinName#Regular", "_chuSkinName#chu123", 30)),
+			new Supply("ScriptableObjects/CustomItemPresetContainer", typeof(CustomItemPresetContainer), Supplies.CustomItems()),
+			new Supply("ScriptableObjects/ArtItemPresetContainer", typeof(ArtItemPresetContainer), Supplies.ArtItems()),
 		};
+
+		// The tools by unlock biome (two or three a biome, the last biome none), at 10 mushrooms each, probability 1, with a
+		// slot item to show in the shelf and the backpack.
+		private static string[] ToolItems()
+		{
+			string[][] byBiome =
+			{
+				new[] { "NightForest", "Booster", "Brake", "Jumper" },
+				new[] { "WinterForest", "Axe", "Salt", "Bumper" },
+				new[] { "GreenForest", "Bat", "Scissors", "Brush" },
+				new[] { "Steppe", "Propeller", "Slam" },
+				new[] { "RockyMountains", "Pick", "Battery" },
+				new[] { "KeleCity", "Juicer", "Mushroomer" },
+				new[] { "DustyDesert", "Flamethrower", "Stormshield" },
+				new[] { "Swamp", "Gift", "SustainedScissors" },
+			};
+			System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string> { "_items._list:ToolItemPreset[19]" };
+			int i = 0;
+			foreach (string[] biome in byBiome)
+			{
+				for (int j = 1; j < biome.Length; j++, i++)
+				{
+					entries.AddRange(Supplies.Under("_items._list." + i + ".", "_id#" + (100 + i), "_cost#10", "_access#New", "_state#Buy",
+						"_modName#" + biome[j], "_probability#1", "_isNormalizable#True", "_unlockInBiome#" + biome[0], "_prefab"));
+				}
+			}
+			return entries.ToArray();
+		}
+
+		// A biome-keyed container's rows (every biome, Final's too): the first item free and in use, the second new and
+		// on sale at the cost, probability 1 (the one a biome may open at random).
+		private static string[] BiomeItems(string presetType, string first, string second, int cost)
+		{
+			System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string> { "_items._list[9]" };
+			int id = presetType == "GearItemPreset" ? 200 : 300;
+			for (int i = 0; i < 9; i++)
+			{
+				string row = "_items._list." + i + ".";
+				entries.Add(row + "_biomeName#" + (BiomeName)i);
+				entries.Add(row + "_presets._list:" + presetType + "[2]");
+				entries.AddRange(Supplies.Under(row + "_presets._list.0.", first, "_id#" + id, "_access#Unlocked", "_state#Using", "_prefab"));
+				entries.AddRange(Supplies.Under(row + "_presets._list.1.", second, "_id#" + (id + 1), "_cost#" + cost, "_access#New",
+					"_state#Buy", "_probability#1", "_prefab"));
+			}
+			return entries.ToArray();
+		}
+
+		// The quest cannons' shots (the custom items the main quest fills), probability 1.
+		private static string[] CustomItems()
+		{
+			string[] names = { "Carrot", "Sapling", "Spray", "Suction" };
+			System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string> { "_items._list:CustomItemPreset[4]" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				entries.AddRange(Supplies.Under("_items._list." + i + ".", "_id#" + (400 + i), "_modName#" + names[i], "_probability#1",
+					"_isNormalizable#True", "_prefab"));
+			}
+			return entries.ToArray();
+		}
+
+		private static string[] ArtItems()
+		{
+			string[] withClass = { "Bell", "Map", "Jar", "Walkman", "Meteorite", "Skull", "Firework" };
+			System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string>();
+			int i = 0;
+			foreach (ArtName name in Enum.GetValues(typeof(ArtName)))
+			{
+				if (name == ArtName.NONE)
+				{
+					continue;
+				}
+				string art = "_arts._list." + i++ + ".";
+				entries.Add(art + "_artName#" + name);
+				if (Array.IndexOf(withClass, name.ToString()) >= 0)
+				{
+					entries.Add(art + "_prefab:" + name + "Art");
+				}
+			}
+			entries.Insert(0, "_arts._list[" + i + "]");
+			return entries.ToArray();
+		}
 
 		// The biomes' shops share one manager; each goes back to its biome's landing.
 		private static readonly Supply[] kShopScenes =
@@ -56,13 +145,37 @@ namespace Start
 				"/Konami:ShopKonamiCode._imagePrefab",
 				"/Konami:ShopKonamiCode._mushroomCounter:ShroomCounter._countText",
 				"/Konami:ShopKonamiCode._equipSource",
-				"/Konami:ShopKonamiCode._achievement",
-				"/Konami:ShopKonamiCode._mushroomPrize",
-				"/Konami:ShopKonamiCode._visibleScrollRectY",
-				"/Konami:ShopKonamiCode._konamiCounterDuration",
+				// The code's achievement (the biome's), prize and thresholds (a variable's runtime value is its asset's value,
+				// which the engine copies on load: both set).
+				"/Konami:ShopKonamiCode._achievement._key#" + scene.Substring(0, 2) + "_Konami",
+				"/Konami:ShopKonamiCode._mushroomPrize._value#100",
+				"/Konami:ShopKonamiCode._mushroomPrize.value#100",
+				"/Konami:ShopKonamiCode._visibleScrollRectY._value#0.1",
+				"/Konami:ShopKonamiCode._visibleScrollRectY.value#0.1",
+				"/Konami:ShopKonamiCode._konamiCounterDuration._value#0.5",
+				"/Konami:ShopKonamiCode._konamiCounterDuration.value#0.5",
 				"/Konami:ShopKonamiCode._arrowSprites[4]",
 				"/Konami:ShopKonamiCode._shelfScrollRects[3]",
 				"_shelfGen._prefab+RectTransform+ShopShelfData",
+				// The exit button leaves; the tab buttons (each one up from the next, the first one up to the exit) open their tabs.
+				"_routeHelper._exitBacklight._button.onClick.AddPersistentListener=Leave",
+				"_routeHelper._tabBacklights.0._button.onClick.AddPersistentListener=_tabSwitcher.ButtonTool",
+				"_routeHelper._tabBacklights.1._button.onClick.AddPersistentListener=_tabSwitcher.ButtonGear",
+				"_routeHelper._tabBacklights.2._button.onClick.AddPersistentListener=_tabSwitcher.ButtonLook",
+				"_routeHelper._tabBacklights.0._route.m_Up=_routeHelper._exitBacklight",
+				"_routeHelper._tabBacklights.0._route.m_Down=_routeHelper._tabBacklights.1",
+				"_routeHelper._tabBacklights.1._route.m_Up=_routeHelper._tabBacklights.0",
+				"_routeHelper._tabBacklights.1._route.m_Down=_routeHelper._tabBacklights.2",
+				"_routeHelper._tabBacklights.2._route.m_Up=_routeHelper._tabBacklights.1",
+				// A shelf: its cover's button pulls it open, its buy and refund halves lead to each other; the cover, the
+				// corners and the amount are hidden until the shelf shows them.
+				"_shelfGen._prefab.ShopShelfData.openBacklight._onPress.AddPersistentListener=_shelfGen._prefab.ShopShelfData.open.OnOpenButtonPress",
+				"_shelfGen._prefab.ShopShelfData.buySplitBacklight._route.m_Right=_shelfGen._prefab.ShopShelfData.refundSplitBacklight",
+				"_shelfGen._prefab.ShopShelfData.refundSplitBacklight._route.m_Left=_shelfGen._prefab.ShopShelfData.buySplitBacklight",
+				"_shelfGen._prefab.ShopShelfData.open.gameObject.SetActive#False",
+				"_shelfGen._prefab.ShopShelfData.newCornerObject.SetActive#False",
+				"_shelfGen._prefab.ShopShelfData.lockedShelfObject.SetActive#False",
+				"_shelfGen._prefab.ShopShelfData.amountObject.SetActive#False",
 			}, Supplies.ShopTab(0), Supplies.ShopTab(1), Supplies.ShopTab(2), Supplies.Under("_shelfGen._prefab.ShopShelfData.",
 				"amountObject", "costObject", "newCornerObject", "lockedShelfObject", "buyButtonRoot", "splitButtonsRoot",
 				"buySplitShadow", "refundSplitShadow", "fullShadow", "itemParent", "costText", "amountText", "nameLocalizable",

@@ -1,4 +1,6 @@
-// Stand-in for the engine's ScrollRect: normalized positions computed from the content and viewport rects; no scrolling input or inertia.
+// Stand-in for the engine's ScrollRect: normalized positions computed from the content and viewport rects; onValueChanged
+// raised in LateUpdate when the content has moved or the content or view changed size since the last frame, as the engine
+// does; no scrolling input or inertia.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -20,6 +22,9 @@ namespace UnityEngine.UI
 		}
 
 		private RectTransform viewportValue;
+		private Vector3 prevPosition;
+		private Vector2 prevContentSize;
+		private Vector2 prevViewSize;
 
 		public RectTransform content { get; set; }
 
@@ -118,7 +123,25 @@ namespace UnityEngine.UI
 				local.y += delta;
 			}
 			this.content.localPosition = local;
-			this.onValueChanged.Invoke(new Vector2(this.horizontalNormalizedPosition, this.verticalNormalizedPosition));
+		}
+
+		protected virtual void LateUpdate()
+		{
+			RectTransform view = this.ViewRect;
+			if (this.content == null || view == null)
+			{
+				return;
+			}
+			Vector3 position = this.content.localPosition;
+			Vector2 contentSize = this.content.rect.size;
+			Vector2 viewSize = view.rect.size;
+			if (position != this.prevPosition || contentSize != this.prevContentSize || viewSize != this.prevViewSize)
+			{
+				this.onValueChanged.Invoke(new Vector2(this.horizontalNormalizedPosition, this.verticalNormalizedPosition));
+				this.prevPosition = position;
+				this.prevContentSize = contentSize;
+				this.prevViewSize = viewSize;
+			}
 		}
 	}
 }
