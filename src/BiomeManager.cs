@@ -16,11 +16,11 @@ public sealed class BiomeManager : UnityAutoSingleton<BiomeManager, UnityAutoSin
 	}
 
 	/// <summary>
-	/// The usual race scene of the current biome.
+	/// The race scene of the current biome: its boss race once the boss quest is selected, its usual race otherwise.
 	/// </summary>
 	public SceneName raceSceneName
 	{
-		get { return GetRaceSceneName(biomeName); }
+		get { return QuestManager.I.isBossQuestSelected ? GetBossSceneName(biomeName) : GetRaceSceneName(biomeName); }
 	}
 
 	protected override void InitInternal()
@@ -61,6 +61,25 @@ public sealed class BiomeManager : UnityAutoSingleton<BiomeManager, UnityAutoSin
 			case BiomeName.Swamp:			return SceneName.SWR;
 			case BiomeName.Final:			return SceneName.ALDAREX;
 			default:						return SceneName.NFR;
+		}
+	}
+
+	/// <summary>
+	/// The boss race of a biome (the swamp's is MIVOTRA). NFB for NONE.
+	/// </summary>
+	private static SceneName GetBossSceneName(BiomeName biomeName)
+	{
+		switch (biomeName)
+		{
+			case BiomeName.WinterForest:	return SceneName.WFB;
+			case BiomeName.GreenForest:		return SceneName.GFB;
+			case BiomeName.Steppe:			return SceneName.STB;
+			case BiomeName.RockyMountains:	return SceneName.RMB;
+			case BiomeName.KeleCity:		return SceneName.KCB;
+			case BiomeName.DustyDesert:		return SceneName.DDB;
+			case BiomeName.Swamp:			return SceneName.MIVOTRA;
+			case BiomeName.Final:			return SceneName.ALDAREX;
+			default:						return SceneName.NFB;
 		}
 	}
 
