@@ -189,7 +189,7 @@ namespace Start
 			// before the common fields.
 			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.kBossRaceFields),
 				"_switcher._currentBiomeScene#RML",
-				"_switcher._nextBiomeScene#KCL",
+				"_switcher._nextBiomeScene#RMF",
 				"_startDialogue",
 				"_endDialogue",
 				"_instigationDialogues:Dialogue[1]",

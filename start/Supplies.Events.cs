@@ -9,6 +9,14 @@ namespace Start
 
 		private static readonly Supply[] kEventScenes =
 		{
+			// The routes in: the usual races' switchers go on (Destination.Next, which the event gates and WFR's event
+			// controller take) to their biome's event scene; RMR's (its RME gate trigger) to RME, SWR's to SWE.
+			new Supply(null, typeof(GFR_Manager), "_switcher._nextBiomeScene#GFE"),
+			new Supply(null, typeof(STR_Manager), "_switcher._nextBiomeScene#STE"),
+			new Supply(null, typeof(KCR_Manager), "_switcher._nextBiomeScene#KCE"),
+			new Supply(null, typeof(WFR_Manager), "_switcher._nextBiomeScene#WFE"),
+			new Supply(null, typeof(RMR_Manager), "_switcher._nextBiomeScene#RME"),
+			new Supply(null, typeof(SWR_Manager), "_switcher._nextBiomeScene#SWE"),
 			// GFE: the manager's GameObject also holds the audio and fail controllers (GFRE_AudioController, GFRE_FailController).
 			new Supply(null, typeof(GFRE_Manager),
 				"gameObject+GFRE_AudioController+GFRE_FailController",

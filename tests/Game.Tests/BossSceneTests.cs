@@ -68,7 +68,7 @@ namespace Game.Tests
 		[InlineData(SceneName.NFB, BiomeName.NightForest, QuestName.NF_Chuchunia, SceneName.WFL)]
 		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.STL)]
 		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.DDL)]
-		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.KCL)]
+		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.RMF)]
 		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, SceneName.RML)]
 		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, SceneName.GFL)]
 		[InlineData(SceneName.ALDAREX, BiomeName.Final, QuestName.FB_Crow, SceneName.Outro)]
