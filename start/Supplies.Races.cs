@@ -7,7 +7,42 @@ namespace Start
 	{
 		private static readonly Supply[] kRaceResources =
 		{
+			// The quests QuestName names, per biome (the boss's quest as QuestHelper names it; the side quests are those whose
+			// obstacles are side quest obstacles). A quest's power-up is the one whose modificator or obstacle names it;
+			// the step counts are placeholders.
+			new Supply("ScriptableObjects/QuestPresetContainer", typeof(QuestPresetContainer), Supplies.Join(
+				new[] { "_questList._list[9]" },
+				Supplies.Quests(0, "NightForest", "NF_Mushrooms:Mushroomer", "NF_RareTrees:Spray", "NF_DeadTrees:Axe", "NF_Saplings:Sapling", "NF_Chuchunia:Boss"),
+				Supplies.Quests(1, "WinterForest", "WF_Ashberries", "WF_Sleepers", "WF_Snowmen", "WF_Hares:Carrot", "WF_Crow:Boss", "WF_Blueberries:Side"),
+				Supplies.Quests(2, "GreenForest", "GF_Frogs:Flamethrower", "GF_BearHouses", "GF_Fawns:Carrot", "GF_Hares:Brush", "GF_Bear:Boss"),
+				Supplies.Quests(3, "Steppe", "ST_Billboards", "ST_Dew", "ST_Hat", "ST_Pants", "ST_Tornado:Boss"),
+				Supplies.Quests(4, "RockyMountains", "RM_Sticks", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
+				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano:Bat", "KC_Giant:Boss"),
+				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
+				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
+				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 		};
+
+		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do (a placeholder).
+		private static string[] Quests(int row, string biome, params string[] quests)
+		{
+			string at = "_questList._list." + row;
+			string[] entries = new string[2 + quests.Length * 5];
+			entries[0] = at + "._biomeName#" + biome;
+			entries[1] = at + "._quests._list[" + quests.Length + "]";
+			for (int i = 0; i < quests.Length; i++)
+			{
+				string[] parts = quests[i].Split(':');
+				string tail = parts.Length > 1 ? parts[1] : "";
+				string quest = at + "._quests._list." + i;
+				entries[2 + i * 5] = quest + "._questName#" + parts[0];
+				entries[3 + i * 5] = quest + "._biomeName#" + biome;
+				entries[4 + i * 5] = quest + "._requiredStepCount#3";
+				entries[5 + i * 5] = quest + "._type#" + (tail == "Boss" || tail == "Side" ? tail : "General");
+				entries[6 + i * 5] = quest + "._modName#" + (tail == "Boss" || tail == "Side" || tail == "" ? "None" : tail);
+			}
+			return entries;
+		}
 
 		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too).
 		private static string[] VehicleFields()
@@ -22,6 +57,7 @@ namespace Start
 				"._lowSuspensionSource",
 				"._slideSource",
 				"._damageAudioPlayer:RandomAudioClipPlayer._source",
+				"._damageAudioPlayer._container",
 				"._forcePoint",
 				"._bubblePoint",
 				"._trailerPoint",
@@ -73,7 +109,7 @@ namespace Start
 				"._flyoutConfig",
 				"._slideAudio",
 				"._poseController",
-				"._snowface",
+				"._snowface._animator",
 			};
 		}
 
@@ -88,6 +124,10 @@ namespace Start
 				"._positioner=._speechBubble._positioner",
 				"._positioner._frame",
 				"._positioner._bubbleTransform",
+				"._positioner._upArrow",
+				"._positioner._downArrow",
+				"._positioner._leftArrow",
+				"._positioner._rightArrow",
 				"._positioner.gameObject.SetActive#False",
 			};
 		}
@@ -123,6 +163,39 @@ namespace Start
 			};
 		}
 
+		// The reaction controller's aspects, each with its priority and one line of Chu's in each of its dialogue containers
+		// (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the lines' keys are placeholders.
+		private static string[] Aspects()
+		{
+			string[][] aspects =
+			{
+				new[] { "UsualDamageReactionAspect", "3", "_regularDialogues._list" },
+				new[] { "StartReactionAspect", "1", "_regularDialogues._list" },
+				new[] { "HornReactionAspect", "1", "_dialogues._list" },
+				new[] { "DistanceMarkerReactionAspect", "1", "_doneCountDialogues._middleDialogues" },
+				new[] { "QuestObstacleDoneReactionAspect", "2", "_doneCountDialogues._middleDialogues" },
+				new[] { "PowerUpTakenReactionAspect", "2", "_bubbleDialogues._list" },
+				new[] { "PowerUpEndedReactionAspect", "2", "_bubbleDialogues._list" },
+				new[] { "LongJumpReactionAspect", "1", "_dialogues._list" },
+			};
+			string[] entries = new string[0];
+			for (int i = 0; i < aspects.Length; i++)
+			{
+				string at = "_reactionController._aspects." + i;
+				string lines = at + ".aspect." + aspects[i][2];
+				entries = Supplies.Join(entries, new[]
+				{
+					at + ".aspect:" + aspects[i][0],
+					at + ".priority#" + aspects[i][1],
+					lines + "._list:Dialogue[1]",
+					lines + "._list.0._phrases._list[1]",
+					lines + "._list.0._phrases._list.0._speakerName#Chu",
+					lines + "._list.0._phrases._list.0._localizationKey#Race_" + aspects[i][0].Replace("ReactionAspect", ""),
+				});
+			}
+			return entries;
+		}
+
 		// The fields of BaseUsualRaceManager that every usual race scene sets (read before kRaceScenes: same file, textual
 		// order). The ground is SWR's plank road: it is the one ground generator among the game's classes. The cars the
 		// slot may drive are prefabs of the loader's vehicle container.
@@ -131,20 +204,29 @@ namespace Start
 			"_camera",
 			"_camera._follower",
 			"_camera._lateEffectors.0=_camera._follower",
+			"_camera._lateEffectors.1:WunderCameraShaker",
 			"_camera._anchors",
 			"_camera._slave+Camera",
 			"_camera._slave.tag#MainCamera",
 			"_camera._guide",
 			"_camera._encloser",
 			"_cameraParallax",
+			"_camera._lateSubordinates.0=_cameraParallax",
+			"/Prefabs:Transform",
+			"/Prefabs:Transform.gameObject.SetActive#False",
 			"_eclipse",
 			"_startEclipsePreset",
 			"_uiController",
 			"_raceCounters._canvasGroup",
+			"_worldBuilder._momentOffset#12",
 			"_worldBuilder._obstacleGenerator",
 			"_worldBuilder._surfacePathGenerator:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 			"_worldBuilder._surfaceGenerator:SWR_GroundSurfaceGenerator._pathGenerator=_worldBuilder._surfacePathGenerator",
 			"_worldBuilder._surfaceGenerator._spawnParent",
+			"_worldBuilder._surfaceGenerator._plankPrefab@/Prefabs:Transform",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider+UsualSurface",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider.gameObject.tag#Surface",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider.gameObject.layer#14",
 			"_worldBuilder._surfaceGenerator._plankPrefab._sprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._rainGlow._rainGlowSprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
@@ -178,6 +260,7 @@ namespace Start
 			"_modificatorStash:UsualModificatorStash",
 			"_modificatorGenerator:UsualModificatorGenerator._stash=_modificatorStash",
 		},
+			Supplies.Aspects(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			new[]
 			{
@@ -195,35 +278,70 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
+		// The race's obstacles: the obstacle generator's configs, each obstacle a prefab under the scene's inactive holder of
+		// prefabs ("/Prefabs"), laid on the ground's path. Obstacles "Type" or "Type:Field#Value:..." (fields of the obstacle).
+		private static string[] Obstacles(params string[] obstacles)
+		{
+			string[] entries = new[] { "_worldBuilder._obstacleGenerator._configsList._list[" + obstacles.Length + "]" };
+			for (int i = 0; i < obstacles.Length; i++)
+			{
+				string[] parts = obstacles[i].Split(':');
+				string at = "_worldBuilder._obstacleGenerator._configsList._list." + i;
+				entries = Supplies.Join(entries, new[]
+				{
+					at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform",
+					at + "._pathGenerator=_worldBuilder._surfacePathGenerator",
+					at + "._parent",
+				}, Supplies.Under(at + "._obstacle", Supplies.ObstacleFields(parts[0])),
+					System.Array.ConvertAll(parts, part => at + "._obstacle." + part)[1..]);
+			}
+			return entries;
+		}
+
+		// An obstacle prefab's fields: its trigger collider and pass trigger (both of its parts' triggers), and those of its kind.
+		private static string[] ObstacleFields(string type)
+		{
+			string[] common =
+			{
+				".BoxCollider2D.isTrigger#True",
+				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+				"._passTrigger._exit+BoxCollider2D",
+				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
+				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
+			};
+			// The boxes: broken by a hit, with its particles, sound and sprite.
+			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
 				"_switcher._currentBiomeScene#NFL",
-				"_eventTrigger")),
+				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
 				"_switcher._currentBiomeScene#WFL",
 				"_worldBuilder._surfacePathGenerator._master:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
-				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash")),
-			new Supply(null, typeof(GFR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RockBoxObstacle"), new[] {
 				"_switcher._currentBiomeScene#GFL",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(STR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
 				"_switcher._currentBiomeScene#STL",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(RMR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#RML",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(KCR_Manager), Supplies.With(Supplies.kUsualRaceFields,
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {
 				"_switcher._currentBiomeScene#KCL",
-				"_eventGateTrigger")),
-			new Supply(null, typeof(DDR_Manager), Supplies.With(Supplies.kUsualRaceFields,
-				"_switcher._currentBiomeScene#DDL")),
-			new Supply(null, typeof(SWR_Manager), Supplies.With(Supplies.kUsualRaceFields,
-				"_switcher._currentBiomeScene#SWL")),
+				"_eventGateTrigger" })),
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+				"_switcher._currentBiomeScene#DDL" })),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+				"_switcher._currentBiomeScene#SWL" })),
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
 			// generators its scenario feeds, the stash reporting uses back to that generator, and the scenario's damage
