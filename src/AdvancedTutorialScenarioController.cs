@@ -269,9 +269,9 @@ public class AdvancedTutorialScenarioController : BaseTutorialScenarioController
     [NotNull]
     private IEnumerator Freeride()
     {
-        // Feeds random obstacles for as long as the vehicle stays Idle. Scenario only reaches
+        // Feeds random obstacles for as long as the vehicle drives normally. Scenario only reaches
         // FinishTutorial once the state changes.
-        while (_vehicle.state == VehicleState.Idle)
+        while (_vehicle.state == VehicleState.Normal)
             yield return PassRandomSection(_finalObstacleExtraDelay);
     }
 

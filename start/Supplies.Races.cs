@@ -195,6 +195,25 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pause and modificator triggers on
+		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says; the
+		// prefab itself inactive, as its copies are until spawned.
+		private static string[] TutorialObstacleFields()
+		{
+			return new[]
+			{
+				"._pauseTrigger+BoxCollider2D",
+				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
+				"._pauseTrigger.BoxCollider2D.isTrigger#True",
+				"._modificatorTrigger+BoxCollider2D",
+				"._modificatorTrigger._collider=._modificatorTrigger.BoxCollider2D",
+				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
+				"._pointer._parallaxLayerKey._constant#PointerLayer",
+				"._pointer._sharedData=_scenarioController._pointerSharedData",
+				".gameObject.SetActive#False",
+			};
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
@@ -251,7 +270,19 @@ namespace Start
 				"_scenarioController._pointerSharedData",
 				"_scenarioController._modificatorSharedData",
 				"_scenarioController._audioMixer",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle",
+				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle",
+				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle",
+				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
+				"_cameraParallax._layers.0=/PointerLayer",
 			},
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",
