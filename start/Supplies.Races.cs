@@ -196,8 +196,8 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
 		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pause and modificator triggers on
-		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says; the
-		// prefab itself inactive, as its copies are until spawned.
+		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says (the prefabs
+		// lie under an inactive holder, so only their copies wake).
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
@@ -210,7 +210,6 @@ namespace Start
 				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
 				"._pointer._parallaxLayerKey._constant#PointerLayer",
 				"._pointer._sharedData=_scenarioController._pointerSharedData",
-				".gameObject.SetActive#False",
 			};
 		}
 
@@ -272,14 +271,28 @@ namespace Start
 				"_scenarioController._audioMixer",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
-				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle",
-				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle",
-				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle",
-				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle",
+				"/TutorialObstacles:Transform@_worldBuilder._obstacleGenerator",
+				"/TutorialObstacles:Transform.gameObject.SetActive#False",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/TutorialObstacles:Transform",
 				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/PointerLayer",
 			},
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
+					"+BoxCollider2D",
+					"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+					"._passTrigger._exit+BoxCollider2D",
+					"._preset",
+					"._vibrationPreset",
+					"._partImpactAnimator",
+					"._groundImpactAnimator",
+					"._parts:WoodenTotemPart[6]+BoxCollider2D+Rigidbody2D",
+					"._collapseAudio",
+					"._partsHitAudio",
+					"._surfaceHitAudio"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
