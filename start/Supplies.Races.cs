@@ -195,13 +195,18 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
-		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pause and modificator triggers on
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
+		// modificator triggers on
 		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says (the prefabs
 		// lie under an inactive holder, so only their copies wake).
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
 			{
+				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
+				"._passTrigger._exit+BoxCollider2D",
+				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
 				"._pauseTrigger+BoxCollider2D",
 				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
 				"._pauseTrigger.BoxCollider2D.isTrigger#True",
@@ -283,16 +288,37 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
 					"+BoxCollider2D",
-					"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
-					"._passTrigger._exit+BoxCollider2D",
 					"._preset",
 					"._vibrationPreset",
 					"._partImpactAnimator",
 					"._groundImpactAnimator",
-					"._parts:WoodenTotemPart[6]+BoxCollider2D+Rigidbody2D",
+					"._parts:WoodenTotemPart[6]+BoxCollider2D+SpriteRenderer",
+					"._parts[6]._particles",
 					"._collapseAudio",
 					"._partsHitAudio",
 					"._surfaceHitAudio"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._particles",
+					"._collapse",
+					"._vibrationPreset"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._damager+BoxCollider2D",
+					"._damager.BoxCollider2D.isTrigger#True",
+					"._damager._particles",
+					"._hitAudio",
+					"._segmentGenerator"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle",
+					"._segmentGenerator",
+					"._engineCutTrigger+BoxCollider2D",
+					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
+					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+					"._engineRestartTrigger+BoxCollider2D",
+					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
+					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
