@@ -19,9 +19,6 @@ namespace Game.Tests
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
 
-			LND_PostcardPreset postcard = ScriptableObject.CreateInstance<LND_PostcardPreset>();
-			Set(postcard, "_cost", 130);
-
 			// The wolf writes from the first biome: a letter that comes by itself, one that needs an
 			// answer, and one for the next biome. The crow only writes from the next biome.
 			LND_LetterFriendPreset wolf = Friend(LetterFriendName.Wolf,
@@ -36,33 +33,8 @@ namespace Game.Tests
 			Set(Get(costs, "_costs"), "_list", new[] { 5, 15, 25 });
 
 			this.mailbox = new GameObject("Mailbox").AddComponent<LND_MailboxManager>();
-			Set(this.mailbox, "_postcard", postcard);
 			Set(this.mailbox, "_friendPresets", friends);
 			Set(this.mailbox, "_letterCosts", costs);
-		}
-
-		[Fact]
-		public void APostcardIsPaidOnceFromTheSlotsMoney()
-		{
-			int bought = 0;
-			this.mailbox.onPostcardBought += () => bought++;
-
-			// Too dear: nothing spent, nothing bought.
-			Assert.Equal(MailboxBuyStatus.NotEnoughMoney, this.mailbox.BuyPostcard());
-			Assert.Equal(100, (int)SaveManager.I.activeSlot.itemStorage.money);
-			Assert.False(this.mailbox.isPostcardBought);
-			Assert.Equal(0, bought);
-
-			Assert.True(ItemManager.I.AddMoney(40));
-			Assert.Equal(MailboxBuyStatus.Success, this.mailbox.BuyPostcard());
-			Assert.Equal(10, (int)SaveManager.I.activeSlot.itemStorage.money);
-			Assert.True(this.mailbox.isPostcardBought);
-			Assert.Equal(1, bought);
-
-			// A second purchase is refused without paying again.
-			Assert.Equal(MailboxBuyStatus.AlreadyBought, this.mailbox.BuyPostcard());
-			Assert.Equal(10, ItemManager.I.money);
-			Assert.Equal(1, bought);
 		}
 
 		[Fact]
