@@ -43,7 +43,7 @@ namespace Start
 				for (int j = 1; j < biome.Length; j++, i++)
 				{
 					entries.AddRange(Supplies.Under("_items._list." + i + ".", "_id#" + (100 + i), "_cost#10", "_access#New", "_state#Buy",
-						"_modName#" + biome[j], "_probability#1", "_isNormalizable#True", "_unlockInBiome#" + biome[0], "_prefab"));
+						"_modName#" + biome[j], "_probability#1", "_isNormalizable#True", "_unlockInBiome#" + biome[0], "_prefab._frame#NONE"));
 				}
 			}
 			return entries.ToArray();
@@ -75,7 +75,7 @@ namespace Start
 			for (int i = 0; i < names.Length; i++)
 			{
 				entries.AddRange(Supplies.Under("_items._list." + i + ".", "_id#" + (400 + i), "_modName#" + names[i], "_probability#1",
-					"_isNormalizable#True", "_prefab"));
+					"_isNormalizable#True", "_prefab._frame#NONE"));
 			}
 			return entries.ToArray();
 		}
@@ -205,6 +205,80 @@ namespace Start
 				"_zoneManager.ShopMainZone._shelfPuller._scrollRects." + i + "._scrollRectHelper=_routeHelper._centerers." + i,
 				"/Konami:ShopKonamiCode._shelfScrollRects." + i + "=" + tab + "scrollRect",
 			};
+		}
+
+		// The race's backpack in each usual race (applied after kRaceScenes' entries for the same managers): the bag's
+		// sounds, its tool tab's slots, the power-up slots' buttons and icons (one per ModificatorName, each a prefab the slots pool),
+		// and each car's power-ups: the first biome's tools (brake, booster, jumper) with their presets (the presets' own
+		// values) and holders.
+		private static readonly Supply[] kShopRaceScenes =
+		{
+			new Supply(null, typeof(NFR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(WFR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(GFR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(STR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(RMR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(KCR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(DDR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(SWR_Manager), Supplies.RaceBackpack()),
+		};
+
+		private static string[] RaceBackpack()
+		{
+			System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string>
+			{
+				"/RaceInventory._audios",
+				"/RaceInventory._tabs.0._toggle._button+Image",
+				"/RaceInventory._tabs.0._toggle._opened",
+				"/RaceInventory._tabs.0._toggle._closed",
+				"/RaceInventory._tabs.0._badge",
+				"/RaceInventory._tabs.0._slots:InventoryToolSlot[4]._itemParent",
+				"/RaceInventory._tabs.0._slots:InventoryToolSlot[4]._countText",
+				"/RaceInventory._tabs.0._slots:InventoryToolSlot[4]._corner",
+				"/RaceInventory._tabs.0._slots:InventoryToolSlot[4]._frame",
+				"/RaceInventory._tabs.0._slots:InventoryToolSlot[4]._badge",
+				// A power-up slot's highlight presses the slot's own button (the one the slot listens to).
+				"/Slots._slots[3]._button+Image",
+				"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
+				"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
+				"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
+				"/Slots._container._values:UIModificatorController[23]+RectTransform",
+				"/Slots._container._values:UIModificatorController[23]._config",
+				"/Slots._container._values:UIModificatorController[23]._icon",
+				"/Slots._container._values:UIModificatorController[23]._back",
+				"/Slots._container._values:UIModificatorController[23]._usualFrame+RectTransform",
+				"/Slots._container._values:UIModificatorController[23]._activeFrame+RectTransform",
+				"/Slots._container._values:UIModificatorController[23]._activeGlow+RectTransform",
+				"/Slots._container._values:UIModificatorController[23]._framesGroup",
+				"/Slots._container._values:UIModificatorController[23]._commonGroup",
+			};
+			int i = 0;
+			foreach (ModificatorName name in Enum.GetValues(typeof(ModificatorName)))
+			{
+				if (name != ModificatorName.None)
+				{
+					entries.Add("/Slots._container._values." + i++ + "._name#" + name);
+				}
+			}
+			for (int car = 0; car < 2; car++)
+			{
+				entries.AddRange(Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list." + car + "._modificatorController",
+					"+ModificatorHolderDispatcher",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.type#Booster",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab:BoosterModificatorHolder._animator",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab._usageAudio",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Jumper",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:JumperModificatorHolder._animator",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
+					"._persistentModificators:BrakeModificator[3]",
+					"._persistentModificators.0._config",
+					"._persistentModificators.1:BoosterModificator._config",
+					"._persistentModificators.2:JumperModificator._config",
+					"._persistentModificators.2._backWheel",
+					"._persistentModificators.2._frontWheel"));
+			}
+			return entries.ToArray();
 		}
 	}
 }

@@ -1,5 +1,6 @@
-// The power-up slots of the race backpack over the race stage's loaded vehicle: a slot press uses the power-up on the vehicle.
+// The race's backpack from the start: what the slot bought in the shop is drawn into the power-up slots and used there.
 using System;
+using System.IO;
 using System.Linq;
 using DALRITRO.Items;
 using Xunit;
@@ -7,114 +8,49 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
-	using UnityEngine.UI;
-	using static ShopSceneTests;
+	using UnityEngine.SceneManagement;
 
 	[Collection("Engine")]
-	public class PowerUpUseTests : SaveFolderTest, IDisposable
+	public class PowerUpUseTests : SaveFolderTest
 	{
-		public PowerUpUseTests()
-		{
-			RaceStage.Open();
-			ToolItemPreset brake = ScriptableObject.CreateInstance<ToolItemPreset>();
-			Fields.Set(brake, "_id", 10);
-			Fields.Set(brake, "_access", ItemAccess.Unlocked);
-			Fields.Set(brake, "_state", ItemState.Buy);
-			Fields.Set(brake, "_modName", (ModificatorNameStableEnum)ModificatorName.Brake);
-			Fields.Set(brake, "_probability", 1f);
-			Fields.Set(brake, "_isNormalizable", true);
-			Fields.Set(brake, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
-			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
-			Fields.Set(Fields.Get(tools, "_items"), "_list", new[] { brake });
-			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
-			Resources.Register("Prefabs/Managers/GameUIAudioReceiver", EngineLoop.CreatePrefab("GameUIAudioReceiver").AddComponent<GameUIAudioReceiver>().gameObject);
-		}
+		private const float kDeltaTime = 1f / 60f;
+		private const int kBrake = 101;
 
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
-		// Two brakes in the slot fill both power-up slots; pressing the highlighted one brakes the vehicle (its target speed
-		// falls to the brake's speed), takes one brake from the slot's stock and frees the slot.
+		// Two brakes bought in the first shop: the race's bag, shown a second after the start, draws both into its
+		// power-up slots; the typed Use presses the highlighted slot, which brakes the car and takes one brake off the slot.
 		[Fact]
-		public void PressingAPowerUpSlotBrakesTheVehicleAndSpendsTheBrake()
+		public void ABoughtBrakeIsDrawnIntoTheBagAndATypedUseBrakesTheCar()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			UsualVehicleLoader loader = RaceVehicleTests.Loader(manager);
-			// The car prefab's modificators hold the brake, as the vehicle prefab does.
-			VehicleContainer vehicles = (VehicleContainer)Fields.Get(loader, "_vehicleContainer");
-			BaseVehicleController prefab = ((BaseVehicleController[])Fields.Get(Fields.Get(vehicles, "_vehicles"), "_list")).First(v => v.carName == CarName.Handicraft);
-			BrakeModificator brake = prefab.modificatorController.gameObject.AddComponent<BrakeModificator>();
-			BrakeModificatorPreset config = ScriptableObject.CreateInstance<BrakeModificatorPreset>();
-			Fields.Set(config, "_speed", 2f);
-			Fields.Set(config, "_decelerationDuration", 0.5f);
-			Fields.Set(config, "_keepDuration", 1f);
-			Fields.Set(brake, "_config", config);
-			Fields.Set(prefab.modificatorController, "_persistentModificators", new BaseModificator[] { brake });
-			BaseVehicleController vehicle = loader.Load();
-
-			// The race's stash, generator and zones, and the backpack's power-up slots with the brake's icon.
-			GameObject zones = new GameObject("Zones");
-			zones.SetActive(false);
-			RaceZoneManager zoneManager = zones.AddComponent<RaceZoneManager>();
-			RaceMainZone mainZone = zones.AddComponent<RaceMainZone>();
-			Fields.Set(mainZone, "_name", (ZoneNameStableEnum)ZoneName.RaceMain);
-			Fill(mainZone, 1);
-			Fields.Set(manager, "_zoneManager", zoneManager);
-			GameObject draw = new GameObject("Modificators");
-			UsualModificatorStash stash = draw.AddComponent<UsualModificatorStash>();
-			UsualModificatorGenerator generator = draw.AddComponent<UsualModificatorGenerator>();
-			Fields.Set(generator, "_stash", stash);
-			GameObject root = new GameObject("RaceInventory", typeof(RectTransform));
-			root.SetActive(false);
-			RaceInventory inventory = root.AddComponent<RaceInventory>();
-			InventoryModificatorSlotsController slots = Child<InventoryModificatorSlotsController>(root.transform, "Slots");
-			RectTransform[] points = new RectTransform[2];
-			InventoryModificatorSlot[] slotArray = new InventoryModificatorSlot[2];
-			for (int i = 0; i < slotArray.Length; i++)
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
 			{
-				points[i] = Child<RectTransform>(slots.transform, "Point" + i);
-				slotArray[i] = Child<InventoryModificatorSlot>(slots.transform, "Slot" + i);
-				Fields.Set(slotArray[i], "_button", slotArray[i].gameObject.AddComponent<Button>());
-				Fields.Set(slotArray[i], "_backlight", Fill(Child<UIBacklightButton>(slotArray[i].transform, "Backlight"), 2));
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				ItemManager.I.AlterShopItemState(kBrake);
+				ItemManager.I.AlterShopItemState(kBrake);
+
+				SceneLoadManager.I.LoadScene(SceneName.NFR);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
+				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+				InventoryModificatorSlotsController slots = RaceInventory.I.slotsController;
+				Assert.Equal(2, slots.countUsedSlots);
+
+				typed.Type("Use");
+				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
+				BaseVehicleController vehicle = NFR_Manager.I.vehicle;
+				Assert.True(vehicle.modificatorController.GetModificator(ModificatorName.Brake).isUsed);
+				Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Brake).amount);
+				Assert.Equal(1, slots.countUsedSlots);
 			}
-			GameObject iconPrefab = EngineLoop.CreatePrefab("BrakeIcon");
-			iconPrefab.AddComponent<RectTransform>();
-			UIModificatorController icon = iconPrefab.AddComponent<UIModificatorController>();
-			Fields.Set(icon, "_name", (ModificatorNameStableEnum)ModificatorName.Brake);
-			UIModificatorControllerContainer container = ScriptableObject.CreateInstance<UIModificatorControllerContainer>();
-			Fields.Set(container, "_values", new BaseUIModificatorController[] { Fill(icon, 2) });
-			RaceStage.Enable(container);
-			Fields.Set(slots, "_container", container);
-			Fields.Set(slots, "_points", points);
-			Fields.Set(slots, "_slots", slotArray);
-			Fill(slots, 1);
-			Fill(inventory, 2);
-			Fields.Set(inventory, "_lives", null);
-			root.SetActive(true);
-
-			// The race's start: the generator, the slots registered with the race's master and fed, and the bag shown.
-			ItemManager.I.SetModItemAmount(ModificatorName.Brake, 2);
-			generator.Init();
-			slots.Init();
-			manager.masterSlotsController.Init(stash, generator, vehicle.modificatorController);
-			manager.zoneManager.Init();
-			slots.RunModificators();
-			Assert.Equal(2, slots.countUsedSlots);
-			EngineLoop.Step(RaceStage.kDeltaTime);
-
-			InventoryModificatorSlot pressed = (InventoryModificatorSlot)slots.slotToHighlight;
-			((Button)Fields.Get(pressed, "_button")).onClick.Invoke();
-
-			Assert.True(vehicle.modificatorController.GetModificator(ModificatorName.Brake).isUsed);
-			Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Brake).amount);
-			Assert.Equal(1, slots.countFreeSlots);
-			Assert.Null(pressed.controller);
-			EngineLoop.Run(60, RaceStage.kDeltaTime);
-			Assert.Equal(2f, vehicle.targetSpeed, 2);
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
 		}
 	}
 }
