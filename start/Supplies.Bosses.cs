@@ -6,7 +6,8 @@ namespace Start
 		private static readonly Supply[] kBossResources =
 		{
 			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
-				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset",
+				"_tip:SingleImageTip+Image", "_tip._tipContainer"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).
@@ -189,7 +190,7 @@ namespace Start
 			// before the common fields.
 			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.kBossRaceFields),
 				"_switcher._currentBiomeScene#RML",
-				"_switcher._nextBiomeScene#KCL",
+				"_switcher._nextBiomeScene#RMF",
 				"_startDialogue",
 				"_endDialogue",
 				"_instigationDialogues:Dialogue[1]",
