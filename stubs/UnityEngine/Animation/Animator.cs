@@ -1,4 +1,7 @@
 // Stand-in for the engine's Animator: parameters and the current state of each layer are kept, state time follows the clock; nothing is animated.
+// A controller's clips stand for its states, in the plainest form: the trigger, bool or state of a clip's name enters the
+// clip's state (its behaviours told), and once its length has passed its events are sent to the animator's GameObject,
+// as the scene's animations would.
 using System.Collections.Generic;
 using System.Text;
 
@@ -50,6 +53,16 @@ namespace UnityEngine
 		// What the controller asset would describe; empty unless a loader fills it in.
 		internal readonly List<string> layerNames = new List<string> { "Base Layer" };
 		internal readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+
+		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+	}
+
+	// A clip: its state's name is its own; the functions its events call, sent once its length has passed; its state's behaviours.
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public List<string> events = new List<string>();
+		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -92,6 +105,13 @@ namespace UnityEngine
 			public double startTime;
 			public float startNormalized;
 		}
+
+		// The animators whose clip has events still to send, and the clip each is in.
+		private static readonly List<Animator> s_playing = new List<Animator>();
+		[System.NonSerialized]
+		private AnimationClip clip;
+		[System.NonSerialized]
+		private double clipEnd;
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -138,6 +158,7 @@ namespace UnityEngine
 		public void SetTrigger(int id)
 		{
 			this.triggers.Add(id);
+			this.Enter(id);
 		}
 
 		public void ResetTrigger(int id)
@@ -148,6 +169,10 @@ namespace UnityEngine
 		public void SetBool(int id, bool value)
 		{
 			this.bools[id] = value;
+			if (value)
+			{
+				this.Enter(id);
+			}
 		}
 
 		public bool GetBool(int id)
@@ -205,6 +230,81 @@ namespace UnityEngine
 			state.shortHash = stateNameHash;
 			state.startTime = this.Now;
 			state.startNormalized = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			if (index == 0)
+			{
+				this.Enter(stateNameHash);
+			}
+		}
+
+		// The clip of that name, if the controller has one, entered: the base layer in its state, the behaviours of the
+		// state left and entered told, its events due once its length has passed.
+		private void Enter(int hash)
+		{
+			AnimationClip next = null;
+			if (this.runtimeAnimatorController != null)
+			{
+				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
+				{
+					if (each != null && Animator.StringToHash(each.name) == hash)
+					{
+						next = each;
+					}
+				}
+			}
+			if (next == null)
+			{
+				return;
+			}
+			LayerState state;
+			if (!this.layers.TryGetValue(0, out state))
+			{
+				state = new LayerState();
+				this.layers.Add(0, state);
+			}
+			state.shortHash = hash;
+			state.startTime = this.Now;
+			state.startNormalized = 0f;
+			AnimationClip previous = this.clip;
+			this.clip = next;
+			this.clipEnd = this.Now + next.length / (this.speed > 0f ? this.speed : 1f);
+			if (!s_playing.Contains(this))
+			{
+				s_playing.Add(this);
+			}
+			if (previous != null)
+			{
+				foreach (StateMachineBehaviour behaviour in previous.behaviours)
+				{
+					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
+				}
+			}
+			foreach (StateMachineBehaviour behaviour in next.behaviours)
+			{
+				behaviour.OnStateEnter(this, this.GetCurrentAnimatorStateInfo(0), 0);
+			}
+		}
+
+		// Called by the frame loop after the updates: the events of the clips whose length has passed are sent.
+		internal static void SendDueEvents()
+		{
+			foreach (Animator animator in s_playing.ToArray())
+			{
+				if (animator.isDestroyed)
+				{
+					s_playing.Remove(animator);
+					continue;
+				}
+				if (animator.clip == null || animator.Now < animator.clipEnd || !animator.isActiveAndEnabled)
+				{
+					continue;
+				}
+				s_playing.Remove(animator);
+				AnimationClip done = animator.clip;
+				foreach (string function in done.events)
+				{
+					EngineLoop.SendToGameObject(animator.gameObject, function, null);
+				}
+			}
 		}
 
 		public int GetLayerIndex(string layerName)
@@ -231,7 +331,9 @@ namespace UnityEngine
 			if (this.layers.TryGetValue(layerIndex, out state))
 			{
 				info.shortHash = state.shortHash;
-				info.normalized = state.startNormalized + (float)((this.Now - state.startTime) * this.speed / kDefaultStateLength);
+				float length = layerIndex == 0 && this.clip != null && Animator.StringToHash(this.clip.name) == state.shortHash ? this.clip.length : kDefaultStateLength;
+				info.stateLength = length;
+				info.normalized = state.startNormalized + (float)((this.Now - state.startTime) * this.speed / length);
 			}
 			return info;
 		}
@@ -257,7 +359,12 @@ namespace UnityEngine
 			List<T> result = new List<T>();
 			if (this.runtimeAnimatorController != null)
 			{
-				foreach (StateMachineBehaviour behaviour in this.runtimeAnimatorController.behaviours)
+				List<StateMachineBehaviour> all = new List<StateMachineBehaviour>(this.runtimeAnimatorController.behaviours);
+				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
+				{
+					all.AddRange(each.behaviours);
+				}
+				foreach (StateMachineBehaviour behaviour in all)
 				{
 					T found = behaviour as T;
 					if (found != null)
@@ -277,6 +384,7 @@ namespace UnityEngine
 			this.bools.Clear();
 			this.triggers.Clear();
 			this.layers.Clear();
+			this.clip = null;
 		}
 	}
 }

@@ -100,6 +100,7 @@ namespace UnityEngine
 			EngineLoop.RunStarts();
 			EngineLoop.RunMessage(m => m.update);
 			EngineLoop.ResumeCoroutines(CoroutineWait.NextFrame);
+			Animator.SendDueEvents();
 			EngineLoop.RunMessage(m => m.lateUpdate);
 			EngineLoop.ResumeCoroutines(CoroutineWait.EndOfFrame);
 			EngineLoop.ProcessDestroyQueue();
