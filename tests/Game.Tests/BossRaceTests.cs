@@ -117,6 +117,17 @@ namespace Game.Tests
 						BossScenes.Send(marker, "OnTriggerEnter2D", body);
 					}
 				}
+				// The Night Forest boss's eyes meet the attack triggers it reaches.
+				foreach (ChuchunyaVisionTrigger vision in Object.FindObjectsOfType<ChuchunyaVisionTrigger>())
+				{
+					foreach (ChuchunyaAttackTrigger trigger in Object.FindObjectsOfType<ChuchunyaAttackTrigger>())
+					{
+						if (trigger.transform.position.x <= vision.transform.position.x && passed.Add(trigger))
+						{
+							BossScenes.Send(vision, "OnTriggerEnter2D", trigger.GetComponent<Collider2D>());
+						}
+					}
+				}
 				EngineLoop.Step(BossScenes.kDeltaTime);
 			}
 			return until();
