@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public partial class BaseDialoguePlayer : MonoBehaviour
 {
+	[SerializeField]
 	protected List<Speaker>		_speakers;
 
 	/// <summary>

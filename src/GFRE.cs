@@ -34,7 +34,7 @@ public static class GFRE
         Intro,
         Tutorial,
         Game,
-        Game1 = Game,
+        Game1 = Tutorial,
         Game2 = Game
     }
 

@@ -5,6 +5,16 @@ namespace Start
 	{
 		private static readonly Supply[] kEventResources =
 		{
+			// The arts the challenges give, locked until found (their prefabs are the presentations' own).
+			new Supply("ScriptableObjects/ArtItemPresetContainer", typeof(ArtItemPresetContainer),
+				"_arts._list:ArtItemPreset[7]",
+				"_arts._list.0._artName#Bell",
+				"_arts._list.1._artName#Map",
+				"_arts._list.2._artName#Jar",
+				"_arts._list.3._artName#Walkman",
+				"_arts._list.4._artName#Meteorite",
+				"_arts._list.5._artName#Skull",
+				"_arts._list.6._artName#Firework"),
 		};
 
 		private static readonly Supply[] kEventScenes =
@@ -66,7 +76,7 @@ namespace Start
 				"_xylo._onScreenTransform",
 				"_xylo._missedSource",
 				"_xylo._rectTransform",
-				"_xylo._inputController+SwipeDetector",
+				"_xylo._inputController",
 				"_hintManager._frameTrigger+BoxCollider2D",
 				"_hintManager._frameGlowAnimator",
 				"_hintManager._hintPrefab+GFRE_Hint+SpriteRenderer+ParticleSystem+BoxCollider2D",
@@ -114,6 +124,64 @@ namespace Start
 				"GFRE_AudioController._tutorialLoop._secondary.AudioSource.clip.frequency#1000", "GFRE_AudioController._tutorialLoop._secondary.AudioSource.clip.samples#2000",
 				"GFRE_AudioController._gameLoop._primary.AudioSource.clip.frequency#1000", "GFRE_AudioController._gameLoop._primary.AudioSource.clip.samples#2000",
 				"GFRE_AudioController._gameLoop._secondary.AudioSource.clip.frequency#1000", "GFRE_AudioController._gameLoop._secondary.AudioSource.clip.samples#2000"),
+			// GFE, played through: Chu's walk speed; the scene's world and popup zones; the xylophone's keys raising their
+			// OnPress when tapped; the swipe detector on its own object (the input controller's start switches it off);
+			// each dialogue one phrase of Chu raising its event; the end eclipse; the jar art's presentation; the exit popup.
+			new Supply(null, typeof(GFRE_Manager), Supplies.Join(new[]
+			{
+				"_chuManager._scriptWalkSpeed.value#4",
+				"_endEclipsePreset._fragmentsMask#From, To, Duration",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				"/SwipeDetector:SwipeDetector",
+				// The fireflies: seven for each of the three jars, two points to roam between, a point in and at each jar.
+				"_fireFlyGenerator._navigators[21]",
+				"_fireFlyGenerator._followers[21]._animator",
+				"/FireFlyPoint0:Transform@_fireFlyGenerator._pointsSharedTransform",
+				"/FireFlyPoint1:Transform@_fireFlyGenerator._pointsSharedTransform",
+				"/FireFlyPoint1:Transform.localPosition#1,1,0",
+				"_fireFlyGenerator._jarContours[3]",
+				"_fireFlyGenerator._jarEntries[3]",
+				"_fireFlyGenerator._capSprites[3]",
+				"/JarPoint0:Transform@_fireFlyGenerator._jarContours.0", "/JarPoint1:Transform@_fireFlyGenerator._jarContours.1",
+				"/JarPoint2:Transform@_fireFlyGenerator._jarContours.2", "/EntryPoint0:Transform@_fireFlyGenerator._jarEntries.0",
+				"/EntryPoint1:Transform@_fireFlyGenerator._jarEntries.1", "/EntryPoint2:Transform@_fireFlyGenerator._jarEntries.2",
+				"_xylo._keys.0._button._onPress.AddPersistentListener=_xylo._keys.0.OnPress",
+				"_xylo._keys.1._button._onPress.AddPersistentListener=_xylo._keys.1.OnPress",
+				"_xylo._keys.2._button._onPress.AddPersistentListener=_xylo._keys.2.OnPress",
+				"_xylo._keys.3._button._onPress.AddPersistentListener=_xylo._keys.3.OnPress",
+				"_zoneManager+GFRE_WorldZone+PopupZone",
+				"_zoneManager.GFRE_WorldZone._deermanClue=_deermanController._clue",
+				"_zoneManager.GFRE_WorldZone._pointer=_pointerController",
+				"_zoneManager.GFRE_WorldZone._persistentBacklights:UIBacklightSimple[1]",
+				"_zoneManager.GFRE_WorldZone._persistentBacklights.0=_pointerController._backlight",
+				"_eventContainer._events:GFE_DialogueEvent[7]",
+				"_eventContainer._events.1._eventName#RepeatTutorial",
+				"_eventContainer._events.2._eventName#NextTutorial",
+				"_eventContainer._events.3._eventName#NextGame",
+				"_eventContainer._events.4._eventName#RepeatGame",
+				"_eventContainer._events.5._eventName#GameSuccess",
+				"_eventContainer._events.6._eventName#GameFailed",
+				"_arrivalDialogue._phrases._list:Phrase[1]._event=_eventContainer._events.0",
+				"_tutorialFailDialogue._phrases._list:Phrase[1]._event=_eventContainer._events.1",
+				"_tutorialLoopsWinDialogues.0._phrases._list:Phrase[1]._event=_eventContainer._events.2",
+				"_tutorialLoopsWinDialogues.1._phrases._list:Phrase[1]._event=_eventContainer._events.3",
+				"_gameLoopsWinDialogues.0._phrases._list:Phrase[1]._event=_eventContainer._events.3",
+				"_gameLoopsWinDialogues.1._phrases._list:Phrase[1]._event=_eventContainer._events.3",
+				"_gameLoopsWinDialogues.2._phrases._list:Phrase[1]._event=_eventContainer._events.5",
+				"_gameLoopsFailDialogues.0._phrases._list:Phrase[1]._event=_eventContainer._events.4",
+				"_gameLoopsFailDialogues.1._phrases._list:Phrase[1]._event=_eventContainer._events.4",
+				"_gameLoopsFailDialogues.2._phrases._list:Phrase[1]._event=_eventContainer._events.6",
+				"_wunderCamera._slave+WunderCameraAnchors",
+				"_wunderCamera._guide",
+				"_wunderCamera._encloser",
+				"_pointerController._backlight._graphic:Image",
+				"_artPresentation._bagStopPoint+ArtifactPresentationPosition",
+				"/_bagStopPoint:ArtifactPresentationPosition._name#Jar",
+				"_artPresentation._container._arts.0._art:JarArt+RectTransform._itemRectTransform",
+				"_artPresentation._container._arts.0._art._animator",
+				"_artPresentation._container._arts.0._art._achievement._key#GF_Challenge",
+			},
+				Supplies.EventSpeaker("_dialoguePlayer"), Supplies.ArtPresentation(), Supplies.Popup("_zoneManager.PopupZone"))),
 			new Supply(null, typeof(RME_Manager),
 				"_eclipse",
 				"_startEclipsePreset",
@@ -459,5 +527,56 @@ namespace Start
 				"_chu._appearPoint",
 				"_chu._playPoint"),
 		};
+		// Chu, the speaker of an event scene's dialogues, with its speech bubble (under the dialogue player at the path).
+		private static string[] EventSpeaker(string player)
+		{
+			return Supplies.Under(player + "._speakers.0",
+				"._speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform+Canvas",
+				"._speechBubble._canvasGroup",
+				"._speechBubble._localizableTarget",
+				"._speechBubble._positioner._frame",
+				"._speechBubble._positioner._bubbleTransform",
+				"._speechBubble._positioner._upArrow+RectTransform",
+				"._speechBubble._positioner._downArrow+RectTransform",
+				"._speechBubble._positioner._leftArrow+RectTransform",
+				"._speechBubble._positioner._rightArrow+RectTransform");
+		}
+
+		// The parts of a challenge's art presentation (REV_Manager's) that every art shows with.
+		private static string[] ArtPresentation()
+		{
+			return new[]
+			{
+				"_artPresentation._eclipse",
+				"_artPresentation._canvas",
+				"_artPresentation._canvasGroup",
+				"_artPresentation._audio",
+				"_artPresentation._titleText",
+				"_artPresentation._titleLocalizable",
+				"_artPresentation._bagFront",
+				"_artPresentation._bagBack",
+				"_artPresentation._artifact",
+				"_artPresentation._container._arts.0._art._rootCanvasGroup",
+				"_artPresentation._container._arts.0._art._itemCanvasGroup",
+			};
+		}
+
+		// The scene's popup window (PopupWindow.I, a child no field names) and the popup zone (at the path) on its two buttons.
+		private static string[] Popup(string zone)
+		{
+			return new[]
+			{
+				"/PopupWindow:PopupWindow._sprites",
+				"/PopupWindow:PopupWindow._openEclipsePreset._fragmentsMask#From, To, Duration",
+				"/PopupWindow:PopupWindow._closeEclipsePreset._fragmentsMask#From, To, Duration",
+				"/PopupWindow:PopupWindow._eclipse",
+				"/PopupWindow:PopupWindow._localizable",
+				"/PopupWindow:PopupWindow._canvasGroup",
+				"/PopupWindow:PopupWindow._leftButton+Image",
+				"/PopupWindow:PopupWindow._rightButton+Image",
+				zone + "._leftBacklight:UIBacklightButton._button=/PopupWindow:PopupWindow._leftButton",
+				zone + "._rightBacklight:UIBacklightButton._button=/PopupWindow:PopupWindow._rightButton",
+			};
+		}
 	}
 }

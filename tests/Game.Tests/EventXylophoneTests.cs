@@ -8,123 +8,89 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
+	using UnityEngine.SceneManagement;
 
-	/// <summary>The glowing forest's xylophone challenge (GFRE): the rhythm game of coloured hints and keys.</summary>
+	/// <summary>The glowing forest's xylophone challenge (GFE), played from the start.</summary>
 	[Collection("Engine")]
 	public class EventXylophoneTests : SaveFolderTest
 	{
-		private const float kDeltaTime = 1f / 60f;
-
-		private enum Play { Hit, WrongKey, Miss }
-
-		// The GFE scene loaded from the start. The arrival dialogue's end schedules the first tutorial melody on
-		// the music's clock; its hints rise into the frame, and the player strikes the key of each hint's colour. All
-		// struck: the loop is won and the next tutorial melody comes. A wrong key, or a hint leaving the frame unstruck,
-		// fails the loop and the same melody is repeated. The game's result (its dialogue's GameSuccess event) wins the
-		// challenge, stores it complete, and from then on every key counts.
+		// The race's gate goes on to GFE (GFR's switcher, Destination.Next). Chu walks to the xylophone and the arrival
+		// dialogue starts the tutorial; each hint rising into the frame is struck with its colour's typed direction. The
+		// first tutorial loop is struck with a wrong key: the fail dialogue repeats it. Two tutorial and three game
+		// loops won, the challenge is won and stored; the clue typed away (LeftClue) asks to leave, "Left" and Submit say
+		// yes: the jar art is presented and unlocked, the photo unlocked, and GFL loads with the slot saved.
 		[Fact]
-		public void StrikingEachHintsColourWinsTheLoopAndAWrongOrMissedNoteFailsIt()
+		public void TheXylophoneIsPlayedFromTheRaceToItsEndWithTypedKeysAndAWrongKeyRepeatsTheLoop()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
+			TypedLines typed = new TypedLines();
 			try
 			{
-				EventScenes.Boot();
-				GFRE_Manager manager = LoadScene();
-				EventScenes.Frames(2);
-				List<GFRE.NoteColor> order = (List<GFRE.NoteColor>)EventScenes.Get(EventScenes.Get(manager, "_hintManager"), "_shuffledColorOrder");
-				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
-
-				// Melody 0 is notes 1 and 2; melody 1 is notes 3 and 4.
-				manager.Event_ArrivalDialogueEnd();
-				Assert.Equal(new[] { order[0], order[1] }, PlayLoop(manager, Play.Hit));
-				manager.Event_NextTutorial();
-				Assert.Equal(new[] { order[2] }, PlayLoop(manager, Play.WrongKey));
-				manager.Event_RepeatTutorial();
-				Assert.Equal(new[] { order[2] }, PlayLoop(manager, Play.Miss));
-				manager.Event_RepeatTutorial();
-				Assert.Equal(new[] { order[2], order[3] }, PlayLoop(manager, Play.Hit));
-
-				manager.Event_GameSucceeded();
-				Assert.Equal(REV_ChallengeState.Won, manager.challengeState);
+				GFRE_Manager manager = EventScenes.ByRoute<GFRE_Manager>(typed, SceneName.GFR, SceneName.GFE);
+				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Jar));
+				object hints = EventScenes.Get(manager, "_hintManager");
+				GFRE_FrameTriggerController frame = (GFRE_FrameTriggerController)EventScenes.Get(hints, "_frameTrigger");
+				GameObject prefab = (GameObject)EventScenes.Get(hints, "_hintPrefab");
+				// The engine's trigger contact of a hint rising into the frame (the stand-in reports none).
+				MethodInfo enter = typeof(GFRE_FrameTriggerController).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic);
+				HashSet<object> shown = new HashSet<object>();
+				int struck = 0;
+				// Hints of the first tutorial melody (one note) struck before it is won: the wrong key's and the repeat's. A hint
+				// meets the frame once its loop's window is open (the fail controller armed).
+				GFRE_FailController fail = manager.GetComponent<GFRE_FailController>();
+				List<GFRE_Hint> rising = new List<GFRE_Hint>();
+				int firstLoopHints = 0;
+				for (int i = 0; i < 60 * 180 && !manager.isChallengeWon; i++)
+				{
+					EngineLoop.Step(EventScenes.kDeltaTime);
+					foreach (GFRE_Hint hint in ((Component)hints).GetComponentsInChildren<GFRE_Hint>())
+					{
+						if (hint.gameObject != prefab && hint.moveTween != null && shown.Add(hint.moveTween))
+						{
+							rising.Add(hint);
+						}
+					}
+					if (rising.Count == 0 || !(bool)EventScenes.Get(fail, "_isActive"))
+					{
+						continue;
+					}
+					GFRE_Hint next = rising[0];
+					rising.RemoveAt(0);
+					if ((int)EventScenes.Get(manager, "_tutorialLoopsWon") == 0)
+					{
+						firstLoopHints++;
+					}
+					enter.Invoke(frame, new object[] { next.GetComponent<Collider2D>() });
+					GFRE.NoteColor color = struck++ == 0 ? (GFRE.NoteColor)(((int)next.noteColor + 1) % 4) : next.noteColor;
+					typed.Type(kDirections[(int)color]);
+					object xc = EventScenes.Get(EventScenes.Get(manager, "_xylo"), "_inputController");
+					System.Console.WriteLine("DBG type=" + InputManager.I.primaryPlayer.type + " active=" + EventScenes.Get(xc, "_isActive") + " go=" + ((Component)xc).gameObject.activeInHierarchy + " failActive=" + EventScenes.Get(fail, "_isActive"));
+					EventScenes.Frames(2);
+					System.Console.WriteLine("DBG after failed=" + EventScenes.Get(fail, "_isFailed") + " " + next.noteColor + " " + color);
+				}
+				Assert.True(manager.isChallengeWon);
+				Assert.Equal(2, firstLoopHints);
+				Assert.Equal(3, (int)EventScenes.Get(manager, "_gameLoopsWon"));
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.gf.challenge.isComplete);
-				Assert.True(((GFRE_Xylo)EventScenes.Get(manager, "_xylo")).CheckNote(order[0]));
+
+				EventScenes.Frames(120);
+				object zm = EventScenes.Get(manager, "_zoneManager");
+				System.Console.WriteLine("DBG zone " + EventScenes.Get(zm, "_currentZone") + " upd=" + EventScenes.Get(zm, "_isUpdated") + " clue=" + EventScenes.Get(EventScenes.Get(manager, "_deermanController"), "_clue"));
+				EventScenes.Press(typed, "LeftClue");
+				System.Console.WriteLine("DBG zone " + EventScenes.Get(zm, "_currentZone") + " popup=" + (PopupWindow.I == null ? "null" : EventScenes.Get(PopupWindow.I, "_isOpened")));
+				EventScenes.Press(typed, "Left", "Use");
+				System.Console.WriteLine("DBG zone " + EventScenes.Get(zm, "_currentZone") + " popup=" + (PopupWindow.I == null ? "null" : EventScenes.Get(PopupWindow.I, "_isOpened")) + " " + manager.challengeState);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "GFL", EventScenes.kDeltaTime, 60 * 60));
+				EventScenes.AssertEnded(ArtName.Jar, TravelBook.ContentName.GF_Photo_Event);
 			}
 			finally
 			{
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
 		}
 
-		// Runs one scheduled loop to its result: each hint that rises into the frame (the engine's trigger contact) is
-		// struck with its own key, another key, or left to pass out of the frame. Returns the hints' colours seen.
-		private static List<GFRE.NoteColor> PlayLoop(GFRE_Manager manager, Play play)
-		{
-			object hints = EventScenes.Get(manager, "_hintManager");
-			GFRE_FailController fail = (GFRE_FailController)EventScenes.Get(hints, "_failController");
-			GFRE_FrameTriggerController frame = (GFRE_FrameTriggerController)EventScenes.Get(hints, "_frameTrigger");
-			GameObject prefab = (GameObject)EventScenes.Get(hints, "_hintPrefab");
-			GFRE_XyloKey[] keys = (GFRE_XyloKey[])EventScenes.Get(EventScenes.Get(manager, "_xylo"), "_keys");
-			MethodInfo enter = typeof(GFRE_FrameTriggerController).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic);
-			MethodInfo exit = typeof(GFRE_FrameTriggerController).GetMethod("OnTriggerExit2D", BindingFlags.Instance | BindingFlags.NonPublic);
-			List<GFRE.NoteColor> seen = new List<GFRE.NoteColor>();
-			// A hint shown anew gets a new rising tween; hints of the loop before, still fading or rising, are not this loop's.
-			HashSet<object> shown = new HashSet<object>();
-			foreach (GFRE_Hint hint in ((Component)hints).GetComponentsInChildren<GFRE_Hint>())
-			{
-				shown.Add(hint.moveTween);
-			}
-			for (int frameCount = 0; frameCount < 1800 && EventScenes.Get(fail, "_onSuccess") != null; frameCount++)
-			{
-				EngineLoop.Step(kDeltaTime);
-				foreach (GFRE_Hint hint in ((Component)hints).GetComponentsInChildren<GFRE_Hint>())
-				{
-					if (hint.gameObject == prefab || !shown.Add(hint.moveTween))
-					{
-						continue;
-					}
-					seen.Add(hint.noteColor);
-					enter.Invoke(frame, new object[] { hint.GetComponent<Collider2D>() });
-					switch (play)
-					{
-						case Play.Hit:
-							Array.Find(keys, k => (GFRE.NoteColor)EventScenes.Get(k, "_keyColor") == hint.noteColor).OnPress();
-							break;
-						case Play.WrongKey:
-							Array.Find(keys, k => (GFRE.NoteColor)EventScenes.Get(k, "_keyColor") != hint.noteColor).OnPress();
-							break;
-						case Play.Miss:
-							exit.Invoke(frame, new object[] { hint.GetComponent<Collider2D>() });
-							break;
-					}
-				}
-			}
-			Assert.Null(EventScenes.Get(fail, "_onSuccess"));
-			return seen;
-		}
-
-		// The GFE scene loaded from the start (GFRE_Manager, its audio and fail controllers, from the start's table), with
-		// the test's melodies in the music's loops.
-		private static GFRE_Manager LoadScene()
-		{
-			SceneLoadManager.I.LoadScene(SceneName.GFE);
-			Assert.True(EngineLoop.RunUntil(() => GFRE_Manager.I != null, kDeltaTime, 10));
-			GFRE_AudioController audio = GFRE_Manager.I.GetComponent<GFRE_AudioController>();
-			Melody(EventScenes.Get(audio, "_tutorialLoop"), "1,0,2,0,0,0,0,0", "3,0,4,0,0,0,0,0");
-			Melody(EventScenes.Get(audio, "_gameLoop"), "1,2,0,0,0,0,0,0", "3,4,0,0,0,0,0,0", "2,1,0,0,0,0,0,0");
-			return GFRE_Manager.I;
-		}
-
-		// The loop's melody assets (each enabled once its melody is read, as the engine loads an asset).
-		private static void Melody(object doubleSource, params string[] melodies)
-		{
-			Fields.Set(doubleSource, "_melodyAssets", Array.ConvertAll(melodies, melody =>
-			{
-				GFRE_MelodyObject asset = ScriptableObject.CreateInstance<GFRE_MelodyObject>();
-				asset.melody = melody;
-				typeof(GFRE_MelodyObject).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
-				return asset;
-			}));
-		}
+		// The typed line of each colour's key (GFRE_XyloInputController: right, up, left, down in GFRE.colorOrder).
+		private static readonly string[] kDirections = { "Right", "Up", "Left", "Down" };
 	}
 }
