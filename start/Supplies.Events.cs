@@ -536,10 +536,10 @@ namespace Start
 				"._speechBubble._localizableTarget",
 				"._speechBubble._positioner._frame",
 				"._speechBubble._positioner._bubbleTransform",
-				"._speechBubble._positioner._upArrow+RectTransform",
-				"._speechBubble._positioner._downArrow+RectTransform",
-				"._speechBubble._positioner._leftArrow+RectTransform",
-				"._speechBubble._positioner._rightArrow+RectTransform");
+				"._speechBubble._positioner._upArrow+RectTransform", "._speechBubble._positioner._upArrow._bubbleLayout:HorizontalLayoutGroup",
+				"._speechBubble._positioner._downArrow+RectTransform", "._speechBubble._positioner._downArrow._bubbleLayout:HorizontalLayoutGroup",
+				"._speechBubble._positioner._leftArrow+RectTransform", "._speechBubble._positioner._leftArrow._bubbleLayout:HorizontalLayoutGroup",
+				"._speechBubble._positioner._rightArrow+RectTransform", "._speechBubble._positioner._rightArrow._bubbleLayout:HorizontalLayoutGroup");
 		}
 
 		// The parts of a challenge's art presentation (REV_Manager's) that every art shows with.

@@ -71,13 +71,6 @@ namespace Game.Tests
 			Console.SetIn(TextReader.Null);
 			try
 			{
-				// The arts of the Resources folder: the meteorite, locked.
-				ArtItemPreset meteorite = ScriptableObject.CreateInstance<ArtItemPreset>();
-				EventScenes.Set(meteorite, "_artName", ArtName.Meteorite);
-				EventScenes.Set(meteorite, "_state", ArtState.Locked);
-				ArtItemPresetContainer arts = ScriptableObject.CreateInstance<ArtItemPresetContainer>();
-				EventScenes.Set(EventScenes.Get(arts, "_arts"), "_list", new[] { meteorite });
-				Resources.Register("ScriptableObjects/ArtItemPresetContainer", arts);
 				EventScenes.Boot();
 				RME_Manager manager = LoadChallenge();
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
@@ -90,7 +83,6 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Resources.ClearRegistry();
 				Console.SetIn(stdin);
 			}
 		}

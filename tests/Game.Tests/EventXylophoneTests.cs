@@ -17,8 +17,8 @@ namespace Game.Tests
 		// The race's gate goes on to GFE (GFR's switcher, Destination.Next). Chu walks to the xylophone and the arrival
 		// dialogue starts the tutorial; each hint rising into the frame is struck with its colour's typed direction. The
 		// first tutorial loop is struck with a wrong key: the fail dialogue repeats it. Two tutorial and three game
-		// loops won, the challenge is won and stored; the clue typed away (LeftClue) asks to leave, "Left" and Submit say
-		// yes: the jar art is presented and unlocked, the photo unlocked, and GFL loads with the slot saved.
+		// loops won, the challenge is won and stored; the clue typed away (LeftClue) asks to leave, "Left" and "Use" say
+		// yes: the jar art is presented and unlocked, the photo unlocked, and GFL loads, the slot holding the win.
 		[Fact]
 		public void TheXylophoneIsPlayedFromTheRaceToItsEndWithTypedKeysAndAWrongKeyRepeatsTheLoop()
 		{
@@ -63,10 +63,6 @@ namespace Game.Tests
 					enter.Invoke(frame, new object[] { next.GetComponent<Collider2D>() });
 					GFRE.NoteColor color = struck++ == 0 ? (GFRE.NoteColor)(((int)next.noteColor + 1) % 4) : next.noteColor;
 					typed.Type(kDirections[(int)color]);
-					object xc = EventScenes.Get(EventScenes.Get(manager, "_xylo"), "_inputController");
-					System.Console.WriteLine("DBG type=" + InputManager.I.primaryPlayer.type + " active=" + EventScenes.Get(xc, "_isActive") + " go=" + ((Component)xc).gameObject.activeInHierarchy + " failActive=" + EventScenes.Get(fail, "_isActive"));
-					EventScenes.Frames(2);
-					System.Console.WriteLine("DBG after failed=" + EventScenes.Get(fail, "_isFailed") + " " + next.noteColor + " " + color);
 				}
 				Assert.True(manager.isChallengeWon);
 				Assert.Equal(2, firstLoopHints);
@@ -74,12 +70,7 @@ namespace Game.Tests
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.gf.challenge.isComplete);
 
 				EventScenes.Frames(120);
-				object zm = EventScenes.Get(manager, "_zoneManager");
-				System.Console.WriteLine("DBG zone " + EventScenes.Get(zm, "_currentZone") + " upd=" + EventScenes.Get(zm, "_isUpdated") + " clue=" + EventScenes.Get(EventScenes.Get(manager, "_deermanController"), "_clue"));
-				EventScenes.Press(typed, "LeftClue");
-				System.Console.WriteLine("DBG zone " + EventScenes.Get(zm, "_currentZone") + " popup=" + (PopupWindow.I == null ? "null" : EventScenes.Get(PopupWindow.I, "_isOpened")));
-				EventScenes.Press(typed, "Left", "Use");
-				System.Console.WriteLine("DBG zone " + EventScenes.Get(zm, "_currentZone") + " popup=" + (PopupWindow.I == null ? "null" : EventScenes.Get(PopupWindow.I, "_isOpened")) + " " + manager.challengeState);
+				EventScenes.Press(typed, "LeftClue", "Left", "Use");
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "GFL", EventScenes.kDeltaTime, 60 * 60));
 				EventScenes.AssertEnded(ArtName.Jar, TravelBook.ContentName.GF_Photo_Event);
 			}
