@@ -6,18 +6,22 @@ namespace Start
 		private static readonly Supply[] kBossResources =
 		{
 			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
-				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset"),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset",
+				"_tip:SingleImageTip+Image", "_tip._tipContainer"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).
 		private static readonly string[] kBossManagerFields =
 		{
+			// The scene's inactive holder of the prefabs its generators copy.
+			"/Prefabs:Transform",
+			"/Prefabs:Transform.gameObject.SetActive#False",
 			"_zoneManager:RaceZoneManager+RaceMainZone",
 			"_rootCanvasGroup",
 			"_camera",
-			// The scene file has the follower in the camera's effector list, from which the camera's Init takes it; the
-			// table fills no lists, so the field the camera keeps it in is set.
+			// The follower, in the camera's effector list (the camera applies it each frame).
 			"_camera._follower",
+			"_camera._lateEffectors.0=_camera._follower",
 			"_camera._anchors",
 			"_camera._guide",
 			"_camera._encloser",
@@ -29,6 +33,7 @@ namespace Start
 			"_worldBuilder._obstacleGenerator",
 			"_worldBuilder._surfaceGenerator:SWR_GroundSurfaceGenerator._pathGenerator:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 			"_worldBuilder._surfaceGenerator._spawnParent",
+			"_worldBuilder._surfaceGenerator._plankPrefab@/Prefabs:Transform",
 			"_worldBuilder._surfaceGenerator._plankPrefab._sprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._rainGlow._rainGlowSprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
@@ -66,7 +71,50 @@ namespace Start
 			"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._seats[2]",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.0._bodyGroundReporter",
+			// The body's trigger collider, tagged as the damagers and markers look for it.
+			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
+			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
+			// Each road plank holds a plain ground collider (tagged Surface, on the Ground layer, 14) reaching 40 units on
+			// from its start: the markers are placed on it and a thrown rider lands on it.
+			"/PlankGround:BoxCollider2D+UsualSurface@_worldBuilder._surfaceGenerator._plankPrefab",
+			"/PlankGround.tag#Surface",
+			"/PlankGround.gameObject.layer#14",
+			"/PlankGround.transform.localPosition#20,-0.5,0",
+			"/PlankGround.transform.localScale#40,1,1",
+			// The ground is laid ahead of the camera.
+			"_worldBuilder._momentOffset#12",
 		});
+
+		// The distance markers of a boss race: a generator among the world's other persistent generators (set before the
+		// scene's own field names it), three markers counted down from 60 units (the reverse generators) or on from 0, each
+		// a trigger the vehicle body drives through; the last one wins.
+		private static string[] Markers(string type, string field)
+		{
+			string generator = "_worldBuilder._otherPersistentGenerators.0";
+			string[] paths =
+			{
+				"_worldBuilder._otherPersistentGenerators:" + type + "[1]",
+				"._targetDistance#60",
+				"._configs._list[3]._marker:SimpleDistanceMarker+BoxCollider2D@/Prefabs:Transform",
+				"._configs._list[3]._marker._preset",
+				"._configs._list[3]._marker.BoxCollider2D.isTrigger#True",
+				"._configs._list[3]._marker.tag#DistanceMarker",
+				"._configs._list.0._distance#60",
+				"._configs._list.1._distance#30",
+				"._configs._list.2._distance#0",
+			};
+			if (type != "ReverseDistanceMarkerGenerator")
+			{
+				paths[1] = "._startMoment#0";
+				paths[6] = "._configs._list.0._distance#0";
+				paths[8] = "._configs._list.2._distance#60";
+			}
+			for (int i = 1; i < paths.Length; i++)
+			{
+				paths[i] = generator + paths[i];
+			}
+			return field == null ? paths : Supplies.Join(paths, new[] { field + "=" + generator });
+		}
 
 		// The loader's vehicle prefab (in its container; the fields its Init reads) and drivers with their speech bubbles.
 		private static readonly string[] kBossRaceFields = Supplies.Join(Supplies.kBossManagerFields,
@@ -87,10 +135,21 @@ namespace Start
 		// Each boss scene's switcher goes back to its biome's landing and on to the next biome's (BiomeName's order).
 		private static readonly Supply[] kBossScenes =
 		{
-			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+			// The boss's obstacle generator is its own kind (it casts the attack triggers), set before the common fields; its one
+			// config is the attack trigger, cast at every pick (the one attack probability is 1, a placeholder).
+			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:NFB_ObstacleGenerator" }, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+				"_worldBuilder._obstacleGenerator._controller=_chuchunya",
+				"_worldBuilder._obstacleGenerator._markerGenerator=_markerGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:ChuchunyaAttackTrigger+BoxCollider2D@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.BoxCollider2D.isTrigger#True",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.tag#Damager",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_chuchunya._attackProbabilities[1]",
+				"_chuchunya._attackProbabilities.0#1",
 				"_switcher._currentBiomeScene#NFL",
 				"_switcher._nextBiomeScene#WFL",
-				"_markerGenerator",
 				"_chuchunya+Rigidbody2D+CircleCollider2D",
 				"_chuchunya._body=_chuchunya.Rigidbody2D",
 				"_chuchunya._collider=_chuchunya.CircleCollider2D",
@@ -98,7 +157,9 @@ namespace Start
 				"_chuchunya._surfaceReporter",
 				"_chuchunya._vehicleTrigger._trigger:CircleCollider2D",
 				"_chuchunya._visionTrigger+CircleCollider2D",
-				"_chuchunya._damager._collider:CircleCollider2D",
+				"_chuchunya._damager+CircleCollider2D",
+				"_chuchunya._damager._collider=_chuchunya._damager.CircleCollider2D",
+				"_chuchunya._damager.tag#Damager",
 				"_chuchunya._rotationRoot",
 				"_chuchunya._positionRoot",
 				"_chuchunya._sortingGroup",
@@ -106,21 +167,37 @@ namespace Start
 				"_chuchunya._attackAudio",
 				"_chuchunya._calmDownAudio",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement")),
-			new Supply(null, typeof(WFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_winController._completeAchievement._key#NF_Boss")),
+			new Supply(null, typeof(WFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#WFL",
 				"_switcher._nextBiomeScene#GFL",
 				"_crowNormal._animator",
-				"_markerGenerator",
 				"_crowDialogue",
 				"_ostController._ost",
 				"_crowBoss._animator",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement")),
-			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_winController._completeAchievement._key#WF_Boss")),
+			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",
-				"_markerGenerator",
+				// The sleeping bear of the intro: the car's touch shakes it; its shake's event wakes it, its waking's end
+				// hands the intro camera back (clips of one second, placeholders).
+				"/SleepingBear:GFB_SleepingBear+Animator",
+				"/SleepingBear._animator=/SleepingBear.Animator",
+				"/SleepingBear._wakeUpTrigger+BoxCollider2D",
+				"/SleepingBear._wakeUpTrigger._trigger=/SleepingBear._wakeUpTrigger.BoxCollider2D",
+				"/SleepingBear._wakeUpTrigger._trigger.isTrigger#True",
+				"/SleepingBear._cameraController=_introStageController._cameraController",
+				"/SleepingBear._animator.runtimeAnimatorController.animationClips[2]",
+				"/SleepingBear._animator.runtimeAnimatorController.animationClips.0.name#Shake",
+				"/SleepingBear._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_PictureFall",
+				"/SleepingBear._animator.runtimeAnimatorController.animationClips.1.name#WakeUp",
+				"/SleepingBear._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_WakeUpEnd",
+				"_boss._animator",
+				"_boss._machine._engineAudio",
+				"_boss._machine._hullRoot",
+				"_boss._dipper._liftAudio",
+				"_mainStageController._bearBoss=_boss",
 				"_introStageController._cameraController._bearWunderCamera._slave._camera",
 				"_introStageController._cameraController._bearWunderCamera._guide",
 				"_introStageController._cameraController._bearWunderCamera._encloser",
@@ -148,15 +225,21 @@ namespace Start
 				"_boss._machine._mainBody",
 				"_boss._machine._backSurfaceProbe",
 				"_boss._machine._frontSurfaceProbe",
-				"_boss._hitWave._damager._collider:BoxCollider2D",
-				"_boss._damagers._dipperDamager._collider:BoxCollider2D",
-				"_boss._damagers._hitWaveDamager._collider:BoxCollider2D",
+				"_boss._hitWave._damager+BoxCollider2D",
+				"_boss._hitWave._damager._collider=_boss._hitWave._damager.BoxCollider2D",
+				"_boss._hitWave._damager.tag#Damager",
+				"_boss._damagers._dipperDamager+BoxCollider2D",
+				"_boss._damagers._dipperDamager._collider=_boss._damagers._dipperDamager.BoxCollider2D",
+				"_boss._damagers._dipperDamager.tag#Damager",
+				"_boss._damagers._hitWaveDamager+BoxCollider2D",
+				"_boss._damagers._hitWaveDamager._collider=_boss._damagers._hitWaveDamager.BoxCollider2D",
+				"_boss._damagers._hitWaveDamager.tag#Damager",
 				"_physicsSettings",
 				"_boss._damagers",
 				"_boss._machine",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement")),
-			new Supply(null, typeof(KCB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_winController._completeAchievement._key#GF_Boss")),
+			new Supply(null, typeof(KCB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#DDL",
 				"_firstRevealDialogue_0",
@@ -171,11 +254,16 @@ namespace Start
 				"_boss._pierceTongue._animator",
 				"_boss._spankTongue._animator",
 				"_boss._crawlTongue._animator",
-				"_markerGenerator",
 				"_ostController._ost",
-				"_boss._pierceTongue._damager._collider:BoxCollider2D",
-				"_boss._spankTongue._damager._collider:BoxCollider2D",
-				"_boss._crawlTongue._damager._collider:BoxCollider2D",
+				"_boss._pierceTongue._damager+BoxCollider2D",
+				"_boss._pierceTongue._damager._collider=_boss._pierceTongue._damager.BoxCollider2D",
+				"_boss._pierceTongue._damager.tag#Damager",
+				"_boss._spankTongue._damager+BoxCollider2D",
+				"_boss._spankTongue._damager._collider=_boss._spankTongue._damager.BoxCollider2D",
+				"_boss._spankTongue._damager.tag#Damager",
+				"_boss._crawlTongue._damager+BoxCollider2D",
+				"_boss._crawlTongue._damager._collider=_boss._crawlTongue._damager.BoxCollider2D",
+				"_boss._crawlTongue._damager.tag#Damager",
 				"_boss._animator",
 				"_boss._pierceTongue",
 				"_boss._spankTongue",
@@ -184,12 +272,12 @@ namespace Start
 				"/Point0:Transform@_boss._crawlTongue._animatedPointsRoot",
 				"/Point1:Transform@_boss._crawlTongue._animatedPointsRoot",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement")),
+				"_winController._completeAchievement._key#KC_Boss")),
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
 			// before the common fields.
-			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.kBossRaceFields),
+			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[] { "_modificatorGenerator:RMB_ModificatorGenerator", "_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator" }, Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null))),
 				"_switcher._currentBiomeScene#RML",
-				"_switcher._nextBiomeScene#KCL",
+				"_switcher._nextBiomeScene#RMF",
 				"_startDialogue",
 				"_endDialogue",
 				"_instigationDialogues:Dialogue[1]",
@@ -204,6 +292,9 @@ namespace Start
 				"_boss._beamController._iris",
 				"_boss._beamController._marker",
 				"_boss._beamController._damager._rigidbody",
+				"_boss._beamController._damager+BoxCollider2D",
+				"_boss._beamController._damager._collider=_boss._beamController._damager.BoxCollider2D",
+				"_boss._beamController._damager.tag#Damager",
 				"_boss._beamController._shock._particles",
 				"_boss._beamController._vehicleMaterialController._material",
 				"_ostController._loop",
@@ -213,8 +304,8 @@ namespace Start
 				"_boss._beamController._animator",
 				"_boss",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement")),
-			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_winController._completeAchievement._key#RM_Boss")),
+			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null)),
 				"_switcher._currentBiomeScene#FBL",
 				"_switcher._nextBiomeScene#Outro",
 				"_commonData.crow._root",
@@ -231,14 +322,13 @@ namespace Start
 				"_usualStage._groundPathGenerator=_worldBuilder._surfacePathGenerator",
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement")),
-			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.kBossRaceFields,
+				"_winController._completeAchievement._key#FB_Boss")),
+			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#DDL",
 				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement",
-				"_markerGenerator",
+				"_winController._completeAchievement._key#DD_Boss",
 				"_ostController._loop",
 				"_ostController._end",
 				"_crow._animator",
@@ -267,12 +357,16 @@ namespace Start
 				"_clash._crow=_crow",
 				"_clash._mountain._animator",
 				"_clash._mountain._damageAudio",
-				"_clash._spikeController._damager._collider:BoxCollider2D",
+				"_clash._spikeController._damager+BoxCollider2D",
+				"_clash._spikeController._damager._collider=_clash._spikeController._damager.BoxCollider2D",
+				"_clash._spikeController._damager.tag#Damager",
 				"_clash._spikeController._spawnRoot",
 				"_clash._spikeController._prefab._sprite",
 				"_clash._spikeController._prefab._preset",
 				"_clash._spikeController._particles",
-				"_clash._flashController._damager._collider:BoxCollider2D",
+				"_clash._flashController._damager+BoxCollider2D",
+				"_clash._flashController._damager._collider=_clash._flashController._damager.BoxCollider2D",
+				"_clash._flashController._damager.tag#Damager",
 				"_clash._flashController._cameraFloater",
 				"_clash._flashController._cameraShaker",
 				"_clash._flashController._shakerPreset",
@@ -284,14 +378,13 @@ namespace Start
 				"_clash._flashController._rays._material",
 				"_clash._flashController._audio",
 				"_winController._flashController=_clash._flashController")),
-			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.kBossRaceFields,
+			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
 				"_firstRevealDialogue",
 				"_subsRevealDialogues._list._list:Dialogue[1]",
-				"_markerGenerator",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement",
+				"_winController._completeAchievement._key#ST_Boss",
 				"_boss._animator",
 				"_boss._vortexParticles",
 				"_boss._strokesParticles",
@@ -303,7 +396,9 @@ namespace Start
 				"_boss._hitTriggerTight",
 				"_boss._attackController._rubbish",
 				"_boss._attackController._sucker._trigger._trigger:BoxCollider2D",
-				"_boss._attackController._sucker._damager._collider:BoxCollider2D",
+				"_boss._attackController._sucker._damager+BoxCollider2D",
+				"_boss._attackController._sucker._damager._collider=_boss._attackController._sucker._damager.BoxCollider2D",
+				"_boss._attackController._sucker._damager.tag#Damager",
 				"_boss._attackController._sucker._animator",
 				"_boss._attackController._sucker._glitch._cameraGameObject",
 				"_boss._attackController._sucker._glitch._animator",
@@ -312,9 +407,11 @@ namespace Start
 				"_boss._attackController._sucker._liftEndBadPoint",
 				"_boss._attackController._chaser._glitch._cameraGameObject",
 				"_boss._attackController._chaser._glitch._animator",
-				"_boss._attackController._chaser._damager._collider:BoxCollider2D")),
+				"_boss._attackController._chaser._damager+BoxCollider2D",
+				"_boss._attackController._chaser._damager._collider=_boss._attackController._chaser._damager.BoxCollider2D",
+				"_boss._attackController._chaser._damager.tag#Damager")),
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
-			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.kBossRaceFields,
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#SWL",
 				"_switcher._nextBiomeScene#FBL",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._trailerPoint",
@@ -323,8 +420,7 @@ namespace Start
 				"_ostController._ostLoop._source",
 				"_ostController._ostEnd",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement",
-				"_markerGenerator",
+				"_winController._completeAchievement._key#SW_Boss",
 				"_trailer._preset",
 				"_trailer._rope._spline",
 				"_trailer._rope._joint",

@@ -68,7 +68,7 @@ namespace Game.Tests
 		[InlineData(SceneName.NFB, BiomeName.NightForest, QuestName.NF_Chuchunia, SceneName.WFL)]
 		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.STL)]
 		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.DDL)]
-		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.KCL)]
+		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.RMF)]
 		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, SceneName.RML)]
 		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, SceneName.GFL)]
 		[InlineData(SceneName.ALDAREX, BiomeName.Final, QuestName.FB_Crow, SceneName.Outro)]
@@ -88,7 +88,7 @@ namespace Game.Tests
 				// names the achievement.
 				RaceStage.Enable(manager.switcher.config);
 				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
-				HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
+				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 
 				BossScenes.PassMarker(3, 5);
 				Assert.False(SaveManager.I.activeSlot.isNewBiome);
