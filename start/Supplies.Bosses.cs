@@ -80,6 +80,8 @@ namespace Start
 			"/PlankGround.tag#Surface",
 			"/PlankGround.gameObject.layer#14",
 			"/PlankGround.transform.localPosition#20,-0.5,0",
+			// The plank sizes its collider to its length (as the usual races' planks): this one.
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider=/PlankGround:BoxCollider2D",
 			"/PlankGround.transform.localScale#40,1,1",
 			// The ground is laid ahead of the camera.
 			"_worldBuilder._momentOffset#12",

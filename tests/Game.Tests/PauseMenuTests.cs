@@ -79,7 +79,7 @@ namespace Game.Tests
 			// The steppe's boss race, loaded as the landing's race starter loads it.
 			SceneLoadManager.I.LoadScene(SceneName.STB);
 			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.STB, kDeltaTime, 10));
-			EngineLoop.RunUntil(() => false, kDeltaTime, 10);
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.leaveRaceButton.state, kDeltaTime, 600));
 
 			// Paused through the race's zone; down to leave the race, which asks first.
 			this.Press("Button_Start");
