@@ -65,8 +65,6 @@ namespace Game.Tests
 		{
 			MasterMenuController controller = this.BootIntoALanding();
 			IngameTable table = controller.ingameTable;
-			// The prefab's resume button calls the table's ResumeGame.
-			((UIBacklightButton)Get(Get(table, "_inputZone"), "_resumeBacklight")).button.onClick.AddListener(table.ResumeGame);
 
 			this.Press("Button_Start"); // the pause action
 			Assert.Equal(MasterMenuState.Open, MasterMenu.I.state);
@@ -87,15 +85,20 @@ namespace Game.Tests
 			DoubleButtonInputZone zone = (DoubleButtonInputZone)Get(exit, "_inputZone");
 			this.Press("Button_Start"); // paused
 
-			// The pause table's exit slides to the confirmation, whose zone takes the input; back returns to the pause table.
-			table.ExitToDesktop();
+			// The pause table's exit (down past the journey selection) slides to the confirmation, whose zone takes the
+			// input; back returns to the pause table.
+			this.Press("Down");
+			this.Press("Down");
+			this.Press("Use");
 			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == exit && zone.isUnlocked, kDeltaTime, 120));
 			Assert.Same(zone, controller.inputZoneManager.currentZone);
 			this.Press("Back");
 			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == table, kDeltaTime, 120));
 
 			// Asked again and confirmed with the focused left button: the quit locks the menu's input and shows the saving mark.
-			table.ExitToDesktop();
+			this.Press("Down");
+			this.Press("Down");
+			this.Press("Use");
 			Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == exit && zone.isUnlocked, kDeltaTime, 120));
 			this.Press("Use");
 			Assert.False(zone.isUnlocked);
