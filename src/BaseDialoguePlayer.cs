@@ -11,13 +11,18 @@ public partial class BaseDialoguePlayer : MonoBehaviour
 	protected List<Speaker>		_speakers;
 
 	/// <summary>
-	/// Runs once, taking the speakers placed under the player; later calls keep the speakers already added.
+	/// Adds the speakers placed under the player to those the scene lists; later calls keep the speakers already added.
 	/// </summary>
 	public void Init()
 	{
 		if (null == _speakers)
 		{
-			_speakers = new List<Speaker>(GetComponentsInChildren<Speaker>(true));
+			_speakers = new List<Speaker>();
+		}
+
+		foreach (Speaker speaker in GetComponentsInChildren<Speaker>(true))
+		{
+			AddSpeaker(speaker);
 		}
 	}
 
