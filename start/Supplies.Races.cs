@@ -44,7 +44,9 @@ namespace Start
 			return entries;
 		}
 
-		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too).
+		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too). The
+		// car's own GameObject is its body (its rigidbody, set by the tables after these); its crash box is solid, its ground
+		// reporters, wheels and body triggers meet the ground and the obstacles; its probes cast down before and behind it.
 		private static string[] VehicleFields()
 		{
 			return new[]
@@ -61,11 +63,14 @@ namespace Start
 				"._forcePoint",
 				"._bubblePoint",
 				"._trailerPoint",
-				"._bodyTrigger",
+				"._bodyTrigger+Rigidbody2D+BoxCollider2D",
+				"._bodyTrigger.gameObject.tag#VehicleBody",
+				"._bodyTrigger.BoxCollider2D.isTrigger#True",
 				"._specialTriggerHolder",
 				"._animator",
-				"._bodyRigidbody",
+				"+Rigidbody2D",
 				"._crashCollider:BoxCollider2D",
+				"._crashCollider.transform.localPosition#0,0.5,0",
 				"._sidecar:WheelSidecarController._animator",
 				"._sidecar._rigidBody",
 				"._sidecar._collider:BoxCollider2D",
@@ -82,13 +87,16 @@ namespace Start
 				"._backWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
 				"._frontWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
 				"._rideParticlesPlaceholder",
-				"._bodyGroundReporter",
-				"._backWheelGroundReporter",
-				"._frontWheelGroundReporter",
-				"._backWheelTrigger:BoxCollider2D",
-				"._frontWheelTrigger:BoxCollider2D",
-				"._backSurfaceProbe",
-				"._frontSurfaceProbe",
+				"._bodyGroundReporter+BoxCollider2D",
+				"._backWheelGroundReporter+BoxCollider2D",
+				"._frontWheelGroundReporter+BoxCollider2D",
+				"._bodyGroundReporter.BoxCollider2D.isTrigger#True",
+				"._backWheelGroundReporter.BoxCollider2D.isTrigger#True",
+				"._frontWheelGroundReporter.BoxCollider2D.isTrigger#True",
+				"._backWheelTrigger:BoxCollider2D.isTrigger#True",
+				"._frontWheelTrigger:BoxCollider2D.isTrigger#True",
+				"._backSurfaceProbe.localPosition#-0.5,0,0",
+				"._frontSurfaceProbe.localPosition#0.5,0,0",
 				"._backSpring",
 				"._frontSpring",
 				"._slideAudioController._audio",
@@ -274,6 +282,8 @@ namespace Start
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			new[]
 			{
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.0.Rigidbody2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.1.Rigidbody2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Handicraft",
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._carName#Ghost",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
@@ -302,6 +312,7 @@ namespace Start
 					at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform",
 					at + "._pathGenerator=_worldBuilder._surfacePathGenerator",
 					at + "._parent",
+					at + "._poolSize#3",
 				}, Supplies.Under(at + "._obstacle", Supplies.ObstacleFields(parts[0])),
 					System.Array.ConvertAll(parts, part => at + "._obstacle." + part)[1..]);
 			}
