@@ -171,13 +171,14 @@ namespace Start
 			};
 		}
 
-		// The reaction controller's aspects, each with its priority and one line of Chu's in each of its dialogue containers
-		// (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the lines' keys are placeholders.
+		// The reaction controller's aspects, each with its priority, one line of Chu's in its dialogue container and its other
+		// containers empty (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the
+		// lines' keys are placeholders.
 		private static string[] Aspects()
 		{
 			string[][] aspects =
 			{
-				new[] { "UsualDamageReactionAspect", "3", "_regularDialogues._list" },
+				new[] { "UsualDamageReactionAspect", "3", "_regularDialogues._list", "_specialDialogues" },
 				new[] { "StartReactionAspect", "1", "_regularDialogues._list" },
 				new[] { "HornReactionAspect", "1", "_dialogues._list" },
 				new[] { "DistanceMarkerReactionAspect", "1", "_doneCountDialogues._middleDialogues" },
@@ -199,7 +200,7 @@ namespace Start
 					lines + "._list.0._phrases._list[1]",
 					lines + "._list.0._phrases._list.0._speakerName#Chu",
 					lines + "._list.0._phrases._list.0._localizationKey#Race_" + aspects[i][0].Replace("ReactionAspect", ""),
-				});
+				}, System.Array.ConvertAll(aspects[i][3..], field => at + ".aspect." + field));
 			}
 			return entries;
 		}
@@ -213,6 +214,12 @@ namespace Start
 			"_camera._follower",
 			"_camera._lateEffectors.0=_camera._follower",
 			"_camera._lateEffectors.1:WunderCameraShaker",
+			// What drives out of sight behind the camera goes back to its pool (its place and height are placeholders).
+			"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
+			"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
+			"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
+			"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
+			"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
 			"_camera._anchors",
 			"_camera._slave+Camera",
 			"_camera._slave.tag#MainCamera",
@@ -312,19 +319,23 @@ namespace Start
 					at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform",
 					at + "._pathGenerator=_worldBuilder._surfacePathGenerator",
 					at + "._parent",
-					at + "._poolSize#3",
+					at + "._poolSize#4",
 				}, Supplies.Under(at + "._obstacle", Supplies.ObstacleFields(parts[0])),
 					System.Array.ConvertAll(parts, part => at + "._obstacle." + part)[1..]);
 			}
 			return entries;
 		}
 
-		// An obstacle prefab's fields: its trigger collider and pass trigger (both of its parts' triggers), and those of its kind.
+		// An obstacle prefab's fields: its trigger collider (a damager's), its recycler's and pass trigger's (both of its
+		// parts'), and those of its kind.
 		private static string[] ObstacleFields(string type)
 		{
 			string[] common =
 			{
 				".BoxCollider2D.isTrigger#True",
+				".gameObject.tag#Damager",
+				"._recyclerSlave+BoxCollider2D",
+				"._recyclerSlave.BoxCollider2D.isTrigger#True",
 				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
 				"._passTrigger._exit+BoxCollider2D",
 				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
