@@ -284,6 +284,7 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/TutorialObstacles:Transform",
 				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/PointerLayer",
+				"_camera._lateSubordinates.0=_cameraParallax",
 			},
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
