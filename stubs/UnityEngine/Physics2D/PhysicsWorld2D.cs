@@ -3,6 +3,8 @@
 // - moves each simulated Dynamic Rigidbody2D by its velocity (AddForce/AddTorque already changed it), gravityScale times
 //   Physics2D.gravity and its drag, and turns it by its angularVelocity; a Kinematic body moves by its velocity only
 //   (MovePosition moves it at once); a Static body stays. A body moves its GameObject's transform, so its children too;
+//   a body under another simulated non-static body's GameObject is carried by it as if its joints held it fast (its
+//   colliders count as the outer body's; a force on the outer body moves the masses of the dynamic bodies it carries);
 // - pushes a dynamic body out of the solid (non-trigger) colliders of other bodies and of static colliders, along the
 //   shortest axis of overlap, and takes away its velocity into them;
 // - finds which colliders touch (box, circle and edge by their real shapes, within the engine's contact offset) and sends
@@ -11,7 +13,7 @@
 // A pair is met only when one side has a simulated non-static body (a collision: a dynamic one); colliders of one body never
 // meet; every layer meets every other (the stand-in has no layer matrix).
 // It does not: solve rotation from contacts, bounce, rub (no friction), sweep fast bodies (they may pass through thin
-// colliders), sleep, or hold bodies by joints (joints keep their values; nothing is constrained).
+// colliders), sleep, or solve joints (joints keep their values; bodies apart in the hierarchy are not held together).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -38,6 +40,12 @@ namespace UnityEngine
 			public List<Shape> shapes = new List<Shape>();
 			public Vector2 min;
 			public Vector2 max;
+
+			// How far the body moved in this step (the side it came from decides where it is pushed back to).
+			public Vector2 Shift
+			{
+				get { return this.body != null ? this.body.stepVelocity * Time.fixedDeltaTime : Vector2.zero; }
+			}
 
 			public bool IsMoving
 			{
@@ -135,7 +143,8 @@ namespace UnityEngine
 
 			foreach (Rigidbody2D body in PhysicsWorld2D.bodies.ToArray())
 			{
-				if (PhysicsWorld2D.IsLive(body) && body.simulated)
+				body.stepVelocity = Vector2.zero;
+				if (PhysicsWorld2D.IsLive(body) && body.simulated && PhysicsWorld2D.Carrier(body) == body)
 				{
 					PhysicsWorld2D.Integrate(body, dt);
 				}
@@ -153,7 +162,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Entry entry = new Entry { collider = collider, body = body };
+				Entry entry = new Entry { collider = collider, body = body != null ? PhysicsWorld2D.Carrier(body) : null };
 				entry.Measure();
 				if (entry.shapes.Count > 0)
 				{
@@ -163,6 +172,22 @@ namespace UnityEngine
 
 			PhysicsWorld2D.Separate(entries);
 			PhysicsWorld2D.Report(entries);
+		}
+
+		// The body that moves this one: the outermost simulated non-static body it is under (itself when none is): a body
+		// under another one's GameObject is carried along with it, as if its joints held it fast.
+		internal static Rigidbody2D Carrier(Rigidbody2D body)
+		{
+			Rigidbody2D carrier = body;
+			for (Transform t = body.transform.parent; t != null; t = t.parent)
+			{
+				Rigidbody2D outer = t.GetComponent<Rigidbody2D>();
+				if (outer != null && outer.simulated && outer.bodyType != RigidbodyType2D.Static)
+				{
+					carrier = outer;
+				}
+			}
+			return carrier;
 		}
 
 		private static void Integrate(Rigidbody2D body, float dt)
@@ -237,6 +262,7 @@ namespace UnityEngine
 		// The deepest overlap of two colliders' shapes (negative: the gap), with the unit normal from a to b.
 		private static bool Overlap(Entry a, Entry b, out Vector2 normal, out float depth)
 		{
+			Vector2 shift = a.Shift - b.Shift;
 			normal = Vector2.zero;
 			depth = float.NegativeInfinity;
 			bool found = false;
@@ -250,7 +276,7 @@ namespace UnityEngine
 				foreach (Shape sb in b.shapes)
 				{
 					Vector2 n;
-					float d = PhysicsWorld2D.Overlap(sa, sb, out n);
+					float d = PhysicsWorld2D.Overlap(sa, sb, shift, out n);
 					if (d > depth)
 					{
 						depth = d;
@@ -263,11 +289,13 @@ namespace UnityEngine
 		}
 
 		// Separating axes of two convex shapes: the least overlap over the axes (negative: apart) and its axis, from a to b.
-		private static float Overlap(Shape a, Shape b, out Vector2 normal)
+		// On each axis the overlap is taken on the side a came from (its centre before its shift relative to b this step),
+		// so a shape that went deep in is pushed back out where it entered.
+		private static float Overlap(Shape a, Shape b, Vector2 shift, out Vector2 normal)
 		{
 			float least = float.PositiveInfinity;
 			normal = Vector2.up;
-			Vector2 centreA = PhysicsWorld2D.Centre(a);
+			Vector2 centreA = PhysicsWorld2D.Centre(a) - shift;
 			Vector2 centreB = PhysicsWorld2D.Centre(b);
 			List<Vector2> axes = new List<Vector2>();
 			PhysicsWorld2D.AddAxes(a, b, axes);
@@ -277,11 +305,12 @@ namespace UnityEngine
 				float minA, maxA, minB, maxB;
 				PhysicsWorld2D.Project(a, axis, out minA, out maxA);
 				PhysicsWorld2D.Project(b, axis, out minB, out maxB);
-				float overlap = Mathf.Min(maxA - minB, maxB - minA);
+				bool forward = Vector2.Dot(centreB - centreA, axis) >= 0f;
+				float overlap = forward ? maxA - minB : maxB - minA;
 				if (overlap < least)
 				{
 					least = overlap;
-					normal = Vector2.Dot(centreB - centreA, axis) < 0f ? -axis : axis;
+					normal = forward ? axis : -axis;
 				}
 			}
 			return least;
@@ -424,8 +453,8 @@ namespace UnityEngine
 			object argument = other;
 			if (!trigger)
 			{
-				Rigidbody2D selfBody = self.attachedRigidbody;
-				Rigidbody2D otherBody = other.isDestroyed ? null : other.attachedRigidbody;
+				Rigidbody2D selfBody = self.attachedRigidbody != null ? PhysicsWorld2D.Carrier(self.attachedRigidbody) : null;
+				Rigidbody2D otherBody = !other.isDestroyed && other.attachedRigidbody != null ? PhysicsWorld2D.Carrier(other.attachedRigidbody) : null;
 				Vector2 selfVelocity = selfBody != null ? selfBody.stepVelocity : Vector2.zero;
 				Vector2 otherVelocity = otherBody != null ? otherBody.stepVelocity : Vector2.zero;
 				argument = new Collision2D { collider = other, relativeVelocity = otherVelocity - selfVelocity };
