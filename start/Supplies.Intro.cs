@@ -10,7 +10,7 @@ namespace Start
 		private static readonly Supply[] kIntroScenes =
 		{
 			// Intro: its dialogue is one line for each event the manager binds (the shop sign's blink, the car's presentation,
-			// the end), said by Chu, the one speaker under the dialogue player; each event is the container's.
+			// the end), said by Chu, the one speaker of the dialogue player (under it); each event is the container's.
 			new Supply(null, typeof(DALRITRO.Intro.IntroManager),
 				"_zoneManager:IntroZoneManager+IntroWorldZone",
 				"_rootCanvasGroup",
@@ -20,6 +20,7 @@ namespace Start
 				"_dialogueManager._player",
 				"/ChuSpeaker:Speaker+RectTransform+Canvas@_dialogueManager._player",
 				"/ChuSpeaker._speakerName#Chu",
+				"_dialogueManager._player._speakers.0=/ChuSpeaker:Speaker",
 				"/ChuSpeaker._speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
 				"/ChuSpeaker._speechBubble._canvasGroup",
 				"/ChuSpeaker._speechBubble._localizableTarget",

@@ -325,8 +325,7 @@ namespace Start
 
 		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
 		// modificator triggers on
-		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says (the prefabs
-		// lie under an inactive holder, so only their copies wake).
+		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says.
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
@@ -414,15 +413,12 @@ namespace Start
 				"_scenarioController._audioMixer",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
-				"/TutorialObstacles:Transform@_worldBuilder._obstacleGenerator",
-				"/TutorialObstacles:Transform.gameObject.SetActive#False",
-				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/TutorialObstacles:Transform",
-				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/TutorialObstacles:Transform",
-				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/TutorialObstacles:Transform",
-				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/Prefabs:Transform",
 				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/PointerLayer",
-				"_camera._lateSubordinates.0=_cameraParallax",
 			},
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
