@@ -399,6 +399,10 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				// The car's body trigger, tagged as the tutorial's triggers and the obstacles' pass triggers look for it.
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.Rigidbody2D.bodyType#Kinematic",
 				"_switcher._currentBiomeScene#NFL",
 				"/RaceInventory._lives._lifePrefab._image",
 				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",
