@@ -127,7 +127,7 @@ namespace Start
 				"_audioHelper._doorCloseSource",
 				"_audioHelper._raceMusicSource",
 				// The world: its buttons, the shop's first (where input starts); each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[6]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -146,7 +146,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The dialogues, the master servers first; each ends on a line carrying the event its step waits for, said by the wolf
 				// guide (the shop's and the callboard's introductions) or the wolf before Chuchunya (the boss talk).
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -266,7 +266,7 @@ namespace Start
 				"_owl._wingbeatPlayer._source",
 				"_owl._gum._trigger:BoxCollider2D",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -279,7 +279,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -357,7 +357,7 @@ namespace Start
 				"_deerman._mouth._rightPoint",
 				"_deerman._mouth._mushroomParticleRoot",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -370,7 +370,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[6]",
+				"_dialogueManager._servers[6]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._ferretUnlockServer",
@@ -484,7 +484,7 @@ namespace Start
 				"_banjoBand._members:STL_Beaver[1]._sleepParticleSystem",
 				"_banjoBand._members:STL_Beaver[1]._source",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._repairBoxBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -496,7 +496,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -614,7 +614,7 @@ namespace Start
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow+RectTransform",
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow._holderTransform",
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow._bubbleLayout:VerticalLayoutGroup",
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -651,7 +651,7 @@ namespace Start
 				"_tamePetManager._owners:LND_TameGoatOwner[1]._parent",
 				"_tamePetManager._owners:LND_TameGoatOwner[1]._route",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._repairBoxBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -781,7 +781,7 @@ namespace Start
 				"_robot._charge._chargePoint",
 				"_robot._wait._waitPoint",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[6]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -799,7 +799,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -915,7 +915,7 @@ namespace Start
 				"_raimond._radio._source",
 				"_raimond._radio._particles",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[6]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -933,7 +933,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[5]",
+				"_dialogueManager._servers[5]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._carRestoreServer",
 				"_dialogueManager._servers.2=_dialogueHelper._bossServer",
@@ -1013,7 +1013,7 @@ namespace Start
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[4]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -1028,7 +1028,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[5]",
+				"_dialogueManager._servers[5]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._concertServer",
@@ -1083,7 +1083,7 @@ namespace Start
 				"_audioHelper._doorCloseSource",
 				"_audioHelper._arrivalSource",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[4]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -1092,7 +1092,7 @@ namespace Start
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[1]",
+				"_dialogueManager._servers[1]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer"),
 		};
 
@@ -1144,7 +1144,8 @@ namespace Start
 				"/Mailbox:LND_Mailbox._manager=_mailboxFlagController.LND_MailboxManager",
 				"/Mailbox._canvasGroup",
 				"/Mailbox._tabAudio",
-				"/Mailbox._tabs:LND_MailboxMainTab[2]",
+				"/Mailbox._tabs[2]",
+				"/Mailbox._tabs.0:LND_MailboxMainTab",
 				"/Mailbox._tabs.1:LND_MailboxPostcardTab",
 				"/Mailbox._tabs.0._canvasGroup",
 				"/Mailbox._tabs.0._inboxCounter._text",
@@ -1175,7 +1176,7 @@ namespace Start
 				"/Mailbox._tabs.1._envelope._centerPoint",
 				"_zoneManager.LND_MailboxMainTabZone._mailbox=/Mailbox",
 				"_zoneManager.LND_MailboxMainTabZone._mailboxCloseBacklight:UIBacklightButton._button+Image",
-				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights:UIBacklightButton[2]",
+				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights[2]",
 				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights.0=/Mailbox._tabs.0._inputHelper._writeLetterBacklight",
 				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights.1=/Mailbox._tabs.0._inputHelper._postcardBuyBacklight",
 				"_zoneManager.LND_MailboxPostcardTabZone._mailbox=/Mailbox",

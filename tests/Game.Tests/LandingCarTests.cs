@@ -21,7 +21,6 @@ namespace Game.Tests
 			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
 			SaveManager.I.activeSlot.isCarRepaired = false;
 			Boot();
-			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
 			int broken = 0, repaired = 0;
 			Action onBroken = () => broken++, onRepair = () => repaired++;
 			LND_CarManager.onBroken += onBroken;
@@ -72,7 +71,6 @@ namespace Game.Tests
 			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
 			SaveManager.I.activeSlot.carName = CarName.Ghost;
 			Boot();
-			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
 
 			Load(SceneName.NFL);
 			GameObject body = (GameObject)Get(NFL_Manager.I, "_car._car._subRoot");

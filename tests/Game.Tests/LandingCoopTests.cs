@@ -48,7 +48,6 @@ namespace Game.Tests
 			MasterMenu.I.Hide(0f, true);
 			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
 			Assert.Equal(CoopMode.None, CoopManager.I.mode);
-			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest));
 
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null, kDeltaTime, 600));

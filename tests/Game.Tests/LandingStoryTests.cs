@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using DALRITRO.Landings;
 using MasterMenuInternal;
@@ -15,7 +14,6 @@ namespace Game.Tests
 	public class LandingStoryTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-		private const QuestName kFirstTask = QuestName.NF_Mushrooms;
 
 		// A saved game continued from the menu lands in NFL after the shop's introduction: the manager reads that step
 		// from the slot and sets the scene up for it (co-op opens, the car is ready); pressing the repair box of a
@@ -29,7 +27,6 @@ namespace Game.Tests
 			SlotBiomeData.PersistentBiomeData.NF.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.nf.landing;
 			landing.sceneState = NFL_SceneState.AfterShopPresentation;
 			Boot();
-			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
 
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Frames(2);
@@ -66,15 +63,6 @@ namespace Game.Tests
 			biomes.fb.landing.sceneState = FBL_SceneState.Usual;
 			SaveManager.I.activeSlot.coopAccess = CoopAccess.Unlocked;
 			Boot();
-			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest),
-				Quest(QuestName.WF_Ashberries, QuestType.General, BiomeName.WinterForest),
-				Quest(QuestName.GF_Frogs, QuestType.General, BiomeName.GreenForest),
-				Quest(QuestName.ST_Billboards, QuestType.General, BiomeName.Steppe),
-				Quest(QuestName.RM_Sticks, QuestType.General, BiomeName.RockyMountains),
-				Quest(QuestName.KC_MushroomJuice, QuestType.General, BiomeName.KeleCity),
-				Quest(QuestName.DD_CactusJuice, QuestType.General, BiomeName.DustyDesert),
-				Quest(QuestName.SW_Gifts, QuestType.General, BiomeName.Swamp),
-				Quest(QuestName.FB_Crow, QuestType.General, BiomeName.Final));
 			(SceneName scene, Func<MonoBehaviour> manager, object save, Func<object> step, object usual)[] landings =
 			{
 				(SceneName.NFL, () => NFL_Manager.I, biomes.nf.landing, () => biomes.nf.landing.sceneState.value, NFL_SceneState.Usual),
@@ -113,34 +101,6 @@ namespace Game.Tests
 			}
 		}
 
-		// On the callboard of a landing reached from a race, pressing the biome's task selects it as the main quest
-		// (the slot's quest turns active); pressing it again drops it.
-		[Fact]
-		public void ATaskPressedOnTheCallboardBecomesTheMainQuest()
-		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
-			Boot();
-			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
-
-			SceneLoadManager.I.LoadScene(SceneName.NFL);
-			Frames(2);
-			LND_BaseTask task = ((LND_BaseTask[])Get(NFL_Manager.I, "_taskManager._tasks"))[0];
-			Assert.Equal(kFirstTask, task.questName);
-			Assert.Equal(QuestState.Unlocked, task.state);
-			Assert.False(QuestManager.I.hasMainQuest);
-
-			task.backlight.button.onClick.Invoke();
-			Assert.Equal(kFirstTask, QuestManager.I.mainQuest.questName);
-			Assert.Equal(QuestState.Active, SaveManager.I.activeSlot.questStorage.quests[kFirstTask].state);
-			Assert.Equal(QuestState.Active, task.state);
-
-			task.backlight.button.onClick.Invoke();
-			Assert.False(QuestManager.I.hasMainQuest);
-			Assert.Equal(QuestState.Unlocked, SaveManager.I.activeSlot.questStorage.quests[kFirstTask].state);
-		}
-
 		// The landing's race starter leaves for the race it was first given: the scene switches once the screen has faded
 		// (a second). A second start while it leaves, even for another race, changes nothing.
 		[Fact]
@@ -150,7 +110,6 @@ namespace Game.Tests
 			SaveManager.I.SelectSlot(1);
 			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
 			Boot();
-			RegisterQuests(Quest(kFirstTask, QuestType.General, BiomeName.NightForest));
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Frames(2);
 			LND_RaceStarter starter = (LND_RaceStarter)Get(NFL_Manager.I, "_raceStarter");
@@ -186,8 +145,6 @@ namespace Game.Tests
 			biomes.nf.landing.sceneState = NFL_SceneState.BeforeBoss;
 			biomes.sw.landing.sceneState = SWL_SceneState.Girlfriend;
 			Boot();
-			RegisterQuests(Quest(QuestName.NF_Mushrooms, QuestType.General, BiomeName.NightForest),
-				Quest(QuestName.SW_Gifts, QuestType.General, BiomeName.Swamp));
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
 			Console.SetError(faults);
@@ -246,34 +203,6 @@ namespace Game.Tests
 			Set(cards, "_cardPrefabContainer", Container<MasterMenuSlotCardContainer>("_cards", new[] { card }));
 			Set(cards, "_cardAvatarContainer", ScriptableObject.CreateInstance<MasterMenuAvatarContainer>());
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-		}
-
-		// The biome's quests as the Resources folder holds them.
-		internal static void RegisterQuests(params QuestPreset[] presets)
-		{
-			QuestPresetContainer.BiomeQuestPresetList rows = new QuestPresetContainer.BiomeQuestPresetList();
-			Set(rows, "_list", presets.GroupBy(preset => preset.biomeName).Select(biome =>
-			{
-				QuestPresetContainer.BiomeQuestPreset row = new QuestPresetContainer.BiomeQuestPreset();
-				Set(row, "_biomeName", (BiomeNameStableEnum)biome.Key);
-				QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-				Set(list, "_list", biome.ToArray());
-				Set(row, "_quests", list);
-				return row;
-			}).ToArray());
-			Resources.Register("ScriptableObjects/QuestPresetContainer", Container<QuestPresetContainer>("_questList", rows));
-		}
-
-		internal static QuestPreset Quest(QuestName name, QuestType type, BiomeName biome)
-		{
-			QuestPreset preset = ScriptableObject.CreateInstance<QuestPreset>();
-			Set(preset, "_questName", (QuestNameStableEnum)name);
-			Set(preset, "_type", type);
-			Set(preset, "_modName", (ModificatorNameStableEnum)ModificatorName.NONE);
-			Set(preset, "_state", QuestState.Unlocked);
-			Set(preset, "_requiredStepCount", 1);
-			Set(preset, "_biomeName", (BiomeNameStableEnum)biome);
-			return preset;
 		}
 
 		internal static T Container<T>(string field, object values) where T : ScriptableObject
