@@ -1,5 +1,6 @@
 // The Resources and scene fields of the landing scenes, in the table syntax of Supplies.cs.
 using System;
+using System.Collections.Generic;
 
 namespace Start
 {
@@ -265,6 +266,8 @@ namespace Start
 				"_owl._talkPlayer._source",
 				"_owl._wingbeatPlayer._source",
 				"_owl._gum._trigger:BoxCollider2D",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -356,6 +359,8 @@ namespace Start
 				"_deerman._mouth._leftPoint",
 				"_deerman._mouth._rightPoint",
 				"_deerman._mouth._mushroomParticleRoot",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -483,6 +488,8 @@ namespace Start
 				"_banjoBand._members:STL_Beaver[1]._animator",
 				"_banjoBand._members:STL_Beaver[1]._sleepParticleSystem",
 				"_banjoBand._members:STL_Beaver[1]._source",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._repairBoxBacklight",
@@ -634,22 +641,8 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._goatUnlockDialogue._phrases._list.1._event=_eventContainer._events.2",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#WitchDoctor",
 				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3",
-				// The pet inventory, whose bag is the world's pet bag, and the tamed goat's owner: its prefab (an inactive
-				// object the owner copies), where it is put and its route.
-				"/PetInventory:LND_PetInventory._inventoryAnimator",
-				"/PetInventory:LND_PetInventory._bagAnimator",
-				"/PetInventory:LND_PetInventory._bagBacklight._button+Image",
-				"/PetInventory:LND_PetInventory._bag",
-				"/PetInventory:LND_PetInventory._bagBadge",
-				"/PetInventory:LND_PetInventory._eclipse+RawImage",
-				"/PetInventory:LND_PetInventory._audios",
+				// The world's pet bag is the pet inventory's.
 				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab._animator",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab._stepPlayer:RandomAudioClipPlayer._source",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab._baaPlayer:RandomAudioClipPlayer._source",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab.gameObject.SetActive#False",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._parent",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._route",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -780,6 +773,8 @@ namespace Start
 				"_robot._idle._rightPoint",
 				"_robot._charge._chargePoint",
 				"_robot._wait._waitPoint",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -914,6 +909,8 @@ namespace Start
 				"_raimond._radio._raimond=_raimond",
 				"_raimond._radio._source",
 				"_raimond._radio._particles",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -1012,6 +1009,8 @@ namespace Start
 				"_yeti._stay._point",
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -1082,6 +1081,8 @@ namespace Start
 				"_audioHelper",
 				"_audioHelper._doorCloseSource",
 				"_audioHelper._arrivalSource",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
 				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
@@ -1196,14 +1197,108 @@ namespace Start
 				"_taskManager._tasks:LND_Task[{1}]._localizable",
 			};
 			string[] cars = Supplies.LandingCars();
-			string[] all = new string[common.Length + cars.Length + fields.Length];
+			string[] pets = Supplies.LandingPets();
+			string[] all = new string[common.Length + cars.Length + pets.Length + fields.Length];
 			for (int i = 0; i < common.Length; i++)
 			{
 				all[i] = string.Format(common[i], taskManager, tasks);
 			}
 			cars.CopyTo(all, common.Length);
-			fields.CopyTo(all, common.Length + cars.Length);
+			pets.CopyTo(all, common.Length + cars.Length);
+			fields.CopyTo(all, common.Length + cars.Length + pets.Length);
 			return new Supply(null, manager, all);
+		}
+
+		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab
+		// (an inactive object the owner copies, with the parts the pet's code reads), where it is put, its route and its
+		// speech bubble. The manager shows the selected pet.
+		private static string[] LandingPets()
+		{
+			const string kOwners = "_tamePetManager._owners";
+			string[] pets =
+			{
+				"/PetInventory:LND_PetInventory._inventoryAnimator",
+				"/PetInventory:LND_PetInventory._bagAnimator",
+				"/PetInventory:LND_PetInventory._bagBacklight._button+Image",
+				"/PetInventory:LND_PetInventory._bag",
+				"/PetInventory:LND_PetInventory._bagBadge",
+				"/PetInventory:LND_PetInventory._eclipse+RawImage",
+				"/PetInventory:LND_PetInventory._audios",
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
+				kOwners + "[6]",
+				kOwners + ".0:LND_TameOwlOwner._prefab._animator",
+				kOwners + ".0._prefab._wingbeatAudioPlayer:RandomPitchAudioClipPlayer._source",
+				kOwners + ".0._prefab._speaker._speakerName#TameOwl",
+				kOwners + ".0._prefab._dialogueContainer",
+				kOwners + ".0._route._flyRoot",
+				kOwners + ".0._route._sitRoot",
+				kOwners + ".0._route._startPoint",
+				kOwners + ".0._route._endPoint",
+				kOwners + ".0._speechBubbleOwner",
+				kOwners + ".1:LND_TameFerretOwner._prefab._animator",
+				kOwners + ".1._prefab._speaker._speakerName#TameFerret",
+				kOwners + ".1._prefab._dialogueContainer",
+				kOwners + ".1._parent",
+				kOwners + ".1._speechBubbleOwner",
+				kOwners + ".1._nonKickableRoot",
+				kOwners + ".2:LND_TameFoxOwner._prefab._animator",
+				kOwners + ".2._prefab._speaker._speakerName#TameFox",
+				kOwners + ".2._prefab._dialogueContainer",
+				kOwners + ".2._parent",
+				kOwners + ".2._speechBubbleOwner",
+				kOwners + ".2._nonKickableRoot",
+				kOwners + ".3:LND_TameGoatOwner._prefab._animator",
+				kOwners + ".3._prefab._stepPlayer:RandomAudioClipPlayer._source",
+				kOwners + ".3._prefab._baaPlayer:RandomAudioClipPlayer._source",
+				kOwners + ".3._parent",
+				kOwners + ".3._route",
+				kOwners + ".4:LND_TameRobotOwner._prefab._animator",
+				kOwners + ".4._prefab._speaker._speakerName#TameRobot",
+				kOwners + ".4._prefab._dialogueContainer",
+				kOwners + ".4._parent",
+				kOwners + ".4._route",
+				kOwners + ".5:LND_TameChameleonOwner._prefab._animator",
+				kOwners + ".5._prefab._pupil._pupil",
+				kOwners + ".5._prefab._talkPlayer:RandomPitchAudioClipPlayer._source",
+				kOwners + ".5._parent",
+			};
+			string[] bubbles = { ".0._speechBubble", ".1._speechBubble", ".2._speechBubble", ".4._speechBubble" };
+			string[] prefabs = { ".0._prefab", ".1._prefab", ".2._prefab", ".3._prefab", ".4._prefab", ".5._prefab" };
+			List<string> all = new List<string>(pets);
+			foreach (string bubble in bubbles)
+			{
+				all.AddRange(Supplies.SpeechBubble(kOwners + bubble + ":LongSpeechBubble"));
+			}
+			foreach (string prefab in prefabs)
+			{
+				all.Add(kOwners + prefab + ".gameObject.SetActive#False");
+			}
+			return all.ToArray();
+		}
+
+		// A long speech bubble under a canvas: its text, and its positioner (hidden until shown) with its frame and arrows.
+		private static string[] SpeechBubble(string path)
+		{
+			string bubble = path.Split(':')[0];
+			List<string> parts = new List<string>
+			{
+				path + "._positioner:SideSpeechBubblePositioner+RectTransform",
+				bubble + "+RectTransform+Canvas",
+				bubble + "._canvasGroup",
+				bubble + "._localizableTarget",
+				bubble + "._positioner._frame",
+				bubble + "._positioner._bubbleTransform",
+				bubble + "._positioner._rootCamera",
+				bubble + "._positioner.gameObject.SetActive#False",
+			};
+			foreach (string arrow in new[] { "._upArrow", "._downArrow", "._leftArrow", "._rightArrow" })
+			{
+				parts.Add(bubble + "._positioner" + arrow + "+RectTransform");
+				parts.Add(bubble + "._positioner" + arrow + "._holderTransform");
+				parts.Add(bubble + "._positioner" + arrow + "._bubbleLayout:VerticalLayoutGroup");
+			}
+			return parts.ToArray();
 		}
 
 		// The car manager's container: a car prefab for each car the slot can have (the tutorial's is the tutorial race's
