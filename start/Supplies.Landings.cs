@@ -23,7 +23,7 @@ namespace Start
 				"_pets._list.3._unlockInBiome#RockyMountains",
 				"_pets._list.4._petName#Robot",
 				"_pets._list.4._unlockInBiome#KeleCity",
-				"_pets._list.5._petName#Сhameleon",
+				"_pets._list.5._petName#\u0421hameleon",
 				"_pets._list.5._unlockInBiome#DustyDesert"),
 		};
 
