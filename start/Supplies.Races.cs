@@ -250,7 +250,17 @@ namespace Start
 			"_switcher._eclipse=_eclipse",
 			"_weatherController._camera=_camera",
 			"_weatherController._root",
-			"_weatherController._container._configs._list[1]._prefabs:Cloudy[1]",
+			// The weathers a race draws from, half cloudy by day and half rainy in the evening (placeholder probabilities).
+			"_weatherController._container._configs._list[2]",
+			"_weatherController._container._configs._list.0._prefabs:Cloudy[1]",
+			"_weatherController._container._configs._list.1._prefabs:Rain[1]._preset",
+			"_weatherController._container._configs._list.1._prefabs.0._particles",
+			"_weatherController._container._configs._list.1._prefabs.0._particlesPin",
+			"_weatherController._container._configs._list.1._prefabs.0._flash",
+			"_weatherController._container._configs._list.0._dayPartConfigs._list.0._dayPart#Day",
+			"_weatherController._container._configs._list.1._dayPartConfigs._list.0._dayPart#Evening",
+			"_weatherController._dayPartHandler",
+			"_weatherController._startMode#Race",
 			"_dialoguePlayer",
 			"_reactionController._dialoguePlayer=_dialoguePlayer",
 			"_reactionController._poseDispatcher",
@@ -313,6 +323,29 @@ namespace Start
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
 
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
+		// modificator triggers on
+		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says (the prefabs
+		// lie under an inactive holder, so only their copies wake).
+		private static string[] TutorialObstacleFields()
+		{
+			return new[]
+			{
+				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
+				"._passTrigger._exit+BoxCollider2D",
+				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
+				"._pauseTrigger+BoxCollider2D",
+				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
+				"._pauseTrigger.BoxCollider2D.isTrigger#True",
+				"._modificatorTrigger+BoxCollider2D",
+				"._modificatorTrigger._collider=._modificatorTrigger.BoxCollider2D",
+				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
+				"._pointer._parallaxLayerKey._constant#PointerLayer",
+				"._pointer._sharedData=_scenarioController._pointerSharedData",
+			};
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
@@ -331,7 +364,17 @@ namespace Start
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
 				"_switcher._currentBiomeScene#STL",
-				"_eventGateTrigger" })),
+				"_eventGateTrigger",
+				// The Puya mirage, seen once the pants quest is half done (markers' places are placeholders).
+				"_mirageController:PuyaMirageController._spawnRoot",
+				"_mirageController._prefab@/Prefabs:Transform",
+				"_mirageController._prefab._animator",
+				"_mirageController._prefab._material",
+				"_mirageController._prefab._appearanceMarker.localPosition#2,0,0",
+				"_mirageController._prefab._hidingMarker.localPosition#30,0,0",
+				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
+				"_mirageController._preset",
+				"_mirageController._trigger._questName#ST_Pants" })),
 			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
@@ -369,7 +412,54 @@ namespace Start
 				"_scenarioController._pointerSharedData",
 				"_scenarioController._modificatorSharedData",
 				"_scenarioController._audioMixer",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
+				"/TutorialObstacles:Transform@_worldBuilder._obstacleGenerator",
+				"/TutorialObstacles:Transform.gameObject.SetActive#False",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/TutorialObstacles:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/TutorialObstacles:Transform",
+				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
+				"_cameraParallax._layers.0=/PointerLayer",
 			},
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
+					"+BoxCollider2D",
+					"._preset",
+					"._vibrationPreset",
+					"._partImpactAnimator",
+					"._groundImpactAnimator",
+					"._parts:WoodenTotemPart[6]+BoxCollider2D+SpriteRenderer",
+					"._parts[6]._particles",
+					"._collapseAudio",
+					"._partsHitAudio",
+					"._surfaceHitAudio"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._particles",
+					"._collapse",
+					"._vibrationPreset"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._damager+BoxCollider2D",
+					"._damager.BoxCollider2D.isTrigger#True",
+					"._damager._particles",
+					"._hitAudio",
+					"._segmentGenerator"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle",
+					"._segmentGenerator",
+					"._engineCutTrigger+BoxCollider2D",
+					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
+					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+					"._engineRestartTrigger+BoxCollider2D",
+					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
+					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",
