@@ -38,6 +38,7 @@ namespace Game.Tests
 				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
 				InventoryModificatorSlotsController slots = RaceInventory.I.slotsController;
 				Assert.Equal(2, slots.countUsedSlots);
+				Assert.False(NFR_Manager.I.modificatorGenerator.canGenerate);
 
 				typed.Type("Use");
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
