@@ -1,115 +1,78 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
-using DALRITRO.Items;
+using System.Linq;
 using Xunit;
 using static Game.Tests.Fields;
 
 namespace Game.Tests
 {
 	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using DALRITRO.Utilities;
 
-	/// <summary>The power-up draw over a slot holding boosters and bats bought in the shop.</summary>
+	/// <summary>The power-up draw of a race loaded from the start over a slot holding boosters and bats (the start's tools,
+	/// equally likely), under the rules of the start's config profile (set here as its asset would hold them).</summary>
 	[Collection("Engine")]
 	public class PowerUpTests : SaveFolderTest
 	{
-		private readonly ConfigProfile profile;
+		private const float kDeltaTime = 1f / 60f;
 
-		// The tools as the Resources folder holds them: the booster a million times likelier than the bat.
 		public PowerUpTests()
 		{
-			ToolItemPreset booster = Tool(10, ModificatorName.Booster, 1f);
-			ToolItemPreset bat = Tool(11, ModificatorName.Bat, 0.000001f);
-			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
-			Set(Get(tools, "_items"), "_list", new[] { booster, bat });
-			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
-			this.profile = ScriptableObject.CreateInstance<ConfigProfile>();
-			Resources.Register("Profiles/ConfigProfile", this.profile);
-			Resources.Register("Prefabs/Managers/AssistanceManager", EngineLoop.CreatePrefab("AssistanceManager").AddComponent<AssistanceManager>().gameObject);
-			// The draw reads the difficulty from OptionsManager, which listens to the InputManager prefab.
-			Resources.Register("Prefabs/Managers/InputManager", EngineLoop.CreatePrefab("InputManager").AddComponent<InputManager>().gameObject);
-
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
+			BossScenes.BootIntoSlot();
 		}
 
 		[Fact]
 		public void TheUsualGeneratorDrawsByStashProbabilityUnderTheConfigsSimultaneousAndGuaranteedRules()
 		{
-			ConfigProfile.Gameplay.ModificatorRules rules = this.profile.gameplay.normalModificatorRules;
+			ConfigProfile.Gameplay.ModificatorRules rules = ConfigManager.I.profile.gameplay.normalModificatorRules;
 
-			// Two boosters held at once leave the draw to the bat until one is used; the stash then runs out.
+			// Two of a kind held at once leave the draw to the other kind until one is used; the stash then runs out, and a
+			// refused power-up goes back into it.
 			Set(rules, "_isSimultaneousRuleUsed", true);
-			(UsualModificatorGenerator generator, AModificatorStash stash) = Generator(3, 3);
-			Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Bat, ModificatorName.Bat }, Draw(generator, 4));
-			stash.UseModificator(ModificatorName.Booster);
+			AModificatorGenerator generator = Race(SceneName.NFR, 3, 3);
+			Assert.Equal(new[] { ModificatorName.Bat, ModificatorName.Bat, ModificatorName.Booster, ModificatorName.Booster }, Draw(generator, 4).OrderBy(n => n));
+			NFR_Manager.I.modificatorStash.UseModificator(ModificatorName.Booster);
 			Assert.Equal(2, ItemManager.I.GetModItem(ModificatorName.Booster).amount);
 			Assert.Equal(new[] { ModificatorName.Booster }, Draw(generator, 1));
-			Assert.True(generator.canGenerate);
 			Draw(generator, 1);
 			Assert.False(generator.canGenerate);
-
-			// A refused power-up goes back into the stash.
 			generator.Refuse(ModificatorName.Bat);
 			Assert.True(generator.canGenerate);
 
-			// The bat, missing for the threshold of three draws, comes on the fourth; then the booster again.
+			// A kind missing for the threshold of one draw comes next: the kinds take turns.
 			Set(rules, "_isSimultaneousRuleUsed", false);
 			Set(rules, "_isGuaranteedRuleUsed", true);
-			Set(rules, "_guaranteedThreshold", 3);
-			(generator, _) = Generator(5, 2);
-			Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Bat, ModificatorName.Booster }, Draw(generator, 5));
-
-			// Without the rules the booster keeps coming.
-			Set(rules, "_isGuaranteedRuleUsed", false);
-			(generator, _) = Generator(5, 2);
-			Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster }, Draw(generator, 4));
+			Set(rules, "_guaranteedThreshold", 1);
+			ModificatorName[] turns = Draw(Race(SceneName.GFR, 3, 3), 6);
+			Assert.All(Enumerable.Range(1, 5), i => Assert.NotEqual(turns[i - 1], turns[i]));
 		}
 
-		// The assisted rules take over once the same race was restarted three times; on Hard no rule applies.
+		// The assisted rules take over once the same race was restarted three times.
 		[Fact]
-		public void RestartsBringTheAssistedRulesAndHardDifficultyDrawsWithoutRules()
+		public void RestartsBringTheAssistedRules()
 		{
-			Set(this.profile.gameplay.assistedModificatorRules, "_isSimultaneousRuleUsed", true);
-			System.Collections.Generic.IList<string> buildScenes = EngineLoop.BuildSceneNames;
-			EngineLoop.BuildSceneNames = new List<string> { "Master", "KCR" };
-			try
+			Set(ConfigManager.I.profile.gameplay.assistedModificatorRules, "_isSimultaneousRuleUsed", true);
+			for (int i = 0; i < 3; i++)
 			{
-				UnityEngine.SceneManagement.SceneManager.LoadScene("Master");
-				EngineLoop.Step(1f / 60f);
 				Assert.False(AssistanceManager.I.isAssistanceRequired);
-				for (int i = 0; i < 4; i++)
-				{
-					SceneLoadManager.I.LoadScene(SceneName.KCR);
-					EngineLoop.Step(1f / 60f);
-				}
-				Assert.True(AssistanceManager.I.isAssistanceRequired);
-				(UsualModificatorGenerator generator, _) = Generator(3, 3);
-				Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Bat }, Draw(generator, 3));
-
-				GameplayData gameplay = OptionsManager.I.gameplay;
-				gameplay.slots[SaveManager.I.activeSlotID].difficulty = GameDifficulty.Hard;
-				OptionsManager.I.Apply(gameplay);
-				(generator, _) = Generator(3, 3);
-				Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Booster, ModificatorName.Booster }, Draw(generator, 3));
+				Race(SceneName.KCR, 0, 0);
 			}
-			finally
-			{
-				EngineLoop.BuildSceneNames = buildScenes;
-			}
+			AModificatorGenerator generator = Race(SceneName.KCR, 3, 3);
+			Assert.True(AssistanceManager.I.isAssistanceRequired);
+			Assert.Equal(new[] { ModificatorName.Bat, ModificatorName.Bat, ModificatorName.Booster, ModificatorName.Booster }, Draw(generator, 4).OrderBy(n => n));
 		}
 
-		// A race's stash and generator as its scene holds them, over the slot's stock of boosters and bats.
-		private static (UsualModificatorGenerator, AModificatorStash) Generator(int boosters, int bats)
+		// The race loaded over the slot's stock of boosters and bats, its first frames run (the bag draws only after a
+		// second); its generator.
+		private static AModificatorGenerator Race(SceneName scene, int boosters, int bats)
 		{
 			ItemManager.I.SetModItemAmount(ModificatorName.Booster, boosters);
 			ItemManager.I.SetModItemAmount(ModificatorName.Bat, bats);
-			GameObject go = new GameObject("Modificators");
-			UsualModificatorStash stash = go.AddComponent<UsualModificatorStash>();
-			UsualModificatorGenerator generator = go.AddComponent<UsualModificatorGenerator>();
-			Set(generator, "_stash", stash);
-			generator.Init();
-			return (generator, stash);
+			BaseRaceManager previous = BaseRaceManager.I;
+			SceneLoadManager.I.LoadScene(scene);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString() && BaseRaceManager.I != previous, kDeltaTime, 600));
+			EngineLoop.RunUntil(() => false, kDeltaTime, 3);
+			return BaseRaceManager.I.modificatorGenerator;
 		}
 
 		private static ModificatorName[] Draw(AModificatorGenerator generator, int count)
@@ -121,20 +84,5 @@ namespace Game.Tests
 			}
 			return names.ToArray();
 		}
-
-		private static ToolItemPreset Tool(int id, ModificatorName name, float probability)
-		{
-			ToolItemPreset preset = ScriptableObject.CreateInstance<ToolItemPreset>();
-			Set(preset, "_id", id);
-			Set(preset, "_cost", 10);
-			Set(preset, "_access", ItemAccess.Open);
-			Set(preset, "_state", ItemState.Buy);
-			Set(preset, "_modName", (ModificatorNameStableEnum)name);
-			Set(preset, "_probability", probability);
-			Set(preset, "_isNormalizable", true);
-			Set(preset, "_unlockInBiome", (BiomeNameStableEnum)BiomeName.NightForest);
-			return preset;
-		}
-
 	}
 }

@@ -12,12 +12,6 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class VendorTests : SaveFolderTest
 	{
-		// OptionsManager listens to HardwareManager, which needs the InputManager prefab of the Resources folder.
-		public VendorTests()
-		{
-			Resources.Register("Prefabs/Managers/InputManager", EngineLoop.CreatePrefab("InputManager").AddComponent<InputManager>().gameObject);
-		}
-
 		// No Steam runs: VendorManager's Steam attempt is refused and the fallback serves the host's language to the
 		// options, the save folder's root, and the full-game page to the in-game table's button.
 		[Fact]
@@ -29,6 +23,7 @@ namespace Game.Tests
 			CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
 			try
 			{
+				BossScenes.BootIntoSlot();
 				IVendor vendor = VendorManager.I.vendor;
 				Assert.IsType<FallbackVendor>(vendor);
 				Assert.Equal(VendorName.None, vendor.name);
