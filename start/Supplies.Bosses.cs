@@ -22,6 +22,7 @@ namespace Start
 			// The follower, in the camera's effector list (the camera applies it each frame).
 			"_camera._follower",
 			"_camera._lateEffectors.0=_camera._follower",
+			"_camera._lateEffectors.1:WunderCameraShaker",
 			"_camera._anchors",
 			"_camera._guide",
 			"_camera._encloser",
@@ -34,6 +35,10 @@ namespace Start
 			"_worldBuilder._surfaceGenerator:SWR_GroundSurfaceGenerator._pathGenerator:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 			"_worldBuilder._surfaceGenerator._spawnParent",
 			"_worldBuilder._surfaceGenerator._plankPrefab@/Prefabs:Transform",
+			// Each plank's ground collider, as the usual races' (the markers are placed on it, a thrown rider lands on it).
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider+UsualSurface",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider.gameObject.tag#Surface",
+			"_worldBuilder._surfaceGenerator._plankPrefab._collider.gameObject.layer#14",
 			"_worldBuilder._surfaceGenerator._plankPrefab._sprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._rainGlow._rainGlowSprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
@@ -74,13 +79,6 @@ namespace Start
 			// The body's trigger collider, tagged as the damagers and markers look for it.
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
-			// Each road plank holds a plain ground collider (tagged Surface, on the Ground layer, 14) reaching 40 units on
-			// from its start: the markers are placed on it and a thrown rider lands on it.
-			"/PlankGround:BoxCollider2D+UsualSurface@_worldBuilder._surfaceGenerator._plankPrefab",
-			"/PlankGround.tag#Surface",
-			"/PlankGround.gameObject.layer#14",
-			"/PlankGround.transform.localPosition#20,-0.5,0",
-			"/PlankGround.transform.localScale#40,1,1",
 			// The ground is laid ahead of the camera.
 			"_worldBuilder._momentOffset#12",
 		});
@@ -138,6 +136,12 @@ namespace Start
 			// The boss's obstacle generator is its own kind (it casts the attack triggers), set before the common fields; its one
 			// config is the attack trigger, cast at every pick (the one attack probability is 1, a placeholder).
 			new Supply(null, typeof(NFB_Manager), Supplies.With(Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:NFB_ObstacleGenerator" }, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+				// The boss's car trigger wakes before the boss (which sets it in its own Awake): it sits on the boss's
+				// GameObject ahead of it, its box the first collider there, the boss's body circle after it.
+				"/Chuchunya:ChuchunyaController+BoxCollider2D+ChuchunyaVehicleTrigger+Rigidbody2D+CircleCollider2D",
+				"_chuchunya=/Chuchunya:ChuchunyaController",
+				"_chuchunya._vehicleTrigger=/Chuchunya:ChuchunyaVehicleTrigger",
+				"_chuchunya.BoxCollider2D.isTrigger#True",
 				"_worldBuilder._obstacleGenerator._controller=_chuchunya",
 				"_worldBuilder._obstacleGenerator._markerGenerator=_markerGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:ChuchunyaAttackTrigger+BoxCollider2D@/Prefabs:Transform",
@@ -150,12 +154,10 @@ namespace Start
 				"_chuchunya._attackProbabilities.0#1",
 				"_switcher._currentBiomeScene#NFL",
 				"_switcher._nextBiomeScene#WFL",
-				"_chuchunya+Rigidbody2D+CircleCollider2D",
 				"_chuchunya._body=_chuchunya.Rigidbody2D",
 				"_chuchunya._collider=_chuchunya.CircleCollider2D",
 				"_chuchunya._animator",
 				"_chuchunya._surfaceReporter",
-				"_chuchunya._vehicleTrigger._trigger:CircleCollider2D",
 				"_chuchunya._visionTrigger+CircleCollider2D",
 				"_chuchunya._damager+CircleCollider2D",
 				"_chuchunya._damager._collider=_chuchunya._damager.CircleCollider2D",
@@ -194,6 +196,14 @@ namespace Start
 				"/SleepingBear._animator.runtimeAnimatorController.animationClips.1.name#WakeUp",
 				"/SleepingBear._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_WakeUpEnd",
 				"_boss._animator",
+				"_boss._machine._animator",
+				"_audioController:GFB_AudioContoller._ambience",
+				"_audioController._raceMixer",
+				"_audioController._calmOstStart",
+				"_audioController._calmOstLoop+AudioSource",
+				"_audioController._bossOstStart",
+				"_audioController._bossOstLoop+AudioSource",
+				"_audioController._bossOstEnd",
 				"_boss._machine._engineAudio",
 				"_boss._machine._hullRoot",
 				"_boss._dipper._liftAudio",
@@ -242,6 +252,17 @@ namespace Start
 			new Supply(null, typeof(KCB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#DDL",
+				// The attack triggers along the road (each kind of tongue, a placeholder spacing) and the giant's shown tongue:
+				// the state its bool enters, whose behaviour reports it.
+				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._trigger=_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.BoxCollider2D",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._trigger.isTrigger#True",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16",
+				"_boss._animator.runtimeAnimatorController.animationClips[1]",
+				"_boss._animator.runtimeAnimatorController.animationClips.0.name#IsTongueShown",
+				"_boss._animator.runtimeAnimatorController.animationClips.0.behaviours.0:EnterExitStateAnimatorBehaviour._behaviourName#TongueIdle",
 				"_firstRevealDialogue_0",
 				"_firstRevealDialogue_1",
 				"_subsRevealDialogues._list._list:Dialogue[1]",
@@ -319,6 +340,19 @@ namespace Start
 				"_introStage._oceanSprite",
 				"_introStage._beachStopPoint",
 				"_introStage._skyMaterial",
+				// The intro's timeline in its plainest form: the boss music at 1 s, the crow revealed at 2 s, its dialogue at 3 s
+				// (which gives the race back); placeholders.
+				"_introStage._delayedEvents._list[3]",
+				"_introStage._delayedEvents._list.0.eventName#RunBossAudio",
+				"_introStage._delayedEvents._list.0.delay#1",
+				"_introStage._delayedEvents._list.1.eventName#RevealCrow",
+				"_introStage._delayedEvents._list.1.delay#2",
+				"_introStage._delayedEvents._list.2.eventName#PlayCrowRevealDialogue",
+				"_introStage._delayedEvents._list.2.delay#3",
+				"_introStage._crowRevealDialogue:Dialogue",
+				"_commonData.audioController._bossStart+AudioSource",
+				"_commonData.audioController._bossLoop+AudioSource",
+				"_commonData.audioController._bossAmbience",
 				"_usualStage._groundPathGenerator=_worldBuilder._surfacePathGenerator",
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
@@ -344,6 +378,7 @@ namespace Start
 				"_crow._endPoint.localPosition#6,6,0",
 				"_introDialogue0",
 				"_introDialogue1",
+				"_usualDialogues._list._list:Dialogue[1]",
 				"_winController._crow=_crow",
 				"_winController._clashController=_clash",
 				"_winController._switcherConfig:RaceSceneSwitcherConfig._eclipsePreset",
@@ -373,6 +408,7 @@ namespace Start
 				"_clash._flashController._sharedData",
 				"_clash._flashController._coverRoot",
 				"_clash._flashController._coverProxyPrefab._preset._prefab._sprite",
+				"_clash._flashController._coverProxyPrefab._preset._stoneSprites[1]",
 				"_clash._flashController._coverProxyPrefab._preset._prefab._sortingGroup",
 				"_clash._flashController._mountain=_clash._mountain",
 				"_clash._flashController._rays._material",

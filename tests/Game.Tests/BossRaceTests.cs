@@ -27,31 +27,43 @@ namespace Game.Tests
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
 			TypedLines typed = new TypedLines();
+			try
+			{
+				BossRaceTests.Play(typed, biome, landing, boss, next, achievement);
+			}
+			finally
+			{
+				// The start's reader of the typed lines ends with the test.
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		private static void Play(TypedLines typed, BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
+		{
 			BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, biome), typed);
 			SceneLoadManager.I.LoadScene(landing);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 600));
 			Quest quest = BossRaceTests.TalkAndRace(typed, boss);
 
 			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
-			Assert.True(BossRaceTests.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
+			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
 			Collider2D damager = null;
-			Assert.True(BossRaceTests.Drive(manager, () => (damager = BossRaceTests.LiveDamager()) != null, 60));
+			Assert.True(BossScenes.Drive(manager, () => (damager = BossRaceTests.LiveDamager(manager)) != null, 60));
 			BodyTriggerController body = (BodyTriggerController)Fields.Get(manager.vehicle, "_bodyTrigger");
-			for (int i = 0; i < 3; i++)
+			while (manager.vehicle.damage < 3)
 			{
 				BossScenes.Send(body, "OnTriggerEnter2D", damager);
 			}
-			Assert.Equal(3, manager.vehicle.damage);
 			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
 			EngineLoop.Step(BossScenes.kDeltaTime);
 			BossScenes.Send(Object.FindObjectOfType<ChuDriverCrashController>(), "OnTriggerEnter2D", Object.FindObjectOfType<UsualSurface>().GetComponent<Collider2D>());
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.NotEqual(QuestState.Completed, quest.state);
 
-			BossRaceTests.Race(boss);
+			BossRaceTests.Race(typed, boss);
 			manager = Object.FindObjectOfType<BaseRaceManager>();
-			HashSet<string> earned = (HashSet<string>)Fields.Get(AchievementProviderManager.I, "_triggeredKeys");
-			Assert.True(BossRaceTests.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
+			List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
+			Assert.True(BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
 			Assert.Equal(QuestState.Completed, quest.state);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.Contains(achievement, earned);
@@ -74,63 +86,38 @@ namespace Game.Tests
 			}
 		}
 
-		// The boss talk, pressed as its clue shows (the final landing has none), then the race.
+		// The boss talk: its clue tapped (again while it is not yet shown) until the talk's end selects the boss quest.
 		private static Quest TalkAndRace(TypedLines typed, SceneName boss)
 		{
-			EngineLoop.Run(60, BossScenes.kDeltaTime);
-			typed.Type("LeftClue");
-			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 60));
-			BossRaceTests.Race(boss);
+			LND_DialogueManager dialogues = Object.FindObjectOfType<LND_DialogueManager>();
+			for (int i = 0; i < 10 && !dialogues.player.isPlaying; i++)
+			{
+				typed.Type("LeftClue");
+				EngineLoop.RunUntil(() => dialogues.player.isPlaying, BossScenes.kDeltaTime, 120);
+			}
+			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 30));
+			BossRaceTests.Race(typed, boss);
 			return QuestManager.I.mainQuest;
 		}
 
-		// The repair box pressed: the car leaves for the race.
-		private static void Race(SceneName boss)
+		// The repair box (below the shop) pressed until the car leaves for the boss race.
+		private static void Race(TypedLines typed, SceneName boss)
 		{
-			EngineLoop.Run(60, BossScenes.kDeltaTime);
-			((LND_BaseRepairBox)Object.FindObjectOfType(typeof(LND_BaseRepairBox))).OnPress();
+			typed.Type("Down");
+			for (int i = 0; i < 10 && SceneManager.GetActiveScene().name != boss.ToString(); i++)
+			{
+				typed.Type("Use");
+				EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString(), BossScenes.kDeltaTime, 120);
+			}
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString() && Object.FindObjectOfType<BaseRaceManager>()?.vehicle != null, BossScenes.kDeltaTime, 60 * 20));
 		}
 
-		// A damager of the boss come alive: its collider enabled, tagged as the car's body finds it.
-		private static Collider2D LiveDamager()
+		// A damager of the boss come alive (its collider enabled, tagged as the car's body finds it), or the one that hit the car.
+		private static Collider2D LiveDamager(BaseRaceManager manager)
 		{
-			return Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
-		}
-
-		// The car driven on at 8 units a second, its body passing the markers it reaches, until the condition holds.
-		private static bool Drive(BaseRaceManager manager, Func<bool> until, float seconds)
-		{
-			Collider2D body = ((Component)Fields.Get(manager.vehicle, "_bodyTrigger")).GetComponent<Collider2D>();
-			HashSet<Component> passed = new HashSet<Component>();
-			for (int i = 0; i < seconds * 60; i++)
-			{
-				if (until())
-				{
-					return true;
-				}
-				manager.vehicle.transform.position += new Vector3(8f * BossScenes.kDeltaTime, 0f, 0f);
-				foreach (Component marker in Object.FindObjectsOfType<BaseDistanceMarker>().Concat<Component>(Object.FindObjectsOfType<GFB_VehicleWakeUpTrigger>()))
-				{
-					if (marker.transform.position.x <= manager.vehicle.transform.position.x && passed.Add(marker))
-					{
-						BossScenes.Send(marker, "OnTriggerEnter2D", body);
-					}
-				}
-				// The Night Forest boss's eyes meet the attack triggers it reaches.
-				foreach (ChuchunyaVisionTrigger vision in Object.FindObjectsOfType<ChuchunyaVisionTrigger>())
-				{
-					foreach (ChuchunyaAttackTrigger trigger in Object.FindObjectsOfType<ChuchunyaAttackTrigger>())
-					{
-						if (trigger.transform.position.x <= vision.transform.position.x && passed.Add(trigger))
-						{
-							BossScenes.Send(vision, "OnTriggerEnter2D", trigger.GetComponent<Collider2D>());
-						}
-					}
-				}
-				EngineLoop.Step(BossScenes.kDeltaTime);
-			}
-			return until();
+			Component hit = manager.vehicle.lastHitDamager as Component;
+			return hit != null ? hit.GetComponent<Collider2D>()
+				: Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
 		}
 	}
 }

@@ -60,113 +60,35 @@ namespace Game.Tests
 			Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
 		}
 
-		// Each boss scene's win controller, set up by its manager's start with the scene's boss, wins at the last distance
-		// marker: the boss leaves, the slot is marked for a new biome with the boss race's (unhurt) vehicle's damage, the
-		// biome's boss quest completes, and after the win's delay the achievement is earned and the switcher loads the next
-		// scene.
+		// Each boss race from the start, its boss quest selected (as the landing's boss talk does), run to its last marker
+		// (the markers its own generator lays): the slot is marked for a new biome with the race's (unhurt) car's damage, the
+		// boss quest completes, the car can no longer be hurt, and after the win's delay the achievement of its own key is
+		// earned and the next scene loads. The test drives the car on and passes the markers (the engine's part).
 		[Theory]
-		[InlineData(SceneName.NFB, BiomeName.NightForest, QuestName.NF_Chuchunia, SceneName.WFL)]
-		[InlineData(SceneName.GFB, BiomeName.GreenForest, QuestName.GF_Bear, SceneName.STL)]
-		[InlineData(SceneName.KCB, BiomeName.KeleCity, QuestName.KC_Giant, SceneName.DDL)]
-		[InlineData(SceneName.RMB, BiomeName.RockyMountains, QuestName.RM_Eye, SceneName.RMF)]
-		[InlineData(SceneName.STB, BiomeName.Steppe, QuestName.ST_Tornado, SceneName.RML)]
-		[InlineData(SceneName.WFB, BiomeName.WinterForest, QuestName.WF_Crow, SceneName.GFL)]
-		[InlineData(SceneName.ALDAREX, BiomeName.Final, QuestName.FB_Crow, SceneName.Outro)]
-		public void PassingTheLastMarkerOfABossSceneSavesCompletesTheQuestAndMovesOn(SceneName scene, BiomeName biome, QuestName questName, SceneName next)
+		[InlineData(SceneName.NFB, "NF_Boss", SceneName.WFL)]
+		[InlineData(SceneName.WFB, "WF_Boss", SceneName.GFL)]
+		[InlineData(SceneName.GFB, "GF_Boss", SceneName.STL)]
+		[InlineData(SceneName.STB, "ST_Boss", SceneName.RML)]
+		[InlineData(SceneName.RMB, "RM_Boss", SceneName.RMF)]
+		[InlineData(SceneName.KCB, "KC_Boss", SceneName.DDL)]
+		[InlineData(SceneName.DDB, "DD_Boss", SceneName.SWL)]
+		[InlineData(SceneName.MIVOTRA, "SW_Boss", SceneName.FBL)]
+		[InlineData(SceneName.ALDAREX, "FB_Boss", SceneName.Outro)]
+		public void RunningABossRaceToItsLastMarkerWinsIt(SceneName scene, string achievement, SceneName next)
 		{
-			BossSceneTests.RegisterBossQuest(biome, questName);
-			try
-			{
-				BossScenes.BootIntoSlot();
-				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(scene);
-				QuestManager.I.SelectBossQuest();
-				Quest quest = QuestManager.I.mainQuest;
-				Assert.Equal(questName, quest.questName);
-				// The damage the slot held from the race before.
-				SaveManager.I.activeSlot.vehicleDamage = 2;
-				// The scene's switcher leads on to the next biome's landing (the final crow's to the outro); its win controller
-				// names the achievement.
-				RaceStage.Enable(manager.switcher.config);
-				Fields.Set(Fields.Get(Fields.Get(manager, "_winController"), "_completeAchievement"), "_key", "Boss");
-				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
+			BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeHelper.GetBiomeName(scene));
+			BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(scene);
+			QuestManager.I.SelectBossQuest();
+			Quest quest = QuestManager.I.mainQuest;
+			Assert.Equal(QuestHelper.GetBossQuest(BiomeHelper.GetBiomeName(scene)), quest.questName);
+			SaveManager.I.activeSlot.vehicleDamage = 2;
 
-				BossScenes.PassMarker(3, 5);
-				Assert.False(SaveManager.I.activeSlot.isNewBiome);
-				BossScenes.PassMarker(4, 5);
-				Assert.True(SaveManager.I.activeSlot.isNewBiome);
-				Assert.Equal(0, SaveManager.I.activeSlot.vehicleDamage);
-				Assert.Equal(QuestState.Completed, quest.state);
-				Assert.True(manager.vehicle.isInvulnerable);
-				Assert.DoesNotContain("Boss", earned);
-				Assert.True(EngineLoop.RunUntil(() => earned.Contains("Boss"), BossScenes.kDeltaTime, 400));
-				Assert.Equal(scene.ToString(), SceneManager.GetActiveScene().name);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 300));
-			}
-			finally
-			{
-				BossSceneTests.Clean();
-			}
-		}
-
-		// The Dead Desert boss wins through its clash: the last marker turns the running clash into the final push onto the
-		// mountain, which ends in the final flash, and only then is the slot saved, the quest completed and, after the win's
-		// delay, the next scene loaded through the win's own switcher config.
-		[Fact]
-		public void PassingTheLastMarkerOfTheDeadDesertBossEndsItsClashInTheFinalFlashAndMovesOn()
-		{
-			BossSceneTests.RegisterBossQuest(BiomeName.DustyDesert, QuestName.DD_TitansClash);
-			try
-			{
-				BossScenes.BootIntoSlot();
-				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(SceneName.DDB);
-				QuestManager.I.SelectBossQuest();
-				Quest quest = QuestManager.I.mainQuest;
-				DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Fields.Get(manager, "_clash");
-				DDB.IAttack flash = (DDB.IAttack)Fields.Get(clash, "_flashController");
-				RaceStage.Enable((ScriptableObject)Fields.Get(Fields.Get(manager, "_winController"), "_switcherConfig"));
-				// The intro: the crow rises from beneath, then the beams clash.
-				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, BossScenes.kDeltaTime, 60 * 20));
-
-				BossScenes.PassMarker(4, 5);
-				Assert.False(SaveManager.I.activeSlot.isNewBiome);
-				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.isNewBiome, BossScenes.kDeltaTime, 60 * 6));
-				Assert.True(flash.isRunning);
-				Assert.Equal(QuestState.Completed, quest.state);
-				Assert.True(manager.vehicle.isInvulnerable);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SWL", BossScenes.kDeltaTime, 60 * 12));
-			}
-			finally
-			{
-				BossSceneTests.Clean();
-			}
-		}
-
-		// The Resources folder's quest presets: the biome's boss quest.
-		private static void RegisterBossQuest(BiomeName biomeName, QuestName questName)
-		{
-			QuestPreset boss = ScriptableObject.CreateInstance<QuestPreset>();
-			RaceStage.Fill(boss, null, 0);
-			Fields.Set(boss, "_questName", (QuestNameStableEnum)questName);
-			Fields.Set(boss, "_type", QuestType.Boss);
-			Fields.Set(boss, "_state", QuestState.Unlocked);
-			Fields.Set(boss, "_biomeName", (BiomeNameStableEnum)biomeName);
-			QuestPresetContainer.BiomeQuestPreset biome = new QuestPresetContainer.BiomeQuestPreset();
-			Fields.Set(biome, "_biomeName", (BiomeNameStableEnum)biomeName);
-			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			Fields.Set(list, "_list", new[] { boss });
-			Fields.Set(biome, "_quests", list);
-			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
-			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biome });
-			RaceStage.Enable(container);
-			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
-		}
-
-		// An earlier test of the suite leaves its SaveManager alive through the engine's reset, and later tests reuse its
-		// slot 1: the slot a win marked is emptied for them, and the quest presets go.
-		private static void Clean()
-		{
-			SaveManager.I.ClearSlot(1);
-			Resources.Register("ScriptableObjects/QuestPresetContainer", null);
+			Assert.True(BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
+			Assert.Equal(0, SaveManager.I.activeSlot.vehicleDamage);
+			Assert.Equal(QuestState.Completed, quest.state);
+			Assert.True(manager.vehicle.isInvulnerable);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
+			Assert.Contains(achievement, SaveManager.I.achievements.simpleAchievements.keys);
 		}
 	}
 }

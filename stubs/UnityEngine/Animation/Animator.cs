@@ -1,7 +1,7 @@
 // Stand-in for the engine's Animator: parameters and the current state of each layer are kept, state time follows the clock; nothing is animated.
 // A controller's clips stand for its states, in the plainest form: the trigger, bool or state of a clip's name enters the
-// clip's state (its behaviours told), and once its length has passed its events are sent to the animator's GameObject,
-// as the scene's animations would.
+// clip's state (its behaviours told; clearing the bool leaves it), and once its length has passed its events are sent to
+// the animator's GameObject, as the scene's animations would.
 using System.Collections.Generic;
 using System.Text;
 
@@ -172,6 +172,17 @@ namespace UnityEngine
 			if (value)
 			{
 				this.Enter(id);
+			}
+			else if (this.clip != null && Animator.StringToHash(this.clip.name) == id)
+			{
+				// Its bool cleared: the clip's state is left.
+				AnimationClip left = this.clip;
+				this.clip = null;
+				s_playing.Remove(this);
+				foreach (StateMachineBehaviour behaviour in left.behaviours)
+				{
+					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
+				}
 			}
 		}
 
