@@ -526,7 +526,86 @@ namespace Start
 				"_chu._walkAwait",
 				"_chu._appearPoint",
 				"_chu._playPoint"),
+			// The shared parts of the other event scenes: each scene's world zone (the zone manager's focus; none makes closing
+			// the menu throw), Chu's walk speed, eclipse presets that fade (a preset with no From, To and Duration never calls
+			// back), the art presentations with their arts.
+			new Supply(null, typeof(RME_Manager), Supplies.Join(new[]
+			{
+				"_zoneManager+RME_WorldZone",
+				"_chu._scriptWalkSpeed.value#4",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				"_endEclipsePreset._fragmentsMask#From, To, Duration",
+				"_artPresentation._container._arts.0._art._achievement._key#RM_Challenge",
+			}, Supplies.EventSpeaker("_dialoguePlayer"))),
+			new Supply(null, typeof(STRE_Manager), Supplies.Join(new[]
+			{
+				"_zoneManager+STRE_WorldZone+PopupZone",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				"_leaveInsideEclipsePreset._fragmentsMask#From, To, Duration",
+				"_enterOutsideEclipsePreset._fragmentsMask#From, To, Duration",
+				"_birdPartEclipse._fragmentsMask#From, To, Duration",
+				"_endFailEclipsePreset._fragmentsMask#From, To, Duration",
+				"_endSuccessEclipsePreset._fragmentsMask#From, To, Duration",
+				"_outsideChu.animator",
+				"_outsideChu._chuTransform",
+				"_outsideChu._stepParticles",
+				"_artPresentation._bagStopPoint+ArtifactPresentationPosition",
+				"/_bagStopPoint:ArtifactPresentationPosition._name#Walkman",
+				"_artPresentation._container._arts.0._art:WalkmanArt+RectTransform._itemRectTransform",
+				"_artPresentation._container._arts.0._art._animator",
+				"_artPresentation._container._arts.0._art._achievement._key#ST_Challenge",
+			}, Supplies.ArtPresentation(), Supplies.Popup("_zoneManager.PopupZone"))),
+			new Supply(null, typeof(KCE_Manager), Supplies.Join(new[]
+			{
+				"_zoneManager+KCE_WorldZone",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				"_endEclipsePreset._fragmentsMask#From, To, Duration",
+				"_artPresentation._bagStopPoint+ArtifactPresentationPosition",
+				"/_bagStopPoint:ArtifactPresentationPosition._name#Skull",
+				"_artPresentation._container._arts.0._art:SkullArt+RectTransform._itemRectTransform",
+				"_artPresentation._container._arts.0._art._achievement._key#KC_Challenge",
+			}, Supplies.ArtPresentation(), Supplies.EventSpeaker("_dialoguePlayer"))),
+			new Supply(null, typeof(DDE_Manager), Supplies.Join(new[]
+			{
+				"_zoneManager+DDE_WorldZone",
+				"_chu._scriptWalkSpeed.value#4",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				"_endEclipsePreset._fragmentsMask#From, To, Duration",
+				"_artPresentation._bagStopPoint+ArtifactPresentationPosition",
+				"/_bagStopPoint:ArtifactPresentationPosition._name#Firework",
+				"_artPresentation._container._arts.0._art:FireworkArt+RectTransform._itemRectTransform",
+				"_artPresentation._container._arts.0._art._achievement._key#DD_Challenge",
+			}, Supplies.ArtPresentation())),
+			new Supply(null, typeof(SWE_Manager), Supplies.Join(new[]
+			{
+				"_zoneManager+SWE_WorldZone",
+				"_chuManager._scriptWalkSpeed.value#4",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				// The spoloh's figure of eight: four points around its centre.
+				"/InfinityPoint0:Transform@_spolohManager._infinityPattern", "/InfinityPoint0:Transform.localPosition#1,0,0",
+				"/InfinityPoint1:Transform@_spolohManager._infinityPattern", "/InfinityPoint1:Transform.localPosition#0,1,0",
+				"/InfinityPoint2:Transform@_spolohManager._infinityPattern", "/InfinityPoint2:Transform.localPosition#-1,0,0",
+				"/InfinityPoint3:Transform@_spolohManager._infinityPattern", "/InfinityPoint3:Transform.localPosition#0,-1,0",
+			}, Supplies.EventSpeaker("_dialoguePlayer"))),
+			new Supply(null, typeof(RMF_Manager),
+				"_zoneManager+RMF_WorldZone",
+				"_startEclipsePreset._fragmentsMask#From, To, Duration",
+				"_graveFadeInEclipsePreset._fragmentsMask#From, To, Duration",
+				"_graveFadeOutEclipsePreset._fragmentsMask#From, To, Duration"),
+			// WFE: the car prefabs are the plain and the ghost car; the polar bear's animator and its two dialogues.
+			new Supply(null, typeof(WFE_Manager),
+				"_zoneManager+WFE_WorldZone",
+				"_carManager._prefabs.1._carName#Ghost",
+				"_polar._animator",
+				"_polar._dialogue0:Dialogue",
+				"_polar._dialogue1:Dialogue",
+				"_polar._artifactPresentation._bagStopPoint+ArtifactPresentationPosition",
+				"/_bagStopPoint:ArtifactPresentationPosition._name#Map",
+				"_polar._artifactPresentation._container._arts.0._art:MapArt+RectTransform._itemRectTransform",
+				"_polar._artifactPresentation._container._arts.0._art._achievement._key#WF_Challenge"),
+			new Supply(null, typeof(WFE_Manager), Supplies.ArtPresentation("_polar._artifactPresentation")),
 		};
+
 		// Chu, the speaker of an event scene's dialogues, with its speech bubble (under the dialogue player at the path).
 		private static string[] EventSpeaker(string player)
 		{
@@ -543,22 +622,20 @@ namespace Start
 		}
 
 		// The parts of a challenge's art presentation (REV_Manager's) that every art shows with.
-		private static string[] ArtPresentation()
+		private static string[] ArtPresentation(string at = "_artPresentation")
 		{
-			return new[]
-			{
-				"_artPresentation._eclipse",
-				"_artPresentation._canvas",
-				"_artPresentation._canvasGroup",
-				"_artPresentation._audio",
-				"_artPresentation._titleText",
-				"_artPresentation._titleLocalizable",
-				"_artPresentation._bagFront",
-				"_artPresentation._bagBack",
-				"_artPresentation._artifact",
-				"_artPresentation._container._arts.0._art._rootCanvasGroup",
-				"_artPresentation._container._arts.0._art._itemCanvasGroup",
-			};
+			return Supplies.Under(at,
+				"._eclipse",
+				"._canvas",
+				"._canvasGroup",
+				"._audio",
+				"._titleText",
+				"._titleLocalizable",
+				"._bagFront",
+				"._bagBack",
+				"._artifact",
+				"._container._arts.0._art._rootCanvasGroup",
+				"._container._arts.0._art._itemCanvasGroup");
 		}
 
 		// The scene's popup window (PopupWindow.I, a child no field names) and the popup zone (at the path) on its two buttons.
