@@ -579,6 +579,7 @@ namespace Start
 			new Supply(null, typeof(SWE_Manager), Supplies.Join(new[]
 			{
 				"_zoneManager+SWE_WorldZone",
+				"_zoneManager.SWE_WorldZone._persistentBacklights:UIBacklightSimple[1]._graphic:Image",
 				"_chuManager._scriptWalkSpeed.value#4",
 				"_startEclipsePreset._fragmentsMask#From, To, Duration",
 				// The spoloh's figure of eight: four points around its centre.

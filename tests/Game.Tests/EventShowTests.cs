@@ -28,12 +28,6 @@ namespace Game.Tests
 			Console.SetIn(TextReader.Null);
 			try
 			{
-				ArtItemPreset bell = ScriptableObject.CreateInstance<ArtItemPreset>();
-				EventScenes.Set(bell, "_artName", ArtName.Bell);
-				EventScenes.Set(bell, "_state", ArtState.Locked);
-				ArtItemPresetContainer arts = ScriptableObject.CreateInstance<ArtItemPresetContainer>();
-				EventScenes.Set(EventScenes.Get(arts, "_arts"), "_list", new[] { bell });
-				Resources.Register("ScriptableObjects/ArtItemPresetContainer", arts);
 				EventScenes.Boot();
 				ItemManager.I.UnlockArt(ArtName.Bell);
 				SceneLoadManager.I.LoadScene(SceneName.SWE);
@@ -57,7 +51,6 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Resources.ClearRegistry();
 				Console.SetIn(stdin);
 			}
 		}
