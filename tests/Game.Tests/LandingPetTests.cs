@@ -39,7 +39,6 @@ namespace Game.Tests
 			LND_TamePetManager pets = (LND_TamePetManager)Get(RML_Manager.I, "_tamePetManager");
 			LND_TameGoatOwner owner = Assert.IsType<LND_TameGoatOwner>(Get(pets, "_current"));
 			Assert.NotNull(Get(owner, "_pet"));
-			pets.AppearInstantlyIfSelected();
 			Assert.True(((LND_TameGoat)Get(owner, "_pet")).gameObject.activeInHierarchy);
 		}
 

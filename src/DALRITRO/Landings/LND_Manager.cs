@@ -90,7 +90,8 @@ namespace DALRITRO.Landings
 		}
 
 		/// <summary>
-		/// The pet inventory of the scene, if any, gets the zones; the tame pets are set up with it.
+		/// The pet inventory of the scene, if any, gets the zones; the tame pets are set up with it and
+		/// the selected one shown as the scene comes in.
 		/// </summary>
 		protected virtual void InitPetInventory()
 		{
@@ -102,6 +103,7 @@ namespace DALRITRO.Landings
 				if (null != _tamePetManager)
 				{
 					_tamePetManager.Init();
+					_tamePetManager.AppearInstantlyIfSelected();
 				}
 			}
 		}
