@@ -399,10 +399,14 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
-				// The car's body trigger, tagged as the tutorial's triggers and the obstacles' pass triggers look for it.
+				// The car's body trigger, tagged as the tutorial's triggers look for it.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.Rigidbody2D.bodyType#Kinematic",
+				// Its pass trigger, which the obstacles' pass triggers look for, among its special triggers.
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.BoxCollider2D.isTrigger#True",
 				"_switcher._currentBiomeScene#NFL",
 				"/RaceInventory._lives._lifePrefab._image",
 				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",
