@@ -387,7 +387,8 @@ namespace Start
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
 			// generators its scenario feeds, the stash reporting uses back to that generator, and the scenario's damage
-			// reaction among the reaction controller's aspects. It lands in the first biome.
+			// reaction among the reaction controller's aspects, the obstacles and dialogues the scenario uses. It lands in the
+			// first biome.
 			new Supply(null, typeof(Tutorial_Manager), Supplies.Join(new[]
 			{
 				"_vehicleLoader:TutorialVehicleLoader",
@@ -422,6 +423,10 @@ namespace Start
 				"_scenarioController._wolfPresentationDialogue:Dialogue",
 				"_scenarioController._wolfCruelLifeDialogue:Dialogue",
 				"_scenarioController._wolfFreerideDialogue:Dialogue",
+				// The four obstacles the scenario feeds (totem, snowdrift, ice pit, hill), prefabs under the race's holder of
+				// prefabs, laid on the ground's path, with their pointers on their own parallax layer. Placeholders: each pool's
+				// four copies (nothing recycles them yet), the totem's six parts, the colliders' unit boxes, the wolf's
+				// dialogues without lines.
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._poolSize#4",
@@ -433,6 +438,9 @@ namespace Start
 				"_cameraParallax._layers.0=/PointerLayer",
 			},
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
 					"+BoxCollider2D",
 					"._preset",
@@ -446,6 +454,7 @@ namespace Start
 					"._surfaceHitAudio"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"+BoxCollider2D",
+					".BoxCollider2D.isTrigger#True",
 					"._sprite",
 					"._particles",
 					"._collapse",
@@ -466,9 +475,6 @@ namespace Start
 					"._engineRestartTrigger+BoxCollider2D",
 					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
 					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",
