@@ -1,5 +1,6 @@
 // The Resources and scene fields of the landing scenes, in the table syntax of Supplies.cs.
 using System;
+using System.Collections.Generic;
 
 namespace Start
 {
@@ -22,7 +23,7 @@ namespace Start
 				"_pets._list.3._unlockInBiome#RockyMountains",
 				"_pets._list.4._petName#Robot",
 				"_pets._list.4._unlockInBiome#KeleCity",
-				"_pets._list.5._petName#Сhameleon",
+				"_pets._list.5._petName#\u0421hameleon",
 				"_pets._list.5._unlockInBiome#DustyDesert"),
 		};
 
@@ -127,7 +128,7 @@ namespace Start
 				"_audioHelper._doorCloseSource",
 				"_audioHelper._raceMusicSource",
 				// The world: its buttons, the shop's first (where input starts); each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[6]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -146,7 +147,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The dialogues, the master servers first; each ends on a line carrying the event its step waits for, said by the wolf
 				// guide (the shop's and the callboard's introductions) or the wolf before Chuchunya (the boss talk).
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -265,8 +266,10 @@ namespace Start
 				"_owl._talkPlayer._source",
 				"_owl._wingbeatPlayer._source",
 				"_owl._gum._trigger:BoxCollider2D",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -279,13 +282,21 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
 				"_dialogueManager._servers.3=_dialogueHelper._randomServer",
 				"_dialogueHelper._randomServer._questDialogueContainer",
-				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue"),
+				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#WinterForest",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -356,8 +367,10 @@ namespace Start
 				"_deerman._mouth._leftPoint",
 				"_deerman._mouth._rightPoint",
 				"_deerman._mouth._mushroomParticleRoot",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -370,7 +383,7 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[6]",
+				"_dialogueManager._servers[6]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._ferretUnlockServer",
@@ -381,7 +394,28 @@ namespace Start
 				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
 				"_dialogueHelper._ferretUnlockServer._clue=_dialogueManager._clue._rightClue",
 				"_dialogueHelper._ferretQuestServer._clue=_dialogueManager._clue._rightClue",
-				"_dialogueHelper._ferretQuestServer._questDialogueContainer"),
+				"_dialogueHelper._ferretQuestServer._questDialogueContainer",
+				// The gum in the callboard's chest, thrown out when the chest is kicked.
+				"/Chest:GFL_Callboard\u0421hest+KickableMaster+KickableEvent._bodyRenderer",
+				"/Chest:GFL_Callboard\u0421hest._backlightRenderer",
+				"/Chest:GFL_Callboard\u0421hest._gumGroundParent",
+				"/Chest:KickableEvent._onKick.AddPersistentListener=/Chest:GFL_Callboard\u0421hest.OnKickEvent",
+				"/Chest:GFL_Callboard\u0421hest._gum+BoxCollider2D@_routeHelper",
+				"/Chest:GFL_Callboard\u0421hest._gum.tag#ChewingGum",
+				"/Chest:GFL_Callboard\u0421hest._gum._trigger=/Chest:GFL_Callboard\u0421hest._gum.BoxCollider2D",
+				"/Chest:GFL_Callboard\u0421hest._gum._animator",
+				"/Chest:GFL_Callboard\u0421hest._gum._splash",
+				"/Chest:GFL_Callboard\u0421hest._gum._body",
+				"/Chest:GFL_Callboard\u0421hest._gum._receiveAudio",
+				"/Chest:GFL_Callboard\u0421hest._gum._sortingGroup",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#GreenForest",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -483,8 +517,10 @@ namespace Start
 				"_banjoBand._members:STL_Beaver[1]._animator",
 				"_banjoBand._members:STL_Beaver[1]._sleepParticleSystem",
 				"_banjoBand._members:STL_Beaver[1]._source",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._repairBoxBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -496,13 +532,33 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
 				"_dialogueManager._servers.3=_dialogueHelper._randomServer",
 				"_dialogueHelper._randomServer._questDialogueContainer",
-				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue"),
+				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
+				// The gum in the trailer's compartment, thrown out when it is kicked.
+				"/Trailer:STL_TrailerCompartment+KickableMaster+KickableEvent._renderer",
+				"/Trailer:STL_TrailerCompartment._openParticles",
+				"/Trailer:STL_TrailerCompartment._closeParticles",
+				"/Trailer:KickableEvent._onKick.AddPersistentListener=/Trailer:STL_TrailerCompartment.OnKickEvent",
+				"/Trailer:STL_TrailerCompartment._gum+BoxCollider2D@_routeHelper",
+				"/Trailer:STL_TrailerCompartment._gum.tag#ChewingGum",
+				"/Trailer:STL_TrailerCompartment._gum._trigger=/Trailer:STL_TrailerCompartment._gum.BoxCollider2D",
+				"/Trailer:STL_TrailerCompartment._gum._animator",
+				"/Trailer:STL_TrailerCompartment._gum._splash",
+				"/Trailer:STL_TrailerCompartment._gum._body",
+				"/Trailer:STL_TrailerCompartment._gum._receiveAudio",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#Steppe",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.RML_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -614,7 +670,7 @@ namespace Start
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow+RectTransform",
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow._holderTransform",
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow._bubbleLayout:VerticalLayoutGroup",
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -634,24 +690,10 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._goatUnlockDialogue._phrases._list.1._event=_eventContainer._events.2",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#WitchDoctor",
 				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3",
-				// The pet inventory, whose bag is the world's pet bag, and the tamed goat's owner: its prefab (an inactive
-				// object the owner copies), where it is put and its route.
-				"/PetInventory:LND_PetInventory._inventoryAnimator",
-				"/PetInventory:LND_PetInventory._bagAnimator",
-				"/PetInventory:LND_PetInventory._bagBacklight._button+Image",
-				"/PetInventory:LND_PetInventory._bag",
-				"/PetInventory:LND_PetInventory._bagBadge",
-				"/PetInventory:LND_PetInventory._eclipse+RawImage",
-				"/PetInventory:LND_PetInventory._audios",
+				// The world's pet bag is the pet inventory's.
 				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab._animator",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab._stepPlayer:RandomAudioClipPlayer._source",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab._baaPlayer:RandomAudioClipPlayer._source",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._prefab.gameObject.SetActive#False",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._parent",
-				"_tamePetManager._owners:LND_TameGoatOwner[1]._route",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._repairBoxBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
@@ -662,7 +704,15 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._callboard=_callboard",
 				"_zoneManager.LND_CallboardZone._tasks=_taskManager._tasks",
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
-				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image"),
+				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#RockyMountains",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.KCL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -780,8 +830,10 @@ namespace Start
 				"_robot._idle._rightPoint",
 				"_robot._charge._chargePoint",
 				"_robot._wait._waitPoint",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[6]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -799,13 +851,31 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[4]",
+				"_dialogueManager._servers[4]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
 				"_dialogueManager._servers.3=_dialogueHelper._randomServer",
 				"_dialogueHelper._randomServer._questDialogueContainer",
-				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue"),
+				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
+				// The recycler, whose gum comes out once a box is recycled in it.
+				"/Recycler:KCL_Recycler._animator",
+				"/Recycler:KCL_Recycler._trigger:BoxCollider2D",
+				"/Recycler:KCL_Recycler._gum+BoxCollider2D@_routeHelper",
+				"/Recycler:KCL_Recycler._gum.tag#ChewingGum",
+				"/Recycler:KCL_Recycler._gum._trigger=/Recycler:KCL_Recycler._gum.BoxCollider2D",
+				"/Recycler:KCL_Recycler._gum._animator",
+				"/Recycler:KCL_Recycler._gum._splash",
+				"/Recycler:KCL_Recycler._gum._body",
+				"/Recycler:KCL_Recycler._gum._receiveAudio",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#KeleCity",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -914,8 +984,10 @@ namespace Start
 				"_raimond._radio._raimond=_raimond",
 				"_raimond._radio._source",
 				"_raimond._radio._particles",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[6]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[6]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -933,14 +1005,30 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[5]",
+				"_dialogueManager._servers[5]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._carRestoreServer",
 				"_dialogueManager._servers.2=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.3=_dialogueHelper._questServer",
 				"_dialogueManager._servers.4=_dialogueHelper._randomServer",
 				"_dialogueHelper._randomServer._questDialogueContainer",
-				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue"),
+				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
+				// The gum machine and its gum.
+				"/Machine:DDL_GumMachine._gum+BoxCollider2D@_routeHelper",
+				"/Machine:DDL_GumMachine._gum.tag#ChewingGum",
+				"/Machine:DDL_GumMachine._gum._trigger=/Machine:DDL_GumMachine._gum.BoxCollider2D",
+				"/Machine:DDL_GumMachine._gum._animator",
+				"/Machine:DDL_GumMachine._gum._splash",
+				"/Machine:DDL_GumMachine._gum._body",
+				"/Machine:DDL_GumMachine._gum._receiveAudio",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#DustyDesert",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.SWL_Manager), "SWL_TaskManager", 4,
 				"_bro._locationHelper:SWL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
@@ -1012,8 +1100,10 @@ namespace Start
 				"_yeti._stay._point",
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[4]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -1028,14 +1118,22 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[5]",
+				"_dialogueManager._servers[5]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._concertServer",
 				"_dialogueManager._servers.3=_dialogueHelper._questServer",
 				"_dialogueManager._servers.4=_dialogueHelper._randomServer",
 				"_dialogueHelper._randomServer._questDialogueContainer",
-				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue"),
+				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#Swamp",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 			Landing(typeof(DALRITRO.Landings.FBL_Manager), "FBL_TaskManager", 1,
 				"_taskManager._presets[1]",
 				"_bro._locationHelper:FBL_BroLocationHelper",
@@ -1082,8 +1180,10 @@ namespace Start
 				"_audioHelper",
 				"_audioHelper._doorCloseSource",
 				"_audioHelper._arrivalSource",
+				// The world's pet bag is the pet inventory's.
+				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights:WorldBacklightButton[4]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
@@ -1092,8 +1192,16 @@ namespace Start
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers:LND_RandomDialogueServer[1]",
-				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer"),
+				"_dialogueManager._servers[1]",
+				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
+				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#Final",
+				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
+				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
+				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
 		};
 
 		// What every landing's scene file holds for the parts of LND_Manager (its task manager of the given type, with a
@@ -1144,7 +1252,8 @@ namespace Start
 				"/Mailbox:LND_Mailbox._manager=_mailboxFlagController.LND_MailboxManager",
 				"/Mailbox._canvasGroup",
 				"/Mailbox._tabAudio",
-				"/Mailbox._tabs:LND_MailboxMainTab[2]",
+				"/Mailbox._tabs[2]",
+				"/Mailbox._tabs.0:LND_MailboxMainTab",
 				"/Mailbox._tabs.1:LND_MailboxPostcardTab",
 				"/Mailbox._tabs.0._canvasGroup",
 				"/Mailbox._tabs.0._inboxCounter._text",
@@ -1175,7 +1284,7 @@ namespace Start
 				"/Mailbox._tabs.1._envelope._centerPoint",
 				"_zoneManager.LND_MailboxMainTabZone._mailbox=/Mailbox",
 				"_zoneManager.LND_MailboxMainTabZone._mailboxCloseBacklight:UIBacklightButton._button+Image",
-				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights:UIBacklightButton[2]",
+				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights[2]",
 				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights.0=/Mailbox._tabs.0._inputHelper._writeLetterBacklight",
 				"_zoneManager.LND_MailboxMainTabZone._persistentBacklights.1=/Mailbox._tabs.0._inputHelper._postcardBuyBacklight",
 				"_zoneManager.LND_MailboxPostcardTabZone._mailbox=/Mailbox",
@@ -1195,14 +1304,108 @@ namespace Start
 				"_taskManager._tasks:LND_Task[{1}]._localizable",
 			};
 			string[] cars = Supplies.LandingCars();
-			string[] all = new string[common.Length + cars.Length + fields.Length];
+			string[] pets = Supplies.LandingPets();
+			string[] all = new string[common.Length + cars.Length + pets.Length + fields.Length];
 			for (int i = 0; i < common.Length; i++)
 			{
 				all[i] = string.Format(common[i], taskManager, tasks);
 			}
 			cars.CopyTo(all, common.Length);
-			fields.CopyTo(all, common.Length + cars.Length);
+			pets.CopyTo(all, common.Length + cars.Length);
+			fields.CopyTo(all, common.Length + cars.Length + pets.Length);
 			return new Supply(null, manager, all);
+		}
+
+		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab
+		// (an inactive object the owner copies, with the parts the pet's code reads), where it is put, its route and its
+		// speech bubble. The manager shows the selected pet.
+		private static string[] LandingPets()
+		{
+			const string kOwners = "_tamePetManager._owners";
+			string[] pets =
+			{
+				"/PetInventory:LND_PetInventory._inventoryAnimator",
+				"/PetInventory:LND_PetInventory._bagAnimator",
+				"/PetInventory:LND_PetInventory._bagBacklight._button+Image",
+				"/PetInventory:LND_PetInventory._bag",
+				"/PetInventory:LND_PetInventory._bagBadge",
+				"/PetInventory:LND_PetInventory._eclipse+RawImage",
+				"/PetInventory:LND_PetInventory._audios",
+				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialogueServer",
+				kOwners + "[6]",
+				kOwners + ".0:LND_TameOwlOwner._prefab._animator",
+				kOwners + ".0._prefab._wingbeatAudioPlayer:RandomPitchAudioClipPlayer._source",
+				kOwners + ".0._prefab._speaker._speakerName#TameOwl",
+				kOwners + ".0._prefab._dialogueContainer",
+				kOwners + ".0._route._flyRoot",
+				kOwners + ".0._route._sitRoot",
+				kOwners + ".0._route._startPoint",
+				kOwners + ".0._route._endPoint",
+				kOwners + ".0._speechBubbleOwner",
+				kOwners + ".1:LND_TameFerretOwner._prefab._animator",
+				kOwners + ".1._prefab._speaker._speakerName#TameFerret",
+				kOwners + ".1._prefab._dialogueContainer",
+				kOwners + ".1._parent",
+				kOwners + ".1._speechBubbleOwner",
+				kOwners + ".1._nonKickableRoot",
+				kOwners + ".2:LND_TameFoxOwner._prefab._animator",
+				kOwners + ".2._prefab._speaker._speakerName#TameFox",
+				kOwners + ".2._prefab._dialogueContainer",
+				kOwners + ".2._parent",
+				kOwners + ".2._speechBubbleOwner",
+				kOwners + ".2._nonKickableRoot",
+				kOwners + ".3:LND_TameGoatOwner._prefab._animator",
+				kOwners + ".3._prefab._stepPlayer:RandomAudioClipPlayer._source",
+				kOwners + ".3._prefab._baaPlayer:RandomAudioClipPlayer._source",
+				kOwners + ".3._parent",
+				kOwners + ".3._route",
+				kOwners + ".4:LND_TameRobotOwner._prefab._animator",
+				kOwners + ".4._prefab._speaker._speakerName#TameRobot",
+				kOwners + ".4._prefab._dialogueContainer",
+				kOwners + ".4._parent",
+				kOwners + ".4._route",
+				kOwners + ".5:LND_TameChameleonOwner._prefab._animator",
+				kOwners + ".5._prefab._pupil._pupil",
+				kOwners + ".5._prefab._talkPlayer:RandomPitchAudioClipPlayer._source",
+				kOwners + ".5._parent",
+			};
+			string[] bubbles = { ".0._speechBubble", ".1._speechBubble", ".2._speechBubble", ".4._speechBubble" };
+			string[] prefabs = { ".0._prefab", ".1._prefab", ".2._prefab", ".3._prefab", ".4._prefab", ".5._prefab" };
+			List<string> all = new List<string>(pets);
+			foreach (string bubble in bubbles)
+			{
+				all.AddRange(Supplies.SpeechBubble(kOwners + bubble + ":LongSpeechBubble"));
+			}
+			foreach (string prefab in prefabs)
+			{
+				all.Add(kOwners + prefab + ".gameObject.SetActive#False");
+			}
+			return all.ToArray();
+		}
+
+		// A long speech bubble under a canvas: its text, and its positioner (hidden until shown) with its frame and arrows.
+		private static string[] SpeechBubble(string path)
+		{
+			string bubble = path.Split(':')[0];
+			List<string> parts = new List<string>
+			{
+				path + "._positioner:SideSpeechBubblePositioner+RectTransform",
+				bubble + "+RectTransform+Canvas",
+				bubble + "._canvasGroup",
+				bubble + "._localizableTarget",
+				bubble + "._positioner._frame",
+				bubble + "._positioner._bubbleTransform",
+				bubble + "._positioner._rootCamera",
+				bubble + "._positioner.gameObject.SetActive#False",
+			};
+			foreach (string arrow in new[] { "._upArrow", "._downArrow", "._leftArrow", "._rightArrow" })
+			{
+				parts.Add(bubble + "._positioner" + arrow + "+RectTransform");
+				parts.Add(bubble + "._positioner" + arrow + "._holderTransform");
+				parts.Add(bubble + "._positioner" + arrow + "._bubbleLayout:VerticalLayoutGroup");
+			}
+			return parts.ToArray();
 		}
 
 		// The car manager's container: a car prefab for each car the slot can have (the tutorial's is the tutorial race's
