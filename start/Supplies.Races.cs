@@ -345,13 +345,15 @@ namespace Start
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
 
-		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
-		// modificator triggers on
-		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says.
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its recycler's and pass trigger's
+		// colliders, its pause and modificator triggers on the colliders they watch, its pointer on the pointer layer,
+		// showing as the scenario's pointer data says.
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
 			{
+				"._recyclerSlave+BoxCollider2D",
+				"._recyclerSlave.BoxCollider2D.isTrigger#True",
 				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
 				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
 				"._passTrigger._exit+BoxCollider2D",
@@ -422,11 +424,7 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
-				// The car's body trigger, tagged as the tutorial's triggers look for it.
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.Rigidbody2D.bodyType#Kinematic",
-				// Its pass trigger, which the obstacles' pass triggers look for, among its special triggers.
+				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.BoxCollider2D.isTrigger#True",
@@ -447,7 +445,7 @@ namespace Start
 				"_scenarioController._wolfFreerideDialogue:Dialogue",
 				// The four obstacles the scenario feeds (totem, snowdrift, ice pit, hill), prefabs under the race's holder of
 				// prefabs, laid on the ground's path, with their pointers on their own parallax layer. Placeholders: each pool's
-				// four copies (nothing recycles them yet), the totem's six parts, the colliders' unit boxes, the wolf's
+				// four copies, the totem's six parts, the colliders' unit boxes, the wolf's
 				// dialogues without lines.
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
