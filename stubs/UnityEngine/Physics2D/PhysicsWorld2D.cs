@@ -153,16 +153,12 @@ namespace UnityEngine
 			List<Entry> entries = new List<Entry>();
 			foreach (Collider2D collider in PhysicsWorld2D.colliders)
 			{
-				if (!collider.isActiveAndEnabled || collider.gameObject.IsAsset)
+				Rigidbody2D carrier;
+				if (!PhysicsWorld2D.Place(collider, out carrier))
 				{
 					continue;
 				}
-				Rigidbody2D body = collider.attachedRigidbody;
-				if (body != null && !body.simulated)
-				{
-					continue;
-				}
-				Entry entry = new Entry { collider = collider, body = body != null ? PhysicsWorld2D.Carrier(body) : null };
+				Entry entry = new Entry { collider = collider, body = carrier };
 				entry.Measure();
 				if (entry.shapes.Count > 0)
 				{
@@ -172,6 +168,44 @@ namespace UnityEngine
 
 			PhysicsWorld2D.Separate(entries);
 			PhysicsWorld2D.Report(entries);
+		}
+
+		// One walk up from an enabled collider: false when it is inactive, in a prefab or on a body not simulated; else the
+		// body it moves with (the carrier of its attached body; null: a static collider).
+		private static bool Place(Collider2D collider, out Rigidbody2D carrier)
+		{
+			carrier = null;
+			if (!collider.enabled)
+			{
+				return false;
+			}
+			bool attached = false;
+			for (Transform t = collider.transform; ; t = t.parent)
+			{
+				GameObject gameObject = t.gameObject;
+				if (!gameObject.activeSelf)
+				{
+					return false;
+				}
+				Rigidbody2D body = gameObject.GetComponent<Rigidbody2D>();
+				if (body != null && !attached)
+				{
+					if (!body.simulated)
+					{
+						return false;
+					}
+					attached = true;
+					carrier = body;
+				}
+				else if (body != null && body.simulated && body.bodyType != RigidbodyType2D.Static)
+				{
+					carrier = body;
+				}
+				if (t.parent == null)
+				{
+					return !gameObject.isPrefabAsset;
+				}
+			}
 		}
 
 		// The body that moves this one: the outermost simulated non-static body it is under (itself when none is): a body
