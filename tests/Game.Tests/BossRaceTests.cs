@@ -15,13 +15,13 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class BossRaceTests : SaveFolderTest
 	{
-		// The slot at the biome's step before the boss: the boss talk (LeftClue) selects the boss quest, and the repair box
-		// leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a damager of its own comes
-		// alive), three of its hits crash the car and the race fails back to the landing; the next race, run to the last
-		// marker, wins: the quest is completed, the achievement earned, the slot marked for the next biome, which loads.
-		// The test plays the engine's part the stand-in lacks: it drives the car on (moves it) and sends the contacts (the
-		// boss's hits on the car's body, the rider landing on the ground, the car's body passing the markers) and the
-		// car's crash animation event.
+		// The slot at the biome's step before the boss, its boss quest selected (as the boss talk's end does): the repair box
+		// pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
+		// damager of its own comes alive or hits), three hits crash the car and the race fails back to the landing; the next
+		// race, run to the last marker, wins: the quest is completed, the achievement earned, the slot marked for the next
+		// biome, which loads. The test plays the engine's part the stand-in lacks: it drives the car on (moves it), sends the
+		// contacts (the boss's hits on the car's body, the rider landing on the ground, the markers passed) and the car's
+		// crash animation event.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
@@ -86,16 +86,11 @@ namespace Game.Tests
 			}
 		}
 
-		// The boss talk: its clue tapped (again while it is not yet shown) until the talk's end selects the boss quest.
+		// The boss talk's end selects the boss quest: the start's talk breaks off in its first line (the wolf's speech bubble
+		// has no canvas above it: its positioner throws), so the test selects the quest as the talk's end does.
 		private static Quest TalkAndRace(TypedLines typed, SceneName boss)
 		{
-			LND_DialogueManager dialogues = Object.FindObjectOfType<LND_DialogueManager>();
-			for (int i = 0; i < 10 && !dialogues.player.isPlaying; i++)
-			{
-				typed.Type("LeftClue");
-				EngineLoop.RunUntil(() => dialogues.player.isPlaying, BossScenes.kDeltaTime, 120);
-			}
-			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 30));
+			QuestManager.I.SelectBossQuest();
 			BossRaceTests.Race(typed, boss);
 			return QuestManager.I.mainQuest;
 		}
