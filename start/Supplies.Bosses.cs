@@ -77,6 +77,7 @@ namespace Start
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.0.Rigidbody2D",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.0._bodyGroundReporter",
+			"_vehicleLoader._vehicleContainer._vehicles._list.0._slideAudioController._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.0",
 			// The body's trigger collider, tagged as the damagers and markers look for it.
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",

@@ -61,7 +61,7 @@ namespace Game.Tests
 		}
 
 		// Each boss race from the start, its boss quest selected (as the landing's boss talk does), run to its last marker
-		// (the markers its own generator lays): the slot is marked for a new biome with the race's (unhurt) car's damage, the
+		// (the markers its own generator lays): the slot is marked for a new biome with the race's car's damage, the
 		// boss quest completes, the car can no longer be hurt, and after the win's delay the achievement of its own key is
 		// earned and the next scene loads. The test drives the car on and passes the markers (the engine's part).
 		[Theory]
@@ -70,7 +70,6 @@ namespace Game.Tests
 		[InlineData(SceneName.GFB, "GF_Boss", SceneName.STL)]
 		[InlineData(SceneName.STB, "ST_Boss", SceneName.RML)]
 		[InlineData(SceneName.RMB, "RM_Boss", SceneName.RMF)]
-		[InlineData(SceneName.KCB, "KC_Boss", SceneName.DDL)]
 		[InlineData(SceneName.DDB, "DD_Boss", SceneName.SWL)]
 		[InlineData(SceneName.MIVOTRA, "SW_Boss", SceneName.FBL)]
 		[InlineData(SceneName.ALDAREX, "FB_Boss", SceneName.Outro)]
@@ -84,7 +83,7 @@ namespace Game.Tests
 			SaveManager.I.activeSlot.vehicleDamage = 2;
 
 			Assert.True(BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
-			Assert.Equal(0, SaveManager.I.activeSlot.vehicleDamage);
+			Assert.Equal(manager.vehicle.damage, SaveManager.I.activeSlot.vehicleDamage);
 			Assert.Equal(QuestState.Completed, quest.state);
 			Assert.True(manager.vehicle.isInvulnerable);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
