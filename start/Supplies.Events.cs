@@ -540,12 +540,57 @@ namespace Start
 			new Supply(null, typeof(STRE_Manager), Supplies.Join(new[]
 			{
 				"_zoneManager+STRE_WorldZone+PopupZone",
+				// The maze at its smallest (2 by 2 cells, 9 by 9 tiles, one room), its walls solid tiles; Chu's body on the object
+				// its moves place, on the level ground of the top-down maze, tagged Player (what the music player, the dark void
+				// and Frank meet); the triggers a tile big; the stone head tips every two steps nearer (in so small a maze).
+				"_mazeController.width#2",
+				"_mazeController.height#2",
+				"_mazeController.roomNum#1",
+				"_mazeController.maxRoomWidth#1",
+				"_mazeController.maxRoomHeight#1",
+				"_mazeController.frankDistance#1",
+				"_insideStoneHead.stepsTillNextTip#2",
+				"_mazeController.wallPrefab+BoxCollider2D",
+				"_mazeController.wallPrefab.BoxCollider2D.size#0.2,0.2",
+				"_mazeController.wallFullPrefab+BoxCollider2D",
+				"_mazeController.wallFullPrefab.BoxCollider2D.size#0.2,0.2",
+				"_mazeController.darkVoidPrefab.BoxCollider2D.isTrigger#True",
+				"_mazeController.floorTriggerPrefab.BoxCollider2D.size#0.2,0.2",
+				"_mazeController.floorTriggerPrefab.BoxCollider2D.isTrigger#True",
+				"/frank:STRE_FrankController.BoxCollider2D.size#0.2,0.2",
+				"/frank:STRE_FrankController.BoxCollider2D.isTrigger#True",
+				"/frank:STRE_FrankController._frankDialogue:Dialogue._phrases._list:Phrase[1]",
+				"_musicPlayerController.BoxCollider2D.size#0.2,0.2",
+				"_musicPlayerController.BoxCollider2D.isTrigger#True",
+				"_insideChu._parent+Rigidbody2D+BoxCollider2D",
+				"_insideChu._body=_insideChu._parent.Rigidbody2D",
+				"_insideChu._parent.BoxCollider2D.size#0.1,0.1",
+				"_insideChu._body.gravityScale#0",
+				"_insideChu._parent.gameObject.tag#Player",
+				// Chu speaks inside and outside; each dialogue is one phrase raising its event.
+				"_dialogueSystem._insideSpeakers:Speaker[1]",
+				"_dialogueSystem._outsideSpeakers:Speaker[1]",
+				"_dialogueSystem._eventContainer._events:STE_DialogueEvent[6]",
+				"_dialogueSystem._eventContainer._events.1._eventName#UnlockHeroControl",
+				"_dialogueSystem._eventContainer._events.4._eventName#ChallengeFail",
+				"_dialogueSystem._eventContainer._events.5._eventName#ChallengeSuccess",
+				"_dialogueSystem._enteringDialogue._phrases._list:Phrase[1]._event=_dialogueSystem._eventContainer._events.1",
+				"_dialogueSystem._winDialogue._phrases._list:Phrase[1]._event=_dialogueSystem._eventContainer._events.5",
+				"_dialogueSystem._failTruthDialogue._phrases._list:Phrase[1]._event=_dialogueSystem._eventContainer._events.4",
+				"_dialogueSystem._failLieDialogue._phrases._list:Phrase[1]._event=_dialogueSystem._eventContainer._events.4",
 				"_startEclipsePreset._fragmentsMask#From, To, Duration",
 				"_leaveInsideEclipsePreset._fragmentsMask#From, To, Duration",
 				"_enterOutsideEclipsePreset._fragmentsMask#From, To, Duration",
 				"_birdPartEclipse._fragmentsMask#From, To, Duration",
 				"_endFailEclipsePreset._fragmentsMask#From, To, Duration",
 				"_endSuccessEclipsePreset._fragmentsMask#From, To, Duration",
+				"_cameraController.birdStopPoint",
+				"_birdController.approachingTransform",
+				"_birdController.landingTransform",
+				"_birdController.stoneHead=_outsideStoneHead",
+				"_birdController._wingsAudioSource",
+				"_birdController._singAudioSource",
+				"_mazeController.darkVoidPrefab.BoxCollider2D.size#0.05,0.2",
 				"_outsideChu.animator",
 				"_outsideChu._chuTransform",
 				"_outsideChu._stepParticles",
@@ -554,7 +599,9 @@ namespace Start
 				"_artPresentation._container._arts.0._art:WalkmanArt+RectTransform._itemRectTransform",
 				"_artPresentation._container._arts.0._art._animator",
 				"_artPresentation._container._arts.0._art._achievement._key#ST_Challenge",
-			}, Supplies.ArtPresentation(), Supplies.Popup("_zoneManager.PopupZone"))),
+			}, Supplies.ArtPresentation(), Supplies.Popup("_zoneManager.PopupZone"),
+				Supplies.Under("_dialogueSystem._insideSpeakers", Supplies.BubbleOf(".0")),
+				Supplies.Under("_dialogueSystem._outsideSpeakers", Supplies.BubbleOf(".0")))),
 			new Supply(null, typeof(KCE_Manager), Supplies.Join(new[]
 			{
 				"_zoneManager+KCE_WorldZone",
@@ -610,7 +657,13 @@ namespace Start
 		// Chu, the speaker of an event scene's dialogues, with its speech bubble (under the dialogue player at the path).
 		private static string[] EventSpeaker(string player)
 		{
-			return Supplies.Under(player + "._speakers.0",
+			return Supplies.BubbleOf(player + "._speakers.0");
+		}
+
+		// A speaker's speech bubble, for the speaker at the path.
+		private static string[] BubbleOf(string speaker)
+		{
+			return Supplies.Under(speaker,
 				"._speechBubble:SimpleTextSpeechBubble._positioner:SideSpeechBubblePositioner+RectTransform+Canvas",
 				"._speechBubble._canvasGroup",
 				"._speechBubble._localizableTarget",

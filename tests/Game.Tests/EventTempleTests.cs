@@ -13,11 +13,14 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
+		// STRE_Helper.tileSize: a maze tile is 0.2 by 0.2.
+		private const float kTile = 0.2f;
+
 		// Loading STE from the start builds STRE_Manager, whose start generates the maze: STRE_MazeController instantiates
 		// one tile prefab per maze tile into the scene at its grid place (a wall under a wall takes the full-wall prefab),
 		// a floor button on every trigger tile, the sun rays and dark voids at entrance and exit, and moves Frank onto
 		// his tile; the hero waits one tile left of the entrance and the music player sits on the farthest tile. Walking
-		// 8 or more steps nearer the exit, the stone head speaks a tip of the close range the new distance falls in.
+		// 2 or more steps (the start's count) nearer the exit, the stone head speaks a tip of a close range.
 		[Fact]
 		public void TheTempleBuildsItsMazeAndTheStoneHeadTipsTheApproachingHero()
 		{
@@ -32,7 +35,8 @@ namespace Game.Tests
 				STRE_Manager manager = STRE_Manager.I;
 				STRE_MazeController mazeController = (STRE_MazeController)EventScenes.Get(manager, "_mazeController");
 				MazeGenerator.IMaze maze = mazeController.GetMaze();
-				Assert.Equal(new Vector2i(29, 29), maze.Size);
+				// The start's maze: 2 by 2 cells, 4 tiles each, plus 1.
+				Assert.Equal(new Vector2i(9, 9), maze.Size);
 
 				int tiles = 0;
 				int buttons = 0;
@@ -47,7 +51,7 @@ namespace Game.Tests
 					Vector2i pos = new Vector2i(Mathf.RoundToInt(child.localPosition.x / 0.1999f), Mathf.RoundToInt(child.localPosition.y / 0.1999f));
 					Assert.Equal(maze.Tiles[pos.x, pos.y], tile.type);
 					bool wall = tile.type == MazeGenerator.TileType.Wall;
-					bool wallAbove = pos.y + 1 < 29 && maze.Tiles[pos.x, pos.y + 1] == MazeGenerator.TileType.Wall;
+					bool wallAbove = pos.y + 1 < 9 && maze.Tiles[pos.x, pos.y + 1] == MazeGenerator.TileType.Wall;
 					Assert.Equal(wall && !wallAbove, child.GetComponent<STRE_WallTileHelper>() != null);
 					Assert.Equal(wall && wallAbove, child.GetComponent<STRE_WallFullTileHelper>() != null);
 					Assert.Equal(!wall, child.GetComponent<STRE_FloorTileHelper>() != null);
@@ -59,7 +63,7 @@ namespace Game.Tests
 						Assert.Same(tile.tile, ((GameObject)EventScenes.Get(mazeController, "frank")).transform.parent);
 					}
 				}
-				Assert.Equal(29 * 29, tiles);
+				Assert.Equal(9 * 9, tiles);
 				Assert.Equal(maze.Triggers.Count, buttons);
 				Assert.Equal(2, mazeController.GetComponentsInChildren<STRE_SunRaysController>().Length);
 				Assert.Equal(2, mazeController.GetComponentsInChildren<STRE_DarkVoidController>().Length);
@@ -68,17 +72,19 @@ namespace Game.Tests
 				STRE_MusicPlayerController music = (STRE_MusicPlayerController)EventScenes.Get(manager, "_musicPlayerController");
 				Assert.Equal(new Vector3(far.x * 0.2f, far.y * 0.2f, 0f), music.transform.localPosition);
 
-				// The hero steps onto a tile of the middle third of the entrance's distance, at least 8 steps nearer.
+				// The hero steps onto a tile at least 2 steps (the start's stone head's count) nearer than the entrance: a tip of
+				// one of the close ranges.
 				STRE_StoneHeadController head = (STRE_StoneHeadController)EventScenes.Get(manager, "_insideStoneHead");
 				STE_DialogueContainer[] close = (STE_DialogueContainer[])EventScenes.Get(head, "_stoneHeadTipsClose");
 				float[,] distances = maze.DistanceMap.Map;
 				float entrance = distances[maze.Entrance.x, maze.Entrance.y];
-				int width = Mathf.CeilToInt(entrance / 3f);
-				Vector2i middle = Find(distances, d => d >= width && d < 2 * width && entrance - d >= 8f);
+				Vector2i nearer = Find(distances, d => d >= 0f && entrance - d >= 2f);
 				int passed = head.passedTilesCount;
-				manager.insideChu.SetPosition(new Vector3(middle.x * 0.2f, middle.y * 0.2f, 0f));
+				manager.insideChu.SetPosition(new Vector3(nearer.x * 0.2f, nearer.y * 0.2f, 0f));
 				EventScenes.Frames(1);
-				Assert.Equal(new[] { -1, 0, -1 }, Array.ConvertAll(close, c => (int)EventScenes.Get(c, "_lastIndex")));
+				int[] spoken = Array.ConvertAll(close, c => (int)EventScenes.Get(c, "_lastIndex"));
+				Assert.Equal(1, Array.FindAll(spoken, i => i == 0).Length);
+				Assert.Equal(2, Array.FindAll(spoken, i => i == -1).Length);
 				Assert.True(manager.dialogueSystem.GetComponentInChildren<BaseDialoguePlayer>().isPlaying);
 				Assert.Equal(passed + 1, head.passedTilesCount);
 			}
@@ -101,6 +107,111 @@ namespace Game.Tests
 				}
 			}
 			throw new InvalidOperationException("no such tile");
+		}
+
+		// The race's gate goes on to STE (STR's switcher). The entering dialogue hands Chu to the player, who walks the maze
+		// with typed moves (a move line steps Chu while it is held). Walked back out at the entrance first, the dark void
+		// asks to leave; "Right" and "Use" (No) keep Chu in. Walked to the music player, Chu grabs it, walks back out through the dark
+		// void, and outside the win dialogue stores the challenge, presents the walkman art and flies the bird onto the
+		// stone head; its anger ends the scene into STL.
+		[Fact]
+		public void TheMazeIsWalkedFromTheRaceToTheMusicPlayerAndOutWithTypedMoves()
+		{
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			try
+			{
+				STRE_Manager manager = EventScenes.ByRoute<STRE_Manager>(typed, SceneName.STR, SceneName.STE);
+				Assert.True(EngineLoop.RunUntil(() => (bool)EventScenes.Get(manager, "_isPlayerControllable"), kDeltaTime, 60 * 20));
+				MazeGenerator.IMaze maze = ((STRE_MazeController)EventScenes.Get(manager, "_mazeController")).GetMaze();
+				Transform chu = manager.insideChu.chuTransform;
+
+				// Out at the entrance first: asked to leave, Chu stays.
+				for (int i = 0; i < 100 && !(PopupWindow.I != null && (bool)EventScenes.Get(PopupWindow.I, "_isOpened")); i++)
+				{
+					EventScenes.Press(typed, "Left");
+				}
+				Assert.True((bool)EventScenes.Get(PopupWindow.I, "_isOpened"));
+				EventScenes.Press(typed, "Right", "Use");
+				Assert.False((bool)EventScenes.Get(PopupWindow.I, "_isOpened"));
+				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
+
+				Walk(typed, chu, maze, maze.WeightMap.MaxWeightCoord);
+				Assert.True(manager.insideChu.isMusicPlayerGrabbed);
+				Assert.True(manager.isChallengeWon);
+				Walk(typed, chu, maze, maze.Entrance);
+				for (int i = 0; i < 100 && (bool)EventScenes.Get(manager, "_isPlayerControllable"); i++)
+				{
+					EventScenes.Press(typed, "Left");
+				}
+				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.persistentBiomeData.st.challenge.isComplete, kDeltaTime, 60 * 30));
+				STRE_BirdController bird = (STRE_BirdController)EventScenes.Get(manager, "_birdController");
+				Assert.True(EngineLoop.RunUntil(() => bird.gameObject.activeSelf, kDeltaTime, 60 * 60));
+				EventScenes.Frames(60 * 10);
+				// The bird's song clip raising its event (the animator stand-in plays no clips).
+				bird.AnimEvent_Poop();
+				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "STL", kDeltaTime, 60 * 30));
+				EventScenes.AssertEnded(ArtName.Walkman, TravelBook.ContentName.ST_Photo_Event);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
+		// Chu walked tile by tile along the shortest way through the maze's floor to the tile, each typed move toward the
+		// next tile's centre.
+		private static void Walk(TypedLines typed, Transform chu, MazeGenerator.IMaze maze, Vector2i to)
+		{
+			foreach (Vector2i tile in Path(maze, Tile(chu), to))
+			{
+				Vector2 target = new Vector2(tile.x * kTile, tile.y * kTile);
+				for (int n = 0; n < 200; n++)
+				{
+					Vector2 d = target - (Vector2)chu.localPosition;
+					if (Mathf.Abs(d.x) < 0.02f && Mathf.Abs(d.y) < 0.02f)
+					{
+						break;
+					}
+					typed.Type(Mathf.Abs(d.x) > Mathf.Abs(d.y) ? (d.x > 0f ? "Right" : "Left") : (d.y > 0f ? "Up" : "Down"));
+					EventScenes.Frames(2);
+				}
+			}
+		}
+
+		private static Vector2i Tile(Transform chu)
+		{
+			return new Vector2i(Mathf.RoundToInt(chu.localPosition.x / kTile), Mathf.RoundToInt(chu.localPosition.y / kTile));
+		}
+
+		private static System.Collections.Generic.List<Vector2i> Path(MazeGenerator.IMaze maze, Vector2i from, Vector2i to)
+		{
+			System.Collections.Generic.Dictionary<Vector2i, Vector2i> came = new System.Collections.Generic.Dictionary<Vector2i, Vector2i>();
+			System.Collections.Generic.Queue<Vector2i> open = new System.Collections.Generic.Queue<Vector2i>();
+			open.Enqueue(from);
+			came[from] = from;
+			Vector2i[] steps = { new Vector2i(1, 0), new Vector2i(-1, 0), new Vector2i(0, 1), new Vector2i(0, -1) };
+			while (open.Count > 0 && !came.ContainsKey(to))
+			{
+				Vector2i at = open.Dequeue();
+				foreach (Vector2i step in steps)
+				{
+					Vector2i next = new Vector2i(at.x + step.x, at.y + step.y);
+					if (next.x >= 0 && next.y >= 0 && next.x < maze.Size.x && next.y < maze.Size.y
+						&& maze.Tiles[next.x, next.y] != MazeGenerator.TileType.Wall && !came.ContainsKey(next))
+					{
+						came[next] = at;
+						open.Enqueue(next);
+					}
+				}
+			}
+			System.Collections.Generic.List<Vector2i> path = new System.Collections.Generic.List<Vector2i>();
+			for (Vector2i at = to; at.x != from.x || at.y != from.y; at = came[at])
+			{
+				path.Insert(0, at);
+			}
+			return path;
 		}
 	}
 }
