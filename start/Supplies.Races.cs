@@ -44,7 +44,9 @@ namespace Start
 			return entries;
 		}
 
-		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too).
+		// A car prefab's fields (under the path of the cars in the vehicle container; a method: the boss table reads it too). The
+		// car's own GameObject is its body (its rigidbody, set by the tables after these); its crash box is solid, its ground
+		// reporters, wheels and body triggers meet the ground and the obstacles; its probes cast down before and behind it.
 		private static string[] VehicleFields()
 		{
 			return new[]
@@ -61,11 +63,14 @@ namespace Start
 				"._forcePoint",
 				"._bubblePoint",
 				"._trailerPoint",
-				"._bodyTrigger",
+				"._bodyTrigger+Rigidbody2D+BoxCollider2D",
+				"._bodyTrigger.gameObject.tag#VehicleBody",
+				"._bodyTrigger.BoxCollider2D.isTrigger#True",
 				"._specialTriggerHolder",
 				"._animator",
-				"._bodyRigidbody",
+				"+Rigidbody2D",
 				"._crashCollider:BoxCollider2D",
+				"._crashCollider.transform.localPosition#0,0.5,0",
 				"._sidecar:WheelSidecarController._animator",
 				"._sidecar._rigidBody",
 				"._sidecar._collider:BoxCollider2D",
@@ -82,13 +87,16 @@ namespace Start
 				"._backWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
 				"._frontWheelBrakeParticlesPlaceholder.gameObject.SetActive#False",
 				"._rideParticlesPlaceholder",
-				"._bodyGroundReporter",
-				"._backWheelGroundReporter",
-				"._frontWheelGroundReporter",
-				"._backWheelTrigger:BoxCollider2D",
-				"._frontWheelTrigger:BoxCollider2D",
-				"._backSurfaceProbe",
-				"._frontSurfaceProbe",
+				"._bodyGroundReporter+BoxCollider2D",
+				"._backWheelGroundReporter+BoxCollider2D",
+				"._frontWheelGroundReporter+BoxCollider2D",
+				"._bodyGroundReporter.BoxCollider2D.isTrigger#True",
+				"._backWheelGroundReporter.BoxCollider2D.isTrigger#True",
+				"._frontWheelGroundReporter.BoxCollider2D.isTrigger#True",
+				"._backWheelTrigger:BoxCollider2D.isTrigger#True",
+				"._frontWheelTrigger:BoxCollider2D.isTrigger#True",
+				"._backSurfaceProbe.localPosition#-0.5,0,0",
+				"._frontSurfaceProbe.localPosition#0.5,0,0",
 				"._backSpring",
 				"._frontSpring",
 				"._slideAudioController._audio",
@@ -163,13 +171,14 @@ namespace Start
 			};
 		}
 
-		// The reaction controller's aspects, each with its priority and one line of Chu's in each of its dialogue containers
-		// (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the lines' keys are placeholders.
+		// The reaction controller's aspects, each with its priority, one line of Chu's in its dialogue container and its other
+		// containers empty (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the
+		// lines' keys are placeholders.
 		private static string[] Aspects()
 		{
 			string[][] aspects =
 			{
-				new[] { "UsualDamageReactionAspect", "3", "_regularDialogues._list" },
+				new[] { "UsualDamageReactionAspect", "3", "_regularDialogues._list", "_specialDialogues" },
 				new[] { "StartReactionAspect", "1", "_regularDialogues._list" },
 				new[] { "HornReactionAspect", "1", "_dialogues._list" },
 				new[] { "DistanceMarkerReactionAspect", "1", "_doneCountDialogues._middleDialogues" },
@@ -191,7 +200,7 @@ namespace Start
 					lines + "._list.0._phrases._list[1]",
 					lines + "._list.0._phrases._list.0._speakerName#Chu",
 					lines + "._list.0._phrases._list.0._localizationKey#Race_" + aspects[i][0].Replace("ReactionAspect", ""),
-				});
+				}, System.Array.ConvertAll(aspects[i][3..], field => at + ".aspect." + field));
 			}
 			return entries;
 		}
@@ -205,6 +214,12 @@ namespace Start
 			"_camera._follower",
 			"_camera._lateEffectors.0=_camera._follower",
 			"_camera._lateEffectors.1:WunderCameraShaker",
+			// What drives out of sight behind the camera goes back to its pool (its place and height are placeholders).
+			"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
+			"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
+			"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
+			"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
+			"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
 			"_camera._anchors",
 			"_camera._slave+Camera",
 			"_camera._slave.tag#MainCamera",
@@ -250,7 +265,17 @@ namespace Start
 			"_switcher._eclipse=_eclipse",
 			"_weatherController._camera=_camera",
 			"_weatherController._root",
-			"_weatherController._container._configs._list[1]._prefabs:Cloudy[1]",
+			// The weathers a race draws from, half cloudy by day and half rainy in the evening (placeholder probabilities).
+			"_weatherController._container._configs._list[2]",
+			"_weatherController._container._configs._list.0._prefabs:Cloudy[1]",
+			"_weatherController._container._configs._list.1._prefabs:Rain[1]._preset",
+			"_weatherController._container._configs._list.1._prefabs.0._particles",
+			"_weatherController._container._configs._list.1._prefabs.0._particlesPin",
+			"_weatherController._container._configs._list.1._prefabs.0._flash",
+			"_weatherController._container._configs._list.0._dayPartConfigs._list.0._dayPart#Day",
+			"_weatherController._container._configs._list.1._dayPartConfigs._list.0._dayPart#Evening",
+			"_weatherController._dayPartHandler",
+			"_weatherController._startMode#Race",
 			"_dialoguePlayer",
 			"_reactionController._dialoguePlayer=_dialoguePlayer",
 			"_reactionController._poseDispatcher",
@@ -264,6 +289,8 @@ namespace Start
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			new[]
 			{
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.0.Rigidbody2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.1.Rigidbody2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Handicraft",
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._carName#Ghost",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
@@ -292,18 +319,23 @@ namespace Start
 					at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform",
 					at + "._pathGenerator=_worldBuilder._surfacePathGenerator",
 					at + "._parent",
+					at + "._poolSize#4",
 				}, Supplies.Under(at + "._obstacle", Supplies.ObstacleFields(parts[0])),
 					System.Array.ConvertAll(parts, part => at + "._obstacle." + part)[1..]);
 			}
 			return entries;
 		}
 
-		// An obstacle prefab's fields: its trigger collider and pass trigger (both of its parts' triggers), and those of its kind.
+		// An obstacle prefab's fields: its trigger collider (a damager's), its recycler's and pass trigger's (both of its
+		// parts'), and those of its kind.
 		private static string[] ObstacleFields(string type)
 		{
 			string[] common =
 			{
 				".BoxCollider2D.isTrigger#True",
+				".gameObject.tag#Damager",
+				"._recyclerSlave+BoxCollider2D",
+				"._recyclerSlave.BoxCollider2D.isTrigger#True",
 				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
 				"._passTrigger._exit+BoxCollider2D",
 				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
@@ -311,6 +343,28 @@ namespace Start
 			};
 			// The boxes: broken by a hit, with its particles, sound and sprite.
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
+		}
+
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
+		// modificator triggers on
+		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says.
+		private static string[] TutorialObstacleFields()
+		{
+			return new[]
+			{
+				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
+				"._passTrigger._exit+BoxCollider2D",
+				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
+				"._pauseTrigger+BoxCollider2D",
+				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
+				"._pauseTrigger.BoxCollider2D.isTrigger#True",
+				"._modificatorTrigger+BoxCollider2D",
+				"._modificatorTrigger._collider=._modificatorTrigger.BoxCollider2D",
+				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
+				"._pointer._parallaxLayerKey._constant#PointerLayer",
+				"._pointer._sharedData=_scenarioController._pointerSharedData",
+			};
 		}
 
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
@@ -331,7 +385,17 @@ namespace Start
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
 				"_switcher._currentBiomeScene#STL",
-				"_eventGateTrigger" })),
+				"_eventGateTrigger",
+				// The Puya mirage, seen once the pants quest is half done (markers' places are placeholders).
+				"_mirageController:PuyaMirageController._spawnRoot",
+				"_mirageController._prefab@/Prefabs:Transform",
+				"_mirageController._prefab._animator",
+				"_mirageController._prefab._material",
+				"_mirageController._prefab._appearanceMarker.localPosition#2,0,0",
+				"_mirageController._prefab._hidingMarker.localPosition#30,0,0",
+				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
+				"_mirageController._preset",
+				"_mirageController._trigger._questName#ST_Pants" })),
 			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
@@ -357,6 +421,10 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				// The car's body trigger, tagged as the tutorial's triggers and the obstacles' pass triggers look for it.
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.Rigidbody2D.bodyType#Kinematic",
 				"_switcher._currentBiomeScene#NFL",
 				"/RaceInventory._lives._lifePrefab._image",
 				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",
@@ -369,7 +437,52 @@ namespace Start
 				"_scenarioController._pointerSharedData",
 				"_scenarioController._modificatorSharedData",
 				"_scenarioController._audioMixer",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/Prefabs:Transform",
+				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
+				"_cameraParallax._layers.0=/PointerLayer",
 			},
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
+					"+BoxCollider2D",
+					"._preset",
+					"._vibrationPreset",
+					"._partImpactAnimator",
+					"._groundImpactAnimator",
+					"._parts:WoodenTotemPart[6]+BoxCollider2D+SpriteRenderer",
+					"._parts[6]._particles",
+					"._collapseAudio",
+					"._partsHitAudio",
+					"._surfaceHitAudio"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._particles",
+					"._collapse",
+					"._vibrationPreset"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._damager+BoxCollider2D",
+					"._damager.BoxCollider2D.isTrigger#True",
+					"._damager._particles",
+					"._hitAudio",
+					"._segmentGenerator"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle",
+					"._segmentGenerator",
+					"._engineCutTrigger+BoxCollider2D",
+					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
+					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+					"._engineRestartTrigger+BoxCollider2D",
+					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
+					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",

@@ -1,0 +1,123 @@
+// Boss races from the start: a slot at its biome's step before the boss, the landing's boss talk, the race to the boss,
+// its intro, its attack, a loss after three hits and a win at the last marker.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DALRITRO.Landings;
+using Quests;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+
+	[Collection("Engine")]
+	public class BossRaceTests : SaveFolderTest
+	{
+		// The slot at the biome's step before the boss: the boss talk (LeftClue) selects the boss quest, and the repair box
+		// leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a damager of its own comes
+		// alive), three of its hits crash the car and the race fails back to the landing; the next race, run to the last
+		// marker, wins: the quest is completed, the achievement earned, the slot marked for the next biome, which loads.
+		// The test plays the engine's part the stand-in lacks: it drives the car on (moves it) and sends the contacts (the
+		// boss's hits on the car's body, the rider landing on the ground, the car's body passing the markers) and the
+		// car's crash animation event.
+		[Theory]
+		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
+		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossRaceTests.Play(typed, biome, landing, boss, next, achievement);
+			}
+			finally
+			{
+				// The start's reader of the typed lines ends with the test.
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		private static void Play(TypedLines typed, BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
+		{
+			BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, biome), typed);
+			SceneLoadManager.I.LoadScene(landing);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 600));
+			Quest quest = BossRaceTests.TalkAndRace(typed, boss);
+
+			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
+			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
+			Collider2D damager = null;
+			Assert.True(BossScenes.Drive(manager, () => (damager = BossRaceTests.LiveDamager(manager)) != null, 60));
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(manager.vehicle, "_bodyTrigger");
+			while (manager.vehicle.damage < 3)
+			{
+				BossScenes.Send(body, "OnTriggerEnter2D", damager);
+			}
+			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
+			EngineLoop.Step(BossScenes.kDeltaTime);
+			BossScenes.Send(Object.FindObjectOfType<ChuDriverCrashController>(), "OnTriggerEnter2D", Object.FindObjectOfType<UsualSurface>().GetComponent<Collider2D>());
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
+			Assert.NotEqual(QuestState.Completed, quest.state);
+
+			BossRaceTests.Race(typed, boss);
+			manager = Object.FindObjectOfType<BaseRaceManager>();
+			List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
+			Assert.True(BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
+			Assert.Equal(QuestState.Completed, quest.state);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
+			Assert.Contains(achievement, earned);
+		}
+
+		private static void BeforeBoss(SaveSlot slot, BiomeName biome)
+		{
+			slot.biomeName = biome;
+			SlotBiomeData.PersistentBiomeData landings = slot.persistentBiomeData;
+			switch (biome)
+			{
+				case BiomeName.NightForest: landings.nf.landing.sceneState = NFL_SceneState.BeforeBoss; break;
+				case BiomeName.WinterForest: landings.wf.landing.sceneState = WFL_SceneState.BeforeBoss; break;
+				case BiomeName.GreenForest: landings.gf.landing.sceneState = GFL_SceneState.BeforeBoss; break;
+				case BiomeName.Steppe: landings.st.landing.sceneState = STL_SceneState.BeforeBoss; break;
+				case BiomeName.RockyMountains: landings.rm.landing.sceneState = RML_SceneState.BeforeBoss; break;
+				case BiomeName.KeleCity: landings.kc.landing.sceneState = KCL_SceneState.BeforeBoss; break;
+				case BiomeName.DustyDesert: landings.dd.landing.sceneState = DDL_SceneState.BeforeBoss; landings.dd.landing.carRestored = true; break;
+				case BiomeName.Swamp: landings.sw.landing.sceneState = SWL_SceneState.BeforeBoss; break;
+			}
+		}
+
+		// The boss talk: its clue tapped (again while it is not yet shown) until the talk's end selects the boss quest.
+		private static Quest TalkAndRace(TypedLines typed, SceneName boss)
+		{
+			LND_DialogueManager dialogues = Object.FindObjectOfType<LND_DialogueManager>();
+			for (int i = 0; i < 10 && !dialogues.player.isPlaying; i++)
+			{
+				typed.Type("LeftClue");
+				EngineLoop.RunUntil(() => dialogues.player.isPlaying, BossScenes.kDeltaTime, 120);
+			}
+			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 30));
+			BossRaceTests.Race(typed, boss);
+			return QuestManager.I.mainQuest;
+		}
+
+		// The repair box (below the shop) pressed until the car leaves for the boss race.
+		private static void Race(TypedLines typed, SceneName boss)
+		{
+			typed.Type("Down");
+			for (int i = 0; i < 10 && SceneManager.GetActiveScene().name != boss.ToString(); i++)
+			{
+				typed.Type("Use");
+				EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString(), BossScenes.kDeltaTime, 120);
+			}
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString() && Object.FindObjectOfType<BaseRaceManager>()?.vehicle != null, BossScenes.kDeltaTime, 60 * 20));
+		}
+
+		// A damager of the boss come alive (its collider enabled, tagged as the car's body finds it), or the one that hit the car.
+		private static Collider2D LiveDamager(BaseRaceManager manager)
+		{
+			Component hit = manager.vehicle.lastHitDamager as Component;
+			return hit != null ? hit.GetComponent<Collider2D>()
+				: Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
+		}
+	}
+}
