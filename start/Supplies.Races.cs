@@ -23,11 +23,12 @@ namespace Start
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 		};
 
-		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do (a placeholder).
+		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do and its task's key
+		// (placeholders).
 		private static string[] Quests(int row, string biome, params string[] quests)
 		{
 			string at = "_questList._list." + row;
-			string[] entries = new string[2 + quests.Length * 5];
+			string[] entries = new string[2 + quests.Length * 6];
 			entries[0] = at + "._biomeName#" + biome;
 			entries[1] = at + "._quests._list[" + quests.Length + "]";
 			for (int i = 0; i < quests.Length; i++)
@@ -35,11 +36,12 @@ namespace Start
 				string[] parts = quests[i].Split(':');
 				string tail = parts.Length > 1 ? parts[1] : "";
 				string quest = at + "._quests._list." + i;
-				entries[2 + i * 5] = quest + "._questName#" + parts[0];
-				entries[3 + i * 5] = quest + "._biomeName#" + biome;
-				entries[4 + i * 5] = quest + "._requiredStepCount#3";
-				entries[5 + i * 5] = quest + "._type#" + (tail == "Boss" || tail == "Side" ? tail : "General");
-				entries[6 + i * 5] = quest + "._modName#" + (tail == "Boss" || tail == "Side" || tail == "" ? "None" : tail);
+				entries[2 + i * 6] = quest + "._questName#" + parts[0];
+				entries[3 + i * 6] = quest + "._biomeName#" + biome;
+				entries[4 + i * 6] = quest + "._requiredStepCount#3";
+				entries[5 + i * 6] = quest + "._type#" + (tail == "Boss" || tail == "Side" ? tail : "General");
+				entries[6 + i * 6] = quest + "._modName#" + (tail == "Boss" || tail == "Side" || tail == "" ? "None" : tail);
+				entries[7 + i * 6] = quest + "._task#Quests_" + parts[0] + "_Task";
 			}
 			return entries;
 		}
@@ -155,6 +157,7 @@ namespace Start
 				"/RaceInventory._bagBacklight._button+Image",
 				"/RaceInventory._closeBodyBacklights[1]._button+Image",
 				"/RaceInventory._note._text",
+				"/RaceInventory._note._localizable",
 				"/RaceInventory._note._firstLine",
 				"/RaceInventory._note._secondLine",
 				"/RaceInventory._eclipse",
@@ -182,7 +185,7 @@ namespace Start
 				new[] { "StartReactionAspect", "1", "_regularDialogues._list" },
 				new[] { "HornReactionAspect", "1", "_dialogues._list" },
 				new[] { "DistanceMarkerReactionAspect", "1", "_doneCountDialogues._middleDialogues" },
-				new[] { "QuestObstacleDoneReactionAspect", "2", "_doneCountDialogues._middleDialogues" },
+				new[] { "QuestObstacleDoneReactionAspect", "2", "_doneCountDialogues._middleDialogues", "_quests", "_doneQuestDialogues" },
 				new[] { "PowerUpTakenReactionAspect", "2", "_bubbleDialogues._list" },
 				new[] { "PowerUpEndedReactionAspect", "2", "_bubbleDialogues._list" },
 				new[] { "LongJumpReactionAspect", "1", "_dialogues._list" },
@@ -291,6 +294,14 @@ namespace Start
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.0.Rigidbody2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.1.Rigidbody2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleCollectableTaker+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._specialTriggerHolder+VehicleCollectableTaker+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.tag#CollectableTaker",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._specialTriggerHolder.tag#CollectableTaker",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.BoxCollider2D.isTrigger#True",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._specialTriggerHolder.BoxCollider2D.isTrigger#True",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.VehicleCollectableTaker._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.0",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._specialTriggerHolder.VehicleCollectableTaker._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.1",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Handicraft",
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._carName#Ghost",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._seats.1._name#Bro",
@@ -326,7 +337,7 @@ namespace Start
 			return entries;
 		}
 
-		// An obstacle prefab's fields: its trigger collider (a damager's), its recycler's and pass trigger's (both of its
+		// An obstacle prefab's fields (the box's; a quest's, its own in its race's table): its trigger collider (a damager's), its recycler's and pass trigger's (both of its
 		// parts'), and those of its kind.
 		private static string[] ObstacleFields(string type)
 		{
@@ -341,6 +352,10 @@ namespace Start
 				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
 				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
 			};
+			if (type.EndsWith("Quest"))
+			{
+				return common;
+			}
 			// The boxes: broken by a hit, with its particles, sound and sprite.
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
@@ -352,7 +367,22 @@ namespace Start
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
+					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
+					"._preset._prefab.BoxCollider2D.isTrigger#True",
+					"._preset._prefab._sprites",
+					"._prefabs:AshberryCluster[2]@/Prefabs:Transform",
+					"._prefabs.0._preset=._preset",
+					"._prefabs.1._preset=._preset",
+					"._prefabs.0._recyclerSlave+BoxCollider2D",
+					"._prefabs.1._recyclerSlave+BoxCollider2D",
+					"._prefabs.0._recyclerSlave.BoxCollider2D.isTrigger#True",
+					"._prefabs.1._recyclerSlave.BoxCollider2D.isTrigger#True"),
+				new[] {
+				"/Berry0:AshberryPlaceholder@_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._prefabs.0",
+				"/Berry1:AshberryPlaceholder@_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._prefabs.1",
 				"_switcher._currentBiomeScene#WFL",
 				"_worldBuilder._surfacePathGenerator._master:SimplePathGenerator._proceduralGeneratorPrototype:SimpleSlopeSegmentGenerator",
 				"_sleeperQuest",
