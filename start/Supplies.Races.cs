@@ -21,6 +21,8 @@ namespace Start
 				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
 				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
+			// The quest manager's profile: no task-complete keys (a completed quest's notification has an empty text).
+			new Supply("Profiles/QuestManagerProfile", typeof(QuestManagerProfile)),
 		};
 
 		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do and its task's key

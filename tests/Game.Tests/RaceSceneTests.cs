@@ -92,29 +92,6 @@ namespace Game.Tests
 			Assert.True(planks.Max(p => p.end.x) >= 4f);
 		}
 
-		// The car driving on (moved as the physics engine would move it): the camera's follower keeps up with it, and
-		// the world builder, led by the camera, keeps laying the ground on under it.
-		[Fact]
-		public void AsTheCarDrivesOnTheGroundIsLaidAheadOfIt()
-		{
-			BossScenes.BootIntoSlot();
-			string faults = Load(SceneName.KCR);
-			Assert.True(faults.Length == 0, faults);
-			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
-			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
-
-			for (int i = 0; i < 300; i++)
-			{
-				vehicle.transform.position += new Vector3(0.2f, 0f, 0f);
-				EngineLoop.Step(kDeltaTime);
-			}
-
-			float cameraX = BaseRaceManager.I.camera.transform.position.x;
-			Assert.InRange(cameraX, vehicle.transform.position.x - 2f, vehicle.transform.position.x);
-			SWR_SurfacePlank[] planks = ((Component)builder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
-			Assert.True(planks.Max(p => p.end.x) > vehicle.transform.position.x - 4f);
-		}
-
 		// Leaving a started race from the pause table (confirmed in its popup) tears the race down cleanly and lands in
 		// the biome's landing; the race's leave button, shown while it ran, is hidden again.
 		[Fact]

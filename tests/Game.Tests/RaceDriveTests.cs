@@ -1,0 +1,124 @@
+// Usual races from the program's start, driven by the engine stand-in's physics: the car drives along the track, meets the
+// biome's obstacles, the selected quest's obstacles come, the weather and the reactions play, and the race ends in the landing.
+using System;
+using System.IO;
+using System.Linq;
+using Weather;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceDriveTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		/// <summary>A game in slot 1 in the biome, the main quest selected (as the landing's board does), the start booted
+		/// and the race loaded through the game's scene switch.</summary>
+		private static void Race(BiomeName biome, SceneName scene, QuestName quest = QuestName.NONE)
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SaveManager.I.activeSlot.biomeName = biome;
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+			}
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+			QuestManager.I.SelectMainQuest(quest);
+			BossScenes.Load<BaseUsualRaceManager>(scene);
+		}
+
+		/// <summary>Runs the frames (the start's own run ended: stepped one by one); returns what was logged as a fault.</summary>
+		private static string Drive(float seconds, Action frame = null)
+		{
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			try
+			{
+				for (int i = 0; i < seconds / kDeltaTime; i++)
+				{
+					EngineLoop.Step(kDeltaTime);
+					frame?.Invoke();
+				}
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			return faults.ToString();
+		}
+
+		// The car drives on along the ground, which is laid on ahead of it, and the camera keeps up with it; it meets KCR's
+		// boxes and takes a damage from each, and the ones left behind the camera go back to their pool.
+		[Fact]
+		public void TheCarDrivesAlongTheTrackAndTakesDamageFromTheObstacles()
+		{
+			Race(BiomeName.KeleCity, SceneName.KCR);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+
+			string faults = Drive(20f);
+
+			Assert.True(faults.Length == 0, faults);
+			float x = vehicle.transform.position.x;
+			Assert.True(x > 30f, "x = " + x);
+			Assert.InRange(vehicle.transform.position.y, 0f, 1f);
+			Assert.InRange(BaseRaceManager.I.camera.transform.position.x, x - 2f, x);
+			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
+			Assert.True(planks.Max(p => p.end.x) > x + 4f);
+			Assert.True(vehicle.damage >= 2, "damage = " + vehicle.damage);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<BaseObstacle>(true), o => o.isInPool);
+		}
+
+		// With the ashberries selected in Winter Forest, their clusters come among WFR's snowdrifts; each berry the car picks
+		// is a step of the quest, kept in the slot once a crash ends the race back in the landing (the crash's fail run as the
+		// thrown rider's slide ends it: the stand-in plays no animation, whose event crashes the car).
+		[Fact]
+		public void ASelectedQuestsObstaclesComeAndThePickedOnesCountInTheSlot()
+		{
+			Race(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Ashberries);
+
+			string faults = Drive(30f);
+
+			Assert.True(faults.Length == 0, faults);
+			Quest quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
+			int done = quest.doneStepCount;
+			Assert.True(done >= 1, "done = " + done);
+			BaseRaceManager.I.failController.Prepare(FailType.Crash);
+			BaseRaceManager.I.failController.Run();
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.WFL, kDeltaTime, 900));
+			EngineLoop.Reset();
+			quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
+			Assert.Equal(done, quest.doneStepCount);
+		}
+
+		// A race draws its weather and day part: cloudy by day or rainy in the evening; the rain can begin in any race, and
+		// the start's reaction speaks a line through the rider's bubble.
+		[Fact]
+		public void TheWeatherCanTurnToRainAndTheStartReactionSpeaks()
+		{
+			Race(BiomeName.NightForest, SceneName.NFR);
+			WeatherController weather = WeatherController.I;
+			DayPart dayPart = weather.dayPartHandler.currentDayPart;
+			Assert.Contains(weather.firstWeather.type, new[] { WeatherType.Cloudy, WeatherType.Rain });
+			Assert.Equal(weather.firstWeather.type == WeatherType.Rain ? DayPart.Evening : DayPart.Day, dayPart);
+
+			Assert.True(weather.Begin(WeatherType.Rain) || weather.firstWeather.type == WeatherType.Rain);
+			bool spoken = false;
+			string faults = Drive(5f, () => spoken |= BaseRaceManager.I.reactionController.dialoguePlayer.isPlaying);
+
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(weather.Get(WeatherType.Rain).state);
+			Assert.True(spoken);
+		}
+	}
+}
