@@ -362,6 +362,28 @@ namespace Start
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
 
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
+		// modificator triggers on
+		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says.
+		private static string[] TutorialObstacleFields()
+		{
+			return new[]
+			{
+				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
+				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
+				"._passTrigger._exit+BoxCollider2D",
+				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
+				"._pauseTrigger+BoxCollider2D",
+				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
+				"._pauseTrigger.BoxCollider2D.isTrigger#True",
+				"._modificatorTrigger+BoxCollider2D",
+				"._modificatorTrigger._collider=._modificatorTrigger.BoxCollider2D",
+				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
+				"._pointer._parallaxLayerKey._constant#PointerLayer",
+				"._pointer._sharedData=_scenarioController._pointerSharedData",
+			};
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
@@ -431,6 +453,10 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				// The car's body trigger, tagged as the tutorial's triggers and the obstacles' pass triggers look for it.
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.Rigidbody2D.bodyType#Kinematic",
 				"_switcher._currentBiomeScene#NFL",
 				"/RaceInventory._lives._lifePrefab._image",
 				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",
@@ -443,7 +469,52 @@ namespace Start
 				"_scenarioController._pointerSharedData",
 				"_scenarioController._modificatorSharedData",
 				"_scenarioController._audioMixer",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/Prefabs:Transform",
+				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
+				"_cameraParallax._layers.0=/PointerLayer",
 			},
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
+					"+BoxCollider2D",
+					"._preset",
+					"._vibrationPreset",
+					"._partImpactAnimator",
+					"._groundImpactAnimator",
+					"._parts:WoodenTotemPart[6]+BoxCollider2D+SpriteRenderer",
+					"._parts[6]._particles",
+					"._collapseAudio",
+					"._partsHitAudio",
+					"._surfaceHitAudio"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._particles",
+					"._collapse",
+					"._vibrationPreset"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle",
+					"+BoxCollider2D",
+					"._sprite",
+					"._damager+BoxCollider2D",
+					"._damager.BoxCollider2D.isTrigger#True",
+					"._damager._particles",
+					"._hitAudio",
+					"._segmentGenerator"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle",
+					"._segmentGenerator",
+					"._engineCutTrigger+BoxCollider2D",
+					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
+					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+					"._engineRestartTrigger+BoxCollider2D",
+					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
+					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",
