@@ -209,8 +209,9 @@ namespace Start
 
 		// The race's backpack in each usual race (applied after kRaceScenes' entries for the same managers): the bag's
 		// sounds, its tool tab's slots, the power-up slots' buttons and icons (one per ModificatorName, each a prefab the slots pool),
-		// and each car's power-ups: the first biome's tools (brake, booster, jumper) with their presets (the presets' own
-		// values) and holders.
+		// and each car's power-ups: the first biome's tools (brake, booster, jumper), with their presets (the presets' own
+		// values) and holders. The other tools have no power-up on the cars yet: one of them drawn is dropped from the bag
+		// (the slots keep no icon pool for it).
 		private static readonly Supply[] kShopRaceScenes =
 		{
 			new Supply(null, typeof(NFR_Manager), Supplies.RaceBackpack()),
@@ -260,23 +261,40 @@ namespace Start
 					entries.Add("/Slots._container._values." + i++ + "._name#" + name);
 				}
 			}
+			// Each car's power-ups: the modificator, its own fields, and its holder (by holder name) with the holder's fields.
+			string[][] powerUps =
+			{
+				new[] { "Brake", "_config" },
+				new[] { "Booster", "_config", "Booster", "_animator", "_usageAudio" },
+				new[] { "Jumper", "_config|_backWheel|_frontWheel", "Jumper", "_animator", "_usageAudio" },
+			};
 			for (int car = 0; car < 2; car++)
 			{
-				entries.AddRange(Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list." + car + "._modificatorController",
-					"+ModificatorHolderDispatcher",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.type#Booster",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab:BoosterModificatorHolder._animator",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab._usageAudio",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Jumper",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:JumperModificatorHolder._animator",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
-					"._persistentModificators:BrakeModificator[3]",
-					"._persistentModificators.0._config",
-					"._persistentModificators.1:BoosterModificator._config",
-					"._persistentModificators.2:JumperModificator._config",
-					"._persistentModificators.2._backWheel",
-					"._persistentModificators.2._frontWheel"));
+				string controller = "_vehicleLoader._vehicleContainer._vehicles._list." + car + "._modificatorController";
+				string holders = controller + ".ModificatorHolderDispatcher._holderPrefabs._holders._list";
+				entries.Add(controller + "+ModificatorHolderDispatcher");
+				entries.Add(holders + "[" + (powerUps.Length - 1) + "]");
+				entries.Add(controller + "._persistentModificators:BrakeModificator[" + powerUps.Length + "]");
+				for (int m = 0, h = 0; m < powerUps.Length; m++)
+				{
+					string[] powerUp = powerUps[m];
+					string modificator = controller + "._persistentModificators." + m;
+					entries.Add(modificator + ":" + powerUp[0] + "Modificator");
+					foreach (string field in powerUp[1].Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+					{
+						entries.Add(modificator + "." + field);
+					}
+					if (powerUp.Length > 2)
+					{
+						entries.Add(holders + "." + h + ".type#" + powerUp[2]);
+						entries.Add(holders + "." + h + ".prefab:" + powerUp[2] + "ModificatorHolder");
+						for (int f = 3; f < powerUp.Length; f++)
+						{
+							entries.Add(holders + "." + h + ".prefab." + powerUp[f]);
+						}
+						h++;
+					}
+				}
 			}
 			return entries.ToArray();
 		}

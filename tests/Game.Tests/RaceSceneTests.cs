@@ -210,19 +210,9 @@ namespace Game.Tests
 		public void AFailedRaceSwitchesBackToItsLandingAndTheSlotKeepsWhatWasLeft()
 		{
 			BossScenes.BootIntoSlot();
-			ToolItemPreset booster = ScriptableObject.CreateInstance<ToolItemPreset>();
-			RaceStage.Fill(booster, null, 0);
-			Fields.Set(booster, "_id", 10);
-			Fields.Set(booster, "_access", ItemAccess.Open);
-			Fields.Set(booster, "_state", ItemState.Buy);
-			Fields.Set(booster, "_probability", 1f);
-			Fields.Set(booster, "_isNormalizable", true);
-			Fields.Set(booster, "_modName", (ModificatorNameStableEnum)ModificatorName.Booster);
-			ToolItemPresetContainer tools = ScriptableObject.CreateInstance<ToolItemPresetContainer>();
-			Fields.Set(Fields.Get(tools, "_items"), "_list", new[] { booster });
-			Resources.Register("ScriptableObjects/ToolItemPresetContainer", tools);
-			ItemManager.I.AlterShopItemState(10);
-			ItemManager.I.AlterShopItemState(10);
+			// Two of the start's boosters (id 100) bought.
+			ItemManager.I.AlterShopItemState(100);
+			ItemManager.I.AlterShopItemState(100);
 			string faults = Load(SceneName.KCR);
 			Assert.True(faults.Length == 0, faults);
 			Assert.Equal(2, BaseRaceManager.I.modificatorStash.totalAmount);
