@@ -14,10 +14,11 @@ namespace Game.Tests
 	public class PowerUpUseTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-		private const int kBrake = 101;
+		private const int kBrake = 101, kGhost = 201;
 
-		// Two brakes bought in the first shop: the race's bag, shown a second after the start, draws both into its
-		// power-up slots; the typed Use presses the highlighted slot, which brakes the car and takes one brake off the slot.
+		// Two brakes and the ghost car bought in the first shop: the race drives the ghost; its bag, shown a second after
+		// the start, draws both brakes into its power-up slots; the typed Use presses the highlighted slot, which brakes
+		// the car and takes one brake off the slot.
 		[Fact]
 		public void ABoughtBrakeIsDrawnIntoTheBagAndATypedUseBrakesTheCar()
 		{
@@ -32,6 +33,7 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 				ItemManager.I.AlterShopItemState(kBrake);
 				ItemManager.I.AlterShopItemState(kBrake);
+				ItemManager.I.AlterShopItemState(kGhost);
 
 				SceneLoadManager.I.LoadScene(SceneName.NFR);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
@@ -43,6 +45,7 @@ namespace Game.Tests
 				typed.Type("Use");
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
 				BaseVehicleController vehicle = NFR_Manager.I.vehicle;
+				Assert.Equal(CarName.Ghost, vehicle.carName);
 				Assert.True(vehicle.modificatorController.GetModificator(ModificatorName.Brake).isUsed);
 				Assert.Equal(1, ItemManager.I.GetModItem(ModificatorName.Brake).amount);
 				Assert.Equal(1, slots.countUsedSlots);
