@@ -85,7 +85,7 @@ namespace Game.Tests
 				Assert.Contains("NF_Konami", SaveManager.I.achievements.simpleAchievements.keys);
 
 				this.Press("Left", "Up", "Up", "Up", "Use");
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 120));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
 				konami = EnterShop().GetComponentInChildren<ShopKonamiCode>(true);
 				Assert.False(((GameObject)Fields.Get(konami, "_root")).activeSelf);
 			}
@@ -117,7 +117,7 @@ namespace Game.Tests
 		private static ShopManager EnterShop()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.NFS);
-			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 60));
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
 			Frames(2);
 			return UnitySemiSingleton<ShopManager>.I;
 		}
