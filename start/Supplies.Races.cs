@@ -345,13 +345,15 @@ namespace Start
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
 
-		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its pass trigger's parts, its pause and
-		// modificator triggers on
-		// the colliders they watch, its pointer on the pointer layer, showing as the scenario's pointer data says.
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its recycler's and pass trigger's
+		// colliders, its pause and modificator triggers on the colliders they watch, its pointer on the pointer layer,
+		// showing as the scenario's pointer data says.
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
 			{
+				"._recyclerSlave+BoxCollider2D",
+				"._recyclerSlave.BoxCollider2D.isTrigger#True",
 				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
 				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
 				"._passTrigger._exit+BoxCollider2D",
@@ -409,7 +411,8 @@ namespace Start
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
 			// generators its scenario feeds, the stash reporting uses back to that generator, and the scenario's damage
-			// reaction among the reaction controller's aspects. It lands in the first biome.
+			// reaction among the reaction controller's aspects, the obstacles and dialogues the scenario uses. It lands in the
+			// first biome.
 			new Supply(null, typeof(Tutorial_Manager), Supplies.Join(new[]
 			{
 				"_vehicleLoader:TutorialVehicleLoader",
@@ -421,10 +424,10 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
-				// The car's body trigger, tagged as the tutorial's triggers and the obstacles' pass triggers look for it.
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.Rigidbody2D.bodyType#Kinematic",
+				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.BoxCollider2D.isTrigger#True",
 				"_switcher._currentBiomeScene#NFL",
 				"/RaceInventory._lives._lifePrefab._image",
 				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",
@@ -437,8 +440,16 @@ namespace Start
 				"_scenarioController._pointerSharedData",
 				"_scenarioController._modificatorSharedData",
 				"_scenarioController._audioMixer",
+				"_scenarioController._wolfPresentationDialogue:Dialogue",
+				"_scenarioController._wolfCruelLifeDialogue:Dialogue",
+				"_scenarioController._wolfFreerideDialogue:Dialogue",
+				// The four obstacles the scenario feeds (totem, snowdrift, ice pit, hill), prefabs under the race's holder of
+				// prefabs, laid on the ground's path, with their pointers on their own parallax layer. Placeholders: each pool's
+				// four copies, the totem's six parts, the colliders' unit boxes, the wolf's
+				// dialogues without lines.
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list[4]._poolSize#4",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/Prefabs:Transform",
 				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/Prefabs:Transform",
 				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/Prefabs:Transform",
@@ -447,6 +458,9 @@ namespace Start
 				"_cameraParallax._layers.0=/PointerLayer",
 			},
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
 					"+BoxCollider2D",
 					"._preset",
@@ -460,6 +474,7 @@ namespace Start
 					"._surfaceHitAudio"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"+BoxCollider2D",
+					".BoxCollider2D.isTrigger#True",
 					"._sprite",
 					"._particles",
 					"._collapse",
@@ -480,9 +495,6 @@ namespace Start
 					"._engineRestartTrigger+BoxCollider2D",
 					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
 					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle", Supplies.TutorialObstacleFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.TutorialObstacleFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.TutorialObstacleFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[1]._config",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Booster",
