@@ -44,7 +44,7 @@ public enum ZoneName
     MasterMenuPopupLeaveChallenge,
     MasterMenuPopupControlsConfirmation,
     MasterMenuPopupCoopLocked,
-    RaceMain = World,
+    RaceMain,
     InputPopup = ChoicePopup,
     DialogWindow = Popup,
 }
