@@ -44,7 +44,7 @@ public enum ZoneName
     MasterMenuPopupLeaveChallenge,
     MasterMenuPopupControlsConfirmation,
     MasterMenuPopupCoopLocked,
-    RaceMain,
+    RaceMain = World,
     InputPopup = ChoicePopup,
     DialogWindow = Popup,
 }
