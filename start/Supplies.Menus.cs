@@ -6,7 +6,8 @@ namespace Start
 		private static readonly Supply[] kMenuResources =
 		{
 			new Supply("Prefabs/Managers/TravelBookManager", typeof(TravelBook.TravelBookManager),
-				"_renderer._camera"),
+				"_renderer._camera",
+				"_photoSampleContainerPath#" + Supplies.kPhotoSampleContainerPath),
 		};
 
 		private static readonly Supply[] kMenuScenes =

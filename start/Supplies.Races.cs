@@ -144,7 +144,7 @@ namespace Start
 		// usual and boss race scene holds them (a method: partial files' static fields are set in no set order).
 		private static string[] RaceZoneAndBackpack()
 		{
-			return new[]
+			return Supplies.Join(new[]
 			{
 				"_zoneManager:RaceZoneManager+RaceMainZone",
 				"/_zoneManager:RaceMainZone._name#RaceMain",
@@ -158,7 +158,8 @@ namespace Start
 				"/RaceInventory._note._firstLine",
 				"/RaceInventory._note._secondLine",
 				"/RaceInventory._eclipse",
-				"/RaceInventory._tabs:InventoryToolTab[1]._canvasGroup",
+				"/RaceInventory._tabs[2]",
+				"/RaceInventory._tabs.0:InventoryToolTab._canvasGroup",
 				"/Slots:InventoryModificatorSlotsController@/RaceInventory",
 				"/Slots._container",
 				"/Slots._poolRoot",
@@ -168,7 +169,7 @@ namespace Start
 				"/Slots._points[3]",
 				"/Slots._slots[3]+RectTransform._button",
 				"/Slots._slots[3]._backlight._button+Image",
-			};
+			}, Supplies.ArtTab("/RaceInventory"));
 		}
 
 		// The reaction controller's aspects, each with its priority, one line of Chu's in its dialogue container and its other

@@ -86,6 +86,7 @@ namespace DALRITRO.Landings
 			_zoneManager.Init();
 			_taskManager.Init();
 			InitPetInventory();
+			LND_ItemInventory.I.Init(_zoneManager);
 			InitMailbox();
 		}
 

@@ -1,0 +1,153 @@
+// The travel book's Resources and scene fields, in the table syntax of Supplies.cs: the photo samples the photos are
+// rendered from, the journal prefab, the inventories' art tab that opens it and the landings' item inventory.
+using System;
+using DALRITRO.Landings;
+using TravelBook;
+
+namespace Start
+{
+	public static partial class Supplies
+	{
+		private const string kPhotoSampleContainerPath = "ScriptableObjects/TravelBookPhotoSampleContainer";
+
+		private static readonly Supply[] kTravelBookResources =
+		{
+			new Supply(Supplies.kPhotoSampleContainerPath, typeof(TravelBookInternal.TravelBookPhotoSampleContainer), Supplies.PhotoSamples()),
+		};
+
+		private static readonly Supply[] kTravelBookScenes = Supplies.LandingItemInventories();
+
+		// One sample per photo, its background a blank sprite (a placeholder).
+		private static string[] PhotoSamples()
+		{
+			ContentName[] photos = Array.FindAll((ContentName[])Enum.GetValues(typeof(ContentName)),
+				name => TravelBookHelper.GetContentType(name) == ContentType.Photo);
+			string[] entries = new[] { "_items._list[" + photos.Length + "]" };
+			for (int i = 0; i < photos.Length; i++)
+			{
+				entries = Supplies.Join(entries, new[]
+				{
+					"_items._list." + i + "._contentName#" + photos[i],
+					"_items._list." + i + "._backgroundRenderer:SpriteRenderer.sprite",
+				});
+			}
+			return entries;
+		}
+
+		// Each landing's item inventory, a child of the scene like the pet inventory, with its tool and art tabs; the
+		// world's bag button presses the inventory's bag button.
+		private static Supply[] LandingItemInventories()
+		{
+			Type[] managers = { typeof(NFL_Manager), typeof(WFL_Manager), typeof(GFL_Manager), typeof(STL_Manager), typeof(RML_Manager),
+				typeof(KCL_Manager), typeof(DDL_Manager), typeof(SWL_Manager), typeof(FBL_Manager) };
+			string[] fields = Supplies.Join(new[]
+			{
+				"/ItemInventory:DALRITRO.Landings.LND_ItemInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
+				"/ItemInventory._bagAnimator",
+				"/ItemInventory._bagBacklight._button+Image",
+				"/ItemInventory._closeBodyBacklights[1]._button+Image",
+				"/ItemInventory._note._text",
+				"/ItemInventory._note._firstLine",
+				"/ItemInventory._note._secondLine",
+				"/ItemInventory._eclipse",
+				"/ItemInventory._tabs[2]",
+				"/ItemInventory._tabs.0:InventoryToolTab._canvasGroup",
+				"_routeHelper._inventoryBagBacklight._buttonEvent.AddPersistentListener=/ItemInventory._bagBacklight._button.onClick.Invoke",
+			}, Supplies.ArtTab("/ItemInventory"));
+			return Array.ConvertAll(managers, manager => new Supply(null, manager, fields));
+		}
+
+		// The inventory's art tab (second by InventoryTabName): its travel book slot opens the journal.
+		private static string[] ArtTab(string inventory)
+		{
+			string tab = inventory + "._tabs.1";
+			return Supplies.Join(new[]
+			{
+				tab + ":InventoryArtTab._canvasGroup",
+				tab + "._toggle",
+				tab + "._badge",
+				tab + "._travelBookParent",
+				tab + "._travelBookSlot._badge",
+				tab + "._travelBookSlot._artTab=" + tab,
+				tab + "._travelBookSlot._backlight:UIBacklightButton._button+Image",
+				tab + "._travelBookSlot._backlight._button.onClick.AddPersistentListener=" + tab + "._travelBookSlot.OnPress",
+			}, Supplies.Under(tab + "._travelBookPrefab", Supplies.Journal()));
+		}
+
+		// The journal prefab: controller, worker, content manager, navigator and input zone on its root, two pages each
+		// holding one photo (an unlocked-able one of WF and one of DD; which photos are placeholders).
+		private static string[] Journal()
+		{
+			string[] entries = new[]
+			{
+				"+RectTransform+TravelBookWorker+TravelBookContentManager+TravelBookNavigator+TravelBookZone",
+				"._bodyRootCanvasGroup",
+				"._inputZone=.TravelBookZone",
+				"._worker=.TravelBookWorker",
+				"._contentManager=.TravelBookContentManager",
+				"._navigator=.TravelBookNavigator",
+				".TravelBookWorker._rootCanvas",
+				".TravelBookWorker._leftRootCanvasGroup",
+				".TravelBookWorker._rightRootCanvasGroup",
+				".TravelBookWorker._root+RectTransform",
+				".TravelBookWorker._flipRoot+RectTransform",
+				".TravelBookWorker._leftRoot+RectTransform",
+				".TravelBookWorker._rightRoot+RectTransform",
+				".TravelBookWorker._nextLeftRoot+RectTransform",
+				".TravelBookWorker._nextRightRoot+RectTransform",
+				".TravelBookWorker._flipLongDuration",
+				".TravelBookWorker._flipShortDuration",
+				".TravelBookWorker._pages[2]+RectTransform+Canvas+CanvasGroup",
+				".TravelBookContentManager._worker=.TravelBookWorker",
+				".TravelBookContentManager._pages=.TravelBookWorker._pages",
+				".TravelBookNavigator._worker=.TravelBookWorker",
+				".TravelBookNavigator._inputZone=.TravelBookZone",
+				".TravelBookNavigator._defaultPage=.TravelBookWorker._pages.0",
+				".TravelBookNavigator._pages=.TravelBookWorker._pages",
+				".TravelBookNavigator._leftArrowBacklight:UIBacklightSimple._graphic:RawImage",
+				".TravelBookNavigator._rightArrowBacklight:UIBacklightSimple._graphic:RawImage",
+				".TravelBookZone._persistentBacklights[1]:UIBacklightSimple._graphic:RawImage",
+				".TravelBookZone._travelBook=.TravelBookZone.TravelBookController",
+				".TravelBookZone._contentManager=.TravelBookContentManager",
+				".TravelBookZone._leftArrowBacklight=.TravelBookNavigator._leftArrowBacklight",
+				".TravelBookZone._rightArrowBacklight=.TravelBookNavigator._rightArrowBacklight",
+			};
+			foreach (string name in new[] { "_closeBookBackBacklight", "_closeBookFrontBacklight", "_closeContentBackBacklight", "_closeContentFrontBacklight" })
+			{
+				entries = Supplies.Join(entries, new[]
+				{
+					".TravelBookContentManager." + name + ":UIBacklightSimple._graphic:RawImage",
+					".TravelBookZone." + name + "=.TravelBookContentManager." + name,
+				});
+			}
+			string[] photos = { "WF_Photo_Lake", "DD_Photo_Boss" };
+			for (int i = 0; i < photos.Length; i++)
+			{
+				string page = ".TravelBookWorker._pages." + i;
+				string photo = page + "._contents.0";
+				entries = Supplies.Join(entries, new[]
+				{
+					page + "._canvas=" + page + ".Canvas",
+					page + "._canvasGroup=" + page + ".CanvasGroup",
+					page + "._rectTransform=" + page + ".RectTransform",
+					page + "._shadow",
+					page + "._arrowRouteBacklight:UIBacklightSimple._graphic:RawImage",
+					page + "._defaultBacklight:UIBacklightSimple._graphic:RawImage",
+					page + "._overlapNormDuration",
+					page + "._shadowEndValue",
+					page + "._contents:TravelBookPhoto[1]+RectTransform",
+					photo + "._name#" + photos[i],
+					photo + "._preset",
+					photo + "._self+RectTransform+RawImage",
+					photo + "._image=" + photo + "._self.RawImage",
+					photo + "._copyParent",
+					photo + "._badge",
+					photo + "._backlight:UIBacklightSimple._graphic:RawImage",
+					photo + "._souvenirParts[1]",
+					photo + "._closeButtonPoint",
+				});
+			}
+			return entries;
+		}
+	}
+}
