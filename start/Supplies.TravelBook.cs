@@ -42,7 +42,7 @@ namespace Start
 				typeof(KCL_Manager), typeof(DDL_Manager), typeof(SWL_Manager), typeof(FBL_Manager) };
 			string[] fields = Supplies.Join(new[]
 			{
-				"/ItemInventory:DALRITRO.Landings.LND_ItemInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
+				"/ItemInventory:LND_ItemInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
 				"/ItemInventory._bagAnimator",
 				"/ItemInventory._bagBacklight._button+Image",
 				"/ItemInventory._closeBodyBacklights[1]._button+Image",
@@ -50,9 +50,14 @@ namespace Start
 				"/ItemInventory._note._firstLine",
 				"/ItemInventory._note._secondLine",
 				"/ItemInventory._eclipse",
+				"/ItemInventory._audios",
 				"/ItemInventory._tabs[2]",
 				"/ItemInventory._tabs.0:InventoryToolTab._canvasGroup",
-				"_routeHelper._inventoryBagBacklight._buttonEvent.AddPersistentListener=/ItemInventory._bagBacklight._button.onClick.Invoke",
+				"/ItemInventory._tabs.0._toggle._button+Image",
+				"/ItemInventory._tabs.0._toggle._opened",
+				"/ItemInventory._tabs.0._toggle._closed",
+				"/ItemInventory._tabs.0._badge",
+				"_routeHelper._inventoryBagBacklight._buttonEvent.AddPersistentListener=/ItemInventory._bagBacklight.Press",
 			}, Supplies.ArtTab("/ItemInventory"));
 			return Array.ConvertAll(managers, manager => new Supply(null, manager, fields));
 		}
@@ -64,7 +69,9 @@ namespace Start
 			return Supplies.Join(new[]
 			{
 				tab + ":InventoryArtTab._canvasGroup",
-				tab + "._toggle",
+				tab + "._toggle._button+Image",
+				tab + "._toggle._opened",
+				tab + "._toggle._closed",
 				tab + "._badge",
 				tab + "._travelBookParent",
 				tab + "._travelBookSlot._badge",
@@ -106,7 +113,7 @@ namespace Start
 				".TravelBookNavigator._pages=.TravelBookWorker._pages",
 				".TravelBookNavigator._leftArrowBacklight:UIBacklightSimple._graphic:RawImage",
 				".TravelBookNavigator._rightArrowBacklight:UIBacklightSimple._graphic:RawImage",
-				".TravelBookZone._persistentBacklights[1]:UIBacklightSimple._graphic:RawImage",
+				".TravelBookZone._persistentBacklights:UIBacklightSimple[1]._graphic:RawImage",
 				".TravelBookZone._travelBook=.TravelBookZone.TravelBookController",
 				".TravelBookZone._contentManager=.TravelBookContentManager",
 				".TravelBookZone._leftArrowBacklight=.TravelBookNavigator._leftArrowBacklight",
