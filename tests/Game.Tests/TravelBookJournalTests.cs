@@ -17,7 +17,8 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 
 		// The photo is unlocked through TravelBookManager.UnlockPhoto (the race's own unlock needs its obstacle reached).
-		// The buttons are clicked: the stand-in has no pointer.
+		// The world's bag button is pressed as a typed Use presses it (no route of NFL's world leads to it); the backpack's
+		// buttons are clicked: the stand-in has no pointer.
 		[Fact]
 		public void APhotoUnlockedInARaceShowsInTheJournalOfTheLandingsBackpack()
 		{
@@ -30,7 +31,7 @@ namespace Game.Tests
 			EngineLoop.RunUntil(() => false, kDeltaTime, 60);
 
 			object routeHelper = Fields.Get(NFL_Manager.I, "_routeHelper");
-			((UnityEngine.Events.UnityEvent)Fields.Get(Fields.Get(routeHelper, "_inventoryBagBacklight"), "_buttonEvent")).Invoke();
+			((WorldBacklightButton)Fields.Get(routeHelper, "_inventoryBagBacklight")).Press();
 			object artTab = ((Array)Fields.Get(LND_ItemInventory.I, "_tabs")).GetValue(1);
 			LND_ItemInventory.I.OpenTab((InventoryTabBase)artTab);
 			object slot = Fields.Get(artTab, "_travelBookSlot");
