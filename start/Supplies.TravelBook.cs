@@ -82,7 +82,7 @@ namespace Start
 		}
 
 		// The journal prefab: controller, worker, content manager, navigator and input zone on its root, two pages each
-		// holding one photo (an unlocked-able one of WF and one of DD; which photos are placeholders).
+		// holding half of the book's contents.
 		private static string[] Journal()
 		{
 			string[] entries = new[]
@@ -127,11 +127,13 @@ namespace Start
 					".TravelBookZone." + name + "=.TravelBookContentManager." + name,
 				});
 			}
-			string[] photos = { "WF_Photo_Lake", "DD_Photo_Boss" };
-			for (int i = 0; i < photos.Length; i++)
+			// Every content of the book, half on each page, each of the class its type names.
+			ContentName[] names = (ContentName[])Enum.GetValues(typeof(ContentName));
+			int half = (names.Length + 1) / 2;
+			for (int i = 0; i < 2; i++)
 			{
 				string page = ".TravelBookWorker._pages." + i;
-				string photo = page + "._contents.0";
+				int count = Math.Min(half, names.Length - i * half);
 				entries = Supplies.Join(entries, new[]
 				{
 					page + "._canvas=" + page + ".Canvas",
@@ -142,17 +144,29 @@ namespace Start
 					page + "._defaultBacklight:UIBacklightSimple._graphic:RawImage",
 					page + "._overlapNormDuration",
 					page + "._shadowEndValue",
-					page + "._contents:TravelBookPhoto[1]+RectTransform",
-					photo + "._name#" + photos[i],
-					photo + "._preset",
-					photo + "._self+RectTransform+RawImage",
-					photo + "._image=" + photo + "._self.RawImage",
-					photo + "._copyParent",
-					photo + "._badge",
-					photo + "._backlight:UIBacklightSimple._graphic:RawImage",
-					photo + "._souvenirParts[1]",
-					photo + "._closeButtonPoint",
+					page + "._contents[" + count + "]",
 				});
+				for (int k = 0; k < count; k++)
+				{
+					ContentName name = names[i * half + k];
+					string content = page + "._contents." + k;
+					ContentType type = TravelBookHelper.GetContentType(name);
+					entries = Supplies.Join(entries, new[]
+					{
+						content + ":TravelBook" + type + "+RectTransform",
+						content + "._name#" + name,
+						content + "._preset",
+						content + "._self+RectTransform+RawImage",
+						content + "._copyParent",
+						content + "._badge",
+						content + "._backlight:UIBacklightSimple._graphic:RawImage",
+						content + "._souvenirParts[1]",
+					}, type != ContentType.Photo ? new string[0] : new[]
+					{
+						content + "._image=" + content + "._self.RawImage",
+						content + "._closeButtonPoint",
+					});
+				}
 			}
 			return entries;
 		}
