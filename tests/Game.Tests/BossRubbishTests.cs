@@ -90,10 +90,11 @@ namespace Game.Tests
 			ChuchunyaController boss = root.AddComponent<ChuchunyaController>();
 			Fields.Set(boss, "_visionTrigger", RaceStage.Child<ChuchunyaVisionTrigger>(root.transform, "Vision"));
 			Fields.Set(boss, "_vehicleTrigger", RaceStage.Child<ChuchunyaVehicleTrigger>(root.transform, "VehicleTrigger"));
-			RaceStage.Fill(boss, root.transform, 1);
+			// Its body and collider on its root (filled first: no spare moving body is left under it to share its jumps' mass).
 			Rigidbody2D body = root.AddComponent<Rigidbody2D>();
 			Fields.Set(boss, "_body", body);
 			Fields.Set(boss, "_collider", root.AddComponent<CircleCollider2D>());
+			RaceStage.Fill(boss, root.transform, 1);
 			root.SetActive(true);
 			List<ChuchunyaController.State> states = new List<ChuchunyaController.State>();
 			boss.onStateChanged += (from, to) => states.Add(to);
