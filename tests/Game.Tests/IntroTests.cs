@@ -32,15 +32,15 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
 				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
 
-				// The stand-in's car does not drive itself: the test moves it on as the engine would.
-				BaseVehicleController car = BaseRaceManager.I.vehicle;
-				for (int i = 0; i < 900 && Time.timeScale > 0.5f; i++)
+				// At each stop the scenario waits for a power-up: a typed Use highlights a slot, the next uses it.
+				for (int i = 0; i < 60 * 600 && SceneLoadManager.I.currentSceneName != SceneName.NFL; i++)
 				{
-					car.transform.position += new Vector3(0.1f, 0f, 0f);
+					if (Time.timeScale == 0f && i % 30 == 0)
+						typed.Type("Use");
 					EngineLoop.Step(kDeltaTime);
 				}
-				Assert.True(EngineLoop.RunUntil(() => Time.timeScale == 0f, kDeltaTime, 120));
-				Assert.True(car.transform.position.x > 20f);
+				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
+				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
 			}
 			finally
 			{
@@ -56,7 +56,7 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SaveManager.I != null, kDeltaTime, 10));
 				MasterMenuSceneLoader loader = new MasterMenuSceneLoader();
 				loader.ScheduleScene(SaveManager.I.activeSlot);
-				Assert.Equal(SceneName.Tutorial, loader.sceneToLoad);
+				Assert.Equal(SceneName.NFL, loader.sceneToLoad);
 			}
 			finally
 			{
