@@ -512,13 +512,18 @@ namespace Start
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.2.prefab:JumperModificatorHolder._animator",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.2.prefab._usageAudio"),
 				// The power-ups the scenario feeds into the slots (bumper, jumper, booster), each with its icon prefab the
-				// slots pool, and each slot's highlight pressing the slot's button (the typed Use).
+				// slots pool, each slot's highlight pressing the slot's button (the typed Use) and leading to the next slot
+				// (DPad_Down/DPad_Up; the order is a placeholder).
 				new[]
 				{
 					"/Slots._slots[3]._button+Image",
 					"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
 					"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
 					"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
+					"/Slots._slots.0._backlight._route.m_Down=/Slots._slots.1._backlight",
+					"/Slots._slots.1._backlight._route.m_Down=/Slots._slots.2._backlight",
+					"/Slots._slots.1._backlight._route.m_Up=/Slots._slots.0._backlight",
+					"/Slots._slots.2._backlight._route.m_Up=/Slots._slots.1._backlight",
 					"/Slots._container._values:UIModificatorController[3]+RectTransform",
 					"/Slots._container._values:UIModificatorController[3]._config",
 					"/Slots._container._values:UIModificatorController[3]._icon",

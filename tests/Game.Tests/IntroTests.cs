@@ -11,6 +11,7 @@ namespace Game.Tests
 	public class IntroTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
+		private static readonly string[] kChoose = { "Use", "DPad_Down", "Use", "Use", "DPad_Up", "Use", "DPad_Down", "DPad_Down", "Use" };
 
 		// A new journey picked from the title by typed lines plays the intro: its dialogue blinks the sign, shows the car
 		// and at its end goes on to the tutorial race, which marks the slot. The car driven on passes the first totem and the
@@ -32,11 +33,11 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
 				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
 
-				// At each stop the scenario waits for a power-up: a typed Use highlights a slot, the next uses it.
+				// At each stop the scenario waits for a power-up: a typed Use highlights a slot, DPad moves on, the next Use uses it.
 				for (int i = 0; i < 60 * 600 && SceneLoadManager.I.currentSceneName != SceneName.NFL; i++)
 				{
 					if (Time.timeScale == 0f && i % 30 == 0)
-						typed.Type("Use");
+						typed.Type(kChoose[i / 30 % kChoose.Length]);
 					EngineLoop.Step(kDeltaTime);
 				}
 				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
