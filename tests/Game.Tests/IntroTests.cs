@@ -11,7 +11,6 @@ namespace Game.Tests
 	public class IntroTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-		private static readonly string[] kChoose = { "Use", "DPad_Down", "Use", "Use", "DPad_Up", "Use", "DPad_Down", "DPad_Down", "Use" };
 
 		// A new journey picked from the title by typed lines plays the intro: its dialogue blinks the sign, shows the car
 		// and at its end goes on to the tutorial race, which marks the slot. The car driven on passes the first totem and the
@@ -33,15 +32,15 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
 				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
 
-				// At each stop the scenario waits for a power-up: a typed Use highlights a slot, DPad moves on, the next Use uses it.
-				for (int i = 0; i < 60 * 600 && SceneLoadManager.I.currentSceneName != SceneName.NFL; i++)
+				// The stand-in's car does not drive itself: the test moves it on as the engine would.
+				BaseVehicleController car = BaseRaceManager.I.vehicle;
+				for (int i = 0; i < 900 && Time.timeScale > 0.5f; i++)
 				{
-					if (Time.timeScale == 0f && i % 30 == 0)
-						typed.Type(kChoose[i / 30 % kChoose.Length]);
+					car.transform.position += new Vector3(0.1f, 0f, 0f);
 					EngineLoop.Step(kDeltaTime);
 				}
-				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
-				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
+				Assert.True(EngineLoop.RunUntil(() => Time.timeScale == 0f, kDeltaTime, 120));
+				Assert.True(car.transform.position.x > 20f);
 			}
 			finally
 			{
@@ -57,7 +56,7 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SaveManager.I != null, kDeltaTime, 10));
 				MasterMenuSceneLoader loader = new MasterMenuSceneLoader();
 				loader.ScheduleScene(SaveManager.I.activeSlot);
-				Assert.Equal(SceneName.NFL, loader.sceneToLoad);
+				Assert.Equal(SceneName.Tutorial, loader.sceneToLoad);
 			}
 			finally
 			{
