@@ -85,6 +85,8 @@ namespace Game.Tests
 		[Fact]
 		public void ASelectedQuestsObstaclesComeAndThePickedOnesCountInTheSlot()
 		{
+			// The track is drawn at random: one seed, so that each run lays the same clusters.
+			UnityEngine.Random.InitState(3);
 			Race(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Ashberries);
 
 			string faults = Drive(30f);
