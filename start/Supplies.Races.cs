@@ -387,10 +387,35 @@ namespace Start
 			};
 		}
 
+		// A quest obstacle that lays one of its pooled clusters (two prefabs of the cluster type, under the scene's holder of
+		// prefabs) and recycles itself, as config i of the race's obstacle generator.
+		private static string[] QuestClusters(int i, string cluster)
+		{
+			return Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list." + i + "._obstacle",
+				"._preset",
+				"._prefabs:" + cluster + "[2]@/Prefabs:Transform",
+				"._prefabs.0._recyclerSlave+BoxCollider2D",
+				"._prefabs.1._recyclerSlave+BoxCollider2D",
+				"._prefabs.0._recyclerSlave.BoxCollider2D.isTrigger#True",
+				"._prefabs.1._recyclerSlave.BoxCollider2D.isTrigger#True");
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest"),
+				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._preset._termites._prefab",
+					"._minCornerTermiteArea.localPosition#-0.5,1,0",
+					"._maxCornerTermiteArea.localPosition#0.5,3,0",
+					"._trunk",
+					"._leftBranch",
+					"._rightBranch",
+					"._sprayParticles",
+					"._termiteRoot",
+					"._target",
+					"._performAudio"), new[] {
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
@@ -418,7 +443,8 @@ namespace Start
 			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RockBoxObstacle"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest"),
+				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",
 				// The Puya mirage, seen once the pants quest is half done (markers' places are placeholders).
@@ -431,7 +457,8 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" })),
-			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest"),
+				Supplies.QuestClusters(1, "BirdCluster"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {

@@ -17,7 +17,7 @@ namespace Game.Tests
 
 		/// <summary>A game in slot 1 in the biome, the main quest selected (as the landing's board does), the start booted
 		/// and the race loaded through the game's scene switch.</summary>
-		private static void Race(BiomeName biome, SceneName scene, QuestName quest = QuestName.NONE)
+		internal static void Race(BiomeName biome, SceneName scene, QuestName quest = QuestName.NONE)
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
@@ -38,7 +38,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs the frames (the start's own run ended: stepped one by one); returns what was logged as a fault.</summary>
-		private static string Drive(float seconds, Action frame = null)
+		internal static string Drive(float seconds, Action frame = null)
 		{
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
@@ -80,8 +80,7 @@ namespace Game.Tests
 		}
 
 		// With the ashberries selected in Winter Forest, their clusters come among WFR's snowdrifts; each berry the car picks
-		// is a step of the quest, kept in the slot once a crash ends the race back in the landing (the crash's fail run as the
-		// thrown rider's slide ends it: the stand-in plays no animation, whose event crashes the car).
+		// is a step of the quest, kept in the slot once a crash ends the race back in the landing.
 		[Fact]
 		public void ASelectedQuestsObstaclesComeAndThePickedOnesCountInTheSlot()
 		{
@@ -95,12 +94,31 @@ namespace Game.Tests
 			Quest quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
 			int done = quest.doneStepCount;
 			Assert.True(done >= 1, "done = " + done);
-			BaseRaceManager.I.failController.Prepare(FailType.Crash);
-			BaseRaceManager.I.failController.Run();
+			// Hit once more at its worst damage, the car's animator plays its crash clip, whose event crashes it (the stand-in's
+			// animator has no transitions: the test sends the event); the thrown Chu slides and his fail ends the race.
+			BossScenes.Send(BaseRaceManager.I.vehicle, "AnimEvent_Crash");
 			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.WFL, kDeltaTime, 900));
 			EngineLoop.Reset();
 			quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
 			Assert.Equal(done, quest.doneStepCount);
+		}
+
+		// Another biome's selected quest lays its own obstacles among the race's (the rare trees, whose spray is not among the
+		// car's power-ups, and the dew's and feathers' clusters, which the game's code counts nowhere).
+		[Theory]
+		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Dew)]
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Feathers)]
+		public void EachBiomesSelectedQuestLaysItsObstacles(BiomeName biome, SceneName scene, QuestName name)
+		{
+			Race(biome, scene, name);
+			int frame = 0;
+			bool laid = false;
+
+			string faults = Drive(20f, () => laid |= ++frame % 30 == 0 && UnityEngine.Object.FindObjectsOfType<BaseQuestObstacle>().Any(o => o.questName == name && !o.isInPool));
+
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(laid);
 		}
 
 		// A race draws its weather and day part: cloudy by day or rainy in the evening; the rain can begin in any race, and

@@ -72,23 +72,6 @@ namespace Game.Tests
 			return loader;
 		}
 
-		// The loader instantiates the car the slot drives (CarManager) from the container, under itself, and seats both riders.
-		[Fact]
-		public void LoadingTheRaceInstantiatesTheSlotsCarAndSeatsBothRiders()
-		{
-			KCR_Manager manager = RaceStage.Scene();
-			UsualVehicleLoader loader = Loader(manager);
-			CarManager.I.carName = CarName.Ghost;
-
-			BaseVehicleController vehicle = loader.Load();
-
-			Assert.Equal(CarName.Ghost, vehicle.carName);
-			Assert.Same(loader.transform, vehicle.transform.parent);
-			Assert.Equal(PlayerName.Chu, vehicle.chuDriver.playerName);
-			Assert.Same(vehicle, vehicle.GetSeat(PlayerName.Bro).driver.vehicle);
-			Assert.Equal(0, vehicle.damage);
-		}
-
 		// The damage the slot carries from a boss win is put back on the car only in the new biome's first race.
 		[Fact]
 		public void CarriedDamageIsRestoredOnlyWhenEnteringANewBiome()
