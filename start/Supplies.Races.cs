@@ -113,10 +113,14 @@ namespace Start
 		{
 			return new[]
 			{
+				// The rider's body is on its own GameObject (carried by the car while seated, thrown on its own by a crash); its
+				// crash object's trigger meets the ground the thrown rider lands on.
+				"+Rigidbody2D",
+				"._rigidBody=.Rigidbody2D",
 				"._crashControllerObject+Rigidbody2D+BoxCollider2D",
+				"._crashControllerObject.BoxCollider2D.isTrigger#True",
 				"._animator",
 				"._speaker",
-				"._rigidBody",
 				"._collider:BoxCollider2D",
 				"._flyoutConfig",
 				"._slideAudio",
@@ -319,6 +323,24 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
+		// The cars' obstacle pass triggers, which the obstacles' pass triggers meet (a child of each car: the trigger tags its
+		// own GameObject).
+		private static string[] PassTriggers()
+		{
+			string[] entries = new string[0];
+			for (int i = 0; i < 2; i++)
+			{
+				string car = "_vehicleLoader._vehicleContainer._vehicles._list." + i;
+				entries = Supplies.Join(entries, new[]
+				{
+					"/PassTrigger" + i + ":VehicleObstaclePassTrigger+BoxCollider2D@" + car,
+					"/PassTrigger" + i + ":VehicleObstaclePassTrigger.BoxCollider2D.isTrigger#True@" + car,
+					"/PassTrigger" + i + ":VehicleObstaclePassTrigger._vehicle=" + car + "@" + car,
+				});
+			}
+			return entries;
+		}
+
 		// The race's obstacles: the obstacle generator's configs, each obstacle a prefab under the scene's inactive holder of
 		// prefabs ("/Prefabs"), laid on the ground's path. Obstacles "Type" or "Type:Field#Value:..." (fields of the obstacle).
 		private static string[] Obstacles(params string[] obstacles)
@@ -403,7 +425,7 @@ namespace Start
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest"),
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest"),
 				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset._termites._prefab",
@@ -419,7 +441,7 @@ namespace Start
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
 					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
@@ -440,10 +462,10 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RockBoxObstacle"), new[] {
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest"),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest"),
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",
@@ -457,16 +479,16 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" })),
-			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest"),
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest"),
 				Supplies.QuestClusters(1, "BirdCluster"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {
 				"_switcher._currentBiomeScene#KCL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
 				"_switcher._currentBiomeScene#SWL" })),
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
