@@ -257,6 +257,16 @@ namespace Start
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
 			"_worldBuilder._mushroomGenerator:DummyMushroomGenerator",
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
+			// The pick-ups along the track: the rain drum, whose taking begins the rain (its preset's own duration).
+			"_worldBuilder._powerupGenerator._spawnParent",
+			"_worldBuilder._powerupGenerator._configsList._list[1]._probability#1",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup:RainyPowerup+CircleCollider2D@/Prefabs:Transform",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._collider=_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D.isTrigger#True",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._drumGameObject",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._animator",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._preset",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._audio",
 			"_vehicleLoader:UsualVehicleLoader._follower=_camera._follower",
 			"_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[2]",
 			"_vehicleLoader._effects._defaultGroup._groundBrakeParticles",
@@ -322,6 +332,37 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
+
+		// Each car's power-ups, one for every tool the shop sells: { modificator, its fields ("a|b"), its holder, the holder's
+		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder. Clips, sprites and animators are
+		// blank placeholders; the presets keep their own values.
+		private static string[][] CarPowerUps()
+		{
+			string[] weapon = { "_animator", "_wooshAudio", "_wooshSounds" };
+			return new[]
+			{
+				new[] { "Brake", "_config" },
+				new[] { "Booster", "_config", "Booster", "_animator", "_usageAudio" },
+				new[] { "Jumper", "_config|_backWheel|_frontWheel", "Jumper", "_animator", "_usageAudio" },
+				new[] { "Slam", "_config|_backWheel|_frontWheel|_saltCollectPoint" },
+				Supplies.With(new[] { "Axe", "", "Axe", "_chopAudio", "_chopPoint" }, weapon),
+				Supplies.With(new[] { "Bat", "", "Bat", "_kickAudio", "_kickPoint" }, weapon),
+				Supplies.With(new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint" }, weapon),
+				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint" }, weapon),
+				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint" }, weapon),
+				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
+				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
+				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio" },
+				new[] { "Flamethrower", "_preset", "Flamethrower", "_animator" },
+				new[] { "Stormshield", "_preset", "Stormshield", "_animator" },
+				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },
+				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "_collider:BoxCollider2D" },
+				new[] { "Salt", "_cannon|_preset._prefab", "Cannon", "_animator", "_audio", "_launchPoint" },
+				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
+				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon._animator", "_cannon._audio", "_cannon._launchPoint",
+					"_particleSystem", "_spear", "_target", "_preset", "_spearRigidbody", "_spearTrigger:BoxCollider2D" },
+			};
+		}
 
 		// The cars' obstacle pass triggers, which the obstacles' pass triggers meet (a child of each car: the trigger tags its
 		// own GameObject).
@@ -462,7 +503,16 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle"), new[] {
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest"),
+				// The frogs: the flamethrower's flame meets the frog's trigger.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._animator",
+					"._trigger+BoxCollider2D",
+					"._trigger._trigger=._trigger.BoxCollider2D",
+					"._trigger.BoxCollider2D.isTrigger#True",
+					"._meltAudio",
+					"._frogAudio:RandomAudioClipPlayer._source",
+					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest"),
@@ -483,12 +533,38 @@ namespace Start
 				Supplies.QuestClusters(1, "BirdCluster"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest"),
+				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._preset",
+					"._stoneSprite",
+					"._spearTrigger+BoxCollider2D",
+					"._spearTrigger._trigger=._spearTrigger.BoxCollider2D",
+					"._spearTrigger.BoxCollider2D.isTrigger#True",
+					"._mushrooms[2]._mushroomSprite",
+					"._mushrooms[2]._collectableSprite",
+					"._mushrooms[2]._popParticles",
+					"._mushrooms[2]._preset",
+					"._mushrooms[2]._popAudio._source",
+					"._mushrooms[2]._collectAudio._source"), new[] {
 				"_switcher._currentBiomeScene#KCL",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest"),
+				// The gift tree: its trunk and two branches the gift's buckets hang on.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._trunk",
+					"._preset",
+					"._leftBranch._sprite",
+					"._leftBranch._attachPoint",
+					"._leftBranch._collider",
+					"._leftBranch._spritesContainer",
+					"._rightBranch._sprite",
+					"._rightBranch._attachPoint",
+					"._rightBranch._collider",
+					"._rightBranch._spritesContainer",
+					"._visibilityPoint"), new[] {
 				"_switcher._currentBiomeScene#SWL" })),
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator

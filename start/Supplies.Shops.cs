@@ -209,9 +209,7 @@ namespace Start
 
 		// The race's backpack in each usual race (applied after kRaceScenes' entries for the same managers): the bag's
 		// sounds, its tool tab's slots, the power-up slots' buttons and icons (one per ModificatorName, each a prefab the slots pool),
-		// and each car's power-ups: the first biome's tools (brake, booster, jumper), with their presets (the presets' own
-		// values) and holders. The other tools have no power-up on the cars yet: one of them drawn is dropped from the bag
-		// (the slots keep no icon pool for it).
+		// and each car's power-ups (Supplies.Races.cs: CarPowerUps), with their presets (the presets' own values) and holders.
 		private static readonly Supply[] kShopRaceScenes =
 		{
 			new Supply(null, typeof(NFR_Manager), Supplies.RaceBackpack()),
@@ -262,18 +260,13 @@ namespace Start
 				}
 			}
 			// Each car's power-ups: the modificator, its own fields, and its holder (by holder name) with the holder's fields.
-			string[][] powerUps =
-			{
-				new[] { "Brake", "_config" },
-				new[] { "Booster", "_config", "Booster", "_animator", "_usageAudio" },
-				new[] { "Jumper", "_config|_backWheel|_frontWheel", "Jumper", "_animator", "_usageAudio" },
-			};
+			string[][] powerUps = Supplies.CarPowerUps();
 			for (int car = 0; car < 2; car++)
 			{
 				string controller = "_vehicleLoader._vehicleContainer._vehicles._list." + car + "._modificatorController";
 				string holders = controller + ".ModificatorHolderDispatcher._holderPrefabs._holders._list";
 				entries.Add(controller + "+ModificatorHolderDispatcher");
-				entries.Add(holders + "[" + (powerUps.Length - 1) + "]");
+				entries.Add(holders + "[" + Array.FindAll(powerUps, p => p.Length > 2).Length + "]");
 				entries.Add(controller + "._persistentModificators:BrakeModificator[" + powerUps.Length + "]");
 				for (int m = 0, h = 0; m < powerUps.Length; m++)
 				{

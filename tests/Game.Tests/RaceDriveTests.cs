@@ -103,12 +103,15 @@ namespace Game.Tests
 			Assert.Equal(done, quest.doneStepCount);
 		}
 
-		// Another biome's selected quest lays its own obstacles among the race's (the rare trees, whose spray is not among the
-		// car's power-ups, and the dew's and feathers' clusters, which the game's code counts nowhere).
+		// Another biome's selected quest lays its own obstacles among the race's (the dew's and feathers' clusters the game's
+		// code counts nowhere; the others are done by a quest power-up).
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Dew)]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Feathers)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Frogs)]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_MushroomJuice)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Gifts)]
 		public void EachBiomesSelectedQuestLaysItsObstacles(BiomeName biome, SceneName scene, QuestName name)
 		{
 			Race(biome, scene, name);
@@ -121,10 +124,10 @@ namespace Game.Tests
 			Assert.True(laid);
 		}
 
-		// A race draws its weather and day part: cloudy by day or rainy in the evening; the rain can begin in any race, and
-		// the start's reaction speaks a line through the rider's bubble.
+		// A race draws its weather and day part: cloudy by day or rainy in the evening; the car takes a rain drum along the
+		// track and the rain begins; the start's reaction speaks a line through the rider's bubble.
 		[Fact]
-		public void TheWeatherCanTurnToRainAndTheStartReactionSpeaks()
+		public void TheRainDrumTakenBeginsTheRainAndTheStartReactionSpeaks()
 		{
 			Race(BiomeName.NightForest, SceneName.NFR);
 			WeatherController weather = WeatherController.I;
@@ -132,12 +135,25 @@ namespace Game.Tests
 			Assert.Contains(weather.firstWeather.type, new[] { WeatherType.Cloudy, WeatherType.Rain });
 			Assert.Equal(weather.firstWeather.type == WeatherType.Rain ? DayPart.Evening : DayPart.Day, dayPart);
 
-			Assert.True(weather.Begin(WeatherType.Rain) || weather.firstWeather.type == WeatherType.Rain);
-			bool spoken = false;
-			string faults = Drive(5f, () => spoken |= BaseRaceManager.I.reactionController.dialoguePlayer.isPlaying);
+			bool taken = false, rain = false, spoken = false;
+			Action<bool> onDrum = state => taken |= state;
+			RainyPowerup.onStateChange += onDrum;
+			string faults;
+			try
+			{
+				faults = Drive(20f, () =>
+				{
+					rain |= taken && weather.Get(WeatherType.Rain).state;
+					spoken |= BaseRaceManager.I.reactionController.dialoguePlayer.isPlaying;
+				});
+			}
+			finally
+			{
+				RainyPowerup.onStateChange -= onDrum;
+			}
 
 			Assert.True(faults.Length == 0, faults);
-			Assert.True(weather.Get(WeatherType.Rain).state);
+			Assert.True(rain);
 			Assert.True(spoken);
 		}
 	}
