@@ -832,7 +832,7 @@ namespace Start
 				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
 				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
 				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
-			Landing(typeof(DALRITRO.Landings.KCL_Manager), "LND_TaskManager", 4,
+			Landing(typeof(DALRITRO.Landings.KCL_Manager), "LND_TaskManager", 4, Supplies.Join(new[] {
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -858,9 +858,6 @@ namespace Start
 				"_routeHelper._inventoryBagBacklight:WorldBacklightButton",
 				"_routeHelper._petInventoryBagBacklight:WorldBacklightButton",
 				"_routeHelper._mailboxBacklight:WorldBacklightButton",
-				"_routeHelper._midRightCellBacklight:WorldBacklightButton",
-				"_routeHelper._downRightCellBacklight:WorldBacklightButton",
-				"_routeHelper._downLeftCellBacklight:WorldBacklightButton",
 				"_routeHelper._boardBacklight:WorldBacklightButton",
 				"_chu",
 				"_chu._idleToWalkDelay",
@@ -914,11 +911,7 @@ namespace Start
 				"_routeHelper._inventoryBagBacklight:WorldBacklightButton",
 				"_routeHelper._petInventoryBagBacklight:WorldBacklightButton",
 				"_routeHelper._mailboxBacklight:WorldBacklightButton",
-				"_routeHelper._midRightCellBacklight:WorldBacklightButton",
-				"_routeHelper._downRightCellBacklight:WorldBacklightButton",
-				"_routeHelper._downLeftCellBacklight:WorldBacklightButton",
 				"_routeHelper._boardBacklight:WorldBacklightButton",
-				"_routeHelper._cellBacklights:WorldBacklightButton[1]",
 				"_repairBoxBacklight:WorldBacklightButton",
 				"_repairBoxBacklight._backlight",
 				"_callboard",
@@ -1030,7 +1023,7 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.0._event=_eventContainer._events.1",
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.1._event=_eventContainer._events.2",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Kele",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3"),
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3" }, Supplies.XOCells())),
 			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -1331,6 +1324,19 @@ namespace Start
 				"_dialogueHelper._randomServer._questDialogueContainer",
 				"_dialogueHelper._bossServer._clue=_dialogueManager._clue._leftClue",
 				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				// The gum's fish: it hops from the water (its kick open only during a hop); kicked in a hop, it throws the gum
+				// (out beside the world's buttons, its trigger on it), which the bro picks up.
+				"/Fish:SWL_Fish+BoxCollider2D+KickableMaster+KickableParamEvent._animator",
+				"/Fish:SWL_Fish._kickable=/Fish:KickableMaster",
+				"/Fish:SWL_Fish._bro=_bro._bro",
+				"/Fish:KickableParamEvent._onKick.AddPersistentListener=/Fish:SWL_Fish.OnKickEvent",
+				"/Fish:SWL_Fish._gum+BoxCollider2D@_routeHelper",
+				"/Fish:SWL_Fish._gum.tag#ChewingGum",
+				"/Fish:SWL_Fish._gum._trigger=/Fish:SWL_Fish._gum.BoxCollider2D",
+				"/Fish:SWL_Fish._gum._animator",
+				"/Fish:SWL_Fish._gum._splash",
+				"/Fish:SWL_Fish._gum._body",
+				"/Fish:SWL_Fish._gum._receiveAudio",
 				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#Swamp",
 				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
 				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
@@ -1433,6 +1439,24 @@ namespace Start
 				"_dialogueManager._servers[1]",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
+				// The gum's piranha: it hops away from the player along the shore; kicked, it throws the gum (under a root of its
+				// own, which the gum moves to where it lands), which the bro picks up.
+				"/Piranha:FBL_Piranha+BoxCollider2D+KickableMaster+KickableParamEvent._animator",
+				"/Piranha:FBL_Piranha._trigger:BoxCollider2D",
+				"/Piranha:FBL_Piranha._sortingGroup",
+				"/Piranha:FBL_Piranha._kickable=/Piranha:KickableMaster",
+				"/Piranha:FBL_Piranha._leftPoint",
+				"/Piranha:FBL_Piranha._rightPoint",
+				"/Piranha:FBL_Piranha._body",
+				"/Piranha:KickableParamEvent._onKick.AddPersistentListener=/Piranha:FBL_Piranha.OnKickEvent",
+				"/PiranhaGum:SortingGroup",
+				"/Piranha:FBL_Piranha._gum+BoxCollider2D@/PiranhaGum",
+				"/Piranha:FBL_Piranha._gum.tag#ChewingGum",
+				"/Piranha:FBL_Piranha._gum._trigger=/Piranha:FBL_Piranha._gum.BoxCollider2D",
+				"/Piranha:FBL_Piranha._gum._animator",
+				"/Piranha:FBL_Piranha._gum._splash",
+				"/Piranha:FBL_Piranha._gum._body",
+				"/Piranha:FBL_Piranha._gum._receiveAudio",
 				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#Final",
 				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
 				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
@@ -1469,6 +1493,38 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._arrivalDialogue:Dialogue._phrases._list[2]._speakerName#Crow",
 				"_dialogueHelper._cutSceneServer._arrivalDialogue._phrases._list.1._event=_eventContainer._events.0"),
 		};
+
+		// KCL's tic-tac-toe board in the world: the board's button restarts the game, each cell's button (the route helper's
+		// cell buttons, row by row) presses its cell; the cells lead to their neighbours, the right column out to the shop
+		// and the bottom row down to the mailbox and the callboard (the way those lead in).
+		private static string[] XOCells()
+		{
+			List<string> all = new List<string>
+			{
+				"_routeHelper._boardBacklight._buttonEvent.AddPersistentListener=_xo.OnBoardPress",
+				"_routeHelper._cellBacklights[9]",
+				"_routeHelper._midRightCellBacklight=_xo._cells.5._backlight",
+				"_routeHelper._downRightCellBacklight=_xo._cells.8._backlight",
+				"_routeHelper._downLeftCellBacklight=_xo._cells.6._backlight",
+			};
+			for (int i = 0; i < 9; i++)
+			{
+				string cell = "_xo._cells." + i + "._backlight";
+				all.Add("_routeHelper._cellBacklights." + i + "=" + cell);
+				all.Add(cell + "._buttonEvent.AddPersistentListener=_xo._cells." + i + ".OnCellTriggered");
+				all.Add(cell + "._route.m_Down=" + (i < 6 ? "_xo._cells." + (i + 3) + "._backlight" : i == 6 ? "_routeHelper._mailboxBacklight" : "_routeHelper._callboardBacklight"));
+				all.Add(cell + "._route.m_Right=" + (i % 3 < 2 ? "_xo._cells." + (i + 1) + "._backlight" : "_routeHelper._shopBacklight"));
+				if (i >= 3)
+				{
+					all.Add(cell + "._route.m_Up=_xo._cells." + (i - 3) + "._backlight");
+				}
+				if (i % 3 > 0)
+				{
+					all.Add(cell + "._route.m_Left=_xo._cells." + (i - 1) + "._backlight");
+				}
+			}
+			return all.ToArray();
+		}
 
 		// What every landing's scene file holds for the parts of LND_Manager (its task manager of the given type, with a
 		// task for each general quest of the biome), then the landing's own fields.
@@ -1579,7 +1635,8 @@ namespace Start
 			cars.CopyTo(all, common.Length);
 			pets.CopyTo(all, common.Length + cars.Length);
 			fields.CopyTo(all, common.Length + cars.Length + pets.Length);
-			return new Supply(null, manager, all);
+			// The backpack's key goes to the world's inventory bag.
+			return new Supply(null, manager, Supplies.Join(all, new[] { "_zoneManager.LND_WorldZone._inventoryBagBacklight=_routeHelper._inventoryBagBacklight" }));
 		}
 
 		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab

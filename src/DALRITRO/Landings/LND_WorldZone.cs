@@ -4,13 +4,15 @@ namespace DALRITRO.Landings
 {
 	/// <summary>
 	/// The world zone of a landing: the master menu first, then the lock, then the current world
-	/// backlight's own input (use presses it); the directions move along the backlights' routes
-	/// and the clue buttons tap the dialogue clues.
+	/// backlight's own input (use presses it); the directions move along the backlights' routes,
+	/// the backpack's key goes to the inventory bag and the clue buttons tap the dialogue clues.
 	/// </summary>
 	public class LND_WorldZone : InputZone
 	{
 		[SerializeField]
 		private LND_ClueManager _clue;
+		[SerializeField]
+		private BaseBacklight _inventoryBagBacklight;
 
 		public override ZoneName zoneName => ZoneName.World;
 
@@ -47,6 +49,11 @@ namespace DALRITRO.Landings
 			else if (inputPlayer.right)
 			{
 				Move(currentBacklight == null ? null : currentBacklight.route.right);
+			}
+			else if (inputPlayer.GetButtonDown((int)ActionName.Menu) || inputPlayer.GetButtonDown((int)ActionName.BackButton))
+			{
+				// The backpack's key, as in a race, goes to the inventory bag (no route leads to it).
+				ShowBacklightIfNotActive(_inventoryBagBacklight, true);
 			}
 			else if (inputPlayer.GetButtonDown(Consts.Input.Action.LeftClue))
 			{

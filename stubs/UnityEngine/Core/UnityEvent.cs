@@ -1,4 +1,4 @@
-// Stand-in for the engine's UnityEvent family: runtime listener lists, and for UnityEvent the persistent calls a scene or
+// Stand-in for the engine's UnityEvent family: runtime listener lists, and for UnityEvent and UnityEvent<T0> the persistent calls a scene or
 // prefab holds.
 using System;
 using System.Collections.Generic;
@@ -43,19 +43,19 @@ namespace UnityEngine.Events
 		{
 			return this.listeners.ToArray();
 		}
+
+		// An object and the name of its public method (taking the event's values): copied by Instantiate onto the copy's own objects.
+		[Serializable]
+		protected sealed class PersistentCall
+		{
+			public UnityEngine.Object target;
+			public string methodName;
+		}
 	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		// An object and the name of its public method taking no value: copied by Instantiate onto the copy's own objects.
-		[Serializable]
-		private sealed class PersistentCall
-		{
-			public UnityEngine.Object target;
-			public string methodName;
-		}
-
 		private List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
 		/// <summary>A persistent call to the listener's method, as the editor sets one (its target is an engine object).</summary>
@@ -91,6 +91,14 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
+		private List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+		/// <summary>A persistent call to the listener's method, as the editor sets one (its target is an engine object).</summary>
+		public void AddPersistentListener(UnityAction<T0> call)
+		{
+			this.persistentCalls.Add(new PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+		}
+
 		public void AddListener(UnityAction<T0> call)
 		{
 			this.AddDelegate(call);
@@ -103,6 +111,10 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			foreach (PersistentCall persistent in this.persistentCalls.ToArray())
+			{
+				((UnityAction<T0>)Delegate.CreateDelegate(typeof(UnityAction<T0>), persistent.target, persistent.methodName))(arg0);
+			}
 			foreach (Delegate call in this.Snapshot())
 			{
 				((UnityAction<T0>)call)(arg0);
