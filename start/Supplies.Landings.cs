@@ -1450,7 +1450,7 @@ namespace Start
 				"/Piranha:FBL_Piranha._body",
 				"/Piranha:KickableParamEvent._onKick.AddPersistentListener=/Piranha:FBL_Piranha.OnKickEvent",
 				"/PiranhaGum:SortingGroup",
-				"/Piranha:FBL_Piranha._gum+BoxCollider2D@/PiranhaGum",
+				"/Piranha:FBL_Piranha._gum+BoxCollider2D@/PiranhaGum:SortingGroup",
 				"/Piranha:FBL_Piranha._gum.tag#ChewingGum",
 				"/Piranha:FBL_Piranha._gum._trigger=/Piranha:FBL_Piranha._gum.BoxCollider2D",
 				"/Piranha:FBL_Piranha._gum._animator",

@@ -60,6 +60,36 @@ namespace Game.Tests
 			Assert.Equal(102, ItemManager.I.money);
 		}
 
+		// FBL as the start builds it: the piranha's kick reaches it through its one-value kick event (the bro's kick at it
+		// is the engine's overlap at his foot); it throws its gum, which the bro picks up once, and hides on the next visit.
+		[Fact]
+		public void FBLsPiranhaThrowsItsGumOnce()
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			SlotBiomeData.PersistentBiomeData.FB.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.fb.landing;
+			landing.sceneState = FBL_SceneState.Usual;
+			Boot();
+			int gums = GumDataManager.I.count;
+			SceneLoadManager.I.LoadScene(SceneName.FBL);
+			Frames(3);
+			FBL_Piranha piranha = FBL_Manager.I.GetComponentInChildren<FBL_Piranha>(true);
+			LND_BroController bro = (LND_BroController)Get(FBL_Manager.I, "_bro._bro");
+			Assert.True(piranha.gameObject.activeSelf);
+
+			piranha.GetComponent<KickableMaster>().Kick(bro);
+			Assert.Equal(FBL_Gum.State.OnGround, landing.gumState);
+			FBL_Gum gum = (FBL_Gum)Get(piranha, "_gum");
+			Message(gum, "AnimEvent_JumpEnd");
+			Message(bro, "OnTriggerEnter2D", Get(gum, "_trigger"));
+			Message(bro, "OnTriggerEnter2D", Get(gum, "_trigger"));
+			Assert.Equal((FBL_Gum.State.Received, gums + 1), (landing.gumState, GumDataManager.I.count));
+
+			SceneLoadManager.I.LoadScene(SceneName.FBL);
+			Frames(3);
+			Assert.False(FBL_Manager.I.GetComponentInChildren<FBL_Piranha>(true).gameObject.activeSelf);
+		}
+
 		// NFL loaded from the start: its gum's mouse, its stash and the bro.
 		private static (NFL_Mouse, KickableMaster, LND_BroController) Visit()
 		{

@@ -15,32 +15,6 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// A saved game continued from the menu lands in NFL after the shop's introduction: the manager reads that step
-		// from the slot and sets the scene up for it (co-op opens, the car is ready); pressing the repair box of a
-		// working car starts the race, which writes the next step (the callboard's introduction) into the slot and
-		// ends in the biome's race scene once the screen has faded.
-		[Fact]
-		public void TheFirstLandingReadsItsStepFromTheSlotAndARaceMovesTheStoryOn()
-		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			SlotBiomeData.PersistentBiomeData.NF.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.nf.landing;
-			landing.sceneState = NFL_SceneState.AfterShopPresentation;
-			Boot();
-
-			SceneLoadManager.I.LoadScene(SceneName.NFL);
-			Frames(2);
-			Assert.NotNull(NFL_Manager.I);
-			Assert.Equal(CoopAccess.Unlocked, CoopManager.I.access);
-			Assert.Equal(NFL_SceneState.AfterShopPresentation, landing.sceneState.value);
-
-			((LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox")).OnPress();
-			Assert.Equal(NFL_SceneState.CallboardPresentation, SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState.value);
-			Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
-			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
-			Assert.Equal(SceneName.NFL, SceneLoadManager.I.previousSceneName);
-		}
-
 		// A slot in the plain mid-game step of every biome (a task to do, nothing pending, co-op open but no second
 		// player): each landing the program loads from the start builds its manager, which takes the biome's landing
 		// save from the slot, keeps its step and sets the scene up for it (the car pulled in, the repair box waiting,
@@ -176,8 +150,7 @@ namespace Game.Tests
 			}
 		}
 
-		// The program's start, booted to its Master scene over a slot already played (made before the call). The menu
-		// shows the slot's card: the card for the slot's colour is put in the menu prefab, as the Resources folder holds it.
+		// The program's start, booted to its Master scene over a slot already played (made before the call).
 		internal static void Boot()
 		{
 			TextReader stdin = Console.In;
@@ -196,27 +169,7 @@ namespace Game.Tests
 				Console.SetIn(stdin);
 			}
 
-			MasterMenuSlotCard card = EngineLoop.CreatePrefab("Card").AddComponent<MasterMenuSlotCard>();
-			Set(card, "_color", SlotCardColor.Magenta);
-			Set(card, "_avatar", card.gameObject.AddComponent<UnityEngine.UI.Image>());
-			MasterMenuSlotCardController cards = (MasterMenuSlotCardController)Get(Resources.Load<GameObject>("Prefabs/MasterMenu/MasterMenu").GetComponent<MasterMenu>(), "_controller._slotCardController");
-			Set(cards, "_cardPrefabContainer", Container<MasterMenuSlotCardContainer>("_cards", new[] { card }));
-			Set(cards, "_cardAvatarContainer", ScriptableObject.CreateInstance<MasterMenuAvatarContainer>());
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-		}
-
-		internal static T Container<T>(string field, object values) where T : ScriptableObject
-		{
-			T container = ScriptableObject.CreateInstance<T>();
-			Set(container, field, values);
-			// The engine enables an asset after deserializing it: the entries are read then.
-			MethodInfo onEnable = null;
-			for (Type type = typeof(T); onEnable == null; type = type.BaseType)
-			{
-				onEnable = type.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			}
-			onEnable.Invoke(container, null);
-			return container;
 		}
 
 		// A dotted path of serialized fields.

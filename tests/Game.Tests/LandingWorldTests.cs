@@ -22,15 +22,15 @@ namespace Game.Tests
 		// typed lines, and NFL loaded from the Master scene (as after a race: the car is towed in).
 		private void BootIntoNFL(NFL_SceneState step)
 		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = step;
+			this.BootInto(SceneName.NFL, slot => slot.persistentBiomeData.nf.landing.sceneState = step);
+		}
+
+		private void BootInto(SceneName scene, Action<SaveSlot> prepare)
+		{
 			this.typed = new TypedLines();
-			Console.SetIn(this.typed);
-			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-			SceneLoadManager.I.LoadScene(SceneName.NFL);
-			Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null, kDeltaTime, 60));
+			BossScenes.BootIntoSlot(prepare, this.typed);
+			SceneLoadManager.I.LoadScene(scene);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
 			Frames(3);
 		}
 
@@ -64,11 +64,12 @@ namespace Game.Tests
 
 		private static object Landing(string path) => LandingStoryTests.Get(NFL_Manager.I, path);
 
-		private static ZoneName zone => ((InputZone)Get(NFL_Manager.I.zoneManager, "_currentZone")).zoneName;
+		private static ZoneName zone => ((InputZone)Get(Object.FindObjectOfType<LND_ZoneManager>(), "_currentZone")).zoneName;
 
 		// Back from a race on NFL, input starts on the shop: down is the repair box, whose press stops the tow (the car
 		// stands broken); up and left is the callboard, whose press opens it (its own zone) until Back; left again is the
-		// mailbox, opened on its main tab; back to the shop by the right, whose press leaves for the biome's shop.
+		// mailbox, opened on its main tab; the backpack's key goes to the inventory bag, whose press opens the backpack;
+		// down from the bag is the shop, whose press leaves for the biome's shop.
 		[Fact]
 		public void TheWorldsButtonsAreWalkedToAndPressed()
 		{
@@ -90,7 +91,12 @@ namespace Game.Tests
 			this.Type("Back");
 			Assert.Equal(ZoneName.World, zone);
 
-			this.Type("Right", "Right", "Use");
+			this.Type("Key_I", "Use");
+			Assert.True((bool)Get(LND_ItemInventory.I, "_isOpen"));
+			// The backpack's window and its tabs' zones are the shops' part: closed here as its close button does.
+			LND_ItemInventory.I.Close();
+
+			this.Type("Down", "Use");
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
 		}
 
@@ -148,6 +154,44 @@ namespace Game.Tests
 
 			this.Type("Back", "Use");
 			Assert.Equal(10, ItemManager.I.money);
+		}
+
+		// After the shop's introduction, input starts on the shop: down is the repair box, whose press with the car
+		// working starts the race, writing the next step (the callboard's introduction) into the slot; the race scene
+		// loads once the screen has faded.
+		[Fact]
+		public void TheRepairBoxOfAWorkingCarStartsTheRaceAndMovesTheStoryOn()
+		{
+			this.BootIntoNFL(NFL_SceneState.AfterShopPresentation);
+			this.Type("Down", "Use");
+			Assert.Equal(NFL_SceneState.CallboardPresentation, SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState.value);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
+			Assert.Equal(SceneName.NFL, SceneLoadManager.I.previousSceneName);
+		}
+
+		// KCL's tic-tac-toe on a new game (hard: the computer plays X and starts, a move each visit). Left of the shop is the
+		// board's middle right cell: its press places the player's O (kept in the slot); a second press in the same visit,
+		// on the cell below, moves that O there instead of adding one. The next visit the computer answers.
+		[Fact]
+		public void TheTicTacToeCellsAreWalkedToAndPressed()
+		{
+			this.BootInto(SceneName.KCL, slot => slot.persistentBiomeData.kc.landing.sceneState = KCL_SceneState.Usual);
+			TicTacToe.Game game = SaveManager.I.activeSlot.xoStorage.game;
+			Assert.Equal(1, game.moveCount);
+
+			this.Type("Left", "Use");
+			Assert.Equal((2, TicTacToe.Piece.O), (game.moveCount, game.board[1, 2]));
+
+			this.Type("Down", "Use");
+			Assert.Equal((2, TicTacToe.Piece.None, TicTacToe.Piece.O), (game.moveCount, game.board[1, 2], game.board[2, 2]));
+
+			SceneLoadManager.I.LoadScene(SceneName.Master);
+			Frames(3);
+			SceneLoadManager.I.LoadScene(SceneName.KCL);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.KCL.ToString(), kDeltaTime, 600));
+			Frames(3);
+			game = SaveManager.I.activeSlot.xoStorage.game;
+			Assert.Equal((3, TicTacToe.Piece.O), (game.moveCount, game.board[2, 2]));
 		}
 	}
 }
