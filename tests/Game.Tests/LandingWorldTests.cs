@@ -170,8 +170,8 @@ namespace Game.Tests
 		}
 
 		// KCL's tic-tac-toe on a new game (hard: the computer plays X and starts, a move each visit). Left of the shop is the
-		// board's middle right cell: its press places the player's O (kept in the slot); a second press in the same visit,
-		// on the cell below, moves that O there instead of adding one. The next visit the computer answers.
+		// board's middle right cell: a free cell's press places the player's O (kept in the slot); a second press in the
+		// same visit, on the cell below or above, moves that O there instead of adding one. The next visit the computer answers.
 		[Fact]
 		public void TheTicTacToeCellsAreWalkedToAndPressed()
 		{
@@ -179,11 +179,14 @@ namespace Game.Tests
 			TicTacToe.Game game = SaveManager.I.activeSlot.xoStorage.game;
 			Assert.Equal(1, game.moveCount);
 
-			this.Type("Left", "Use");
-			Assert.Equal((2, TicTacToe.Piece.O), (game.moveCount, game.board[1, 2]));
+			// The computer's first move is one of its equal picks: the player's cells are the free ones beside it.
+			int col = game.board[1, 2] == TicTacToe.Piece.None ? 2 : 1;
+			this.Type(col == 2 ? new[] { "Left", "Use" } : new[] { "Left", "Left", "Use" });
+			Assert.Equal((2, TicTacToe.Piece.O), (game.moveCount, game.board[1, col]));
 
-			this.Type("Down", "Use");
-			Assert.Equal((2, TicTacToe.Piece.None, TicTacToe.Piece.O), (game.moveCount, game.board[1, 2], game.board[2, 2]));
+			int row = game.board[2, col] == TicTacToe.Piece.None ? 2 : 0;
+			this.Type(row == 2 ? "Down" : "Up", "Use");
+			Assert.Equal((2, TicTacToe.Piece.None, TicTacToe.Piece.O), (game.moveCount, game.board[1, col], game.board[row, col]));
 
 			SceneLoadManager.I.LoadScene(SceneName.Master);
 			Frames(3);
@@ -191,7 +194,7 @@ namespace Game.Tests
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.KCL.ToString(), kDeltaTime, 600));
 			Frames(3);
 			game = SaveManager.I.activeSlot.xoStorage.game;
-			Assert.Equal((3, TicTacToe.Piece.O), (game.moveCount, game.board[2, 2]));
+			Assert.Equal((3, TicTacToe.Piece.O), (game.moveCount, game.board[row, col]));
 		}
 	}
 }
