@@ -19,6 +19,16 @@ namespace Start
 				"_chuSkinName#Regular", "_chuSkinName#chu123", 30)),
 			new Supply("ScriptableObjects/CustomItemPresetContainer", typeof(CustomItemPresetContainer), Supplies.CustomItems()),
 			new Supply("ScriptableObjects/ArtItemPresetContainer", typeof(ArtItemPresetContainer), Supplies.ArtItems()),
+			// Chu's skins (the looks): the atlas Chu is drawn from (the target) and the model it was painted on are one white
+			// pixel; the regular skin is white, chu123 orange (placeholder colours): wearing a look recolours the atlas.
+			new Supply("Prefabs/Managers/ReskinManager", typeof(ReskinManager),
+				"_storage._skinContainers.0._container:ChuSkinContainer._model.SetPixels#1,1,1,1",
+				"_storage._skinContainers.0._container._target.SetPixels#1,1,1,1",
+				"_storage._skinContainers.0._container._skins._list[2]",
+				"_storage._skinContainers.0._container._skins._list.0.key#Regular",
+				"_storage._skinContainers.0._container._skins._list.0.texture.SetPixels#1,1,1,1",
+				"_storage._skinContainers.0._container._skins._list.1.key#chu123",
+				"_storage._skinContainers.0._container._skins._list.1.texture.SetPixels#1,0.5,0,1"),
 		};
 
 		// The tools by unlock biome (two or three a biome, the last biome none), at 10 mushrooms each, probability 1, with a

@@ -35,7 +35,10 @@ namespace Start
 		}
 
 		// Each landing's item inventory, a child of the scene like the pet inventory, with its tool and art tabs; the
-		// world's bag button presses the inventory's bag button.
+		// world's bag button presses the inventory's bag button. The tabs' input zones are on the zone manager, each with
+		// its tab's button and the other's, the body's front and back close buttons; the art tab's zone walks its first
+		// row of slots: the travel book's, then two art slots' places (empty: no art slot is supplied, the tab disables its
+		// slots it has no art for).
 		private static Supply[] LandingItemInventories()
 		{
 			Type[] managers = { typeof(NFL_Manager), typeof(WFL_Manager), typeof(GFL_Manager), typeof(STL_Manager), typeof(RML_Manager),
@@ -45,7 +48,7 @@ namespace Start
 				"/ItemInventory:LND_ItemInventory._inventoryAnimator.runtimeAnimatorController.behaviours.0:InventoryCloseStateEnterAnimatorBehaviour",
 				"/ItemInventory._bagAnimator",
 				"/ItemInventory._bagBacklight._button+Image",
-				"/ItemInventory._closeBodyBacklights[1]._button+Image",
+				"/ItemInventory._closeBodyBacklights[2]._button+Image",
 				"/ItemInventory._note._text",
 				"/ItemInventory._note._firstLine",
 				"/ItemInventory._note._secondLine",
@@ -58,8 +61,35 @@ namespace Start
 				"/ItemInventory._tabs.0._toggle._closed",
 				"/ItemInventory._tabs.0._badge",
 				"_routeHelper._inventoryBagBacklight._buttonEvent.AddPersistentListener=/ItemInventory._bagBacklight.Press",
-			}, Supplies.ArtTab("/ItemInventory"));
+			}, Supplies.ArtTab("/ItemInventory"), Supplies.InventoryTabZone("InventoryToolTabZone", 0), Supplies.InventoryTabZone("InventoryArtTabZone", 1), new[]
+			{
+				"_zoneManager.InventoryToolTabZone._otherTabBacklights[1]",
+				"_zoneManager.InventoryToolTabZone._otherTabBacklights.0=_zoneManager.InventoryArtTabZone._tabBacklight",
+				"_zoneManager.InventoryArtTabZone._otherTabBacklights[1]",
+				"_zoneManager.InventoryArtTabZone._otherTabBacklights.0=_zoneManager.InventoryToolTabZone._tabBacklight",
+				"_zoneManager.InventoryArtTabZone._slots[3]",
+				"_zoneManager.InventoryArtTabZone._slots.0=/ItemInventory._tabs.1._travelBookSlot",
+				"_zoneManager.InventoryArtTabZone._slots.1:InventoryArtSlot._backlight:UIBacklightButton._button+Image",
+				"_zoneManager.InventoryArtTabZone._slots.2:InventoryArtSlot._backlight:UIBacklightButton._button+Image",
+				"_zoneManager.InventoryArtTabZone._slots.1.gameObject.SetActive#False",
+				"_zoneManager.InventoryArtTabZone._slots.2.gameObject.SetActive#False",
+			});
 			return Array.ConvertAll(managers, manager => new Supply(null, manager, fields));
+		}
+
+		// A tab's input zone on the zone manager: its tab, the tab's button (opening it) and the body's close buttons.
+		private static string[] InventoryTabZone(string zone, int tab)
+		{
+			string path = "_zoneManager." + zone + ".";
+			return new[]
+			{
+				"_zoneManager+" + zone,
+				path + "_tab=/ItemInventory._tabs." + tab,
+				path + "_tabBacklight:UIBacklightButton._button=/ItemInventory._tabs." + tab + "._toggle._button",
+				path + "_tabBacklight._button.onClick.AddPersistentListener=/ItemInventory._tabs." + tab + ".OnOpenButtonPress",
+				path + "_frontCloseBacklight=/ItemInventory._closeBodyBacklights.0",
+				path + "_backCloseBacklight=/ItemInventory._closeBodyBacklights.1",
+			};
 		}
 
 		// The inventory's art tab (second by InventoryTabName): its travel book slot opens the journal.

@@ -22,7 +22,8 @@ namespace Game.Tests
 
 		// A new game (100 mushrooms) in the first shop: the tools' first shelf (the axe, on sale) is bought from, the
 		// brake's shelf below is pulled open and bought from, the axe refunded (three quarters of 10); in the gear tab
-		// the ghost car is bought and driven, in the look tab Chu's other skin bought and worn; back in the tools the axe
+		// the ghost car is bought and driven (the landing's car is the ghost), in the look tab Chu's other skin bought and
+		// worn (its atlas recoloured); back in the tools the axe
 		// is refused for want of money. The arrow code, once the tools are pulled past their bottom shelf, pays its prize
 		// when typed (not when mistyped) and is gone on the next visit; the exit button leaves for the landing.
 		[Fact]
@@ -52,6 +53,9 @@ namespace Game.Tests
 				this.Press("NextItem", "Down", "Use");
 				Assert.Equal(ChuSkinName.chu123, SaveManager.I.activeSlot.chuSkinName.value);
 				Assert.Equal(7, ItemManager.I.money);
+				// The atlas Chu is drawn from takes the skin's colours (recoloured on a worker thread, then applied).
+				Texture2D atlas = ((ChuSkinContainer)Fields.Get(ReskinManager.I.GetReskinner<ChuReskinner>(), "_container")).target;
+				Assert.True(EngineLoop.RunUntil(() => atlas.GetPixels()[0] == new Color(1f, 0.5f, 0f, 1f), kDeltaTime, 600));
 
 				this.Press("NextItem", "Use");
 				Assert.Equal(7, ItemManager.I.money);
@@ -86,6 +90,8 @@ namespace Game.Tests
 
 				this.Press("Left", "Up", "Up", "Up", "Use");
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
+				// The landing's car is the one driven now.
+				Assert.IsType<DALRITRO.Landings.LND_GhostCarController>(Fields.Get(Fields.Get(DALRITRO.Landings.NFL_Manager.I, "_car"), "_car"));
 				konami = EnterShop().GetComponentInChildren<ShopKonamiCode>(true);
 				Assert.False(((GameObject)Fields.Get(konami, "_root")).activeSelf);
 			}

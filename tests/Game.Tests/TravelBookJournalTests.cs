@@ -17,33 +17,55 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 
 		// The photo is unlocked through TravelBookManager.UnlockPhoto (the race's own unlock needs its obstacle reached).
-		// The world's bag button is pressed as a typed Use presses it (no route of NFL's world leads to it); the backpack's
-		// buttons are clicked: the stand-in has no pointer.
+		// The world's bag button is pressed as a typed Use presses it; then typed lines: NextItem opens the backpack's art
+		// tab, Use on its travel book slot opens the journal, Back closes it, Back closes the backpack.
 		[Fact]
-		public void APhotoUnlockedInARaceShowsInTheJournalOfTheLandingsBackpack()
+		public void APhotoUnlockedInARaceShowsInTheJournalOpenedByATypedLineInTheLandingsBackpack()
 		{
-			BossScenes.BootIntoSlot();
-			SceneLoadManager.I.LoadScene(SceneName.NFR);
-			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
-			TravelBookManager.I.UnlockPhoto(ContentName.WF_Photo_Lake);
-			SceneLoadManager.I.LoadScene(SceneName.NFL);
-			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
-			EngineLoop.RunUntil(() => false, kDeltaTime, 60);
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(null, typed);
+				SceneLoadManager.I.LoadScene(SceneName.NFR);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
+				TravelBookManager.I.UnlockPhoto(ContentName.WF_Photo_Lake);
+				SceneLoadManager.I.LoadScene(SceneName.NFL);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
+				EngineLoop.RunUntil(() => false, kDeltaTime, 60);
+				InputZoneManager zones = (InputZoneManager)Fields.Get(NFL_Manager.I, "_zoneManager");
 
-			object routeHelper = Fields.Get(NFL_Manager.I, "_routeHelper");
-			((WorldBacklightButton)Fields.Get(routeHelper, "_inventoryBagBacklight")).Press();
-			object artTab = ((Array)Fields.Get(LND_ItemInventory.I, "_tabs")).GetValue(1);
-			LND_ItemInventory.I.OpenTab((InventoryTabBase)artTab);
-			object slot = Fields.Get(artTab, "_travelBookSlot");
-			((UIBacklightButton)Fields.Get(slot, "_backlight")).button.onClick.Invoke();
-			EngineLoop.RunUntil(() => false, kDeltaTime, 60);
+				((WorldBacklightButton)Fields.Get(Fields.Get(NFL_Manager.I, "_routeHelper"), "_inventoryBagBacklight")).Press();
+				Assert.Equal(ZoneName.InventoryToolTab, Zone(zones));
+				Press(typed, "NextItem");
+				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
+				Press(typed, "Use");
+				Assert.Equal(ZoneName.TravelBook, Zone(zones));
 
-			TravelBookController journal = (TravelBookController)Fields.Get(artTab, "_travelBook");
-			TravelBookPhoto photo = Array.Find(journal.GetComponentsInChildren<TravelBookPhoto>(true), p => p.contentName == ContentName.WF_Photo_Lake);
-			Assert.Equal(ContentState.Unlocked, photo.state);
-			Texture texture = ((RawImage)Fields.Get(photo, "_image")).texture;
-			Assert.NotNull(texture);
-			Assert.Same(TravelBookManager.I.GetTexture(ContentName.WF_Photo_Lake), texture);
+				object artTab = ((Array)Fields.Get(LND_ItemInventory.I, "_tabs")).GetValue(1);
+				TravelBookController journal = (TravelBookController)Fields.Get(artTab, "_travelBook");
+				TravelBookPhoto photo = Array.Find(journal.GetComponentsInChildren<TravelBookPhoto>(true), p => p.contentName == ContentName.WF_Photo_Lake);
+				Assert.Equal(ContentState.Unlocked, photo.state);
+				Texture texture = ((RawImage)Fields.Get(photo, "_image")).texture;
+				Assert.NotNull(texture);
+				Assert.Same(TravelBookManager.I.GetTexture(ContentName.WF_Photo_Lake), texture);
+
+				Press(typed, "Back");
+				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
+				Press(typed, "Back");
+				Assert.Equal(ZoneName.World, Zone(zones));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		private static ZoneName Zone(InputZoneManager zones) => ((InputZone)Fields.Get(zones, "_currentZone")).zoneName;
+
+		private static void Press(TypedLines typed, string line)
+		{
+			typed.Type(line);
+			EngineLoop.RunUntil(() => false, kDeltaTime, 30);
 		}
 	}
 }

@@ -4,8 +4,8 @@ namespace DALRITRO.Landings
 {
 	/// <summary>
 	/// Input zones of a landing: the world, and the zone of each window while it is open (the
-	/// callboard, the mailbox's tabs, the pet inventory, a popup). Input is off while the master
-	/// menu is open.
+	/// callboard, the mailbox's tabs, the pet inventory, the item inventory's tabs and its travel
+	/// book, a popup). Input is off while the master menu is open.
 	/// </summary>
 	public class LND_ZoneManager : CommonInputZoneManager
 	{
@@ -52,6 +52,34 @@ namespace DALRITRO.Landings
 			}
 		}
 
+		/// <summary>
+		/// The item inventory opens on its tool tab, whose zone its tab event opens.
+		/// </summary>
+		private void OnItemInventoryStateChanged(bool open)
+		{
+			if (!open)
+			{
+				OpenZone(ZoneName.World);
+			}
+		}
+
+		private void OnInventoryTabOpen(InventoryTabName tabName)
+		{
+			switch (tabName)
+			{
+				case InventoryTabName.Tool: OpenZone(ZoneName.InventoryToolTab); break;
+				case InventoryTabName.Art: OpenZone(ZoneName.InventoryArtTab); break;
+			}
+		}
+
+		/// <summary>
+		/// The travel book is opened from the inventory's art tab, and closed back to it.
+		/// </summary>
+		private void OnTravelBookStateChanged(bool open)
+		{
+			OpenZone(open ? ZoneName.TravelBook : ZoneName.InventoryArtTab);
+		}
+
 		private void OnMasterMenuStateChanged(MasterMenuState masterMenuState)
 		{
 			switch (masterMenuState)
@@ -75,6 +103,9 @@ namespace DALRITRO.Landings
 			LND_PetInventory.onStateChanged += OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged += OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen += OnMailboxTabOpen;
+			LND_ItemInventory.onStateChanged += OnItemInventoryStateChanged;
+			InventoryTabBase.onOpen += OnInventoryTabOpen;
+			TravelBook.TravelBookController.onStateChanged += OnTravelBookStateChanged;
 			MasterMenu.I.onStateChanged += OnMasterMenuStateChanged;
 		}
 
@@ -86,6 +117,9 @@ namespace DALRITRO.Landings
 			LND_PetInventory.onStateChanged -= OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged -= OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen -= OnMailboxTabOpen;
+			LND_ItemInventory.onStateChanged -= OnItemInventoryStateChanged;
+			InventoryTabBase.onOpen -= OnInventoryTabOpen;
+			TravelBook.TravelBookController.onStateChanged -= OnTravelBookStateChanged;
 			// During shutdown the menu may already be gone; reading it then would make a new one.
 			if (!MasterMenu.isDestroyed)
 			{
