@@ -58,6 +58,25 @@ namespace Game.Tests
 			Assert.Equal(SlotCardColor.Brown, manager.activeSlot.cardColor);
 		}
 
+		// A race's switch to its landing writes the slots as it shows its saving mark, before the landing loads: a run
+		// killed on the way keeps the race's progress. The crash is run as the rider's crash animation's event runs it
+		// (the stand-in plays no animation).
+		[Fact]
+		public void ARacesSceneSwitchWritesTheProgressBeforeTheLandingLoads()
+		{
+			BossScenes.BootIntoSlot();
+			SceneLoadManager.I.LoadScene(SceneName.NFR);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFR, 1f / 60f, 600));
+			EngineLoop.RunUntil(() => false, 1f / 60f, 60);
+			string before = File.ReadAllText(this.PathOf(kProgress));
+
+			BaseRaceManager.I.failController.Prepare(FailType.Crash);
+			BaseRaceManager.I.failController.Run();
+			Assert.True(EngineLoop.RunUntil(() => File.ReadAllText(this.PathOf(kProgress)) != before, 1f / 60f, 600));
+			Assert.Equal(SceneName.NFR, SceneLoadManager.I.currentSceneName);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL, 1f / 60f, 900));
+		}
+
 		[Fact]
 		public void WithTheMainFileLostTheBackupOfTheWriteBeforeIsRead()
 		{
