@@ -263,6 +263,8 @@ namespace Start
 				"/Slots._container._values:UIModificatorController[23]._framesGroup",
 				"/Slots._container._values:UIModificatorController[23]._commonGroup",
 			};
+			// The backpack's tabs' input zones (its one close button both the front and the back one).
+			entries.AddRange(Supplies.InventoryTabZones("/RaceInventory", 0));
 			int i = 0;
 			foreach (ModificatorName name in Enum.GetValues(typeof(ModificatorName)))
 			{

@@ -35,10 +35,7 @@ namespace Start
 		}
 
 		// Each landing's item inventory, a child of the scene like the pet inventory, with its tool and art tabs; the
-		// world's bag button presses the inventory's bag button. The tabs' input zones are on the zone manager, each with
-		// its tab's button and the other's, the body's front and back close buttons; the art tab's zone walks its first
-		// row of slots: the travel book's, then two art slots' places (empty: no art slot is supplied, the tab disables its
-		// slots it has no art for).
+		// world's bag button presses the inventory's bag button; the tabs' input zones.
 		private static Supply[] LandingItemInventories()
 		{
 			Type[] managers = { typeof(NFL_Manager), typeof(WFL_Manager), typeof(GFL_Manager), typeof(STL_Manager), typeof(RML_Manager),
@@ -61,35 +58,44 @@ namespace Start
 				"/ItemInventory._tabs.0._toggle._closed",
 				"/ItemInventory._tabs.0._badge",
 				"_routeHelper._inventoryBagBacklight._buttonEvent.AddPersistentListener=/ItemInventory._bagBacklight.Press",
-			}, Supplies.ArtTab("/ItemInventory"), Supplies.InventoryTabZone("InventoryToolTabZone", 0), Supplies.InventoryTabZone("InventoryArtTabZone", 1), new[]
+			}, Supplies.ArtTab("/ItemInventory"), Supplies.InventoryTabZones("/ItemInventory", 1));
+			return Array.ConvertAll(managers, manager => new Supply(null, manager, fields));
+		}
+
+		// The inventory's tab zones on the scene's zone manager, each with its tab's button (opening it) and the other's, the
+		// body's front close button (the first) and its back one; the art tab's zone walks its first row of slots: the
+		// travel book's, then two art slots' places (empty: no art slot is supplied, the tab disables its slots it has no
+		// art for).
+		private static string[] InventoryTabZones(string inventory, int backClose)
+		{
+			string[] zones = { "InventoryToolTabZone", "InventoryArtTabZone" };
+			System.Collections.Generic.List<string> entries = new System.Collections.Generic.List<string>();
+			for (int tab = 0; tab < 2; tab++)
+			{
+				string path = "_zoneManager." + zones[tab] + ".";
+				entries.AddRange(new[]
+				{
+					"_zoneManager+" + zones[tab],
+					path + "_tab=" + inventory + "._tabs." + tab,
+					path + "_tabBacklight:UIBacklightButton._button=" + inventory + "._tabs." + tab + "._toggle._button",
+					path + "_tabBacklight._button.onClick.AddPersistentListener=" + inventory + "._tabs." + tab + ".OnOpenButtonPress",
+					path + "_frontCloseBacklight=" + inventory + "._closeBodyBacklights.0",
+					path + "_backCloseBacklight=" + inventory + "._closeBodyBacklights." + backClose,
+				});
+			}
+			return Supplies.Join(entries.ToArray(), new[]
 			{
 				"_zoneManager.InventoryToolTabZone._otherTabBacklights[1]",
 				"_zoneManager.InventoryToolTabZone._otherTabBacklights.0=_zoneManager.InventoryArtTabZone._tabBacklight",
 				"_zoneManager.InventoryArtTabZone._otherTabBacklights[1]",
 				"_zoneManager.InventoryArtTabZone._otherTabBacklights.0=_zoneManager.InventoryToolTabZone._tabBacklight",
 				"_zoneManager.InventoryArtTabZone._slots[3]",
-				"_zoneManager.InventoryArtTabZone._slots.0=/ItemInventory._tabs.1._travelBookSlot",
+				"_zoneManager.InventoryArtTabZone._slots.0=" + inventory + "._tabs.1._travelBookSlot",
 				"_zoneManager.InventoryArtTabZone._slots.1:InventoryArtSlot._backlight:UIBacklightButton._button+Image",
 				"_zoneManager.InventoryArtTabZone._slots.2:InventoryArtSlot._backlight:UIBacklightButton._button+Image",
 				"_zoneManager.InventoryArtTabZone._slots.1.gameObject.SetActive#False",
 				"_zoneManager.InventoryArtTabZone._slots.2.gameObject.SetActive#False",
 			});
-			return Array.ConvertAll(managers, manager => new Supply(null, manager, fields));
-		}
-
-		// A tab's input zone on the zone manager: its tab, the tab's button (opening it) and the body's close buttons.
-		private static string[] InventoryTabZone(string zone, int tab)
-		{
-			string path = "_zoneManager." + zone + ".";
-			return new[]
-			{
-				"_zoneManager+" + zone,
-				path + "_tab=/ItemInventory._tabs." + tab,
-				path + "_tabBacklight:UIBacklightButton._button=/ItemInventory._tabs." + tab + "._toggle._button",
-				path + "_tabBacklight._button.onClick.AddPersistentListener=/ItemInventory._tabs." + tab + ".OnOpenButtonPress",
-				path + "_frontCloseBacklight=/ItemInventory._closeBodyBacklights.0",
-				path + "_backCloseBacklight=/ItemInventory._closeBodyBacklights.1",
-			};
 		}
 
 		// The inventory's art tab (second by InventoryTabName): its travel book slot opens the journal.

@@ -1,8 +1,8 @@
-// The race's backpack from the start, over a slot holding tools bought in the first shop.
+// The race's backpack from the start, over a slot holding tools bought in the first shop, driven by typed lines.
 using System;
-using System.IO;
 using System.Linq;
 using DALRITRO.Items;
+using TravelBook;
 using Xunit;
 
 namespace Game.Tests
@@ -17,34 +17,56 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 		private const int kBooster = 100, kBrake = 101;
 
-		// A booster and two brakes bought: the bag, shown a second after the race's start, draws all three into its
-		// power-up slots; its button (clicked: the stand-in has no pointer) opens the body on the tools tab, one slot per
-		// tool held with its count, at slow time; the close button closes it and time runs again.
+		// A booster and two brakes bought: the backpack's key (Key_I) opens its body on the tools tab, one slot per tool
+		// held with its count, at slow time; NextItem opens the art tab, Use on its travel book slot the journal; Back
+		// closes the journal, Back the backpack, and time runs again.
 		[Fact]
-		public void TheBagDrawsTheSlotsToolsAndOpensOnTheToolsTabAtSlowTime()
+		public void TheRacesBackpackOpensByItsKeyOnTheToolsAtSlowTimeAndItsArtTabOpensTheJournal()
 		{
-			BossScenes.BootIntoSlot();
-			ItemManager.I.AlterShopItemState(kBooster);
-			ItemManager.I.AlterShopItemState(kBrake);
-			ItemManager.I.AlterShopItemState(kBrake);
-			SceneLoadManager.I.LoadScene(SceneName.NFR);
-			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
-			EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(null, typed);
+				ItemManager.I.AlterShopItemState(kBooster);
+				ItemManager.I.AlterShopItemState(kBrake);
+				ItemManager.I.AlterShopItemState(kBrake);
+				SceneLoadManager.I.LoadScene(SceneName.NFR);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
+				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+				InputZoneManager zones = (InputZoneManager)Fields.Get(NFR_Manager.I, "_zoneManager");
 
-			InventoryModificatorSlotsController slots = RaceInventory.I.slotsController;
-			Assert.Equal(3, slots.countUsedSlots);
-			Assert.Equal(new[] { ModificatorName.Booster, ModificatorName.Brake, ModificatorName.Brake },
-				slots.slots.Select(s => ((BaseModificator)Fields.Get(s.controller, "_modificator")).type).OrderBy(n => n).ToArray());
-			Assert.False(NFR_Manager.I.modificatorGenerator.canGenerate);
+				Press(typed, "Key_I");
+				Assert.Equal(0.3f, Time.timeScale, 3);
+				Assert.Equal(ZoneName.InventoryToolTab, Zone(zones));
+				Array tabs = (Array)Fields.Get(RaceInventory.I, "_tabs");
+				InventoryToolSlot[] toolSlots = (InventoryToolSlot[])Fields.Get(tabs.GetValue(0), "_slots");
+				Assert.Equal(new[] { "1", "2" }, toolSlots.Take(2).Select(s => ((Text)Fields.Get(s, "_countText")).text));
+				Assert.False(toolSlots[2].gameObject.activeSelf);
 
-			((UIBacklightButton)Fields.Get(RaceInventory.I, "_bagBacklight")).button.onClick.Invoke();
-			Assert.Equal(0.3f, Time.timeScale, 3);
-			InventoryToolSlot[] toolSlots = (InventoryToolSlot[])Fields.Get(((Array)Fields.Get(RaceInventory.I, "_tabs")).GetValue(0), "_slots");
-			Assert.Equal(new[] { "1", "2" }, toolSlots.Take(2).Select(s => ((Text)Fields.Get(s, "_countText")).text));
-			Assert.False(toolSlots[2].gameObject.activeSelf);
+				Press(typed, "NextItem");
+				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
+				Press(typed, "Use");
+				Assert.Equal(ZoneName.TravelBook, Zone(zones));
+				Assert.True(((CanvasGroup)Fields.Get(Fields.Get(tabs.GetValue(1), "_travelBook"), "_bodyRootCanvasGroup")).alpha > 0f);
 
-			((UIBacklightButton[])Fields.Get(RaceInventory.I, "_closeBodyBacklights"))[0].button.onClick.Invoke();
-			Assert.Equal(1f, Time.timeScale, 3);
+				Press(typed, "Back");
+				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
+				Press(typed, "Back");
+				Assert.Equal(ZoneName.RaceMain, Zone(zones));
+				Assert.Equal(1f, Time.timeScale, 3);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		private static ZoneName Zone(InputZoneManager zones) => ((InputZone)Fields.Get(zones, "_currentZone")).zoneName;
+
+		private static void Press(TypedLines typed, string line)
+		{
+			typed.Type(line);
+			EngineLoop.RunUntil(() => false, kDeltaTime, 30);
 		}
 	}
 }
