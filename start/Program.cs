@@ -59,6 +59,8 @@ namespace Start
 
 			Program.gameAssembly = typeof(MasterManager).Assembly;
 			Program.NameLayers();
+			// The stand-in runs one physics step a frame: its fixed step is the frame's length, so the bodies keep real time.
+			Time.fixedDeltaTime = kDeltaTime;
 			EngineLoop.BuildSceneNames = Scenes.BuildSceneNames();
 			EngineLoop.SceneContent = Program.OnSceneContent;
 			Supplies.RegisterResources();

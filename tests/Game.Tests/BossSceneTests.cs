@@ -70,6 +70,7 @@ namespace Game.Tests
 		[InlineData(SceneName.GFB, "GF_Boss", SceneName.STL)]
 		[InlineData(SceneName.STB, "ST_Boss", SceneName.RML)]
 		[InlineData(SceneName.RMB, "RM_Boss", SceneName.RMF)]
+		[InlineData(SceneName.KCB, "KC_Boss", SceneName.DDL)]
 		[InlineData(SceneName.DDB, "DD_Boss", SceneName.SWL)]
 		[InlineData(SceneName.MIVOTRA, "SW_Boss", SceneName.FBL)]
 		[InlineData(SceneName.ALDAREX, "FB_Boss", SceneName.Outro)]
