@@ -24,6 +24,8 @@ namespace Game.Tests
 		// crash animation event.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
+		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss")]
+		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss")]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
 			TypedLines typed = new TypedLines();
@@ -83,14 +85,15 @@ namespace Game.Tests
 				case BiomeName.KeleCity: landings.kc.landing.sceneState = KCL_SceneState.BeforeBoss; break;
 				case BiomeName.DustyDesert: landings.dd.landing.sceneState = DDL_SceneState.BeforeBoss; landings.dd.landing.carRestored = true; break;
 				case BiomeName.Swamp: landings.sw.landing.sceneState = SWL_SceneState.BeforeBoss; break;
+				case BiomeName.Final: landings.fb.landing.sceneState = FBL_SceneState.Arrival; break;
 			}
 		}
 
-		// The boss talk's end selects the boss quest: the start's talk breaks off in its first line (the wolf's speech bubble
-		// has no canvas above it: its positioner throws), so the test selects the quest as the talk's end does.
+		// The boss talk: its clue tapped, its lines (each said for its time) end by selecting the boss quest.
 		private static Quest TalkAndRace(TypedLines typed, SceneName boss)
 		{
-			QuestManager.I.SelectBossQuest();
+			typed.Type("LeftClue");
+			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 20));
 			BossRaceTests.Race(typed, boss);
 			return QuestManager.I.mainQuest;
 		}
