@@ -644,14 +644,33 @@ namespace Start
 			new Supply(null, typeof(WFE_Manager),
 				"_zoneManager+WFE_WorldZone",
 				"_carManager._prefabs.1._carName#Ghost",
-				"_polar._animator",
-				"_polar._dialogue0:Dialogue",
-				"_polar._dialogue1:Dialogue",
+				// The scene begins the weather itself (WFE_Manager.InitWeather).
+				"_weather._startMode#Manual",
+				"_polar+Animator",
+				"_polar._camera",
+				"_polar._cameraTransform",
+				"_polar._animator=_polar.Animator",
+				"_polar._dialogue0:Dialogue._phrases._list:Phrase[1]",
+				"_polar._dialogue1:Dialogue._phrases._list:Phrase[1]",
+				// The bear walks in from the right and Chu from the left, meeting midway (the bear's trigger, on its kinematic
+				// body); its spin's clip ends raising the spin's and then the hands-up's events (one clip for the two).
+				"_polar.transform.localPosition#1,0,0",
+				"_polar+Rigidbody2D+BoxCollider2D",
+				"_polar.Rigidbody2D.bodyType#Kinematic",
+				"_polar.BoxCollider2D.isTrigger#True",
+				"_chu+BoxCollider2D",
+				"_chu.transform.localPosition#-1,0,0",
+				"_polar._animator.runtimeAnimatorController.animationClips[1]",
+				"_polar._animator.runtimeAnimatorController.animationClips.0.name#IsSpinning",
+				"_polar._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnSpinEnd",
+				"_polar._animator.runtimeAnimatorController.animationClips.0.events.1#AnimEvent_OnHandsUpEnd",
 				"_polar._artifactPresentation._bagStopPoint+ArtifactPresentationPosition",
 				"/_bagStopPoint:ArtifactPresentationPosition._name#Map",
 				"_polar._artifactPresentation._container._arts.0._art:MapArt+RectTransform._itemRectTransform",
-				"_polar._artifactPresentation._container._arts.0._art._achievement._key#WF_Challenge"),
-			new Supply(null, typeof(WFE_Manager), Supplies.ArtPresentation("_polar._artifactPresentation")),
+				"_polar._artifactPresentation._container._arts.0._art._achievement._key#WF_Challenge",
+				"_polar._artifactPresentation._container._arts.0._art._smallImage",
+				"_polar._artifactPresentation._container._arts.0._art._largeMapGroup"),
+			new Supply(null, typeof(WFE_Manager), Supplies.Join(Supplies.ArtPresentation("_polar._artifactPresentation"), Supplies.EventSpeaker("_polar._dialoguePlayer"))),
 		};
 
 		// Chu, the speaker of an event scene's dialogues, with its speech bubble (under the dialogue player at the path).

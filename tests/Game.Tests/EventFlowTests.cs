@@ -103,10 +103,11 @@ namespace Game.Tests
 
 		/// <summary>A game in slot 1 booted through the start with the typed lines as its input; the race loaded and its
 		/// switcher going on (Destination.Next, as the race's event gate ends): the event scene's manager.</summary>
-		public static T ByRoute<T>(TypedLines typed, SceneName race, SceneName scene) where T : Component
+		public static T ByRoute<T>(TypedLines typed, SceneName race, SceneName scene, Action<SaveSlot> prepare = null) where T : Component
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
+			prepare?.Invoke(SaveManager.I.activeSlot);
 			Console.SetIn(typed);
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Race;
-using Weather;
 using Xunit;
 
 namespace Game.Tests
@@ -9,52 +8,41 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The white forest's closing scene (WFE): the challenge finished, the player's car, the weather of the race.</summary>
+	/// <summary>The white forest's closing scene (WFE), from the race's crash to the landing.</summary>
 	[Collection("Engine")]
 	public class EventSnowTests : SaveFolderTest
 	{
-		// WFE loaded from the booted start with the Ghost chosen and Cloudy the race's last weather: starting, the scene
-		// stores the challenge Finished, puts a copy of the Ghost's prefab (of the two the scene holds) under the cars'
-		// parent, and begins the stored weather.
+		// The Ghost chosen, the race's crash goes on to WFE (WFR's switcher, Destination.Next, as its event controller ends).
+		// Starting, the scene stores the challenge Finished, puts the Ghost's prefab (of the scene's two) under the cars'
+		// parent. Chu and the polar bear walk toward each other; their
+		// meeting (the bear's trigger) stops the bear, whose spin and hands-up end (its clip's events) play its two lines,
+		// present the map art (unlocked) and load WFL. The scene takes no keys: nothing is typed in it.
 		[Fact]
-		public void StartingTheSceneFinishesTheChallengeAndShowsTheChosenCarInTheLastWeather()
+		public void TheBearMeetsChuPresentsTheMapAndTheLandingLoads()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			// The scene file's values: its two car prefabs and a weather controller left to the scene (Manual).
-			UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) =>
-			{
-				WFE_Manager loaded = WFE_Manager.I;
-				WFE_Car[] prefabs = (WFE_Car[])EventScenes.Get(EventScenes.Get(loaded, "_carManager"), "_prefabs");
-				EventScenes.Set(prefabs[0], "_carName", (CarNameStableEnum)CarName.Handicraft);
-				EventScenes.Set(prefabs[1], "_carName", (CarNameStableEnum)CarName.Ghost);
-				EventScenes.Set(EventScenes.Get(loaded, "_weather"), "_startMode", (StartModeStableEnum)StartMode.Manual);
-			};
+			TypedLines typed = new TypedLines();
 			try
 			{
-				EventScenes.Boot();
+				WFE_Manager manager = EventScenes.ByRoute<WFE_Manager>(typed, SceneName.WFR, SceneName.WFE, slot => slot.carName = CarName.Ghost);
 				SaveSlot slot = SaveManager.I.activeSlot;
-				slot.carName = CarName.Ghost;
-				slot.weatherSessionStorage.lastWeatherTypes = new[] { WeatherType.Cloudy };
-				Assert.NotEqual(WFE_Helper.State.Finished, slot.persistentBiomeData.wf.challenge.state);
-				SceneManager.sceneLoaded += onLoaded;
-				SceneLoadManager.I.LoadScene(SceneName.WFE);
-				Assert.True(EngineLoop.RunUntil(() => WFE_Manager.I != null, 1f / 60f, 10));
-				SceneManager.sceneLoaded -= onLoaded;
-				EventScenes.Frames(2);
-				WFE_Manager manager = WFE_Manager.I;
-
 				Assert.Equal(WFE_Helper.State.Finished, slot.persistentBiomeData.wf.challenge.state);
 				Transform parent = (Transform)EventScenes.Get(EventScenes.Get(manager, "_carManager"), "_parent");
-				WFE_Car[] cars = parent.GetComponentsInChildren<WFE_Car>();
-				Assert.Single(cars);
-				Assert.Equal(CarName.Ghost, cars[0].carName);
-				WeatherController weather = (WeatherController)EventScenes.Get(manager, "_weather");
-				Assert.Equal(WeatherType.Cloudy, weather.firstWeather.type);
+				WFE_Car car = Assert.Single(parent.GetComponentsInChildren<WFE_Car>());
+				Assert.Equal(CarName.Ghost, car.carName);
+				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Map));
+
+				Component bear = (Component)EventScenes.Get(manager, "_polar");
+				BaseDialoguePlayer player = (BaseDialoguePlayer)EventScenes.Get(bear, "_dialoguePlayer");
+				Assert.True(EngineLoop.RunUntil(() => player.isPlaying, EventScenes.kDeltaTime, 60 * 30));
+				// Stopped where it met Chu, short of midway (it walks from 1 to -1; their boxes are a unit wide).
+				Assert.InRange(bear.transform.position.x, 0.4f, 0.6f);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "WFL", EventScenes.kDeltaTime, 60 * 60));
+				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Map));
 			}
 			finally
 			{
-				SceneManager.sceneLoaded -= onLoaded;
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
 		}

@@ -315,7 +315,12 @@ namespace UnityEngine
 				}
 				if (method != null)
 				{
-					EngineLoop.Send(behaviour, method, method.GetParameters().Length == 0 ? null : new object[] { argument });
+					// A message returning IEnumerator (an animation event's coroutine) runs as a coroutine, as in the engine.
+					IEnumerator routine = EngineLoop.Send(behaviour, method, method.GetParameters().Length == 0 ? null : new object[] { argument }) as IEnumerator;
+					if (routine != null)
+					{
+						behaviour.StartCoroutine(routine);
+					}
 				}
 			}
 		}
