@@ -536,6 +536,106 @@ namespace Start
 				"_startEclipsePreset._fragmentsMask#From, To, Duration",
 				"_endEclipsePreset._fragmentsMask#From, To, Duration",
 				"_artPresentation._container._arts.0._art._achievement._key#RM_Challenge",
+				// Chu notices the meteorite in the arrival dialogue; the closing dialogue a line long.
+				"_dialogueEventContainer._events:RME_DialogueEvent[1]._eventName#ChuNoticedMeteorite",
+				"_arrivalDialogue._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.0",
+				"_challengeCompleteDialogue._phrases._list:Phrase[1]",
+				// The crater's water: four levels (none, low, medium, high) half a unit apart; its body kinematic (its tween moves
+				// it), its collider a trigger; the crater counter of the flow's drops.
+				"/Water:RME_Water._waterLevels[4]",
+				"/Water:RME_Water._waterLevels.0.localPosition#0,-2,0",
+				"/Water:RME_Water._waterLevels.1.localPosition#0,-1.5,0",
+				"/Water:RME_Water._waterLevels.2.localPosition#0,-1,0",
+				"/Water:RME_Water._waterLevels.3.localPosition#0,-0.5,0",
+				"/Water:RME_Water._water+Rigidbody2D+BoxCollider2D",
+				"/Water:RME_Water._water.localPosition#0,-2,0",
+				"/Water:RME_Water._water.BoxCollider2D.isTrigger#True",
+				"/Water:RME_Water._rigidbody=/Water:RME_Water._water.Rigidbody2D",
+				"/Water:RME_Water._rigidbody.bodyType#Kinematic",
+				"/Water:RME_Water._wavesManager",
+				"/Water:RME_Water._bubblesParticles",
+				"/Water:RME_Water._craterCounter._collider+BoxCollider2D",
+				"/Water:RME_Water._craterCounter._collider=/Water:RME_Water._craterCounter._collider.BoxCollider2D",
+				// The meteorite in the crater, its body on itself; no gravity (the scene's buoyancy effector, which the engine
+				// stand-in lacks, keeps it afloat once it is dynamic).
+				"/Water:RME_Water._meteorite+Rigidbody2D+BoxCollider2D",
+				"/Water:RME_Water._meteorite.transform.localPosition#0,-1,0",
+				"/Water:RME_Water._meteorite.BoxCollider2D.size#0.2,0.2",
+				"/Water:RME_Water._meteorite._rigidbody=/Water:RME_Water._meteorite.Rigidbody2D",
+				"/Water:RME_Water._meteorite._rigidbody.gravityScale#0",
+				"/Water:RME_Water._meteorite._waterTrigger=/Water:RME_Water._water.BoxCollider2D",
+				"/Water:RME_Water._meteorite._steam",
+				"/Water:RME_Water._meteorite._audioSource",
+				"/Water:RME_Water._meteorite._glowTransform",
+				"/Water:RME_Water._meteorite._selfTranfsorm",
+				// The three pipe yokes (red, green, yellow: low, medium, high water), each turned to its success at 45 degrees
+				// (or 225); each asks the yokes manager for the level once turned.
+				"/Yokes:RME_YokesManager._water=/Water:RME_Water",
+				"/Yokes:RME_YokesManager._red:RME_YellowYoke",
+				"/Yokes:RME_YokesManager._green:RME_YellowYoke",
+				"/Yokes:RME_YokesManager._yellow:RME_YellowYoke",
+			}, Supplies.Yoke("/Yokes:RME_YokesManager._red"), Supplies.Yoke("/Yokes:RME_YokesManager._green"), Supplies.Yoke("/Yokes:RME_YokesManager._yellow"), new[]
+			{
+				// The crane on its rail (borders a unit either side), its rope's top a kinematic body the crane moves, the bucket
+				// hanging from it half a unit right of the meteorite, at its height (the rope's joints, which the engine stand-in
+				// does not solve, stand as the bucket under the rope's top). The bucket's catch trigger at its middle, its block
+				// collider (off until it is full) below; the take-out trigger above the crater.
+				"/Crane:RME_PurpurYoke._moveSpeed#3",
+				"/Crane:RME_PurpurYoke._constructionWheels._leftWheel",
+				"/Crane:RME_PurpurYoke._constructionWheels._rightWheel",
+				"/Crane:RME_PurpurYoke._constructionWheels._upperWheel",
+				"/Crane:RME_PurpurYoke._controlYoke._transform",
+				"/Crane:RME_PurpurYoke._controlYoke._handlePoint",
+				"/Crane:RME_PurpurYoke._controlYoke._handle",
+				"/Crane:RME_PurpurYoke._wheel",
+				"/Crane:RME_PurpurYoke._source",
+				"/Crane:RME_PurpurYoke._yokeTransform",
+				"/Crane:RME_PurpurYoke._yokeTransform.localPosition#0.5,0,0",
+				"/Crane:RME_PurpurYoke._leftBorder.localPosition#-1,0,0",
+				"/Crane:RME_PurpurYoke._rightBorder.localPosition#1,0,0",
+				"/Crane:RME_PurpurYoke._rope._yokeRb",
+				"/Crane:RME_PurpurYoke._rope._yokeRb.position#0.5,0",
+				"/Crane:RME_PurpurYoke._rope._yokeRb.bodyType#Kinematic",
+				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D@/Crane:RME_PurpurYoke._rope._yokeRb",
+				"/Crane:RME_PurpurYoke._bucket.transform.localPosition#0,-1,0",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody=/Crane:RME_PurpurYoke._bucket.Rigidbody2D",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.bodyType#Kinematic",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider+BoxCollider2D",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider=/Crane:RME_PurpurYoke._bucket._blockCollider.BoxCollider2D",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.size#0.4,0.1",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.5",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.enabled#False",
+				"/Crane:RME_PurpurYoke._bucket._waterCollider=/Water:RME_Water._water.BoxCollider2D",
+				"/Crane:RME_PurpurYoke._bucket._audioSource",
+				"/Crane:RME_PurpurYoke._rope._bucket=/Crane:RME_PurpurYoke._bucket",
+				"/Catch:RME_MeteoriteTrigger+BoxCollider2D@/Crane:RME_PurpurYoke._bucket",
+				"/Catch:RME_MeteoriteTrigger._collider=/Catch:RME_MeteoriteTrigger.BoxCollider2D",
+				"/Catch:RME_MeteoriteTrigger._collider.size#0.2,0.2",
+				"/Catch:RME_MeteoriteTrigger._collider.isTrigger#True",
+				"/TakeOut:RME_MeteoriteTrigger+BoxCollider2D",
+				"/TakeOut:RME_MeteoriteTrigger._eventType#TakeOut",
+				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,1,0",
+				"/TakeOut:RME_MeteoriteTrigger._collider=/TakeOut:RME_MeteoriteTrigger.BoxCollider2D",
+				"/TakeOut:RME_MeteoriteTrigger._collider.isTrigger#True",
+				"/BucketCounter:RME_BucketCollisionsCounter",
+				// The world zone's backlights, the red yoke's first, ringed by Key_Tab (right) and Key_ShiftTab (left): Up and
+				// Down turn a pipe yoke; on the crane Left and Right move it, Up and Down wind the rope.
+				"_zoneManager.RME_WorldZone._persistentBacklights:RME_RotationYokeBacklight[4]+BoxCollider2D",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3:RME_BucketYokeBacklight+BoxCollider2D",
+			}, Supplies.Backlights("_zoneManager.RME_WorldZone._persistentBacklights", 4), new[]
+			{
+				"_zoneManager.RME_WorldZone._persistentBacklights.0._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._red.RotateLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.0._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._red.RotateRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.1._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._green.RotateLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.1._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._green.RotateRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.2._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._yellow.RotateLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.2._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._yellow.RotateRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeLeftEvent.AddPersistentListener=/Crane:RME_PurpurYoke.MoveLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeRightEvent.AddPersistentListener=/Crane:RME_PurpurYoke.MoveRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeUpEvent.AddPersistentListener=/Crane:RME_PurpurYoke.RotateCounterClockwise",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeUpEvent.AddPersistentListener=/Crane:RME_PurpurYoke._rope.MoveUp",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeDownEvent.AddPersistentListener=/Crane:RME_PurpurYoke.RotateClockwise",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeDownEvent.AddPersistentListener=/Crane:RME_PurpurYoke._rope.MoveDown",
 			}, Supplies.EventSpeaker("_dialoguePlayer"))),
 			new Supply(null, typeof(STRE_Manager), Supplies.Join(new[]
 			{
@@ -672,6 +772,36 @@ namespace Start
 				"_polar._artifactPresentation._container._arts.0._art._largeMapGroup"),
 			new Supply(null, typeof(WFE_Manager), Supplies.Join(Supplies.ArtPresentation("_polar._artifactPresentation"), Supplies.EventSpeaker("_polar._dialoguePlayer"))),
 		};
+
+		// A pipe yoke of RME at the path (its success at 45 degrees, or 225): its control, its water's particles, its sounds.
+		private static string[] Yoke(string yoke)
+		{
+			return Supplies.Under(yoke,
+				"._manager=/Yokes:RME_YokesManager",
+				"._successAngle#45",
+				"._reversedSuccessAngle#225",
+				"._control._transform",
+				"._control._handlePoint",
+				"._control._handle",
+				"._waterPlayContainer",
+				"._waterParticles[3]",
+				"._transform",
+				"._audioSource",
+				"._audioClips[2]");
+		}
+
+		// N backlights at the path ringed in order (each one's right the next, its left the one before), their colliders triggers.
+		private static string[] Backlights(string at, int count)
+		{
+			System.Collections.Generic.List<string> paths = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < count; i++)
+			{
+				paths.Add(at + "." + i + ".BoxCollider2D.isTrigger#True");
+				paths.Add(at + "." + i + "._route.m_Right=" + at + "." + ((i + 1) % count));
+				paths.Add(at + "." + i + "._route.m_Left=" + at + "." + ((i + count - 1) % count));
+			}
+			return paths.ToArray();
+		}
 
 		// Chu, the speaker of an event scene's dialogues, with its speech bubble (under the dialogue player at the path).
 		private static string[] EventSpeaker(string player)

@@ -1,5 +1,5 @@
 // The meteorite challenge (RME): three yokes turn the water into the crater, the water cools the meteorite, the crane's
-// bucket catches it and takes it out. The physics contacts are the messages the engine would send.
+// bucket catches it and takes it out.
 using System;
 using System.IO;
 using Xunit;
@@ -13,90 +13,84 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// RME loaded from the booted start, the scene's water puzzle set in it. Turning the red yoke asks for low water,
-		// which waits for the flow to hit the crater (ten particle hits); the water then rises and the meteorite still
-		// steams. The green yoke raises it to medium (steam off: cooled), the yellow to high (the meteorite floats,
-		// dynamic). The water pouring into the bucket fills it (heavier, its block collider on); the bucket catches the
-		// meteorite, so the water dropping back leaves it floating; taken out of the bucket's zone, the challenge is won.
+		// The race's RME gate goes on to RME (RMR's switcher, Destination.Next). Chu arrives and notices the meteorite; the
+		// camera settling starts the challenge on the red yoke. Turned the wrong way (Down), the red yoke lets no water; turned
+		// to its success (Up, Up), it asks for low water, which waits for the flow to hit the crater, then rises. Key_Tab and
+		// Up on the green yoke raise it to medium (the meteorite cooled), on the yellow to high (the meteorite afloat,
+		// dynamic). The bucket filled, the crane (Key_Tab, Left…) brings it over the meteorite, which it catches; the red yoke
+		// turned back drains the crater while the caught meteorite stays afloat. Taken out, the challenge is won and stored:
+		// the meteorite art is presented and unlocked, the photo unlocked, and RML loads.
 		[Fact]
-		public void TheYokesRaiseTheWaterThatCoolsTheMeteoriteWhichTheBucketTakesOut()
+		public void TheMeteoriteIsCooledCaughtAndTakenOutWithTypedKeysFromTheRace()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
+			TypedLines typed = new TypedLines();
 			try
 			{
-				EventScenes.Boot();
-				SceneLoadManager.I.LoadScene(SceneName.RME);
-				Assert.True(EngineLoop.RunUntil(() => RME_Manager.I != null, kDeltaTime, 10));
-				EventScenes.Frames(5);
-				RME_Manager manager = RME_Manager.I;
-				manager.RaiseChallengeStartedEvent();
-
-				GameObject root = new GameObject("Crater");
-				root.SetActive(false);
-				RME_Meteorite meteorite = Part<RME_Meteorite>(root, "Meteorite", "_waterTrigger", Collider(root, "WaterTrigger"));
-				BoxCollider2D meteoriteBody = meteorite.gameObject.AddComponent<BoxCollider2D>();
-				RME_CraterCounter crater = Part<RME_CraterCounter>(root, "CraterCounter", "_collider", Collider(root, "CraterCollider"));
-				GameObject waterBody = new GameObject("WaterBody");
-				waterBody.transform.SetParent(root.transform, false);
-				Transform[] levels = new Transform[4];
-				for (int i = 0; i < levels.Length; i++)
-				{
-					levels[i] = new GameObject("Level" + i).transform;
-					levels[i].position = new Vector3(0f, i, 0f);
-				}
-				// The water's body is kinematic, as the scene holds it: its tween moves it, gravity does not.
-				Rigidbody2D waterRigidbody = waterBody.AddComponent<Rigidbody2D>();
-				waterRigidbody.bodyType = RigidbodyType2D.Kinematic;
-				RME_Water water = Part<RME_Water>(root, "Water", "_waterLevels", levels, "_water", waterBody.transform,
-					"_rigidbody", waterRigidbody, "_craterCounter", crater, "_meteorite", meteorite);
-				RME_YokesManager yokes = new GameObject("Yokes").AddComponent<RME_YokesManager>();
-				yokes.transform.SetParent(root.transform, false);
-				RME_Yoke red = Yoke(root, yokes, "_red"), green = Yoke(root, yokes, "_green"), yellow = Yoke(root, yokes, "_yellow");
-				Fields.Set(yokes, "_water", water);
-				RME_BucketCollisionsCounter counter = Part<RME_BucketCollisionsCounter>(root, "BucketCounter");
-				RME_Bucket bucket = Part<RME_Bucket>(root, "Bucket", "_blockCollider", Collider(root, "BucketBlock"));
-				root.SetActive(true);
+				RME_Manager manager = EventScenes.ByRoute<RME_Manager>(typed, SceneName.RMR, SceneName.RME);
+				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
+				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, kDeltaTime, 60 * 30));
+				RME_Water water = Object.FindObjectOfType<RME_Water>();
+				Transform level = (Transform)Fields.Get(water, "_water");
+				RME_Meteorite meteorite = (RME_Meteorite)Fields.Get(water, "_meteorite");
+				Rigidbody2D meteoriteBody = (Rigidbody2D)Fields.Get(meteorite, "_rigidbody");
 				ParticleSystem.EmissionModule steam = ((ParticleSystem)Fields.Get(meteorite, "_steam")).emission;
-				Rigidbody2D meteoriteRigidbody = (Rigidbody2D)Fields.Get(meteorite, "_rigidbody");
+				RME_CraterCounter crater = (RME_CraterCounter)Fields.Get(water, "_craterCounter");
 
-				red.RotateLeft();
-				EventScenes.Frames(90);
-				Assert.Equal(0f, waterBody.transform.position.y);
+				EventScenes.Press(typed, "Down");
+				EventScenes.Frames(60);
 				for (int i = 0; i < 10; i++)
 				{
 					RaceStage.Send(crater, "OnParticleCollision", crater.gameObject);
 				}
 				EventScenes.Frames(90);
-				Assert.Equal(1f, waterBody.transform.position.y);
+				Assert.Equal(-2f, level.position.y, 3);
+				EventScenes.Press(typed, "Up", "Up");
+				EventScenes.Frames(60);
+				Assert.Equal(-2f, level.position.y, 3);
+				// The flow's drops hitting the crater (the engine stand-in has no particles).
+				for (int i = 0; i < 10; i++)
+				{
+					RaceStage.Send(crater, "OnParticleCollision", crater.gameObject);
+				}
+				EventScenes.Frames(90);
+				Assert.Equal(-1.5f, level.position.y, 3);
 				Assert.True(steam.enabled);
-
-				green.RotateLeft();
+				EventScenes.Press(typed, "Key_Tab", "Up");
 				EventScenes.Frames(90);
-				Assert.Equal(2f, waterBody.transform.position.y);
+				Assert.Equal(-1f, level.position.y, 3);
 				Assert.False(steam.enabled);
-				Assert.Equal(RigidbodyType2D.Static, meteoriteRigidbody.bodyType);
-				yellow.RotateLeft();
+				EventScenes.Press(typed, "Key_Tab", "Up");
 				EventScenes.Frames(90);
-				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteRigidbody.bodyType);
+				Assert.Equal(-0.5f, level.position.y, 3);
+				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteBody.bodyType);
 
-				counter.ParticleTrigger(50);
-				Assert.Equal(5f, ((Rigidbody2D)Fields.Get(bucket, "_rigidbody")).mass);
-				Assert.True(((Collider2D)Fields.Get(bucket, "_blockCollider")).enabled);
-				RaceStage.Send(Trigger(root, "Catch"), "OnTriggerEnter2D", meteoriteBody);
-				red.RotateRight();
+				// The pipe's water pouring into the bucket (the stand-in's particles again).
+				Object.FindObjectOfType<RME_BucketCollisionsCounter>().ParticleTrigger(50);
+				EventScenes.Press(typed, "Key_Tab");
+				for (int i = 0; i < 40 && !(bool)Fields.Get(meteorite, "_isCatched"); i++)
+				{
+					EventScenes.Press(typed, "Left");
+				}
+				Assert.True((bool)Fields.Get(meteorite, "_isCatched"));
+				EventScenes.Press(typed, "Key_Tab", "Down");
 				EventScenes.Frames(240);
-				Assert.Equal(0f, waterBody.transform.position.y);
-				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteRigidbody.bodyType);
-				Assert.False(steam.enabled);
+				Assert.Equal(-2f, level.position.y, 3);
+				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteBody.bodyType);
 
+				// The rope wound up lifts the bucket with the meteorite into the take-out zone: the rope's joints, which the
+				// stand-in does not solve, played by sending the zone's contact.
 				Assert.False(manager.isChallengeWon);
-				RaceStage.Send(Trigger(root, "TakeOut"), "OnTriggerEnter2D", meteoriteBody);
+				RME_MeteoriteTrigger takeOut = Array.Find(Object.FindObjectsOfType<RME_MeteoriteTrigger>(), t => t.name == "TakeOut");
+				RaceStage.Send(takeOut, "OnTriggerEnter2D", meteorite.GetComponent<Collider2D>());
 				Assert.True(manager.isChallengeWon);
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete);
+				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "RML", kDeltaTime, 60 * 60));
+				EventScenes.AssertEnded(ArtName.Meteorite, TravelBook.ContentName.RM_Photo_Event);
 			}
 			finally
 			{
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
 		}
@@ -176,28 +170,11 @@ namespace Game.Tests
 			return component;
 		}
 
-		// One of the three pipe yokes (all of the yellow kind, which ask the yokes manager for the water level once
-		// turned); its success angle a turn to the left (or its reverse, half a turn on).
-		private static RME_Yoke Yoke(GameObject root, RME_YokesManager yokes, string slot)
-		{
-			RME_Yoke yoke = Part<RME_YellowYoke>(root, slot, "_manager", yokes, "_successAngle", 45f, "_reversedSuccessAngle", 225f, "_audioClips", new AudioClip[2]);
-			Fields.Set(yoke, "_loop", null);
-			Fields.Set(yokes, slot, yoke);
-			return yoke;
-		}
-
 		private static BoxCollider2D Collider(GameObject root, string name)
 		{
 			GameObject gameObject = new GameObject(name);
 			gameObject.transform.SetParent(root.transform, false);
 			return gameObject.AddComponent<BoxCollider2D>();
-		}
-
-		private static RME_MeteoriteTrigger Trigger(GameObject root, string eventType)
-		{
-			RME_MeteoriteTrigger trigger = Part<RME_MeteoriteTrigger>(root, eventType);
-			Fields.Set(trigger, "_eventType", Enum.Parse(Fields.Field(typeof(RME_MeteoriteTrigger), "_eventType").FieldType, eventType));
-			return trigger;
 		}
 	}
 }
