@@ -11,7 +11,16 @@ public partial class BaseDialoguePlayer : MonoBehaviour
 	protected List<Speaker>		_speakers;
 
 	/// <summary>
-	/// Adds the speakers placed under the player to those the scene lists; later calls keep the speakers already added.
+	/// The scene's actions of the dialogue events its dialogues raise (a dialogue asset cannot name scene objects).
+	/// </summary>
+	[SerializeField, Optional]
+	private BaseDialogEventBindingList _eventBindings;
+
+	private bool _areBindingsBound;
+
+	/// <summary>
+	/// Adds the speakers placed under the player to those the scene lists (later calls keep the speakers already added) and
+	/// binds the scene's event actions, once.
 	/// </summary>
 	public void Init()
 	{
@@ -23,6 +32,12 @@ public partial class BaseDialoguePlayer : MonoBehaviour
 		foreach (Speaker speaker in GetComponentsInChildren<Speaker>(true))
 		{
 			AddSpeaker(speaker);
+		}
+
+		if (null != _eventBindings && !_areBindingsBound)
+		{
+			_areBindingsBound = true;
+			BindEvents(_eventBindings);
 		}
 	}
 

@@ -455,7 +455,9 @@ namespace Start
 				"_boss._attackController._chaser._damager._collider=_boss._attackController._chaser._damager.BoxCollider2D",
 				"_boss._attackController._chaser._damager.tag#Damager")),
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
-			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+			// Its attacks are the swamp's obstacles (SWR's box kind) on the way.
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
 				"_switcher._currentBiomeScene#SWL",
 				"_switcher._nextBiomeScene#FBL",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._trailerPoint",

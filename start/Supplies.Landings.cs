@@ -1316,6 +1316,8 @@ namespace Start
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
+				// The repair box below the shop (the swamp's route helper sets the bags' routes only).
+				"_routeHelper._shopBacklight._route.m_Down=_routeHelper._repairBoxBacklight",
 				"_zoneManager+LND_CallboardZone",
 				"_zoneManager.LND_CallboardZone._callboard=_callboard",
 				"_zoneManager.LND_CallboardZone._tasks=_taskManager._tasks",

@@ -24,6 +24,7 @@ namespace Game.Tests
 		// crash animation event.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
+		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, "SW_Boss")]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
 			TypedLines typed = new TypedLines();

@@ -8,36 +8,37 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The red mountains' closing scene at the grave (RMF).</summary>
+	/// <summary>The red mountains' closing scene at the grave (RMF), after their boss.</summary>
 	[Collection("Engine")]
 	public class EventGraveTests : SaveFolderTest
 	{
-		// RMF loaded from the booted start (its table gives the achievement's key and an end eclipse from 0 to 1 over 1 s).
-		// Its closing dialogue's event ends the scene: the biome-complete achievement is earned at once, the end eclipse
-		// fades in over its second, and its end loads the next biome's landing, KCL.
+		// The boss race's switcher goes on to RMF (RMB's, Destination.Next, as its win does). The opening fade over, Chu's
+		// stand-up clip ends and the intro dialogue plays: its phrases turn the camera to the cave, walk Chu in and fade to the
+		// grave, where the grave dialogue's phrase ends the scene: the biome-complete achievement is earned and the end eclipse
+		// loads the next biome's landing, KCL. The scene takes no input (its world zone only opens the pause menu).
 		[Fact]
-		public void TheFinalEclipseEarnsTheBiomeAchievementAndLoadsTheNextLanding()
+		public void TheGraveSceneIsPlayedFromTheBossRaceToTheNextLanding()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
+			TextWriter err = Console.Error;
+			TypedLines typed = new TypedLines();
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
 			try
 			{
-				EventScenes.Boot();
-				SceneLoadManager.I.LoadScene(SceneName.RMF);
-				Assert.True(EngineLoop.RunUntil(() => RMF_Manager.I != null, 1f / 60f, 10));
-				EventScenes.Frames(5);
+				RMF_Manager manager = EventScenes.ByRoute<RMF_Manager>(typed, SceneName.RMB, SceneName.RMF);
 				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 				Assert.DoesNotContain("RM_Complete", earned);
-
-				RMF_Manager.I.FinalEclipse();
+				bool done = EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 90);
+				File.WriteAllText("/tmp/eventb-rmf.log", log.ToString());
+				Assert.True(done);
 				Assert.Contains("RM_Complete", earned);
-				EventScenes.Frames(30);
-				Assert.Equal("RMF", SceneManager.GetActiveScene().name);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", 1f / 60f, 60));
 			}
 			finally
 			{
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
+				Console.SetError(err);
 			}
 		}
 	}

@@ -107,3 +107,45 @@ namespace Game.Tests
 		}
 	}
 }
+namespace Game.Tests
+{
+	using System;
+	using System.IO;
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using Xunit;
+
+	[Collection("Engine")]
+	public class ScratchSwlTests : SaveFolderTest
+	{
+		[Fact]
+		public void Scratch()
+		{
+			TextWriter err = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot => { slot.biomeName = BiomeName.Swamp; slot.persistentBiomeData.sw.landing.sceneState = DALRITRO.Landings.SWL_SceneState.BeforeBoss; }, typed);
+				SceneLoadManager.I.LoadScene(SceneName.SWL);
+				log.WriteLine("loaded " + EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SWL", BossScenes.kDeltaTime, 600));
+				QuestManager.I.SelectBossQuest();
+				log.WriteLine("boss quest " + QuestManager.I.isBossQuestSelected + " state " + SaveManager.I.activeSlot.persistentBiomeData.sw.landing.sceneState.value + " race " + BiomeManager.I.raceSceneName);
+				typed.Type("Down");
+				for (int i = 0; i < 10 && SceneManager.GetActiveScene().name != "MIVOTRA"; i++)
+				{
+					typed.Type("Use");
+					EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MIVOTRA", BossScenes.kDeltaTime, 120);
+				}
+				log.WriteLine("scene " + SceneManager.GetActiveScene().name);
+			}
+			finally
+			{
+				File.WriteAllText("/tmp/eventb-swl.log", log.ToString());
+				typed.lines.CompleteAdding();
+				Console.SetError(err);
+			}
+		}
+	}
+}
