@@ -31,6 +31,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.RockyMountains, SceneName.RML, SceneName.RMB, SceneName.RMF, "RM_Boss")]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss")]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDL, SceneName.DDB, SceneName.SWL, "DD_Boss")]
+		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, "SW_Boss")]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
 			TypedLines typed = new TypedLines();
