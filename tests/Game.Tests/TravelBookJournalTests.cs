@@ -16,16 +16,17 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// The photo is unlocked through TravelBookManager.UnlockPhoto (the race's own unlock needs its obstacle reached).
-		// The world's bag button is pressed as a typed Use presses it; then typed lines: NextItem opens the backpack's art
-		// tab, Use on its travel book slot opens the journal, Back closes it, Back closes the backpack.
+		// The photo is unlocked through TravelBookManager.UnlockPhoto (the race's own unlock needs its obstacle reached); NFL
+		// is past its introductions (its world unlocked).
+		// Typed lines: the backpack's key (Key_I) goes to the world's bag button, Use opens the backpack, NextItem its art
+		// tab, Use on its travel book slot the journal; Back closes it, Back closes the backpack.
 		[Fact]
 		public void APhotoUnlockedInARaceShowsInTheJournalOpenedByATypedLineInTheLandingsBackpack()
 		{
 			TypedLines typed = new TypedLines();
 			try
 			{
-				BossScenes.BootIntoSlot(null, typed);
+				BossScenes.BootIntoSlot(slot => slot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual, typed);
 				SceneLoadManager.I.LoadScene(SceneName.NFR);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
 				TravelBookManager.I.UnlockPhoto(ContentName.WF_Photo_Lake);
@@ -34,7 +35,8 @@ namespace Game.Tests
 				EngineLoop.RunUntil(() => false, kDeltaTime, 60);
 				InputZoneManager zones = (InputZoneManager)Fields.Get(NFL_Manager.I, "_zoneManager");
 
-				((WorldBacklightButton)Fields.Get(Fields.Get(NFL_Manager.I, "_routeHelper"), "_inventoryBagBacklight")).Press();
+				Press(typed, "Key_I");
+				Press(typed, "Use");
 				Assert.Equal(ZoneName.InventoryToolTab, Zone(zones));
 				Press(typed, "NextItem");
 				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
