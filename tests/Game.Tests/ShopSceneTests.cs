@@ -88,7 +88,8 @@ namespace Game.Tests
 				Assert.True(SaveManager.I.activeSlot.konamiStorage.konami[BiomeName.NightForest]);
 				Assert.Contains("NF_Konami", SaveManager.I.achievements.simpleAchievements.keys);
 
-				this.Press("Left", "Up", "Up", "Up", "Use");
+				// The code's arrows leave the cursor on the bottom shelf's buy or refund half: left twice reaches the tab buttons.
+				this.Press("Left", "Left", "Up", "Up", "Up", "Use");
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
 				// The landing's car is the one driven now.
 				Assert.IsType<DALRITRO.Landings.LND_GhostCarController>(Fields.Get(Fields.Get(DALRITRO.Landings.NFL_Manager.I, "_car"), "_car"));
