@@ -38,12 +38,9 @@ namespace Game.Tests
 				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
 				Assert.True(leave.state);
 
-				// The presets as their asset files hold them.
+				// The start's presets: the snake pink, yellow, green; the whale pink, blue, yellow mini, green; the crow pink,
+				// green mini, blue.
 				KCE_Pattern pattern = manager.pattern;
-				Preset(pattern, "_snake", Constellation.Snake, Elements.Pink, Elements.Yellow, Elements.Green);
-				Preset(pattern, "_whale", Constellation.Whale, Elements.Pink, Elements.Blue, Elements.YellowMini, Elements.Green);
-				Preset(pattern, "_crow", Constellation.Crow, Elements.Pink, Elements.GreenMini, Elements.Blue);
-
 				Lock(pattern, Elements.Pink, Elements.Green, Elements.Yellow);
 				Assert.Empty(matched);
 				// The wheel turning off clears the sequence.
@@ -80,15 +77,6 @@ namespace Game.Tests
 		{
 			Animator animator = new GameObject("Wheel").AddComponent<Animator>();
 			ScriptableObject.CreateInstance<KCE_WheelTurnOff>().OnStateEnter(animator, default(AnimatorStateInfo), 0);
-		}
-
-		private static void Preset(KCE_Pattern pattern, string field, Constellation constellation, params Elements[] elements)
-		{
-			KCE_PatternPreset preset = (KCE_PatternPreset)EventScenes.Get(pattern, field);
-			EventScenes.Set(preset, "_constellation", constellation);
-			KCE_PatternPreset.PatternElementList list = new KCE_PatternPreset.PatternElementList();
-			list.AddRange(elements);
-			EventScenes.Set(preset, "_elements", list);
 		}
 
 		// Each crystal, locked by a laser of its colour, adds itself to the manager's pattern (KCE_Crystal.Stuck).

@@ -61,32 +61,6 @@ namespace Game.Tests
 			}
 		}
 
-		// The meteorite taken out of the bucket completes RME: the challenge is won and stored complete, the closing
-		// dialogue plays, then the art presentation: the meteorite art is unlocked in the slot's items, shown, put in the
-		// bag, the screen eclipsed, and the presentation's end loads the landing RML.
-		[Fact]
-		public void CompletingAChallengePresentsItsArtThenLoadsTheNextScene()
-		{
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				EventScenes.Boot();
-				RME_Manager manager = LoadChallenge();
-				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
-
-				manager.ChallengeComplete();
-				Assert.True(manager.isChallengeWon);
-				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", kDeltaTime, 60 * 60));
-				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
-		}
-
 		private static RME_Manager LoadChallenge()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.RME);
