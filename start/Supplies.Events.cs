@@ -779,6 +779,9 @@ namespace Start
 				"/_bagStopPoint:ArtifactPresentationPosition._name#Firework",
 				"_artPresentation._container._arts.0._art:FireworkArt+RectTransform._itemRectTransform",
 				"_artPresentation._container._arts.0._art._achievement._key#DD_Challenge",
+				// The scene's camera (the art presentation's) follows Chu.
+				"_wunderCamera=_cameraController._camera",
+				"_cameraController._camera._lateEffectors.0:WunderCameraFollower",
 			}, Supplies.ArtPresentation())),
 			new Supply(null, typeof(SWE_Manager), Supplies.Join(new[]
 			{
