@@ -1,25 +1,12 @@
-using DALRITRO.Utilities;
-
 namespace DALRITRO.Landings
 {
 	/// <summary>
 	/// Input zones of a landing: the world, and the zone of each window while it is open (the
-	/// callboard, the mailbox's tabs, the pet inventory, a popup). Input is off while the master
-	/// menu is open.
+	/// callboard, the mailbox's tabs, the pet inventory); the world's start, the popup and the
+	/// master menu are handled as in the intro.
 	/// </summary>
-	public class LND_ZoneManager : CommonInputZoneManager
+	public class LND_ZoneManager : DALRITRO.Intro.IntroZoneManager
 	{
-		public override void Init()
-		{
-			base.Init();
-			SetCurrentZone(ZoneName.World);
-		}
-
-		private void OnPopupStateChanged(bool open)
-		{
-			OpenZone(open ? ZoneName.Popup : ZoneName.World);
-		}
-
 		private void OnCallboardStateChanged(bool open)
 		{
 			OpenZone(open ? ZoneName.Callboard : ZoneName.World);
@@ -52,45 +39,22 @@ namespace DALRITRO.Landings
 			}
 		}
 
-		private void OnMasterMenuStateChanged(MasterMenuState masterMenuState)
-		{
-			switch (masterMenuState)
-			{
-				case MasterMenuState.Open:
-					Disable();
-					break;
-				case MasterMenuState.Closed:
-					// Enabled at the end of the frame, so the input that closed the menu is not
-					// read again by the landing.
-					StartCoroutine(CoroutineUtility.FrameEndAction(Enable));
-					break;
-			}
-		}
-
 		protected override void OnEnable()
 		{
 			base.OnEnable();
-			PopupWindow.onStateChanged += OnPopupStateChanged;
 			LND_Callboard.onStateChanged += OnCallboardStateChanged;
 			LND_PetInventory.onStateChanged += OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged += OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen += OnMailboxTabOpen;
-			MasterMenu.I.onStateChanged += OnMasterMenuStateChanged;
 		}
 
 		protected override void OnDisable()
 		{
 			base.OnDisable();
-			PopupWindow.onStateChanged -= OnPopupStateChanged;
 			LND_Callboard.onStateChanged -= OnCallboardStateChanged;
 			LND_PetInventory.onStateChanged -= OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged -= OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen -= OnMailboxTabOpen;
-			// During shutdown the menu may already be gone; reading it then would make a new one.
-			if (!MasterMenu.isDestroyed)
-			{
-				MasterMenu.I.onStateChanged -= OnMasterMenuStateChanged;
-			}
 		}
 	}
 }
