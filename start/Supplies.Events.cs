@@ -335,7 +335,8 @@ namespace Start
 				"_leftSlideCamPoint",
 				"_rightSlideCamPoint",
 				"_chu._preset=_preset",
-				"_chu._animator",
+				"_chu+Animator",
+				"_chu._animator=_chu.Animator",
 				"_chu._movableBody",
 				"_chu._shakeOffAudio",
 				"_chu._standUpAwait",
@@ -442,15 +443,17 @@ namespace Start
 				"_musicShowIntroDialogue:Dialogue",
 				"_musicShowIntroDialogueNoMummy:Dialogue",
 				"_chuManager._animator",
-				"_chuManager._chuTransform",
-				"_chuManager._walkManager",
+				// Chu is the object its walk manager moves: the press walk (a typed Left or Right steps it), the body and box that
+				// meet the check point at the music scene.
+				"_chuManager._walkManager+Rigidbody2D+BoxCollider2D+REV_ChuChekPointHunter+RaceWalkWorker+RacePressPhysWalkController",
+				"_chuManager._chuTransform=_chuManager._walkManager.transform",
 				"_chuManager._scriptWalkSpeed",
 				"_chuManager._turnToMummyAwait",
 				"_chuManager._chuTalkPoint",
 				"_chuManager._chuAppearPoint",
 				"_chuManager._chuChairChekPoint",
 				"_chuManager._chuChairSitPoint",
-				"_chuManager._checkPointHunter",
+				"_chuManager._checkPointHunter=_chuManager._walkManager.REV_ChuChekPointHunter",
 				"_chuManager._chairSitSource",
 				"_mummy._animator",
 				"_wolf._animator",
@@ -536,6 +539,106 @@ namespace Start
 				"_startEclipsePreset._fragmentsMask#From, To, Duration",
 				"_endEclipsePreset._fragmentsMask#From, To, Duration",
 				"_artPresentation._container._arts.0._art._achievement._key#RM_Challenge",
+				// Chu notices the meteorite in the arrival dialogue; the closing dialogue a line long.
+				"_dialogueEventContainer._events:RME_DialogueEvent[1]._eventName#ChuNoticedMeteorite",
+				"_arrivalDialogue._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.0",
+				"_challengeCompleteDialogue._phrases._list:Phrase[1]",
+				// The crater's water: four levels (none, low, medium, high) half a unit apart; its body kinematic (its tween moves
+				// it), its collider a trigger; the crater counter of the flow's drops.
+				"/Water:RME_Water._waterLevels[4]",
+				"/Water:RME_Water._waterLevels.0.localPosition#0,-2,0",
+				"/Water:RME_Water._waterLevels.1.localPosition#0,-1.5,0",
+				"/Water:RME_Water._waterLevels.2.localPosition#0,-1,0",
+				"/Water:RME_Water._waterLevels.3.localPosition#0,-0.5,0",
+				"/Water:RME_Water._water+Rigidbody2D+BoxCollider2D",
+				"/Water:RME_Water._water.localPosition#0,-2,0",
+				"/Water:RME_Water._water.BoxCollider2D.isTrigger#True",
+				"/Water:RME_Water._rigidbody=/Water:RME_Water._water.Rigidbody2D",
+				"/Water:RME_Water._rigidbody.bodyType#Kinematic",
+				"/Water:RME_Water._wavesManager",
+				"/Water:RME_Water._bubblesParticles",
+				"/Water:RME_Water._craterCounter._collider+BoxCollider2D",
+				"/Water:RME_Water._craterCounter._collider=/Water:RME_Water._craterCounter._collider.BoxCollider2D",
+				// The meteorite in the crater, its body on itself; no gravity (the scene's buoyancy effector, which the engine
+				// stand-in lacks, keeps it afloat once it is dynamic).
+				"/Water:RME_Water._meteorite+Rigidbody2D+BoxCollider2D",
+				"/Water:RME_Water._meteorite.transform.localPosition#0,-1,0",
+				"/Water:RME_Water._meteorite.BoxCollider2D.size#0.2,0.2",
+				"/Water:RME_Water._meteorite._rigidbody=/Water:RME_Water._meteorite.Rigidbody2D",
+				"/Water:RME_Water._meteorite._rigidbody.gravityScale#0",
+				"/Water:RME_Water._meteorite._waterTrigger=/Water:RME_Water._water.BoxCollider2D",
+				"/Water:RME_Water._meteorite._steam",
+				"/Water:RME_Water._meteorite._audioSource",
+				"/Water:RME_Water._meteorite._glowTransform",
+				"/Water:RME_Water._meteorite._selfTranfsorm",
+				// The three pipe yokes (red, green, yellow: low, medium, high water), each turned to its success at 45 degrees
+				// (or 225); each asks the yokes manager for the level once turned.
+				"/Yokes:RME_YokesManager._water=/Water:RME_Water",
+				"/Yokes:RME_YokesManager._red:RME_YellowYoke",
+				"/Yokes:RME_YokesManager._green:RME_YellowYoke",
+				"/Yokes:RME_YokesManager._yellow:RME_YellowYoke",
+			}, Supplies.Yoke("/Yokes:RME_YokesManager._red"), Supplies.Yoke("/Yokes:RME_YokesManager._green"), Supplies.Yoke("/Yokes:RME_YokesManager._yellow"), new[]
+			{
+				// The crane on its rail (borders a unit either side), its rope's top a kinematic body the crane moves, the bucket
+				// hanging from it half a unit right of the meteorite, at its height (the rope's joints, which the engine stand-in
+				// does not solve, stand as the bucket under the rope's top). The bucket's catch trigger at its middle, its block
+				// collider (off until it is full) below; the take-out trigger above the crater.
+				"/Crane:RME_PurpurYoke._moveSpeed#3",
+				"/Crane:RME_PurpurYoke._constructionWheels._leftWheel",
+				"/Crane:RME_PurpurYoke._constructionWheels._rightWheel",
+				"/Crane:RME_PurpurYoke._constructionWheels._upperWheel",
+				"/Crane:RME_PurpurYoke._controlYoke._transform",
+				"/Crane:RME_PurpurYoke._controlYoke._handlePoint",
+				"/Crane:RME_PurpurYoke._controlYoke._handle",
+				"/Crane:RME_PurpurYoke._wheel",
+				"/Crane:RME_PurpurYoke._source",
+				"/Crane:RME_PurpurYoke._yokeTransform",
+				"/Crane:RME_PurpurYoke._yokeTransform.localPosition#0.5,0,0",
+				"/Crane:RME_PurpurYoke._leftBorder.localPosition#-1,0,0",
+				"/Crane:RME_PurpurYoke._rightBorder.localPosition#1,0,0",
+				"/Crane:RME_PurpurYoke._rope._yokeRb",
+				"/Crane:RME_PurpurYoke._rope._yokeRb.position#0.5,0",
+				"/Crane:RME_PurpurYoke._rope._yokeRb.bodyType#Kinematic",
+				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D@/Crane:RME_PurpurYoke._rope._yokeRb",
+				"/Crane:RME_PurpurYoke._bucket.transform.localPosition#0,-1,0",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody=/Crane:RME_PurpurYoke._bucket.Rigidbody2D",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.bodyType#Kinematic",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider+BoxCollider2D",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider=/Crane:RME_PurpurYoke._bucket._blockCollider.BoxCollider2D",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.size#0.4,0.1",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.5",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.enabled#False",
+				"/Crane:RME_PurpurYoke._bucket._waterCollider=/Water:RME_Water._water.BoxCollider2D",
+				"/Crane:RME_PurpurYoke._bucket._audioSource",
+				"/Crane:RME_PurpurYoke._rope._bucket=/Crane:RME_PurpurYoke._bucket",
+				"/Catch:RME_MeteoriteTrigger+BoxCollider2D@/Crane:RME_PurpurYoke._bucket",
+				"/Catch:RME_MeteoriteTrigger._collider=/Catch:RME_MeteoriteTrigger.BoxCollider2D",
+				"/Catch:RME_MeteoriteTrigger._collider.size#0.2,0.2",
+				"/Catch:RME_MeteoriteTrigger._collider.isTrigger#True",
+				"/TakeOut:RME_MeteoriteTrigger+BoxCollider2D",
+				"/TakeOut:RME_MeteoriteTrigger._eventType#TakeOut",
+				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,1,0",
+				"/TakeOut:RME_MeteoriteTrigger._collider=/TakeOut:RME_MeteoriteTrigger.BoxCollider2D",
+				"/TakeOut:RME_MeteoriteTrigger._collider.isTrigger#True",
+				"/BucketCounter:RME_BucketCollisionsCounter",
+				// The world zone's backlights, the red yoke's first, ringed by Key_Tab (right) and Key_ShiftTab (left): Up and
+				// Down turn a pipe yoke; on the crane Left and Right move it, Up and Down wind the rope.
+				"_zoneManager.RME_WorldZone._persistentBacklights:RME_RotationYokeBacklight[4]+BoxCollider2D",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3:RME_BucketYokeBacklight+BoxCollider2D",
+			}, Supplies.Backlights("_zoneManager.RME_WorldZone._persistentBacklights", 4), new[]
+			{
+				"_zoneManager.RME_WorldZone._persistentBacklights.0._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._red.RotateLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.0._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._red.RotateRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.1._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._green.RotateLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.1._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._green.RotateRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.2._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._yellow.RotateLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.2._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._yellow.RotateRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeLeftEvent.AddPersistentListener=/Crane:RME_PurpurYoke.MoveLeft",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeRightEvent.AddPersistentListener=/Crane:RME_PurpurYoke.MoveRight",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeUpEvent.AddPersistentListener=/Crane:RME_PurpurYoke.RotateCounterClockwise",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeUpEvent.AddPersistentListener=/Crane:RME_PurpurYoke._rope.MoveUp",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeDownEvent.AddPersistentListener=/Crane:RME_PurpurYoke.RotateClockwise",
+				"_zoneManager.RME_WorldZone._persistentBacklights.3._yokeDownEvent.AddPersistentListener=/Crane:RME_PurpurYoke._rope.MoveDown",
 			}, Supplies.EventSpeaker("_dialoguePlayer"))),
 			new Supply(null, typeof(STRE_Manager), Supplies.Join(new[]
 			{
@@ -634,25 +737,138 @@ namespace Start
 				"/InfinityPoint1:Transform@_spolohManager._infinityPattern", "/InfinityPoint1:Transform.localPosition#0,1,0",
 				"/InfinityPoint2:Transform@_spolohManager._infinityPattern", "/InfinityPoint2:Transform.localPosition#-1,0,0",
 				"/InfinityPoint3:Transform@_spolohManager._infinityPattern", "/InfinityPoint3:Transform.localPosition#0,-1,0",
+				"_spolohManager._patternWidth#0.5",
+				// The walk: 3 units a second from the first frame of a press (a typed line holds it one frame), on Chu's
+				// animator's sprite; the check point of the music scene a unit right of where Chu talks.
+				"_chuManager._walkManager._animator=_chuManager._animator",
+				"_chuManager._animator+SpriteRenderer+SWE_ChuAnimationEventsHandler",
+				"_chuManager._walkManager._walkSpeed.value#3",
+				"_chuManager._walkManager.RacePressPhysWalkController._delayDuration#0",
+				"_chuManager._walkManager.Rigidbody2D.gravityScale#0",
+				"_chuManager._walkManager.BoxCollider2D.size#0.1,0.1",
+				"/MusicSceneCheckPoint:REV_ChuCheckPoint+BoxCollider2D",
+				"/MusicSceneCheckPoint:REV_ChuCheckPoint.transform.localPosition#1,0,0",
+				"/MusicSceneCheckPoint:REV_ChuCheckPoint.BoxCollider2D.size#0.1,10",
+				"/MusicSceneCheckPoint:REV_ChuCheckPoint.BoxCollider2D.isTrigger#True",
+				// Chu sits down on the chair by its clip's event; the camera follows Chu while the player walks.
+				"_chuManager._animator.runtimeAnimatorController.animationClips[1]",
+				"_chuManager._animator.runtimeAnimatorController.animationClips.0.name#IsSitting",
+				"_chuManager._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_SitDownOnChair",
+				"_wunderCamera._follower",
+				"_wunderCamera._lateEffectors.0=_wunderCamera._follower",
+				// The dialogues: the arrival's phrases bring the spoloh, turn it into a man and send Chu to the music scene; the
+				// show's intro (with or without the mummy) starts the show and the song.
+				"_eventConrainer._events:SWE_DialogueEvent[9]",
+				"_eventConrainer._events.1._eventName#ChuArrived",
+				"_eventConrainer._events.2._eventName#SpolohArrived",
+				"_eventConrainer._events.3._eventName#SpolohTransformed",
+				"_eventConrainer._events.7._eventName#MusicShowStarted",
+				"_eventConrainer._events.8._eventName#WolfWelcomeSpeechFinished",
+				"_arrivalDialogue._phrases._list:Phrase[3]",
+				"_arrivalDialogue._phrases._list.0._event=_eventConrainer._events.1",
+				"_arrivalDialogue._phrases._list.1._event=_eventConrainer._events.2",
+				"_arrivalDialogue._phrases._list.2._event=_eventConrainer._events.3",
+				"_musicShowIntroDialogue._phrases._list:Phrase[2]",
+				"_musicShowIntroDialogue._phrases._list.0._event=_eventConrainer._events.7",
+				"_musicShowIntroDialogue._phrases._list.1._event=_eventConrainer._events.8",
+				"_musicShowIntroDialogueNoMummy._phrases._list:Phrase[2]",
+				"_musicShowIntroDialogueNoMummy._phrases._list.0._event=_eventConrainer._events.7",
+				"_musicShowIntroDialogueNoMummy._phrases._list.1._event=_eventConrainer._events.8",
 			}, Supplies.EventSpeaker("_dialoguePlayer"))),
-			new Supply(null, typeof(RMF_Manager),
+			// RMF, played through: Chu's stand-up ends by its clip's event; the intro dialogue's phrases turn the camera to the
+			// cave, walk Chu into it (the cave's music starts) and fade to the grave, whose dialogue's phrase fades the scene out
+			// (the scene's actions bound to the phrases' events on the dialogue player); the thunder's clip is 1 s.
+			new Supply(null, typeof(RMF_Manager), Supplies.Join(new[]
+			{
 				"_zoneManager+RMF_WorldZone",
 				"_startEclipsePreset._fragmentsMask#From, To, Duration",
 				"_graveFadeInEclipsePreset._fragmentsMask#From, To, Duration",
-				"_graveFadeOutEclipsePreset._fragmentsMask#From, To, Duration"),
+				"_graveFadeOutEclipsePreset._fragmentsMask#From, To, Duration",
+				"_camera._follower",
+				"_camera._lateEffectors.0=_camera._follower",
+				"_thunderAudio.clip.frequency#1000",
+				"_thunderAudio.clip.samples#1000",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsStandingUp",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_EndStandup",
+				"/Cave:RMF_Cave._particles",
+				"/Cave:RMF_Cave._music",
+				"/Cave:RMF_Cave._ambience",
+				"/Cave:RMF_Cave._preset=_preset",
+				"_dialoguePlayer._eventBindings._list[4]._event:CommonUnnamedDialogueEvent",
+				"_dialoguePlayer._eventBindings._list.0._action.AddPersistentListener=TweenCameraToCave",
+				"_dialoguePlayer._eventBindings._list.1._action.AddPersistentListener=_chu.WalkInCave",
+				"_dialoguePlayer._eventBindings._list.1._action.AddPersistentListener=/Cave:RMF_Cave.BeginCaveInteraction",
+				"_dialoguePlayer._eventBindings._list.2._action.AddPersistentListener=GravePartEclipseFadeIn",
+				"_dialoguePlayer._eventBindings._list.3._action.AddPersistentListener=FinalEclipse",
+				"_introDialogue._phrases._list:Phrase[3]",
+				"_introDialogue._phrases._list.0._event=_dialoguePlayer._eventBindings._list.0._event",
+				"_introDialogue._phrases._list.1._event=_dialoguePlayer._eventBindings._list.1._event",
+				"_introDialogue._phrases._list.2._event=_dialoguePlayer._eventBindings._list.2._event",
+				"_graveDialogue._phrases._list:Phrase[1]._event=_dialoguePlayer._eventBindings._list.3._event",
+			}, Supplies.EventSpeaker("_dialoguePlayer"))),
 			// WFE: the car prefabs are the plain and the ghost car; the polar bear's animator and its two dialogues.
 			new Supply(null, typeof(WFE_Manager),
 				"_zoneManager+WFE_WorldZone",
 				"_carManager._prefabs.1._carName#Ghost",
-				"_polar._animator",
-				"_polar._dialogue0:Dialogue",
-				"_polar._dialogue1:Dialogue",
+				// The scene begins the weather itself (WFE_Manager.InitWeather).
+				"_weather._startMode#Manual",
+				"_polar+Animator",
+				"_polar._camera",
+				"_polar._cameraTransform",
+				"_polar._animator=_polar.Animator",
+				"_polar._dialogue0:Dialogue._phrases._list:Phrase[1]",
+				"_polar._dialogue1:Dialogue._phrases._list:Phrase[1]",
+				// The bear walks in from the right and Chu from the left, meeting midway (the bear's trigger, on its kinematic
+				// body); its spin's clip ends raising the spin's and then the hands-up's events (one clip for the two).
+				"_polar.transform.localPosition#1,0,0",
+				"_polar+Rigidbody2D+BoxCollider2D",
+				"_polar.Rigidbody2D.bodyType#Kinematic",
+				"_polar.BoxCollider2D.isTrigger#True",
+				"_chu+BoxCollider2D",
+				"_chu.transform.localPosition#-1,0,0",
+				"_polar._animator.runtimeAnimatorController.animationClips[1]",
+				"_polar._animator.runtimeAnimatorController.animationClips.0.name#IsSpinning",
+				"_polar._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnSpinEnd",
+				"_polar._animator.runtimeAnimatorController.animationClips.0.events.1#AnimEvent_OnHandsUpEnd",
 				"_polar._artifactPresentation._bagStopPoint+ArtifactPresentationPosition",
 				"/_bagStopPoint:ArtifactPresentationPosition._name#Map",
 				"_polar._artifactPresentation._container._arts.0._art:MapArt+RectTransform._itemRectTransform",
-				"_polar._artifactPresentation._container._arts.0._art._achievement._key#WF_Challenge"),
-			new Supply(null, typeof(WFE_Manager), Supplies.ArtPresentation("_polar._artifactPresentation")),
+				"_polar._artifactPresentation._container._arts.0._art._achievement._key#WF_Challenge",
+				"_polar._artifactPresentation._container._arts.0._art._smallImage",
+				"_polar._artifactPresentation._container._arts.0._art._largeMapGroup"),
+			new Supply(null, typeof(WFE_Manager), Supplies.Join(Supplies.ArtPresentation("_polar._artifactPresentation"), Supplies.EventSpeaker("_polar._dialoguePlayer"))),
 		};
+
+		// A pipe yoke of RME at the path (its success at 45 degrees, or 225): its control, its water's particles, its sounds.
+		private static string[] Yoke(string yoke)
+		{
+			return Supplies.Under(yoke,
+				"._manager=/Yokes:RME_YokesManager",
+				"._successAngle#45",
+				"._reversedSuccessAngle#225",
+				"._control._transform",
+				"._control._handlePoint",
+				"._control._handle",
+				"._waterPlayContainer",
+				"._waterParticles[3]",
+				"._transform",
+				"._audioSource",
+				"._audioClips[2]");
+		}
+
+		// N backlights at the path ringed in order (each one's right the next, its left the one before), their colliders triggers.
+		private static string[] Backlights(string at, int count)
+		{
+			System.Collections.Generic.List<string> paths = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < count; i++)
+			{
+				paths.Add(at + "." + i + ".BoxCollider2D.isTrigger#True");
+				paths.Add(at + "." + i + "._route.m_Right=" + at + "." + ((i + 1) % count));
+				paths.Add(at + "." + i + "._route.m_Left=" + at + "." + ((i + count - 1) % count));
+			}
+			return paths.ToArray();
+		}
 
 		// Chu, the speaker of an event scene's dialogues, with its speech bubble (under the dialogue player at the path).
 		private static string[] EventSpeaker(string player)

@@ -2,8 +2,8 @@ namespace DALRITRO.Landings
 {
 	/// <summary>
 	/// Input zones of a landing: the world, and the zone of each window while it is open (the
-	/// callboard, the mailbox's tabs, the pet inventory); the world's start, the popup and the
-	/// master menu are handled as in the intro.
+	/// callboard, the mailbox's tabs, the pet inventory, the item inventory's tabs and its travel
+	/// book); the world's start, the popup and the master menu are handled as in the intro.
 	/// </summary>
 	public class LND_ZoneManager : DALRITRO.Intro.IntroZoneManager
 	{
@@ -39,6 +39,34 @@ namespace DALRITRO.Landings
 			}
 		}
 
+		/// <summary>
+		/// The item inventory opens on its tool tab, whose zone its tab event opens.
+		/// </summary>
+		private void OnItemInventoryStateChanged(bool open)
+		{
+			if (!open)
+			{
+				OpenZone(ZoneName.World);
+			}
+		}
+
+		private void OnInventoryTabOpen(InventoryTabName tabName)
+		{
+			switch (tabName)
+			{
+				case InventoryTabName.Tool: OpenZone(ZoneName.InventoryToolTab); break;
+				case InventoryTabName.Art: OpenZone(ZoneName.InventoryArtTab); break;
+			}
+		}
+
+		/// <summary>
+		/// The travel book is opened from the inventory's art tab, and closed back to it.
+		/// </summary>
+		private void OnTravelBookStateChanged(bool open)
+		{
+			OpenZone(open ? ZoneName.TravelBook : ZoneName.InventoryArtTab);
+		}
+
 		protected override void OnEnable()
 		{
 			base.OnEnable();
@@ -46,6 +74,9 @@ namespace DALRITRO.Landings
 			LND_PetInventory.onStateChanged += OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged += OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen += OnMailboxTabOpen;
+			LND_ItemInventory.onStateChanged += OnItemInventoryStateChanged;
+			InventoryTabBase.onOpen += OnInventoryTabOpen;
+			TravelBook.TravelBookController.onStateChanged += OnTravelBookStateChanged;
 		}
 
 		protected override void OnDisable()
@@ -55,6 +86,9 @@ namespace DALRITRO.Landings
 			LND_PetInventory.onStateChanged -= OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged -= OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen -= OnMailboxTabOpen;
+			LND_ItemInventory.onStateChanged -= OnItemInventoryStateChanged;
+			InventoryTabBase.onOpen -= OnInventoryTabOpen;
+			TravelBook.TravelBookController.onStateChanged -= OnTravelBookStateChanged;
 		}
 	}
 }
