@@ -138,7 +138,7 @@ namespace Game.Tests
 			{
 				Console.SetError(stderr);
 			}
-			Assert.Equal("", faults.ToString());
+			Assert.True(faults.ToString().Length == 0, faults.ToString());
 		}
 
 		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.

@@ -68,7 +68,7 @@ namespace Game.Tests
 
 		// Back from a race on NFL, input starts on the shop: down is the repair box, whose press stops the tow (the car
 		// stands broken); up and left is the callboard, whose press opens it (its own zone) until Back; left again is the
-		// mailbox, opened on its main tab; the backpack's key goes to the inventory bag, whose press opens the backpack;
+		// mailbox, opened on its main tab; the backpack's key goes to the inventory bag, whose press opens the backpack until Back;
 		// down from the bag is the shop, whose press leaves for the biome's shop.
 		[Fact]
 		public void TheWorldsButtonsAreWalkedToAndPressed()
@@ -93,8 +93,9 @@ namespace Game.Tests
 
 			this.Type("Key_I", "Use");
 			Assert.True((bool)Get(LND_ItemInventory.I, "_isOpen"));
-			// The backpack's window and its tabs' zones are the shops' part: closed here as its close button does.
-			LND_ItemInventory.I.Close();
+			this.Type("Back");
+			Assert.False((bool)Get(LND_ItemInventory.I, "_isOpen"));
+			Assert.Equal(ZoneName.World, zone);
 
 			this.Type("Down", "Use");
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
