@@ -714,6 +714,63 @@ namespace Start
 				"/_bagStopPoint:ArtifactPresentationPosition._name#Skull",
 				"_artPresentation._container._arts.0._art:SkullArt+RectTransform._itemRectTransform",
 				"_artPresentation._container._arts.0._art._achievement._key#KC_Challenge",
+				"_wunderCamera._slave+WunderCameraAnchors",
+				"_wunderCamera._guide",
+				"_wunderCamera._encloser",
+				// The camera controller (a child no field names) follows Chu from the appear point; Chu, its body the checkpoint
+				// hunter's, appears on the arrive checkpoint: the camera tweens home and raises ChuArrived (the intro).
+				"_wunderCamera._lateEffectors.0:WunderCameraFollower",
+				"/Camera:KCE_CameraController._camera=_wunderCamera",
+				"/Camera:KCE_CameraController._appearPoint",
+				"/Camera:KCE_CameraController._zoomZone+BoxCollider2D",
+				"/Camera:KCE_CameraController._zoomZone.BoxCollider2D.isTrigger#True",
+				"_chu._chuTransform+REV_ChuChekPointHunter+Rigidbody2D+BoxCollider2D",
+				"_chu._chuTransform.Rigidbody2D.bodyType#Kinematic",
+				"_chu._scriptWalkSpeed.value#4",
+				"_chu._playPoint.localPosition#1,0,0",
+				"/ArrivePoint:REV_ChuCheckPoint+BoxCollider2D",
+				"/ArrivePoint:REV_ChuCheckPoint._name#KCE_Arrive",
+				"/ArrivePoint:REV_ChuCheckPoint.BoxCollider2D.isTrigger#True",
+				// The intro's two lines send Chu to the play point and the spoloh into the generator; a round won sends it
+				// again; a wire cut fades the scene out.
+				"_dialogueEventContainer._events:KCE_DialogueEvent[4]",
+				"_dialogueEventContainer._events.1._eventName#SkipStartGamePhrase",
+				"_dialogueEventContainer._events.2._eventName#SkipRoundResultPhrase",
+				"_dialogueEventContainer._events.3._eventName#SkipFailEventPhrase",
+				"_introDialogue._phrases._list:Phrase[2]",
+				"_introDialogue._phrases._list.0._event=_dialogueEventContainer._events.0",
+				"_introDialogue._phrases._list.1._event=_dialogueEventContainer._events.1",
+				"_successDialogues.0._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.2",
+				"_successDialogues.1._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.2",
+				"_successDialogues.2._phrases._list:Phrase[1]",
+				"_failDialogues.0._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.3",
+				"_failDialogues.1._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.3",
+				"_failDialogues.2._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.3",
+				// The constellations' crystals in order (the main pink crystal first).
+				"_pattern._snake._constellation#Snake",
+				"_pattern._snake._elements.0#Pink", "_pattern._snake._elements.1#Yellow", "_pattern._snake._elements.2#Green",
+				"_pattern._whale._constellation#Whale",
+				"_pattern._whale._elements.0#Pink", "_pattern._whale._elements.1#Blue", "_pattern._whale._elements.2#YellowMini",
+				"_pattern._whale._elements.3#Green",
+				"_pattern._crow._constellation#Crow",
+				"_pattern._crow._elements.0#Pink", "_pattern._crow._elements.1#GreenMini", "_pattern._crow._elements.2#Blue",
+				// The spoloh (a child no field names) flies from its appear point through its appear zone (one circle of two
+				// points), then waits in its waiting zone until sent into the generator.
+				"/Spoloh:KCE_Spoloh._speed#2",
+				"/Spoloh:KCE_Spoloh._audioSource",
+				"/Spoloh:KCE_Spoloh._spolohTransform",
+				"/Spoloh:KCE_Spoloh._navigator",
+				"/Spoloh:KCE_Spoloh._generatorPoint",
+				"/Spoloh:KCE_Spoloh._appearPoint",
+				"/Spoloh:KCE_Spoloh._appearFlyZone._circles#1",
+				"/Spoloh:KCE_Spoloh._appearFlyZone._trajectoryRoot",
+				"/AppearPoint0:Transform@/Spoloh:KCE_Spoloh._appearFlyZone._trajectoryRoot",
+				"/AppearPoint1:Transform@/Spoloh:KCE_Spoloh._appearFlyZone._trajectoryRoot",
+				"/AppearPoint1:Transform.localPosition#0.5,0.5,0",
+				"/Spoloh:KCE_Spoloh._waitFlyZone._trajectoryRoot",
+				"/WaitPoint0:Transform@/Spoloh:KCE_Spoloh._waitFlyZone._trajectoryRoot",
+				"/WaitPoint1:Transform@/Spoloh:KCE_Spoloh._waitFlyZone._trajectoryRoot",
+				"/WaitPoint1:Transform.localPosition#0.5,0.5,0",
 			}, Supplies.ArtPresentation(), Supplies.EventSpeaker("_dialoguePlayer"))),
 			new Supply(null, typeof(DDE_Manager), Supplies.Join(new[]
 			{
@@ -725,6 +782,9 @@ namespace Start
 				"/_bagStopPoint:ArtifactPresentationPosition._name#Firework",
 				"_artPresentation._container._arts.0._art:FireworkArt+RectTransform._itemRectTransform",
 				"_artPresentation._container._arts.0._art._achievement._key#DD_Challenge",
+				// The scene's camera (the art presentation's) follows Chu.
+				"_wunderCamera=_cameraController._camera",
+				"_cameraController._camera._lateEffectors.0:WunderCameraFollower",
 			}, Supplies.ArtPresentation())),
 			new Supply(null, typeof(SWE_Manager), Supplies.Join(new[]
 			{
