@@ -455,9 +455,15 @@ namespace Start
 				"_boss._attackController._chaser._damager._collider=_boss._attackController._chaser._damager.BoxCollider2D",
 				"_boss._attackController._chaser._damager.tag#Damager")),
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
-			// Its attacks are the swamp's obstacles (SWR's box kind) on the way.
+			// Its attacks are the swamp's obstacles (SWR's box kind) on the way, taken back to their pool behind the camera as
+			// in the usual races.
 			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
+				"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
+				"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
+				"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
+				"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
+				"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
 				"_switcher._currentBiomeScene#SWL",
 				"_switcher._nextBiomeScene#FBL",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._trailerPoint",

@@ -124,26 +124,23 @@ namespace Game.Tests
 			TextWriter err = Console.Error;
 			StringWriter log = new StringWriter();
 			Console.SetError(log);
-			TypedLines typed = new TypedLines();
 			try
 			{
-				BossScenes.BootIntoSlot(slot => { slot.biomeName = BiomeName.Swamp; slot.persistentBiomeData.sw.landing.sceneState = DALRITRO.Landings.SWL_SceneState.BeforeBoss; }, typed);
-				SceneLoadManager.I.LoadScene(SceneName.SWL);
-				log.WriteLine("loaded " + EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SWL", BossScenes.kDeltaTime, 600));
-				QuestManager.I.SelectBossQuest();
-				log.WriteLine("boss quest " + QuestManager.I.isBossQuestSelected + " state " + SaveManager.I.activeSlot.persistentBiomeData.sw.landing.sceneState.value + " race " + BiomeManager.I.raceSceneName);
-				typed.Type("Down");
-				for (int i = 0; i < 10 && SceneManager.GetActiveScene().name != "MIVOTRA"; i++)
+				BossScenes.BootIntoSlot(slot => { slot.biomeName = BiomeName.Swamp; });
+				SaveManager.I.activeSlot.sessionBiomeData.sw.boss.intro = false;
+				BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(SceneName.MIVOTRA);
+				for (int k = 0; k < 8; k++)
 				{
-					typed.Type("Use");
-					EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MIVOTRA", BossScenes.kDeltaTime, 120);
+					BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 5);
+					Behaviour markers = (Behaviour)Fields.Get(manager, "_markerGenerator");
+					log.WriteLine("t " + k + " car " + manager.vehicle.transform.position + " moment " + manager.worldBuilder.moment + " gen " + markers.enabled
+						+ " markers " + UnityEngine.Object.FindObjectsOfType<BaseDistanceMarker>().Length + " first " + string.Join(";", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<BaseDistanceMarker>(), m => m.transform.position.ToString()))
+						+ " new " + SaveManager.I.activeSlot.isNewBiome);
 				}
-				log.WriteLine("scene " + SceneManager.GetActiveScene().name);
 			}
 			finally
 			{
 				File.WriteAllText("/tmp/eventb-swl.log", log.ToString());
-				typed.lines.CompleteAdding();
 				Console.SetError(err);
 			}
 		}
