@@ -9,11 +9,6 @@ namespace Start
 			new Supply("ScriptableObjects/ArtItemPresetContainer", typeof(ArtItemPresetContainer),
 				"_arts._list:ArtItemPreset[7]",
 				"_arts._list.0._artName#Bell",
-				// The bell's big art, opened in the music show's inventory.
-				"_arts._list.0._prefab:BellArt+RectTransform._itemRectTransform",
-				"_arts._list.0._prefab._rootCanvasGroup",
-				"_arts._list.0._prefab._itemCanvasGroup",
-				"_arts._list.0._prefab._ringPrefab",
 				"_arts._list.1._artName#Map",
 				"_arts._list.2._artName#Jar",
 				"_arts._list.3._artName#Walkman",

@@ -95,7 +95,15 @@ namespace Start
 				entries.Add(art + "_artName#" + name);
 				if (Array.IndexOf(withClass, name.ToString()) >= 0)
 				{
-					entries.Add(art + "_prefab:" + name + "Art");
+					// The big art as the music show's inventory opens it: its item and canvas group its own; the bell's ring.
+					entries.Add(art + "_prefab:" + name + "Art+RectTransform+CanvasGroup");
+					entries.Add(art + "_prefab._itemRectTransform=" + art + "_prefab.RectTransform");
+					entries.Add(art + "_prefab._rootCanvasGroup=" + art + "_prefab.CanvasGroup");
+					entries.Add(art + "_prefab._itemCanvasGroup=" + art + "_prefab.CanvasGroup");
+					if (name == ArtName.Bell)
+					{
+						entries.Add(art + "_prefab._ringPrefab");
+					}
 				}
 			}
 			entries.Insert(0, "_arts._list[" + i + "]");

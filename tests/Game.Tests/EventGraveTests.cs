@@ -14,31 +14,27 @@ namespace Game.Tests
 	{
 		// The boss race's switcher goes on to RMF (RMB's, Destination.Next, as its win does). The opening fade over, Chu's
 		// stand-up clip ends and the intro dialogue plays: its phrases turn the camera to the cave, walk Chu in and fade to the
-		// grave, where the grave dialogue's phrase ends the scene: the biome-complete achievement is earned and the end eclipse
+		// grave (shown), where the grave dialogue's phrase ends the scene: the biome-complete achievement is earned and the end eclipse
 		// loads the next biome's landing, KCL. The scene takes no input (its world zone only opens the pause menu).
 		[Fact]
 		public void TheGraveSceneIsPlayedFromTheBossRaceToTheNextLanding()
 		{
 			TextReader stdin = Console.In;
-			TextWriter err = Console.Error;
 			TypedLines typed = new TypedLines();
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
 			try
 			{
 				RMF_Manager manager = EventScenes.ByRoute<RMF_Manager>(typed, SceneName.RMB, SceneName.RMF);
 				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 				Assert.DoesNotContain("RM_Complete", earned);
-				bool done = EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 90);
-				File.WriteAllText("/tmp/eventb-rmf.log", log.ToString());
-				Assert.True(done);
-				Assert.Contains("RM_Complete", earned);
+				Assert.True(EngineLoop.RunUntil(() => earned.Contains("RM_Complete"), EventScenes.kDeltaTime, 60 * 60));
+				Assert.True(((SpriteRenderer)EventScenes.Get(manager, "_graveRenderer")).enabled);
+				Assert.Equal("RMF", SceneManager.GetActiveScene().name);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 30));
 			}
 			finally
 			{
 				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
-				Console.SetError(err);
 			}
 		}
 	}
