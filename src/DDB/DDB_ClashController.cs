@@ -123,10 +123,10 @@ public void ScheduleAttack()
 
 public void ScheduleFinalFlash()
 {
-	// The final mode is set before Shoot. Shoot resets the mode to Free only when a new fight
-	// starts, so the final mode survives only if the clash is already running.
-	_mode = Mode.Final;
+	// The final mode is set after Shoot: a new fight starts in Free, and a running one keeps
+	// going; either picks the final mode up at its next move.
 	Shoot();
+	_mode = Mode.Final;
 }
 
 [BitStrap.Button(BitStrap.ExecutionMode.Runtime)]

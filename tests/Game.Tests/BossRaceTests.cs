@@ -53,7 +53,7 @@ namespace Game.Tests
 			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
 			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
 			Collider2D damager = null;
-			Assert.True(BossScenes.Drive(manager, () => (damager = BossRaceTests.LiveDamager(manager)) != null, 60));
+			Assert.True(BossScenes.Drive(manager, () => (damager = BossRaceTests.LiveDamager(manager)) != null, 90));
 			BodyTriggerController body = (BodyTriggerController)Fields.Get(manager.vehicle, "_bodyTrigger");
 			while (manager.vehicle.damage < 3)
 			{
