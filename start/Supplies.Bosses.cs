@@ -450,11 +450,11 @@ namespace Start
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
-				// A longer road (100 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
+				// A longer road (120 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
 				// distant point and attacks before the last marker. Its rubbish attack is left out (no rubbish prefabs supplied).
-				"_worldBuilder._otherPersistentGenerators.0._targetDistance#100",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#100",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#50",
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
 				"_boss._attackController._rubbishProbabilities._normal#0",
 				"_boss._attackController._rubbishProbabilities._assisted#0",
 				"_firstRevealDialogue",
@@ -471,8 +471,10 @@ namespace Start
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
 				"_boss._attackController._rubbish",
-				"_boss._attackController._sucker._trigger._trigger:BoxCollider2D",
-				// The suction's reach around the tornado (3 units, a placeholder); the triggers and damagers touch, not push.
+				// The suction's trigger on its own object (its contacts reach it), its reach around the tornado 3 units (a
+				// placeholder); the triggers and damagers touch, not push.
+				"_boss._attackController._sucker._trigger+BoxCollider2D",
+				"_boss._attackController._sucker._trigger._trigger=_boss._attackController._sucker._trigger.BoxCollider2D",
 				"_boss._attackController._sucker._trigger._trigger.size#3,3",
 				"_boss._attackController._sucker._trigger._trigger.isTrigger#True",
 				"_boss._attackController._sucker._damager+BoxCollider2D",

@@ -68,7 +68,7 @@ namespace Game.Tests
 		[InlineData(SceneName.NFB, "NF_Boss", SceneName.WFL)]
 		[InlineData(SceneName.WFB, "WF_Boss", SceneName.GFL)]
 		[InlineData(SceneName.GFB, "GF_Boss", SceneName.STL)]
-		[InlineData(SceneName.STB, "ST_Boss", SceneName.RML)]
+		// STB: its tornado comes up and attacks on the way, so its win is in BossRaceTests (from a repaired car).
 		[InlineData(SceneName.RMB, "RM_Boss", SceneName.RMF)]
 		[InlineData(SceneName.KCB, "KC_Boss", SceneName.DDL)]
 		[InlineData(SceneName.DDB, "DD_Boss", SceneName.SWL)]
