@@ -113,10 +113,14 @@ namespace Start
 		{
 			return new[]
 			{
+				// The rider's body is on its own GameObject (carried by the car while seated, thrown on its own by a crash); its
+				// crash object's trigger meets the ground the thrown rider lands on.
+				"+Rigidbody2D",
+				"._rigidBody=.Rigidbody2D",
 				"._crashControllerObject+Rigidbody2D+BoxCollider2D",
+				"._crashControllerObject.BoxCollider2D.isTrigger#True",
 				"._animator",
 				"._speaker",
-				"._rigidBody",
 				"._collider:BoxCollider2D",
 				"._flyoutConfig",
 				"._slideAudio",
@@ -253,6 +257,16 @@ namespace Start
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
 			"_worldBuilder._mushroomGenerator:DummyMushroomGenerator",
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
+			// The pick-ups along the track: the rain drum, whose taking begins the rain (its preset's own duration).
+			"_worldBuilder._powerupGenerator._spawnParent",
+			"_worldBuilder._powerupGenerator._configsList._list[1]._probability#1",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup:RainyPowerup+CircleCollider2D@/Prefabs:Transform",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._collider=_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D.isTrigger#True",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._drumGameObject",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._animator",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._preset",
+			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._audio",
 			"_vehicleLoader:UsualVehicleLoader._follower=_camera._follower",
 			"_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[2]",
 			"_vehicleLoader._effects._defaultGroup._groundBrakeParticles",
@@ -318,6 +332,55 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
+
+		// Each car's power-ups, one for every tool the shop sells: { modificator, its fields ("a|b"), its holder, the holder's
+		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder. Clips, sprites and animators are
+		// blank placeholders; the presets keep their own values.
+		private static string[][] CarPowerUps()
+		{
+			string[] weapon = { "_animator", "_wooshAudio", "_wooshSounds" };
+			return new[]
+			{
+				new[] { "Brake", "_config" },
+				new[] { "Booster", "_config", "Booster", "_animator", "_usageAudio" },
+				new[] { "Jumper", "_config|_backWheel|_frontWheel", "Jumper", "_animator", "_usageAudio" },
+				new[] { "Slam", "_config|_backWheel|_frontWheel|_saltCollectPoint" },
+				Supplies.With(new[] { "Axe", "", "Axe", "_chopAudio", "_chopPoint" }, weapon),
+				Supplies.With(new[] { "Bat", "", "Bat", "_kickAudio", "_kickPoint" }, weapon),
+				Supplies.With(new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint" }, weapon),
+				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint" }, weapon),
+				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint" }, weapon),
+				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
+				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
+				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio" },
+				new[] { "Flamethrower", "_preset", "Flamethrower", "_animator" },
+				new[] { "Stormshield", "_preset", "Stormshield", "_animator" },
+				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },
+				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "_collider:BoxCollider2D" },
+				new[] { "Salt", "_cannon|_preset._prefab", "Cannon", "_animator", "_audio", "_launchPoint" },
+				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
+				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon._animator", "_cannon._audio", "_cannon._launchPoint",
+					"_particleSystem", "_spear", "_target", "_preset", "_spearRigidbody", "_spearTrigger:BoxCollider2D" },
+			};
+		}
+
+		// The cars' obstacle pass triggers, which the obstacles' pass triggers meet (a child of each car: the trigger tags its
+		// own GameObject).
+		private static string[] PassTriggers()
+		{
+			string[] entries = new string[0];
+			for (int i = 0; i < 2; i++)
+			{
+				string car = "_vehicleLoader._vehicleContainer._vehicles._list." + i;
+				entries = Supplies.Join(entries, new[]
+				{
+					"/PassTrigger" + i + ":VehicleObstaclePassTrigger+BoxCollider2D@" + car,
+					"/PassTrigger" + i + ":VehicleObstaclePassTrigger.BoxCollider2D.isTrigger#True@" + car,
+					"/PassTrigger" + i + ":VehicleObstaclePassTrigger._vehicle=" + car + "@" + car,
+				});
+			}
+			return entries;
+		}
 
 		// The race's obstacles: the obstacle generator's configs, each obstacle a prefab under the scene's inactive holder of
 		// prefabs ("/Prefabs"), laid on the ground's path. Obstacles "Type" or "Type:Field#Value:..." (fields of the obstacle).
@@ -387,14 +450,39 @@ namespace Start
 			};
 		}
 
+		// A quest obstacle that lays one of its pooled clusters (two prefabs of the cluster type, under the scene's holder of
+		// prefabs) and recycles itself, as config i of the race's obstacle generator.
+		private static string[] QuestClusters(int i, string cluster)
+		{
+			return Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list." + i + "._obstacle",
+				"._preset",
+				"._prefabs:" + cluster + "[2]@/Prefabs:Transform",
+				"._prefabs.0._recyclerSlave+BoxCollider2D",
+				"._prefabs.1._recyclerSlave+BoxCollider2D",
+				"._prefabs.0._recyclerSlave.BoxCollider2D.isTrigger#True",
+				"._prefabs.1._recyclerSlave.BoxCollider2D.isTrigger#True");
+		}
+
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle"), new[] {
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest"),
+				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._preset._termites._prefab",
+					"._minCornerTermiteArea.localPosition#-0.5,1,0",
+					"._maxCornerTermiteArea.localPosition#0.5,3,0",
+					"._trunk",
+					"._leftBranch",
+					"._rightBranch",
+					"._sprayParticles",
+					"._termiteRoot",
+					"._target",
+					"._performAudio"), new[] {
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
 					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
@@ -415,10 +503,20 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RockBoxObstacle"), new[] {
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest"),
+				// The frogs: the flamethrower's flame meets the frog's trigger.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._animator",
+					"._trigger+BoxCollider2D",
+					"._trigger._trigger=._trigger.BoxCollider2D",
+					"._trigger.BoxCollider2D.isTrigger#True",
+					"._meltAudio",
+					"._frogAudio:RandomAudioClipPlayer._source",
+					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest"),
+				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",
 				// The Puya mirage, seen once the pants quest is half done (markers' places are placeholders).
@@ -431,15 +529,42 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" })),
-			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest"),
+				Supplies.QuestClusters(1, "BirdCluster"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox"), new[] {
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest"),
+				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._preset",
+					"._stoneSprite",
+					"._spearTrigger+BoxCollider2D",
+					"._spearTrigger._trigger=._spearTrigger.BoxCollider2D",
+					"._spearTrigger.BoxCollider2D.isTrigger#True",
+					"._mushrooms[2]._mushroomSprite",
+					"._mushrooms[2]._collectableSprite",
+					"._mushrooms[2]._popParticles",
+					"._mushrooms[2]._preset",
+					"._mushrooms[2]._popAudio._source",
+					"._mushrooms[2]._collectAudio._source"), new[] {
 				"_switcher._currentBiomeScene#KCL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox"), new[] {
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest"),
+				// The gift tree: its trunk and two branches the gift's buckets hang on.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
+					"._trunk",
+					"._preset",
+					"._leftBranch._sprite",
+					"._leftBranch._attachPoint",
+					"._leftBranch._collider",
+					"._leftBranch._spritesContainer",
+					"._rightBranch._sprite",
+					"._rightBranch._attachPoint",
+					"._rightBranch._collider",
+					"._rightBranch._spritesContainer",
+					"._visibilityPoint"), new[] {
 				"_switcher._currentBiomeScene#SWL" })),
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
