@@ -63,7 +63,7 @@ namespace Game.Tests
 		// Each boss race from the start, its boss quest selected (as the landing's boss talk does), run to its last marker
 		// (the markers its own generator lays): the slot is marked for a new biome with the race's car's damage, the
 		// boss quest completes, the car can no longer be hurt, and after the win's delay the achievement of its own key is
-		// earned and the next scene loads. The test drives the car on and passes the markers (the engine's part).
+		// earned and the next scene loads. The test passes the markers the car reaches (the engine's part).
 		[Theory]
 		[InlineData(SceneName.NFB, "NF_Boss", SceneName.WFL)]
 		[InlineData(SceneName.WFB, "WF_Boss", SceneName.GFL)]
