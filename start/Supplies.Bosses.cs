@@ -216,6 +216,8 @@ namespace Start
 				"_boss._machine._hullRoot",
 				"_boss._dipper._liftAudio",
 				"_mainStageController._bearBoss=_boss",
+				// The later runs' reveal line (one, with empty text: a placeholder).
+				"_mainStageController._revealDialogues._list._list:Dialogue[1]",
 				"_introStageController._cameraController._bearWunderCamera._slave._camera",
 				"_introStageController._cameraController._bearWunderCamera._guide",
 				"_introStageController._cameraController._bearWunderCamera._encloser",
@@ -240,6 +242,9 @@ namespace Start
 				"_vehicleDriversRoot",
 				"_boss._cameraController._cameraFollowPoint",
 				"_boss._audioController._mixer",
+				// The machine drives on from its start (the scene sets it moving), pushed at its body's centre.
+				"_boss._machine._isMoving#True",
+				"_boss._machine._forcePoint",
 				"_boss._machine._backSurfaceProbe",
 				"_boss._machine._frontSurfaceProbe",
 				"_boss._hitWave._damager+BoxCollider2D",
@@ -372,11 +377,11 @@ namespace Start
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#FB_Boss")),
-			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
-				// The clash's attacks are scheduled by the attack generator beside the markers' (every 10 units, its default).
-				"_worldBuilder._otherPersistentGenerators[2]",
-				"_worldBuilder._otherPersistentGenerators.0=_markerGenerator",
-				"_worldBuilder._otherPersistentGenerators.1:DDB_AttackGenerator._clashController=_clash",
+			// The clash's attacks are scheduled by the attack generator beside the markers' (every 10 units, its default).
+			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields,
+					new[] { "_worldBuilder._otherPersistentGenerators:DDB_AttackGenerator[2]", "_worldBuilder._otherPersistentGenerators.0:ReverseDistanceMarkerGenerator" },
+					Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+				"_worldBuilder._otherPersistentGenerators.1._clashController=_clash",
 				"_switcher._currentBiomeScene#DDL",
 				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",
@@ -438,10 +443,20 @@ namespace Start
 				"_clash._flashController._mountain=_clash._mountain",
 				"_clash._flashController._rays._material",
 				"_clash._flashController._audio",
-				"_winController._flashController=_clash._flashController")),
+				"_winController._flashController=_clash._flashController",
+				// Chu's look back at the clash's end, an aspect of the race's reactions.
+				"_winController._reactionAspect",
+				"_reactionController._aspects.0.aspect=_winController._reactionAspect")),
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
+				// A longer road (120 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
+				// distant point and attacks before the last marker. Its rubbish attack is left out (no rubbish prefabs supplied).
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
+				"_boss._attackController._rubbishProbabilities._normal#0",
+				"_boss._attackController._rubbishProbabilities._assisted#0",
 				"_firstRevealDialogue",
 				"_subsRevealDialogues._list._list:Dialogue[1]",
 				"_winController._finishBushLink",
@@ -456,10 +471,16 @@ namespace Start
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
 				"_boss._attackController._rubbish",
-				"_boss._attackController._sucker._trigger._trigger:BoxCollider2D",
+				// The suction's trigger on its own object (its contacts reach it), its reach around the tornado 3 units (a
+				// placeholder); the triggers and damagers touch, not push.
+				"_boss._attackController._sucker._trigger+BoxCollider2D",
+				"_boss._attackController._sucker._trigger._trigger=_boss._attackController._sucker._trigger.BoxCollider2D",
+				"_boss._attackController._sucker._trigger._trigger.size#3,3",
+				"_boss._attackController._sucker._trigger._trigger.isTrigger#True",
 				"_boss._attackController._sucker._damager+BoxCollider2D",
 				"_boss._attackController._sucker._damager._collider=_boss._attackController._sucker._damager.BoxCollider2D",
 				"_boss._attackController._sucker._damager.tag#Damager",
+				"_boss._attackController._sucker._damager.BoxCollider2D.isTrigger#True",
 				"_boss._attackController._sucker._animator",
 				"_boss._attackController._sucker._glitch._cameraGameObject",
 				"_boss._attackController._sucker._glitch._animator",
@@ -470,7 +491,8 @@ namespace Start
 				"_boss._attackController._chaser._glitch._animator",
 				"_boss._attackController._chaser._damager+BoxCollider2D",
 				"_boss._attackController._chaser._damager._collider=_boss._attackController._chaser._damager.BoxCollider2D",
-				"_boss._attackController._chaser._damager.tag#Damager")),
+				"_boss._attackController._chaser._damager.tag#Damager",
+				"_boss._attackController._chaser._damager.BoxCollider2D.isTrigger#True")),
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
 			// Its attacks are the swamp's obstacles (SWR's box kind) on the way, taken back to their pool behind the camera as
 			// in the usual races.
