@@ -60,8 +60,7 @@ namespace Game.Tests
 				MasterMenu.I.Hide(0f, true);
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
 
-				BossScenes.Load<KCR_Manager>(SceneName.KCR);
-				string faults = RaceDriveTests.Drive(2f);
+				string faults = RaceDriveTests.Drive(2f, null, () => BossScenes.Load<KCR_Manager>(SceneName.KCR));
 				Assert.True(faults.Length == 0, faults);
 				Assert.Equal(CoopMode.Coop, CoopManager.I.mode);
 				Assert.Equal(CoopState.Primary, CoopManager.I.state);

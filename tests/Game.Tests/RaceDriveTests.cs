@@ -34,17 +34,19 @@ namespace Game.Tests
 			}
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 			QuestManager.I.SelectMainQuest(quest);
-			BossScenes.Load<BaseUsualRaceManager>(scene);
+			string faults = Drive(0f, () => { }, () => BossScenes.Load<BaseUsualRaceManager>(scene));
+			Assert.True(faults.Length == 0, faults);
 		}
 
-		/// <summary>Runs the frames (the start's own run ended: stepped one by one); returns what was logged as a fault.</summary>
-		internal static string Drive(float seconds, Action frame = null)
+		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one); returns what was logged as a fault.</summary>
+		internal static string Drive(float seconds, Action frame = null, Action first = null)
 		{
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
 			Console.SetError(faults);
 			try
 			{
+				first?.Invoke();
 				for (int i = 0; i < seconds / kDeltaTime; i++)
 				{
 					EngineLoop.Step(kDeltaTime);
