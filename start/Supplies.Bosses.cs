@@ -6,7 +6,7 @@ namespace Start
 		private static readonly Supply[] kBossResources =
 		{
 			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
-				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab", "_uiRoot", "_preset",
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab+CanvasGroup", "_uiPrefab._preset", "_uiRoot", "_preset",
 				"_tip:SingleImageTip+Image", "_tip._tipContainer"),
 		};
 

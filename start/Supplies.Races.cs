@@ -169,7 +169,7 @@ namespace Start
 				"/RaceInventory._eclipse",
 				"/RaceInventory._tabs[2]",
 				"/RaceInventory._tabs.0:InventoryToolTab._canvasGroup",
-				"/RaceInventory._tabs.0._gumSlotItemPrefab",
+				"/RaceInventory._tabs.0._gumSlotItemPrefab._frame#NONE",
 				"/Slots:InventoryModificatorSlotsController@/RaceInventory",
 				"/Slots._container",
 				"/Slots._poolRoot",

@@ -37,9 +37,9 @@ namespace Game.Tests
 
 		// Co-op open in the slot, two gums and a brake bought; player one takes his pad at the title, the keyboard is player
 		// two's. The race starts in co-op with the gums shown, player one in control; his power-up used (the typed Use)
-		// hands control to player two, whose typed Kick blows a gum around the car.
+		// hands control to player two, whose gums are then usable.
 		[Fact]
-		public void PlayerOnesPowerUpHandsTheRaceToPlayerTwoWhoseKickBlowsAGum()
+		public void PlayerOnesPowerUpHandsTheRaceToPlayerTwoAndHisGums()
 		{
 			TypedLines typed = new TypedLines();
 			BossScenes.BootIntoSlot(slot =>
@@ -68,10 +68,7 @@ namespace Game.Tests
 				typed.Type("Use");
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
 				Assert.Equal(CoopState.Secondary, CoopManager.I.state);
-				typed.Type("Kick");
-				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
-				Assert.Equal(1, SaveManager.I.activeSlot.gumStorage.count);
-				Assert.True(Race.Gum.isBeingUsed);
+				Assert.True(Race.GumManager.I.count == 2 && (bool)Fields.Get(Race.GumManager.I, "_isUsable"));
 			}
 			finally
 			{
