@@ -269,10 +269,14 @@ namespace Start
 				// The world's pet bag is the pet inventory's.
 				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.
-				"_zoneManager.LND_WorldZone._persistentBacklights[3]",
+				"_zoneManager.LND_WorldZone._persistentBacklights[4]",
 				"_zoneManager.LND_WorldZone._persistentBacklights.0=_routeHelper._shopBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.1=_routeHelper._callboardBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._inventoryBagBacklight",
+				// The repair box's button, below the shop's (its route helper names none).
+				"_zoneManager.LND_WorldZone._persistentBacklights.3=/RepairBoxButton:WorldBacklightButton",
+				"/RepairBoxButton:WorldBacklightButton._buttonEvent.AddPersistentListener=_repairBox.OnPress",
+				"_routeHelper._shopBacklight._route.m_Down=/RepairBoxButton:WorldBacklightButton",
 				"/ShopEntrance:LND_ShopEntrance._shopSceneName#WFS",
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",
