@@ -19,6 +19,16 @@ namespace Start
 				"_chuSkinName#Regular", "_chuSkinName#chu123", 30)),
 			new Supply("ScriptableObjects/CustomItemPresetContainer", typeof(CustomItemPresetContainer), Supplies.CustomItems()),
 			new Supply("ScriptableObjects/ArtItemPresetContainer", typeof(ArtItemPresetContainer), Supplies.ArtItems()),
+			// Chu's skins (the looks): the atlas Chu is drawn from (the target) and the model it was painted on are one white
+			// pixel; the regular skin is white, chu123 orange (placeholder colours): wearing a look recolours the atlas.
+			new Supply("Prefabs/Managers/ReskinManager", typeof(ReskinManager),
+				"_storage._skinContainers.0._container:ChuSkinContainer._model.SetPixels#1,1,1,1",
+				"_storage._skinContainers.0._container._target.SetPixels#1,1,1,1",
+				"_storage._skinContainers.0._container._skins._list[2]",
+				"_storage._skinContainers.0._container._skins._list.0.key#Regular",
+				"_storage._skinContainers.0._container._skins._list.0.texture.SetPixels#1,1,1,1",
+				"_storage._skinContainers.0._container._skins._list.1.key#chu123",
+				"_storage._skinContainers.0._container._skins._list.1.texture.SetPixels#1,0.5,0,1"),
 		};
 
 		// The tools by unlock biome (two or three a biome, the last biome none), at 10 mushrooms each, probability 1, with a
@@ -209,9 +219,7 @@ namespace Start
 
 		// The race's backpack in each usual race (applied after kRaceScenes' entries for the same managers): the bag's
 		// sounds, its tool tab's slots, the power-up slots' buttons and icons (one per ModificatorName, each a prefab the slots pool),
-		// and each car's power-ups: the first biome's tools (brake, booster, jumper), with their presets (the presets' own
-		// values) and holders. The other tools have no power-up on the cars yet: one of them drawn is dropped from the bag
-		// (the slots keep no icon pool for it).
+		// and each car's power-ups (Supplies.Races.cs: CarPowerUps), with their presets (the presets' own values) and holders.
 		private static readonly Supply[] kShopRaceScenes =
 		{
 			new Supply(null, typeof(NFR_Manager), Supplies.RaceBackpack()),
@@ -253,6 +261,8 @@ namespace Start
 				"/Slots._container._values:UIModificatorController[23]._framesGroup",
 				"/Slots._container._values:UIModificatorController[23]._commonGroup",
 			};
+			// The backpack's tabs' input zones (its one close button both the front and the back one).
+			entries.AddRange(Supplies.InventoryTabZones("/RaceInventory", 0));
 			int i = 0;
 			foreach (ModificatorName name in Enum.GetValues(typeof(ModificatorName)))
 			{
@@ -262,18 +272,13 @@ namespace Start
 				}
 			}
 			// Each car's power-ups: the modificator, its own fields, and its holder (by holder name) with the holder's fields.
-			string[][] powerUps =
-			{
-				new[] { "Brake", "_config" },
-				new[] { "Booster", "_config", "Booster", "_animator", "_usageAudio" },
-				new[] { "Jumper", "_config|_backWheel|_frontWheel", "Jumper", "_animator", "_usageAudio" },
-			};
+			string[][] powerUps = Supplies.CarPowerUps();
 			for (int car = 0; car < 2; car++)
 			{
 				string controller = "_vehicleLoader._vehicleContainer._vehicles._list." + car + "._modificatorController";
 				string holders = controller + ".ModificatorHolderDispatcher._holderPrefabs._holders._list";
 				entries.Add(controller + "+ModificatorHolderDispatcher");
-				entries.Add(holders + "[" + (powerUps.Length - 1) + "]");
+				entries.Add(holders + "[" + Array.FindAll(powerUps, p => p.Length > 2).Length + "]");
 				entries.Add(controller + "._persistentModificators:BrakeModificator[" + powerUps.Length + "]");
 				for (int m = 0, h = 0; m < powerUps.Length; m++)
 				{
