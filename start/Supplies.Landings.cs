@@ -266,6 +266,7 @@ namespace Start
 				"_owl._talkPlayer._source",
 				"_owl._wingbeatPlayer._source",
 				"_owl._gum._trigger:BoxCollider2D",
+				"_owl._gum._animator",
 				// The world's pet bag is the pet inventory's.
 				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
 				// The world: its buttons, the first where input starts; each presses what it names.

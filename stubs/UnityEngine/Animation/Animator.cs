@@ -1,7 +1,8 @@
 // Stand-in for the engine's Animator: parameters and the current state of each layer are kept, state time follows the clock; nothing is animated.
 // A controller's clips stand for its states, in the plainest form: the trigger, bool or state of a clip's name enters the
 // clip's state (its behaviours told; clearing the bool leaves it), and once its length has passed its events are sent to
-// the animator's GameObject, as the scene's animations would.
+// the animator's GameObject, as the scene's animations would; the components its curves switch on (by their paths under the
+// animator) are enabled while its state lasts and disabled once its length has passed.
 using System.Collections.Generic;
 using System.Text;
 
@@ -63,6 +64,8 @@ namespace UnityEngine
 		public float length = 1f;
 		public List<string> events = new List<string>();
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+		// The paths (under the animator) of the behaviours its curves enable while its state lasts ("Weapon/BoxCollider2D").
+		public List<string> enables = new List<string>();
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -284,14 +287,33 @@ namespace UnityEngine
 			}
 			if (previous != null)
 			{
+				this.Enable(previous, false);
 				foreach (StateMachineBehaviour behaviour in previous.behaviours)
 				{
 					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
 				}
 			}
+			this.Enable(next, true);
 			foreach (StateMachineBehaviour behaviour in next.behaviours)
 			{
 				behaviour.OnStateEnter(this, this.GetCurrentAnimatorStateInfo(0), 0);
+			}
+		}
+
+		// The clip's enabled curves: each path is a child's path and a component type name on it.
+		private void Enable(AnimationClip clip, bool value)
+		{
+			foreach (string path in clip.enables)
+			{
+				int slash = path.LastIndexOf('/');
+				Transform child = slash < 0 ? this.transform : this.transform.Find(path.Substring(0, slash));
+				foreach (Behaviour behaviour in child == null ? new Behaviour[0] : child.GetComponents<Behaviour>())
+				{
+					if (behaviour.GetType().Name == path.Substring(slash + 1))
+					{
+						behaviour.enabled = value;
+					}
+				}
 			}
 		}
 
@@ -311,6 +333,7 @@ namespace UnityEngine
 				}
 				s_playing.Remove(animator);
 				AnimationClip done = animator.clip;
+				animator.Enable(done, false);
 				foreach (string function in done.events)
 				{
 					EngineLoop.SendToGameObject(animator.gameObject, function, null);
