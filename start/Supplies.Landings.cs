@@ -1399,8 +1399,12 @@ namespace Start
 				"_bro._locationHelper._pullRoute",
 				"_bro._locationHelper._usualAppearPoint",
 				"_bro._locationHelper._cutSceneAppearPoint",
-				"_chu._animator",
-				"_chu._animControl",
+				// Chu's animator beside its clips' event handler: the car pull's clip (a second, a placeholder) ends the pull.
+				"_chu._animControl+Animator",
+				"_chu._animator=_chu._animControl.Animator",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsPullingCar",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnRegularPullEnd",
 				"_chu._pullManager._common:LND_ChuPullCommon",
 				"_chu._movableRoot",
 				"_chu._talkPoint",
@@ -1448,6 +1452,8 @@ namespace Start
 				"_zoneManager.LND_WorldZone._persistentBacklights.2=_routeHelper._repairBoxBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.3=_routeHelper._inventoryBagBacklight",
 				"/ShopEntrance:LND_ShopEntrance._shopSceneName#FBS",
+				// The repair box (the race starter) below the shop.
+				"_routeHelper._shopBacklight._route.m_Down=_routeHelper._repairBoxBacklight",
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				// The landing's dialogue servers, the master servers first.
