@@ -95,11 +95,12 @@ namespace Game.Tests
 			}
 		}
 
-		// The boss talk: its clue tapped, its lines (each said for its time) end by selecting the boss quest.
+		// The boss talk: its clue tapped, its lines (each said for its time) end by selecting the boss quest (FBL's arrival
+		// talk, once the car is pulled in, selects it and gives the world back).
 		private static Quest TalkAndRace(TypedLines typed, SceneName boss)
 		{
 			typed.Type("LeftClue");
-			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 20));
+			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected && Object.FindObjectOfType<LND_WorldZone>().isUnlocked, BossScenes.kDeltaTime, 60 * 20));
 			BossRaceTests.Race(typed, boss);
 			return QuestManager.I.mainQuest;
 		}

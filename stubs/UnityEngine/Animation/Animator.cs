@@ -2,7 +2,8 @@
 // A controller's clips stand for its states, in the plainest form: the trigger, bool or state of a clip's name enters the
 // clip's state (its behaviours told; clearing the bool leaves it), and once its length has passed its events are sent to
 // the animator's GameObject, as the scene's animations would; the components its curves switch on (by their paths under the
-// animator) are enabled while its state lasts and disabled once its length has passed.
+// animator) are enabled while its state lasts and disabled once its length has passed, when its exit-time transition
+// leads on to its next state.
 using System.Collections.Generic;
 using System.Text;
 
@@ -66,6 +67,8 @@ namespace UnityEngine
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		// The paths (under the animator) of the behaviours its curves enable while its state lasts ("Weapon/BoxCollider2D").
 		public List<string> enables = new List<string>();
+		// The state its exit-time transition leads to once its length has passed (none when empty).
+		public string next = "";
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -338,6 +341,10 @@ namespace UnityEngine
 				{
 					EngineLoop.SendToGameObject(animator.gameObject, function, null);
 				}
+				if (done.next.Length > 0 && animator.clip == done)
+				{
+					animator.Enter(Animator.StringToHash(done.next));
+				}
 			}
 		}
 
@@ -374,18 +381,8 @@ namespace UnityEngine
 
 		public T GetBehaviour<T>() where T : StateMachineBehaviour
 		{
-			if (this.runtimeAnimatorController != null)
-			{
-				foreach (StateMachineBehaviour behaviour in this.runtimeAnimatorController.behaviours)
-				{
-					T found = behaviour as T;
-					if (found != null)
-					{
-						return found;
-					}
-				}
-			}
-			return null;
+			T[] all = this.GetBehaviours<T>();
+			return all.Length > 0 ? all[0] : null;
 		}
 
 		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
