@@ -381,6 +381,12 @@ namespace Start
 				"_commonData.audioController._swampAmbience",
 				"_commonData.audioController._swampLoop+AudioSource",
 				"_commonData.groundSharedData",
+				// What a later run's usual stage starts at once: the beach's camera bounds and the sky's lightning (its material
+				// on its renderer, the preset's flashes as they come).
+				"_commonData.beachCameraBounds",
+				"_commonData.lightning+SpriteRenderer",
+				"_commonData.lightning.SpriteRenderer.sharedMaterial",
+				"_commonData.lightning._preset",
 				// The stages lay the ground on the world's surface path.
 				"_introStage._groundPathGenerator=_worldBuilder._surfacePathGenerator",
 				"_introStage._zeroSurfaceGenerator:SimpleSlopeSegmentGenerator",

@@ -19,9 +19,8 @@ namespace Game.Tests
 		// pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
 		// damager of its own comes alive or hits), three hits crash the car and the race fails back to the landing; the next
 		// race, run to the last marker, wins: the quest is completed, the achievement earned, the slot marked for the next
-		// biome, which loads. The test plays the engine's part the stand-in lacks: it drives the car on (moves it), sends the
-		// contacts (the boss's hits on the car's body, the rider landing on the ground, the markers passed) and the car's
-		// crash animation event.
+		// biome, which loads. The test plays the engine's part the stand-in lacks: it sends the contacts (the boss's hits on
+		// the car's body, the rider landing on the ground, the markers passed) and the car's crash animation event.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss")]
