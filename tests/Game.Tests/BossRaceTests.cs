@@ -15,8 +15,8 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class BossRaceTests : SaveFolderTest
 	{
-		// The slot at the biome's step before the boss, its boss quest selected (as the boss talk's end does): the repair box
-		// pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
+		// The slot at the biome's step before the boss: the landing's boss talk (LeftClue) selects the boss quest, and the
+		// repair box pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
 		// damager of its own comes alive or hits), three hits crash the car and the race fails back to the landing; the next
 		// race, run to the last marker, wins: the quest is completed, the achievement earned, the slot marked for the next
 		// biome, which loads. The test plays the engine's part the stand-in lacks: it sends the contacts (the boss's hits on
