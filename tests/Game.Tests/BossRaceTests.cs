@@ -15,13 +15,12 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class BossRaceTests : SaveFolderTest
 	{
-		// The slot at the biome's step before the boss, its boss quest selected (as the boss talk's end does): the repair box
-		// pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
+		// The slot at the biome's step before the boss: the landing's boss talk (LeftClue) selects the boss quest, and the
+		// repair box pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
 		// damager of its own comes alive or hits), three hits crash the car and the race fails back to the landing; the next
 		// race, run to the last marker, wins: the quest is completed, the achievement earned, the slot marked for the next
-		// biome, which loads. The test plays the engine's part the stand-in lacks: it sends the
-		// contacts (the boss's hits on the car's body, the rider landing on the ground, the markers passed) and the car's
-		// crash animation event.
+		// biome, which loads. The test plays the engine's part the stand-in lacks: it sends the contacts (the boss's hits on
+		// the car's body, the rider landing on the ground, the markers passed) and the car's crash animation event.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss")]
@@ -95,11 +94,12 @@ namespace Game.Tests
 			}
 		}
 
-		// The boss talk: its clue tapped, its lines (each said for its time) end by selecting the boss quest.
+		// The boss talk: its clue tapped, its lines (each said for its time) end by selecting the boss quest (FBL's arrival
+		// talk, once the car is pulled in, selects it and gives the world back).
 		private static Quest TalkAndRace(TypedLines typed, SceneName boss)
 		{
 			typed.Type("LeftClue");
-			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected, BossScenes.kDeltaTime, 60 * 20));
+			Assert.True(EngineLoop.RunUntil(() => QuestManager.I.isBossQuestSelected && Object.FindObjectOfType<LND_WorldZone>().isUnlocked, BossScenes.kDeltaTime, 60 * 20));
 			BossRaceTests.Race(typed, boss);
 			return QuestManager.I.mainQuest;
 		}
