@@ -364,7 +364,7 @@ namespace Start
 		}
 
 		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its recycler's and pass trigger's
-		// colliders, its pause and modificator triggers on the colliders they watch, its pointer on the pointer layer,
+		// colliders, its pause (before the obstacle) and modificator triggers on the colliders they watch, its pointer on the pointer layer,
 		// showing as the scenario's pointer data says.
 		private static string[] TutorialObstacleFields()
 		{
@@ -379,6 +379,8 @@ namespace Start
 				"._pauseTrigger+BoxCollider2D",
 				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
 				"._pauseTrigger.BoxCollider2D.isTrigger#True",
+				// Before the obstacle, so that time stops before the car meets it (the distance a placeholder).
+				"._pauseTrigger.transform.localPosition#-3,0,0",
 				"._modificatorTrigger+BoxCollider2D",
 				"._modificatorTrigger._collider=._modificatorTrigger.BoxCollider2D",
 				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
@@ -484,7 +486,9 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._poolSize#4",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/Prefabs:Transform",
-				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/Prefabs:Transform",
+				// (The snowdrift's box made before the snowdrift, so that the box is the collider the snowdrift takes as its own.)
+				"/TutorialSnowdrift:TutorialSnowdriftObstacle+BoxCollider2D@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle=/TutorialSnowdrift",
 				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/Prefabs:Transform",
 				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/Prefabs:Transform",
 				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
@@ -506,7 +510,6 @@ namespace Start
 					"._partsHitAudio",
 					"._surfaceHitAudio"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
-					"+BoxCollider2D",
 					".BoxCollider2D.isTrigger#True",
 					"._sprite",
 					"._particles",
@@ -539,7 +542,16 @@ namespace Start
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab:BoosterModificatorHolder._animator",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab._usageAudio",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Bumper",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:BumperModificatorHolder._animator",
+					// The bumper's box, tagged as a bumper, which its animation switches on while in use (its clip "Use").
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:BumperModificatorHolder+Animator+BoxCollider2D",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator=.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator.runtimeAnimatorController.animationClips[1]",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator.runtimeAnimatorController.animationClips.0.name#Use",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator.runtimeAnimatorController.animationClips.0.enables.0#BoxCollider2D",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.BoxCollider2D.isTrigger#True",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.BoxCollider2D.enabled#False",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.gameObject.tag#Bumper",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.transform.localPosition#1,0,0",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.2.type#Jumper",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.2.prefab:JumperModificatorHolder._animator",

@@ -57,12 +57,14 @@ namespace UnityEngine
 		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 	}
 
-	// A clip: its state's name is its own; the functions its events call, sent once its length has passed; its state's behaviours.
+	// A clip: its state's name is its own; the functions its events call, sent once its length has passed; its state's behaviours;
+	// the components of the animator's GameObject (by type name) its curves switch on while in its state, off outside it.
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
 		public List<string> events = new List<string>();
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+		public List<string> enables = new List<string>();
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -179,6 +181,7 @@ namespace UnityEngine
 				AnimationClip left = this.clip;
 				this.clip = null;
 				s_playing.Remove(this);
+				this.Enable(left, false);
 				foreach (StateMachineBehaviour behaviour in left.behaviours)
 				{
 					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
@@ -284,14 +287,28 @@ namespace UnityEngine
 			}
 			if (previous != null)
 			{
+				this.Enable(previous, false);
 				foreach (StateMachineBehaviour behaviour in previous.behaviours)
 				{
 					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
 				}
 			}
+			this.Enable(next, true);
 			foreach (StateMachineBehaviour behaviour in next.behaviours)
 			{
 				behaviour.OnStateEnter(this, this.GetCurrentAnimatorStateInfo(0), 0);
+			}
+		}
+
+		// The components the clip's curves switch, on or off.
+		private void Enable(AnimationClip clip, bool value)
+		{
+			foreach (Behaviour behaviour in this.GetComponents<Behaviour>())
+			{
+				if (clip.enables.Contains(behaviour.GetType().Name))
+				{
+					behaviour.enabled = value;
+				}
 			}
 		}
 
