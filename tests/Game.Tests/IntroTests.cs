@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using MasterMenuInternal;
 using Xunit;
@@ -12,8 +13,13 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
+		// A new journey picked from the title by typed lines plays the intro, whose end goes on to the tutorial race, which
+		// marks the slot. At each of the race's stops the player picks a power-up (Up/Down to it, Use): any at the totem,
+		// the bumper at the snowdrift, the jumper over the ice pit, the booster up the hill, then, the slots full, the
+		// highlighted one wasted and the jumper that comes in its place. The free ride ends when the car breaks down, the tutorial is
+		// complete and the race lands in NFL. The next session continues the slot in NFL.
 		[Fact]
-		public void ANewJourneyPlaysTheIntroAndGoesOnToTheTutorialRace()
+		public void ANewJourneyPlaysTheIntroTheTutorialRaceAndLandsInNFL()
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
@@ -27,57 +33,64 @@ namespace Game.Tests
 				JourneyTests.PickAndPlay(typed, controller);
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Intro, kDeltaTime, 600));
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
-				UsualObstaclePassInformer.onPass += o => { Collider2D cc = (Collider2D)Fields.Get(o, "_collider"); log.WriteLine("pass " + o.type + " " + o.passState + " t=" + Time.unscaledTime + " at " + o.transform.position + " _collider=" + (cc == null ? "null" : cc.GetType().Name + " en=" + cc.enabled + " same=" + (cc == o.GetComponent<Collider2D>()) + " n=" + o.GetComponents<Collider2D>().Length + " go=" + cc.gameObject.name + "/" + o.gameObject.name)); };
+				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
+				Console.SetError(log);
+				UsualObstaclePassInformer.onPass += o => log.WriteLine("pass " + o.type + " " + o.passState + " t=" + Time.unscaledTime);
 				BaseModificator.onAnyUse += n => log.WriteLine("use " + n + " t=" + Time.unscaledTime);
-				ModificatorName[] wanted = { ModificatorName.Jumper, ModificatorName.Bumper, ModificatorName.Jumper, ModificatorName.Booster, ModificatorName.Jumper };
+
+				ModificatorName[] picks = { ModificatorName.Jumper, ModificatorName.Bumper, ModificatorName.Jumper, ModificatorName.Booster, ModificatorName.None, ModificatorName.Jumper };
 				int stop = 0;
-				for (int i = 0; i < 60 * 400 && SceneLoadManager.I.currentSceneName == SceneName.Tutorial; i++)
+				for (int i = 0; i < 60 * 600 && SceneLoadManager.I.currentSceneName == SceneName.Tutorial; i++)
 				{
 					EngineLoop.Step(kDeltaTime);
-					RaceInventory inv = RaceInventory.I;
-					if (i % 60 == 0 && inv != null)
+					RaceInventory inventory = RaceInventory.I;
+					if (i % 60 == 0 && inventory != null)
 					{
 						BaseVehicleController car = BaseRaceManager.I.vehicle;
-						log.WriteLine("t=" + Time.unscaledTime + " x=" + car.transform.position.x + " y=" + car.transform.position.y + " ts=" + Time.timeScale + " st=" + car.state + " locked=" + inv.slotsController.isLocked + " tut=" + SaveManager.I.activeSlot.tutorialState);
+						log.WriteLine("t=" + Time.unscaledTime + " x=" + car.transform.position.x + " ts=" + Time.timeScale + " st=" + car.state + " dmg=" + car.damage + " tut=" + SaveManager.I.activeSlot.tutorialState);
 					}
-					if (inv != null && Time.timeScale == 0f && !inv.slotsController.isLocked && stop < wanted.Length)
+					// A stop: time stands and the slots wait for a power-up.
+					if (stop < picks.Length && inventory != null && Time.timeScale == 0f && !inventory.slotsController.isLocked)
 					{
 						EngineLoop.RunUntil(() => false, kDeltaTime, 30);
 						for (int k = 0; k < 3; k++)
 						{
-							System.Collections.Generic.List<BaseModificatorSlot> slots = new System.Collections.Generic.List<BaseModificatorSlot>(inv.slotsController.slots);
-							int cur = slots.FindIndex(s => s.backlight.isCurrent);
-							int target = slots.FindIndex(s => s.controller != null && s.controller.name == wanted[stop]);
-							string names = string.Join(",", slots.ConvertAll(s => (s.controller != null ? s.controller.name.ToString() : "-") + "@" + ((InventoryModificatorSlot)s).index));
-							log.WriteLine("stop " + stop + " want " + wanted[stop] + " slots " + names + " cur=" + cur + " target=" + target);
-							if (cur < 0 || target < 0 || cur == target) break;
-							int ci = ((InventoryModificatorSlot)slots[cur]).index, ti = ((InventoryModificatorSlot)slots[target]).index;
-							string key = ti < ci ? "Up" : "Down";
-							log.WriteLine("press " + key);
-							JourneyTests.Press(typed, key);
+							List<BaseModificatorSlot> slots = new List<BaseModificatorSlot>(inventory.slotsController.slots);
+							InventoryModificatorSlot current = (InventoryModificatorSlot)slots.Find(s => s.backlight.isCurrent);
+							InventoryModificatorSlot wanted = (InventoryModificatorSlot)slots.Find(s => s.controller != null && s.controller.name == picks[stop]);
+							if (wanted == null || current == wanted)
+							{
+								break;
+							}
+							JourneyTests.Press(typed, wanted.index < current.index ? "Up" : "Down");
 						}
-						log.WriteLine("press Use t=" + Time.unscaledTime);
 						JourneyTests.Press(typed, "Use");
-						foreach (BumperModificatorHolder h in UnityEngine.Object.FindObjectsOfType<BumperModificatorHolder>(true))
-						{
-							BoxCollider2D c = h.GetComponent<BoxCollider2D>();
-							Animator a = h.GetComponent<Animator>();
-							log.WriteLine("holder " + h.name + " act=" + h.gameObject.activeInHierarchy + " pos=" + h.transform.position + " col=" + (c != null ? c.enabled + " trig=" + c.isTrigger : "none") + " size=" + (c != null ? c.size + "/" + c.offset : "") + " tag=" + h.tag + " anim=" + (a != null) + " ctrl=" + (a != null && a.runtimeAnimatorController != null ? a.runtimeAnimatorController.animationClips.Length + "" : "null") + " car=" + BaseRaceManager.I.vehicle.transform.position);
-						}
-						foreach (Tutorial.TutorialSnowdriftObstacle o in UnityEngine.Object.FindObjectsOfType<Tutorial.TutorialSnowdriftObstacle>(true))
-						{
-							if (!o.isInPool) log.WriteLine("snowdrift " + o.transform.position + " col=" + o.GetComponent<BoxCollider2D>().enabled + " size=" + o.GetComponent<BoxCollider2D>().size + " off=" + o.GetComponent<BoxCollider2D>().offset + " tag=" + o.tag);
-						}
 						stop++;
-						EngineLoop.RunUntil(() => false, kDeltaTime, 30);
 					}
 				}
-				log.WriteLine("end scene " + SceneLoadManager.I.currentSceneName + " tut=" + SaveManager.I.activeSlot.tutorialState);
+				log.WriteLine("end " + SceneLoadManager.I.currentSceneName + " " + SaveManager.I.activeSlot.tutorialState);
+				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
+				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
 			}
 			finally
 			{
 				log.Close();
 				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+
+			EngineLoop.Reset();
+			Console.SetIn(TextReader.Null);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => SaveManager.I != null, kDeltaTime, 10));
+				MasterMenuSceneLoader loader = new MasterMenuSceneLoader();
+				loader.ScheduleScene(SaveManager.I.GetSlot(1));
+				Assert.Equal(SceneName.NFL, loader.sceneToLoad);
+			}
+			finally
+			{
 				Console.SetIn(stdin);
 			}
 		}
