@@ -363,13 +363,14 @@ namespace Start
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
 
-		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its recycler's and pass trigger's
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): a damager's tag, its recycler's and pass trigger's
 		// colliders, its pause (before the obstacle) and modificator triggers on the colliders they watch, its pointer on the pointer layer,
 		// showing as the scenario's pointer data says.
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
 			{
+				".gameObject.tag#Damager",
 				"._recyclerSlave+BoxCollider2D",
 				"._recyclerSlave.BoxCollider2D.isTrigger#True",
 				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",

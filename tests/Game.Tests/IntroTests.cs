@@ -24,8 +24,6 @@ namespace Game.Tests
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			Console.SetIn(typed);
-			StreamWriter log = new StreamWriter("/tmp/tut-diag.txt");
-			log.AutoFlush = true;
 			try
 			{
 				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
@@ -34,9 +32,6 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Intro, kDeltaTime, 600));
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
 				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
-				Console.SetError(log);
-				UsualObstaclePassInformer.onPass += o => log.WriteLine("pass " + o.type + " " + o.passState + " t=" + Time.unscaledTime);
-				BaseModificator.onAnyUse += n => log.WriteLine("use " + n + " t=" + Time.unscaledTime);
 
 				ModificatorName[] picks = { ModificatorName.Jumper, ModificatorName.Bumper, ModificatorName.Jumper, ModificatorName.Booster, ModificatorName.None, ModificatorName.Jumper };
 				int stop = 0;
@@ -44,11 +39,6 @@ namespace Game.Tests
 				{
 					EngineLoop.Step(kDeltaTime);
 					RaceInventory inventory = RaceInventory.I;
-					if (i % 60 == 0 && inventory != null)
-					{
-						BaseVehicleController car = BaseRaceManager.I.vehicle;
-						log.WriteLine("t=" + Time.unscaledTime + " x=" + car.transform.position.x + " ts=" + Time.timeScale + " st=" + car.state + " dmg=" + car.damage + " tut=" + SaveManager.I.activeSlot.tutorialState);
-					}
 					// A stop: time stands and the slots wait for a power-up.
 					if (stop < picks.Length && inventory != null && Time.timeScale == 0f && !inventory.slotsController.isLocked)
 					{
@@ -68,13 +58,11 @@ namespace Game.Tests
 						stop++;
 					}
 				}
-				log.WriteLine("end " + SceneLoadManager.I.currentSceneName + " " + SaveManager.I.activeSlot.tutorialState);
 				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
 				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
 			}
 			finally
 			{
-				log.Close();
 				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
