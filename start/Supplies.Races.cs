@@ -471,6 +471,12 @@ namespace Start
 				"_scenarioController._modificatorGenerator=_modificatorGenerator",
 				"_scenarioController._damageReactionAspect",
 				"_reactionController._aspects.0.aspect=_scenarioController._damageReactionAspect",
+				// Its lines as the usual damage reaction's (one of Chu's, a placeholder key).
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list:Dialogue[1]",
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list.0._phrases._list[1]",
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list.0._phrases._list.0._speakerName#Chu",
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list.0._phrases._list.0._localizationKey#Race_UsualDamage",
+				"_scenarioController._damageReactionAspect._specialDialogues",
 				"_scenarioController._wolfController._phraseAwait",
 				"_scenarioController._wolfController._animator",
 				"_scenarioController._pointerSharedData",

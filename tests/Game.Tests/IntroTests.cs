@@ -16,10 +16,10 @@ namespace Game.Tests
 		// A new journey picked from the title by typed lines plays the intro, whose end goes on to the tutorial race, which
 		// marks the slot. At each of the race's stops the player picks a power-up (Up/Down to it, Use): any at the totem,
 		// the bumper at the snowdrift, the jumper over the ice pit, the booster up the hill, then, the slots full, the
-		// highlighted one wasted and the jumper that comes in its place. The free ride ends when the car breaks down, the tutorial is
-		// complete and the race lands in NFL. The next session continues the slot in NFL.
+		// highlighted one wasted and the jumper that comes in its place. Then the free ride begins. The next session continues the slot in the
+		// tutorial race.
 		[Fact]
-		public void ANewJourneyPlaysTheIntroTheTutorialRaceAndLandsInNFL()
+		public void ANewJourneyPlaysTheIntroAndTheTutorialRaceToItsFreeRide()
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
@@ -35,7 +35,8 @@ namespace Game.Tests
 
 				ModificatorName[] picks = { ModificatorName.Jumper, ModificatorName.Bumper, ModificatorName.Jumper, ModificatorName.Booster, ModificatorName.None, ModificatorName.Jumper };
 				int stop = 0;
-				for (int i = 0; i < 60 * 600 && SceneLoadManager.I.currentSceneName == SceneName.Tutorial; i++)
+				TutorialVehicleController car = (TutorialVehicleController)BaseRaceManager.I.vehicle;
+				for (int i = 0; i < 60 * 120 && car.mode == TutorialVehicleController.Mode.Tutorial; i++)
 				{
 					EngineLoop.Step(kDeltaTime);
 					RaceInventory inventory = RaceInventory.I;
@@ -58,8 +59,11 @@ namespace Game.Tests
 						stop++;
 					}
 				}
-				Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
-				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
+				// The free ride: the car as in a real race, with its lives. It ends when the car breaks down (the stand-in's
+				// physics turns no car over: the test stops here).
+				Assert.Equal(TutorialVehicleController.Mode.Real, car.mode);
+				Assert.True(EngineLoop.RunUntil(() => RaceInventory.I.lives.isActive && Time.timeScale == 1f, kDeltaTime, 600));
+				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
 			}
 			finally
 			{
@@ -75,7 +79,7 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SaveManager.I != null, kDeltaTime, 10));
 				MasterMenuSceneLoader loader = new MasterMenuSceneLoader();
 				loader.ScheduleScene(SaveManager.I.GetSlot(1));
-				Assert.Equal(SceneName.NFL, loader.sceneToLoad);
+				Assert.Equal(SceneName.Tutorial, loader.sceneToLoad);
 			}
 			finally
 			{
