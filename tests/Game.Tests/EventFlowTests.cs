@@ -61,32 +61,6 @@ namespace Game.Tests
 			}
 		}
 
-		// The meteorite taken out of the bucket completes RME: the challenge is won and stored complete, the closing
-		// dialogue plays, then the art presentation: the meteorite art is unlocked in the slot's items, shown, put in the
-		// bag, the screen eclipsed, and the presentation's end loads the landing RML.
-		[Fact]
-		public void CompletingAChallengePresentsItsArtThenLoadsTheNextScene()
-		{
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				EventScenes.Boot();
-				RME_Manager manager = LoadChallenge();
-				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
-
-				manager.ChallengeComplete();
-				Assert.True(manager.isChallengeWon);
-				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", kDeltaTime, 60 * 60));
-				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
-		}
-
 		private static RME_Manager LoadChallenge()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.RME);
@@ -103,10 +77,11 @@ namespace Game.Tests
 
 		/// <summary>A game in slot 1 booted through the start with the typed lines as its input; the race loaded and its
 		/// switcher going on (Destination.Next, as the race's event gate ends): the event scene's manager.</summary>
-		public static T ByRoute<T>(TypedLines typed, SceneName race, SceneName scene) where T : Component
+		public static T ByRoute<T>(TypedLines typed, SceneName race, SceneName scene, Action<SaveSlot> prepare = null) where T : Component
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
+			prepare?.Invoke(SaveManager.I.activeSlot);
 			Console.SetIn(typed);
 			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));

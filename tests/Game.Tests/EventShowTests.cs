@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using MasterMenuInternal;
 using TravelBook;
 using Xunit;
 
@@ -10,49 +10,82 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The music show challenge (SWE, SWE_Manager), its scene built as the start builds it.</summary>
+	/// <summary>The music show challenge (SWE, SWE_Manager), played from the swamp's race.</summary>
 	[Collection("Engine")]
 	public class EventShowTests : SaveFolderTest
 	{
-		private const float kDeltaTime = 1f / 60f;
-
-		// The player owns the bell, the show's only artefact. The wolf's welcome speech ending prepares the song (intro,
-		// then loops while music arts are left); the bell appearing (its animation's event) makes the next scheduled bell
-		// ring confirm it; every artefact installed, the song's outro follows the loop, and its
-		// last beat ends a perfect show: the achievement is earned, the end eclipse loads ALDAREX, the challenge is stored
-		// complete and the event's travel-book photo unlocked.
+		// The player owns the bell (the wolf's artefact). SWR's switcher goes on to SWE (Destination.Next). The arrival
+		// dialogue brings the spoloh and hands Chu to the player, who walks it right with typed steps to the music scene's
+		// check point; Chu sits, the show's intro starts the song and opens the world's buttons, the artefact holders. The
+		// deerman's holder pressed, the bell's slot shakes (not his) and stays; "Back" closes the inventory. The wolf's holder
+		// pressed, the bell opens (watched) and leaves the slots, appears on the stage and the next bell ring installs it; the
+		// song's outro ends a perfect show: its achievement, the challenge stored complete, the bell used up, the photo
+		// unlocked and ALDAREX loaded.
 		[Fact]
-		public void APerfectShowEarnsItsAchievementAndEndsOnThePhoto()
+		public void TheShowIsWalkedToFromTheRaceAndTheBellGivenToTheWolfWithTypedLines()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
+			TypedLines typed = new TypedLines();
 			try
 			{
-				EventScenes.Boot();
+				BossScenes.BootIntoSlot(null, typed);
 				ItemManager.I.UnlockArt(ArtName.Bell);
-				SceneLoadManager.I.LoadScene(SceneName.SWE);
-				Assert.True(EngineLoop.RunUntil(() => SWE_Manager.I != null, kDeltaTime, 10));
-				EventScenes.Frames(5);
+				typed.Type("");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
+				MasterMenu.I.SlideDownAndHide();
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, EventScenes.kDeltaTime, 300));
+				Assert.True(BossScenes.Load<BaseRaceManager>(SceneName.SWR).switcher.Switch(RaceSceneSwitcher.Destination.Next, true));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SWE", EventScenes.kDeltaTime, 600));
+				EventScenes.Frames(2);
 				SWE_Manager manager = SWE_Manager.I;
-				Assert.True(manager.artefacts.playerHasMusicArts);
 
-				typeof(SWE_Manager).GetMethod("OnWolfWelcomeSpeechFinish", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
-				SWE_Artefact bellArtefact = manager.artefacts.GetArtefact(ArtName.Bell);
-				typeof(SWE_Artefact).GetMethod("AnimEvent_ArtefactAppeared", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bellArtefact, null);
-				Assert.True(EngineLoop.RunUntil(() => manager.artefacts.installedArtsCount == 1, kDeltaTime, 60 * 10));
-				Assert.False(manager.artefacts.playerHasMusicArts);
+				BaseWalkController walk = ((Component)EventScenes.Get(EventScenes.Get(manager, "_chuManager"), "_walkManager")).GetComponent<BaseWalkController>();
+				Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, EventScenes.kDeltaTime, 60 * 30));
+				for (int i = 0; i < 60 && !walk.isLocked; i++)
+				{
+					EventScenes.Press(typed, "Right");
+				}
+				Assert.True(walk.isLocked);
+				InputZone world = manager.zoneManager.GetComponent<SWE_WorldZone>();
+				Assert.True(EngineLoop.RunUntil(() => world.isUnlocked, EventScenes.kDeltaTime, 60 * 30));
+
+				SWE_InventoryArtSlot slot = ((SWE_InventoryArtSlot[])EventScenes.Get(SWE_Inventory.I, "_slots"))[0];
+				EventScenes.Press(typed, "Use", "Use");
+				Assert.Equal(SWE_Musician.Deerman, (SWE_Musician)EventScenes.Get(manager, "_currentMusicianSlot"));
+				Assert.True((bool)EventScenes.Get(SWE_Inventory.I, "_isOpened"));
+				Assert.Equal(ArtState.New, State(ArtName.Bell));
+				EventScenes.Press(typed, "Back", "Right", "Use", "Use");
+				Assert.Equal(SWE_Musician.Wolf, (SWE_Musician)EventScenes.Get(manager, "_currentMusicianSlot"));
+				Assert.Equal(ArtState.Unlocked, State(ArtName.Bell));
+				Assert.True(EngineLoop.RunUntil(() => manager.artefacts.installedArtsCount == 1, EventScenes.kDeltaTime, 60 * 20));
+				// Opened again (the deerman's holder, the wolf's now locked), the bell has left the slots.
+				EventScenes.Press(typed, "Use");
+				Assert.False(slot.gameObject.activeSelf);
+
 				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
-				Assert.DoesNotContain("SW_PerfectShow", earned);
-
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ALDAREX", kDeltaTime, 60 * 60));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ALDAREX", EventScenes.kDeltaTime, 60 * 90));
 				Assert.Contains("SW_PerfectShow", earned);
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.sw.challenge.isComplete);
+				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Bell));
 				Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.SW_Photo_Event));
 			}
 			finally
 			{
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
+		}
+
+		private static ArtState State(ArtName name)
+		{
+			foreach (DALRITRO.Items.ArtItem art in ItemManager.I.GetAvailableArts())
+			{
+				if (art.artName == name)
+				{
+					return art.state;
+				}
+			}
+			return ArtState.Locked;
 		}
 	}
 }

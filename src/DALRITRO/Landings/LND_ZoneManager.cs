@@ -1,25 +1,12 @@
-using DALRITRO.Utilities;
-
 namespace DALRITRO.Landings
 {
 	/// <summary>
 	/// Input zones of a landing: the world, and the zone of each window while it is open (the
-	/// callboard, the mailbox's tabs, the pet inventory, a popup). Input is off while the master
-	/// menu is open.
+	/// callboard, the mailbox's tabs, the pet inventory, the item inventory's tabs and its travel
+	/// book); the world's start, the popup and the master menu are handled as in the intro.
 	/// </summary>
-	public class LND_ZoneManager : CommonInputZoneManager
+	public class LND_ZoneManager : DALRITRO.Intro.IntroZoneManager
 	{
-		public override void Init()
-		{
-			base.Init();
-			SetCurrentZone(ZoneName.World);
-		}
-
-		private void OnPopupStateChanged(bool open)
-		{
-			OpenZone(open ? ZoneName.Popup : ZoneName.World);
-		}
-
 		private void OnCallboardStateChanged(bool open)
 		{
 			OpenZone(open ? ZoneName.Callboard : ZoneName.World);
@@ -52,45 +39,56 @@ namespace DALRITRO.Landings
 			}
 		}
 
-		private void OnMasterMenuStateChanged(MasterMenuState masterMenuState)
+		/// <summary>
+		/// The item inventory opens on its tool tab, whose zone its tab event opens.
+		/// </summary>
+		private void OnItemInventoryStateChanged(bool open)
 		{
-			switch (masterMenuState)
+			if (!open)
 			{
-				case MasterMenuState.Open:
-					Disable();
-					break;
-				case MasterMenuState.Closed:
-					// Enabled at the end of the frame, so the input that closed the menu is not
-					// read again by the landing.
-					StartCoroutine(CoroutineUtility.FrameEndAction(Enable));
-					break;
+				OpenZone(ZoneName.World);
 			}
+		}
+
+		private void OnInventoryTabOpen(InventoryTabName tabName)
+		{
+			switch (tabName)
+			{
+				case InventoryTabName.Tool: OpenZone(ZoneName.InventoryToolTab); break;
+				case InventoryTabName.Art: OpenZone(ZoneName.InventoryArtTab); break;
+			}
+		}
+
+		/// <summary>
+		/// The travel book is opened from the inventory's art tab, and closed back to it.
+		/// </summary>
+		private void OnTravelBookStateChanged(bool open)
+		{
+			OpenZone(open ? ZoneName.TravelBook : ZoneName.InventoryArtTab);
 		}
 
 		protected override void OnEnable()
 		{
 			base.OnEnable();
-			PopupWindow.onStateChanged += OnPopupStateChanged;
 			LND_Callboard.onStateChanged += OnCallboardStateChanged;
 			LND_PetInventory.onStateChanged += OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged += OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen += OnMailboxTabOpen;
-			MasterMenu.I.onStateChanged += OnMasterMenuStateChanged;
+			LND_ItemInventory.onStateChanged += OnItemInventoryStateChanged;
+			InventoryTabBase.onOpen += OnInventoryTabOpen;
+			TravelBook.TravelBookController.onStateChanged += OnTravelBookStateChanged;
 		}
 
 		protected override void OnDisable()
 		{
 			base.OnDisable();
-			PopupWindow.onStateChanged -= OnPopupStateChanged;
 			LND_Callboard.onStateChanged -= OnCallboardStateChanged;
 			LND_PetInventory.onStateChanged -= OnPetInventoryStateChanged;
 			LND_Mailbox.onStateChanged -= OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen -= OnMailboxTabOpen;
-			// During shutdown the menu may already be gone; reading it then would make a new one.
-			if (!MasterMenu.isDestroyed)
-			{
-				MasterMenu.I.onStateChanged -= OnMasterMenuStateChanged;
-			}
+			LND_ItemInventory.onStateChanged -= OnItemInventoryStateChanged;
+			InventoryTabBase.onOpen -= OnInventoryTabOpen;
+			TravelBook.TravelBookController.onStateChanged -= OnTravelBookStateChanged;
 		}
 	}
 }
