@@ -88,7 +88,7 @@ namespace Game.Tests
 			{
 				Console.SetError(stderr);
 			}
-			Assert.Equal("", faults.ToString());
+			Assert.True(faults.ToString() == "", faults.ToString());
 			TutorialVehicleController car = Assert.IsType<TutorialVehicleController>(manager.vehicle);
 			Assert.Equal(TutorialVehicleController.Mode.Tutorial, car.mode);
 			Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
