@@ -429,13 +429,14 @@ namespace Start
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
 
-		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): its recycler's and pass trigger's
-		// colliders, its pause and modificator triggers on the colliders they watch, its pointer on the pointer layer,
+		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): a damager's tag, its recycler's and pass trigger's
+		// colliders, its pause (before the obstacle) and modificator triggers on the colliders they watch, its pointer on the pointer layer,
 		// showing as the scenario's pointer data says.
 		private static string[] TutorialObstacleFields()
 		{
 			return new[]
 			{
+				".gameObject.tag#Damager",
 				"._recyclerSlave+BoxCollider2D",
 				"._recyclerSlave.BoxCollider2D.isTrigger#True",
 				"._passTrigger:ObstaclePassTrigger._enter+BoxCollider2D",
@@ -445,6 +446,8 @@ namespace Start
 				"._pauseTrigger+BoxCollider2D",
 				"._pauseTrigger._collider=._pauseTrigger.BoxCollider2D",
 				"._pauseTrigger.BoxCollider2D.isTrigger#True",
+				// Before the obstacle, so that time stops before the car meets it (the distance a placeholder).
+				"._pauseTrigger.transform.localPosition#-3,0,0",
 				"._modificatorTrigger+BoxCollider2D",
 				"._modificatorTrigger._collider=._modificatorTrigger.BoxCollider2D",
 				"._modificatorTrigger.BoxCollider2D.isTrigger#True",
@@ -596,6 +599,12 @@ namespace Start
 				"_scenarioController._modificatorGenerator=_modificatorGenerator",
 				"_scenarioController._damageReactionAspect",
 				"_reactionController._aspects.0.aspect=_scenarioController._damageReactionAspect",
+				// Its lines as the usual damage reaction's (one of Chu's, a placeholder key).
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list:Dialogue[1]",
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list.0._phrases._list[1]",
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list.0._phrases._list.0._speakerName#Chu",
+				"_scenarioController._damageReactionAspect._regularDialogues._list._list.0._phrases._list.0._localizationKey#Race_UsualDamage",
+				"_scenarioController._damageReactionAspect._specialDialogues",
 				"_scenarioController._wolfController._phraseAwait",
 				"_scenarioController._wolfController._animator",
 				"_scenarioController._pointerSharedData",
@@ -612,7 +621,9 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._parent",
 				"_worldBuilder._obstacleGenerator._configsList._list[4]._poolSize#4",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle:TutorialTotemObstacle@/Prefabs:Transform",
-				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:TutorialSnowdriftObstacle@/Prefabs:Transform",
+				// (The snowdrift's box made before the snowdrift, so that the box is the collider the snowdrift takes as its own.)
+				"/TutorialSnowdrift:TutorialSnowdriftObstacle+BoxCollider2D@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle=/TutorialSnowdrift",
 				"_worldBuilder._obstacleGenerator._configsList._list.2._obstacle:TutorialIcePitObstacle@/Prefabs:Transform",
 				"_worldBuilder._obstacleGenerator._configsList._list.3._obstacle:TutorialHillObstacle@/Prefabs:Transform",
 				"/PointerLayer:WunderCameraParallaxLayer@_cameraParallax",
@@ -634,22 +645,32 @@ namespace Start
 					"._partsHitAudio",
 					"._surfaceHitAudio"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
-					"+BoxCollider2D",
 					".BoxCollider2D.isTrigger#True",
 					"._sprite",
 					"._particles",
 					"._collapse",
 					"._vibrationPreset"),
+				// The ice pit and the hill lay a flat stretch of ground two long (a placeholder). The pit's trigger and
+				// damager are a thin strip on the ground one before its stretch, where a car jumping at the pause is in the air.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle",
 					"+BoxCollider2D",
+					".BoxCollider2D.isTrigger#True",
+					".BoxCollider2D.size#0.5,0.1",
+					".BoxCollider2D.offset#-1,0.05",
 					"._sprite",
 					"._damager+BoxCollider2D",
 					"._damager.BoxCollider2D.isTrigger#True",
+					"._damager.BoxCollider2D.size#0.5,0.1",
+					"._damager.BoxCollider2D.offset#-1,0.05",
 					"._damager._particles",
 					"._hitAudio",
-					"._segmentGenerator"),
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#1,0",
+					"._segmentGenerator._path.0.p2#2,0"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle",
-					"._segmentGenerator",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#1,0",
+					"._segmentGenerator._path.0.p2#2,0",
 					"._engineCutTrigger+BoxCollider2D",
 					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
 					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
@@ -660,6 +681,8 @@ namespace Start
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[3]._config",
 					"._persistentModificators.1:BumperModificator",
 					"._persistentModificators.2:JumperModificator._config",
+					// A jump over an ice pit (a placeholder).
+					"._persistentModificators.2._config._velocity#0.9,6",
 					"._persistentModificators.2._backWheel",
 					"._persistentModificators.2._frontWheel",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list[3]",
@@ -667,7 +690,16 @@ namespace Start
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab:BoosterModificatorHolder._animator",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab._usageAudio",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Bumper",
-					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:BumperModificatorHolder._animator",
+					// The bumper's box, tagged as a bumper, which its animation switches on while in use (its clip "Use").
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:BumperModificatorHolder+Animator+BoxCollider2D",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator=.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator.runtimeAnimatorController.animationClips[1]",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator.runtimeAnimatorController.animationClips.0.name#Use",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator.runtimeAnimatorController.animationClips.0.enables.0#BoxCollider2D",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.BoxCollider2D.isTrigger#True",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.BoxCollider2D.enabled#False",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.gameObject.tag#Bumper",
+					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.transform.localPosition#1,0,0",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.2.type#Jumper",
 					".ModificatorHolderDispatcher._holderPrefabs._holders._list.2.prefab:JumperModificatorHolder._animator",

@@ -59,7 +59,8 @@ namespace UnityEngine
 		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 	}
 
-	// A clip: its state's name is its own; the functions its events call, sent once its length has passed; its state's behaviours.
+	// A clip: its state's name is its own; the functions its events call, sent once its length has passed; its state's behaviours;
+	// the components of the animator's GameObject (by type name) its curves switch on while in its state, off outside it.
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
@@ -185,6 +186,7 @@ namespace UnityEngine
 				AnimationClip left = this.clip;
 				this.clip = null;
 				s_playing.Remove(this);
+				this.Enable(left, false);
 				foreach (StateMachineBehaviour behaviour in left.behaviours)
 				{
 					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
