@@ -3,20 +3,6 @@ namespace Start
 {
 	public static partial class Supplies
 	{
-		private static readonly Supply[] kEventResources =
-		{
-			// The arts the challenges give, locked until found (their prefabs are the presentations' own).
-			new Supply("ScriptableObjects/ArtItemPresetContainer", typeof(ArtItemPresetContainer),
-				"_arts._list:ArtItemPreset[7]",
-				"_arts._list.0._artName#Bell",
-				"_arts._list.1._artName#Map",
-				"_arts._list.2._artName#Jar",
-				"_arts._list.3._artName#Walkman",
-				"_arts._list.4._artName#Meteorite",
-				"_arts._list.5._artName#Skull",
-				"_arts._list.6._artName#Firework"),
-		};
-
 		private static readonly Supply[] kEventScenes =
 		{
 			// The routes in: the usual races' switchers go on (Destination.Next, which the event gates and WFR's event

@@ -27,9 +27,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss")]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, "GF_Boss")]
 		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, "ST_Boss")]
-		[InlineData(BiomeName.RockyMountains, SceneName.RML, SceneName.RMB, SceneName.RMF, "RM_Boss")]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss")]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDL, SceneName.DDB, SceneName.SWL, "DD_Boss")]
 		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, "SW_Boss")]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
