@@ -588,6 +588,27 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				// The car's damage states (its hits lead from the ride of each damage level to the next; the instant repair of the
+				// tutorial's part leads back): a hit at its worst damage crashes it, which ends the free ride (then the race fails to
+				// NFL). Clips 1 s long, the crash's a quarter (placeholders).
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips[7]",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.0.name#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.1.name#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.next#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.from#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.next#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.from#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.events.0#AnimEvent_Crash",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.length#0.25",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.name#Repair",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.from#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.next#RideD0",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.name#Repair",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.from#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.next#RideD1",
 				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using MasterMenuInternal;
 using Xunit;
 
 namespace Game.Tests
@@ -7,23 +9,27 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceTutorialTests : SaveFolderTest, IDisposable
+	public class RaceTutorialTests : SaveFolderTest
 	{
-		public RaceTutorialTests()
-		{
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
+		private const float kDeltaTime = 1f / 60f;
 
 		// The tutorial race's obstacle generator lays nothing of itself: the scenario feeds it obstacle types, and each
 		// tick of the world builder lays the next fed one on the track; a type it has no config for is dropped.
 		[Fact]
 		public void TheTutorialObstacleGeneratorLaysOnlyTheObstaclesItIsFed()
+		{
+			RaceStage.Open();
+			try
+			{
+				RaceTutorialTests.FedObstacles();
+			}
+			finally
+			{
+				RaceStage.Close();
+			}
+		}
+
+		private static void FedObstacles()
 		{
 			KCR_Manager manager = RaceStage.Scene();
 			WorldBuilder builder = manager.worldBuilder;
@@ -65,34 +71,88 @@ namespace Game.Tests
 			Assert.Equal(point.y, laid[0].transform.position.y, 3);
 		}
 
-		// The tutorial race loaded from the program's start: its manager's start loads the tutorial's own car and hands it
-		// to the scenario, which marks the slot as in the tutorial race, puts the car in its forgiving mode and turns the
-		// backpack's lives off for the first obstacle; no fault is logged on the way.
+		// A new journey picked from the title by typed lines plays the intro, whose end goes on to the tutorial race, which
+		// marks the slot; a second session continues it there. At each of the race's stops the player picks a power-up (Up/Down
+		// to it, Use): any at the totem, the bumper at the snowdrift, the jumper over the ice pit, the booster up the hill,
+		// then, the slots full, the highlighted one wasted and the jumper that comes in its place. Then the free ride: the car
+		// as in a real race, with its lives; the player presses nothing, the third obstacle it meets crashes it (its animator's
+		// crash clip), the tutorial is complete and the failed race goes on to NFL, where a third session continues it.
 		[Fact]
-		public void TheTutorialSceneRunsItsScenarioOnTheTutorialCar()
+		public void ANewJourneyPlaysTheIntroAndTheTutorialRaceToNFL()
 		{
-			BossScenes.BootIntoSlot();
+			TextReader stdin = Console.In;
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
-			Console.SetError(faults);
-			Tutorial_Manager manager;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
 			try
 			{
-				manager = BossScenes.Load<Tutorial_Manager>(SceneName.Tutorial);
-				for (int i = 0; i < 60; i++)
+				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
+				JourneyTests.Press(typed, "Right");
+				JourneyTests.PickAndPlay(typed, controller);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Intro, kDeltaTime, 600));
+				Assert.Equal(TutorialState.Intro, SaveManager.I.activeSlot.tutorialState);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
+				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
+
+				typed = RaceTutorialTests.NextSession(typed, SceneName.Tutorial);
+				Console.SetError(faults);
+				ModificatorName[] picks = { ModificatorName.Jumper, ModificatorName.Bumper, ModificatorName.Jumper, ModificatorName.Booster, ModificatorName.None, ModificatorName.Jumper };
+				int stop = 0;
+				TutorialVehicleController car = (TutorialVehicleController)BaseRaceManager.I.vehicle;
+				for (int i = 0; i < 60 * 120 && car.mode == TutorialVehicleController.Mode.Tutorial; i++)
 				{
-					EngineLoop.Step(RaceStage.kDeltaTime);
+					EngineLoop.Step(kDeltaTime);
+					RaceInventory inventory = RaceInventory.I;
+					// A stop: time stands and the slots wait for a power-up.
+					if (stop < picks.Length && inventory != null && Time.timeScale == 0f && !inventory.slotsController.isLocked)
+					{
+						EngineLoop.RunUntil(() => false, kDeltaTime, 30);
+						for (int k = 0; k < 3; k++)
+						{
+							List<BaseModificatorSlot> slots = new List<BaseModificatorSlot>(inventory.slotsController.slots);
+							InventoryModificatorSlot current = (InventoryModificatorSlot)slots.Find(s => s.backlight.isCurrent);
+							InventoryModificatorSlot wanted = (InventoryModificatorSlot)slots.Find(s => s.controller != null && s.controller.name == picks[stop]);
+							if (wanted == null || current == wanted)
+							{
+								break;
+							}
+							JourneyTests.Press(typed, wanted.index < current.index ? "Up" : "Down");
+						}
+						JourneyTests.Press(typed, "Use");
+						stop++;
+					}
 				}
+				Assert.Equal(picks.Length, stop);
+				Assert.Equal(TutorialVehicleController.Mode.Real, car.mode);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL, kDeltaTime, 60 * 120));
+				Assert.Equal(VehicleState.Crashed, car.state);
+				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
+				Assert.True(faults.ToString() == "", faults.ToString());
+
+				typed = RaceTutorialTests.NextSession(typed, SceneName.NFL);
 			}
 			finally
 			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
 				Console.SetError(stderr);
 			}
-			Assert.True(faults.ToString() == "", faults.ToString());
-			TutorialVehicleController car = Assert.IsType<TutorialVehicleController>(manager.vehicle);
-			Assert.Equal(TutorialVehicleController.Mode.Tutorial, car.mode);
-			Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
-			Assert.False(RaceInventory.I.lives.isActive);
+		}
+
+		/// <summary>The session ended (its slot saved as the program's quitting does), the next one booted: the title, the
+		/// journey's portrait played (`""`, `Use`, `Use`) continues the journey in the scene.</summary>
+		private static TypedLines NextSession(TypedLines typed, SceneName scene)
+		{
+			typed.lines.CompleteAdding();
+			EngineLoop.Reset();
+			typed = new TypedLines();
+			Console.SetIn(typed);
+			MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
+			JourneyTests.PickAndPlay(typed, controller);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == scene, kDeltaTime, 600));
+			Assert.Equal(1, SaveManager.I.activeSlotID);
+			return typed;
 		}
 
 		/// <summary>The snowdrifts out of the pool.</summary>

@@ -3,7 +3,8 @@
 // clip's state (its behaviours told; clearing the bool leaves it), and once its length has passed its events are sent to
 // the animator's GameObject, as the scene's animations would; the components its curves switch on (by their paths under the
 // animator) are enabled while its state lasts and disabled once its length has passed, when its exit-time transition
-// leads on to its next state.
+// leads on to its next state. A clip whose `from` names a state is entered only from that state (or from a clip leading on to
+// it, the trigger kept until then), before one of the same name that names none: a transition from a state.
 using System.Collections.Generic;
 using System.Text;
 
@@ -70,6 +71,8 @@ namespace UnityEngine
 		public List<string> enables = new List<string>();
 		// The state its exit-time transition leads to once its length has passed (none when empty).
 		public string next = "";
+		// The state a transition into it is taken from (any when empty).
+		public string from = "";
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -260,11 +263,14 @@ namespace UnityEngine
 		private void Enter(int hash)
 		{
 			AnimationClip next = null;
+			LayerState current;
+			int from = this.layers.TryGetValue(0, out current) ? current.shortHash : 0;
+			string after = this.clip != null ? this.clip.next : "";
 			if (this.runtimeAnimatorController != null)
 			{
 				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
 				{
-					if (each != null && Animator.StringToHash(each.name) == hash)
+					if (each != null && Animator.StringToHash(each.name) == hash && (each.from.Length == 0 ? next == null || next.from.Length == 0 : Animator.StringToHash(each.from) == from || each.from == after))
 					{
 						next = each;
 					}
