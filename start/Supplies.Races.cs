@@ -261,6 +261,8 @@ namespace Start
 			// The pick-ups along the track: the rain drum, whose taking begins the rain (its preset's own duration).
 			"_worldBuilder._powerupGenerator._spawnParent",
 			"_worldBuilder._powerupGenerator._configsList._list[1]._probability#1",
+			// A drum every 10 (the generator's own period) is on the track for the camera's 22 from its spawn to the recycler: three.
+			"_worldBuilder._powerupGenerator._configsList._list.0._poolSize#3",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup:RainyPowerup+CircleCollider2D@/Prefabs:Transform",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._collider=_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D.isTrigger#True",
@@ -588,9 +590,12 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
-				// The car's damage states (its hits lead from the ride of each damage level to the next; the instant repair of the
-				// tutorial's part leads back): a hit at its worst damage crashes it, which ends the free ride (then the race fails to
-				// NFL). Clips 1 s long, the crash's a quarter (placeholders).
+				// The car's animator, on the car (its clips' events call the car's methods), and its damage states: its hits lead
+				// from the ride of each damage level to the next, the instant repair of the tutorial's part leads back, a hit at its
+				// worst damage crashes it, which ends the free ride (then the race fails to NFL). Clips 1 s long, the crash's a
+				// quarter (placeholders).
+				"_vehicleLoader._vehicleContainer._vehicles._list.0+Animator",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator=_vehicleLoader._vehicleContainer._vehicles._list.0.Animator",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips[7]",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.0.name#RideD1",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.1.name#RideD2",

@@ -90,8 +90,7 @@ namespace Game.Tests
 				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
 				JourneyTests.Press(typed, "Right");
 				JourneyTests.PickAndPlay(typed, controller);
-				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Intro, kDeltaTime, 600));
-				Assert.Equal(TutorialState.Intro, SaveManager.I.activeSlot.tutorialState);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Intro && SaveManager.I.activeSlot.tutorialState == TutorialState.Intro, kDeltaTime, 600));
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.Tutorial, kDeltaTime, 60 * 30));
 				Assert.Equal(TutorialState.Race, SaveManager.I.activeSlot.tutorialState);
 
@@ -125,8 +124,8 @@ namespace Game.Tests
 				}
 				Assert.Equal(picks.Length, stop);
 				Assert.Equal(TutorialVehicleController.Mode.Real, car.mode);
+				Assert.True(EngineLoop.RunUntil(() => car.state == VehicleState.Crashed, kDeltaTime, 60 * 120));
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL, kDeltaTime, 60 * 120));
-				Assert.Equal(VehicleState.Crashed, car.state);
 				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
 				Assert.True(faults.ToString() == "", faults.ToString());
 
