@@ -1668,7 +1668,8 @@ namespace Start
 				"_taskManager._tasks:LND_Task[{1}]._strikethrough._crossingPrefab",
 				"_taskManager._tasks:LND_Task[{1}]._strikethrough._crossingParent",
 				"_taskManager._tasks:LND_Task[{1}]._backlight._button+Image",
-				"_taskManager._tasks:LND_Task[{1}]._localizable",
+				// Each task's localizable writes its task's text (the Text on its object).
+				"_taskManager._tasks:LND_Task[{1}]._taskText+Localizable",
 			};
 			string[] cars = Supplies.LandingCars();
 			string[] pets = Supplies.LandingPets();
@@ -1680,6 +1681,10 @@ namespace Start
 			cars.CopyTo(all, common.Length);
 			pets.CopyTo(all, common.Length + cars.Length);
 			fields.CopyTo(all, common.Length + cars.Length + pets.Length);
+			for (int i = 0; i < tasks; i++)
+			{
+				all = Supplies.Join(all, new[] { string.Format("_taskManager._tasks.{0}._localizable=_taskManager._tasks.{0}._taskText.Localizable", i) });
+			}
 			// The backpack's key goes to the world's inventory bag.
 			return new Supply(null, manager, Supplies.Join(all, new[] { "_zoneManager.LND_WorldZone._inventoryBagBacklight=_routeHelper._inventoryBagBacklight" }));
 		}

@@ -46,6 +46,11 @@ namespace Game.Tests
 		private static void Play(TypedLines typed, BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
 			BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, biome), typed);
+			BossRaceTests.Fight(typed, landing, boss, next, achievement);
+		}
+
+		private static void Fight(TypedLines typed, SceneName landing, SceneName boss, SceneName next, string achievement)
+		{
 			SceneLoadManager.I.LoadScene(landing);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 600));
 			Quest quest = BossRaceTests.TalkAndRace(typed, boss);
@@ -120,6 +125,32 @@ namespace Game.Tests
 			Component hit = manager.vehicle.lastHitDamager as Component;
 			return hit != null ? hit.GetComponent<Collider2D>()
 				: Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
+		}
+
+		// DDB from DDL, as the theory's rows: the tomb (DDE) done and the desert's three quests completed by the races, the
+		// landing stays at its step before the boss, and the promise taken (the main quest) opens its boss talk. The test plays
+		// the same engine parts as the theory.
+		[Fact]
+		public void TheDesertLandingLeadsToDDBWhichAttacksThreeHitsLoseAndTheLastMarkerWins()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					BossRaceTests.BeforeBoss(slot, BiomeName.DustyDesert);
+					slot.persistentBiomeData.dd.challenge.isComplete = true;
+				}, typed);
+				QuestManager.I.CompleteQuest(QuestName.DD_CactusJuice);
+				QuestManager.I.CompleteQuest(QuestName.DD_Rain);
+				QuestManager.I.CompleteQuest(QuestName.DD_Battery);
+				QuestManager.I.SelectMainQuest(QuestName.DD_Promise);
+				BossRaceTests.Fight(typed, SceneName.DDL, SceneName.DDB, SceneName.SWL, "DD_Boss");
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
 		}
 	}
 }
