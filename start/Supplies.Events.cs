@@ -758,7 +758,88 @@ namespace Start
 				"/WaitPoint0:Transform@/Spoloh:KCE_Spoloh._waitFlyZone._trajectoryRoot",
 				"/WaitPoint1:Transform@/Spoloh:KCE_Spoloh._waitFlyZone._trajectoryRoot",
 				"/WaitPoint1:Transform.localPosition#0.5,0.5,0",
-			}, Supplies.ArtPresentation(), Supplies.EventSpeaker("_dialoguePlayer"))),
+				// The power (a child no field names): its animator's base layer the generator, off at first; turning on (the
+				// wheel turned on) it is on; turning off, then turned off (the wheel turned off, which sets its ending), then off
+				// again. Its second layer the colour wheel: on at red, each move (Key_Tab) on to the next colour, yellow, green,
+				// blue, red. Its tip and wheel sounds.
+				"/Power:KCE_Power._tip+SpriteRenderer",
+				"/Power:KCE_Power._tip._tipContainer",
+				"/Power:KCE_Power._wheelAudioSource",
+				"/Power:KCE_Power._wheelMoveClips[1]",
+				"/Power:KCE_Power._wheelPressClip",
+				"/Power:KCE_Power._animator.runtimeAnimatorController.animationClips[16]",
+				// The constellations in the sky.
+				"/Constellations:KCE_Constellations._animator",
+				// The lasers (a child no field names, where the crystals are): the main crystal's two (the main one's tip
+				// telling of the keys that turn it), each other crystal's, raycast on the crystals' layer (Default). The plain
+				// laser made for the first element is put aside for the main one.
+				"/Lasers:KCE_LasersManager.transform.localPosition#20,0,0",
+				"/Lasers:KCE_LasersManager._raycastMask.value#1",
+				"/Lasers:KCE_LasersManager._lasers[7]",
+				"/Lasers:KCE_LasersManager._lasers.0.gameObject.SetActive#False",
+				"/Lasers:KCE_LasersManager._lasers.0:KCE_MainLaser._moveTips[1]+SpriteRenderer",
+				"/Lasers:KCE_LasersManager._lasers.0._moveTips.0._tipContainer",
+				// The lasers' colours, the crystals' glows and the main crystal's aura: the four colours' entries.
+				"/Lasers:KCE_LasersManager._lasers.0._colorsPreset._laserColors._list[4]",
+				"/Lasers:KCE_LasersManager._lasers.0._colorsPreset._laserColors._list.1.color#Yellow",
+				"/Lasers:KCE_LasersManager._lasers.0._colorsPreset._laserColors._list.2.color#Green",
+				"/Lasers:KCE_LasersManager._lasers.0._colorsPreset._laserColors._list.3.color#Blue",
+				// The crystals (a child no field names, away from the scene's other colliders), on a 1-unit box each: the main
+				// pink one, the yellow and the blue holding a mini crystal each (the green mini, the yellow mini), the green,
+				// and the two minis. From the main crystal, the yellow is straight up, the blue 45 degrees right, the green
+				// mini 90 right; the green 45 left of the yellow's laser, 90 left of the yellow mini's (up from the blue); the
+				// blue 45 left of the green mini's.
+				"/Crystals:KCE_CrystalsManager.transform.localPosition#20,0,0",
+				"/Crystals:KCE_CrystalsManager._crystals[6]",
+				"/Crystals:KCE_CrystalsManager._crystals.0:KCE_MainCrystal+BoxCollider2D",
+				"/Crystals:KCE_CrystalsManager._crystals.1:KCE_MiniContainedCrystal+BoxCollider2D",
+				"/Crystals:KCE_CrystalsManager._crystals.2:KCE_Crystal+BoxCollider2D",
+				"/Crystals:KCE_CrystalsManager._crystals.3:KCE_MiniContainedCrystal+BoxCollider2D",
+				"/Crystals:KCE_CrystalsManager._crystals.1._miniCrystal+BoxCollider2D+Rigidbody2D",
+				"/Crystals:KCE_CrystalsManager._crystals.3._miniCrystal+BoxCollider2D+Rigidbody2D",
+				"/Crystals:KCE_CrystalsManager._crystals.4=/Crystals:KCE_CrystalsManager._crystals.3._miniCrystal",
+				"/Crystals:KCE_CrystalsManager._crystals.5=/Crystals:KCE_CrystalsManager._crystals.1._miniCrystal",
+				"/Crystals:KCE_CrystalsManager._miniContainedCrystals[2]",
+				"/Crystals:KCE_CrystalsManager._miniContainedCrystals.0=/Crystals:KCE_CrystalsManager._crystals.1",
+				"/Crystals:KCE_CrystalsManager._miniContainedCrystals.1=/Crystals:KCE_CrystalsManager._crystals.3",
+				// The main crystal's aura, its second laser (to the skull below it, once the crow is formed) and the skull.
+				"/Crystals:KCE_CrystalsManager._crystals.0._animator",
+				"/Crystals:KCE_CrystalsManager._crystals.0._secondaryLaser=/Lasers:KCE_LasersManager._lasers.1",
+				"/Crystals:KCE_CrystalsManager._crystals.0._aura._sharp",
+				"/Crystals:KCE_CrystalsManager._crystals.0._aura._soft",
+				"/Crystals:KCE_CrystalsManager._crystals.0._aura._colorsPreset=/Lasers:KCE_LasersManager._lasers.0._colorsPreset",
+				"/Crystals:KCE_CrystalsManager._crystals.0._skull._animator",
+				"/Crystals:KCE_CrystalsManager._crystals.0._skull._stuckPoint",
+				"/Crystals:KCE_CrystalsManager._crystals.0._skull.transform.localPosition#0,-3,0",
+				// The containers crack with their particles and sound.
+				"/Crystals:KCE_CrystalsManager._crystals.1._particle",
+				"/Crystals:KCE_CrystalsManager._crystals.1._crackAudioSource",
+				"/Crystals:KCE_CrystalsManager._crystals.3._particle",
+				"/Crystals:KCE_CrystalsManager._crystals.3._crackAudioSource",
+			},
+				Supplies.KceLaser(0, "0,0,0"), Supplies.KceLaser(1, "0,0,0"), Supplies.KceLaser(2, "0,3,0"), Supplies.KceLaser(3, "-2,5,0"),
+				Supplies.KceLaser(4, "2,2,0"), Supplies.KceLaser(5, "2,5,0"), Supplies.KceLaser(6, "4,0,0"),
+				Supplies.KceCrystal("/Crystals:KCE_CrystalsManager._crystals.0", "Red", "Pink", "0,0,0", 0),
+				Supplies.KceCrystal("/Crystals:KCE_CrystalsManager._crystals.1", "Yellow", "Yellow", "0,3,0", 2),
+				Supplies.KceCrystal("/Crystals:KCE_CrystalsManager._crystals.2", "Green", "Green", "-2,5,0", 3),
+				Supplies.KceCrystal("/Crystals:KCE_CrystalsManager._crystals.3", "Blue", "Blue", "2,2,0", 4),
+				Supplies.KceCrystal("/Crystals:KCE_CrystalsManager._crystals.3._miniCrystal", "Yellow", "YellowMini", "0,3,0", 5),
+				Supplies.KceCrystal("/Crystals:KCE_CrystalsManager._crystals.1._miniCrystal", "Green", "GreenMini", "4,-3,0", 6),
+				Supplies.KceMini("/Crystals:KCE_CrystalsManager._crystals.3._miniCrystal"),
+				Supplies.KceMini("/Crystals:KCE_CrystalsManager._crystals.1._miniCrystal"),
+				Supplies.KcePowerClip(0, "kce_power_off", ".isDefault#True"),
+				Supplies.KcePowerClip(1, "IsTurningOn", ".next#kce_power_on", ".behaviours.0:KCE_WheelTurnOn"),
+				Supplies.KcePowerClip(2, "kce_power_on"),
+				Supplies.KcePowerClip(3, "IsTurningOff", ".next#kce_power_turned_off"),
+				Supplies.KcePowerClip(4, "kce_power_turned_off", ".behaviours.0:KCE_WheelTurnOff"),
+				Supplies.KcePowerClip(5, "IsEnding", ".next#kce_power_off"),
+				Supplies.KcePowerClip(6, "IsTurningOn", ".layer#1", ".next#kce_wheel_red"),
+				Supplies.KcePowerClip(7, "IsTurningOff", ".layer#1"),
+				Supplies.KceWheelColour(8, "Red", "Yellow"),
+				Supplies.KceWheelColour(10, "Yellow", "Green"),
+				Supplies.KceWheelColour(12, "Green", "Blue"),
+				Supplies.KceWheelColour(14, "Blue", "Red"),
+				Supplies.ArtPresentation(), Supplies.EventSpeaker("_dialoguePlayer"))),
 			new Supply(null, typeof(DDE_Manager), Supplies.Join(new[]
 			{
 				"_zoneManager+DDE_WorldZone",
@@ -910,6 +991,69 @@ namespace Start
 				"_polar._artifactPresentation._container._arts.0._art._largeMapGroup"),
 			new Supply(null, typeof(WFE_Manager), Supplies.Join(Supplies.ArtPresentation("_polar._artifactPresentation"), Supplies.EventSpeaker("_polar._dialoguePlayer"))),
 		};
+
+		// A KCE crystal at the path: its colour, its constellation element, its place (among the crystals, or in its
+		// container), its laser (of the KCE lasers); its sprites, glow, tip, stuck point and sounds (a clip for each
+		// crystal of a constellation and one more).
+		private static string[] KceCrystal(string crystal, string colour, string element, string place, int laser)
+		{
+			return Supplies.Under(crystal,
+				"._defaultColor#" + colour,
+				"._patternElement#" + element,
+				".transform.localPosition#" + place,
+				"._laser=/Lasers:KCE_LasersManager._lasers." + laser,
+				"._shakeTransform",
+				"._glowColorsPreset=/Lasers:KCE_LasersManager._lasers.0._colorsPreset",
+				"._colorSprites[4]",
+				"._renderer",
+				"._glowRenderer",
+				"._stuckTip+SpriteRenderer",
+				"._stuckTip._tipContainer",
+				"._stuckPoint",
+				"._audioSource",
+				"._stuckClips[4]");
+		}
+
+		// A KCE mini crystal's body (still until dropped) and the root it falls out to.
+		private static string[] KceMini(string mini)
+		{
+			return Supplies.Under(mini,
+				"._rigidBody=.Rigidbody2D",
+				"._rigidBody.bodyType#Kinematic",
+				"._rigidBody.simulated#False",
+				"._root=/Crystals:KCE_CrystalsManager.transform");
+		}
+
+		// KCE laser i at its place among the lasers: turning 15 degrees a frame while a direction is held (a typed line
+		// holds it a frame).
+		private static string[] KceLaser(int index, string place)
+		{
+			return Supplies.Under("/Lasers:KCE_LasersManager._lasers." + index,
+				".transform.localPosition#" + place,
+				"._laserSpeed#900",
+				"._animator",
+				"._colorsPreset=/Lasers:KCE_LasersManager._lasers.0._colorsPreset",
+				"._glow",
+				"._pixel",
+				"._rotator",
+				"._sound._audioSource");
+		}
+
+		// Clip i of the KCE power's animator, named so, with its settings.
+		private static string[] KcePowerClip(int index, string name, params string[] settings)
+		{
+			string clip = "/Power:KCE_Power._animator.runtimeAnimatorController.animationClips." + index;
+			return Supplies.Join(new[] { clip + ".name#" + name }, Supplies.Under(clip, settings));
+		}
+
+		// The KCE wheel's colour (clip i) and its move (clip i + 1) on to the next colour.
+		private static string[] KceWheelColour(int index, string colour, string nextColour)
+		{
+			return Supplies.Join(
+				Supplies.KcePowerClip(index, "kce_wheel_" + colour.ToLowerInvariant(), ".layer#1", ".behaviours.0:KCE_WheelColorChange._color#" + colour),
+				Supplies.KcePowerClip(index + 1, "IsMoving", ".layer#1", ".from#kce_wheel_" + colour.ToLowerInvariant(),
+					".next#kce_wheel_" + nextColour.ToLowerInvariant(), ".behaviours.0:KCE_WheelMove"));
+		}
 
 		// A pipe yoke of RME at the path (its success at 45 degrees, or 225): its control, its water's particles, its sounds.
 		private static string[] Yoke(string yoke)

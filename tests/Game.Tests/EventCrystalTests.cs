@@ -1,93 +1,86 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Xunit;
-using Elements = KCE_Pattern.Elements;
-using Constellation = KCE_Constellations.Constellation;
 
 namespace Game.Tests
 {
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The crystal cave challenge (KCE): crystals locked by the lasers form the snake, the whale, then the crow.</summary>
+	/// <summary>The crystal cave challenge (KCE), played from the start: crystals locked by the lasers form the snake, the whale, then the crow.</summary>
 	[Collection("Engine")]
 	public class EventCrystalTests : SaveFolderTest
 	{
-		private const float kDeltaTime = 1f / 60f;
-
-		// KCE loaded from the booted start. The manager's pattern takes the locked crystals in order: a wrong order of the
-		// right length matches nothing and stays until the power wheel turns off; then each constellation is matched in
-		// its turn (snake, whale, crow), the last one completing the pattern. Leaving stores the challenge complete and
-		// goes to the landing KCL.
+		// The race's gate goes on to KCE (KCR's switcher, Destination.Next). Chu arrives, the intro sends the spoloh into the
+		// generator, which turns on: the wheel at red, the main crystal's laser up at the yellow crystal. Use at red locks
+		// nothing (the yellow takes only a yellow beam). Each round the player turns the free laser (Left, Right: 15 degrees a
+		// line), moves the wheel to the crystal's colour (Key_Tab) and locks it (Use): the snake (yellow, green), the whale
+		// (blue, the yellow mini its crack let out, green), the crow (the green mini, blue). The crow formed, the skull's art is
+		// presented and unlocked, the photo unlocked, the challenge stored complete, and KCL loads.
 		[Fact]
-		public void CrystalsLockedInTheConstellationsOrderCompleteThePatternOneConstellationAtATime()
+		public void TheConstellationsAreLockedFromTheRaceToTheEndWithTypedKeys()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			List<Constellation> matched = new List<Constellation>();
-			Action<Constellation> onComplete = matched.Add;
-			KCE_Pattern.onComplete += onComplete;
+			TypedLines typed = new TypedLines();
 			try
 			{
-				MasterMenuInternal.LeaveButtonExposed leave = EventScenes.Boot();
-				SceneLoadManager.I.LoadScene(SceneName.KCE);
-				Assert.True(EngineLoop.RunUntil(() => KCE_Manager.I != null, kDeltaTime, 10));
-				EventScenes.Frames(5);
-				KCE_Manager manager = KCE_Manager.I;
-				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
-				Assert.True(leave.state);
-
-				// The start's presets: the snake pink, yellow, green; the whale pink, blue, yellow mini, green; the crow pink,
-				// green mini, blue.
+				KCE_Manager manager = EventScenes.ByRoute<KCE_Manager>(typed, SceneName.KCR, SceneName.KCE);
+				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Skull));
 				KCE_Pattern pattern = manager.pattern;
-				Lock(pattern, Elements.Pink, Elements.Green, Elements.Yellow);
-				Assert.Empty(matched);
-				// The wheel turning off clears the sequence.
-				TurnWheelOff();
-				Assert.Equal(0, pattern.elementCount);
+				KCE_Laser main = Object.FindObjectOfType<KCE_MainLaser>();
+				KCE_Crystal[] crystals = (KCE_Crystal[])Fields.Get(Object.FindObjectOfType<KCE_CrystalsManager>(), "_crystals");
 
-				Lock(pattern, Elements.Pink, Elements.Yellow, Elements.Green);
-				Assert.Equal(new[] { Constellation.Snake }, matched);
-				TurnWheelOff();
-				// The snake again is not the whale.
-				Lock(pattern, Elements.Pink, Elements.Yellow, Elements.Green);
-				Assert.Single(matched);
-				TurnWheelOff();
-				Lock(pattern, Elements.Pink, Elements.Blue, Elements.YellowMini, Elements.Green);
-				TurnWheelOff();
+				TurnedOn(pattern, main);
+				Assert.Equal(KCE_Color.Red, main.currentColor);
+				EventScenes.Press(typed, "Use");
+				Assert.Equal(1, pattern.elementCount);
+				Assert.False(crystals[1].isStuck);
+				Lock(typed, 1, crystals[1]);
+				Lock(typed, 1, crystals[2], "Left", "Left", "Left");
+				// The snake formed: the generator turns off, the blue crystal lets out the yellow mini.
+				Assert.True(((KCE_MiniCrystal)crystals[4]).isDropped);
+
+				TurnedOn(pattern, main);
+				Lock(typed, 3, crystals[3], "Right", "Right", "Right");
+				Lock(typed, 2, crystals[4]);
+				Lock(typed, 1, crystals[2], "Left", "Left", "Left", "Left", "Left", "Left");
+				Assert.True(((KCE_MiniCrystal)crystals[5]).isDropped);
 				Assert.False(pattern.isCompleted);
-				Lock(pattern, Elements.Pink, Elements.GreenMini, Elements.Blue);
-				Assert.Equal(new[] { Constellation.Snake, Constellation.Whale, Constellation.Crow }, matched);
+
+				TurnedOn(pattern, main);
+				Lock(typed, 2, crystals[5], "Right", "Right", "Right", "Right", "Right", "Right");
+				Lock(typed, 1, crystals[3], "Left", "Left", "Left");
 				Assert.True(pattern.isCompleted);
 
-				leave.RaiseOnLeave();
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 60));
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.kc.challenge.isComplete);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", kDeltaTime, 10));
+				EventScenes.AssertEnded(ArtName.Skull, TravelBook.ContentName.KC_Photo_Event);
 			}
 			finally
 			{
-				KCE_Pattern.onComplete -= onComplete;
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
 		}
 
-		// The wheel's animator entering its turn-off state.
-		private static void TurnWheelOff()
+		// The generator turned on (the spoloh in it): the main crystal the pattern's first, the wheel at red, the main laser on.
+		private static void TurnedOn(KCE_Pattern pattern, KCE_Laser main)
 		{
-			Animator animator = new GameObject("Wheel").AddComponent<Animator>();
-			ScriptableObject.CreateInstance<KCE_WheelTurnOff>().OnStateEnter(animator, default(AnimatorStateInfo), 0);
+			Assert.True(EngineLoop.RunUntil(() => pattern.elementCount == 1 && main.isEnabled, EventScenes.kDeltaTime, 60 * 60));
 		}
 
-		// Each crystal, locked by a laser of its colour, adds itself to the manager's pattern (KCE_Crystal.Stuck).
-		private static void Lock(KCE_Pattern pattern, params Elements[] elements)
+		// The free laser turned by the lines, the wheel moved on by so many colours (a move lasts its clip's second), Use: the
+		// crystal locked.
+		private static void Lock(TypedLines typed, int moves, KCE_Crystal crystal, params string[] turns)
 		{
-			foreach (Elements element in elements)
+			EventScenes.Press(typed, turns);
+			for (int i = 0; i < moves; i++)
 			{
-				KCE_Crystal crystal = new GameObject("Crystal " + element).AddComponent<KCE_Crystal>();
-				EventScenes.Set(crystal, "_patternElement", element);
-				pattern.Add(crystal);
+				EventScenes.Press(typed, "Key_Tab");
+				EventScenes.Frames(60);
 			}
+			EventScenes.Press(typed, "Use");
+			Assert.True(crystal.isStuck, crystal.name);
 		}
 	}
 }

@@ -3,7 +3,8 @@
 // clip's state (its behaviours told; clearing the bool leaves it), and once its length has passed its events are sent to
 // the animator's GameObject, as the scene's animations would; the components its curves switch on (by their paths under the
 // animator) are enabled while its state lasts and disabled once its length has passed, when its exit-time transition
-// leads on to its next state.
+// leads on to its next state. A clip's state is on its layer (the base layer unless set); a trigger may lead from one state
+// only (a clip for each state it leads from); a layer starts in its default state.
 using System.Collections.Generic;
 using System.Text;
 
@@ -70,6 +71,12 @@ namespace UnityEngine
 		public List<string> enables = new List<string>();
 		// The state its exit-time transition leads to once its length has passed (none when empty).
 		public string next = "";
+		// The layer its state is on.
+		public int layer;
+		// The state its trigger, bool or name leads from (any state when empty).
+		public string from = "";
+		// Its layer's default state: the layer is in it before any other state is entered.
+		public bool isDefault;
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -106,19 +113,18 @@ namespace UnityEngine
 		[System.NonSerialized]
 		private readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
 
+		// A layer's state, and the clip it is in with the time its length has passed.
 		private sealed class LayerState
 		{
 			public int shortHash;
 			public double startTime;
 			public float startNormalized;
+			public AnimationClip clip;
+			public double clipEnd;
 		}
 
-		// The animators whose clip has events still to send, and the clip each is in.
+		// The animators whose clip has events still to send.
 		private static readonly List<Animator> s_playing = new List<Animator>();
-		[System.NonSerialized]
-		private AnimationClip clip;
-		[System.NonSerialized]
-		private double clipEnd;
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -180,16 +186,21 @@ namespace UnityEngine
 			{
 				this.Enter(id);
 			}
-			else if (this.clip != null && Animator.StringToHash(this.clip.name) == id)
+			else
 			{
-				// Its bool cleared: the clip's state is left.
-				AnimationClip left = this.clip;
-				this.clip = null;
-				s_playing.Remove(this);
-				this.Enable(left, false);
-				foreach (StateMachineBehaviour behaviour in left.behaviours)
+				foreach (KeyValuePair<int, LayerState> layer in new List<KeyValuePair<int, LayerState>>(this.layers))
 				{
-					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
+					AnimationClip left = layer.Value.clip;
+					if (left != null && Animator.StringToHash(left.name) == id)
+					{
+						// Its bool cleared: the clip's state is left.
+						layer.Value.clip = null;
+						this.Enable(left, false);
+						foreach (StateMachineBehaviour behaviour in left.behaviours)
+						{
+							behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(layer.Key), layer.Key);
+						}
+					}
 				}
 			}
 		}
@@ -236,13 +247,8 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			int index = layer < 0 ? 0 : layer;
-			LayerState state;
-			if (!this.layers.TryGetValue(index, out state))
-			{
-				state = new LayerState();
-				this.layers.Add(index, state);
-			}
-			else if (float.IsNegativeInfinity(normalizedTime) && state.shortHash == stateNameHash)
+			LayerState state = this.Layer(index);
+			if (float.IsNegativeInfinity(normalizedTime) && state.shortHash == stateNameHash)
 			{
 				return;
 			}
@@ -255,37 +261,39 @@ namespace UnityEngine
 			}
 		}
 
-		// The clip of that name, if the controller has one, entered: the base layer in its state, the behaviours of the
-		// state left and entered told, its events due once its length has passed.
+		// The clip of that name on each layer (the last one leading from the layer's state), if the controller has one,
+		// entered: its layer in its state, the behaviours of the state left and entered told, its events due once its
+		// length has passed.
 		private void Enter(int hash)
 		{
-			AnimationClip next = null;
+			Dictionary<int, AnimationClip> found = new Dictionary<int, AnimationClip>();
 			if (this.runtimeAnimatorController != null)
 			{
 				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
 				{
-					if (each != null && Animator.StringToHash(each.name) == hash)
+					if (each != null && Animator.StringToHash(each.name) == hash
+						&& (each.from.Length == 0 || Animator.StringToHash(each.from) == this.Layer(each.layer).shortHash))
 					{
-						next = each;
+						found[each.layer] = each;
 					}
 				}
 			}
-			if (next == null)
+			foreach (AnimationClip next in found.Values)
 			{
-				return;
+				this.Enter(next, hash);
 			}
-			LayerState state;
-			if (!this.layers.TryGetValue(0, out state))
-			{
-				state = new LayerState();
-				this.layers.Add(0, state);
-			}
+		}
+
+		private void Enter(AnimationClip next, int hash)
+		{
+			int index = next.layer;
+			LayerState state = this.Layer(index);
 			state.shortHash = hash;
 			state.startTime = this.Now;
 			state.startNormalized = 0f;
-			AnimationClip previous = this.clip;
-			this.clip = next;
-			this.clipEnd = this.Now + next.length / (this.speed > 0f ? this.speed : 1f);
+			AnimationClip previous = state.clip;
+			state.clip = next;
+			state.clipEnd = this.Now + next.length / (this.speed > 0f ? this.speed : 1f);
 			if (!s_playing.Contains(this))
 			{
 				s_playing.Add(this);
@@ -295,14 +303,45 @@ namespace UnityEngine
 				this.Enable(previous, false);
 				foreach (StateMachineBehaviour behaviour in previous.behaviours)
 				{
-					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(0), 0);
+					behaviour.OnStateExit(this, this.GetCurrentAnimatorStateInfo(index), index);
 				}
 			}
 			this.Enable(next, true);
 			foreach (StateMachineBehaviour behaviour in next.behaviours)
 			{
-				behaviour.OnStateEnter(this, this.GetCurrentAnimatorStateInfo(0), 0);
+				behaviour.OnStateEnter(this, this.GetCurrentAnimatorStateInfo(index), index);
 			}
+		}
+
+		// A layer's state; a layer not yet entered is in its default state (the controller's clip marked so, if any).
+		private LayerState Layer(int index)
+		{
+			LayerState state;
+			if (!this.layers.TryGetValue(index, out state))
+			{
+				state = new LayerState();
+				state.startTime = this.Now;
+				this.layers.Add(index, state);
+				AnimationClip first = this.DefaultOf(index);
+				state.shortHash = first != null ? Animator.StringToHash(first.name) : 0;
+			}
+			return state;
+		}
+
+		private AnimationClip DefaultOf(int index)
+		{
+			AnimationClip found = null;
+			if (this.runtimeAnimatorController != null)
+			{
+				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
+				{
+					if (each != null && each.isDefault && each.layer == index)
+					{
+						found = each;
+					}
+				}
+			}
+			return found;
 		}
 
 		// The clip's enabled curves: each path is a child's path and a component type name on it.
@@ -332,20 +371,39 @@ namespace UnityEngine
 					s_playing.Remove(animator);
 					continue;
 				}
-				if (animator.clip == null || animator.Now < animator.clipEnd || !animator.isActiveAndEnabled)
+				if (!animator.isActiveAndEnabled)
 				{
 					continue;
 				}
-				s_playing.Remove(animator);
-				AnimationClip done = animator.clip;
-				animator.Enable(done, false);
-				foreach (string function in done.events)
+				bool playing = false;
+				foreach (LayerState state in new List<LayerState>(animator.layers.Values))
 				{
-					EngineLoop.SendToGameObject(animator.gameObject, function, null);
+					if (state.clip == null || state.clipEnd < 0d)
+					{
+						continue;
+					}
+					if (animator.Now < state.clipEnd)
+					{
+						playing = true;
+						continue;
+					}
+					// Its length passed: its events sent once (the clip's state lasts until another is entered).
+					AnimationClip done = state.clip;
+					state.clipEnd = -1d;
+					animator.Enable(done, false);
+					foreach (string function in done.events)
+					{
+						EngineLoop.SendToGameObject(animator.gameObject, function, null);
+					}
+					if (done.next.Length > 0 && state.clip == done)
+					{
+						animator.Enter(Animator.StringToHash(done.next));
+						playing |= state.clipEnd >= 0d;
+					}
 				}
-				if (done.next.Length > 0 && animator.clip == done)
+				if (!playing)
 				{
-					animator.Enter(Animator.StringToHash(done.next));
+					s_playing.Remove(animator);
 				}
 			}
 		}
@@ -371,10 +429,11 @@ namespace UnityEngine
 			info.stateSpeed = 1f;
 			info.stateSpeedMultiplier = 1f;
 			LayerState state;
-			if (this.layers.TryGetValue(layerIndex, out state))
+			if (this.layers.TryGetValue(layerIndex, out state) || this.DefaultOf(layerIndex) != null)
 			{
+				state = this.Layer(layerIndex);
 				info.shortHash = state.shortHash;
-				float length = layerIndex == 0 && this.clip != null && Animator.StringToHash(this.clip.name) == state.shortHash ? this.clip.length : kDefaultStateLength;
+				float length = state.clip != null && Animator.StringToHash(state.clip.name) == state.shortHash ? state.clip.length : kDefaultStateLength;
 				info.stateLength = length;
 				info.normalized = state.startNormalized + (float)((this.Now - state.startTime) * this.speed / length);
 			}
@@ -417,7 +476,6 @@ namespace UnityEngine
 			this.bools.Clear();
 			this.triggers.Clear();
 			this.layers.Clear();
-			this.clip = null;
 		}
 	}
 }
