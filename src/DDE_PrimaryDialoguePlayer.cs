@@ -123,7 +123,8 @@ public class DDE_PrimaryDialoguePlayer : MonoBehaviour
 
     private void OnSceneEventRaised(DDE_SceneEvent sceneEvent)
     {
-        if (sceneEvent == DDE_SceneEvent.ChallengeIntroShown)
+        // The intro follows Chu getting up from its fall: nothing raises ChallengeIntroShown.
+        if (sceneEvent == DDE_SceneEvent.ChuAppeared)
         {
             PlayDialogue(_intro);
         }

@@ -1,4 +1,7 @@
-// Stand-in for the engine's event system: selection, event data, handler interfaces and real dispatch through ExecuteEvents; no input is read and nothing is raycast.
+// Stand-in for the engine's event system: selection, event data, handler interfaces and real dispatch through ExecuteEvents;
+// each frame the current event system runs its first enabled input module's Process; RaycastAll finds the objects whose
+// 2D colliders (their local boxes) hold the screen point as seen by each enabled Physics2DRaycaster's camera. No other
+// input is read and UI graphics are not raycast.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -294,9 +297,33 @@ namespace UnityEngine.EventSystems
 			this.selectionGuard = false;
 		}
 
+		// The engine runs the current event system's input module each frame.
+		protected virtual void Update()
+		{
+			if (EventSystem.current != this)
+			{
+				return;
+			}
+			foreach (BaseInputModule module in this.GetComponents<BaseInputModule>())
+			{
+				if (module.isActiveAndEnabled)
+				{
+					module.Process();
+					return;
+				}
+			}
+		}
+
+		// The objects under the pointer's screen point, the raycasters of higher sort priority first.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();
+			List<BaseRaycaster> raycasters = new List<BaseRaycaster>(BaseRaycaster.enabledRaycasters);
+			raycasters.Sort((a, b) => b.sortOrderPriority.CompareTo(a.sortOrderPriority));
+			foreach (BaseRaycaster raycaster in raycasters)
+			{
+				raycaster.Raycast(eventData, raycastResults);
+			}
 		}
 	}
 
@@ -365,17 +392,62 @@ namespace UnityEngine.EventSystems
 
 	public abstract class BaseRaycaster : UIBehaviour
 	{
+		internal static readonly List<BaseRaycaster> enabledRaycasters = new List<BaseRaycaster>();
+
 		public virtual int sortOrderPriority
 		{
 			get { return int.MinValue; }
 		}
+
+		protected override void OnEnable()
+		{
+			base.OnEnable();
+			enabledRaycasters.Add(this);
+		}
+
+		protected override void OnDisable()
+		{
+			enabledRaycasters.Remove(this);
+			base.OnDisable();
+		}
+
+		internal abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
 	}
 
 	public class PhysicsRaycaster : BaseRaycaster
 	{
+		// No 3D colliders stand in.
+		internal override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+		{
+		}
 	}
 
 	public class Physics2DRaycaster : PhysicsRaycaster
 	{
+		// The active 2D colliders whose local box holds the point of the screen under this object's camera.
+		internal override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+		{
+			Camera camera = this.GetComponent<Camera>();
+			if (camera == null)
+			{
+				return;
+			}
+			Vector3 world = camera.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, 0f));
+			foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
+			{
+				if (!collider.isActiveAndEnabled)
+				{
+					continue;
+				}
+				Vector2 min;
+				Vector2 max;
+				collider.GetLocalBox(out min, out max);
+				Vector3 local = collider.transform.InverseTransformPoint(new Vector3(world.x, world.y, collider.transform.position.z));
+				if (local.x >= min.x && local.x <= max.x && local.y >= min.y && local.y <= max.y)
+				{
+					resultAppendList.Add(new RaycastResult { gameObject = collider.gameObject, worldPosition = new Vector3(world.x, world.y, collider.transform.position.z) });
+				}
+			}
+		}
 	}
 }
