@@ -818,18 +818,21 @@ namespace Start
 				"/VirtualCursor:DDE_VirtualCursor._cursorAppearPoint",
 				"_cameraController._camera._slave+Physics2DRaycaster",
 				// The searched objects: a box hiding the clothes key (its find clip's event hands the key over) and the chest the
-				// key opens; the key slots show the found key.
+				// key opens, small, at the bottom left of the search's view, where the cursor shows (the pointer at 0,0): the
+				// chest under it, the box 14 steps of the cursor to the right; the key slots show the found key.
 				"/KeyBox:DDE_KeyContainedObject+Animator+BoxCollider2D",
 				"/KeyBox:DDE_KeyContainedObject._animator=/KeyBox:DDE_KeyContainedObject.Animator",
 				"/KeyBox:DDE_KeyContainedObject._audioSource",
 				"/KeyBox:DDE_KeyContainedObject._animator.runtimeAnimatorController.animationClips[1]",
 				"/KeyBox:DDE_KeyContainedObject._animator.runtimeAnimatorController.animationClips.0.name#IsFindingKey",
 				"/KeyBox:DDE_KeyContainedObject._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_KeyFinded",
-				"/KeyBox:DDE_KeyContainedObject.transform.localPosition#5,0,0",
+				"/KeyBox:DDE_KeyContainedObject.transform.localPosition#-0.1,-1.24,0",
+				"/KeyBox:DDE_KeyContainedObject.BoxCollider2D.size#0.05,0.05",
 				"/Chest:DDE_Chest+Animator+BoxCollider2D",
 				"/Chest:DDE_Chest._animator=/Chest:DDE_Chest.Animator",
 				"/Chest:DDE_Chest._audioSource",
-				"/Chest:DDE_Chest.transform.localPosition#7,0,0",
+				"/Chest:DDE_Chest.transform.localPosition#-0.2,-1.24,0",
+				"/Chest:DDE_Chest.BoxCollider2D.size#0.05,0.05",
 				"/KeySlots:DDE_KeySlotsManager._middle",
 				"/KeySlots:DDE_KeySlotsManager._left",
 				"/KeySlots:DDE_KeySlotsManager._right",
