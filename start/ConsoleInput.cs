@@ -1,6 +1,7 @@
 // The console as the input device. A typed line presses a button for one frame: a key of the keyboard (what the
 // title waits for: any physical button) and the primary player's action that the line names (a constant of
-// Consts.Input.Action, e.g. "UICancel" or "DPad_Down", any case); an empty or unknown line presses UISubmit.
+// Consts.Input.Action, e.g. "UICancel" or "DPad_Down", any case), and the second player's too while the keyboard is
+// his (co-op); an empty or unknown line presses UISubmit.
 // The frame after a press releases it; the next line is pressed on the frame after that.
 using System;
 using System.Collections.Concurrent;
@@ -90,11 +91,13 @@ namespace Start
 		private void FixedUpdate()
 		{
 			Player player = ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[(int)InputPlayer.Name.Primary]);
+			Player second = ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[(int)InputPlayer.Name.Secondary]);
 			Keyboard keyboard = ReInput.controllers.Keyboard;
 			if (this.pressed >= 0)
 			{
 				keyboard.SetButton(this.pressed, false);
 				player.SetButton(this.pressed, false);
+				second.SetButton(this.pressed, false);
 				this.pressed = -1;
 				return;
 			}
@@ -106,6 +109,10 @@ namespace Start
 				Console.Out.WriteLine("[start] " + name + " pressed.");
 				keyboard.SetButton(this.pressed, true);
 				player.SetButton(this.pressed, true);
+				if (second.controllers.hasKeyboard)
+				{
+					second.SetButton(this.pressed, true);
+				}
 			}
 		}
 	}

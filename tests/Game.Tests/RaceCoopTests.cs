@@ -37,7 +37,7 @@ namespace Game.Tests
 
 		// Co-op open in the slot, two gums and a brake bought; player one takes his pad at the title, the keyboard is player
 		// two's. The race starts in co-op with the gums shown, player one in control; his power-up used (the typed Use)
-		// hands control to player two, whose gums are then usable.
+		// hands control to player two, whose kick (the typed Kick, his keyboard's) spends one of his gums.
 		[Fact]
 		public void PlayerOnesPowerUpHandsTheRaceToPlayerTwoAndHisGums()
 		{
@@ -68,7 +68,8 @@ namespace Game.Tests
 				typed.Type("Use");
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
 				Assert.Equal(CoopState.Secondary, CoopManager.I.state);
-				Assert.True(Race.GumManager.I.count == 2 && (bool)Fields.Get(Race.GumManager.I, "_isUsable"));
+				typed.Type("Kick");
+				Assert.True(EngineLoop.RunUntil(() => Race.GumManager.I.count == 1 && Race.Gum.isBeingUsed, kDeltaTime, 10));
 			}
 			finally
 			{
