@@ -1,6 +1,5 @@
 // The race's backpack from the start: what the slot bought in the shop is drawn into the power-up slots and used there.
 using System;
-using System.IO;
 using System.Linq;
 using DALRITRO.Items;
 using Xunit;
@@ -16,28 +15,29 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 		private const int kBrake = 101, kAxe = 103, kGhost = 201;
 
-		// Two brakes and the ghost car bought in the first shop: the race drives the ghost; its bag, shown a second after
-		// the start, draws both brakes into its power-up slots; the typed Use presses the highlighted slot, which brakes
-		// the car and takes one brake off the slot.
+		// The slot made, the start booted, the items bought in the first shop, NFR loaded and driven to the bag's showing (a
+		// second after the start).
+		private static void Race(TypedLines typed, params int[] bought)
+		{
+			BossScenes.BootIntoSlot(null, typed);
+			foreach (int item in bought)
+			{
+				ItemManager.I.AlterShopItemState(item);
+			}
+			SceneLoadManager.I.LoadScene(SceneName.NFR);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
+			EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+		}
+
+		// Two brakes and the ghost car bought: the race drives the ghost; its bag draws both brakes into its power-up slots;
+		// the typed Use presses the highlighted slot, which brakes the car and takes one brake off the slot.
 		[Fact]
 		public void ABoughtBrakeIsDrawnIntoTheBagAndATypedUseBrakesTheCar()
 		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
-			Console.SetIn(typed);
 			try
 			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				ItemManager.I.AlterShopItemState(kBrake);
-				ItemManager.I.AlterShopItemState(kBrake);
-				ItemManager.I.AlterShopItemState(kGhost);
-
-				SceneLoadManager.I.LoadScene(SceneName.NFR);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
-				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+				PowerUpUseTests.Race(typed, kBrake, kBrake, kGhost);
 				InventoryModificatorSlotsController slots = RaceInventory.I.slotsController;
 				Assert.Equal(2, slots.countUsedSlots);
 				Assert.False(NFR_Manager.I.modificatorGenerator.canGenerate);
@@ -53,7 +53,6 @@ namespace Game.Tests
 			finally
 			{
 				typed.lines.CompleteAdding();
-				Console.SetIn(stdin);
 			}
 		}
 
@@ -62,19 +61,10 @@ namespace Game.Tests
 		[Fact]
 		public void EveryToolIsAPowerUpOfTheCarAndATypedUseSwingsTheAxe()
 		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
-			Console.SetIn(typed);
 			try
 			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-				ItemManager.I.AlterShopItemState(kAxe);
-				SceneLoadManager.I.LoadScene(SceneName.NFR);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
-				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+				PowerUpUseTests.Race(typed, kAxe);
 				ModificatorController modificators = NFR_Manager.I.vehicle.modificatorController;
 				foreach (ToolItemPreset tool in Resources.Load<ToolItemPresetContainer>("ScriptableObjects/ToolItemPresetContainer").items)
 				{
@@ -90,7 +80,6 @@ namespace Game.Tests
 			finally
 			{
 				typed.lines.CompleteAdding();
-				Console.SetIn(stdin);
 			}
 		}
 	}
