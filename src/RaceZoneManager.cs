@@ -7,6 +7,7 @@
 public class RaceZoneManager : InputZoneManager
 {
 	private RaceMainZone _mainZone;
+	private InventoryTabZones _inventoryTabZones;
 
 	public RaceMainZone mainZone
 	{
@@ -29,33 +30,17 @@ public class RaceZoneManager : InputZoneManager
 		}
 	}
 
-	private void OnInventoryTabOpen(InventoryTabName tabName)
-	{
-		switch (tabName)
-		{
-			case InventoryTabName.Tool: OpenZone(ZoneName.InventoryToolTab); break;
-			case InventoryTabName.Art: OpenZone(ZoneName.InventoryArtTab); break;
-		}
-	}
-
-	private void OnTravelBookStateChanged(bool open)
-	{
-		OpenZone(open ? ZoneName.TravelBook : ZoneName.InventoryArtTab);
-	}
-
 	protected override void OnEnable()
 	{
 		base.OnEnable();
 		RaceInventory.onStateChanged += OnInventoryStateChanged;
-		InventoryTabBase.onOpen += OnInventoryTabOpen;
-		TravelBook.TravelBookController.onStateChanged += OnTravelBookStateChanged;
+		_inventoryTabZones = new InventoryTabZones(this);
 	}
 
 	protected override void OnDisable()
 	{
 		base.OnDisable();
 		RaceInventory.onStateChanged -= OnInventoryStateChanged;
-		InventoryTabBase.onOpen -= OnInventoryTabOpen;
-		TravelBook.TravelBookController.onStateChanged -= OnTravelBookStateChanged;
+		_inventoryTabZones.Unsubscribe();
 	}
 }

@@ -7,6 +7,8 @@ namespace DALRITRO.Landings
 	/// </summary>
 	public class LND_ZoneManager : DALRITRO.Intro.IntroZoneManager
 	{
+		private InventoryTabZones _inventoryTabZones;
+
 		private void OnCallboardStateChanged(bool open)
 		{
 			OpenZone(open ? ZoneName.Callboard : ZoneName.World);
@@ -50,23 +52,6 @@ namespace DALRITRO.Landings
 			}
 		}
 
-		private void OnInventoryTabOpen(InventoryTabName tabName)
-		{
-			switch (tabName)
-			{
-				case InventoryTabName.Tool: OpenZone(ZoneName.InventoryToolTab); break;
-				case InventoryTabName.Art: OpenZone(ZoneName.InventoryArtTab); break;
-			}
-		}
-
-		/// <summary>
-		/// The travel book is opened from the inventory's art tab, and closed back to it.
-		/// </summary>
-		private void OnTravelBookStateChanged(bool open)
-		{
-			OpenZone(open ? ZoneName.TravelBook : ZoneName.InventoryArtTab);
-		}
-
 		protected override void OnEnable()
 		{
 			base.OnEnable();
@@ -75,8 +60,7 @@ namespace DALRITRO.Landings
 			LND_Mailbox.onStateChanged += OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen += OnMailboxTabOpen;
 			LND_ItemInventory.onStateChanged += OnItemInventoryStateChanged;
-			InventoryTabBase.onOpen += OnInventoryTabOpen;
-			TravelBook.TravelBookController.onStateChanged += OnTravelBookStateChanged;
+			_inventoryTabZones = new InventoryTabZones(this);
 		}
 
 		protected override void OnDisable()
@@ -87,8 +71,7 @@ namespace DALRITRO.Landings
 			LND_Mailbox.onStateChanged -= OnMailboxStateChanged;
 			LND_MailboxTabBase.onTabOpen -= OnMailboxTabOpen;
 			LND_ItemInventory.onStateChanged -= OnItemInventoryStateChanged;
-			InventoryTabBase.onOpen -= OnInventoryTabOpen;
-			TravelBook.TravelBookController.onStateChanged -= OnTravelBookStateChanged;
+			_inventoryTabZones.Unsubscribe();
 		}
 	}
 }
