@@ -556,7 +556,8 @@ namespace Start
 				"_trailer._rope._joint",
 				"_trailer._rope._begin",
 				"_trailer._rope._end",
-				"_trailer._balloons[2]._view",
+				// The balloons (shown while the propeller lifts the trailer) held hidden.
+				"_trailer._balloons[2]._view.SetActive#False",
 				"_trailer._bodyRigidbody",
 				"_trailer._connectionJoints:DistanceJoint2D[1]",
 				"_trailer._animator",

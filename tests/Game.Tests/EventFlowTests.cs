@@ -109,11 +109,23 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The end of a challenge: its art unlocked in the slot's items and its travel-book photo unlocked.</summary>
+		/// <summary>The end of a challenge: its art unlocked in the slot's items and its travel-book photo unlocked, the slot saved.</summary>
 		public static void AssertEnded(ArtName art, ContentName photo)
 		{
 			Assert.True(ItemManager.I.IsArtUnlocked(art));
 			Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(photo));
+			EventScenes.AssertSaved();
+		}
+
+		/// <summary>The save file on disk holds the active slot's biomes, items and travel book as they are now.</summary>
+		public static void AssertSaved()
+		{
+			SaveVersioning.v0.SaveStorageContainer disk = new SaveVersioning.v0.SaveStorageContainer();
+			Assert.True(disk.Load());
+			SaveSlot saved = new SaveSlot(disk.storage.slots[SaveManager.I.activeSlotID]), slot = SaveManager.I.activeSlot;
+			Assert.Equal(JsonUtility.ToJson(slot.persistentBiomeData), JsonUtility.ToJson(saved.persistentBiomeData));
+			Assert.Equal(JsonUtility.ToJson(slot.itemStorage), JsonUtility.ToJson(saved.itemStorage));
+			Assert.Equal(JsonUtility.ToJson(slot.travelBookStorage), JsonUtility.ToJson(saved.travelBookStorage));
 		}
 
 		/// <summary>A game started in slot 1, booted through the start to its Master scene; the menu's leave-challenge button.</summary>

@@ -68,6 +68,7 @@ namespace Game.Tests
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.sw.challenge.isComplete);
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Bell));
 				Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.SW_Photo_Event));
+				EventScenes.AssertSaved();
 			}
 			finally
 			{

@@ -39,6 +39,7 @@ namespace Game.Tests
 				Assert.InRange(bear.transform.position.x, 0.4f, 0.6f);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "WFL", EventScenes.kDeltaTime, 60 * 60));
 				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Map));
+				EventScenes.AssertSaved();
 			}
 			finally
 			{

@@ -111,9 +111,9 @@ namespace Game.Tests
 
 		// The race's gate goes on to STE (STR's switcher). The entering dialogue hands Chu to the player, who walks the maze
 		// with typed moves (a move line steps Chu while it is held). Walked back out at the entrance first, the dark void
-		// asks to leave; "Right" and "Use" (No) keep Chu in. Walked to the music player, Chu grabs it, walks back out through the dark
-		// void, and outside the win dialogue stores the challenge, presents the walkman art and flies the bird onto the
-		// stone head; its anger ends the scene into STL.
+		// asks to leave; "Right" and "Use" (No) keep Chu in; a wall walked into stops it. Walked to the music player, Chu
+		// grabs it, walks back out through the dark void, and outside the win dialogue stores the challenge, presents the
+		// walkman art and flies the bird onto the stone head; its anger ends the scene into STL, the slot saved.
 		[Fact]
 		public void TheMazeIsWalkedFromTheRaceToTheMusicPlayerAndOutWithTypedMoves()
 		{
@@ -136,6 +136,13 @@ namespace Game.Tests
 				Assert.False((bool)EventScenes.Get(PopupWindow.I, "_isOpened"));
 				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
 
+				// A wall walked into (the outer ring's, above the entrance) keeps Chu on its tile.
+				Walk(typed, chu, maze, maze.Entrance);
+				for (int i = 0; i < 12; i++)
+				{
+					EventScenes.Press(typed, "Up");
+				}
+				Assert.Equal(maze.Entrance, Tile(chu));
 				Walk(typed, chu, maze, maze.WeightMap.MaxWeightCoord);
 				Assert.True(manager.insideChu.isMusicPlayerGrabbed);
 				Assert.True(manager.isChallengeWon);
