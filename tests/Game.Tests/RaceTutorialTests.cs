@@ -75,7 +75,7 @@ namespace Game.Tests
 		// marks the slot; a second session continues it there. At each of the race's stops the player picks a power-up (Up/Down
 		// to it, Use): any at the totem, the bumper at the snowdrift, the jumper over the ice pit, the booster up the hill,
 		// then, the slots full, the highlighted one wasted and the jumper that comes in its place. Then the free ride: the car
-		// as in a real race, with its lives; the player presses nothing, the third obstacle it meets crashes it (its animator's
+		// as in a real race, with its lives; the player presses nothing, its third hit there crashes it (its animator's
 		// crash clip), the tutorial is complete and the failed race goes on to NFL, where a third session continues it.
 		[Fact]
 		public void ANewJourneyPlaysTheIntroAndTheTutorialRaceToNFL()
