@@ -121,5 +121,48 @@ namespace Game.Tests
 			return hit != null ? hit.GetComponent<Collider2D>()
 				: Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
 		}
+
+		// RMB from the landing: the eye boss's intro hands out the salt (the player holds some, bought in a shop), whose shot
+		// (Use) hurts the eye and ends the intro (the boss photo unlocked); the eye's beam then hits the car three times and the
+		// race fails back to RML; the next race (no intro) run to its last marker wins and goes on to RMF. The test plays the
+		// engine's part the stand-in lacks: the car's crash animation event, the thrown rider landing and the markers passed.
+		[Fact]
+		public void TheRockyMountainLandingLeadsToTheEyeBossWhoseIntroEndsOnASaltShot()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, BiomeName.RockyMountains), typed);
+				ItemManager.I.SetModItemAmount(ModificatorName.Salt, 1);
+				SceneLoadManager.I.LoadScene(SceneName.RML);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", BossScenes.kDeltaTime, 600));
+				Quest quest = BossRaceTests.TalkAndRace(typed, SceneName.RMB);
+				RMB_Manager manager = Object.FindObjectOfType<RMB_Manager>();
+				CanvasGroup counters = (CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup");
+
+				Assert.True(BossScenes.Drive(manager, () => Object.FindObjectOfType<UIModificatorController>() != null, 60));
+				typed.Type("Use");
+				Assert.True(BossScenes.Drive(manager, () => manager.boss.damage == 1 && counters.alpha > 0f, 30));
+				Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
+				Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 30));
+				Assert.IsType<EyeBossInternal.EyeBeamDamager>(manager.vehicle.lastHitDamager);
+				BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
+				EngineLoop.Step(BossScenes.kDeltaTime);
+				BossScenes.Send(Object.FindObjectOfType<ChuDriverCrashController>(), "OnTriggerEnter2D", Object.FindObjectOfType<UsualSurface>().GetComponent<Collider2D>());
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", BossScenes.kDeltaTime, 60 * 20));
+				Assert.NotEqual(QuestState.Completed, quest.state);
+
+				BossRaceTests.Race(typed, SceneName.RMB);
+				Assert.True(BossScenes.Drive(Object.FindObjectOfType<RMB_Manager>(), () => SaveManager.I.activeSlot.isNewBiome, 120));
+				Assert.Equal(QuestState.Completed, quest.state);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RMF", BossScenes.kDeltaTime, 60 * 20));
+				Assert.Contains("RM_Boss", SaveManager.I.achievements.simpleAchievements.keys);
+			}
+			finally
+			{
+				// The start's reader of the typed lines ends with the test.
+				typed.lines.CompleteAdding();
+			}
+		}
 	}
 }
