@@ -143,48 +143,35 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, false, true }, hits);
 		}
 
-		// DDB: the clash of the crow's and the mountain's beams ends in a flash or in spikes each time the rider reaches an
-		// attack trigger during a clash. From even odds, a flash makes the next attack spikes and spikes make the next a
-		// flash (the odds then come back to even): every second attack is the other kind than the one before it.
-		[Fact(Skip = "DDB now schedules its clash attacks from its own attack generator; this hand-driven clash sequence is to be redone on it.")]
-		public void TheDeadDesertClashFollowsEachFlashOrSpikesAttackWithTheOtherKind()
+		// DDB from the start: its attack generator asks the clash for an attack every 10 units of the road, and the clash
+		// picks a flash or spikes by its odds (a flash lowers the next flash's odds by half, spikes raise them). From even
+		// odds, a flash makes the next pick spikes and spikes make the next a flash: every second pick is the other kind.
+		// (A pick made while no clash runs is dropped by the next clash, so the picks are read from the odds, not the runs.)
+		[Fact]
+		public void TheDeadDesertClashFollowsEachFlashOrSpikesPickWithTheOtherKind()
 		{
 			BossScenes.BootIntoSlot();
 			DDB.DDB_Manager manager = BossScenes.Load<DDB.DDB_Manager>(SceneName.DDB);
 			DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Get(manager, "_clash");
-			DDB.IAttack flash = (DDB.IAttack)Get(clash, "_flashController");
-			DDB.IAttack spikes = (DDB.IAttack)Get(clash, "_spikeController");
-			// The spikes' timings as the scene sets them.
-			Set(spikes, "_normalTimings", new DDB.SpikesTimings { delay = 0.5f, duration = 1f });
 
-			// Each time the rider reaches a trigger while the beams are clashing, the clash ends in an attack.
-			List<DDB.IAttack> attacks = new List<DDB.IAttack>();
-			for (int i = 0; i < 6; i++)
+			// The car drives itself (no marker passed: the race goes on).
+			List<bool> flashes = new List<bool>();
+			float odds = (float)Get(clash, "_attackProbabilityRatio");
+			for (int frame = 0; frame < 60 * 120 && flashes.Count < 6; frame++)
 			{
-				// The first clash comes after DDB_Manager's intro: the crow rises from beneath, then the beams clash.
-				Assert.True(EngineLoop.RunUntil(() => clash.wait.keepWaiting, kDeltaTime, 60 * 20));
-				ReachAttackTrigger();
-				Assert.True(EngineLoop.RunUntil(() => flash.isRunning || spikes.isRunning, kDeltaTime, 600));
-				attacks.Add(flash.isRunning ? flash : spikes);
-				Assert.True(EngineLoop.RunUntil(() => !flash.isRunning && !spikes.isRunning, kDeltaTime, 600));
+				EngineLoop.Step(kDeltaTime);
+				float now = (float)Get(clash, "_attackProbabilityRatio");
+				if (now != odds)
+				{
+					flashes.Add(now < odds);
+				}
+				odds = now;
 			}
+			Assert.Equal(6, flashes.Count);
 			for (int i = 0; i < 6; i += 2)
 			{
-				Assert.NotSame(attacks[i], attacks[i + 1]);
+				Assert.NotEqual(flashes[i], flashes[i + 1]);
 			}
-		}
-
-		// The rider's body reaches an attack trigger on the road, as the engine reports the contact.
-		private static void ReachAttackTrigger()
-		{
-			// Made by the obstacle generator's pool.
-			GameObject gameObject = new GameObject("AttackTrigger");
-			DDB.DDB_AttackTrigger trigger = gameObject.AddComponent<DDB.DDB_AttackTrigger>();
-			Set(trigger, "_trigger", gameObject.AddComponent<BoxCollider2D>());
-			trigger.OnInstantiate();
-			GameObject body = new GameObject("VehicleBody");
-			body.tag = "VehicleBody";
-			typeof(DDB.DDB_AttackTrigger).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trigger, new object[] { body.AddComponent<BoxCollider2D>() });
 		}
 
 		// The final landslide's pass trigger reports the exit, as the engine's contact ends it.
