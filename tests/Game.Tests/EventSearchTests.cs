@@ -12,8 +12,15 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventSearchTests : SaveFolderTest
 	{
+		// DDE loaded as DDL's tomb loads it (its route: the tomb opens once two main quests are done; a landing whose tasks
+		// are done throws at LND_TaskStrikethroughText.cs:108 in the stand-in's text, so the test loads the scene itself).
+		// Chu falls in and gets up; the intro has the mummy offer the TV, declined with a typed line: Chu walks to the search
+		// point and the challenge plays. The virtual cursor, moved and clicked by typed lines (the pointer at the screen's
+		// corner), clicks the chest with no key (locked: the mistake), the box (its clip hands over the clothes key) and the
+		// chest again: the key opens it and wins; the rocket's lines, the outro and the art end the challenge: complete,
+		// the firework and the photo unlocked, DDL loaded, the slot saved.
 		[Fact]
-		public void Probe()
+		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt()
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
@@ -24,32 +31,38 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
 				MasterMenu.I.SlideDownAndHide();
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, EventScenes.kDeltaTime, 300));
+				string saved = File.Exists(this.PathOf("Progress.json")) ? File.ReadAllText(this.PathOf("Progress.json")) : "";
 				SceneLoadManager.I.LoadScene(SceneName.DDE);
 				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, EventScenes.kDeltaTime, 600));
 				DDE_Manager manager = DDE_Manager.I;
-				Camera cam = manager.cameraController.wunderCamera.slave.camera;
-				for (int i = 0; i < 40; i++)
-				{
-					EventScenes.Frames(30);
-					Console.WriteLine("t=" + i * 0.5f + " state=" + manager.challengeState + " chu=" + manager.chu.transform.position + " cam=" + cam.transform.position + " size=" + cam.orthographicSize + " popup=" + ((CanvasGroup)EventScenes.Get(EventScenes.Get(manager, "_choicePopup"), "_canvasGroup")).alpha);
-				}
+				BaseChoicePopup popup = (BaseChoicePopup)EventScenes.Get(manager, "_choicePopup");
+				Assert.True(EngineLoop.RunUntil(() => popup.buttonState, EventScenes.kDeltaTime, 60 * 20));
+
 				EventScenes.Press(typed, "Decline");
-				for (int i = 0; i < 20; i++)
-				{
-					EventScenes.Frames(30);
-					Console.WriteLine("t=" + i * 0.5f + " state=" + manager.challengeState + " chu=" + manager.chu.transform.position + " cam=" + cam.transform.position + " size=" + cam.orthographicSize);
-				}
-				Func<string> st = () => " state=" + manager.challengeState + " keys=" + manager.chu.HasAnyKey() + " cursor=" + ((DDE_VirtualCursor)Object.FindObjectOfType<DDE_VirtualCursor>()).position + " scene=" + SceneManager.GetActiveScene().name + " complete=" + SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.isComplete;
+				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, EventScenes.kDeltaTime, 60 * 10));
+				// The camera catching up with Chu.
+				EventScenes.Frames(120);
+				object secondary = EventScenes.Get(manager, "_secondaryDialoguePlayer");
 				EventScenes.Press(typed, "Right", "Use");
-				Console.WriteLine("A" + st());
-				for (int i = 0; i < 14; i++) EventScenes.Press(typed, "Right");
+				Assert.Equal("Locked", EventScenes.Get(secondary, "_currentPhrase").ToString());
+				Assert.False(manager.chu.HasAnyKey());
+				for (int i = 0; i < 14; i++)
+				{
+					EventScenes.Press(typed, "Right");
+				}
 				EventScenes.Press(typed, "Use");
-				EventScenes.Frames(90);
-				Console.WriteLine("B" + st());
-				for (int i = 0; i < 14; i++) EventScenes.Press(typed, "Left");
+				Assert.True(EngineLoop.RunUntil(() => manager.chu.HasKey(DDE_KeyType.Clothes), EventScenes.kDeltaTime, 120));
+				for (int i = 0; i < 14; i++)
+				{
+					EventScenes.Press(typed, "Left");
+				}
 				EventScenes.Press(typed, "Use");
-				Console.WriteLine("C" + st());
-				for (int i = 0; i < 40; i++) { EventScenes.Frames(60); Console.WriteLine("D" + i + st()); }
+				Assert.Equal(REV_ChallengeState.Won, manager.challengeState);
+
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "DDL", EventScenes.kDeltaTime, 60 * 60));
+				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.isComplete);
+				EventScenes.AssertEnded(ArtName.Firework, ContentName.DD_Photo_Event);
+				Assert.NotEqual(saved, File.ReadAllText(this.PathOf("Progress.json")));
 			}
 			finally
 			{
