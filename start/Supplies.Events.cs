@@ -815,6 +815,7 @@ namespace Start
 				"_mouseActivityController._eventSystem._inputModules.0=_mouseActivityController._eventSystem.DDE_VirtualCursorInputModule",
 				"_mouseActivityController._eventSystem.DDE_VirtualCursorInputModule._virtualCursor=/VirtualCursor:DDE_VirtualCursor",
 				"/VirtualCursor:DDE_VirtualCursor._cursorRectTransform",
+				"/VirtualCursor:DDE_VirtualCursor._cursorRectTransform.gameObject.SetActive#False",
 				"/VirtualCursor:DDE_VirtualCursor._cursorAppearPoint",
 				"_cameraController._camera._slave+Physics2DRaycaster",
 				// The searched objects: a box hiding the clothes key (its find clip's event hands the key over) and the chest the

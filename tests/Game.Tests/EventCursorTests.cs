@@ -15,15 +15,17 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// DDE in its search, the scene's virtual cursor in it, the keyboard in use: the cursor stays hidden until a
-		// direction key is held; then it shows at the mouse pointer, the hardware cursor hides, and it moves at its speed
-		// (200 px/s). The mouse moved again (the pointer axes), the virtual cursor hides and the hardware one shows.
+		// DDE restored in its search (the slot's saved state), the keyboard in use: the scene's virtual cursor stays hidden
+		// until a direction key is held; then it shows at the mouse pointer, the hardware cursor hides, and it moves at its
+		// speed (200 px/s). The mouse moved again (the pointer axes), the virtual cursor hides and the hardware one shows.
 		[Fact]
 		public void TheKeysTakeTheVirtualCursorFromTheMousePointerAndTheMouseTakesItBack()
 		{
 			this.LoadSearch();
-			DDE_VirtualCursor cursor = MakeCursor(out RectTransform rect);
-			// Chu standing at the search point tells the scene the search is on.
+			DDE_VirtualCursor cursor = Object.FindObjectOfType<DDE_VirtualCursor>();
+			RectTransform rect = (RectTransform)Fields.Get(cursor, "_cursorRectTransform");
+			// Chu standing at the search point tells the scene the search is on (the restored state told it before the
+			// cursor's Start).
 			DDE_Manager.I.RaiseSearchStateEvent(true);
 			Rewired.ReInput.controllers.Mouse.SetScreenPosition(new Vector2(100f, 300f));
 			Rewired.Player keyboard = Rewired.ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[0]);
@@ -88,33 +90,19 @@ namespace Game.Tests
 			}
 		}
 
+		// With a gamepad the virtual cursor shows as soon as the search begins.
 		[Fact]
 		public void WithAGamepadTheVirtualCursorShowsAsSoonAsTheSearchBegins()
 		{
 			this.LoadSearch();
-			DDE_VirtualCursor cursor = MakeCursor(out RectTransform rect);
+			DDE_VirtualCursor cursor = Object.FindObjectOfType<DDE_VirtualCursor>();
 			// The input system gives player one an Xbox pad.
 			Rewired.Joystick pad = Rewired.ReInput.controllers.AddJoystick("Xbox pad", new Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115"), 2);
 			InputManager.I.primaryPlayerInternal.SetInputType(InputType.GamepadXbox, pad);
-
+			Assert.False(cursor.isEnabled);
 			DDE_Manager.I.RaiseSearchStateEvent(true);
 			Assert.True(cursor.isEnabled);
-			Assert.True(rect.gameObject.activeSelf);
-		}
-
-		// The scene's virtual cursor, with its cursor image.
-		private static DDE_VirtualCursor MakeCursor(out RectTransform rect)
-		{
-			GameObject gameObject = new GameObject("VirtualCursor");
-			gameObject.SetActive(false);
-			DDE_VirtualCursor cursor = gameObject.AddComponent<DDE_VirtualCursor>();
-			rect = new GameObject("Cursor").AddComponent<RectTransform>();
-			rect.SetParent(gameObject.transform, false);
-			Fields.Set(cursor, "_cursorRectTransform", rect);
-			Fields.Set(cursor, "_cursorAppearPoint", gameObject.transform);
-			gameObject.SetActive(true);
-			EventScenes.Frames(1);
-			return cursor;
+			Assert.True(((RectTransform)Fields.Get(cursor, "_cursorRectTransform")).gameObject.activeSelf);
 		}
 
 		// DDE loaded from the booted start, the slot saved in the search state.
