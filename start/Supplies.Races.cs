@@ -23,6 +23,12 @@ namespace Start
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 			// The quest manager's profile: no task-complete keys (a completed quest's notification has an empty text).
 			new Supply("Profiles/QuestManagerProfile", typeof(QuestManagerProfile)),
+			// The co-op gum manager with its gum's sounds and use achievement (its key a placeholder); this entry is read before
+			// the boss table's of the same path, which is then skipped.
+			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab+CanvasGroup", "_uiPrefab._preset", "_uiRoot", "_preset",
+				"_tip:SingleImageTip+Image", "_tip._tipContainer",
+				"_prefab._idleAudio", "_prefab._equipAudio", "_prefab._loseAudio", "_prefab._useAch._key#Gum"),
 		};
 
 		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do and its task's key
@@ -588,6 +594,27 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				// The car's damage states (its hits lead from the ride of each damage level to the next; the instant repair of the
+				// tutorial's part leads back): a hit at its worst damage crashes it, which ends the free ride (then the race fails to
+				// NFL). Clips 1 s long, the crash's a quarter (placeholders).
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips[7]",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.0.name#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.1.name#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.next#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.from#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.next#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.from#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.events.0#AnimEvent_Crash",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.length#0.25",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.name#Repair",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.from#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.next#RideD0",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.name#Repair",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.from#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.next#RideD1",
 				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",
