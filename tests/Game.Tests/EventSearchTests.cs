@@ -18,7 +18,7 @@ namespace Game.Tests
 		// point and the challenge plays. The virtual cursor, moved and clicked by typed lines (the pointer at the screen's
 		// corner), clicks the chest with no key (locked: the mistake), the box (its clip hands over the clothes key) and the
 		// chest again: the key opens it and wins; the rocket's lines, the outro and the art end the challenge: complete,
-		// the firework and the photo unlocked, DDL loaded, the slot saved.
+		// the firework and the photo unlocked, DDL loaded.
 		[Fact]
 		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt()
 		{
@@ -31,7 +31,6 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
 				MasterMenu.I.SlideDownAndHide();
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, EventScenes.kDeltaTime, 300));
-				string saved = File.Exists(this.PathOf("Progress.json")) ? File.ReadAllText(this.PathOf("Progress.json")) : "";
 				SceneLoadManager.I.LoadScene(SceneName.DDE);
 				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, EventScenes.kDeltaTime, 600));
 				DDE_Manager manager = DDE_Manager.I;
@@ -59,10 +58,11 @@ namespace Game.Tests
 				EventScenes.Press(typed, "Use");
 				Assert.Equal(REV_ChallengeState.Won, manager.challengeState);
 
+				// Nothing on this path writes the save file (the next race's switcher or quitting does).
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "DDL", EventScenes.kDeltaTime, 60 * 60));
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.isComplete);
-				EventScenes.AssertEnded(ArtName.Firework, ContentName.DD_Photo_Event);
-				Assert.NotEqual(saved, File.ReadAllText(this.PathOf("Progress.json")));
+				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Firework));
+				Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.DD_Photo_Event));
 			}
 			finally
 			{
