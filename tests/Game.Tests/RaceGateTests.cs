@@ -151,11 +151,44 @@ namespace Game.Tests
 			}
 		}
 
-		// KC (two main quests done) and GF (three), the challenge open: the gate is required. The crash stops the scene switcher
-		// and clears the track beyond the screen, the slide's fail places the gate and takes the fail over (no reload), Chu stands
-		// up, walks into the gate's stop zone and, at the end of his walk, the switcher loads the event scene.
+		// From the start: two of Kele City's main quests done, the KCE gate is required; KCR spawns it (the table's prefab). The
+		// crash stops the scene switcher and clears the track beyond the screen, the thrown Chu's slide fails the race and the
+		// gate takes the fail over (no reload), places itself and, once Chu stood up and walked into its stop zone, leads into KCE.
+		[Fact]
+		public void FromTheStartACrashIntoTheRequiredKCEGateLeadsIntoTheEventScene()
+		{
+			BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.KeleCity);
+			QuestManager.I.CompleteQuest(QuestName.KC_MushroomJuice);
+			QuestManager.I.CompleteQuest(QuestName.KC_Spices);
+			KCR_Manager manager = null;
+			string faults = RaceDriveTests.Drive(3f, null, () => manager = BossScenes.Load<KCR_Manager>(SceneName.KCR));
+			Assert.True(faults.Length == 0, faults);
+			BaseVehicleController vehicle = manager.vehicle;
+			MonoBehaviour gate = (MonoBehaviour)Fields.Get(Fields.Get(manager, "_eventGateTrigger"), "_controller");
+			Assert.False(gate.gameObject.activeSelf);
+
+			// The car's animator's crash event (the stand-in's animator has no transitions: the test sends it).
+			BossScenes.Send(vehicle, "AnimEvent_Crash");
+			Assert.False(manager.switcher.enabled);
+			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+			faults = RaceDriveTests.Drive(0f, null, () =>
+			{
+				Assert.True(EngineLoop.RunUntil(() => gate.gameObject.activeSelf && !manager.failController.enabled, BossScenes.kDeltaTime, 900));
+				// Chu's stand-up animation's end event, then Bro walks away, Chu speaks, and his walk is the player's.
+				BossScenes.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
+				BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
+				Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
+				// The camera's trigger entering the gate's stop zone (the scene's camera trigger is played by the test).
+				BossScenes.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCE, BossScenes.kDeltaTime, 3000));
+			});
+			Assert.True(faults.Length == 0, faults);
+		}
+
+		// GF (three main quests done), the challenge open: the gate is required (its prefab not yet in the start's tables: built
+		// here). The crash stops the scene switcher and clears the track beyond the screen, the slide's fail places the gate and
+		// takes the fail over (no reload), Chu stands up, walks into the gate's stop zone and the switcher loads the event scene.
 		[Theory]
-		[InlineData(SceneName.KCE)]
 		[InlineData(SceneName.GFE)]
 		public void ACrashIntoTheRequiredGateLeadsIntoTheEventScene(SceneName scene)
 		{
