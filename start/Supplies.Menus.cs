@@ -8,6 +8,14 @@ namespace Start
 			new Supply("Prefabs/Managers/TravelBookManager", typeof(TravelBook.TravelBookManager),
 				"_renderer._camera",
 				"_photoSampleContainerPath#" + Supplies.kPhotoSampleContainerPath),
+			// The bug report's form (its two text inputs) and upload panel.
+			new Supply("Prefabs/BugReporting/UserReportingPrefab", typeof(BugReportManager),
+				"_formCanvasGroup",
+				"_progressCanvasGroup",
+				"_summaryInput",
+				"_descriptionInput",
+				"_thumbnailImage",
+				"_progressText"),
 		};
 
 		private static readonly Supply[] kMenuScenes =
