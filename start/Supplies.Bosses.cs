@@ -535,8 +535,35 @@ namespace Start
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
 			// Its attacks are the swamp's obstacles (SWR's box kind) on the way, taken back to their pool behind the camera as
 			// in the usual races.
-			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) beside its shield, set before the
+			// common fields, which give the shield its preset and holder.
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(new[]
+				{
+					"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._modificatorController+ModificatorHolderDispatcher._persistentModificators[2]",
+					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.0:StormshieldModificator",
+					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1:PropellerModificator",
+					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
+				}, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._config",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Propeller",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:PropellerModificatorHolder._animator",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
+				// The backpack's power-up slot for the propeller (each slot's highlight presses its own button).
+				"/Slots._slots[3]._button+Image",
+				"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
+				"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
+				"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
+				"/Slots._container._values:UIModificatorController[1]+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._config",
+				"/Slots._container._values:UIModificatorController[1]._icon",
+				"/Slots._container._values:UIModificatorController[1]._back",
+				"/Slots._container._values:UIModificatorController[1]._usualFrame+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._activeFrame+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._activeGlow+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._framesGroup",
+				"/Slots._container._values:UIModificatorController[1]._commonGroup",
+				"/Slots._container._values.0._name#Propeller",
 				"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
 				"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
 				"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",

@@ -109,23 +109,19 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The end of a challenge: its art unlocked in the slot's items and its travel-book photo unlocked, the slot saved.</summary>
+		/// <summary>The end of a challenge: its art unlocked in the slot's items and its travel-book photo unlocked, kept by the slot saved.</summary>
 		public static void AssertEnded(ArtName art, ContentName photo)
 		{
-			Assert.True(ItemManager.I.IsArtUnlocked(art));
-			Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(photo));
-			EventScenes.AssertSaved();
+			EventScenes.AssertSaved(() => ItemManager.I.IsArtUnlocked(art) && TravelBookManager.I.GetContentState(photo) == ContentState.Unlocked);
 		}
 
-		/// <summary>The save file on disk holds the active slot's biomes, items and travel book as they are now.</summary>
-		public static void AssertSaved()
+		/// <summary>What the end holds now and, the session ended (the save manager saves the slot as the game quits), in the
+		/// next session reading the save file back.</summary>
+		public static void AssertSaved(Func<bool> ended)
 		{
-			SaveVersioning.v0.SaveStorageContainer disk = new SaveVersioning.v0.SaveStorageContainer();
-			Assert.True(disk.Load());
-			SaveSlot saved = new SaveSlot(disk.storage.slots[SaveManager.I.activeSlotID]), slot = SaveManager.I.activeSlot;
-			Assert.Equal(JsonUtility.ToJson(slot.persistentBiomeData), JsonUtility.ToJson(saved.persistentBiomeData));
-			Assert.Equal(JsonUtility.ToJson(slot.itemStorage), JsonUtility.ToJson(saved.itemStorage));
-			Assert.Equal(JsonUtility.ToJson(slot.travelBookStorage), JsonUtility.ToJson(saved.travelBookStorage));
+			Assert.True(ended());
+			EngineLoop.Reset();
+			Assert.True(ended());
 		}
 
 		/// <summary>A game started in slot 1, booted through the start to its Master scene; the menu's leave-challenge button.</summary>

@@ -30,7 +30,7 @@ namespace Game.Tests
 				Assert.True(((SpriteRenderer)EventScenes.Get(manager, "_graveRenderer")).enabled);
 				Assert.Equal("RMF", SceneManager.GetActiveScene().name);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 30));
-				EventScenes.AssertSaved();
+				EventScenes.AssertSaved(() => SaveManager.I.achievements.simpleAchievements.keys.Contains("RM_Complete"));
 			}
 			finally
 			{

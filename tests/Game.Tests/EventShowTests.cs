@@ -65,10 +65,9 @@ namespace Game.Tests
 				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "ALDAREX", EventScenes.kDeltaTime, 60 * 90));
 				Assert.Contains("SW_PerfectShow", earned);
-				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.sw.challenge.isComplete);
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Bell));
-				Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.SW_Photo_Event));
-				EventScenes.AssertSaved();
+				EventScenes.AssertSaved(() => SaveManager.I.activeSlot.persistentBiomeData.sw.challenge.isComplete
+					&& TravelBookManager.I.GetContentState(ContentName.SW_Photo_Event) == ContentState.Unlocked);
 			}
 			finally
 			{

@@ -38,8 +38,8 @@ namespace Game.Tests
 				// Stopped where it met Chu, short of midway (it walks from 1 to -1; their boxes are a unit wide).
 				Assert.InRange(bear.transform.position.x, 0.4f, 0.6f);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "WFL", EventScenes.kDeltaTime, 60 * 60));
-				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Map));
-				EventScenes.AssertSaved();
+				EventScenes.AssertSaved(() => ItemManager.I.IsArtUnlocked(ArtName.Map)
+					&& SaveManager.I.activeSlot.persistentBiomeData.wf.challenge.state == WFE_Helper.State.Finished);
 			}
 			finally
 			{
