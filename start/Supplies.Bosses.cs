@@ -341,9 +341,9 @@ namespace Start
 				}, Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null))),
 				"_switcher._currentBiomeScene#RML",
 				"_switcher._nextBiomeScene#RMF",
-				// A longer road (120 units, placeholders): the intro, which waits for the first salt shot, ends before the last marker.
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#120",
+				// A longer road (100 units, placeholders): the intro, which waits for the first salt shot, ends before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#50",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#100",
 				// The salt the intro hands out: its cannon's launch comes at the end of its one-second Use clip (a placeholder); its
 				// shot flies at the eye's salt target.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._cannon",
@@ -374,10 +374,10 @@ namespace Start
 				"/Slots._container._values:UIModificatorController[1]._framesGroup",
 				"/Slots._container._values:UIModificatorController[1]._commonGroup",
 				"/Slots._container._values.0._name#Salt",
-				// The intro's lines (one each, empty text: placeholders); the end dialogue's first line opens the eye, its second
-				// sends the witch doctor away (the scene's actions of its dialogue events).
-				"_startDialogue._phrases._list[1]",
-				"_instigationDialogues:Dialogue[1]._phrases._list[1]",
+				// The intro's dialogues (empty, placeholders), but for the end dialogue's two lines (empty text): its first opens the
+				// eye, its second sends the witch doctor away (the scene's actions of its dialogue events).
+				"_startDialogue",
+				"_instigationDialogues:Dialogue[1]",
 				"_dialoguePlayer._eventBindings._list[2]._event:CommonUnnamedDialogueEvent",
 				"_dialoguePlayer._eventBindings._list.0._action.AddPersistentListener=Callback_EyeOpen",
 				"_dialoguePlayer._eventBindings._list.1._action.AddPersistentListener=Callback_WithdoctorLeave",
