@@ -272,7 +272,7 @@ namespace UnityEngine
 				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
 				{
 					if (each != null && Animator.StringToHash(each.name) == hash
-						&& (each.from.Length == 0 || Animator.StringToHash(each.from) == this.Layer(each.layer).shortHash))
+						&& (string.IsNullOrEmpty(each.from) || Animator.StringToHash(each.from) == this.Layer(each.layer).shortHash))
 					{
 						found[each.layer] = each;
 					}
@@ -375,16 +375,10 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				bool playing = false;
 				foreach (LayerState state in new List<LayerState>(animator.layers.Values))
 				{
-					if (state.clip == null || state.clipEnd < 0d)
+					if (state.clip == null || state.clipEnd < 0d || animator.Now < state.clipEnd)
 					{
-						continue;
-					}
-					if (animator.Now < state.clipEnd)
-					{
-						playing = true;
 						continue;
 					}
 					// Its length passed: its events sent once (the clip's state lasts until another is entered).
@@ -398,8 +392,13 @@ namespace UnityEngine
 					if (done.next.Length > 0 && state.clip == done)
 					{
 						animator.Enter(Animator.StringToHash(done.next));
-						playing |= state.clipEnd >= 0d;
 					}
+				}
+				// Still playing while a layer's clip (one its events or transition entered too) has its length to pass.
+				bool playing = false;
+				foreach (LayerState state in animator.layers.Values)
+				{
+					playing |= state.clip != null && state.clipEnd >= 0d;
 				}
 				if (!playing)
 				{
