@@ -23,6 +23,12 @@ namespace Start
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 			// The quest manager's profile: no task-complete keys (a completed quest's notification has an empty text).
 			new Supply("Profiles/QuestManagerProfile", typeof(QuestManagerProfile)),
+			// The co-op gum manager with its gum's sounds and use achievement (its key a placeholder); this entry is read before
+			// the boss table's of the same path, which is then skipped.
+			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
+				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab+CanvasGroup", "_uiPrefab._preset", "_uiRoot", "_preset",
+				"_tip:SingleImageTip+Image", "_tip._tipContainer",
+				"_prefab._idleAudio", "_prefab._equipAudio", "_prefab._loseAudio", "_prefab._useAch._key#Gum"),
 		};
 
 		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do and its task's key
@@ -261,6 +267,8 @@ namespace Start
 			// The pick-ups along the track: the rain drum, whose taking begins the rain (its preset's own duration).
 			"_worldBuilder._powerupGenerator._spawnParent",
 			"_worldBuilder._powerupGenerator._configsList._list[1]._probability#1",
+			// A drum every 10 (the generator's own period) is on the track for the camera's 22 from its spawn to the recycler: three.
+			"_worldBuilder._powerupGenerator._configsList._list.0._poolSize#3",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup:RainyPowerup+CircleCollider2D@/Prefabs:Transform",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup._collider=_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup.CircleCollider2D.isTrigger#True",
@@ -277,7 +285,6 @@ namespace Start
 			"_vehicleLoader._effects._defaultGroup._groundRideParticles",
 			"_vehicleLoader._driverLoader._slideParticlesPrefab",
 			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animationController",
-			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._walk",
 			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._stepsPlayer:RandomAudioClipPlayer._source",
 			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._walkAwayController._animator.runtimeAnimatorController.behaviours.0:BroStandUpReadyStateMachineBehaviour",
 			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._walkAwayController._walkManager",
@@ -332,6 +339,14 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
+			// Chu walks by himself on his own body (a story gate's walk; his speed a placeholder).
+			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab",
+				"+ChuWalkManager+RaceAutoPhysWalkController+RaceWalkWorker",
+				"._walk=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.ChuWalkManager",
+				".ChuWalkManager._autoWalkController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.RaceAutoPhysWalkController",
+				".ChuWalkManager._walkSpeed.value#3",
+				".ChuWalkManager._animator=_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator",
+				".RaceWalkWorker._positionOffset"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
@@ -554,7 +569,27 @@ namespace Start
 					"._mushrooms[2]._popAudio._source",
 					"._mushrooms[2]._collectAudio._source"), new[] {
 				"_switcher._currentBiomeScene#KCL",
-				"_eventGateTrigger" })),
+				"_switcher._nextBiomeScene#KCE",
+				"_eventGateTrigger._prefab@/Prefabs:Transform" },
+				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, its dialogues without lines (placeholders).
+				Supplies.Under("_eventGateTrigger._prefab",
+					"._animator",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._chuWalkLeftBorder",
+					"._stopZone+BoxCollider2D",
+					"._stopZone.BoxCollider2D.isTrigger#True",
+					"._parallaxLayer",
+					"._cameraBounds",
+					"._preEntrancePoint",
+					"._entrancePoint",
+					"._chuTintMaterial",
+					"._chuStartDialogue",
+					"._chuSpolohDialogue",
+					"._chuEntranceDialogue",
+					"._broWalkAwayDialogue"))),
 			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
 			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest"),
@@ -588,6 +623,30 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
+				// The car's animator, on the car (its clips' events call the car's methods), and its damage states: its hits lead
+				// from the ride of each damage level to the next, the instant repair of the tutorial's part leads back, a hit at its
+				// worst damage crashes it, which ends the free ride (then the race fails to NFL). Clips 1 s long, the crash's a
+				// quarter (placeholders).
+				"_vehicleLoader._vehicleContainer._vehicles._list.0+Animator",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator=_vehicleLoader._vehicleContainer._vehicles._list.0.Animator",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips[7]",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.0.name#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.1.name#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.next#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.from#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.next#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.name#Hit",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.from#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.events.0#AnimEvent_Crash",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.length#0.25",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.name#Repair",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.from#RideD1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.next#RideD0",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.name#Repair",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.from#RideD2",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.next#RideD1",
 				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",

@@ -4,7 +4,8 @@
 // the animator's GameObject, as the scene's animations would; the components its curves switch on (by their paths under the
 // animator) are enabled while its state lasts and disabled once its length has passed, when its exit-time transition
 // leads on to its next state. A clip's state is on its layer (the base layer unless set); a trigger may lead from one state
-// only (a clip for each state it leads from); a layer starts in its default state.
+// only (a clip for each state it leads from, or from a clip leading on to it), listed after one that leads from any state;
+// a layer starts in its default state.
 using System.Collections.Generic;
 using System.Text;
 
@@ -272,7 +273,8 @@ namespace UnityEngine
 				foreach (AnimationClip each in this.runtimeAnimatorController.animationClips)
 				{
 					if (each != null && Animator.StringToHash(each.name) == hash
-						&& (string.IsNullOrEmpty(each.from) || Animator.StringToHash(each.from) == this.Layer(each.layer).shortHash))
+						&& (string.IsNullOrEmpty(each.from) || Animator.StringToHash(each.from) == this.Layer(each.layer).shortHash
+							|| (this.Layer(each.layer).clip != null && this.Layer(each.layer).clip.next == each.from)))
 					{
 						found[each.layer] = each;
 					}
