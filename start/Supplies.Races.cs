@@ -438,6 +438,37 @@ namespace Start
 			{
 				return common;
 			}
+			if (type.EndsWith("PitObstacle"))
+			{
+				// A pit: a flat stretch of ground two long, its damager a trigger on it.
+				return Supplies.With(common, "._sprite", "._damager+BoxCollider2D", "._damager.BoxCollider2D.isTrigger#True", "._damager._particles",
+					"._damager._vibrationPreset", "._hitAudio", "._segmentGenerator._path[1]", "._segmentGenerator._path.0.p1#1,0", "._segmentGenerator._path.0.p2#2,0");
+			}
+			if (type.EndsWith("TotemObstacle"))
+			{
+				// A totem: four parts of its kind (the preset's count) stacked by the totem, each a trigger the car's body hits (the
+				// cactus's first part its mushroom part).
+				string part = type == "BarrelsTotemObstacle" ? "BarrelTotemPart" : type == "CactusTotemObstacle" ? "CactusTotemPart" : "WoodenTotemPart";
+				string[] totem = Supplies.With(common, "._preset", "._vibrationPreset", "._partImpactAnimator", "._groundImpactAnimator", "._collapseAudio",
+					"._partsHitAudio", "._surfaceHitAudio", "._parts[4]");
+				for (int i = 0; i < 4; i++)
+				{
+					string at = "._parts." + i;
+					string kind = part == "CactusTotemPart" && i == 0 ? "MushroomCactusTotemPart" : part;
+					totem = Supplies.With(totem, at + ":" + kind + "+BoxCollider2D+SpriteRenderer", at + ".BoxCollider2D.isTrigger#True", at + "._particles");
+					totem = kind == "BarrelTotemPart" ? Supplies.With(totem, at + "._bodyGameObject")
+						: kind == "CactusTotemPart" ? Supplies.With(totem, at + "._leftHandSprite", at + "._rightHandSprite", at + "._totemPreset")
+						: totem;
+				}
+				return part == "CactusTotemPart" ? Supplies.With(totem, "._mushroomPart=._parts.0") : totem;
+			}
+			if (type == "MoleObstacle")
+			{
+				// The mole: the obstacle's box its trigger, its damager's own box hitting once it surfaces.
+				return Supplies.With(common, "._trigger=.BoxCollider2D", "._preset", "._vibrationPreset", "._damager+BoxCollider2D", "._damager._collider=._damager.BoxCollider2D",
+					"._damager.BoxCollider2D.isTrigger#True", "._damager.gameObject.tag#Damager", "._damager._animator", "._damager._hitAudio", "._damager._trailAudio",
+					"._damager._appearanceAudio", "._damager._trailParticles", "._damager._hitParticles");
+			}
 			// The boxes: broken by a hit, with its particles, sound and sprite.
 			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
 		}
@@ -485,7 +516,7 @@ namespace Start
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest"),
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle"),
 				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset._termites._prefab",
@@ -501,7 +532,7 @@ namespace Start
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
 					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
@@ -522,7 +553,7 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest"),
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle"),
 				// The frogs: the flamethrower's flame meets the frog's trigger.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._animator",
@@ -534,7 +565,7 @@ namespace Start
 					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest"),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle"),
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",
@@ -552,7 +583,7 @@ namespace Start
 				Supplies.QuestClusters(1, "BirdCluster"), new[] {
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest"),
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle"),
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
@@ -588,9 +619,9 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuEntranceDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox"), new[] {
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle"), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest"),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle"),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
