@@ -106,24 +106,40 @@ namespace Game.Tests
 		}
 
 		// Another biome's selected quest lays its own obstacles among the race's (the dew's and feathers' clusters the game's
-		// code counts nowhere; the others are done by a quest power-up).
+		// code counts nowhere; the others are done by a quest power-up), and the biome's obstacle kinds come too (DDR's: the
+		// stone box, the bones pit and the cactus totem).
 		[Theory]
-		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees)]
-		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Dew)]
-		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Feathers)]
-		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Frogs)]
-		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_MushroomJuice)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Gifts)]
-		public void EachBiomesSelectedQuestLaysItsObstacles(BiomeName biome, SceneName scene, QuestName name)
+		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees, "SnowdriftObstacle,IcePitObstacle,WoodenTotemObstacle")]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Dew, "RandomBoxObstacle,MoleObstacle")]
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Feathers, "RandomBoxObstacle")]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Frogs, "RockBoxObstacle,WoodenTotemObstacle")]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_MushroomJuice, "RandomBoxObstacle,BarrelsTotemObstacle")]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Gifts, "RandomBoxObstacle,ThornsPitObstacle,SwampTotemObstacle")]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.NONE, "RandomBoxObstacle,BonesPitObstacle,CactusTotemObstacle")]
+		public void EachBiomesSelectedQuestAndObstacleKindsAreLaid(BiomeName biome, SceneName scene, QuestName name, string kinds)
 		{
+			// The track is drawn at random: one seed, so that each run lays the same obstacles.
+			UnityEngine.Random.InitState(5);
 			Race(biome, scene, name);
 			int frame = 0;
-			bool laid = false;
+			bool laid = name == QuestName.NONE;
+			System.Collections.Generic.HashSet<string> seen = new System.Collections.Generic.HashSet<string>();
 
-			string faults = Drive(20f, () => laid |= ++frame % 30 == 0 && UnityEngine.Object.FindObjectsOfType<BaseQuestObstacle>().Any(o => o.questName == name && !o.isInPool));
+			string faults = Drive(30f, () =>
+			{
+				if (++frame % 20 == 0)
+				{
+					foreach (BaseObstacle obstacle in UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
+					{
+						laid |= obstacle is BaseQuestObstacle && ((BaseQuestObstacle)obstacle).questName == name;
+						seen.Add(obstacle.GetType().Name);
+					}
+				}
+			});
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(laid);
+			Assert.Empty(kinds.Split(',').Except(seen));
 		}
 
 		// A race draws its weather and day part: cloudy by day or rainy in the evening; the car takes a rain drum along the
