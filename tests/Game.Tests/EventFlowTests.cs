@@ -109,11 +109,19 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The end of a challenge: its art unlocked in the slot's items and its travel-book photo unlocked.</summary>
+		/// <summary>The end of a challenge: its art unlocked in the slot's items and its travel-book photo unlocked, kept by the slot saved.</summary>
 		public static void AssertEnded(ArtName art, ContentName photo)
 		{
-			Assert.True(ItemManager.I.IsArtUnlocked(art));
-			Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(photo));
+			EventScenes.AssertSaved(() => ItemManager.I.IsArtUnlocked(art) && TravelBookManager.I.GetContentState(photo) == ContentState.Unlocked);
+		}
+
+		/// <summary>What the end holds now and, the session ended (the save manager saves the slot as the game quits), in the
+		/// next session reading the save file back.</summary>
+		public static void AssertSaved(Func<bool> ended)
+		{
+			Assert.True(ended());
+			EngineLoop.Reset();
+			Assert.True(ended());
 		}
 
 		/// <summary>A game started in slot 1, booted through the start to its Master scene; the menu's leave-challenge button.</summary>
