@@ -448,10 +448,10 @@ namespace Start
 			}
 			if (type.EndsWith("TotemObstacle"))
 			{
-				// A totem: four parts of its kind (the preset's count) stacked by the totem, each a trigger the car's body hits (the
+				// A totem: four parts of its kind (the preset's count, as its asset reads it once loaded) stacked by the totem, each a trigger the car's body hits (the
 				// cactus's first part its mushroom part).
 				string part = type == "BarrelsTotemObstacle" ? "BarrelTotemPart" : type == "CactusTotemObstacle" ? "CactusTotemPart" : "WoodenTotemPart";
-				string[] totem = Supplies.With(common, "._preset", "._vibrationPreset", "._partImpactAnimator", "._groundImpactAnimator", "._collapseAudio",
+				string[] totem = Supplies.With(common, "._preset.partsCountRange.min#4", "._preset.partsCountRange.max#4", "._vibrationPreset", "._partImpactAnimator", "._groundImpactAnimator", "._collapseAudio",
 					"._partsHitAudio", "._surfaceHitAudio", "._parts[4]");
 				for (int i = 0; i < 4; i++)
 				{
