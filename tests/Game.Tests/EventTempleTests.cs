@@ -136,7 +136,8 @@ namespace Game.Tests
 				Assert.False((bool)EventScenes.Get(PopupWindow.I, "_isOpened"));
 				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
 
-				// A wall walked into (the outer ring's, above the entrance) keeps Chu on its tile.
+				// A wall walked into (the outer ring's, above the entrance) keeps Chu on its tile (once the void's push is over).
+				EventScenes.Frames(60);
 				Walk(typed, chu, maze, maze.Entrance);
 				for (int i = 0; i < 12; i++)
 				{
