@@ -19,7 +19,7 @@ namespace Game.Tests
 		// Up on the green yoke raise it to medium (the meteorite cooled), on the yellow to high (the meteorite afloat,
 		// dynamic). The bucket filled, the crane (Key_Tab, Left…) brings it over the meteorite, which it catches; the red yoke
 		// turned back drains the crater while the caught meteorite stays afloat. Taken out, the challenge is won and stored:
-		// the meteorite art is presented and unlocked, the photo unlocked, and RML loads.
+		// the meteorite art is presented and unlocked, the photo unlocked, and RML loads, the slot saved.
 		[Fact]
 		public void TheMeteoriteIsCooledCaughtAndTakenOutWithTypedKeysFromTheRace()
 		{

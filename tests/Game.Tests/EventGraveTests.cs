@@ -15,7 +15,7 @@ namespace Game.Tests
 		// The boss race's switcher goes on to RMF (RMB's, Destination.Next, as its win does). The opening fade over, Chu's
 		// stand-up clip ends and the intro dialogue plays: its phrases turn the camera to the cave, walk Chu in and fade to the
 		// grave (shown), where the grave dialogue's phrase ends the scene: the biome-complete achievement is earned and the end eclipse
-		// loads the next biome's landing, KCL. The scene takes no input (its world zone only opens the pause menu).
+		// loads the next biome's landing, KCL, the achievement saved. The scene takes no input (its world zone only opens the pause menu).
 		[Fact]
 		public void TheGraveSceneIsPlayedFromTheBossRaceToTheNextLanding()
 		{

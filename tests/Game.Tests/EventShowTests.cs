@@ -20,7 +20,7 @@ namespace Game.Tests
 		// deerman's holder pressed, the bell's slot shakes (not his) and stays; "Back" closes the inventory. The wolf's holder
 		// pressed, the bell opens (watched) and leaves the slots, appears on the stage and the next bell ring installs it; the
 		// song's outro ends a perfect show: its achievement, the challenge stored complete, the bell used up, the photo
-		// unlocked and ALDAREX loaded.
+		// unlocked and ALDAREX loaded, the slot saved.
 		[Fact]
 		public void TheShowIsWalkedToFromTheRaceAndTheBellGivenToTheWolfWithTypedLines()
 		{

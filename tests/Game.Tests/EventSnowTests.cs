@@ -16,7 +16,7 @@ namespace Game.Tests
 		// Starting, the scene stores the challenge Finished, puts the Ghost's prefab (of the scene's two) under the cars'
 		// parent. Chu and the polar bear walk toward each other; their
 		// meeting (the bear's trigger) stops the bear, whose spin and hands-up end (its clip's events) play its two lines,
-		// present the map art (unlocked) and load WFL. The scene takes no keys: nothing is typed in it.
+		// present the map art (unlocked) and load WFL, the slot saved. The scene takes no keys: nothing is typed in it.
 		[Fact]
 		public void TheBearMeetsChuPresentsTheMapAndTheLandingLoads()
 		{

@@ -18,7 +18,7 @@ namespace Game.Tests
 		// dialogue starts the tutorial; each hint rising into the frame is struck with its colour's typed direction. The
 		// first tutorial loop is struck with a wrong key: the fail dialogue repeats it. Two tutorial and three game
 		// loops won, the challenge is won and stored; the clue typed away (LeftClue) asks to leave, "Left" and "Use" say
-		// yes: the jar art is presented and unlocked, the photo unlocked, and GFL loads, the slot holding the win.
+		// yes: the jar art is presented and unlocked, the photo unlocked, and GFL loads, the slot saved with the win.
 		[Fact]
 		public void TheXylophoneIsPlayedFromTheRaceToItsEndWithTypedKeysAndAWrongKeyRepeatsTheLoop()
 		{
