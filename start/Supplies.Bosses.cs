@@ -5,9 +5,11 @@ namespace Start
 	{
 		private static readonly Supply[] kBossResources =
 		{
+			// The co-op gum manager with its gum's sounds and use achievement (its key a placeholder).
 			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
 				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab+CanvasGroup", "_uiPrefab._preset", "_uiRoot", "_preset",
-				"_tip:SingleImageTip+Image", "_tip._tipContainer"),
+				"_tip:SingleImageTip+Image", "_tip._tipContainer",
+				"_prefab._idleAudio", "_prefab._equipAudio", "_prefab._loseAudio", "_prefab._useAch._key#Gum"),
 		};
 
 		// The fields of BaseRaceManager that every boss scene sets (the lists are read in this file's textual order).

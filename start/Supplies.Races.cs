@@ -23,12 +23,6 @@ namespace Start
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 			// The quest manager's profile: no task-complete keys (a completed quest's notification has an empty text).
 			new Supply("Profiles/QuestManagerProfile", typeof(QuestManagerProfile)),
-			// The co-op gum manager with its gum's sounds and use achievement (its key a placeholder); this entry is read before
-			// the boss table's of the same path, which is then skipped.
-			new Supply("Prefabs/Managers/RaceGumManager", typeof(Race.GumManager),
-				"_canvas", "_canvasGroup", "_prefab._animator", "_prefab._poppable", "_prefab._preset", "_uiPrefab+CanvasGroup", "_uiPrefab._preset", "_uiRoot", "_preset",
-				"_tip:SingleImageTip+Image", "_tip._tipContainer",
-				"_prefab._idleAudio", "_prefab._equipAudio", "_prefab._loseAudio", "_prefab._useAch._key#Gum"),
 		};
 
 		// A biome's row of the quest container: each quest "Name[:Power-up|:Boss|:Side]", three steps to do and its task's key
