@@ -108,5 +108,16 @@ namespace Start
 				player.SetButton(this.pressed, true);
 			}
 		}
+
+		/// <summary>A press not yet released is released with the driver (the input stand-in's players outlive an engine
+		/// reset; a button left down would swallow the next run's first press of it).</summary>
+		private void OnDestroy()
+		{
+			if (this.pressed >= 0)
+			{
+				ReInput.controllers.Keyboard.SetButton(this.pressed, false);
+				ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[(int)InputPlayer.Name.Primary]).SetButton(this.pressed, false);
+			}
+		}
 	}
 }
