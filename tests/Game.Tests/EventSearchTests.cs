@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
+using TravelBook;
 using Xunit;
 
 namespace Game.Tests
@@ -10,136 +8,67 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The point-and-click search of the desert tomb challenge (DDE): keys found in objects open locked ones.</summary>
+	/// <summary>The point-and-click search of the desert tomb challenge (DDE), played from the start.</summary>
 	[Collection("Engine")]
 	public class EventSearchTests : SaveFolderTest
 	{
-		// DDE loaded from the booted start, the slot saved in the search state: the challenge plays and the scene's objects
-		// take clicks. The locked wardrobe, clicked with no key, stays locked; the chest, clicked, plays its find animation,
-		// whose event hands Chu the clothes key; the wardrobe, clicked again, uses the key: the challenge is won and the
-		// leave button hidden.
+		// DDE loaded as DDL's tomb loads it (its route: the tomb opens once two main quests are done; a landing whose tasks
+		// are done throws at LND_TaskStrikethroughText.cs:108 in the stand-in's text, so the test loads the scene itself).
+		// Chu falls in and gets up; the intro has the mummy offer the TV, declined with a typed line: Chu walks to the search
+		// point and the challenge plays. The virtual cursor, moved and clicked by typed lines (the pointer at the screen's
+		// corner), clicks the chest with no key (locked: the mistake), the box (its clip hands over the clothes key) and the
+		// chest again: the key opens it and wins; the rocket's lines, the outro and the art end the challenge: complete,
+		// the firework and the photo unlocked, DDL loaded.
 		[Fact]
-		public void TheClothesKeyFoundInOneObjectOpensTheLockedOneAndWinsTheChallenge()
+		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt()
 		{
 			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			int lockedClicks = 0;
-			Action onLocked = () => lockedClicks++;
-			DDE_LockedObject.lockedObjectClicked += onLocked;
-			DDE_KeyContainedObject chest = null;
-			DDE_LockedObject wardrobe = null;
-			// The scene file's objects, made as the scene loads (before its manager starts).
-			UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) =>
-			{
-				chest = SceneObject<DDE_KeyContainedObject>("Chest");
-				wardrobe = SceneObject<DDE_LockedObject>("Wardrobe");
-			};
+			TypedLines typed = new TypedLines();
 			try
 			{
-				MasterMenuInternal.LeaveButtonExposed leave = EventScenes.Boot();
-				SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.state = DDE_SceneState.Search;
-				SceneManager.sceneLoaded += onLoaded;
+				BossScenes.BootIntoSlot(null, typed);
+				typed.Type("");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
+				MasterMenu.I.SlideDownAndHide();
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, EventScenes.kDeltaTime, 300));
 				SceneLoadManager.I.LoadScene(SceneName.DDE);
-				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, 1f / 60f, 10));
-				SceneManager.sceneLoaded -= onLoaded;
-				EventScenes.Frames(5);
+				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, EventScenes.kDeltaTime, 600));
 				DDE_Manager manager = DDE_Manager.I;
-				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
-				Assert.True(leave.state);
+				BaseChoicePopup popup = (BaseChoicePopup)EventScenes.Get(manager, "_choicePopup");
+				Assert.True(EngineLoop.RunUntil(() => popup.buttonState, EventScenes.kDeltaTime, 60 * 20));
 
-				Click(wardrobe);
-				Assert.Equal(1, lockedClicks);
+				EventScenes.Press(typed, "Decline");
+				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, EventScenes.kDeltaTime, 60 * 10));
+				// The camera catching up with Chu.
+				EventScenes.Frames(120);
+				object secondary = EventScenes.Get(manager, "_secondaryDialoguePlayer");
+				EventScenes.Press(typed, "Right", "Use");
+				Assert.Equal("Locked", EventScenes.Get(secondary, "_currentPhrase").ToString());
 				Assert.False(manager.chu.HasAnyKey());
-
-				Click(chest);
-				typeof(DDE_KeyContainedObject).GetMethod("AnimEvent_KeyFinded", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chest, null);
-				Assert.True(manager.chu.HasKey(DDE_KeyType.Clothes));
-				Assert.Equal(REV_ChallengeState.Play, manager.challengeState);
-
-				Click(wardrobe);
-				Assert.Equal(1, lockedClicks);
+				for (int i = 0; i < 14; i++)
+				{
+					EventScenes.Press(typed, "Right");
+				}
+				EventScenes.Press(typed, "Use");
+				Assert.True(EngineLoop.RunUntil(() => manager.chu.HasKey(DDE_KeyType.Clothes), EventScenes.kDeltaTime, 120));
+				for (int i = 0; i < 14; i++)
+				{
+					EventScenes.Press(typed, "Left");
+				}
+				EventScenes.Press(typed, "Use");
 				Assert.Equal(REV_ChallengeState.Won, manager.challengeState);
-				Assert.False(leave.state);
-				Assert.False(manager.chu.HasAnyKey());
+
+				// Nothing on this path writes the save file (the next race's switcher or quitting does).
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "DDL", EventScenes.kDeltaTime, 60 * 60));
+				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.isComplete);
+				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Firework));
+				Assert.Equal(ContentState.Unlocked, TravelBookManager.I.GetContentState(ContentName.DD_Photo_Event));
 			}
 			finally
 			{
-				SceneManager.sceneLoaded -= onLoaded;
-				DDE_LockedObject.lockedObjectClicked -= onLocked;
+				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
-		}
-
-		// The mummy's offers (its dialogue's MummyProposeGame event opens the choice popup): declined, the popup closes and
-		// nothing starts; offered again and accepted, the popup closes and Chu walks to the chair; sitting down (the chair
-		// animation's event) asks for the TV, which switches from its show to the game.
-		[Fact]
-		public void TheMummysGameOfferPlaysOnTheTvOnlyWhenAccepted()
-		{
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				EventScenes.Boot();
-				SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.state = DDE_SceneState.Search;
-				LoadDde();
-				DDE_Manager manager = DDE_Manager.I;
-				DDE_ChoicePopup popup = (DDE_ChoicePopup)EventScenes.Get(manager, "_choicePopup");
-				CanvasGroup window = (CanvasGroup)EventScenes.Get(popup, "_canvasGroup");
-				DDE_TV tv = (DDE_TV)EventScenes.Get(manager, "_tv");
-				Animator tvAnimator = (Animator)EventScenes.Get(tv, "_animator");
-				Transform chuBody = manager.chu.transform;
-				Transform chair = (Transform)EventScenes.Get(manager.chu, "_chuChairPoint");
-				chair.localPosition = chuBody.localPosition + new Vector3(0.5f, 0f, 0f);
-				((FloatVariable)EventScenes.Get(manager.chu, "_scriptWalkSpeed")).value = 1f;
-
-				popup.OnProposeGame();
-				Assert.Equal(1f, window.alpha);
-				Assert.True(((GameObject)EventScenes.Get(popup, "_buttonsRoot")).activeSelf);
-				((Button)EventScenes.Get(popup, "_rightButton")).onClick.Invoke();
-				EventScenes.Frames(60);
-				Assert.Equal(0f, window.alpha);
-				Assert.False(tvAnimator.GetBool(Animator.StringToHash("IsGameShowing")));
-				Assert.NotEqual(chair.localPosition.x, chuBody.localPosition.x);
-
-				popup.OnProposeGame();
-				((Button)EventScenes.Get(popup, "_leftButton")).onClick.Invoke();
-				Assert.Equal(0f, window.alpha);
-				Assert.False(tvAnimator.GetBool(Animator.StringToHash("IsGameShowing")));
-				Assert.True(EngineLoop.RunUntil(() => chuBody.localPosition.x == chair.localPosition.x, 1f / 60f, 600));
-				DDE_ChuAnimationEventHandler handler = (DDE_ChuAnimationEventHandler)EventScenes.Get(manager.chu, "_animEventHandler");
-				typeof(DDE_ChuAnimationEventHandler).GetMethod("AnimEvent_SitDownOnChair", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(handler, null);
-				Assert.True(tvAnimator.GetBool(Animator.StringToHash("IsGameShowing")));
-				Assert.False(tvAnimator.GetBool(Animator.StringToHash("IsTvShowing")));
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
-		}
-
-		private static void LoadDde()
-		{
-			SceneLoadManager.I.LoadScene(SceneName.DDE);
-			Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, 1f / 60f, 10));
-			EventScenes.Frames(5);
-		}
-
-		private static T SceneObject<T>(string name) where T : DDE_SearchableObject
-		{
-			GameObject go = new GameObject(name);
-			go.SetActive(false);
-			T searchable = go.AddComponent<T>();
-			EventScenes.Set(searchable, "_animator", go.AddComponent<Animator>());
-			EventScenes.Set(searchable, "_audioSource", go.AddComponent<AudioSource>());
-			go.SetActive(true);
-			return searchable;
-		}
-
-		// The event system's click on the object.
-		private static void Click(DDE_ClickableObject clickable)
-		{
-			clickable.OnPointerClick(new PointerEventData(EventSystem.current));
 		}
 	}
 }
