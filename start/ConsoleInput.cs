@@ -122,8 +122,7 @@ namespace Start
 		{
 			if (this.pressed >= 0)
 			{
-				ReInput.controllers.Keyboard.SetButton(this.pressed, false);
-				ReInput.players.GetPlayer(InputInternal.ConstsInternal.kPlayerId[(int)InputPlayer.Name.Primary]).SetButton(this.pressed, false);
+				this.FixedUpdate(); // its release
 			}
 		}
 	}
