@@ -18,6 +18,8 @@ public class BugReportManager : UnityAutoSingleton<BugReportManager, UnityAutoSi
 
     public static void CreateReporter()
     {
+        I.gameObject.SetActive(true);
+        I.StartCoroutine(I.UpdateReporterCoroutine());
     }
 
     /// <summary>
@@ -60,6 +62,9 @@ public class BugReportManager : UnityAutoSingleton<BugReportManager, UnityAutoSi
         // The object starts inactive so the form and progress panels stay hidden until something
         // activates it.
         gameObject.SetActive(false);
+
+        ConfigureBugReporting();
+        Subscribe();
     }
 
     private void ConfigureBugReporting()
@@ -234,6 +239,11 @@ public class BugReportManager : UnityAutoSingleton<BugReportManager, UnityAutoSi
 
     private void CreateBugReport()
     {
+        _isCreating = true;
+        TimeManager.I.Set(0f);
+        InputManager.I.LockInputPlayers(true);
+        TakeScreenshots();
+        UnityUserReporting.CurrentClient.CreateUserReport(OnUserBugReportCreated);
     }
 
     /// <summary>

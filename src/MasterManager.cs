@@ -29,6 +29,7 @@ public class MasterManager : BaseSceneManager<MasterManager>
 		base.InitInternal();
 		// Time scale is reset to 1 when this scene starts.
 		TimeManager.I.Set(1.0f);
+		BugReportManager.CreateReporter();
 	}
 
 	protected override void StartInternal()

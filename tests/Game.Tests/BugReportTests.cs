@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+	using UnityEngine.UI;
+
+	[Collection("Engine")]
+	public class BugReportTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		[Fact]
+		public void TypedF6OpensTheFormAndItsSendFailsWithANotice()
+		{
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			bool opened = false;
+			Action<bool> onOpened = open => opened |= open;
+			BugReportManager.reportFormOpened += onOpened;
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+
+				typed.Type("Key_F6");
+				Assert.True(EngineLoop.RunUntil(() => opened, kDeltaTime, 60));
+
+				// The form's send button is clicked with the mouse, which the console input has not.
+				BugReportManager.I.OnSubmitButtonPress();
+				object receiver = Fields.Get(Fields.Get(MasterMenu.I, "_controller"), "_notificationReceiver");
+				Text text = ((Component)Fields.Get(receiver, "_localizable")).GetComponent<Text>();
+				Assert.True(EngineLoop.RunUntil(() => text.text == "The bug report could not be sent", kDeltaTime, 120));
+			}
+			finally
+			{
+				BugReportManager.reportFormOpened -= onOpened;
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+	}
+}
