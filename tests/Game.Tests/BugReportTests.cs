@@ -34,7 +34,8 @@ namespace Game.Tests
 				BugReportManager.I.OnSubmitButtonPress();
 				object receiver = Fields.Get(Fields.Get(MasterMenu.I, "_controller"), "_notificationReceiver");
 				Text text = ((Component)Fields.Get(receiver, "_localizable")).GetComponent<Text>();
-				Assert.True(EngineLoop.RunUntil(() => text.text == "The bug report could not be sent", kDeltaTime, 120));
+				// The stand-in's client refuses every send: the form closes and the "send failed" notice shows.
+				Assert.True(EngineLoop.RunUntil(() => text.text == "Bug report could not be sent", kDeltaTime, 120));
 			}
 			finally
 			{
