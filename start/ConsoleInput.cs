@@ -115,5 +115,15 @@ namespace Start
 				}
 			}
 		}
+
+		/// <summary>A press not yet released is released with the driver (the input stand-in's players outlive an engine
+		/// reset; a button left down would swallow the next run's first press of it).</summary>
+		private void OnDestroy()
+		{
+			if (this.pressed >= 0)
+			{
+				this.FixedUpdate(); // its release
+			}
+		}
 	}
 }
