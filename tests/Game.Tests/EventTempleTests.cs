@@ -77,13 +77,14 @@ namespace Game.Tests
 				STRE_StoneHeadController head = (STRE_StoneHeadController)EventScenes.Get(manager, "_insideStoneHead");
 				STE_DialogueContainer[] close = (STE_DialogueContainer[])EventScenes.Get(head, "_stoneHeadTipsClose");
 				float[,] distances = maze.DistanceMap.Map;
-				float entrance = distances[maze.Entrance.x, maze.Entrance.y];
-				Vector2i nearer = Find(distances, d => d >= 0f && entrance - d >= 2f);
+				// Nearer than where the head last read the hero (the entrance, or the floor tile left of it), not the exit (0).
+				float entrance = (float)EventScenes.Get(head, "lastTipDistance");
+				Vector2i nearer = Find(distances, d => d > 0f && entrance - d >= 2f);
 				int passed = head.passedTilesCount;
 				manager.insideChu.SetPosition(new Vector3(nearer.x * 0.2f, nearer.y * 0.2f, 0f));
 				EventScenes.Frames(1);
 				int[] spoken = Array.ConvertAll(close, c => (int)EventScenes.Get(c, "_lastIndex"));
-				Assert.Equal(1, Array.FindAll(spoken, i => i == 0).Length);
+				Assert.Single(Array.FindAll(spoken, i => i == 0));
 				Assert.Equal(2, Array.FindAll(spoken, i => i == -1).Length);
 				Assert.True(manager.dialogueSystem.GetComponentInChildren<BaseDialoguePlayer>().isPlaying);
 				Assert.Equal(passed + 1, head.passedTilesCount);
