@@ -12,9 +12,7 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventSearchTests : SaveFolderTest
 	{
-		// DDE loaded as DDL's tomb loads it (its route: the tomb opens once two main quests are done; a landing whose tasks
-		// are done throws at LND_TaskStrikethroughText.cs:108 in the stand-in's text, so the test loads the scene itself).
-		// Chu falls in and gets up; the intro has the mummy offer the TV, declined with a typed line: Chu walks to the search
+		// DDE reached by its route: DDL's tomb opens once two main quests are done, and its talk's end loads DDE. Chu falls in and gets up; the intro has the mummy offer the TV, declined with a typed line: Chu walks to the search
 		// point and the challenge plays. The virtual cursor, moved and clicked by typed lines (the pointer at the screen's
 		// corner), clicks the chest with no key (locked: the mistake), the box (its clip hands over the clothes key) and the
 		// chest again: the key opens it and wins; the rocket's lines, the outro and the art end the challenge: complete,
@@ -26,13 +24,19 @@ namespace Game.Tests
 			TypedLines typed = new TypedLines();
 			try
 			{
-				BossScenes.BootIntoSlot(null, typed);
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = BiomeName.DustyDesert;
+					slot.persistentBiomeData.dd.landing.carRestored = true;
+				}, typed);
+				QuestManager.I.CompleteQuest(QuestName.DD_CactusJuice);
+				QuestManager.I.CompleteQuest(QuestName.DD_Rain);
 				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
 				MasterMenu.I.SlideDownAndHide();
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, EventScenes.kDeltaTime, 300));
-				SceneLoadManager.I.LoadScene(SceneName.DDE);
-				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, EventScenes.kDeltaTime, 600));
+				SceneLoadManager.I.LoadScene(SceneName.DDL);
+				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, EventScenes.kDeltaTime, 60 * 60));
 				DDE_Manager manager = DDE_Manager.I;
 				BaseChoicePopup popup = (BaseChoicePopup)EventScenes.Get(manager, "_choicePopup");
 				Assert.True(EngineLoop.RunUntil(() => popup.buttonState, EventScenes.kDeltaTime, 60 * 20));
