@@ -465,8 +465,13 @@ namespace Start
 					"._damager.BoxCollider2D.isTrigger#True", "._damager.gameObject.tag#Damager", "._damager._animator", "._damager._hitAudio", "._damager._trailAudio",
 					"._damager._appearanceAudio", "._damager._trailParticles", "._damager._hitParticles");
 			}
-			// The boxes: broken by a hit, with its particles, sound and sprite.
-			return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
+			if (type == "SnowdriftObstacle" || type == "RockBoxObstacle" || type == "RandomBoxObstacle")
+			{
+				// The boxes: broken by a hit, with its particles, sound and sprite.
+				return Supplies.With(common, "._particles", "._collapse", "._sprite", type == "RockBoxObstacle" ? "._sprites" : "._sprite.enabled#True");
+			}
+			// Any other obstacle: its own fields in its race's table.
+			return common;
 		}
 
 		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): a damager's tag, its recycler's and pass trigger's
