@@ -580,11 +580,29 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" })),
-			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest"),
-				Supplies.QuestClusters(1, "BirdCluster"), new[] {
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest",
+				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest"),
+				Supplies.QuestClusters(1, "BirdCluster"),
+				// The mountains' own obstacles and the quests' (Supplies.Obstacles.Mountain.cs); the salt piles on their own layer.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.RollingStonesFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BridgeFields()),
+				Supplies.FlyingBushFields("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), new[] {
+				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
+				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle"),
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle",
+				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest"),
+				// The city's own obstacles and the quests' (Supplies.Obstacles.Mountain.cs).
+				Supplies.StalactitesFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.CaveFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BarrelFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.RisingBoxFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
