@@ -51,11 +51,12 @@ namespace Start
 			}, Supplies.MountainTrigger("._prefab._vehicleTrigger", "_trigger"));
 		}
 
-		// The bridge: bars hung between two pillars over its own stretch of ground; the car on it brings it down, its abyss
-		// damager on the ground.
-		private static string[] BridgeFields()
+		// The bridge: bars hung between two pillars over its own stretch of ground; a car on it brings it down, the abyss's
+		// damager beneath.
+		private static string[] BridgeFields(string obstacle)
 		{
-			return Supplies.Join(new[]
+			string points = obstacle + "._preset._ropePrefab._renderer._pointsRoot";
+			return Supplies.Join(Supplies.Under(obstacle, Supplies.Join(new[]
 			{
 				"._leftPillar._knotOrigin",
 				"._leftPillar._topRopeOrigin",
@@ -67,11 +68,14 @@ namespace Start
 				"._ropeRoot",
 				"._bridgeFallCameraTarget",
 				"._damager.gameObject.tag#Damager",
+				// The abyss and its far cliff under the bridge (its ground stays flat: a car on the collapsing bridge drives on).
+				"._damager.transform.localPosition#0,-2,0",
+				"._cliff.transform.localPosition#0,-2,0",
 				"._cliff._damager+BoxCollider2D",
 				"._cliff._damager._collider=._cliff._damager.BoxCollider2D",
 				"._cliff._damager.BoxCollider2D.isTrigger#True",
 				"._cliff._damager.gameObject.tag#Damager",
-				"._fakeSurfaceCollider",
+				"._fakeSurfaceCollider.isTrigger#True",
 				"._cameraBackZone+BoxCollider2D",
 				"._cameraBackZone.BoxCollider2D.isTrigger#True",
 				"._cameraDownZone+BoxCollider2D",
@@ -85,17 +89,19 @@ namespace Start
 				"._preset._barPrefab._particles",
 				"._preset._barPrefab._surfaceBody",
 				"._preset._barPrefab._ropeConnection",
-				"._preset._barPrefab._rainGlow",
+				"._preset._barPrefab._rainGlow._rainGlowSprite",
 				"._preset._barPrefab._vibro",
 				"._preset._ropePrefab._knot",
 				"._preset._ropePrefab._root",
 				"._preset._ropePrefab._controlRoot",
-				"._preset._ropePrefab._renderer",
+				"._preset._ropePrefab._renderer._pointsRoot",
 				"._preset._ropePrefab._animator",
 				"._preset._ropePrefab._tearAudio:RandomAudioClipPlayer._source",
 				"._preset._ropePrefab._tearAudio._container",
 			}, Supplies.MountainTrigger("._damager", "_collider"), Supplies.MountainTrigger("._cliff", "_collider"),
-				Supplies.MountainTrigger("._vehicleTrigger", "_collider"), Supplies.MountainComposite("._segmentGeneratorProto"));
+				Supplies.MountainTrigger("._vehicleTrigger", "_collider"), Supplies.MountainComposite("._segmentGeneratorProto"))),
+				// The rope's line runs through two points.
+				new[] { "/RopePoint0:Transform@" + points, "/RopePoint1:Transform@" + points, "/RopePoint1:Transform.localPosition#0,1,0@" + points });
 		}
 
 		// The stalactites: two above the ground, falling when the car crosses the trigger ahead of or behind them, each a damager.
@@ -294,7 +300,8 @@ namespace Start
 				"._triggerCollider:BoxCollider2D.isTrigger#True",
 				"._surfaceCollider:BoxCollider2D",
 				"._oilFlopCount#2",
-				"._oilFlopPrefab._animator",
+				"._oilFlopPrefab._animator._spriteContainer._sprites[2]",
+				"._oilFlopPrefab._animator._renderer",
 				"._oilFlopRoot",
 				"._oilFlopLeftPoint",
 				"._oilFlopRightPoint.localPosition#2,0,0",

@@ -585,7 +585,7 @@ namespace Start
 				Supplies.QuestClusters(1, "BirdCluster"),
 				// The mountains' own obstacles and the quests' (Supplies.Obstacles.Mountain.cs); the salt piles on their own layer.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.RollingStonesFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BridgeFields()),
+				Supplies.BridgeFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
 				Supplies.FlyingBushFields("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), new[] {

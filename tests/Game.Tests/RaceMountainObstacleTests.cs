@@ -27,12 +27,16 @@ namespace Game.Tests
 				? new[] { "RandomBoxObstacle", "RollingStonesObstacle", "BridgeObstacle", quest }
 				: new[] { "RandomBoxObstacle", "BarrelsTotemObstacle", "StalactitesObstacle", "CaveObstacle", "BarrelController", "RisingBoxObstacle", quest };
 			int frame = 0;
+			float x = 0;
 			HashSet<string> seen = new HashSet<string>();
+			List<string> spawned = new List<string>();
+			BaseRaceManager.I.worldBuilder.obstacleGenerator.onSpawn += o => spawned.Add(o.GetType().Name + "@" + (int)o.transform.position.x);
 
 			string faults = RaceDriveTests.Drive(60f, () =>
 			{
 				if (++frame % 20 == 0)
 				{
+					x = BaseRaceManager.I.vehicle.transform.position.x;
 					foreach (BaseObstacle obstacle in Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
 					{
 						seen.Add(obstacle.GetType().Name);
@@ -41,7 +45,7 @@ namespace Game.Tests
 			});
 
 			Assert.True(faults.Length == 0, faults);
-			Assert.Empty(kinds.Except(seen));
+			Assert.True(!kinds.Except(seen).Any(), string.Join(",", seen) + " " + SceneLoadManager.I.currentSceneName + x + " " + string.Join(",", spawned));
 		}
 	}
 }
