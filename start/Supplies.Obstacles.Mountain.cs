@@ -273,6 +273,8 @@ namespace Start
 				"._audio._source",
 				"._audio._container",
 				"._preset._pathPrefabs[2]",
+				"._preset._speed#1",
+				"._preset._birdSpeed#2",
 			};
 			entries = Supplies.Under(obstacle, entries);
 			for (int i = 0; i < 2; i++)
@@ -295,7 +297,8 @@ namespace Start
 				"._segmentGenerator._path[1]",
 				"._segmentGenerator._path.0.p1#1,0",
 				"._segmentGenerator._path.0.p2#2,0",
-				"._preset",
+				// The car slows down over the puddle slowly enough to cross it (stuck in it, the damager beneath meets it).
+				"._preset._slowDownDuration#4",
 				"._damager.gameObject.tag#Damager",
 				"._triggerCollider:BoxCollider2D.isTrigger#True",
 				"._surfaceCollider:BoxCollider2D",

@@ -32,7 +32,7 @@ namespace Game.Tests
 			List<string> spawned = new List<string>();
 			BaseRaceManager.I.worldBuilder.obstacleGenerator.onSpawn += o => spawned.Add(o.GetType().Name + "@" + (int)o.transform.position.x);
 
-			string faults = RaceDriveTests.Drive(60f, () =>
+			string faults = RaceDriveTests.Drive(90f, () =>
 			{
 				if (++frame % 20 == 0)
 				{
