@@ -21,6 +21,18 @@ namespace Start
 			};
 		}
 
+		// Each config of the race's obstacles drawn at least once in so many of the others (a placeholder: every kind comes
+		// within a drive).
+		private static string[] MountainGuarantees(int count, int others)
+		{
+			string[] entries = new string[count];
+			for (int i = 0; i < count; i++)
+			{
+				entries[i] = "_worldBuilder._obstacleGenerator._configsList._list." + i + "._normalData.guaranteedCount#" + others;
+			}
+			return entries;
+		}
+
 		// A trigger on a part's own box (the part's collider field named).
 		private static string[] MountainTrigger(string at, string field)
 		{
@@ -300,8 +312,9 @@ namespace Start
 				// The car slows down over the puddle slowly enough to cross it (stuck in it, the damager beneath meets it).
 				"._preset._slowDownDuration#4",
 				"._damager.gameObject.tag#Damager",
-				"._triggerCollider:BoxCollider2D.isTrigger#True",
-				"._surfaceCollider:BoxCollider2D",
+				"._triggerCollider=.BoxCollider2D",
+				// The puddle's surface, level with the ground, solid for an invulnerable car.
+				"._surfaceCollider:BoxCollider2D.transform.localPosition#1,-0.5,0",
 				"._oilFlopCount#2",
 				"._oilFlopPrefab._animator._spriteContainer._sprites[2]",
 				"._oilFlopPrefab._animator._renderer",

@@ -588,7 +588,7 @@ namespace Start
 				Supplies.BridgeFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
 				Supplies.FlyingBushFields("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), new[] {
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), Supplies.MountainGuarantees(7, 3), new[] {
 				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
@@ -602,7 +602,7 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.RisingBoxFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()), Supplies.MountainGuarantees(10, 6),
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
