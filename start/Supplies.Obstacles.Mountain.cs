@@ -336,6 +336,11 @@ namespace Start
 				"._handle",
 				"._pressedHandlePoint.localPosition#0,-0.2,0",
 				"._preset._pilePieceSprites[1]",
+				// Pressed by a car driving on (not rising); the pieces fly at once and to the car at 5 a second.
+				"._preset._pressVerticalVelThreshold#0.5",
+				"._preset._collectablesData._explode.moveSpeed#1",
+				"._preset._collectablesData._collect.speed#5",
+				"._preset._collectablesData._collect.collectThreshold#0.2",
 				"._preset._pilesPrefabs[2]",
 			};
 			for (int i = 0; i < 2; i++)

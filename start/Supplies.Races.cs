@@ -602,7 +602,9 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.RisingBoxFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()), Supplies.MountainGuarantees(10, 6),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()), Supplies.MountainGuarantees(10, 6), new[] {
+				// The hover box, the city's first obstacle, comes at least every third.
+				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",

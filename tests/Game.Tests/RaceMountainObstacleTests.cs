@@ -1,5 +1,5 @@
 // The Rocky Mountains' and Kele City's races from the program's start: with each of their quests selected, the car drives
-// over the race's obstacle kinds and the quest's obstacles with no fault.
+// over every obstacle kind of the race and the quest's obstacles with no fault, and performs those it performs by itself.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -11,15 +11,17 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class RaceMountainObstacleTests : SaveFolderTest
 	{
-		// The obstacle generator draws its configs at random: one seed, a drive long enough for every kind to be laid and met.
+		// Each config is drawn at least once in a few others (the race's table), so a minute's drive lays every kind. The car
+		// takes the black slime's bubble, presses the salt's detonator, squashes the beetle and fills the guano's indicator; the
+		// flying bush (scissors) and the volcanoes (suction) are performed by power-ups.
 		[Theory]
-		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Sticks, "FlyingBushQuest")]
-		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_BlackSlime, "BlackSlimeQuest")]
-		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Salt, "SaltQuest")]
-		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_Spices, "VolcanoesQuest")]
-		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_BeetleSlime, "BeetleSlimeQuest")]
-		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_Guano, "GuanoQuest")]
-		public void EachObstacleKindAndTheQuestsObstaclesAreLaidAndMet(BiomeName biome, SceneName scene, QuestName name, string quest)
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Sticks, "FlyingBushQuest", false)]
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_BlackSlime, "BlackSlimeQuest", true)]
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Salt, "SaltQuest", true)]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_Spices, "VolcanoesQuest", false)]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_BeetleSlime, "BeetleSlimeQuest", true)]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_Guano, "GuanoQuest", true)]
+		public void EveryObstacleKindAndTheQuestsObstaclesAreLaidAndMet(BiomeName biome, SceneName scene, QuestName name, string quest, bool performed)
 		{
 			UnityEngine.Random.InitState(7);
 			RaceDriveTests.Race(biome, scene, name);
@@ -27,25 +29,20 @@ namespace Game.Tests
 				? new[] { "RandomBoxObstacle", "RollingStonesObstacle", "BridgeObstacle", quest }
 				: new[] { "RandomBoxObstacle", "BarrelsTotemObstacle", "StalactitesObstacle", "CaveObstacle", "BarrelController", "RisingBoxObstacle", quest };
 			int frame = 0;
-			float x = 0;
 			HashSet<string> seen = new HashSet<string>();
-			List<string> spawned = new List<string>();
-			BaseRaceManager.I.worldBuilder.obstacleGenerator.onSpawn += o => spawned.Add(o.GetType().Name + "@" + (int)o.transform.position.x);
 
-			string faults = RaceDriveTests.Drive(90f, () =>
+			string faults = RaceDriveTests.Drive(60f, () =>
 			{
 				if (++frame % 20 == 0)
 				{
-					x = BaseRaceManager.I.vehicle.transform.position.x;
-					foreach (BaseObstacle obstacle in Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
-					{
-						seen.Add(obstacle.GetType().Name);
-					}
+					seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
 				}
 			});
 
 			Assert.True(faults.Length == 0, faults);
-			Assert.True(!kinds.Except(seen).Any(), string.Join(",", seen) + " " + SceneLoadManager.I.currentSceneName + x + " " + string.Join(",", spawned));
+			Assert.Equal(scene, SceneLoadManager.I.currentSceneName);
+			Assert.Empty(kinds.Except(seen));
+			Assert.Equal(performed, SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount > 0);
 		}
 	}
 }
