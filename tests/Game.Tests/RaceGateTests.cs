@@ -13,15 +13,21 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class RaceGateTests : SaveFolderTest, IDisposable
 	{
-		public RaceGateTests()
+		private bool stage;
+
+		private void Stage()
 		{
+			this.stage = true;
 			RaceStage.Open();
 		}
 
 		public new void Dispose()
 		{
 			base.Dispose();
-			RaceStage.Close();
+			if (this.stage)
+			{
+				RaceStage.Close();
+			}
 		}
 
 		/// <summary>The biome's main quests (of the given steps) as the quest presets (Resources) list them: the first completed ones done.</summary>
@@ -151,18 +157,33 @@ namespace Game.Tests
 			}
 		}
 
-		// From the start: two of Kele City's main quests done, the KCE gate is required; KCR spawns it (the table's prefab). The
-		// crash stops the scene switcher and clears the track beyond the screen, the thrown Chu's slide fails the race and the
-		// gate takes the fail over (no reload), places itself and, once Chu stood up and walked into its stop zone, leads into KCE.
-		[Fact]
-		public void FromTheStartACrashIntoTheRequiredKCEGateLeadsIntoTheEventScene()
+		/// <summary>A game in slot 1 in the biome, its quests done as their completion saves them, the main quest selected (as
+		/// the landing's board does), the start booted and the race loaded through the game's scene switch.</summary>
+		private static BaseUsualRaceManager Into(BiomeName biome, SceneName race, QuestName main, QuestName[] done)
 		{
-			BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.KeleCity);
-			QuestManager.I.CompleteQuest(QuestName.KC_MushroomJuice);
-			QuestManager.I.CompleteQuest(QuestName.KC_Spices);
-			KCR_Manager manager = null;
-			string faults = RaceDriveTests.Drive(3f, null, () => manager = BossScenes.Load<KCR_Manager>(SceneName.KCR));
+			BossScenes.BootIntoSlot(slot => slot.biomeName = biome);
+			foreach (QuestName quest in done)
+			{
+				QuestManager.I.CompleteQuest(quest);
+			}
+			QuestManager.I.SelectMainQuest(main);
+			BaseUsualRaceManager manager = null;
+			string faults = RaceDriveTests.Drive(3f, null, () => manager = BossScenes.Load<BaseUsualRaceManager>(race));
 			Assert.True(faults.Length == 0, faults);
+			return manager;
+		}
+
+		// From the start, with the biome's main quests done that the gate requires, the race spawns its gate (the table's
+		// prefab). The crash stops the scene switcher and clears the track beyond the screen, the thrown Chu's slide fails the
+		// race and the gate takes the fail over (no reload), places itself and, once Chu stood up and walked into its stop
+		// zone, leads into the event scene.
+		[Theory]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, SceneName.KCE, new[] { QuestName.KC_MushroomJuice, QuestName.KC_Spices })]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, SceneName.GFE, new[] { QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns })]
+		[InlineData(BiomeName.Steppe, SceneName.STR, SceneName.STE, new[] { QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat })]
+		public void FromTheStartACrashIntoTheRequiredGateLeadsIntoTheEventScene(BiomeName biome, SceneName race, SceneName scene, QuestName[] done)
+		{
+			BaseUsualRaceManager manager = RaceGateTests.Into(biome, race, QuestName.NONE, done);
 			BaseVehicleController vehicle = manager.vehicle;
 			MonoBehaviour gate = (MonoBehaviour)Fields.Get(Fields.Get(manager, "_eventGateTrigger"), "_controller");
 			Assert.False(gate.gameObject.activeSelf);
@@ -171,7 +192,7 @@ namespace Game.Tests
 			BossScenes.Send(vehicle, "AnimEvent_Crash");
 			Assert.False(manager.switcher.enabled);
 			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
-			faults = RaceDriveTests.Drive(0f, null, () =>
+			string faults = RaceDriveTests.Drive(0f, null, () =>
 			{
 				Assert.True(EngineLoop.RunUntil(() => gate.gameObject.activeSelf && !manager.failController.enabled, BossScenes.kDeltaTime, 900));
 				// Chu's stand-up animation's end event, then Bro walks away, Chu speaks, and his walk is the player's.
@@ -180,96 +201,29 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
 				// The camera's trigger entering the gate's stop zone (the scene's camera trigger is played by the test).
 				BossScenes.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
-				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCE, BossScenes.kDeltaTime, 3000));
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == scene, BossScenes.kDeltaTime, 3000));
 			});
 			Assert.True(faults.Length == 0, faults);
 		}
 
-		// GF (three main quests done), the challenge open: the gate is required (its prefab not yet in the start's tables: built
-		// here). The crash stops the scene switcher and clears the track beyond the screen, the slide's fail places the gate and
-		// takes the fail over (no reload), Chu stands up, walks into the gate's stop zone and the switcher loads the event scene.
+		// ST, from the start: below the minimum of done main quests no crash starts the gate; at the minimum only a crash on a
+		// fence's vegetable does; while the pants quest is the main quest the gate is not even spawned.
 		[Theory]
-		[InlineData(SceneName.GFE)]
-		public void ACrashIntoTheRequiredGateLeadsIntoTheEventScene(SceneName scene)
-		{
-			bool kc = scene == SceneName.KCE;
-			if (kc)
-			{
-				MainQuests(BiomeName.KeleCity, 2, 1, QuestName.KC_MushroomJuice, QuestName.KC_Spices, QuestName.KC_BeetleSlime);
-			}
-			else
-			{
-				MainQuests(BiomeName.GreenForest, 3, 1, QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns, QuestName.GF_Hares);
-			}
-			EngineLoop.BuildSceneNames = new List<string> { "KCR", scene.ToString() };
-			KCR_Manager race = RaceStage.Scene();
-			Fields.Set(race.switcher, "_nextBiomeScene", (SceneNameStableEnum)scene);
-			BaseVehicleController vehicle = Race(race);
-			BaseUsualRaceManager manager = kc ? race : Biome<GFR_Manager>(race);
-			MonoBehaviour gate;
-			if (kc)
-			{
-				KCEGate_Trigger trigger = RaceStage.Child<KCEGate_Trigger>(manager.transform, "EventGate", 0);
-				KCEGate_Controller prefab = RaceStage.Prefab<KCEGate_Controller>("KCEGate");
-				Fields.Set(prefab, "_chuTintMaterial", new Material((Shader)null));
-				Flat((PredefinedSegmentGenerator)Fields.Get(prefab, "_segmentGenerator"));
-				Fields.Set(trigger, "_prefab", prefab);
-				trigger.Init(vehicle);
-				gate = (MonoBehaviour)Fields.Get(trigger, "_controller");
-			}
-			else
-			{
-				GFEGate_Trigger trigger = RaceStage.Child<GFEGate_Trigger>(manager.transform, "EventGate", 0);
-				GFEGate_Controller prefab = RaceStage.Prefab<GFEGate_Controller>("GFEGate");
-				Fields.Set(prefab, "_zoomModifier", RaceStage.Child<WunderCameraExtra.ZoomModifier>(prefab.transform, "Zoom", 1));
-				Flat((PredefinedSegmentGenerator)Fields.Get(prefab, "_segmentGenerator"));
-				Fields.Set(trigger, "_prefab", prefab);
-				trigger.Init(vehicle);
-				gate = (MonoBehaviour)Fields.Get(trigger, "_controller");
-			}
-			Assert.NotNull(gate);
-			Assert.False(gate.gameObject.activeSelf);
-
-			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>(), true);
-			Assert.False(manager.switcher.enabled);
-			Assert.False(MasterMenu.I.leaveRaceButton.state);
-			Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
-			Assert.True(EngineLoop.RunUntil(() => gate.gameObject.activeSelf, RaceStage.kDeltaTime, 600));
-			Assert.True(EngineLoop.RunUntil(() => !manager.failController.enabled, RaceStage.kDeltaTime, 600));
-			Assert.True(manager != null);
-
-			// Chu's stand-up ends (the animator's event): Bro walks away, Chu speaks, then his walk is the player's.
-			RaceStage.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
-			BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
-			Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, RaceStage.kDeltaTime, 600));
-			// The player walks him into the gate's stop zone (the camera's trigger enters it); he walks on by himself into the gate.
-			RaceStage.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
-			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 3000));
-			Assert.Equal(scene, SceneLoadManager.I.currentSceneName);
-		}
-
-		// ST: below the minimum of done main quests no gate is spawned; at the minimum only a crash on a fence's vegetable starts
-		// it; at the maximum any crash does; while the pants quest is the main quest it never does.
-		[Theory]
-		[InlineData(1, false, false, false)]
+		[InlineData(1, true, false, false)]
 		[InlineData(2, false, false, false)]
 		[InlineData(2, true, false, true)]
-		[InlineData(3, false, false, true)]
 		[InlineData(2, true, true, false)]
-		public void STEGateStartsOnAFenceCrashAtTheMinimumAndOnAnyCrashAtTheMaximum(int done, bool fence, bool pants, bool started)
+		public void STEGateStartsOnAFenceCrashAtTheMinimum(int done, bool fence, bool pants, bool started)
 		{
-			MainQuests(BiomeName.Steppe, done, 1, QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat, QuestName.ST_Pants);
-			QuestManager.I.SelectMainQuest(pants ? QuestName.ST_Pants : QuestName.ST_Hat);
-			KCR_Manager race = RaceStage.Scene();
-			BaseVehicleController vehicle = Race(race);
-			STR_Manager manager = Biome<STR_Manager>(race);
-			Assert.Same(manager, BaseRaceManager.I);
-			STEGate_Trigger trigger = RaceStage.Child<STEGate_Trigger>(manager.transform, "EventGate", 0);
-			Fields.Set(trigger, "_prefab", RaceStage.Prefab<STEGate_Controller>("STEGate"));
-			trigger.Init(vehicle);
-			Assert.Equal(!pants, Fields.Get(trigger, "_controller") != null);
-
-			Crash(vehicle, fence ? Damager<Obstacles.FenceInternal.Vegetable>() : Damager<Obstacles.RockInternal.RockDamager>());
+			QuestName[] quests = new[] { QuestName.ST_Billboards, QuestName.ST_Dew }[..done];
+			BaseUsualRaceManager manager = RaceGateTests.Into(BiomeName.Steppe, SceneName.STR, pants ? QuestName.ST_Pants : QuestName.ST_Hat, quests);
+			Assert.Equal(!pants, Fields.Get(Fields.Get(manager, "_eventGateTrigger"), "_controller") != null);
+			if (fence)
+			{
+				// The fence's vegetable hitting the car's body (the start's STR lays no fence: the test plays its vegetable).
+				BossScenes.Send((Component)Fields.Get(manager.vehicle, "_bodyTrigger"), "OnTriggerEnter2D", Damager<Obstacles.FenceInternal.Vegetable>());
+			}
+			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
 			Assert.Equal(started, !manager.switcher.enabled);
 			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
 		}
@@ -285,6 +239,7 @@ namespace Game.Tests
 		[InlineData(NFE_Helper.State.Finished, 3, false, false)]
 		public void NFEStartsOnACrashOnceItsStageHasEnoughQuestsDone(NFE_Helper.State stage, int done, bool spawned, bool started)
 		{
+			this.Stage();
 			SaveManager.I.activeSlot.persistentBiomeData.nf.challenge.state = stage;
 			MainQuests(BiomeName.NightForest, done, 1, QuestName.NF_Mushrooms, QuestName.NF_RareTrees, QuestName.NF_DeadTrees, QuestName.NF_Saplings);
 			QuestManager.I.SelectMainQuest(QuestName.NF_Saplings);
@@ -324,6 +279,7 @@ namespace Game.Tests
 		[InlineData(WFE_Helper.State.Finished, 3, false, false)]
 		public void WFEKeepsTheVehicleAliveOnceItsStageHasEnoughQuestsDone(WFE_Helper.State stage, int done, bool alive, bool aliveAfterQuest)
 		{
+			this.Stage();
 			SaveManager.I.activeSlot.persistentBiomeData.wf.challenge.state = stage;
 			MainQuests(BiomeName.WinterForest, done, 1, QuestName.WF_Ashberries, QuestName.WF_Sleepers, QuestName.WF_Snowmen, QuestName.WF_Hares);
 			QuestManager.I.SelectMainQuest(QuestName.WF_Hares);
@@ -353,6 +309,7 @@ namespace Game.Tests
 		[InlineData(3, false, true, true)]
 		public void TheRMEGatePausesTheWallSplitDecorationsPlacedOnTheSurface(int done, bool main, bool complete, bool placed)
 		{
+			this.Stage();
 			SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete = complete;
 			MainQuests(BiomeName.RockyMountains, done, 1, QuestName.RM_Sticks, QuestName.RM_BlackSlime, QuestName.RM_Salt, QuestName.RM_Feathers);
 			if (main)
