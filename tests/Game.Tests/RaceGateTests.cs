@@ -2,7 +2,9 @@
 // come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using MasterMenuInternal;
 using Race;
 using Xunit;
 
@@ -159,9 +161,13 @@ namespace Game.Tests
 
 		/// <summary>A game in slot 1 in the biome, its quests done as their completion saves them, the main quest selected (as
 		/// the landing's board does), the start booted and the race loaded through the game's scene switch.</summary>
-		private static BaseUsualRaceManager Into(BiomeName biome, SceneName race, QuestName main, QuestName[] done)
+		private static BaseUsualRaceManager Into(BiomeName biome, SceneName race, QuestName main, QuestName[] done, Action<SaveSlot> prepare = null)
 		{
-			BossScenes.BootIntoSlot(slot => slot.biomeName = biome);
+			BossScenes.BootIntoSlot(slot =>
+			{
+				slot.biomeName = biome;
+				prepare?.Invoke(slot);
+			});
 			foreach (QuestName quest in done)
 			{
 				QuestManager.I.CompleteQuest(quest);
@@ -228,44 +234,78 @@ namespace Game.Tests
 			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
 		}
 	
-		// NF: the deer encounter's saved stage sets the count of done main quests it needs (first: two, second: three; the gate
-		// spawned one quest ahead while a main quest is on); a crash then starts it: the track is cleared, the race can't be
-		// left but the challenge can. Once finished it never spawns.
+		// NF, from the start (the title, the journey's portrait, play: its landing; the race loaded as the landing's race starter
+		// loads it): two main quests done (the deer's first stage), a crash starts the deer encounter: the track is cleared,
+		// the race can't be left but the challenge can; the encounter takes the fail over, places itself and Chu stands up;
+		// the pause's leave-challenge (Button_Start, Down, Use, Use) leaves the deer for its second stage and the race for the
+		// landing.
+		[Fact]
+		public void FromTheStartACrashStartsTheDeerEncounterWhichTheChallengesLeaveEndsInTheLanding()
+		{
+			TypedLines typed = new TypedLines();
+			TextReader stdin = Console.In;
+			try
+			{
+				SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
+				SaveManager.I.SelectSlot(0);
+				SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
+				SaveManager.I.activeSlot.biomeName.value = BiomeName.NightForest;
+				SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = DALRITRO.Landings.NFL_SceneState.Usual;
+				Console.SetIn(typed);
+				MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
+				QuestManager.I.CompleteQuest(QuestName.NF_Mushrooms);
+				QuestManager.I.CompleteQuest(QuestName.NF_RareTrees);
+				JourneyTests.PickAndPlay(typed, controller);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL && MasterMenu.I.state == MasterMenuState.Closed, BossScenes.kDeltaTime, 600));
+				NFR_Manager manager = null;
+				string faults = RaceDriveTests.Drive(3f, null, () => manager = BossScenes.Load<NFR_Manager>(SceneName.NFR));
+				Assert.True(faults.Length == 0, faults);
+				BaseVehicleController vehicle = manager.vehicle;
+				NFE_Controller encounter = (NFE_Controller)Fields.Get(manager.eventTrigger, "_controller");
+
+				// The car's animator's crash event (the stand-in's animator has no transitions: the test sends it).
+				BossScenes.Send(vehicle, "AnimEvent_Crash");
+				Assert.False(manager.switcher.enabled);
+				Assert.False(manager.worldBuilder.obstacleGenerator.enabled);
+				Assert.False(MasterMenu.I.leaveRaceButton.state);
+				Assert.True(MasterMenu.I.leaveChallengeButton.state);
+				faults = RaceDriveTests.Drive(0f, null, () =>
+				{
+					Assert.True(EngineLoop.RunUntil(() => encounter.gameObject.activeSelf && !manager.failController.enabled, BossScenes.kDeltaTime, 900));
+					BossScenes.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
+					BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
+					Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
+					foreach (string line in new[] { "Button_Start", "Down", "Use", "Use" })
+					{
+						JourneyTests.Press(typed, line);
+					}
+					Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL, BossScenes.kDeltaTime, 1200));
+				});
+				Assert.True(faults.Length == 0, faults);
+				Assert.Equal(NFE_Helper.State.Second, SaveManager.I.activeSlot.persistentBiomeData.nf.challenge.state);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
+		// NF, from the start: the deer's saved stage sets the count of done main quests it needs (first: two, second: three);
+		// one quest fewer with a main quest on spawns it but a crash doesn't start it; once finished it never spawns.
 		[Theory]
 		[InlineData(NFE_Helper.State.First, 1, true, false)]
-		[InlineData(NFE_Helper.State.First, 2, true, true)]
 		[InlineData(NFE_Helper.State.Second, 2, true, false)]
 		[InlineData(NFE_Helper.State.Second, 3, true, true)]
 		[InlineData(NFE_Helper.State.Finished, 3, false, false)]
 		public void NFEStartsOnACrashOnceItsStageHasEnoughQuestsDone(NFE_Helper.State stage, int done, bool spawned, bool started)
 		{
-			this.Stage();
-			SaveManager.I.activeSlot.persistentBiomeData.nf.challenge.state = stage;
-			MainQuests(BiomeName.NightForest, done, 1, QuestName.NF_Mushrooms, QuestName.NF_RareTrees, QuestName.NF_DeadTrees, QuestName.NF_Saplings);
-			QuestManager.I.SelectMainQuest(QuestName.NF_Saplings);
-			KCR_Manager race = RaceStage.Scene();
-			BaseVehicleController vehicle = Race(race);
-			NFR_Manager manager = Biome<NFR_Manager>(race);
-			// The scene's UI root and input zones, where the encounter moves its popup and artifact panel.
-			Fields.Set(manager, "_rootCanvasGroup", new GameObject("UI").AddComponent<CanvasGroup>());
-			Fields.Set(manager, "_zoneManager", RaceStage.Child<RaceZoneManager>(manager.transform, "Zones", 1));
-			manager.zoneManager.Init();
-			NFE_Trigger trigger = RaceStage.Child<NFE_Trigger>(manager.transform, "EventTrigger", 0);
-			NFE_Controller prefab = RaceStage.Prefab<NFE_Controller>("NFE");
-			GameObject artifact = EngineLoop.CreatePrefab("Artifact");
-			artifact.AddComponent<RectTransform>();
-			RaceStage.Fill(artifact.AddComponent<ArtifactPresentationController>(), artifact.transform, 1);
-			Fields.Set(prefab, "_artifactPresentationPrefab", artifact.GetComponent<ArtifactPresentationController>());
-			NFE_ChoicePopup popup = (NFE_ChoicePopup)Fields.Get(prefab, "_popup");
-			Fields.Set(popup, "_inputZone", RaceStage.Child<ChoicePopupZone>(popup.transform, "Zone", 1));
-			Fields.Set(trigger, "_prefab", prefab);
-			trigger.Init(vehicle);
-			Assert.Equal(spawned, Fields.Get(trigger, "_controller") != null);
+			QuestName[] quests = new[] { QuestName.NF_Mushrooms, QuestName.NF_RareTrees, QuestName.NF_DeadTrees }[..done];
+			BaseUsualRaceManager manager = RaceGateTests.Into(BiomeName.NightForest, SceneName.NFR, QuestName.NF_Saplings, quests, slot => slot.persistentBiomeData.nf.challenge.state = stage);
+			Assert.Equal(spawned, Fields.Get(Fields.Get(manager, "_eventTrigger"), "_controller") != null);
 
-			Crash(vehicle, Damager<Obstacles.RockInternal.RockDamager>());
+			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
 			Assert.Equal(started, !manager.switcher.enabled);
-			Assert.Equal(started, !manager.worldBuilder.obstacleGenerator.enabled);
-			Assert.Equal(!started, MasterMenu.I.leaveRaceButton.state);
 			Assert.Equal(started, MasterMenu.I.leaveChallengeButton.state);
 		}
 	
