@@ -532,11 +532,10 @@ namespace Start
 					"._performAudio"), new[] {
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" },
-				// The deer encounter (NFE): its ground flat and 20 long, Spoloh flying in fast (his speed) and between two points
-				// around Chu, the camera zone whose zoom (none) walks Chu to the deer (the deer's points ahead of the encounter's
-				// place), the deer's speaker and animator, the choice popup with its buttons and input zone (confirm: accept,
-				// decline: decline), its message keys and dialogues without lines, the Bell's presentation without its art
-				// (placeholders).
+				// The deer encounter (NFE): its ground flat and 20 long, Spoloh flying between two points around Chu, the camera
+				// zone whose zoom (none) walks Chu to the deer (the deer's points ahead of the encounter's place), the deer's
+				// speaker and animator, the choice popup with its buttons and input zone (confirm: accept, decline: decline), its
+				// message keys and dialogues empty, the Bell's presentation without its art (placeholders).
 				new[] {
 				"_eventTrigger._ambience",
 				"_eventTrigger._prefab@/Prefabs:Transform",
@@ -553,7 +552,6 @@ namespace Start
 					"._segmentGenerator._path.0.p1#10,0",
 					"._segmentGenerator._path.0.p2#20,0",
 					"._spoloh._spoloh",
-					"._spoloh._appearanceSpeed#20",
 					"._centerPoint",
 					"._chuWalkLeftBorder",
 					"._chuDeerPoint.localPosition#4,0,0",
@@ -619,8 +617,8 @@ namespace Start
 					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" },
-				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying in fast (his speed)
-				// and between two points around Chu, its dialogues without lines (placeholders).
+				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying between two points around
+				// Chu, its dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#GFE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform",
@@ -633,7 +631,6 @@ namespace Start
 					"._segmentGenerator._path.0.p1#10,0",
 					"._segmentGenerator._path.0.p2#20,0",
 					"._spoloh._spoloh",
-					"._spoloh._appearanceSpeed#20",
 					"._chuWalkLeftBorder",
 					"._chuWoodsPoint",
 					"._stopZone+BoxCollider2D",

@@ -21,6 +21,13 @@ namespace DG.Tweening
 			this.easeType = Ease.Linear;
 		}
 
+		// A nested tween whose target was destroyed (the library's safe mode kills the sequence then).
+		internal bool HasDestroyedTarget()
+		{
+			return this.items.Exists(item => item.tween != null && ((item.tween.target is UnityEngine.Object target && target == null)
+				|| (item.tween is Sequence nested && nested.HasDestroyedTarget())));
+		}
+
 		internal void AddTween(float atPosition, Tween tween)
 		{
 			DG.Tweening.Core.TweenManager.Remove(tween);

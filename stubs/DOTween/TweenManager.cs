@@ -61,9 +61,9 @@ namespace DG.Tweening.Core
 					continue;
 				}
 				UnityEngine.Object targetObject = tween.target as UnityEngine.Object;
-				if (!ReferenceEquals(targetObject, null) && targetObject == null)
+				if ((!ReferenceEquals(targetObject, null) && targetObject == null) || (tween is Sequence sequence && sequence.HasDestroyedTarget()))
 				{
-					// The target was destroyed.
+					// The target (or a nested tween's) was destroyed.
 					tween.Kill();
 					continue;
 				}

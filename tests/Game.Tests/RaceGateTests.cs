@@ -1,5 +1,7 @@
-// The story gates into the event scenes: a gate trigger of the race scene spawns its gate while the biome's main quests
-// come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene.
+// The story gates into the event scenes, from the start: a gate trigger of the race scene spawns its gate while the biome's
+// main quests come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene
+// (NF's deer encounter plays in the race). The static helpers below the first are the hand-built KCR stage's, which other
+// race tests use.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,25 +15,8 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceGateTests : SaveFolderTest, IDisposable
+	public class RaceGateTests : SaveFolderTest
 	{
-		private bool stage;
-
-		private void Stage()
-		{
-			this.stage = true;
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			if (this.stage)
-			{
-				RaceStage.Close();
-			}
-		}
-
 		/// <summary>The biome's main quests (of the given steps) as the quest presets (Resources) list them: the first completed ones done.</summary>
 		internal static void MainQuests(BiomeName biome, int completed, int steps, params QuestName[] names)
 		{
@@ -309,9 +294,9 @@ namespace Game.Tests
 			Assert.Equal(started, MasterMenu.I.leaveChallengeButton.state);
 		}
 	
-		// WF: by the saved stage, enough done main quests (first: two, second: three) make the wind event required: the vehicle
-		// is kept alive through its crash from the start; one quest fewer with a main quest on makes it possible: the vehicle is
-		// kept alive once a main quest is completed in this race. Finished: never.
+		// WF, from the start: by the saved stage, enough done main quests (first: two, second: three) make the wind event
+		// required: the vehicle is kept alive through its crash from the start; one quest fewer with a main quest on makes it
+		// possible: the vehicle is kept alive once a main quest is completed in this race. Finished: never.
 		[Theory]
 		[InlineData(WFE_Helper.State.First, 2, true, true)]
 		[InlineData(WFE_Helper.State.First, 1, false, true)]
@@ -319,28 +304,19 @@ namespace Game.Tests
 		[InlineData(WFE_Helper.State.Finished, 3, false, false)]
 		public void WFEKeepsTheVehicleAliveOnceItsStageHasEnoughQuestsDone(WFE_Helper.State stage, int done, bool alive, bool aliveAfterQuest)
 		{
-			this.Stage();
-			SaveManager.I.activeSlot.persistentBiomeData.wf.challenge.state = stage;
-			MainQuests(BiomeName.WinterForest, done, 1, QuestName.WF_Ashberries, QuestName.WF_Sleepers, QuestName.WF_Snowmen, QuestName.WF_Hares);
-			QuestManager.I.SelectMainQuest(QuestName.WF_Hares);
-			KCR_Manager race = RaceStage.Scene();
-			BaseVehicleController vehicle = Race(race);
-			WFR_Manager manager = Biome<WFR_Manager>(race);
-			// The scene's landscape path under the track's, and its race inventory.
-			Fields.Set(manager.worldBuilder.surfacePathGenerator, "_master", RaceStage.Child<SimplePathGenerator>(manager.transform, "Landscape", 1));
-			RaceStage.Child<RaceInventory>(manager.transform, "Inventory", 1);
-			WFE_Controller wind = RaceStage.Child<WFE_Controller>(manager.transform, "WFE", 1);
-			Fields.Set(Fields.Get(wind, "_modificatorGenerator"), "_stash", Fields.Get(wind, "_modificatorStash"));
-			wind.Init(vehicle);
-			Assert.Equal(alive, vehicle.keepAlive);
+			QuestName[] quests = new[] { QuestName.WF_Ashberries, QuestName.WF_Sleepers, QuestName.WF_Snowmen }[..done];
+			BaseUsualRaceManager manager = RaceGateTests.Into(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Hares, quests, slot => slot.persistentBiomeData.wf.challenge.state = stage);
+			Assert.Equal(alive, manager.vehicle.keepAlive);
 
-			QuestManager.I.IncreaseDoneStepsCount(QuestName.WF_Hares, 1);
-			Assert.Equal(aliveAfterQuest, vehicle.keepAlive);
+			// The main quest's steps performed in the race (three in the start's table).
+			QuestManager.I.IncreaseDoneStepsCount(QuestName.WF_Hares, 3);
+			Assert.Equal(aliveAfterQuest, manager.vehicle.keepAlive);
 		}
 
-		// RM: the wall-split decoration comes at its moment where the ray there meets a surface, at the path's height; the RME
-		// gate pauses it while the gate is possible (one main quest short, a main quest on) or required (three done), never
-		// once the challenge is complete.
+		// RM, from the start: the wall-split decoration comes at its moment where the ray there meets a surface, at the path's
+		// height; RMR's RME gate pauses it while the gate is possible (one main quest short, a main quest on) or required (three
+		// done), never once the challenge is complete. The start's RMR lays no wall-split decorations: the test builds the
+		// generator, its path and the surface under it.
 		[Theory]
 		[InlineData(1, true, false, true)]
 		[InlineData(2, true, false, false)]
@@ -349,15 +325,8 @@ namespace Game.Tests
 		[InlineData(3, false, true, true)]
 		public void TheRMEGatePausesTheWallSplitDecorationsPlacedOnTheSurface(int done, bool main, bool complete, bool placed)
 		{
-			this.Stage();
-			SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete = complete;
-			MainQuests(BiomeName.RockyMountains, done, 1, QuestName.RM_Sticks, QuestName.RM_BlackSlime, QuestName.RM_Salt, QuestName.RM_Feathers);
-			if (main)
-			{
-				QuestManager.I.SelectMainQuest(QuestName.RM_Feathers);
-			}
-			RMR_Manager manager = Biome<RMR_Manager>(RaceStage.Scene());
-			Fields.Set(manager, "_eventGateTrigger", RaceStage.Child<RMEGate_Trigger>(manager.transform, "EventGate", 0));
+			QuestName[] quests = new[] { QuestName.RM_Sticks, QuestName.RM_BlackSlime, QuestName.RM_Salt }[..done];
+			BaseUsualRaceManager manager = RaceGateTests.Into(BiomeName.RockyMountains, SceneName.RMR, main ? QuestName.RM_Feathers : QuestName.NONE, quests, slot => slot.persistentBiomeData.rm.challenge.isComplete = complete);
 			WallSplitDecorationGenerator generator = RaceStage.Child<WallSplitDecorationGenerator>(manager.worldBuilder.transform, "WallSplit", 1);
 			foreach (string material in new[] { "_baseCloudMaterial", "_normalCloudMaterial", "_meteoriteCloudMaterial", "_baseTintableMaterial", "_normalTintableMaterial", "_meteoriteTintableMaterial" })
 			{
