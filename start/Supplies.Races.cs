@@ -517,7 +517,8 @@ namespace Start
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle"),
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle", "TreefallObstacle", "HillObstacle", "DeadTreeQuest", "YoungTreeQuest"),
+				Supplies.NightForestObstacles(),
 				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset._termites._prefab",
@@ -533,7 +534,8 @@ namespace Start
 				"_switcher._currentBiomeScene#NFL",
 				"_eventTrigger" })),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle", "IceLakeObstacle", "SleeperQuest", "SnowmenQuest", "HareCarrotQuest", "BlueberryQuest"),
+				Supplies.WinterForestObstacles(),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
 					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
