@@ -554,7 +554,12 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle"),
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle",
+				"HedgehogsObstacle", "FenceObstacle", "SleepingBearQuest", "HarePaintQuest"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.HedgehogsFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.SleepingBearFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.HarePaintFields()),
 				// The frogs: the flamethrower's flame meets the frog's trigger.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._animator",
@@ -566,7 +571,10 @@ namespace Start
 					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle"),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
+				"BigGoatObstacle", "FenceObstacle"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",

@@ -1,0 +1,176 @@
+// The heavier obstacles and the quest obstacles of the Green Forest (GFR) and the Steppe (STR) races, in the table syntax of
+// Supplies.cs: each a method giving an obstacle prefab's own fields (under the path of its config's obstacle). Sounds are
+// players with a blank source, clips, sprites and animators blank placeholders, presets at their defaults but where said.
+namespace Start
+{
+	public static partial class Supplies
+	{
+		// A sound player of a field typed as the abstract player: the pitch player, its source blank.
+		private static string Sound(string field)
+		{
+			return field + ":RandomPitchAudioClipPlayer._source";
+		}
+
+		// The fence (GF, ST): stakes and laths along its random length, vegetables on the ground before it (each a damager
+		// trigger whose hit disarms them all and fails the fence: STE's gate reads that hit as a fence crash) and
+		// scarecrows. The stake and lath prefabs lie under the scene's holder of prefabs; one vegetable and one scarecrow
+		// prefab, each on its own trigger.
+		private static string[] FenceFields()
+		{
+			return new[]
+			{
+				"._fenceBuilder",
+				"._fenceBuilder._stakePrefab@/Prefabs:Transform",
+				"._fenceBuilder._stakePrefab._body",
+				"._fenceBuilder._stakePrefab._trigger+BoxCollider2D",
+				"._fenceBuilder._stakePrefab._trigger._trigger=._fenceBuilder._stakePrefab._trigger.BoxCollider2D",
+				"._fenceBuilder._stakePrefab._trigger.BoxCollider2D.isTrigger#True",
+				Supplies.Sound("._fenceBuilder._stakePrefab._hitAudioPlayer"),
+				"._fenceBuilder._lathPrefab@/Prefabs:Transform",
+				"._fenceBuilder._lathPrefab._body",
+				"._fenceBuilder._lathPrefab._sprite",
+				"._vegetableBuilder",
+				"._scarecrowBuilder",
+				"._preset._vegetablePrefabs[1]+BoxCollider2D",
+				"._preset._vegetablePrefabs.0._collider=._preset._vegetablePrefabs.0.BoxCollider2D",
+				"._preset._vegetablePrefabs.0.BoxCollider2D.isTrigger#True",
+				"._preset._vegetablePrefabs.0.gameObject.tag#Damager",
+				"._preset._vegetablePrefabs.0._vehicleTrigger+BoxCollider2D",
+				"._preset._vegetablePrefabs.0._vehicleTrigger.BoxCollider2D.isTrigger#True",
+				// One vegetable a unit of the fence (a placeholder): the pool's fifteen are enough for the fences in sight.
+				"._preset._vegetablePrefabs.0._area#1",
+				"._preset._vegetablePrefabs.0._view",
+				Supplies.Sound("._preset._vegetablePrefabs.0._smashAudio"),
+				"._preset._vegetablePrefabs.0._smashParticles",
+				"._preset._vegetablePrefabs.0._viewGroup",
+				"._preset._vegetablePrefabs.0._smashGroup",
+				"._preset._scarecrowPrefabs[1]+BoxCollider2D",
+				"._preset._scarecrowPrefabs.0._trigger=._preset._scarecrowPrefabs.0.BoxCollider2D",
+				"._preset._scarecrowPrefabs.0.BoxCollider2D.isTrigger#True",
+				"._preset._scarecrowPrefabs.0._animator",
+				"._preset._scarecrowPrefabs.0._head",
+				"._preset._scarecrowPrefabs.0._hands",
+				"._preset._scarecrowPrefabs.0._body",
+				Supplies.Sound("._preset._scarecrowPrefabs.0._squeakAudio"),
+			};
+		}
+
+		// The hedgehogs (GF): a row of hedgehogs running back along the ground (the pool's prefab under the scene's holder of
+		// prefabs, a damager trigger each), the first one's trigger stopping them when the car's body reaches it.
+		private static string[] HedgehogsFields()
+		{
+			return new[]
+			{
+				"._prefab+BoxCollider2D@/Prefabs:Transform",
+				"._prefab._collider=._prefab.BoxCollider2D",
+				"._prefab.BoxCollider2D.isTrigger#True",
+				"._prefab.gameObject.tag#Damager",
+				"._prefab._animator",
+				"._prefab._vehicleTrigger+BoxCollider2D",
+				"._prefab._vehicleTrigger._trigger=._prefab._vehicleTrigger.BoxCollider2D",
+				"._prefab._vehicleTrigger.BoxCollider2D.isTrigger#True",
+				Supplies.Sound("._prefab._hitAudio"),
+				Supplies.Sound("._prefab._hopAudio"),
+				"._preset",
+				"._trigger+BoxCollider2D",
+				"._trigger._trigger=._trigger.BoxCollider2D",
+				"._trigger.BoxCollider2D.isTrigger#True",
+				"._hedgehogsRoot",
+			};
+		}
+
+		// The big goat (ST): the car's body entering its wake trigger (4 before it, a placeholder) wakes it; its animator's
+		// clips (1 s) lead from the wake to the jump ahead of the car and the landing, whose events set it running (its body
+		// simulated then); the car's body meeting its damager trigger takes a damage and sends it into its salto.
+		private static string[] BigGoatFields()
+		{
+			return new[]
+			{
+				"._trigger+BoxCollider2D",
+				"._trigger._trigger=._trigger.BoxCollider2D",
+				"._trigger.BoxCollider2D.isTrigger#True",
+				"._trigger.transform.localPosition#-4,0,0",
+				"._movableController+Animator+Rigidbody2D+CircleCollider2D",
+				"._movableController._animator=._movableController.Animator",
+				"._movableController._body=._movableController.Rigidbody2D",
+				"._movableController._collider=._movableController.CircleCollider2D",
+				"._movableController.Animator.runtimeAnimatorController.animationClips[3]",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.0.name#Awake",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Awake",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.1.name#Jump",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_JumpStart",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.2.name#Land",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.2.events.0#AnimEvent_JumpFinish",
+				"._movableController._hitParticles",
+				"._movableController._vehicleTrigger+BoxCollider2D",
+				"._movableController._vehicleTrigger._trigger=._movableController._vehicleTrigger.BoxCollider2D",
+				"._movableController._vehicleTrigger.BoxCollider2D.isTrigger#True",
+				"._movableController._vehicleTrigger.gameObject.tag#Damager",
+				"._movableController._positionRoot",
+				"._movableController._rotationRoot",
+				"._movableController._preset",
+				"._movableController._stepAudioPlayer._source",
+				"._movableController._stepAudioPlayer._container",
+				"._movableController._attackAudioPlayer._source",
+				"._movableController._attackAudioPlayer._container",
+				"._movableController._jumpAudioSource",
+				"._movableController._hitAudioSource",
+				"._preset",
+			};
+		}
+
+		// The sleeping bear (GF_BearHouses): a flat stretch of ground two long under the bear (a placeholder), the gong before
+		// it, whose trigger the car's collectable taker meets: the gong rings and the bear wakes, a step of the quest.
+		private static string[] SleepingBearFields()
+		{
+			return new[]
+			{
+				"._visibilityPoint",
+				"._bearRoot",
+				"._gongRoot",
+				"._bearAnimator",
+				"._gongAnimator",
+				"._gongTrigger+BoxCollider2D",
+				"._gongTrigger._trigger=._gongTrigger.BoxCollider2D",
+				"._gongTrigger.BoxCollider2D.isTrigger#True",
+				Supplies.Sound("._gongAudio"),
+				Supplies.Sound("._bearAudio"),
+				"._segmentGenerator._path[1]",
+				"._segmentGenerator._path.0.p1#1,0",
+				"._segmentGenerator._path.0.p2#2,0",
+				"._rings",
+				"._achievement._key#GF_BearPhoto",
+			};
+		}
+
+		// The hare (GF_Hares): the car's body entering the quest's box sets the hare running ahead of it (its run clip's event
+		// starts the run); the brush's paint meeting its brush trigger paints it, a step of the quest.
+		private static string[] HarePaintFields()
+		{
+			return new[]
+			{
+				"._trigger=.BoxCollider2D",
+				"._preset",
+				"._hare+Animator+Rigidbody2D+CircleCollider2D",
+				"._hare._animator=._hare.Animator",
+				"._hare._body=._hare.Rigidbody2D",
+				"._hare._collider=._hare.CircleCollider2D",
+				"._hare.Animator.runtimeAnimatorController.animationClips[1]",
+				"._hare.Animator.runtimeAnimatorController.animationClips.0.name#Run",
+				"._hare.Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_ReactEnd",
+				"._hare._sprite",
+				"._hare._paintParticles",
+				"._hare._rotationRoot",
+				"._hare._positionRoot",
+				"._hare._screamPlayer._source",
+				"._hare._screamPlayer._container",
+				"._hare._brushTrigger+BoxCollider2D",
+				"._hare._brushTrigger._trigger=._hare._brushTrigger.BoxCollider2D",
+				"._hare._brushTrigger.BoxCollider2D.isTrigger#True",
+				"._hare._vehicleTrigger+BoxCollider2D",
+				"._hare._vehicleTrigger._trigger=._hare._vehicleTrigger.BoxCollider2D",
+				"._hare._vehicleTrigger.BoxCollider2D.isTrigger#True",
+			};
+		}
+	}
+}
