@@ -155,6 +155,9 @@ namespace Start
 				"._hare._animator=._hare.Animator",
 				"._hare._body=._hare.Rigidbody2D",
 				"._hare._collider=._hare.CircleCollider2D",
+				// Its body runs along by its velocity, passing through the car (the stand-in meets every layer with every other).
+				"._hare.CircleCollider2D.isTrigger#True",
+				"._hare.Rigidbody2D.bodyType#Kinematic",
 				"._hare.Animator.runtimeAnimatorController.animationClips[1]",
 				"._hare.Animator.runtimeAnimatorController.animationClips.0.name#Run",
 				"._hare.Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_ReactEnd",
@@ -170,6 +173,22 @@ namespace Start
 				"._hare._vehicleTrigger+BoxCollider2D",
 				"._hare._vehicleTrigger._trigger=._hare._vehicleTrigger.BoxCollider2D",
 				"._hare._vehicleTrigger.BoxCollider2D.isTrigger#True",
+			};
+		}
+
+		// The fawn (GF_Fawns): the carrot power-up feeds it while it is in sight, a step of the quest; the car's body meeting its
+		// trigger first makes it hide.
+		private static string[] FawnCarrotFields()
+		{
+			return new[]
+			{
+				"._vehicleTrigger+BoxCollider2D",
+				"._vehicleTrigger._trigger=._vehicleTrigger.BoxCollider2D",
+				"._vehicleTrigger.BoxCollider2D.isTrigger#True",
+				"._animator",
+				"._target",
+				"._eatAudio",
+				"._hideAudio",
 			};
 		}
 	}

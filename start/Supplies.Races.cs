@@ -555,11 +555,12 @@ namespace Start
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
 			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle",
-				"HedgehogsObstacle", "FenceObstacle", "SleepingBearQuest", "HarePaintQuest"),
+				"HedgehogsObstacle", "FenceObstacle", "SleepingBearQuest", "HarePaintQuest", "FawnCarrotQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.HedgehogsFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.SleepingBearFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.HarePaintFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.FawnCarrotFields()),
 				// The frogs: the flamethrower's flame meets the frog's trigger.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._animator",

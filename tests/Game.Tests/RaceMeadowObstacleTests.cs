@@ -17,6 +17,8 @@ namespace Game.Tests
 			int frame = 0;
 			return RaceDriveTests.Drive(seconds, () =>
 			{
+				IVehicleDamager hit = BaseRaceManager.I.vehicle.lastHitDamager;
+				if (hit != null) seen.Add("hit:" + hit.damagerType);
 				if (++frame % 20 == 0)
 				{
 					foreach (BaseObstacle obstacle in Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
@@ -42,7 +44,22 @@ namespace Game.Tests
 			string faults = Drive(40f, seen);
 
 			Assert.True(faults.Length == 0, faults);
+			System.Console.WriteLine("SEEN " + string.Join(",", seen) + " dmg " + BaseRaceManager.I.vehicle.damage);
 			Assert.Empty(kinds.Split(',').Except(seen));
+		}
+
+		[Theory]
+		
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Fawns)]
+		public void Diag(BiomeName biome, SceneName scene, QuestName name)
+		{
+			Random.InitState(5);
+			RaceDriveTests.Race(biome, scene, name);
+			HashSet<string> seen = new HashSet<string>();
+			string faults = Drive(40f, seen);
+			Quest quest = SaveManager.I.activeSlot.questStorage.quests[name];
+			System.Console.WriteLine("SEEN " + string.Join(",", seen) + " done " + quest.doneStepCount + " x " + BaseRaceManager.I.vehicle.transform.position + " state " + BaseRaceManager.I.vehicle.state + " faults " + faults);
 		}
 	}
 }
