@@ -170,6 +170,10 @@ namespace Start
 				"._hare._brushTrigger+BoxCollider2D",
 				"._hare._brushTrigger._trigger=._hare._brushTrigger.BoxCollider2D",
 				"._hare._brushTrigger.BoxCollider2D.isTrigger#True",
+				// The brush's ray finds it as a quest obstacle on the special obstacles' layer (20); wider than the car's trigger.
+				"._hare._brushTrigger.gameObject.tag#QuestObstacle",
+				"._hare._brushTrigger.gameObject.layer#20",
+				"._hare._brushTrigger.BoxCollider2D.size#3,2",
 				"._hare._vehicleTrigger+BoxCollider2D",
 				"._hare._vehicleTrigger._trigger=._hare._vehicleTrigger.BoxCollider2D",
 				"._hare._vehicleTrigger.BoxCollider2D.isTrigger#True",

@@ -1,65 +1,80 @@
 // The heavier obstacles and the quests' obstacles of the Green Forest and Steppe races, from the program's start, driven by the
-// engine stand-in's physics.
+// engine stand-in's physics. The obstacle generator draws its configs at random: a seed makes each run lay the same ones.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
 namespace Game.Tests
 {
-	using UnityEngine;
-
 	[Collection("Engine")]
 	public class RaceMeadowObstacleTests : SaveFolderTest
 	{
-		/// <summary>The kinds of the obstacles laid on the track while the race drives for the seconds (each looked at every 20 frames), and the faults logged.</summary>
-		private static string Drive(float seconds, HashSet<string> seen)
+		/// <summary>The race loaded from the start (the quest selected) and driven for the seconds: the kinds of the obstacles
+		/// laid (looked at every 20 frames) and "hit:" the damagers the car was hit by, with the faults logged.</summary>
+		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds)
 		{
+			UnityEngine.Random.InitState(5);
+			RaceDriveTests.Race(biome, scene, quest);
+			HashSet<string> seen = new HashSet<string>();
 			int frame = 0;
-			return RaceDriveTests.Drive(seconds, () =>
+			string faults = RaceDriveTests.Drive(seconds, () =>
 			{
 				IVehicleDamager hit = BaseRaceManager.I.vehicle.lastHitDamager;
-				if (hit != null) seen.Add("hit:" + hit.damagerType);
+				if (hit != null)
+				{
+					seen.Add("hit:" + hit.damagerType);
+				}
 				if (++frame % 20 == 0)
 				{
-					foreach (BaseObstacle obstacle in Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
+					foreach (BaseObstacle obstacle in UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
 					{
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
 			});
+			Assert.True(faults.Length == 0, faults);
+			return seen;
 		}
 
-		// Every obstacle kind of the race is laid on the track over a drive, with no fault, and the car meets them: GFR's
-		// hedgehogs and fence, STR's big goat and fence among the others.
+		// Every obstacle kind of the race is laid on the track over a drive, and the car meets the heavier ones and takes their
+		// damage: GFR's hedgehogs and fence's vegetables, STR's big goat (woken, it jumps ahead and rams) and fence.
 		[Theory]
-		[InlineData(BiomeName.GreenForest, SceneName.GFR, "RockBoxObstacle,WoodenTotemObstacle,HedgehogsObstacle,FenceObstacle")]
-		[InlineData(BiomeName.Steppe, SceneName.STR, "RandomBoxObstacle,MoleObstacle,BigGoatObstacle,FenceObstacle")]
-		public void EveryObstacleKindIsLaidAndMet(BiomeName biome, SceneName scene, string kinds)
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, "RockBoxObstacle,WoodenTotemObstacle,HedgehogsObstacle,FenceObstacle,hit:Hedgehog,hit:FenceVegetable")]
+		[InlineData(BiomeName.Steppe, SceneName.STR, "RandomBoxObstacle,MoleObstacle,BigGoatObstacle,FenceObstacle,hit:Goat,hit:FenceVegetable")]
+		public void EveryObstacleKindIsLaidAndTheCarMeetsTheHeavierOnes(BiomeName biome, SceneName scene, string kinds)
 		{
-			// The track is drawn at random: one seed, so that each run lays the same obstacles.
-			Random.InitState(5);
-			RaceDriveTests.Race(biome, scene);
-			HashSet<string> seen = new HashSet<string>();
+			HashSet<string> seen = Drive(biome, scene, QuestName.NONE, 40f);
 
-			string faults = Drive(40f, seen);
-
-			Assert.True(faults.Length == 0, faults);
-			System.Console.WriteLine("SEEN " + string.Join(",", seen) + " dmg " + BaseRaceManager.I.vehicle.damage);
 			Assert.Empty(kinds.Split(',').Except(seen));
 		}
 
+		// A selected quest's obstacles come among the race's, and the car meets them: the sleeping bear's gong, rung by the car's
+		// collectable taker, wakes the bear, a step of the quest in the slot; the hare runs off before the car and escapes, the
+		// fawn hides from it (each performed by a power-up: the brush, the carrot).
 		[Theory]
-		
-		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares)]
-		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Fawns)]
-		public void Diag(BiomeName biome, SceneName scene, QuestName name)
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_BearHouses, "SleepingBearQuest", 1)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares, "HarePaintQuest", 0)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Fawns, "FawnCarrotQuest", 0)]
+		public void ASelectedQuestsObstaclesComeAndAreMet(BiomeName biome, SceneName scene, QuestName name, string kind, int done)
 		{
-			Random.InitState(5);
-			RaceDriveTests.Race(biome, scene, name);
-			HashSet<string> seen = new HashSet<string>();
-			string faults = Drive(40f, seen);
-			Quest quest = SaveManager.I.activeSlot.questStorage.quests[name];
-			System.Console.WriteLine("SEEN " + string.Join(",", seen) + " done " + quest.doneStepCount + " x " + BaseRaceManager.I.vehicle.transform.position + " state " + BaseRaceManager.I.vehicle.state + " faults " + faults);
+			int passed = 0;
+			Action<IQuestObstacle> onPass = obstacle => passed += obstacle.questName == name ? 1 : 0;
+			QuestObstaclePassInformer.onPass += onPass;
+			HashSet<string> seen;
+			try
+			{
+				seen = Drive(biome, scene, name, 30f);
+			}
+			finally
+			{
+				QuestObstaclePassInformer.onPass -= onPass;
+			}
+
+			Assert.Contains(kind, seen);
+			Assert.True(passed >= 1, "passed = " + passed);
+			int steps = SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount;
+			Assert.True(steps >= done, "done = " + steps);
 		}
 	}
 }
