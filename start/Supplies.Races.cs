@@ -620,9 +620,15 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuEntranceDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle"), new[] {
+			// DDR: the battery quest's generator of power-ups (before the usual race's), the rain quest's counter of rains.
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(new[] { "_modificatorGenerator:DDR_ModificatorGenerator", "/RainQuest:DDR_RainQuest" },
+				Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle",
+				"QuickSandObstacle", "DesertBeetleObstacle"),
+				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle"),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
+				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest"),
+				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
