@@ -192,10 +192,13 @@ namespace Start
 			return entries;
 		}
 
-		// The mint: its own box meets the sustained scissors; its rings, collectable and effects.
+		// The mint: its own box, three long (the car's scissors stay in it while its ring fills), meets the sustained scissors;
+		// its rings, collectable and effects.
 		private static string[] MintQuest(int i)
 		{
 			return Supplies.Under(Supplies.ObstacleAt(i),
+				".BoxCollider2D.size#3,1",
+				".BoxCollider2D.offset#1.5,0.5",
 				"._animator",
 				"._preset",
 				"._indicatorRing",

@@ -1,0 +1,124 @@
+// The Dusty Desert's and the Swamp's races from the program's start: their heavier obstacles met by the car, and their
+// quests' obstacles (or the race's own part of a quest) performed and counted in the slot.
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	using UnityEngine;
+
+	[Collection("Engine")]
+	public class RaceDesertObstacleTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+		private readonly ITestOutputHelper output;
+
+		public RaceDesertObstacleTests(ITestOutputHelper output)
+		{
+			this.output = output;
+		}
+
+		/// <summary>A game in slot 1 in the biome, the tools bought (as the shop does), the quest selected (as the board does),
+		/// the start booted and the race loaded. The track is drawn at random: the seed lays the same obstacles each run.</summary>
+		private static BaseObstacle Race(TypedLines typed, BiomeName biome, SceneName scene, QuestName quest, int seed, int[] bought)
+		{
+			UnityEngine.Random.InitState(seed);
+			BossScenes.BootIntoSlot(slot => slot.biomeName = biome, typed);
+			foreach (int item in bought)
+			{
+				ItemManager.I.AlterShopItemState(item);
+			}
+			QuestManager.I.SelectMainQuest(quest);
+			BossScenes.Load<BaseUsualRaceManager>(scene);
+			return UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).OrderBy(o => o.transform.position.x).FirstOrDefault();
+		}
+
+		/// <summary>Steps the frames until the condition holds (at most the seconds); returns what was logged as a fault.</summary>
+		private static string Drive(float seconds, Func<bool> until)
+		{
+			TextWriter stderr = Console.Error;
+			StringWriter faults = new StringWriter();
+			Console.SetError(faults);
+			try
+			{
+				for (int i = 0; i < seconds / kDeltaTime && !until(); i++)
+				{
+					EngineLoop.Step(kDeltaTime);
+				}
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			return faults.ToString();
+		}
+
+		// Each heavier obstacle, the first the seed lays on the track, met by the car: the beetle, the sundews, the piranhas and
+		// the liana's rising box hit it once (a damage point; all but the piranhas fail their pass); the quick sand and the
+		// lianas slow it to a stop and hold it till it is stuck, which ends the race back in the landing.
+		[Theory]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 1, "DesertBeetleObstacle", UsualObstaclePassState.Failure)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 4, "QuickSandObstacle", null)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 4, "SundewsObstacle", UsualObstaclePassState.Failure)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 22, "PiranhasObstacle", UsualObstaclePassState.Success)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 2, "LianasObstacle", null)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 10, "LianaRisingBoxObstacle", UsualObstaclePassState.Failure)]
+		public void EachHeavierObstacleMetByTheCarDoesWhatItsCodeDoes(BiomeName biome, SceneName scene, int seed, string kind, UsualObstaclePassState? pass)
+		{
+			BaseUsualObstacle first = (BaseUsualObstacle)Race(null, biome, scene, QuestName.NONE, seed, new int[0]);
+			Assert.Equal(kind, first.GetType().Name);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			SceneName landing = scene == SceneName.DDR ? SceneName.DDL : SceneName.SWL;
+
+			string faults = Drive(30f, () => pass == null ? SceneLoadManager.I.currentSceneName == landing : vehicle.transform.position.x > first.transform.position.x + 4f);
+
+			Assert.True(faults.Length == 0, faults);
+			if (pass == null)
+			{
+				Assert.Equal(landing, SceneLoadManager.I.currentSceneName);
+				return;
+			}
+			Assert.Equal(1, vehicle.damage);
+			Assert.Equal(pass, first.passState);
+		}
+
+		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
+		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
+		// it) cut till its ring is full; the cactus totem the juicer (bought, used before it) squeezes; the battery (the
+		// quest's power-up, used at the start) the distance driven charges. Each counts a step in the slot.
+		[Theory]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_CactusJuice, 9, 113, 9f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 1f)]
+		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				Race(typed, biome, scene, quest, seed, bought == 0 ? new int[0] : new[] { bought });
+				BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+				Quest done = SaveManager.I.activeSlot.questStorage.quests[quest];
+				string faults = "";
+				if (useAt > 0f)
+				{
+					faults += Drive(10f, () => vehicle.transform.position.x > useAt);
+					typed.Type("Use");
+				}
+
+				faults += Drive(15f, () => done.doneStepCount > 0);
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.Equal(1, done.doneStepCount);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+	}
+}
