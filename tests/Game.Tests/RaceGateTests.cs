@@ -3,7 +3,6 @@
 // (NF's deer encounter plays in the race). The static helpers below the first are the hand-built KCR stage's, which other
 // race tests use.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using MasterMenuInternal;
