@@ -346,7 +346,8 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
 		// Each car's power-ups, one for every tool the shop sells: { modificator, its fields ("a|b"), its holder, the holder's
-		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder. Clips, sprites and animators are
+		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder; the juicer's and the sustained
+		// scissors' holders are the triggers the cactus totem and the mint meet. Clips, sprites and animators are
 		// blank placeholders; the presets keep their own values.
 		private static string[][] CarPowerUps()
 		{
@@ -364,11 +365,12 @@ namespace Start
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
 				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
-				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio" },
+				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio", "transform+BoxCollider2D", "BoxCollider2D.isTrigger#True" },
 				new[] { "Flamethrower", "_preset", "Flamethrower", "_animator" },
 				new[] { "Stormshield", "_preset", "Stormshield", "_animator" },
 				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },
-				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "_collider:BoxCollider2D" },
+				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "transform+BoxCollider2D", "BoxCollider2D.isTrigger#True",
+					"gameObject.tag#SustainedScissors" },
 				new[] { "Salt", "_cannon|_preset._prefab", "Cannon", "_animator", "_audio", "_launchPoint" },
 				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
 				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon._animator", "_cannon._audio", "_cannon._launchPoint",
@@ -517,7 +519,8 @@ namespace Start
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle"),
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle", "TreefallObstacle", "HillObstacle", "DeadTreeQuest", "YoungTreeQuest"),
+				Supplies.NightForestObstacles(),
 				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset._termites._prefab",
@@ -531,9 +534,61 @@ namespace Start
 					"._target",
 					"._performAudio"), new[] {
 				"_switcher._currentBiomeScene#NFL",
-				"_eventTrigger" })),
+				"_eventTrigger" },
+				// The deer encounter (NFE): its ground flat and 20 long, Spoloh flying between two points around Chu, the camera
+				// zone whose zoom (none) walks Chu to the deer (the deer's points ahead of the encounter's place), the deer's
+				// speaker and animator, the choice popup with its buttons and input zone (confirm: accept, decline: decline), its
+				// message keys and dialogues empty, the Bell's presentation without its art (placeholders).
+				new[] {
+				"_eventTrigger._ambience",
+				"_eventTrigger._prefab@/Prefabs:Transform",
+				"/NFESpolohPoint0:Transform@_eventTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/NFESpolohPoint1:Transform@_eventTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/NFESpolohPoint1:Transform.localPosition#1,1,0",
+				"/NFEZoomZone:WunderCameraZone+BoxCollider2D@_eventTrigger._prefab",
+				"/NFEZoomZone:WunderCameraZone.BoxCollider2D.isTrigger#True",
+				"/NFEZoomZone:WunderCameraZone._modifiers._list[1]",
+				"/NFEZoomZone:WunderCameraZone._modifiers._list.0=_eventTrigger._prefab._zoomModifier" },
+				Supplies.Under("_eventTrigger._prefab",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._spoloh._spoloh",
+					"._centerPoint",
+					"._chuWalkLeftBorder",
+					"._chuDeerPoint.localPosition#4,0,0",
+					"._chuDeerClosePoint.localPosition#5,0,0",
+					"._zoomModifier._targetZoom#1",
+					"._deerSpeechBubble",
+					"._deerSpeaker._speakerName#DeerSpirit",
+					"._deer._animator",
+					"._deerAmbience",
+					"._uiTransform",
+					"._artifactPresentationPrefab+RectTransform@/Prefabs:Transform",
+					"._artifactPresentationPrefab._titleText",
+					"._artifactPresentationPrefab._container",
+					"._dialogueEncounter0",
+					"._dialogueEncounter1",
+					"._dialogueBroWalkAway0",
+					"._dialogueBroWalkAway1",
+					"._dialogueDeerConversation",
+					"._popup._messageLocalizable",
+					"._popup._leftBtnLocalizable",
+					"._popup._rightBtnLocalizable",
+					"._popup._buttonsRoot",
+					"._popup._leftButton",
+					"._popup._rightButton",
+					"._popup._inputZone:ChoicePopupZone._confirmButton=._popup._leftButton",
+					"._popup._inputZone._declineButton=._popup._rightButton",
+					"._popup._canvasGroup",
+					"._popup._rectTransform",
+					"._firstEncounterContainer",
+					"._secondEncounterContainer",
+					"._audio"))),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle", "IceLakeObstacle", "SleeperQuest", "SnowmenQuest", "HareCarrotQuest", "BlueberryQuest"),
+				Supplies.WinterForestObstacles(),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
 					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
@@ -554,7 +609,13 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle"),
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle",
+				"HedgehogsObstacle", "FenceObstacle", "SleepingBearQuest", "HarePaintQuest", "FawnCarrotQuest"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.HedgehogsFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.SleepingBearFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.HarePaintFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.FawnCarrotFields()),
 				// The frogs: the flamethrower's flame meets the frog's trigger.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._animator",
@@ -565,8 +626,35 @@ namespace Start
 					"._frogAudio:RandomAudioClipPlayer._source",
 					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
-				"_eventGateTrigger" })),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle"),
+				"_eventGateTrigger" },
+				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying between two points around
+				// Chu, its dialogues without lines (placeholders).
+				new[] {
+				"_switcher._nextBiomeScene#GFE",
+				"_eventGateTrigger._prefab@/Prefabs:Transform",
+				"/GFESpolohPoint0:Transform@_eventGateTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/GFESpolohPoint1:Transform@_eventGateTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/GFESpolohPoint1:Transform.localPosition#1,1,0" },
+				Supplies.Under("_eventGateTrigger._prefab",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._spoloh._spoloh",
+					"._chuWalkLeftBorder",
+					"._chuWoodsPoint",
+					"._stopZone+BoxCollider2D",
+					"._stopZone.BoxCollider2D.isTrigger#True",
+					"._zoomZone+BoxCollider2D",
+					"._zoomZone.BoxCollider2D.isTrigger#True",
+					"._zoomModifier:ZoomModifier",
+					"._chuSpolohDialogue",
+					"._chuMusicDialogue",
+					"._broWalkAwayDialogue"))),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
+				"BigGoatObstacle", "FenceObstacle"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",
@@ -579,7 +667,29 @@ namespace Start
 				"_mirageController._prefab._hidingMarker.localPosition#30,0,0",
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
-				"_mirageController._trigger._questName#ST_Pants" })),
+				"_mirageController._trigger._questName#ST_Pants" },
+				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble), its
+				// dialogues without lines (placeholders).
+				new[] {
+				"_switcher._nextBiomeScene#STE",
+				"_eventGateTrigger._prefab@/Prefabs:Transform" },
+				Supplies.Under("_eventGateTrigger._prefab",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._chuWalkLeftBorder",
+					"._chuHeadInPoint",
+					"._stopZone+BoxCollider2D",
+					"._stopZone.BoxCollider2D.isTrigger#True",
+					"._stoneHead._animator",
+					"._stoneHead._singAudio",
+					"._stoneHeadSpeaker._speakerName#StoneHead",
+					"._stoneHeadSpeaker._speakDust",
+					"._stoneHeadSpeechBubble",
+					"._chuStartDialogue",
+					"._chuHeadDialogue",
+					"._broWalkAwayDialogue"))),
 			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest",
 				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest"),
 				Supplies.QuestClusters(1, "BirdCluster"),
@@ -640,9 +750,15 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuEntranceDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle"), new[] {
+			// DDR: the battery quest's generator of power-ups (before the usual race's), the rain quest's counter of rains.
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(new[] { "_modificatorGenerator:DDR_ModificatorGenerator", "/RainQuest:DDR_RainQuest" },
+				Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle",
+				"QuickSandObstacle", "DesertBeetleObstacle"),
+				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle"),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
+				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest"),
+				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
