@@ -195,5 +195,46 @@ namespace Start
 				"._hideAudio",
 			};
 		}
+
+		// The billboards (ST_Billboards), as config i of STR's obstacle generator: the car's body meeting the transformer's trigger
+		// takes the wire's end along; ahead the wire's socket is laid on the ground, and the wire's connector (at the wire's end,
+		// on a kinematic body of its own) meeting it connects the wire, a step of the quest, and lights a billboard of STR's
+		// pool. The car's body passing the socket unconnected (its miss trigger one after it) tears the wire.
+		private static string[] BillboardsFields(int i)
+		{
+			string at = "_worldBuilder._obstacleGenerator._configsList._list." + i + "._obstacle";
+			return Supplies.Join(Supplies.Under(at,
+				"._transformerTrigger+BoxCollider2D",
+				"._transformerTrigger._trigger=._transformerTrigger.BoxCollider2D",
+				"._transformerTrigger.BoxCollider2D.isTrigger#True",
+				"._transformer._animator",
+				"._wire._preset",
+				"._wire._spline._lineRenderer",
+				"._wire._spline._pointsRoot",
+				"._wire._begin",
+				"._wire._end",
+				"._socket+BoxCollider2D",
+				"._socket._trigger=._socket.BoxCollider2D",
+				"._socket.BoxCollider2D.isTrigger#True",
+				"._socket._connectionPoint",
+				"._socket._animator",
+				"._socket._missTrigger+BoxCollider2D",
+				"._socket._missTrigger._trigger=._socket._missTrigger.BoxCollider2D",
+				"._socket._missTrigger.BoxCollider2D.isTrigger#True",
+				"._socket._missTrigger.transform.localPosition#1,0,0",
+				"._preset",
+				Supplies.Sound("._wireTearAudio")), new[]
+			{
+				at + "._connector+BoxCollider2D+Rigidbody2D@" + at + "._wire._end",
+				at + "._connector._trigger=" + at + "._connector.BoxCollider2D",
+				at + "._connector.BoxCollider2D.isTrigger#True",
+				at + "._connector.Rigidbody2D.bodyType#Kinematic",
+				at + "._connector.gameObject.tag#BillboardsWireConnector",
+				// STR's billboards: one, on the ground's path.
+				"_billboardsRoot",
+				"_billboardsPathGenerator=_worldBuilder._surfacePathGenerator",
+				"_billboardsPreset._billboards:BillboardsSingleBillboard[1]._animator",
+			});
+		}
 	}
 }

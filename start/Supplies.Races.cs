@@ -573,9 +573,10 @@ namespace Start
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
-				"BigGoatObstacle", "FenceObstacle"),
+				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
+				Supplies.BillboardsFields(5),
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",

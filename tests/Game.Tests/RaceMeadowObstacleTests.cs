@@ -56,6 +56,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_BearHouses, "SleepingBearQuest", 1)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares, "HarePaintQuest", 0)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Fawns, "FawnCarrotQuest", 0)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Billboards, "BillboardsQuest", 1)]
 		public void ASelectedQuestsObstaclesComeAndAreMet(BiomeName biome, SceneName scene, QuestName name, string kind, int done)
 		{
 			int passed = 0;
