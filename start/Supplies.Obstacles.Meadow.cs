@@ -236,5 +236,51 @@ namespace Start
 				"_billboardsPreset._billboards:BillboardsSingleBillboard[1]._animator",
 			});
 		}
+
+		// The hat (ST_Hat), as config i of STR's obstacle generator: it flies its paths by the driver, kept above the ground,
+		// one unreachable path (4 above the ground) then a reachable one, each way the wind blows (forward, "InYourButt", and
+		// back, "InYourFace"); on a reachable one it meets the car's collectable taker, which takes it, a step of the quest.
+		// Placeholders: the paths (20 long, at the driver's ground, the hat 100 below it), the path speed 10, one unreachable
+		// path in a row.
+		private static string[] HatFields(int i)
+		{
+			string at = "_worldBuilder._obstacleGenerator._configsList._list." + i + "._obstacle";
+			string[] entries = Supplies.Join(Supplies.Under(at,
+				"._animator",
+				"._trail",
+				"._positionRoot",
+				"._visibleObject",
+				"._debugTakeIndicator",
+				"._preset._pathSpeed#10",
+				// A take performs the quest (the preset's own default only flashes the debug indicator).
+				"._preset.isDebugCapture#False",
+				"._preset._unreachablePathsInRaw#1"), new[]
+			{
+				at + "._groundAvoidanceRoot@" + at + "._positionRoot",
+				at + "._rotationRoot@" + at + "._groundAvoidanceRoot",
+				at + "._trigger+BoxCollider2D@" + at + "._rotationRoot",
+				at + "._trigger._trigger=" + at + "._trigger.BoxCollider2D",
+				at + "._trigger.BoxCollider2D.isTrigger#True",
+			});
+			string[][] paths =
+			{
+				new[] { "Reachable", "-10,100,0", "10,100,0" },
+				new[] { "Unreachable", "-10,104,0", "10,104,0" },
+				new[] { "Reachable", "10,100,0", "-10,100,0" },
+				new[] { "Unreachable", "10,104,0", "-10,104,0" },
+			};
+			for (int p = 0; p < paths.Length; p++)
+			{
+				string path = "/HatPath" + p + ":HatPath";
+				entries = Supplies.With(entries,
+					path + "@" + at,
+					path + "._type#" + paths[p][0],
+					"/HatPoint" + p + "a:HatPathPoint@" + path,
+					"/HatPoint" + p + "a:HatPathPoint.transform.localPosition#" + paths[p][1],
+					"/HatPoint" + p + "b:HatPathPoint@" + path,
+					"/HatPoint" + p + "b:HatPathPoint.transform.localPosition#" + paths[p][2]);
+			}
+			return entries;
+		}
 	}
 }

@@ -573,10 +573,11 @@ namespace Start
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
-				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest"),
+				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.BillboardsFields(5),
+				Supplies.HatFields(6),
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",

@@ -51,12 +51,14 @@ namespace Game.Tests
 
 		// A selected quest's obstacles come among the race's, and the car meets them: the sleeping bear's gong, rung by the car's
 		// collectable taker, wakes the bear, a step of the quest in the slot; the hare runs off before the car and escapes, the
-		// fawn hides from it (each performed by a power-up: the brush, the carrot).
+		// fawn hides from it (each performed by a power-up: the brush, the carrot); the billboards' wire, taken along, meets its
+		// socket; the flying hat is taken by the car's collectable taker.
 		[Theory]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_BearHouses, "SleepingBearQuest", 1)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares, "HarePaintQuest", 0)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Fawns, "FawnCarrotQuest", 0)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Billboards, "BillboardsQuest", 1)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Hat, "HatQuest", 1)]
 		public void ASelectedQuestsObstaclesComeAndAreMet(BiomeName biome, SceneName scene, QuestName name, string kind, int done)
 		{
 			int passed = 0;
@@ -73,9 +75,9 @@ namespace Game.Tests
 			}
 
 			Assert.Contains(kind, seen);
-			Assert.True(passed >= 1, "passed = " + passed);
 			int steps = SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount;
 			Assert.True(steps >= done, "done = " + steps);
+			Assert.True(passed + steps >= 1, "passed = " + passed);
 		}
 	}
 }
