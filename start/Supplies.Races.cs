@@ -346,7 +346,8 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
 		// Each car's power-ups, one for every tool the shop sells: { modificator, its fields ("a|b"), its holder, the holder's
-		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder. Clips, sprites and animators are
+		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder; the juicer's and the sustained
+		// scissors' holders are the triggers the cactus totem and the mint meet. Clips, sprites and animators are
 		// blank placeholders; the presets keep their own values.
 		private static string[][] CarPowerUps()
 		{
@@ -364,11 +365,12 @@ namespace Start
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
 				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
-				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio" },
+				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio", "transform+BoxCollider2D", "BoxCollider2D.isTrigger#True" },
 				new[] { "Flamethrower", "_preset", "Flamethrower", "_animator" },
 				new[] { "Stormshield", "_preset", "Stormshield", "_animator" },
 				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },
-				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "_collider:BoxCollider2D" },
+				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "transform+BoxCollider2D", "BoxCollider2D.isTrigger#True",
+					"gameObject.tag#SustainedScissors" },
 				new[] { "Salt", "_cannon|_preset._prefab", "Cannon", "_animator", "_audio", "_launchPoint" },
 				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
 				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon._animator", "_cannon._audio", "_cannon._launchPoint",
@@ -517,7 +519,8 @@ namespace Start
 		// The entries with the path of an object put before each of their paths (those begun with a dot).
 		private static readonly Supply[] kRaceScenes =
 		{
-			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle"),
+			new Supply(null, typeof(NFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "RareTreeQuest", "IcePitObstacle", "WoodenTotemObstacle", "TreefallObstacle", "HillObstacle", "DeadTreeQuest", "YoungTreeQuest"),
+				Supplies.NightForestObstacles(),
 				// The rare tree: its trunk and branches, the termites' area above the ground (placeholder corners) and its termites.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset._termites._prefab",
@@ -531,9 +534,63 @@ namespace Start
 					"._target",
 					"._performAudio"), new[] {
 				"_switcher._currentBiomeScene#NFL",
-				"_eventTrigger" })),
+				"_eventTrigger" },
+				// The deer encounter (NFE): its ground flat and 20 long, Spoloh flying in fast (his speed) and between two points
+				// around Chu, the camera zone whose zoom (none) walks Chu to the deer (the deer's points ahead of the encounter's
+				// place), the deer's speaker and animator, the choice popup with its buttons and input zone (confirm: accept,
+				// decline: decline), its message keys and dialogues without lines, the Bell's presentation without its art
+				// (placeholders).
+				new[] {
+				"_eventTrigger._ambience",
+				"_eventTrigger._prefab@/Prefabs:Transform",
+				"/NFESpolohPoint0:Transform@_eventTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/NFESpolohPoint1:Transform@_eventTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/NFESpolohPoint1:Transform.localPosition#1,1,0",
+				"/NFEZoomZone:WunderCameraZone+BoxCollider2D@_eventTrigger._prefab",
+				"/NFEZoomZone:WunderCameraZone.BoxCollider2D.isTrigger#True",
+				"/NFEZoomZone:WunderCameraZone._modifiers._list[1]",
+				"/NFEZoomZone:WunderCameraZone._modifiers._list.0=_eventTrigger._prefab._zoomModifier" },
+				Supplies.Under("_eventTrigger._prefab",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._spoloh._spoloh",
+					"._spoloh._appearanceSpeed#20",
+					"._centerPoint",
+					"._chuWalkLeftBorder",
+					"._chuDeerPoint.localPosition#4,0,0",
+					"._chuDeerClosePoint.localPosition#5,0,0",
+					"._zoomModifier._targetZoom#1",
+					"._deerSpeechBubble",
+					"._deerSpeaker._speakerName#DeerSpirit",
+					"._deer._animator",
+					"._deerAmbience",
+					"._uiTransform",
+					"._artifactPresentationPrefab+RectTransform@/Prefabs:Transform",
+					"._artifactPresentationPrefab._titleText",
+					"._artifactPresentationPrefab._container",
+					"._dialogueEncounter0",
+					"._dialogueEncounter1",
+					"._dialogueBroWalkAway0",
+					"._dialogueBroWalkAway1",
+					"._dialogueDeerConversation",
+					"._popup._messageLocalizable",
+					"._popup._leftBtnLocalizable",
+					"._popup._rightBtnLocalizable",
+					"._popup._buttonsRoot",
+					"._popup._leftButton",
+					"._popup._rightButton",
+					"._popup._inputZone:ChoicePopupZone._confirmButton=._popup._leftButton",
+					"._popup._inputZone._declineButton=._popup._rightButton",
+					"._popup._canvasGroup",
+					"._popup._rectTransform",
+					"._firstEncounterContainer",
+					"._secondEncounterContainer",
+					"._audio"))),
 			// WFR: the ground's path lies on a landscape path, which the event's controller tilts.
-			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("SnowdriftObstacle", "AshberryQuest", "IcePitObstacle", "IceLakeObstacle", "SleeperQuest", "SnowmenQuest", "HareCarrotQuest", "BlueberryQuest"),
+				Supplies.WinterForestObstacles(),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					// The ashberries: clusters of one berry the car's collectable taker picks, each a step of the quest.
 					"._preset._prefab+SpriteRenderer+BoxCollider2D+AudioSource+ParticleSystem",
@@ -571,7 +628,32 @@ namespace Start
 					"._frogAudio:RandomAudioClipPlayer._source",
 					"._preset"), new[] {
 				"_switcher._currentBiomeScene#GFL",
-				"_eventGateTrigger" })),
+				"_eventGateTrigger" },
+				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying in fast (his speed)
+				// and between two points around Chu, its dialogues without lines (placeholders).
+				new[] {
+				"_switcher._nextBiomeScene#GFE",
+				"_eventGateTrigger._prefab@/Prefabs:Transform",
+				"/GFESpolohPoint0:Transform@_eventGateTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/GFESpolohPoint1:Transform@_eventGateTrigger._prefab._spoloh._infinityTrajectoryRoot",
+				"/GFESpolohPoint1:Transform.localPosition#1,1,0" },
+				Supplies.Under("_eventGateTrigger._prefab",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._spoloh._spoloh",
+					"._spoloh._appearanceSpeed#20",
+					"._chuWalkLeftBorder",
+					"._chuWoodsPoint",
+					"._stopZone+BoxCollider2D",
+					"._stopZone.BoxCollider2D.isTrigger#True",
+					"._zoomZone+BoxCollider2D",
+					"._zoomZone.BoxCollider2D.isTrigger#True",
+					"._zoomModifier:ZoomModifier",
+					"._chuSpolohDialogue",
+					"._chuMusicDialogue",
+					"._broWalkAwayDialogue"))),
 			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
 				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
@@ -590,12 +672,52 @@ namespace Start
 				"_mirageController._prefab._hidingMarker.localPosition#30,0,0",
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
-				"_mirageController._trigger._questName#ST_Pants" })),
-			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest"),
-				Supplies.QuestClusters(1, "BirdCluster"), new[] {
+				"_mirageController._trigger._questName#ST_Pants" },
+				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble), its
+				// dialogues without lines (placeholders).
+				new[] {
+				"_switcher._nextBiomeScene#STE",
+				"_eventGateTrigger._prefab@/Prefabs:Transform" },
+				Supplies.Under("_eventGateTrigger._prefab",
+					"._floaterPreset",
+					"._segmentGenerator._path[1]",
+					"._segmentGenerator._path.0.p1#10,0",
+					"._segmentGenerator._path.0.p2#20,0",
+					"._chuWalkLeftBorder",
+					"._chuHeadInPoint",
+					"._stopZone+BoxCollider2D",
+					"._stopZone.BoxCollider2D.isTrigger#True",
+					"._stoneHead._animator",
+					"._stoneHead._singAudio",
+					"._stoneHeadSpeaker._speakerName#StoneHead",
+					"._stoneHeadSpeaker._speakDust",
+					"._stoneHeadSpeechBubble",
+					"._chuStartDialogue",
+					"._chuHeadDialogue",
+					"._broWalkAwayDialogue"))),
+			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest",
+				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest"),
+				Supplies.QuestClusters(1, "BirdCluster"),
+				// The mountains' own obstacles and the quests' (Supplies.Obstacles.Mountain.cs); the salt piles on their own layer.
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.RollingStonesFields()),
+				Supplies.BridgeFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
+				Supplies.FlyingBushFields("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), new[] {
+				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
+				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle"),
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle",
+				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest"),
+				// The city's own obstacles and the quests' (Supplies.Obstacles.Mountain.cs).
+				Supplies.StalactitesFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.CaveFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BarrelFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.RisingBoxFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
@@ -631,9 +753,15 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuEntranceDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle"), new[] {
+			// DDR: the battery quest's generator of power-ups (before the usual race's), the rain quest's counter of rains.
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(new[] { "_modificatorGenerator:DDR_ModificatorGenerator", "/RainQuest:DDR_RainQuest" },
+				Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "BonesPitObstacle", "CactusTotemObstacle",
+				"QuickSandObstacle", "DesertBeetleObstacle"),
+				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle"),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
+				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest"),
+				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
