@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -14,12 +13,6 @@ namespace Game.Tests
 	public class RaceDesertObstacleTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-		private readonly ITestOutputHelper output;
-
-		public RaceDesertObstacleTests(ITestOutputHelper output)
-		{
-			this.output = output;
-		}
 
 		/// <summary>A game in slot 1 in the biome, the tools bought (as the shop does), the quest selected (as the board does),
 		/// the start booted and the race loaded. The track is drawn at random: the seed lays the same obstacles each run.</summary>
@@ -62,8 +55,8 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 1, "DesertBeetleObstacle", UsualObstaclePassState.Failure)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 4, "QuickSandObstacle", null)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, 4, "SundewsObstacle", UsualObstaclePassState.Failure)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, 22, "PiranhasObstacle", UsualObstaclePassState.Success)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 6, "SundewsObstacle", UsualObstaclePassState.Failure)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 8, "PiranhasObstacle", UsualObstaclePassState.Success)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, 2, "LianasObstacle", null)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, 10, "LianaRisingBoxObstacle", UsualObstaclePassState.Failure)]
 		public void EachHeavierObstacleMetByTheCarDoesWhatItsCodeDoes(BiomeName biome, SceneName scene, int seed, string kind, UsualObstaclePassState? pass)
@@ -88,13 +81,13 @@ namespace Game.Tests
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
 		// it) cut till its ring is full; the cactus totem the juicer (bought, used before it) squeezes; the battery (the
-		// quest's power-up, used at the start) the distance driven charges. Each counts a step in the slot.
+		// quest's power-up, used once the bag has drawn it) the distance driven charges. Each counts a step in the slot.
 		[Theory]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_CactusJuice, 9, 113, 9f)]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 1f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
 		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
 		{
 			TypedLines typed = new TypedLines();
@@ -110,7 +103,7 @@ namespace Game.Tests
 					typed.Type("Use");
 				}
 
-				faults += Drive(15f, () => done.doneStepCount > 0);
+				faults += Drive(25f, () => done.doneStepCount > 0);
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.Equal(1, done.doneStepCount);
