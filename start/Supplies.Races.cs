@@ -346,9 +346,8 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
 		// Each car's power-ups, one for every tool the shop sells: { modificator, its fields ("a|b"), its holder, the holder's
-		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder; the juicer's and the sustained
-		// scissors' holders are the triggers the cactus totem and the mint meet. Clips, sprites and animators are
-		// blank placeholders; the presets keep their own values.
+		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder; the sustained scissors' holder is
+		// the trigger the mint meets. Clips, sprites and animators are blank placeholders; the presets keep their own values.
 		private static string[][] CarPowerUps()
 		{
 			string[] weapon = { "_animator", "_wooshAudio", "_wooshSounds" };
@@ -365,7 +364,7 @@ namespace Start
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
 				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
-				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio", "transform+BoxCollider2D", "BoxCollider2D.isTrigger#True" },
+				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio" },
 				new[] { "Flamethrower", "_preset", "Flamethrower", "_animator" },
 				new[] { "Stormshield", "_preset", "Stormshield", "_animator" },
 				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },

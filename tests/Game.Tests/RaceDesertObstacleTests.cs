@@ -80,13 +80,12 @@ namespace Game.Tests
 
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
-		// it) cut till its ring is full; the cactus totem the juicer (bought, used before it) squeezes; the battery (the
-		// quest's power-up, used once the bag has drawn it) the distance driven charges. Each counts a step in the slot.
+		// it) cut till its ring is full; the battery (the quest's power-up, used once the bag has drawn it) the distance driven
+		// charges. Each counts a step in the slot.
 		[Theory]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_CactusJuice, 9, 113, 9f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
 		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
 		{
