@@ -27,7 +27,8 @@ namespace Start
 					"._damager._leaves",
 					"._damager._snow"),
 				// The hill: its stretch of ground (flat, two long: a placeholder); the car's body entering its first trigger cuts
-				// the engine, leaving the second (two on) restarts it.
+				// the engine (slowing to a stop over 8 s, a placeholder long enough on the flat), leaving the second (two on)
+				// restarts it.
 				Supplies.Under(kForestConfigs + "5._obstacle",
 					"._segmentGenerator._path[1]",
 					"._segmentGenerator._path.0.p1#1,0",
@@ -35,6 +36,7 @@ namespace Start
 					"._engineCutTrigger+BoxCollider2D",
 					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
 					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+					"._engineCutTrigger._decelerationDuration#8",
 					"._engineRestartTrigger+BoxCollider2D",
 					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
 					"._engineRestartTrigger.BoxCollider2D.isTrigger#True",
@@ -89,8 +91,10 @@ namespace Start
 					"._preset",
 					"._matterTransform",
 					"._triggerCollider=.BoxCollider2D",
+					"._surfaceCollider+UsualSurface",
 					"._surfaceCollider.gameObject.tag#Surface",
 					"._surfaceCollider.gameObject.layer#14",
+					"._fakeSurfaceCollider+UsualSurface",
 					"._fakeSurfaceCollider.gameObject.tag#Surface",
 					"._fakeSurfaceCollider.gameObject.layer#14",
 					"._cameraZoneCollider.isTrigger#True",
@@ -166,6 +170,9 @@ namespace Start
 				{
 					// The crow's tutorial, shown with the sleepers the main quest: its one line's event (the crow's, an empty text)
 					// lets the horn wake the sleepers; the sleepers' shared data is the tutorial's.
+					// (Chu's bubble's animator and voice, which the tutorial keeps going while the race stops.)
+					"_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab._speechBubble+Animator",
+					"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._speaker._audioSource",
 					"_sleeperQuest._crowTutorial._sharedData=" + kForestConfigs + "4._obstacle._sharedData",
 					"_sleeperQuest._crowTutorial._crow",
 					"_sleeperQuest._crowTutorial._crowSpeechBubble",

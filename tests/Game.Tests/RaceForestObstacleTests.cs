@@ -19,30 +19,35 @@ namespace Game.Tests
 		// which sticks the car and fails the race back to its landing, or the quest's steps done by driving (the hare caught,
 		// the blueberry picked).
 		[Theory]
-		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NONE, "TreefallObstacle,HillObstacle")]
-		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_DeadTrees, "DeadTreeQuest")]
-		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_Saplings, "YoungTreeQuest")]
-		[InlineData(BiomeName.WinterForest, SceneName.WFR, QuestName.NONE, "IceLakeObstacle")]
-		[InlineData(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Snowmen, "SnowmenQuest")]
-		[InlineData(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Hares, "HareCarrotQuest")]
-		[InlineData(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Blueberries, "BlueberryQuest")]
-		public void EachForestObstacleIsLaidAndMet(BiomeName biome, SceneName scene, QuestName quest, string kinds)
+		[InlineData(6, BiomeName.NightForest, SceneName.NFR, QuestName.NONE, "TreefallObstacle,HillObstacle")]
+		[InlineData(7, BiomeName.NightForest, SceneName.NFR, QuestName.NF_DeadTrees, "DeadTreeQuest")]
+		[InlineData(7, BiomeName.NightForest, SceneName.NFR, QuestName.NF_Saplings, "YoungTreeQuest")]
+		[InlineData(7, BiomeName.WinterForest, SceneName.WFR, QuestName.NONE, "IceLakeObstacle")]
+		[InlineData(7, BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Snowmen, "SnowmenQuest")]
+		[InlineData(7, BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Hares, "HareCarrotQuest")]
+		[InlineData(4, BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Blueberries, "BlueberryQuest")]
+		public void EachForestObstacleIsLaidAndMet(int seed, BiomeName biome, SceneName scene, QuestName quest, string kinds)
 		{
 			// The track is drawn at random: one seed, so that each run lays the same obstacles.
-			Random.InitState(7);
+			Random.InitState(seed);
 			bool side = quest == QuestName.WF_Blueberries;
-			RaceDriveTests.Race(biome, scene, side ? QuestName.NONE : quest);
+			BossScenes.BootIntoSlot(slot => slot.biomeName = biome);
 			if (side)
 			{
 				QuestManager.I.SelectSideQuest(quest);
 			}
-			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			else
+			{
+				QuestManager.I.SelectMainQuest(quest);
+			}
+			BaseVehicleController vehicle = null;
 			HashSet<string> seen = new HashSet<string>();
 			bool felled = false, cut = false;
 			int frame = 0;
 
 			string faults = RaceDriveTests.Drive(40f, () =>
 			{
+				vehicle = vehicle ?? BaseRaceManager.I.vehicle;
 				if (BaseRaceManager.I == null || ++frame % 10 != 0)
 				{
 					return;
@@ -53,10 +58,10 @@ namespace Game.Tests
 					seen.Add(obstacle.GetType().Name);
 					felled |= obstacle is TreefallObstacle && ((TreefallObstacle)obstacle).passState == UsualObstaclePassState.Failure;
 				}
-			});
+			}, () => BossScenes.Load<BaseUsualRaceManager>(scene));
 
 			Assert.True(faults.Length == 0, faults);
-			Assert.Empty(kinds.Split(',').Except(seen));
+			Assert.True(!kinds.Split(',').Except(seen).Any(), string.Join(",", seen));
 			if (scene == SceneName.NFR && quest == QuestName.NONE)
 			{
 				Assert.True(felled && cut, "felled " + felled + ", cut " + cut);
@@ -69,6 +74,43 @@ namespace Game.Tests
 			if (quest == QuestName.WF_Hares || side)
 			{
 				Assert.True(SaveManager.I.activeSlot.questStorage.quests[quest].doneStepCount >= 1);
+			}
+		}
+
+		// With the sleepers the main quest, the crow's tutorial shows; the car meeting the first sleeper stops the race for the
+		// crow's line, whose event lets the horn wake the sleepers: the typed CarHorn wakes the one in view (a step of the
+		// quest) and ends the tutorial, kept in the slot.
+		[Fact]
+		public void TheHornWakesASleeperAfterTheCrowsTutorial()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				Random.InitState(7);
+				BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.WinterForest, typed);
+				QuestManager.I.SelectMainQuest(QuestName.WF_Sleepers);
+				WFR_Manager race = null;
+				SleeperQuestSharedData shared = null;
+				bool horned = false;
+
+				string faults = RaceDriveTests.Drive(40f, () =>
+				{
+					shared = shared ?? (SleeperQuestSharedData)Fields.Get(Fields.Get(race.sleeperQuest, "_crowTutorial"), "_sharedData");
+					if (!horned && shared.canBeAwaken)
+					{
+						typed.Type("CarHorn");
+						horned = true;
+					}
+				}, () => race = BossScenes.Load<WFR_Manager>(SceneName.WFR));
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(horned);
+				Assert.Equal(1, SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Sleepers].doneStepCount);
+				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.wf.race.sleeperTutorialComplete);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
 			}
 		}
 	}
