@@ -168,8 +168,9 @@ namespace Start
 					"._splash"),
 				new[]
 				{
-					// The crow's tutorial, shown with the sleepers the main quest: its one line's event (the crow's, an empty text)
-					// lets the horn wake the sleepers; the sleepers' shared data is the tutorial's.
+					// The crow's tutorial, shown with the sleepers the main quest: its one line's event (the crow's, an empty text,
+					// in its bubble among the race's bubbles) lets the horn wake the sleepers; the sleepers' shared data is the
+					// tutorial's.
 					// (Chu's bubble's animator and voice, which the tutorial keeps going while the race stops.)
 					"_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab._speechBubble+Animator",
 					"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._speaker._audioSource",
@@ -177,6 +178,17 @@ namespace Start
 					"_sleeperQuest._crowTutorial._crow",
 					"_sleeperQuest._crowTutorial._crowSpeechBubble",
 					"_sleeperQuest._crowTutorial._crowSpeaker._speakerName#Crow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble:SimpleTextSpeechBubble@_speechBubbleRoot",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._canvasGroup",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._localizableTarget",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._frame",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._bubbleTransform",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._upArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._downArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._leftArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._rightArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner.gameObject.SetActive#False",
 					"_sleeperQuest._crowTutorial._unscaledMixerGroup",
 					"_sleeperQuest._crowTutorial._usualCrowTip:CrowImageTip",
 					"_sleeperQuest._crowTutorial._specialCrowTip",
