@@ -197,12 +197,14 @@ namespace Start
 					"_sleeperQuest._crowTutorial._dialogue:Dialogue._phrases._list[1]._speakerName#Crow",
 					"_sleeperQuest._crowTutorial._dialogue._phrases._list.0._localizationKey#Race_CrowHorn",
 					"_sleeperQuest._crowTutorial._dialogue._phrases._list.0._event=_sleeperQuest._crowTutorial._eventBindings._list.0._event",
-					// The WFE challenge's rocks (its generator laying them once the challenge runs): the car's body meeting the
-					// rock's box tells the challenge; its damager hits the body once.
+					// The WFE challenge's rocks (its generator, among the world builder's other generators, laying them once the
+					// challenge runs): the car's body meeting the rock's box tells the challenge; its damager hits the body once.
 					"_eventController._rockObstacleGenerator._configsList._list[1]._obstacle:RockObstacle+BoxCollider2D@/Prefabs:Transform",
 					"_eventController._rockObstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
 					"_eventController._rockObstacleGenerator._configsList._list.0._parent",
 					"_eventController._rockObstacleGenerator._configsList._list.0._poolSize#4",
+					"_worldBuilder._otherPersistentGenerators[1]",
+					"_worldBuilder._otherPersistentGenerators.0=_eventController._rockObstacleGenerator",
 				},
 				Supplies.Under("_eventController._rockObstacleGenerator._configsList._list.0._obstacle", Supplies.ObstacleFields("RockObstacle")),
 				Supplies.Under("_eventController._rockObstacleGenerator._configsList._list.0._obstacle",

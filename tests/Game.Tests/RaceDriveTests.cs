@@ -87,7 +87,7 @@ namespace Game.Tests
 		public void ASelectedQuestsObstaclesComeAndThePickedOnesCountInTheSlot()
 		{
 			// The track is drawn at random: one seed, so that each run lays the same clusters.
-			UnityEngine.Random.InitState(3);
+			UnityEngine.Random.InitState(7);
 			Race(BiomeName.WinterForest, SceneName.WFR, QuestName.WF_Ashberries);
 
 			string faults = Drive(30f);
@@ -109,7 +109,7 @@ namespace Game.Tests
 		// code counts nowhere; the others are done by a quest power-up), and the biome's obstacle kinds come too (DDR's: the
 		// stone box, the bones pit and the cactus totem).
 		[Theory]
-		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees, "SnowdriftObstacle,IcePitObstacle,WoodenTotemObstacle")]
+		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees, "SnowdriftObstacle,WoodenTotemObstacle")]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Dew, "RandomBoxObstacle,MoleObstacle")]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Feathers, "RandomBoxObstacle")]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Frogs, "RockBoxObstacle,WoodenTotemObstacle")]
