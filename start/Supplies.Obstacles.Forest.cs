@@ -27,7 +27,8 @@ namespace Start
 					"._damager._leaves",
 					"._damager._snow"),
 				// The hill: its stretch of ground (flat, two long: a placeholder); the car's body entering its first trigger cuts
-				// the engine, leaving the second (two on) restarts it.
+				// the engine (slowing to a stop over 8 s, a placeholder long enough on the flat), leaving the second (two on)
+				// restarts it.
 				Supplies.Under(kForestConfigs + "5._obstacle",
 					"._segmentGenerator._path[1]",
 					"._segmentGenerator._path.0.p1#1,0",
@@ -35,6 +36,7 @@ namespace Start
 					"._engineCutTrigger+BoxCollider2D",
 					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
 					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+					"._engineCutTrigger._decelerationDuration#8",
 					"._engineRestartTrigger+BoxCollider2D",
 					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
 					"._engineRestartTrigger.BoxCollider2D.isTrigger#True",
@@ -89,8 +91,10 @@ namespace Start
 					"._preset",
 					"._matterTransform",
 					"._triggerCollider=.BoxCollider2D",
+					"._surfaceCollider+UsualSurface",
 					"._surfaceCollider.gameObject.tag#Surface",
 					"._surfaceCollider.gameObject.layer#14",
+					"._fakeSurfaceCollider+UsualSurface",
 					"._fakeSurfaceCollider.gameObject.tag#Surface",
 					"._fakeSurfaceCollider.gameObject.layer#14",
 					"._cameraZoneCollider.isTrigger#True",
@@ -164,12 +168,27 @@ namespace Start
 					"._splash"),
 				new[]
 				{
-					// The crow's tutorial, shown with the sleepers the main quest: its one line's event (the crow's, an empty text)
-					// lets the horn wake the sleepers; the sleepers' shared data is the tutorial's.
+					// The crow's tutorial, shown with the sleepers the main quest: its one line's event (the crow's, an empty text,
+					// in its bubble among the race's bubbles) lets the horn wake the sleepers; the sleepers' shared data is the
+					// tutorial's.
+					// (Chu's bubble's animator and voice, which the tutorial keeps going while the race stops.)
+					"_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab._speechBubble+Animator",
+					"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._speaker._audioSource",
 					"_sleeperQuest._crowTutorial._sharedData=" + kForestConfigs + "4._obstacle._sharedData",
 					"_sleeperQuest._crowTutorial._crow",
 					"_sleeperQuest._crowTutorial._crowSpeechBubble",
 					"_sleeperQuest._crowTutorial._crowSpeaker._speakerName#Crow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble:SimpleTextSpeechBubble@_speechBubbleRoot",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner:SideSpeechBubblePositioner+RectTransform",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._canvasGroup",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._localizableTarget",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._frame",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._bubbleTransform",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._upArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._downArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._leftArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner._rightArrow",
+					"_sleeperQuest._crowTutorial._crowSpeaker._speechBubble._positioner.gameObject.SetActive#False",
 					"_sleeperQuest._crowTutorial._unscaledMixerGroup",
 					"_sleeperQuest._crowTutorial._usualCrowTip:CrowImageTip",
 					"_sleeperQuest._crowTutorial._specialCrowTip",
@@ -178,12 +197,29 @@ namespace Start
 					"_sleeperQuest._crowTutorial._dialogue:Dialogue._phrases._list[1]._speakerName#Crow",
 					"_sleeperQuest._crowTutorial._dialogue._phrases._list.0._localizationKey#Race_CrowHorn",
 					"_sleeperQuest._crowTutorial._dialogue._phrases._list.0._event=_sleeperQuest._crowTutorial._eventBindings._list.0._event",
-					// The WFE challenge's rocks (its generator laying them once the challenge runs): the car's body meeting the
-					// rock's box tells the challenge; its damager hits the body once.
+					// The WFE challenge's rocks (its generator, among the world builder's other generators, laying them once the
+					// challenge runs): the car's body meeting the rock's box tells the challenge; its damager hits the body once.
 					"_eventController._rockObstacleGenerator._configsList._list[1]._obstacle:RockObstacle+BoxCollider2D@/Prefabs:Transform",
 					"_eventController._rockObstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
 					"_eventController._rockObstacleGenerator._configsList._list.0._parent",
 					"_eventController._rockObstacleGenerator._configsList._list.0._poolSize#4",
+					// (The challenge's slope and landscape, its bang and its lines, without text: placeholders.)
+					"_eventController._surfaceGeneratorPrototype:SimpleSlopeSegmentGenerator",
+					"_eventController._landscapeGeneratorPrototype",
+					"_eventController._bangAudio",
+					"_eventController._bangParticles",
+					"_eventController._bangParticlesRoot",
+					"_eventController._fallDialogue0:Dialogue",
+					"_eventController._fallDialogue1:Dialogue",
+					"_eventController._rockDialogue0:Dialogue",
+					"_eventController._rockDialogue1:Dialogue",
+					// (The race's music, which the challenge stops.)
+					"_audioController:UsualRaceAudioContoller._ambience",
+					"_audioController._ostLoop",
+					"_audioController._ostEnd",
+					"_audioController._raceMixer",
+					"_worldBuilder._otherPersistentGenerators[1]",
+					"_worldBuilder._otherPersistentGenerators.0=_eventController._rockObstacleGenerator",
 				},
 				Supplies.Under("_eventController._rockObstacleGenerator._configsList._list.0._obstacle", Supplies.ObstacleFields("RockObstacle")),
 				Supplies.Under("_eventController._rockObstacleGenerator._configsList._list.0._obstacle",
