@@ -118,9 +118,10 @@ namespace Start
 			return field == null ? paths : Supplies.Join(paths, new[] { field + "=" + generator });
 		}
 
-		// The loader's vehicle prefab (in its container; the fields its Init reads) and drivers with their speech bubbles.
+		// The loader's vehicle prefab (in its container; the fields its Init reads; its damage states) and drivers with their speech bubbles.
 		private static readonly string[] kBossRaceFields = Supplies.Join(Supplies.kBossManagerFields,
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]", Supplies.VehicleFields()),
+			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0", Supplies.DamageClips()),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 				"+ModificatorHolderDispatcher._persistentModificators:StormshieldModificator[1]._preset",
 				".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Stormshield",
@@ -247,7 +248,8 @@ namespace Start
 				"_boss._cameraController._machine=_boss._machine",
 				"_boss._vehicleDipperTrigger",
 				"_boss._obstacleHitTrigger",
-				"_boss._appearPoint",
+				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
+				"_boss._appearPoint.localPosition#-6,0,0",
 				"_boss._hitWave._prefab._wave",
 				"_boss._hitWave._prefab._particles",
 				"_boss._hitWave._prefab._renderer",

@@ -107,6 +107,45 @@ namespace Start
 			};
 		}
 
+		// A car's animator, on the car (its clips' events call the car's methods), and its damage states (under the car's path;
+		// a method: the boss table reads it too): each damage level's ride loops (the layer starts in the first), a hit leads
+		// from each ride to the next, a repair (the tutorial's instant one) leads back, and a hit at the worst damage crashes
+		// the car (then the race fails back to its landing); a hit during the crash leads nowhere. Clips 1 s long, the
+		// crash's a quarter (placeholders).
+		private static string[] DamageClips()
+		{
+			string clips = "._animator.runtimeAnimatorController.animationClips";
+			return new[]
+			{
+				"+Animator",
+				"._animator=.Animator",
+				clips + "[8]",
+				clips + ".0.name#RideD0",
+				clips + ".0.next#RideD0",
+				clips + ".0.isDefault#True",
+				clips + ".1.name#RideD1",
+				clips + ".1.next#RideD1",
+				clips + ".2.name#RideD2",
+				clips + ".2.next#RideD2",
+				clips + ".3.name#Hit",
+				clips + ".3.from#RideD0",
+				clips + ".3.next#RideD1",
+				clips + ".4.name#Hit",
+				clips + ".4.from#RideD1",
+				clips + ".4.next#RideD2",
+				clips + ".5.name#Hit",
+				clips + ".5.from#RideD2",
+				clips + ".5.events.0#AnimEvent_Crash",
+				clips + ".5.length#0.25",
+				clips + ".6.name#Repair",
+				clips + ".6.from#RideD1",
+				clips + ".6.next#RideD0",
+				clips + ".7.name#Repair",
+				clips + ".7.from#RideD2",
+				clips + ".7.next#RideD1",
+			};
+		}
+
 		// A rider prefab's fields (under the path of the rider's field in the riders' container; a method: partial files'
 		// static fields are set in no set order, and the boss table reads it too).
 		private static string[] RiderFields()
@@ -311,6 +350,8 @@ namespace Start
 		},
 			Supplies.Aspects(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
+			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0", Supplies.DamageClips()),
+			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.1", Supplies.DamageClips()),
 			new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyRigidbody=_vehicleLoader._vehicleContainer._vehicles._list.0.Rigidbody2D",
@@ -640,8 +681,8 @@ namespace Start
 			// Tutorial: the usual race's parts with the tutorial's own put first: its loader, which always loads the Tutorial
 			// car (the car the advanced scenario drives, the one scenario that needs it), the obstacle and modificator
 			// generators its scenario feeds, the stash reporting uses back to that generator, and the scenario's damage
-			// reaction among the reaction controller's aspects, the obstacles and dialogues the scenario uses. It lands in the
-			// first biome.
+			// reaction among the reaction controller's aspects, the obstacles and dialogues the scenario uses (its car's damage
+			// states are the usual race's: its hit at its worst damage ends the free ride). It lands in the first biome.
 			new Supply(null, typeof(Tutorial_Manager), Supplies.Join(new[]
 			{
 				"_vehicleLoader:TutorialVehicleLoader",
@@ -653,30 +694,6 @@ namespace Start
 				Supplies.kUsualRaceFields, new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
-				// The car's animator, on the car (its clips' events call the car's methods), and its damage states: its hits lead
-				// from the ride of each damage level to the next, the instant repair of the tutorial's part leads back, a hit at its
-				// worst damage crashes it, which ends the free ride (then the race fails to NFL). Clips 1 s long, the crash's a
-				// quarter (placeholders).
-				"_vehicleLoader._vehicleContainer._vehicles._list.0+Animator",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator=_vehicleLoader._vehicleContainer._vehicles._list.0.Animator",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips[7]",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.0.name#RideD1",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.1.name#RideD2",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.name#Hit",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.2.next#RideD1",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.name#Hit",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.from#RideD1",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.3.next#RideD2",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.name#Hit",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.from#RideD2",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.events.0#AnimEvent_Crash",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.4.length#0.25",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.name#Repair",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.from#RideD1",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.5.next#RideD0",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.name#Repair",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.from#RideD2",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._animator.runtimeAnimatorController.animationClips.6.next#RideD1",
 				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",

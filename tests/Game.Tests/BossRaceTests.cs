@@ -64,9 +64,6 @@ namespace Game.Tests
 			{
 				BossScenes.Send(body, "OnTriggerEnter2D", damager);
 			}
-			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
-			EngineLoop.Step(BossScenes.kDeltaTime);
-			BossScenes.Send(Object.FindObjectOfType<ChuDriverCrashController>(), "OnTriggerEnter2D", Object.FindObjectOfType<UsualSurface>().GetComponent<Collider2D>());
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.NotEqual(QuestState.Completed, quest.state);
 
@@ -177,9 +174,6 @@ namespace Game.Tests
 				Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.RM_Photo_Boss));
 				Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 30));
 				Assert.IsType<EyeBossInternal.EyeBeamDamager>(manager.vehicle.lastHitDamager);
-				BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
-				EngineLoop.Step(BossScenes.kDeltaTime);
-				BossScenes.Send(Object.FindObjectOfType<ChuDriverCrashController>(), "OnTriggerEnter2D", Object.FindObjectOfType<UsualSurface>().GetComponent<Collider2D>());
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", BossScenes.kDeltaTime, 60 * 20));
 				Assert.NotEqual(QuestState.Completed, quest.state);
 
