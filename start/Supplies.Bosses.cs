@@ -493,11 +493,14 @@ namespace Start
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#FB_Boss")),
-			// The clash's attacks are scheduled by the attack generator beside the markers' (every 10 units, its default).
+			// The clash's attacks are scheduled by the attack generator beside the markers' (every 40 units, a placeholder: two
+			// on the 60-unit road, fewer than the three hits that crash the car).
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields,
 					new[] { "_worldBuilder._otherPersistentGenerators:DDB_AttackGenerator[2]", "_worldBuilder._otherPersistentGenerators.0:ReverseDistanceMarkerGenerator" },
 					Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_worldBuilder._otherPersistentGenerators.1._clashController=_clash",
+				"_worldBuilder._otherPersistentGenerators.1._period.min#40",
+				"_worldBuilder._otherPersistentGenerators.1._period.max#40",
 				"_switcher._currentBiomeScene#DDL",
 				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",
@@ -622,6 +625,9 @@ namespace Start
 					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
 				}, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
+				// A box every 40 units (a placeholder: two on the 60-unit road, fewer than the three hits that crash the car).
+				"_worldBuilder._obstacleGenerator._periodRange.min#40",
+				"_worldBuilder._obstacleGenerator._periodRange.max#40",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._config",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Propeller",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:PropellerModificatorHolder._animator",

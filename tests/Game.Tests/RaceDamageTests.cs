@@ -9,6 +9,50 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
+	public class RaceCrashTests : SaveFolderTest
+	{
+		// A usual race reached from its landing (KCL's repair box, by typed lines): the car drives into the track's boxes,
+		// their third hit crashes it (its animator's crash clip), the thrown Chu lands on the ground and slides, and the
+		// failed race goes back to the landing.
+		[Fact]
+		public void ThreeHitsFromTheObstaclesCrashTheCarAndTheRaceFailsBackToTheLanding()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = BiomeName.KeleCity;
+					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
+				}, typed);
+				SceneLoadManager.I.LoadScene(SceneName.KCL);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, BossScenes.kDeltaTime, 600));
+				typed.Type("Down");
+				for (int i = 0; i < 10 && SceneLoadManager.I.currentSceneName != SceneName.KCR; i++)
+				{
+					typed.Type("Use");
+					EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCR, BossScenes.kDeltaTime, 120);
+				}
+				Assert.True(EngineLoop.RunUntil(() => BaseRaceManager.I?.vehicle != null, BossScenes.kDeltaTime, 600));
+				BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+				List<IVehicleDamager> hits = new List<IVehicleDamager>();
+				vehicle.onUsualDamage += hits.Add;
+				List<VehicleState> states = new List<VehicleState>();
+				vehicle.onStateChanged += states.Add;
+
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, BossScenes.kDeltaTime, 60 * 90));
+				Assert.True(hits.Count >= 3, "hits = " + hits.Count);
+				Assert.Contains(VehicleState.Crashed, states);
+				Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+	}
+
+	[Collection("Engine")]
 	public class RaceDamageTests : SaveFolderTest, IDisposable
 	{
 		public RaceDamageTests()
