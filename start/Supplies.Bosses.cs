@@ -334,7 +334,7 @@ namespace Start
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
 			// before the common fields; so is the car's salt cannon beside its shield (the common fields give each its preset,
 			// and name the first holder the shield's).
-			new Supply(null, typeof(RMB_Manager), Supplies.With(Supplies.With(new[]
+			new Supply(null, typeof(RMB_Manager), Supplies.Join(Supplies.With(new[]
 				{
 					"_modificatorGenerator:RMB_ModificatorGenerator",
 					"_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator",
@@ -343,6 +343,8 @@ namespace Start
 					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1:SaltModificator",
 					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
 				}, Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null))),
+				new[]
+			{
 				"_switcher._currentBiomeScene#RML",
 				"_switcher._nextBiomeScene#RMF",
 				// A longer road (100 units, placeholders): the intro, which waits for the first salt shot, ends before the last marker.
@@ -363,21 +365,8 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Launch",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._audio",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._launchPoint",
-				// The backpack's power-up slot for the salt (each slot's highlight presses its own button).
-				"/Slots._slots[3]._button+Image",
-				"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
-				"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
-				"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
-				"/Slots._container._values:UIModificatorController[1]+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._config",
-				"/Slots._container._values:UIModificatorController[1]._icon",
-				"/Slots._container._values:UIModificatorController[1]._back",
-				"/Slots._container._values:UIModificatorController[1]._usualFrame+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._activeFrame+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._activeGlow+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._framesGroup",
-				"/Slots._container._values:UIModificatorController[1]._commonGroup",
-				"/Slots._container._values.0._name#Salt",
+			}, Supplies.PowerUpSlot("Salt"), new[]
+			{
 				// The intro's dialogues (empty, placeholders), but for the end dialogue's two lines (empty text): its first opens the
 				// eye, its second sends the witch doctor away (the scene's actions of its dialogue events).
 				"_startDialogue",
@@ -435,7 +424,7 @@ namespace Start
 				"_birdsFlock+Animator",
 				"_boss",
 				"_winController._finishBushLink",
-				"_winController._completeAchievement._key#RM_Boss")),
+				"_winController._completeAchievement._key#RM_Boss" })),
 			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null)),
 				"_switcher._currentBiomeScene#FBL",
 				"_switcher._nextBiomeScene#Outro",
@@ -617,7 +606,7 @@ namespace Start
 			// in the usual races.
 			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) beside its shield, set before the
 			// common fields, which give the shield its preset and holder.
-			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.With(Supplies.Join(new[]
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.Join(Supplies.Join(new[]
 				{
 					"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._modificatorController+ModificatorHolderDispatcher._persistentModificators[2]",
 					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.0:StormshieldModificator",
@@ -625,6 +614,8 @@ namespace Start
 					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
 				}, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
+				new[]
+			{
 				// A box every 40 units (a placeholder: two on the 60-unit road, fewer than the three hits that crash the car).
 				"_worldBuilder._obstacleGenerator._periodRange.min#40",
 				"_worldBuilder._obstacleGenerator._periodRange.max#40",
@@ -632,21 +623,8 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Propeller",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:PropellerModificatorHolder._animator",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
-				// The backpack's power-up slot for the propeller (each slot's highlight presses its own button).
-				"/Slots._slots[3]._button+Image",
-				"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
-				"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
-				"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
-				"/Slots._container._values:UIModificatorController[1]+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._config",
-				"/Slots._container._values:UIModificatorController[1]._icon",
-				"/Slots._container._values:UIModificatorController[1]._back",
-				"/Slots._container._values:UIModificatorController[1]._usualFrame+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._activeFrame+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._activeGlow+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._framesGroup",
-				"/Slots._container._values:UIModificatorController[1]._commonGroup",
-				"/Slots._container._values.0._name#Propeller",
+			}, Supplies.PowerUpSlot("Propeller"), new[]
+			{
 				"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
 				"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
 				"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
@@ -680,8 +658,30 @@ namespace Start
 				"_introEclipsePreset",
 				"_introDialogue0",
 				"_introDialogue1",
-				"_introCameraBounds")),
+				"_introCameraBounds" })),
 		};
+
+		// The backpack's power-up slot for a boss race's one power-up (each slot's highlight presses its own button).
+		private static string[] PowerUpSlot(string modificator)
+		{
+			return new[]
+			{
+				"/Slots._slots[3]._button+Image",
+				"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
+				"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
+				"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
+				"/Slots._container._values:UIModificatorController[1]+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._config",
+				"/Slots._container._values:UIModificatorController[1]._icon",
+				"/Slots._container._values:UIModificatorController[1]._back",
+				"/Slots._container._values:UIModificatorController[1]._usualFrame+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._activeFrame+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._activeGlow+RectTransform",
+				"/Slots._container._values:UIModificatorController[1]._framesGroup",
+				"/Slots._container._values:UIModificatorController[1]._commonGroup",
+				"/Slots._container._values.0._name#" + modificator,
+			};
+		}
 
 		private static string[] Join(params string[][] lists)
 		{

@@ -67,8 +67,11 @@ namespace Game.Tests
 		{
 			Race(BiomeName.KeleCity, SceneName.KCR);
 			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			int hits = 0;
+			vehicle.onUsualDamage += damager => hits++;
 
-			string faults = Drive(20f);
+			// Repaired at its worst damage (as the robot pet repairs it), so that no third hit crashes it and the race runs on.
+			string faults = Drive(20f, () => { if (vehicle.damage >= 2) vehicle.Repair(); });
 
 			Assert.True(faults.Length == 0, faults);
 			float x = vehicle.transform.position.x;
@@ -77,7 +80,7 @@ namespace Game.Tests
 			Assert.InRange(BaseRaceManager.I.camera.transform.position.x, x - 2f, x);
 			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
 			Assert.True(planks.Max(p => p.end.x) > x + 4f);
-			Assert.True(vehicle.damage >= 2, "damage = " + vehicle.damage);
+			Assert.True(hits >= 2, "hits = " + hits);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<BaseObstacle>(true), o => o.isInPool);
 		}
 
@@ -96,10 +99,8 @@ namespace Game.Tests
 			Quest quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
 			int done = quest.doneStepCount;
 			Assert.True(done >= 1, "done = " + done);
-			// Hit once more at its worst damage, the car's animator plays its crash clip, whose event crashes it (the stand-in's
-			// animator has no transitions: the test sends the event); the thrown Chu slides and his fail ends the race.
-			BossScenes.Send(BaseRaceManager.I.vehicle, "AnimEvent_Crash");
-			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.WFL, kDeltaTime, 900));
+			// Its third hit crashes the car (its animator's crash clip); the thrown Chu slides and his fail ends the race.
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.WFL, kDeltaTime, 60 * 90));
 			EngineLoop.Reset();
 			quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
 			Assert.Equal(done, quest.doneStepCount);
@@ -127,6 +128,11 @@ namespace Game.Tests
 
 			string faults = Drive(30f, () =>
 			{
+				// Repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
+				if (BaseRaceManager.I.vehicle.damage >= 2)
+				{
+					BaseRaceManager.I.vehicle.Repair();
+				}
 				if (++frame % 20 == 0)
 				{
 					foreach (BaseObstacle obstacle in UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
