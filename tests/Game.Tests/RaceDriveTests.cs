@@ -49,6 +49,12 @@ namespace Game.Tests
 				first?.Invoke();
 				for (int i = 0; i < seconds / kDeltaTime; i++)
 				{
+					// The car repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
+					BaseRaceManager race = BaseRaceManager.I;
+					if (race != null && race.vehicle != null && race.vehicle.damage >= 2)
+					{
+						race.vehicle.Repair();
+					}
 					EngineLoop.Step(kDeltaTime);
 					frame?.Invoke();
 				}
@@ -70,8 +76,7 @@ namespace Game.Tests
 			int hits = 0;
 			vehicle.onUsualDamage += damager => hits++;
 
-			// Repaired at its worst damage (as the robot pet repairs it), so that no third hit crashes it and the race runs on.
-			string faults = Drive(20f, () => { if (vehicle.damage >= 2) vehicle.Repair(); });
+			string faults = Drive(20f);
 
 			Assert.True(faults.Length == 0, faults);
 			float x = vehicle.transform.position.x;
@@ -128,11 +133,6 @@ namespace Game.Tests
 
 			string faults = Drive(30f, () =>
 			{
-				// Repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
-				if (BaseRaceManager.I.vehicle.damage >= 2)
-				{
-					BaseRaceManager.I.vehicle.Repair();
-				}
 				if (++frame % 20 == 0)
 				{
 					foreach (BaseObstacle obstacle in UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
