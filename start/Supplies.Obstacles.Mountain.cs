@@ -21,6 +21,18 @@ namespace Start
 			};
 		}
 
+		// Each config of the race's obstacles drawn at least once in so many of the others (a placeholder: every kind comes
+		// within a drive).
+		private static string[] MountainGuarantees(int count, int others)
+		{
+			string[] entries = new string[count];
+			for (int i = 0; i < count; i++)
+			{
+				entries[i] = "_worldBuilder._obstacleGenerator._configsList._list." + i + "._normalData.guaranteedCount#" + others;
+			}
+			return entries;
+		}
+
 		// A trigger on a part's own box (the part's collider field named).
 		private static string[] MountainTrigger(string at, string field)
 		{
@@ -273,6 +285,8 @@ namespace Start
 				"._audio._source",
 				"._audio._container",
 				"._preset._pathPrefabs[2]",
+				"._preset._speed#1",
+				"._preset._birdSpeed#2",
 			};
 			entries = Supplies.Under(obstacle, entries);
 			for (int i = 0; i < 2; i++)
@@ -295,10 +309,12 @@ namespace Start
 				"._segmentGenerator._path[1]",
 				"._segmentGenerator._path.0.p1#1,0",
 				"._segmentGenerator._path.0.p2#2,0",
-				"._preset",
+				// The car slows down over the puddle slowly enough to cross it (stuck in it, the damager beneath meets it).
+				"._preset._slowDownDuration#4",
 				"._damager.gameObject.tag#Damager",
-				"._triggerCollider:BoxCollider2D.isTrigger#True",
-				"._surfaceCollider:BoxCollider2D",
+				"._triggerCollider=.BoxCollider2D",
+				// The puddle's surface, level with the ground, solid for an invulnerable car.
+				"._surfaceCollider:BoxCollider2D.transform.localPosition#1,-0.5,0",
 				"._oilFlopCount#2",
 				"._oilFlopPrefab._animator._spriteContainer._sprites[2]",
 				"._oilFlopPrefab._animator._renderer",
@@ -320,6 +336,11 @@ namespace Start
 				"._handle",
 				"._pressedHandlePoint.localPosition#0,-0.2,0",
 				"._preset._pilePieceSprites[1]",
+				// Pressed by a car driving on (not rising); the pieces fly at once and to the car at 5 a second.
+				"._preset._pressVerticalVelThreshold#0.5",
+				"._preset._collectablesData._explode.moveSpeed#1",
+				"._preset._collectablesData._collect.speed#5",
+				"._preset._collectablesData._collect.collectThreshold#0.2",
 				"._preset._pilesPrefabs[2]",
 			};
 			for (int i = 0; i < 2; i++)
