@@ -49,6 +49,12 @@ namespace Game.Tests
 				first?.Invoke();
 				for (int i = 0; i < seconds / kDeltaTime; i++)
 				{
+					// The car repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
+					BaseRaceManager race = BaseRaceManager.I;
+					if (race != null && race.vehicle != null && race.vehicle.damage >= 2)
+					{
+						race.vehicle.Repair();
+					}
 					EngineLoop.Step(kDeltaTime);
 					frame?.Invoke();
 				}
@@ -67,6 +73,8 @@ namespace Game.Tests
 		{
 			Race(BiomeName.KeleCity, SceneName.KCR);
 			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			int hits = 0;
+			vehicle.onUsualDamage += damager => hits++;
 
 			string faults = Drive(20f);
 
@@ -77,7 +85,7 @@ namespace Game.Tests
 			Assert.InRange(BaseRaceManager.I.camera.transform.position.x, x - 2f, x);
 			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
 			Assert.True(planks.Max(p => p.end.x) > x + 4f);
-			Assert.True(vehicle.damage >= 2, "damage = " + vehicle.damage);
+			Assert.True(hits >= 2, "hits = " + hits);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<BaseObstacle>(true), o => o.isInPool);
 		}
 
@@ -96,10 +104,8 @@ namespace Game.Tests
 			Quest quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
 			int done = quest.doneStepCount;
 			Assert.True(done >= 1, "done = " + done);
-			// Hit once more at its worst damage, the car's animator plays its crash clip, whose event crashes it (the stand-in's
-			// animator has no transitions: the test sends the event); the thrown Chu slides and his fail ends the race.
-			BossScenes.Send(BaseRaceManager.I.vehicle, "AnimEvent_Crash");
-			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.WFL, kDeltaTime, 900));
+			// Its third hit crashes the car (its animator's crash clip); the thrown Chu slides and his fail ends the race.
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.WFL, kDeltaTime, 60 * 90));
 			EngineLoop.Reset();
 			quest = SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Ashberries];
 			Assert.Equal(done, quest.doneStepCount);
