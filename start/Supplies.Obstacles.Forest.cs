@@ -29,18 +29,9 @@ namespace Start
 				// The hill: its stretch of ground (flat, two long: a placeholder); the car's body entering its first trigger cuts
 				// the engine (slowing to a stop over 8 s, a placeholder long enough on the flat), leaving the second (two on)
 				// restarts it.
-				Supplies.Under(kForestConfigs + "5._obstacle",
-					"._segmentGenerator._path[1]",
-					"._segmentGenerator._path.0.p1#1,0",
-					"._segmentGenerator._path.0.p2#2,0",
-					"._engineCutTrigger+BoxCollider2D",
-					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
-					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+				Supplies.Under(kForestConfigs + "5._obstacle", Supplies.With(Supplies.HillFields(),
 					"._engineCutTrigger._decelerationDuration#8",
-					"._engineRestartTrigger+BoxCollider2D",
-					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
-					"._engineRestartTrigger.BoxCollider2D.isTrigger#True",
-					"._engineRestartTrigger.transform.localPosition#2,0,0"),
+					"._engineRestartTrigger.transform.localPosition#2,0,0")),
 				// The dead tree: its chop trigger, a trunk four high on the axe's ray's layer, tagged as a quest obstacle; its
 				// falling copy on no parallax layer.
 				Supplies.Under(kForestConfigs + "6._obstacle",

@@ -516,6 +516,24 @@ namespace Start
 			return common;
 		}
 
+		// A hill's fields: its stretch of ground (flat, two long: a placeholder), the trigger whose entering cuts the engine and
+		// the one whose leaving restarts it.
+		private static string[] HillFields()
+		{
+			return new[]
+			{
+				"._segmentGenerator._path[1]",
+				"._segmentGenerator._path.0.p1#1,0",
+				"._segmentGenerator._path.0.p2#2,0",
+				"._engineCutTrigger+BoxCollider2D",
+				"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
+				"._engineCutTrigger.BoxCollider2D.isTrigger#True",
+				"._engineRestartTrigger+BoxCollider2D",
+				"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
+				"._engineRestartTrigger.BoxCollider2D.isTrigger#True",
+			};
+		}
+
 		// A tutorial obstacle prefab's fields (under the path of a config's obstacle): a damager's tag, its recycler's and pass trigger's
 		// colliders, its pause (before the obstacle) and modificator triggers on the colliders they watch, its pointer on the pointer layer,
 		// showing as the scenario's pointer data says.
@@ -910,16 +928,7 @@ namespace Start
 					"._segmentGenerator._path[1]",
 					"._segmentGenerator._path.0.p1#1,0",
 					"._segmentGenerator._path.0.p2#2,0"),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle",
-					"._segmentGenerator._path[1]",
-					"._segmentGenerator._path.0.p1#1,0",
-					"._segmentGenerator._path.0.p2#2,0",
-					"._engineCutTrigger+BoxCollider2D",
-					"._engineCutTrigger._trigger=._engineCutTrigger.BoxCollider2D",
-					"._engineCutTrigger.BoxCollider2D.isTrigger#True",
-					"._engineRestartTrigger+BoxCollider2D",
-					"._engineRestartTrigger._trigger=._engineRestartTrigger.BoxCollider2D",
-					"._engineRestartTrigger.BoxCollider2D.isTrigger#True"),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.HillFields()),
 				Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
 					"+ModificatorHolderDispatcher._persistentModificators:BoosterModificator[3]._config",
 					"._persistentModificators.1:BumperModificator",

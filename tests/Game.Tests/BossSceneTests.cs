@@ -66,9 +66,9 @@ namespace Game.Tests
 		// earned and the next scene loads. The test passes the markers the car reaches (the engine's part).
 		[Theory]
 		[InlineData(SceneName.NFB, "NF_Boss", SceneName.WFL)]
-		[InlineData(SceneName.WFB, "WF_Boss", SceneName.GFL)]
 		[InlineData(SceneName.GFB, "GF_Boss", SceneName.STL)]
-		// STB: its tornado comes up and attacks on the way, so its win is in BossRaceTests (from a repaired car).
+		// STB and WFB: the tornado and the crow attack on the way (a hit crashes a car at its worst damage), so their wins are
+		// in BossRaceTests (from a repaired car).
 		[InlineData(SceneName.RMB, "RM_Boss", SceneName.RMF)]
 		[InlineData(SceneName.KCB, "KC_Boss", SceneName.DDL)]
 		[InlineData(SceneName.DDB, "DD_Boss", SceneName.SWL)]
