@@ -45,6 +45,8 @@ namespace Game.Tests
 
 		private static void Play(TypedLines typed, BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement)
 		{
+			// The bosses' attacks are drawn at random: one seed, so that a late tornado can't leave the car at STB's last marker.
+			UnityEngine.Random.InitState(1);
 			BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, biome), typed);
 			BossRaceTests.Fight(typed, landing, boss, next, achievement);
 		}
