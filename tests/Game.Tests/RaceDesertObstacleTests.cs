@@ -80,8 +80,8 @@ namespace Game.Tests
 
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
-		// it) cut till its ring is full; the battery (the quest's power-up, used once the bag has drawn it) the distance driven
-		// charges. Each counts a step in the slot.
+		// it) cut till its ring is full. Each counts a step in the slot. (The battery's step, charged by the distance driven,
+		// is not reached here: DDR's totems crash the car first.)
 		[Theory]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
