@@ -278,6 +278,9 @@ namespace Start
 				"_zoneManager.LND_WorldZone._persistentBacklights.3=/RepairBoxButton:WorldBacklightButton",
 				"/RepairBoxButton:WorldBacklightButton._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				"_routeHelper._shopBacklight._route.m_Down=/RepairBoxButton:WorldBacklightButton",
+				// Left from the shop is the callboard, right from the callboard the shop (as in NFL).
+				"_routeHelper._shopBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._callboardBacklight._route.m_Right=_routeHelper._shopBacklight",
 				"/ShopEntrance:LND_ShopEntrance._shopSceneName#WFS",
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",
@@ -423,6 +426,9 @@ namespace Start
 				"_zoneManager.LND_WorldZone._persistentBacklights.3=/RepairBoxButton:WorldBacklightButton",
 				"/RepairBoxButton:WorldBacklightButton._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				"_routeHelper._shopBacklight._route.m_Down=/RepairBoxButton:WorldBacklightButton",
+				// Left from the shop is the callboard, right from the callboard the shop (as in NFL).
+				"_routeHelper._shopBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._callboardBacklight._route.m_Right=_routeHelper._shopBacklight",
 				"/ShopEntrance:LND_ShopEntrance._shopSceneName#GFS",
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",

@@ -150,6 +150,9 @@ namespace Start
 			return new[]
 			{
 				"._trigger=.BoxCollider2D",
+				// The hare sees the car coming from two before it (a placeholder), where the car's brush reaches it.
+				".BoxCollider2D.size#3,2",
+				".BoxCollider2D.offset#-1,1",
 				"._preset",
 				"._hare+Animator+Rigidbody2D+CircleCollider2D",
 				"._hare._animator=._hare.Animator",

@@ -13,11 +13,11 @@ namespace Start
 			new Supply("ScriptableObjects/QuestPresetContainer", typeof(QuestPresetContainer), Supplies.Join(
 				new[] { "_questList._list[9]" },
 				Supplies.Quests(0, "NightForest", "NF_Mushrooms:Mushroomer", "NF_RareTrees:Spray", "NF_DeadTrees:Axe", "NF_Saplings:Sapling", "NF_Chuchunia:Boss"),
-				Supplies.Quests(1, "WinterForest", "WF_Ashberries", "WF_Sleepers", "WF_Snowmen", "WF_Hares:Carrot", "WF_Crow:Boss", "WF_Blueberries:Side"),
+				Supplies.Quests(1, "WinterForest", "WF_Ashberries", "WF_Sleepers", "WF_Snowmen:Bat", "WF_Hares:Carrot", "WF_Crow:Boss", "WF_Blueberries:Side"),
 				Supplies.Quests(2, "GreenForest", "GF_Frogs:Flamethrower", "GF_BearHouses", "GF_Fawns:Carrot", "GF_Hares:Brush", "GF_Bear:Boss"),
 				Supplies.Quests(3, "Steppe", "ST_Billboards", "ST_Dew", "ST_Hat", "ST_Pants", "ST_Tornado:Boss"),
 				Supplies.Quests(4, "RockyMountains", "RM_Sticks", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
-				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano:Bat", "KC_Giant:Boss"),
+				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano", "KC_Giant:Boss"),
 				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
 				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
@@ -386,9 +386,10 @@ namespace Start
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));
 
-		// Each car's power-ups, one for every tool the shop sells: { modificator, its fields ("a|b"), its holder, the holder's
-		// fields }. The slam uses the jumper's holder; the salt shoots from the cannon holder; the sustained scissors' holder is
-		// the trigger the mint meets. Clips, sprites and animators are blank placeholders; the presets keep their own values.
+		// Each car's power-ups, one for every tool the shop sells and the quest cannons' carrot and sapling: { modificator, its
+		// fields ("a|b"), its holder, the holder's fields }. The slam uses the jumper's holder; the salt, carrot and sapling shoot
+		// from the cannon holder; the sustained scissors' holder is the trigger the mint meets. Clips, sprites and animators are
+		// blank placeholders; the presets keep their own values.
 		private static string[][] CarPowerUps()
 		{
 			string[] weapon = { "_animator", "_wooshAudio", "_wooshSounds" };
@@ -398,10 +399,11 @@ namespace Start
 				new[] { "Booster", "_config", "Booster", "_animator", "_usageAudio" },
 				new[] { "Jumper", "_config|_backWheel|_frontWheel", "Jumper", "_animator", "_usageAudio" },
 				new[] { "Slam", "_config|_backWheel|_frontWheel|_saltCollectPoint" },
-				Supplies.With(new[] { "Axe", "", "Axe", "_chopAudio", "_chopPoint" }, weapon),
-				Supplies.With(new[] { "Bat", "", "Bat", "_kickAudio", "_kickPoint" }, weapon),
+				Supplies.With(new[] { "Axe", "", "Axe", "_chopAudio", "_chopPoint" }, Supplies.Swing("AnimEvent_Chop")),
+				Supplies.With(new[] { "Bat", "", "Bat", "_kickAudio", "_kickPoint" }, Supplies.Swing("AnimEvent_Kick")),
 				Supplies.With(new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint" }, weapon),
-				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint" }, weapon),
+				// The brush held out one ahead of the car, above a hare it paints (a placeholder reach).
+				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint.localPosition#1,0.5,0" }, Supplies.Swing("AnimEvent_Paint")),
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
 				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
@@ -411,11 +413,35 @@ namespace Start
 				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },
 				new[] { "SustainedScissors", "", "SustainedScissors", "_chopPoint", "transform+BoxCollider2D", "BoxCollider2D.isTrigger#True",
 					"gameObject.tag#SustainedScissors" },
-				new[] { "Salt", "_cannon|_preset._prefab", "Cannon", "_animator", "_audio", "_launchPoint" },
+				Supplies.With(new[] { "Salt", "_cannon|_preset._prefab", "Cannon", "_audio", "_launchPoint" }, Supplies.Clip("Use", "AnimEvent_Launch")),
+				// The quest cannons' shots (made while their quest is the main quest), from the salt's cannon holder.
+				new[] { "Carrot", "_cannon|_preset._prefab._sprite|_preset._prefab._explosionParticles|_preset._prefab._preset" },
+				new[] { "Sapling", "_cannon|_preset._prefab._trailParticles|_preset._prefab._explosionParticles|_preset._prefab._preset" },
 				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
 				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon._animator", "_cannon._audio", "_cannon._launchPoint",
 					"_particleSystem", "_spear", "_target", "_preset", "_spearRigidbody", "_spearTrigger:BoxCollider2D" },
 			};
+		}
+
+		// A holder's animator on the holder (its clip's events call the holder) with its one clip, a quarter of a second long, whose
+		// event comes at its end (placeholders).
+		private static string[] Clip(string name, string animEvent)
+		{
+			return new[]
+			{
+				"+Animator",
+				"_animator=.Animator",
+				"Animator.runtimeAnimatorController.animationClips[1]",
+				"Animator.runtimeAnimatorController.animationClips.0.name#" + name,
+				"Animator.runtimeAnimatorController.animationClips.0.events.0#" + animEvent,
+				"Animator.runtimeAnimatorController.animationClips.0.length#0.25",
+			};
+		}
+
+		// A swung tool's holder: its Use clip, whose event finds what it hits, and its woosh.
+		private static string[] Swing(string animEvent)
+		{
+			return Supplies.With(Supplies.Clip("Use", animEvent), "_wooshAudio", "_wooshSounds");
 		}
 
 		// The cars' obstacle pass triggers, which the obstacles' pass triggers meet (a child of each car: the trigger tags its

@@ -303,7 +303,8 @@ namespace Start
 						entries.Add(holders + "." + h + ".prefab:" + powerUp[2] + "ModificatorHolder");
 						for (int f = 3; f < powerUp.Length; f++)
 						{
-							entries.Add(holders + "." + h + ".prefab." + powerUp[f]);
+							// A field begun with "+" puts a component on the holder itself; "=.x" is x under the holder.
+							entries.AddRange(Supplies.Under(holders + "." + h + ".prefab", (powerUp[f][0] == '+' ? "" : ".") + powerUp[f]));
 						}
 						h++;
 					}

@@ -13,7 +13,7 @@ namespace Game.Tests
 	public class PowerUpUseTests : SaveFolderTest
 	{
 		private const float kDeltaTime = 1f / 60f;
-		private const int kBrake = 101, kAxe = 103, kGhost = 201;
+		private const int kBrake = 101, kGhost = 201;
 
 		// The slot made, the start booted, the items bought in the first shop, NFR loaded and driven to the bag's showing (a
 		// second after the start).
@@ -56,26 +56,64 @@ namespace Game.Tests
 			}
 		}
 
-		// Every tool the shop sells is a power-up of the car; a bought axe is drawn into the bag and the typed Use swings it
-		// (the holder's animator told to use it) and takes it off the slot.
-		[Fact]
-		public void EveryToolIsAPowerUpOfTheCarAndATypedUseSwingsTheAxe()
+		// A quest done by a power-up's animation event: the quest picked on the landing's callboard (its power-up given for its
+		// steps), the race started from the landing; once the car nears the quest's obstacle, the typed Use uses the power-up
+		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
+		// launch of a carrot or a sapling) does a step, kept in the slot.
+		[Theory]
+		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_DeadTrees, 2, 0.7f)]
+		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_Saplings, 3, 6f)]
+		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFR, QuestName.WF_Snowmen, 2, 0.9f)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Hares, 3, 2.7f)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Fawns, 2, 6f)]
+		public void ATypedUseNearTheQuestsObstacleDoesAStep(BiomeName biome, SceneName landing, SceneName race, QuestName quest, int downs,
+			float reach)
 		{
+			// The track is drawn at random: one seed, so that each run lays the same obstacles.
+			UnityEngine.Random.InitState(5);
 			TypedLines typed = new TypedLines();
 			try
 			{
-				PowerUpUseTests.Race(typed, kAxe);
-				ModificatorController modificators = NFR_Manager.I.vehicle.modificatorController;
-				foreach (ToolItemPreset tool in Resources.Load<ToolItemPresetContainer>("ScriptableObjects/ToolItemPresetContainer").items)
+				BossScenes.BootIntoSlot(slot =>
 				{
-					Assert.NotNull(modificators.GetModificator(tool.modName));
-				}
-				Assert.Equal(1, RaceInventory.I.slotsController.countUsedSlots);
-
-				typed.Type("Use");
+					slot.biomeName = biome;
+					slot.persistentBiomeData.nf.landing.sceneState = DALRITRO.Landings.NFL_SceneState.Usual;
+					slot.persistentBiomeData.wf.landing.sceneState = DALRITRO.Landings.WFL_SceneState.Usual;
+					slot.persistentBiomeData.gf.landing.sceneState = DALRITRO.Landings.GFL_SceneState.Usual;
+				}, typed);
+				SceneLoadManager.I.LoadScene(landing);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), kDeltaTime, 600));
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
-				Assert.True(((Animator)Fields.Get(modificators.GetComponentInChildren<AxeModificatorHolder>(), "_animator")).GetBool(Animator.StringToHash("Use")));
-				Assert.Equal(0, RaceInventory.I.slotsController.countUsedSlots);
+				// The callboard (left of the shop), the quest's task, back to the shop and down to the repair box: the first Use
+				// stops the tow, the next repairs the car, the one once it works starts the race.
+				string[] lines = new[] { "Left", "Use" }.Concat(Enumerable.Repeat("Down", downs)).Concat(new[] { "Use", "Back", "Right", "Down" }).ToArray();
+				foreach (string line in lines)
+				{
+					typed.Type(line);
+					EngineLoop.RunUntil(() => false, kDeltaTime, 3);
+				}
+				Assert.Equal(quest, QuestManager.I.mainQuest.questName);
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					typed.Type("Use");
+					return EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == race.ToString(), kDeltaTime, 150);
+				}, kDeltaTime, 10));
+				bool used = false;
+
+				string faults = RaceDriveTests.Drive(20f, () =>
+				{
+					BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+					if (!used && vehicle != null && UnityEngine.Object.FindObjectsOfType<BaseQuestObstacle>().Any(o => !o.isInPool && o.questName == quest
+						&& o.transform.position.x > vehicle.transform.position.x && o.transform.position.x - vehicle.transform.position.x < reach))
+					{
+						typed.Type("Use");
+						used = true;
+					}
+				});
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(used);
+				Assert.Equal(1, SaveManager.I.activeSlot.questStorage.quests[quest].doneStepCount);
 			}
 			finally
 			{
