@@ -8,8 +8,8 @@ namespace Start
 		private static readonly Supply[] kRaceResources =
 		{
 			// The quests QuestName names, per biome (the boss's quest as QuestHelper names it; the side quests are those whose
-			// obstacles are side quest obstacles). A quest's power-up is the one whose modificator or obstacle names it;
-			// the step counts are placeholders.
+			// obstacles are side quest obstacles). A quest's power-up is the one whose modificator or obstacle names it, or whose
+			// holder performs its obstacle (the bat kicks the snowmen); the step counts are placeholders.
 			new Supply("ScriptableObjects/QuestPresetContainer", typeof(QuestPresetContainer), Supplies.Join(
 				new[] { "_questList._list[9]" },
 				Supplies.Quests(0, "NightForest", "NF_Mushrooms:Mushroomer", "NF_RareTrees:Spray", "NF_DeadTrees:Axe", "NF_Saplings:Sapling", "NF_Chuchunia:Boss"),
