@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// One way a character walks (input, pointer, automatic). The WalkManager on the same GameObject
 /// inits it; before walking it acquires the walk from the manager, which lets only one controller
-/// hold it at a time, by priority. While locked it does not walk.
+/// hold it at a time, by priority. While locked it does not walk, save an automatic walk: the
+/// scene's own walk, which the callers start right after locking the player's walks.
 /// </summary>
 public abstract class BaseWalkController : MonoBehaviour
 {
@@ -106,12 +107,12 @@ public abstract class BaseWalkController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asks the manager for the walk; false while locked or when a controller of equal or higher
-	/// priority holds it.
+	/// Asks the manager for the walk; false while locked (an automatic walk excepted) or when a
+	/// controller of equal or higher priority holds it.
 	/// </summary>
 	protected bool Acquire()
 	{
-		if (_isLocked)
+		if (_isLocked && !(this is BaseAutoWalkController))
 		{
 			return false;
 		}

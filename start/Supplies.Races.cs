@@ -374,9 +374,10 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
-			// Chu walks by himself on his own body (a story gate's walk; his speed a placeholder).
+			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed a placeholder).
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab",
 				"+ChuWalkManager+RaceAutoPhysWalkController+RaceWalkWorker",
+				"._animator+SpriteRenderer",
 				"._walk=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.ChuWalkManager",
 				".ChuWalkManager._autoWalkController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.RaceAutoPhysWalkController",
 				".ChuWalkManager._walkSpeed.value#3",
@@ -686,7 +687,7 @@ namespace Start
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" },
 				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying between two points around
-				// Chu, its dialogues without lines (placeholders).
+				// Chu, the woods point Chu walks to, its dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#GFE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform",
@@ -700,7 +701,7 @@ namespace Start
 					"._segmentGenerator._path.0.p2#20,0",
 					"._spoloh._spoloh",
 					"._chuWalkLeftBorder",
-					"._chuWoodsPoint",
+					"._chuWoodsPoint.localPosition#4,0,0",
 					"._stopZone+BoxCollider2D",
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._zoomZone+BoxCollider2D",
@@ -728,7 +729,7 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" },
-				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble), its
+				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble, Chu's walk point), its
 				// dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#STE",
@@ -739,7 +740,7 @@ namespace Start
 					"._segmentGenerator._path.0.p1#10,0",
 					"._segmentGenerator._path.0.p2#20,0",
 					"._chuWalkLeftBorder",
-					"._chuHeadInPoint",
+					"._chuHeadInPoint.localPosition#4,0,0",
 					"._stopZone+BoxCollider2D",
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._stoneHead._animator",
@@ -791,7 +792,7 @@ namespace Start
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#KCE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform" },
-				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, its dialogues without lines (placeholders).
+				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, Chu's walk points ahead of it, its dialogues without lines (placeholders).
 				Supplies.Under("_eventGateTrigger._prefab",
 					"._animator",
 					"._floaterPreset",
@@ -803,8 +804,8 @@ namespace Start
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._parallaxLayer",
 					"._cameraBounds",
-					"._preEntrancePoint",
-					"._entrancePoint",
+					"._preEntrancePoint.localPosition#3,0,0",
+					"._entrancePoint.localPosition#4,0,0",
 					"._chuTintMaterial",
 					"._chuStartDialogue",
 					"._chuSpolohDialogue",

@@ -166,12 +166,12 @@ namespace Game.Tests
 		// From the start, with the biome's main quests done that the gate requires, the race spawns its gate (the table's
 		// prefab). The crash stops the scene switcher and clears the track beyond the screen, the thrown Chu's slide fails the
 		// race and the gate takes the fail over (no reload), places itself and, once Chu stood up and walked into its stop
-		// zone, leads into the event scene.
+		// zone, locks his walk, walks him by himself to its point and leads into the event scene.
 		[Theory]
-		[InlineData(BiomeName.KeleCity, SceneName.KCR, SceneName.KCE, new[] { QuestName.KC_MushroomJuice, QuestName.KC_Spices })]
-		[InlineData(BiomeName.GreenForest, SceneName.GFR, SceneName.GFE, new[] { QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns })]
-		[InlineData(BiomeName.Steppe, SceneName.STR, SceneName.STE, new[] { QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat })]
-		public void FromTheStartACrashIntoTheRequiredGateLeadsIntoTheEventScene(BiomeName biome, SceneName race, SceneName scene, QuestName[] done)
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, SceneName.KCE, "_entrancePoint", new[] { QuestName.KC_MushroomJuice, QuestName.KC_Spices })]
+		[InlineData(BiomeName.GreenForest, SceneName.GFR, SceneName.GFE, "_chuWoodsPoint", new[] { QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns })]
+		[InlineData(BiomeName.Steppe, SceneName.STR, SceneName.STE, "_chuHeadInPoint", new[] { QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat })]
+		public void FromTheStartACrashIntoTheRequiredGateLeadsIntoTheEventScene(BiomeName biome, SceneName race, SceneName scene, string point, QuestName[] done)
 		{
 			BaseUsualRaceManager manager = RaceGateTests.Into(biome, race, QuestName.NONE, done);
 			BaseVehicleController vehicle = manager.vehicle;
@@ -189,8 +189,11 @@ namespace Game.Tests
 				BossScenes.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
 				BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 				Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
-				// The camera's trigger entering the gate's stop zone (the scene's camera trigger is played by the test).
+				// The camera's trigger entering the gate's stop zone (the race camera holds no trigger: the test plays it); the
+				// gate locks Chu's walk and walks him by himself to its point.
 				BossScenes.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
+				Transform target = (Transform)Fields.Get(gate, point);
+				Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(vehicle.chuDriver.transform.position.x - target.position.x) < 0.1f, BossScenes.kDeltaTime, 900));
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == scene, BossScenes.kDeltaTime, 3000));
 			});
 			Assert.True(faults.Length == 0, faults);
