@@ -224,10 +224,10 @@ namespace Game.Tests
 		// NF, from the start (the title, the journey's portrait, play: its landing; the race loaded as the landing's race starter
 		// loads it): two main quests done (the deer's first stage), a crash starts the deer encounter: the track is cleared,
 		// the race can't be left but the challenge can; the encounter takes the fail over, places itself and Chu stands up;
-		// the pause's leave-challenge (Button_Start, Down, Use, Use) leaves the deer for its second stage and the race for the
-		// landing.
+		// the zoom zone locks his walk and walks him to the deer, the choice popup opens, and Decline leaves the deer for its
+		// second stage and the race for the landing.
 		[Fact]
-		public void FromTheStartACrashStartsTheDeerEncounterWhichTheChallengesLeaveEndsInTheLanding()
+		public void FromTheStartACrashStartsTheDeerEncounterWhosePopupsDeclineEndsInTheLanding()
 		{
 			TypedLines typed = new TypedLines();
 			TextReader stdin = Console.In;
@@ -262,10 +262,12 @@ namespace Game.Tests
 					BossScenes.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
 					BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 					Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
-					foreach (string line in new[] { "Button_Start", "Down", "Use", "Use" })
-					{
-						JourneyTests.Press(typed, line);
-					}
+					// The camera's trigger entering the zoom zone (the race camera holds no trigger: the test plays it).
+					BossScenes.Send(encounter.GetComponentInChildren<WunderCameraExtra.WunderCameraZone>(), "OnTriggerEnter2D", CameraTrigger(manager.camera));
+					NFE_ChoicePopup popup = (NFE_ChoicePopup)Fields.Get(encounter, "_popup");
+					Assert.True(EngineLoop.RunUntil(() => popup.buttonState, BossScenes.kDeltaTime, 900));
+					Assert.True(Mathf.Abs(((Transform)Fields.Get(encounter, "_chuDeerPoint")).position.x - vehicle.chuDriver.transform.position.x) < 0.1f);
+					JourneyTests.Press(typed, "Decline");
 					Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL, BossScenes.kDeltaTime, 1200));
 				});
 				Assert.True(faults.Length == 0, faults);
