@@ -63,6 +63,32 @@ namespace Game.Tests
 			}
 		}
 
+		// From the race's gate, the generator turned on and nothing typed: its on state's time passes, its animator cuts the
+		// wire (the cut state's behaviour), the spoloh flies out, the wire's fail line ends in the fade and KCL loads, no art.
+		[Fact]
+		public void AWireIsCutWhenNoConstellationIsFormedInTime()
+		{
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			int cut = -1;
+			Action<int> onCut = wire => cut = wire;
+			KCE_WireCut.onWireCut += onCut;
+			try
+			{
+				KCE_Manager manager = EventScenes.ByRoute<KCE_Manager>(typed, SceneName.KCR, SceneName.KCE);
+				TurnedOn(manager.pattern, Object.FindObjectOfType<KCE_MainLaser>());
+				Assert.True(EngineLoop.RunUntil(() => cut == 0, EventScenes.kDeltaTime, 60 * 31));
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 30));
+				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Skull));
+			}
+			finally
+			{
+				KCE_WireCut.onWireCut -= onCut;
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
 		// The generator turned on (the spoloh in it): the main crystal the pattern's first, the wheel at red, the main laser on.
 		private static void TurnedOn(KCE_Pattern pattern, KCE_Laser main)
 		{
