@@ -10,7 +10,7 @@ namespace Start
 			new Supply(null, typeof(GFR_Manager), "_switcher._nextBiomeScene#GFE"),
 			new Supply(null, typeof(STR_Manager), "_switcher._nextBiomeScene#STE"),
 			new Supply(null, typeof(KCR_Manager), "_switcher._nextBiomeScene#KCE"),
-			new Supply(null, typeof(WFR_Manager), "_switcher._nextBiomeScene#WFE"),
+			new Supply(null, typeof(WFR_Manager), Supplies.Join(new[] { "_switcher._nextBiomeScene#WFE" }, Supplies.WfeChallenge())),
 			new Supply(null, typeof(RMR_Manager), "_switcher._nextBiomeScene#RME"),
 			new Supply(null, typeof(SWR_Manager), "_switcher._nextBiomeScene#SWE"),
 			// GFE: the manager's GameObject also holds the audio and fail controllers (GFRE_AudioController, GFRE_FailController).
@@ -1107,6 +1107,51 @@ namespace Start
 				"._pixel",
 				"._rotator",
 				"._sound._audioSource");
+		}
+
+		// WFR's way into WFE: the challenge's one rock (a placeholder count) is passed by the pick. The rock's trigger, ahead of
+		// its damager (the car's body meets it 1 to 3 units short of the rock), stops the race; the rock line's event opens the
+		// bag, whose slots the challenge's generator fills with the pick; its Use swings the pick (each car's pick holder
+		// animates itself: its Use clip's event, a quarter second later, hits the rock's hit trigger above the pick, which
+		// the ray up from the holder meets, 4 units round the rock on the raycast-only layer). Sizes are placeholders.
+		private static string[] WfeChallenge()
+		{
+			string rock = "_eventController._rockObstacleGenerator._configsList._list.0._obstacle";
+			string[] entries =
+			{
+				"_eventController._rockObstacleGenerator._limit#1",
+				rock + ".BoxCollider2D.size#2,4",
+				rock + ".BoxCollider2D.offset#-2,0",
+				"/HitTrigger:RockHitTrigger+BoxCollider2D@" + rock,
+				"/HitTrigger:RockHitTrigger._owner=" + rock,
+				"/HitTrigger:RockHitTrigger.BoxCollider2D.isTrigger#True",
+				"/HitTrigger:RockHitTrigger.BoxCollider2D.size#8,4",
+				"/HitTrigger:RockHitTrigger.gameObject.tag#Damager",
+				"/HitTrigger:RockHitTrigger.gameObject.layer#9",
+				"_eventController._eventBindings._list[1]._event:CommonUnnamedDialogueEvent",
+				"_eventController._eventBindings._list.0._action.AddPersistentListener=_eventController.Callback_ShowInventory",
+				"_eventController._rockDialogue0:Dialogue._phrases._list[1]._speakerName#Chu",
+				"_eventController._rockDialogue0._phrases._list.0._event=_eventController._eventBindings._list.0._event",
+				"_eventController._rockDialogue1:Dialogue._phrases._list[1]._speakerName#Chu",
+				"_eventController._rockDialogue1._phrases._list.0._event=_eventController._eventBindings._list.0._event",
+			};
+			for (int car = 0; car < 2; car++)
+			{
+				string pick = "_vehicleLoader._vehicleContainer._vehicles._list." + car + "._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.6.prefab";
+				string clips = pick + ".Animator.runtimeAnimatorController.animationClips";
+				entries = Supplies.With(entries,
+					pick + "+Animator",
+					pick + "._animator=" + pick + ".Animator",
+					clips + "[2]",
+					clips + ".0.name#PickIdle",
+					clips + ".0.isDefault#True",
+					clips + ".1.name#Use",
+					clips + ".1.length#0.25",
+					clips + ".1.events.0#AnimEvent_Hit",
+					clips + ".1.next#PickIdle",
+					clips + ".1.behaviours.0:EnterExitStateAnimatorBehaviour");
+			}
+			return entries;
 		}
 
 		// Clip i of the KCE power's animator, named so, with its settings.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Race;
 using Xunit;
 
@@ -8,30 +9,52 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The white forest's closing scene (WFE), from the race's crash to the landing.</summary>
+	/// <summary>The white forest's challenge, from WFR's crash through its rock to the closing scene (WFE) and the landing.</summary>
 	[Collection("Engine")]
 	public class EventSnowTests : SaveFolderTest
 	{
-		// The Ghost chosen, the race's crash goes on to WFE (WFR's switcher, Destination.Next, as its event controller ends).
-		// Starting, the scene stores the challenge Finished, puts the Ghost's prefab (of the scene's two) under the cars'
-		// parent. Chu and the polar bear walk toward each other; their
-		// meeting (the bear's trigger) stops the bear, whose spin and hands-up end (its clip's events) play its two lines,
-		// present the map art (unlocked) and load WFL, the slot saved. The scene takes no keys: nothing is typed in it.
+		// The Ghost chosen, two WF main quests done: WFR's crash kept alive runs the challenge: the car is banged onto a new
+		// slope, its rock's trigger stops the race and the rock line opens the bag, which the challenge fills with the pick; Use
+		// swings it and breaks the rock, whose pass (the start's one rock) leads on to WFE. Starting, WFE stores the challenge
+		// Finished and puts the Ghost's prefab under the cars' parent; Chu and the polar bear walk toward each other, their
+		// meeting stops the bear, whose spin and hands-up end (its clip's events) play its two lines, present the map art and
+		// load WFL, the slot saved. WFE takes no keys.
 		[Fact]
-		public void TheBearMeetsChuPresentsTheMapAndTheLandingLoads()
+		public void TheRockIsBrokenByThePickAndTheBearPresentsTheMap()
 		{
+			Random.InitState(7);
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try
 			{
-				WFE_Manager manager = EventScenes.ByRoute<WFE_Manager>(typed, SceneName.WFR, SceneName.WFE, slot => slot.carName = CarName.Ghost);
-				SaveSlot slot = SaveManager.I.activeSlot;
-				Assert.Equal(WFE_Helper.State.Finished, slot.persistentBiomeData.wf.challenge.state);
-				Transform parent = (Transform)EventScenes.Get(EventScenes.Get(manager, "_carManager"), "_parent");
-				WFE_Car car = Assert.Single(parent.GetComponentsInChildren<WFE_Car>());
-				Assert.Equal(CarName.Ghost, car.carName);
-				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Map));
+				BossScenes.BootIntoSlot(slot => { slot.biomeName = BiomeName.WinterForest; slot.carName = CarName.Ghost; }, typed);
+				QuestManager.I.CompleteQuest(QuestName.WF_Ashberries);
+				QuestManager.I.CompleteQuest(QuestName.WF_Snowmen);
+				bool used = false;
+				RockObstacle rock = null;
+				string faults = RaceDriveTests.Drive(20f, () =>
+				{
+					rock = rock ?? Object.FindObjectsOfType<RockObstacle>().FirstOrDefault(o => !o.isInPool);
+					if (Time.timeScale == 0f && !used && RaceInventory.I.slotsController.countUsedSlots > 0)
+					{
+						used = true;
+						typed.Type("Use");
+					}
+				}, () =>
+				{
+					BossScenes.Load<WFR_Manager>(SceneName.WFR);
+					// The car's crash kept alive (the stand-in's animator has no keep-alive branch: the test sends its clip's event).
+					BossScenes.Send(BaseRaceManager.I.vehicle, "AnimEvent_Crash_KeepAlive");
+				});
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(used);
+				Assert.Equal(UsualObstaclePassState.Success, rock.passState);
 
+				WFE_Manager manager = Object.FindObjectOfType<WFE_Manager>();
+				Assert.NotNull(manager);
+				Assert.Equal(WFE_Helper.State.Finished, SaveManager.I.activeSlot.persistentBiomeData.wf.challenge.state);
+				Transform parent = (Transform)EventScenes.Get(EventScenes.Get(manager, "_carManager"), "_parent");
+				Assert.Equal(CarName.Ghost, Assert.Single(parent.GetComponentsInChildren<WFE_Car>()).carName);
 				Component bear = (Component)EventScenes.Get(manager, "_polar");
 				BaseDialoguePlayer player = (BaseDialoguePlayer)EventScenes.Get(bear, "_dialoguePlayer");
 				Assert.True(EngineLoop.RunUntil(() => player.isPlaying, EventScenes.kDeltaTime, 60 * 30));

@@ -113,37 +113,5 @@ namespace Game.Tests
 				typed.lines.CompleteAdding();
 			}
 		}
-
-		// Two Winter Forest quests done (their three steps counted), WFR's challenge is due: the car's crash kept alive runs
-		// WFE, whose generator lays its rocks on the new slope; the car's body meets a rock: its damager hits the car (the
-		// rock's pass failed) and the challenge stops the race for a power-up.
-		[Fact]
-		public void TheChallengesRocksAreLaidAndMet()
-		{
-			Random.InitState(7);
-			BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.WinterForest);
-			foreach (QuestName done in new[] { QuestName.WF_Ashberries, QuestName.WF_Snowmen })
-			{
-				QuestManager.I.SelectMainQuest(done);
-				QuestManager.I.IncreaseDoneStepsCount(done, 3);
-			}
-			QuestManager.I.SelectMainQuest(QuestName.WF_Hares);
-			RockObstacle rock = null;
-			bool paused = false;
-
-			string faults = RaceDriveTests.Drive(30f, () =>
-			{
-				rock = rock ?? Object.FindObjectsOfType<RockObstacle>().FirstOrDefault(o => !o.isInPool);
-				paused |= rock != null && rock.passState == UsualObstaclePassState.Failure && Time.timeScale == 0f;
-			}, () =>
-			{
-				BossScenes.Load<WFR_Manager>(SceneName.WFR);
-				// The car's animator's crash clip kept alive (the stand-in's animator has no transitions: the test sends its event).
-				BossScenes.Send(BaseRaceManager.I.vehicle, "AnimEvent_Crash_KeepAlive");
-			});
-
-			Assert.True(faults.Length == 0, faults);
-			Assert.True(paused, "rock " + (rock != null));
-		}
 	}
 }
