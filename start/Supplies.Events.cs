@@ -760,7 +760,7 @@ namespace Start
 				"/WaitPoint1:Transform.localPosition#0.5,0.5,0",
 				// The power (a child no field names): its animator's base layer the generator, off at first; turning on (the
 				// wheel turned on) it is on; turning off, then turned off (the wheel turned off, which sets its ending), then off
-				// again. On for 30 s (a placeholder) with no constellation formed, its wire is cut (the fail line, whose end
+				// again. On for 60 s (a placeholder) with no constellation formed, its wire is cut (the fail line, whose end
 				// fades the scene out) and it is off. Its second layer the colour wheel: on at red, each move (Key_Tab) on to the next colour, yellow, green,
 				// blue, red. Its tip and wheel sounds.
 				"/Power:KCE_Power._tip+SpriteRenderer",
@@ -830,7 +830,7 @@ namespace Start
 				Supplies.KceMini("/Crystals:KCE_CrystalsManager._crystals.1._miniCrystal"),
 				Supplies.KcePowerClip(0, "kce_power_off", ".isDefault#True"),
 				Supplies.KcePowerClip(1, "IsTurningOn", ".next#kce_power_on", ".behaviours.0:KCE_WheelTurnOn"),
-				Supplies.KcePowerClip(2, "kce_power_on", ".length#30", ".next#kce_power_wire_cut"),
+				Supplies.KcePowerClip(2, "kce_power_on", ".length#60", ".next#kce_power_wire_cut"),
 				Supplies.KcePowerClip(16, "kce_power_wire_cut", ".behaviours.0:KCE_WireCut._wireIndex#0", ".next#kce_power_off"),
 				Supplies.KcePowerClip(3, "IsTurningOff", ".next#kce_power_turned_off"),
 				Supplies.KcePowerClip(4, "kce_power_turned_off", ".behaviours.0:KCE_WheelTurnOff"),

@@ -77,7 +77,7 @@ namespace Game.Tests
 			{
 				KCE_Manager manager = EventScenes.ByRoute<KCE_Manager>(typed, SceneName.KCR, SceneName.KCE);
 				TurnedOn(manager.pattern, Object.FindObjectOfType<KCE_MainLaser>());
-				Assert.True(EngineLoop.RunUntil(() => cut == 0, EventScenes.kDeltaTime, 60 * 31));
+				Assert.True(EngineLoop.RunUntil(() => cut == 0, EventScenes.kDeltaTime, 60 * 61));
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 30));
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Skull));
 			}
