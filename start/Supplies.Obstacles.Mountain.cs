@@ -210,6 +210,32 @@ namespace Start
 			}, Supplies.MountainTrigger("._trigger", "_trigger"), Supplies.MountainTrigger("._heroDamager", "_trigger"));
 		}
 
+		// The lava lake: its length the preset's, its ground a flat slope down and up round a middle (placeholders); a vulnerable
+		// car's body meeting its box is caught (the permanent lava damage: the car slides to a stop and is stuck); a car leaving
+		// its pass trigger unsafe unlocks the lava lake's photo.
+		private static string[] LavaLakeFields()
+		{
+			return Supplies.Join(new[]
+			{
+				"._preset",
+				"._heatHaze",
+				"._particles[1]+ParticleSystem+ParticleSystemRenderer",
+				"._matterTransform",
+				"._triggerCollider=.BoxCollider2D",
+				"._surfaceCollider+UsualSurface",
+				"._surfaceCollider.gameObject.tag#Surface",
+				"._surfaceCollider.gameObject.layer#14",
+				"._fakeSurfaceCollider+UsualSurface",
+				"._fakeSurfaceCollider.gameObject.tag#Surface",
+				"._fakeSurfaceCollider.gameObject.layer#14",
+				"._cameraZoneCollider.isTrigger#True",
+				"._effects._crack+Animator",
+				"._effects._trail.sprite",
+				"._effects._trailAudio",
+				"._effects._trailAudioTranform",
+			}, Supplies.MountainTrigger("._vehicleTrigger", "_collider"), Supplies.MountainComposite("._segmentGeneratorProto"));
+		}
+
 		// The spices: two or three volcanoes along the ground, each one's ejection a particle system.
 		private static string[] VolcanoesFields()
 		{
@@ -269,7 +295,8 @@ namespace Start
 			}, Supplies.MountainTrigger("._indicator", "_trigger"));
 		}
 
-		// The flying bush: a bush flying its path above the track (two paths of three points), cut by the scissors.
+		// The flying bush: a bush flying its path above the track (two paths of three points), its chop trigger on the bush, cut
+		// by the scissors.
 		private static string[] FlyingBushFields(string obstacle)
 		{
 			string[] entries =
@@ -279,14 +306,17 @@ namespace Start
 				"._bird",
 				"._body",
 				"._splashParticles",
-				"._chopTrigger+CircleCollider2D",
+				"._chopTrigger+CircleCollider2D@" + obstacle + "._body",
 				"._chopTrigger.CircleCollider2D.isTrigger#True",
+				"._chopTrigger.CircleCollider2D.radius#1",
+				"._chopTrigger.gameObject.tag#QuestObstacle",
 				"._chopTrigger._owner=" + obstacle,
 				"._audio._source",
 				"._audio._container",
 				"._preset._pathPrefabs[2]",
 				"._preset._speed#1",
 				"._preset._birdSpeed#2",
+				"._preset._birdCurve",
 			};
 			entries = Supplies.Under(obstacle, entries);
 			for (int i = 0; i < 2; i++)
@@ -325,6 +355,40 @@ namespace Start
 				"._pipe",
 			}, Supplies.MountainTrigger("._damager", "_collider"), Supplies.MountainTrigger("._vehicleTrigger", "_collider"),
 				Supplies.MountainTrigger("._bubble", "_collider"));
+		}
+
+		// The flower totem: the mountains' totem (four parts, the first the flower part, its three bud placeholders one of each
+		// kind); with a bud queued (the flowers the side quest) the flower part always stands at the bottom of the stack
+		// (placeholders). The scene's bud manager: a bud of each kind, each a trigger the car's collectable taker picks
+		// ahead of the part it sits on (its radius a placeholder), each a step of the quest.
+		private static string[] FlowerTotemFields(string obstacle)
+		{
+			string part = obstacle + "._parts.0";
+			string[] entries = Supplies.Under(obstacle,
+				"._flowerPart=._parts.0",
+				"._preset.flowerPartProbability.min#1",
+				"._preset.flowerPartProbability.max#1");
+			entries = Supplies.With(entries, "/FlowerBuds:FlowerBudsManager", "/FlowerBuds._configs._list[3]");
+			string[] kinds = { "Pipe", "Goat", "Rock" };
+			for (int i = 0; i < kinds.Length; i++)
+			{
+				string placeholder = "/Bud" + kinds[i] + ":FlowerBudPlaceholder";
+				string bud = "/FlowerBuds._configs._list." + i + "._flowerBud";
+				entries = Supplies.With(entries,
+					placeholder + "@" + part,
+					placeholder + "._type#" + kinds[i] + "@" + part,
+					placeholder + ".transform.localPosition#0,0.5,0@" + part,
+					bud + "+CircleCollider2D@/Prefabs:Transform",
+					bud + "._type#" + kinds[i],
+					bud + "._trigger=" + bud + ".CircleCollider2D",
+					bud + ".CircleCollider2D.isTrigger#True",
+					bud + ".CircleCollider2D.radius#1",
+					bud + "._preset.followApproachDuration#0.5",
+					bud + "._preset.followPinnedDuration#2",
+					bud + "._preset.followLeaveDuration#0.5",
+					bud + "._animator");
+			}
+			return entries;
 		}
 
 		// The salt: a detonator the car presses, blowing up a salt pile (of two, on the race's salt piles layer) whose pieces fly to

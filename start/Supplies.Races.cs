@@ -16,7 +16,7 @@ namespace Start
 				Supplies.Quests(1, "WinterForest", "WF_Ashberries", "WF_Sleepers", "WF_Snowmen", "WF_Hares:Carrot", "WF_Crow:Boss", "WF_Blueberries:Side"),
 				Supplies.Quests(2, "GreenForest", "GF_Frogs:Flamethrower", "GF_BearHouses", "GF_Fawns:Carrot", "GF_Hares:Brush", "GF_Bear:Boss"),
 				Supplies.Quests(3, "Steppe", "ST_Billboards", "ST_Dew", "ST_Hat", "ST_Pants", "ST_Tornado:Boss"),
-				Supplies.Quests(4, "RockyMountains", "RM_Sticks", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
+				Supplies.Quests(4, "RockyMountains", "RM_Sticks:Scissors", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
 				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano:Bat", "KC_Giant:Boss"),
 				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
 				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
@@ -400,7 +400,10 @@ namespace Start
 				new[] { "Slam", "_config|_backWheel|_frontWheel|_saltCollectPoint" },
 				Supplies.With(new[] { "Axe", "", "Axe", "_chopAudio", "_chopPoint" }, weapon),
 				Supplies.With(new[] { "Bat", "", "Bat", "_kickAudio", "_kickPoint" }, weapon),
-				Supplies.With(new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint" }, weapon),
+				// (The scissors' animator on the holder, whose "Use" clip's event chops at the point above the car: placeholders.)
+				new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint.localPosition#0,1,0", "_wooshAudio", "_wooshSounds", "transform+Animator",
+					"_animator=.Animator", "Animator.runtimeAnimatorController.animationClips[1]", "Animator.runtimeAnimatorController.animationClips.0.name#Use",
+					"Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Chop", "Animator.runtimeAnimatorController.animationClips.0.length#0.25" },
 				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint" }, weapon),
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
@@ -492,7 +495,7 @@ namespace Start
 				for (int i = 0; i < 4; i++)
 				{
 					string at = "._parts." + i;
-					string kind = part == "CactusTotemPart" && i == 0 ? "MushroomCactusTotemPart" : part;
+					string kind = part == "CactusTotemPart" && i == 0 ? "MushroomCactusTotemPart" : type == "FlowerTotemObstacle" && i == 0 ? "FlowerTotemPart" : part;
 					totem = Supplies.With(totem, at + ":" + kind + "+BoxCollider2D+SpriteRenderer", at + ".BoxCollider2D.isTrigger#True", at + "._particles");
 					totem = kind == "BarrelTotemPart" ? Supplies.With(totem, at + "._bodyGameObject")
 						: kind == "CactusTotemPart" ? Supplies.With(totem, at + "._leftHandSprite", at + "._rightHandSprite", at + "._totemPreset")
@@ -751,20 +754,21 @@ namespace Start
 					"._chuHeadDialogue",
 					"._broWalkAwayDialogue"))),
 			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest",
-				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest"),
+				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest", "FlowerTotemObstacle", "FlowerBudQuest"),
 				Supplies.QuestClusters(1, "BirdCluster"),
 				// The mountains' own obstacles and the quests' (Supplies.Obstacles.Mountain.cs); the salt piles on their own layer.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.RollingStonesFields()),
 				Supplies.BridgeFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
 				Supplies.FlyingBushFields("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), Supplies.MountainGuarantees(7, 3), new[] {
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()),
+				Supplies.FlowerTotemFields("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle"), Supplies.MountainGuarantees(9, 3), new[] {
 				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle",
-				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest"),
+				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest", "LavaLakeObstacle"),
 				// The city's own obstacles and the quests' (Supplies.Obstacles.Mountain.cs).
 				Supplies.StalactitesFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.CaveFields()),
@@ -772,7 +776,8 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.RisingBoxFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()), Supplies.MountainGuarantees(10, 6), new[] {
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(11, 6), new[] {
 				// The hover box, the city's first obstacle, comes at least every third.
 				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.

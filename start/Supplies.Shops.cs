@@ -303,7 +303,7 @@ namespace Start
 						entries.Add(holders + "." + h + ".prefab:" + powerUp[2] + "ModificatorHolder");
 						for (int f = 3; f < powerUp.Length; f++)
 						{
-							entries.Add(holders + "." + h + ".prefab." + powerUp[f]);
+							entries.Add(holders + "." + h + ".prefab." + powerUp[f].Replace("=.", "=" + holders + "." + h + ".prefab."));
 						}
 						h++;
 					}

@@ -1,5 +1,5 @@
-// Stand-in for the engine's 2D physics queries: raycasts meet the shapes of the active colliders in the loaded scenes;
-// the other queries (casts of shapes, overlaps) find nothing.
+// Stand-in for the engine's 2D physics queries: raycasts meet the shapes of the active colliders in the loaded scenes, and
+// so does a point's overlap with no layer mask; the other queries (casts of shapes, overlaps) find nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -101,9 +101,16 @@ namespace UnityEngine
 			return 0;
 		}
 
+		// The colliders holding the point (a ray from it meets them at once), triggers too.
 		public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results)
 		{
-			return 0;
+			List<RaycastHit2D> hits = Physics2D.Cast(point, Vector2.up, 0f, ~0, true);
+			int count = System.Math.Min(hits.Count, results.Length);
+			for (int i = 0; i < count; i++)
+			{
+				results[i] = hits[i].collider;
+			}
+			return count;
 		}
 
 		public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask)
