@@ -208,5 +208,40 @@ namespace Start
 				"._collectable",
 				"._completeParticles");
 		}
+
+		// The girlfriend (SW_Girlfriend), config i (one pooled: its scene binds its events to the race's dialogue player): once
+		// queued by the generator it is laid ahead (a crash lays it past Chu's slide) and its scene takes the crash's fail over:
+		// Chu stands up and walks into its stop zone (flat ground, 20 long); the found-yowie dialogue's one line (Chu's, empty)
+		// performs the quest, a step, the yowie is disturbed and the race goes back to SWL. Placeholders: the places, the
+		// lineless dialogues, the blank animators.
+		private static string[] GirlfriendQuest(int i)
+		{
+			string at = "_worldBuilder._obstacleGenerator._configsList._list." + i;
+			return Supplies.Join(new[] { at + "._poolSize#1", at + "._normalData.skipFirstTimes#1" }, Supplies.Under(at + "._obstacle",
+				"._controller._segmentGenerator._path[1]",
+				"._controller._segmentGenerator._path.0.p1#10,0",
+				"._controller._segmentGenerator._path.0.p2#20,0",
+				"._controller._yowie._animator",
+				"._controller._dialogueTrigger+BoxCollider2D",
+				"._controller._dialogueTrigger._trigger=._controller._dialogueTrigger.BoxCollider2D",
+				"._controller._dialogueTrigger.BoxCollider2D.isTrigger#True",
+				"._controller._chuWalkLeftBorderMaxOffset",
+				"._controller._chuWalkLeftBorder",
+				"._controller._cameraYowiePoint",
+				"._controller._stopZone+BoxCollider2D",
+				"._controller._stopZone.BoxCollider2D.isTrigger#True",
+				"._controller._followerModifier",
+				"._controller._floaterPreset",
+				"._controller._cameraBounds",
+				"._controller._yowieSpeechBubble",
+				"._controller._yowieSpeaker._speakerName#Yowie",
+				"._controller._eventBindings._list[1]._event:CommonUnnamedDialogueEvent",
+				"._controller._eventBindings._list.0._action.AddPersistentListener=.Perform",
+				"._controller._broWalkAwayDialogue",
+				"._controller._seeTreesDialogue",
+				"._controller._findingYowieDialogue",
+				"._controller._foundYowieDialogue._phrases._list[1]",
+				"._controller._foundYowieDialogue._phrases._list.0._event=._controller._eventBindings._list.0._event"));
+		}
 	}
 }

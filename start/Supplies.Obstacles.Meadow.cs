@@ -282,5 +282,46 @@ namespace Start
 			}
 			return entries;
 		}
+
+		// The pants (ST_Pants), as config i of STR's obstacle generator (one pooled: each copy's scene binds its events to the
+		// race's dialogue player): once queued by the generator, a crash lays it (past Chu's slide) and its scene takes the
+		// crash's fail over: Chu stands up, walks into its stop zone, on to the witchdoctor (8 into its flat ground, 20 long)
+		// and his drum presentation; the drum dialogue's one line (Chu's, empty) performs the quest, a step, and the race goes
+		// back to STL. Placeholders: the places, the lineless dialogues, the blank animators and sounds.
+		private static string[] PantsFields(int i)
+		{
+			string at = "_worldBuilder._obstacleGenerator._configsList._list." + i;
+			return Supplies.Join(new[] { at + "._poolSize#1", at + "._normalData.skipFirstTimes#1" }, Supplies.Under(at + "._obstacle",
+				"._controller._segmentGenerator._path[1]",
+				"._controller._segmentGenerator._path.0.p1#10,0",
+				"._controller._segmentGenerator._path.0.p2#20,0",
+				"._controller._pants._animator",
+				"._controller._witchdoctor._pants=._controller._pants",
+				"._controller._witchdoctor._animator",
+				"._controller._witchdoctor._singAudio",
+				"._controller._witchdoctor._drumAudio",
+				"._controller._witchdoctor._mushroomSharedData",
+				"._controller._drumPresentationPrefab@/Prefabs:Transform",
+				"._controller._drumPresentationPrefab._animator",
+				"._controller._chuWalkLeftBorderMaxOffset",
+				"._controller._chuWalkLeftBorder",
+				"._controller._chuWitchdoctorPoint.localPosition#8,0,0",
+				"._controller._floaterPreset",
+				"._controller._cameraBounds",
+				"._controller._cameraWitchdoctorPoint",
+				"._controller._stopZone+BoxCollider2D",
+				"._controller._stopZone.BoxCollider2D.isTrigger#True",
+				"._controller._followerModifier",
+				"._controller._witchdoctorSpeechBubble",
+				"._controller._witchdoctorSpeaker._speakerName#WitchDoctor",
+				"._controller._eventBindings._list[1]._event:CommonUnnamedDialogueEvent",
+				"._controller._eventBindings._list.0._action.AddPersistentListener=.Perform",
+				"._controller._broWalkAwayDialogue",
+				"._controller._hearSoundsDialogue",
+				"._controller._findPantsDialogue",
+				"._controller._witchdoctorPantsDialogue",
+				"._controller._witchdoctorDrumDialogue._phrases._list[1]",
+				"._controller._witchdoctorDrumDialogue._phrases._list.0._event=._controller._eventBindings._list.0._event"));
+		}
 	}
 }

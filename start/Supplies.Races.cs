@@ -709,8 +709,10 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuMusicDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
-				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest"),
+			// STR: the pants quest's generator (before the usual race's).
+			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle", "BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest", "PantsQuest"),
+				Supplies.PantsFields(7),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.BillboardsFields(5),
@@ -816,9 +818,11 @@ namespace Start
 				"QuickSandObstacle", "DesertBeetleObstacle"),
 				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
-				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest"),
-				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9),
+			// SWR: the girlfriend quest's generator (before the usual race's).
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
+				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest", "GirlfriendQuest"),
+				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9), Supplies.GirlfriendQuest(10),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
