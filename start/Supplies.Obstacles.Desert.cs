@@ -243,5 +243,16 @@ namespace Start
 				"._controller._foundYowieDialogue._phrases._list[1]",
 				"._controller._foundYowieDialogue._phrases._list.0._event=._controller._eventBindings._list.0._event"));
 		}
+
+		// DDR's cars' battery (their power-ups' fifteenth, CarPowerUps): a step of its quest's three charged every 16.7 units
+		// driven (a placeholder: at the preset's own 0.01, DDR's obstacles, one every 10, each a hit, crash the car first).
+		private static string[] DesertBattery()
+		{
+			return new[]
+			{
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.14._preset._fillSpeed#0.02",
+				"_vehicleLoader._vehicleContainer._vehicles._list.1._modificatorController._persistentModificators.14._preset._fillSpeed#0.02",
+			};
+		}
 	}
 }

@@ -236,7 +236,7 @@ namespace Start
 			new Supply(null, typeof(STR_Manager), Supplies.RaceBackpack()),
 			new Supply(null, typeof(RMR_Manager), Supplies.RaceBackpack()),
 			new Supply(null, typeof(KCR_Manager), Supplies.RaceBackpack()),
-			new Supply(null, typeof(DDR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.RaceBackpack(), Supplies.DesertBattery())),
 			new Supply(null, typeof(SWR_Manager), Supplies.RaceBackpack()),
 		};
 

@@ -111,14 +111,15 @@ namespace Game.Tests
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
 		// it) cut till its ring is full; the steppe's pants and the swamp's girlfriend, laid by the crash, whose scene takes the
-		// crash over and ends in the landing. Each counts a step in the slot. (The battery's step, charged by the distance
-		// driven, is not reached here: DDR's totems crash the car first.)
+		// crash over and ends in the landing; the battery (drawn for its quest, used by a typed Use) charged by the distance
+		// driven. Each counts a step in the slot.
 		[Theory]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 2, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Girlfriend, 6, 0, 0f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
 		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
 		{
 			TypedLines typed = new TypedLines();
