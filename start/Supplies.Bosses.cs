@@ -155,6 +155,8 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.BoxCollider2D.isTrigger#True",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.tag#Damager",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
+				// It keeps up behind the car (its normal top speed above the car's, a placeholder) and lunges at its attack triggers.
+				"_chuchunya._normalSpeedRange.max#4",
 				"_chuchunya._attackProbabilities[1]",
 				"_chuchunya._attackProbabilities.0#1",
 				"_switcher._currentBiomeScene#NFL",
@@ -445,9 +447,13 @@ namespace Start
 				"_commonData.crow._attacks.0._preset",
 				"_commonData.crow._attacks.0._shock._particles",
 				"_commonData.crow._attacks.0._vehicleMaterialController._material",
+				// The beam's damager rides with the camera, a trigger reaching down across the view's middle (a placeholder for the
+				// beam turned from the crow's head to the ground), where the car drives.
+				"_commonData.crow._attacks.0._damager@_camera",
 				"_commonData.crow._attacks.0._damager+BoxCollider2D",
 				"_commonData.crow._attacks.0._damager._collider=_commonData.crow._attacks.0._damager.BoxCollider2D",
 				"_commonData.crow._attacks.0._damager.BoxCollider2D.isTrigger#True",
+				"_commonData.crow._attacks.0._damager.BoxCollider2D.size#2,40",
 				"_commonData.crow._attacks.0._damager.tag#Damager",
 				"_commonData.audioController._swampAmbience",
 				"_commonData.audioController._swampLoop+AudioSource",
