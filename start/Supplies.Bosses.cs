@@ -286,6 +286,11 @@ namespace Start
 			new Supply(null, typeof(KCB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#DDL",
+				// A longer road (120 units, placeholders): the giant, come up from behind the view, reaches its place beside the
+				// car and attacks before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
 				// The attack triggers along the road (each kind of tongue, a placeholder spacing) and the giant's shown tongue:
 				// the state its bool enters, whose behaviour reports it.
 				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
@@ -388,7 +393,7 @@ namespace Start
 				"_boss._animator=_boss._beamController.Animator",
 				"_boss._beamController._animator=_boss._beamController.Animator",
 				"_boss._stonesController._animator=_boss._beamController.Animator",
-				"_boss._animator.runtimeAnimatorController.animationClips[3]",
+				"_boss._animator.runtimeAnimatorController.animationClips[4]",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.name#Run",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.next#Charge",
 				"_boss._animator.runtimeAnimatorController.animationClips.1.name#Charge",
@@ -399,6 +404,11 @@ namespace Start
 				"_boss._animator.runtimeAnimatorController.animationClips.2.behaviours.0:EyeBeamShotAnimatorBehaviour",
 				"_boss._animator.runtimeAnimatorController.animationClips.2.enables.0#_damager/EyeBeamDamager",
 				"_boss._animator.runtimeAnimatorController.animationClips.2.next#Charge",
+				// A salt shot that hurts the eye shuts it: no beam for a minute (a placeholder), then it charges again. A player
+				// who fires the salt the race hands out wins the run.
+				"_boss._animator.runtimeAnimatorController.animationClips.3.name#Damage",
+				"_boss._animator.runtimeAnimatorController.animationClips.3.length#60",
+				"_boss._animator.runtimeAnimatorController.animationClips.3.next#Charge",
 				"_boss._spawningBoxController._animator",
 				"_boss._spawningBoxController._iris",
 				"_boss._spawningBoxController._spawnPoint",

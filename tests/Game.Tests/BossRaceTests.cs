@@ -59,13 +59,7 @@ namespace Game.Tests
 
 			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
 			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
-			Collider2D damager = null;
-			Assert.True(BossScenes.Drive(manager, () => (damager = BossRaceTests.LiveDamager(manager)) != null, 90));
-			BodyTriggerController body = (BodyTriggerController)Fields.Get(manager.vehicle, "_bodyTrigger");
-			while (manager.vehicle.damage < 3)
-			{
-				BossScenes.Send(body, "OnTriggerEnter2D", damager);
-			}
+			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 120), "damage " + manager.vehicle.damage);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.NotEqual(QuestState.Completed, quest.state);
 
@@ -152,10 +146,10 @@ namespace Game.Tests
 			}
 		}
 
-		// RMB from the landing: the eye boss's intro hands out the salt (the player holds some, bought in a shop), whose shot
+		// RMB from the landing: the eye boss's intro hands out the salt (the player holds two, bought in a shop), whose shot
 		// (Use) hurts the eye and ends the intro (the boss photo unlocked); the eye's beam then hits the car three times, its
-		// animator crashes it and the race fails back to RML. (No win here: the beam's placeholder clips shoot every two
-		// seconds, so three hits crash the car before the last marker.)
+		// animator crashes it and the race fails back to RML. The next run the race hands out the second salt: its shot shuts
+		// the eye, and the car reaches the last marker: the quest completed, the achievement earned and RMF loaded.
 		[Fact]
 		public void TheRockyMountainLandingLeadsToTheEyeBossWhoseIntroEndsOnASaltShot()
 		{
@@ -163,7 +157,7 @@ namespace Game.Tests
 			try
 			{
 				BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, BiomeName.RockyMountains), typed);
-				ItemManager.I.SetModItemAmount(ModificatorName.Salt, 1);
+				ItemManager.I.SetModItemAmount(ModificatorName.Salt, 2);
 				SceneLoadManager.I.LoadScene(SceneName.RML);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", BossScenes.kDeltaTime, 600));
 				Quest quest = BossRaceTests.TalkAndRace(typed, SceneName.RMB);
@@ -178,6 +172,16 @@ namespace Game.Tests
 				Assert.IsType<EyeBossInternal.EyeBeamDamager>(manager.vehicle.lastHitDamager);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RML", BossScenes.kDeltaTime, 60 * 20));
 				Assert.NotEqual(QuestState.Completed, quest.state);
+
+				// The next run (no intro): the race hands out a salt, whose shot shuts the eye; the car reaches the last marker.
+				BossRaceTests.Race(typed, SceneName.RMB);
+				manager = Object.FindObjectOfType<RMB_Manager>();
+				Assert.True(BossScenes.Drive(manager, () => Object.FindObjectOfType<UIModificatorController>() != null, 60));
+				typed.Type("Use");
+				Assert.True(BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
+				Assert.Equal(QuestState.Completed, quest.state);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "RMF", BossScenes.kDeltaTime, 60 * 20));
+				Assert.Contains("RM_Boss", SaveManager.I.achievements.simpleAchievements.keys);
 			}
 			finally
 			{
