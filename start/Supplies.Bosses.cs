@@ -440,6 +440,9 @@ namespace Start
 			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null)),
 				"_switcher._currentBiomeScene#FBL",
 				"_switcher._nextBiomeScene#Outro",
+				// A longer road (120 units, placeholders): the crow's beam comes three times before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#120",
 				"_commonData.crow._root",
 				// The crow's attack in its plainest form: the red eye's beam alone (its weight 1, a placeholder). Its clip's state
 				// is the ready state the beam waits to leave; its exit-time transition leads back to the crow's idle (a second
@@ -498,14 +501,14 @@ namespace Start
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#FB_Boss")),
-			// The clash's attacks are scheduled by the attack generator beside the markers' (every 40 units, a placeholder: two
-			// on the 60-unit road, fewer than the three hits that crash the car).
+			// The clash's attacks are scheduled by the attack generator beside the markers' (every 20 units, a placeholder: enough
+			// on the 60-unit road for the three hits that crash the car).
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields,
 					new[] { "_worldBuilder._otherPersistentGenerators:DDB_AttackGenerator[2]", "_worldBuilder._otherPersistentGenerators.0:ReverseDistanceMarkerGenerator" },
 					Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_worldBuilder._otherPersistentGenerators.1._clashController=_clash",
-				"_worldBuilder._otherPersistentGenerators.1._period.min#40",
-				"_worldBuilder._otherPersistentGenerators.1._period.max#40",
+				"_worldBuilder._otherPersistentGenerators.1._period.min#20",
+				"_worldBuilder._otherPersistentGenerators.1._period.max#20",
 				"_switcher._currentBiomeScene#DDL",
 				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",
@@ -574,13 +577,11 @@ namespace Start
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
-				// A longer road (120 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
-				// distant point and attacks before the last marker. Its rubbish attack is left out (no rubbish prefabs supplied).
-				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
-				"_boss._attackController._rubbishProbabilities._normal#0",
-				"_boss._attackController._rubbishProbabilities._assisted#0",
+				// A longer road (200 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
+				// distant point and attacks (three times) before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#200",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#200",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#100",
 				"_firstRevealDialogue",
 				"_subsRevealDialogues._list._list:Dialogue[1]",
 				"_winController._finishBushLink",
@@ -594,7 +595,29 @@ namespace Start
 				"_boss._hitTrigger",
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
-				"_boss._attackController._rubbish",
+				// The rubbish attack in its plainest form: one piece, its silhouette swirling in the tornado (between its bottom and
+				// top points) and thrown out at its eject point, then dropped ahead of the tornado as an obstacle, a trigger whose
+				// damager hurts the car's body (a rock; one-unit boxes, placeholders).
+				"_boss._attackController._rubbish._silhouetteRoot",
+				"_boss._attackController._rubbish._obstacleRoot",
+				"_boss._attackController._rubbish._bottomPoint",
+				"_boss._attackController._rubbish._topPoint.localPosition#0,3,0",
+				"_boss._attackController._rubbish._ejectPoint.localPosition#0,5,0",
+				"_boss._attackController._rubbish._throwAudioPlayer:RandomAudioClipPlayer._source",
+				"_boss._attackController._rubbish._rubbishPrefabs[1].silhouette@/Prefabs:Transform",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._animator",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._sprite",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._preset",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle@/Prefabs:Transform",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._animator",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger+BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger._trigger=_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger.BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger._trigger.isTrigger#True",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager+BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager._trigger=_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager.BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager._trigger.isTrigger#True",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager._type#TornadoRock",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager.tag#Damager",
 				// The suction's trigger on its own object (its contacts reach it), its reach around the tornado 3 units (a
 				// placeholder); the triggers and damagers touch, not push.
 				"_boss._attackController._sucker._trigger+BoxCollider2D",
@@ -632,9 +655,9 @@ namespace Start
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
 				new[]
 			{
-				// A box every 40 units (a placeholder: two on the 60-unit road, fewer than the three hits that crash the car).
-				"_worldBuilder._obstacleGenerator._periodRange.min#40",
-				"_worldBuilder._obstacleGenerator._periodRange.max#40",
+				// A box every 15 units (a placeholder: enough on the 60-unit road for the three hits that crash the car).
+				"_worldBuilder._obstacleGenerator._periodRange.min#15",
+				"_worldBuilder._obstacleGenerator._periodRange.max#15",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._config",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Propeller",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:PropellerModificatorHolder._animator",

@@ -16,11 +16,10 @@ namespace Game.Tests
 	public class BossRaceTests : SaveFolderTest
 	{
 		// The slot at the biome's step before the boss: the landing's boss talk (LeftClue) selects the boss quest, and the
-		// repair box pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss attacks (a
-		// damager of its own comes alive or hits), three hits crash the car and the race fails back to the landing; the next
-		// race, run to the last marker, wins: the quest is completed, the achievement earned, the slot marked for the next
-		// biome, which loads. The test plays the engine's part the stand-in lacks: the boss's hits on the car's body (its
-		// damagers' contacts) and the markers passed.
+		// repair box pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss's
+		// attacks hit the car's body by the stand-in's contacts, three hits crash the car and the race fails back to the
+		// landing; the next race, run to the last marker, wins: the slot saved with the car's damage, the quest completed, the
+		// achievement earned, the next biome loaded. The test passes the markers the car reaches (the engine's part).
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss")]
@@ -59,14 +58,24 @@ namespace Game.Tests
 
 			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
 			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
-			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 120), "damage " + manager.vehicle.damage);
+			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 150), "damage " + manager.vehicle.damage);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.NotEqual(QuestState.Completed, quest.state);
 
 			BossRaceTests.Race(typed, boss);
 			manager = Object.FindObjectOfType<BaseRaceManager>();
 			List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
-			Assert.True(BossScenes.Drive(manager, () => SaveManager.I.activeSlot.isNewBiome, 120));
+			// The car repaired at its worst damage (as the robot pet repairs it), so that the run reaches the last marker.
+			Assert.True(BossScenes.Drive(manager, () =>
+			{
+				if (manager.vehicle.damage >= 2)
+				{
+					manager.vehicle.Repair();
+				}
+				return SaveManager.I.activeSlot.isNewBiome;
+			}, 150));
+			Assert.Equal(manager.vehicle.damage, SaveManager.I.activeSlot.vehicleDamage);
+			Assert.True(manager.vehicle.isInvulnerable);
 			Assert.Equal(QuestState.Completed, quest.state);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.Contains(achievement, earned);
@@ -110,14 +119,6 @@ namespace Game.Tests
 				EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString(), BossScenes.kDeltaTime, 120);
 			}
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString() && Object.FindObjectOfType<BaseRaceManager>()?.vehicle != null, BossScenes.kDeltaTime, 60 * 20));
-		}
-
-		// A damager of the boss come alive (its collider enabled, tagged as the car's body finds it), or the one that hit the car.
-		private static Collider2D LiveDamager(BaseRaceManager manager)
-		{
-			Component hit = manager.vehicle.lastHitDamager as Component;
-			return hit != null ? hit.GetComponent<Collider2D>()
-				: Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
 		}
 
 		// DDB from DDL, as the theory's rows: the tomb (DDE) done and the desert's three quests completed by the races, the
