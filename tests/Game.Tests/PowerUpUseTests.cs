@@ -1,4 +1,4 @@
-// The race's backpack from the start: what the slot bought in the shop is drawn into the power-up slots and used there.
+// The race's backpack from the start: what the slot bought in the shop or its main quest gives is drawn into the power-up slots and used there.
 using System;
 using System.Linq;
 using DALRITRO.Items;
