@@ -78,36 +78,6 @@ namespace Game.Tests
 			Assert.Equal(pass, first.passState);
 		}
 
-		/// <summary>What the stand-in's race lacks for a sub-scene quest, played once its scene took the crash's fail over: Chu's
-		/// stand-up clip's event, the camera's trigger entering the stop zone, the drum presentation's animator state.</summary>
-		private static void PlaySubScene(MonoBehaviour scene, ref int frames)
-		{
-			BaseRaceManager race = BaseRaceManager.I;
-			if (race == null || race.failController.enabled || scene == null)
-			{
-				return;
-			}
-			ChuDriveAnimationController chu = race.vehicle.chuDriver.animationController;
-			WunderCameraExtra.WunderCameraZone zone = (WunderCameraExtra.WunderCameraZone)Fields.Get(scene, "_stopZone");
-			BaseItemPresentation drum = Fields.Get(scene, "_drumPresentation") as BaseItemPresentation;
-			if (!chu.isStanding)
-			{
-				BossScenes.Send(chu, "AnimEvent_EndStandup");
-			}
-			else if (zone.state && !((BaseWalkController)Fields.Get(race.vehicle.chuDriver.walk, "_autoWalkController")).isLocked)
-			{
-				BossScenes.Send(zone, "OnTriggerEnter2D", RaceGateTests.CameraTrigger(race.camera));
-			}
-			else if (drum != null && drum.gameObject.activeSelf && ++frames == 30)
-			{
-				((IAnimatorStateEnterSubscriber)drum).OnStateEnter(null, default, 0);
-			}
-			else if (frames == 60)
-			{
-				((IAnimatorStateExitSubscriber)drum).OnStateExit(null, default, 0);
-			}
-		}
-
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
 		// it) cut till its ring is full; the steppe's pants and the swamp's girlfriend, laid by the crash, whose scene takes the
@@ -136,10 +106,14 @@ namespace Game.Tests
 				}
 
 				bool subScene = quest == QuestName.ST_Pants || quest == QuestName.SW_Girlfriend;
-				int frames = 0;
 				faults += Drive(40f, () =>
 				{
-					PlaySubScene(UnityEngine.Object.FindObjectOfType<Quests.PantsQuestController>() ?? (MonoBehaviour)UnityEngine.Object.FindObjectOfType<Quests.GirlfriendQuestController>(), ref frames);
+					// Once the scene unlocks Chu's walk, the player walks him right till the camera meets the stop zone.
+					if (subScene && BaseRaceManager.I != null && typed.lines.Count == 0
+						&& !((BaseWalkController)Fields.Get(BaseRaceManager.I.vehicle.chuDriver.walk, "_autoWalkController")).isLocked)
+					{
+						typed.Type("Right");
+					}
 					return done.doneStepCount > 0 && (!subScene || BaseRaceManager.I == null);
 				});
 
