@@ -185,12 +185,11 @@ namespace Game.Tests
 			string faults = RaceDriveTests.Drive(0f, null, () =>
 			{
 				Assert.True(EngineLoop.RunUntil(() => gate.gameObject.activeSelf && !manager.failController.enabled, BossScenes.kDeltaTime, 900));
-				// Chu's stand-up animation's end event, then Bro walks away, Chu speaks, and his walk is the player's.
-				BossScenes.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
+				// Chu's stand-up clip ends in its event, then Bro walks away, Chu speaks, and his walk is the player's.
 				BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 				Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
-				// The camera's trigger entering the gate's stop zone (the race camera holds no trigger: the test plays it); the
-				// gate locks Chu's walk and walks him by himself to its point.
+				// The camera's trigger entering the gate's stop zone (the player's walk to it is played by the test); the gate
+				// locks Chu's walk and walks him by himself to its point.
 				BossScenes.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
 				Transform target = (Transform)Fields.Get(gate, point);
 				Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(vehicle.chuDriver.transform.position.x - target.position.x) < 0.1f, BossScenes.kDeltaTime, 900));
@@ -259,10 +258,9 @@ namespace Game.Tests
 				faults = RaceDriveTests.Drive(0f, null, () =>
 				{
 					Assert.True(EngineLoop.RunUntil(() => encounter.gameObject.activeSelf && !manager.failController.enabled, BossScenes.kDeltaTime, 900));
-					BossScenes.Send(vehicle.chuDriver.animationController, "AnimEvent_EndStandup");
 					BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 					Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
-					// The camera's trigger entering the zoom zone (the race camera holds no trigger: the test plays it).
+					// The camera's trigger entering the zoom zone (the player's walk to it is played by the test).
 					BossScenes.Send(encounter.GetComponentInChildren<WunderCameraExtra.WunderCameraZone>(), "OnTriggerEnter2D", CameraTrigger(manager.camera));
 					NFE_ChoicePopup popup = (NFE_ChoicePopup)Fields.Get(encounter, "_popup");
 					Assert.True(EngineLoop.RunUntil(() => popup.buttonState, BossScenes.kDeltaTime, 900));
