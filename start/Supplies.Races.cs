@@ -146,6 +146,19 @@ namespace Start
 			};
 		}
 
+		// The race camera's trigger (a box at the view's middle, its size a placeholder) that the quests' scenes' and the gates'
+		// stop zones meet (STR and SWR, whose quests' scenes wait for it; the other races' gates still have it played by tests).
+		private static string[] CameraTrigger()
+		{
+			return new[]
+			{
+				"/CameraTrigger:WunderCameraTrigger+Rigidbody2D+BoxCollider2D@_camera",
+				"/CameraTrigger:WunderCameraTrigger._camera=_camera",
+				"/CameraTrigger:WunderCameraTrigger.Rigidbody2D.bodyType#Kinematic",
+				"/CameraTrigger:WunderCameraTrigger.BoxCollider2D.isTrigger#True",
+			};
+		}
+
 		// A rider prefab's fields (under the path of the rider's field in the riders' container; a method: partial files'
 		// static fields are set in no set order, and the boss table reads it too).
 		private static string[] RiderFields()
@@ -270,11 +283,6 @@ namespace Start
 			"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
 			"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
 			"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
-			// The camera's trigger (a box at the view's middle, its size a placeholder) that the scenes' camera zones meet.
-			"/CameraTrigger:WunderCameraTrigger+Rigidbody2D+BoxCollider2D@_camera",
-			"/CameraTrigger:WunderCameraTrigger._camera=_camera",
-			"/CameraTrigger:WunderCameraTrigger.Rigidbody2D.bodyType#Kinematic",
-			"/CameraTrigger:WunderCameraTrigger.BoxCollider2D.isTrigger#True",
 			"_camera._anchors",
 			"_camera._slave+Camera",
 			"_camera._slave.tag#MainCamera",
@@ -726,7 +734,7 @@ namespace Start
 					"._chuMusicDialogue",
 					"._broWalkAwayDialogue"))),
 			// STR: the pants quest's generator (before the usual race's).
-			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.CameraTrigger(), Supplies.PassTriggers(),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle", "BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest", "PantsQuest"),
 				Supplies.PantsFields(7),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
@@ -837,7 +845,7 @@ namespace Start
 				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
 			// SWR: the girlfriend quest's generator (before the usual race's).
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.CameraTrigger(), Supplies.PassTriggers(),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
 				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest", "GirlfriendQuest"),
 				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9), Supplies.GirlfriendQuest(10),
