@@ -188,7 +188,7 @@ namespace Game.Tests
 				// Chu's stand-up clip ends in its event, then Bro walks away, Chu speaks, and his walk is the player's.
 				BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 				Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
-				// The camera's trigger entering the gate's stop zone (the player's walk to it is played by the test); the gate
+				// The camera's trigger entering the gate's stop zone (the trigger and the walk to it are played by the test); the gate
 				// locks Chu's walk and walks him by himself to its point.
 				BossScenes.Send((Component)Fields.Get(gate, "_stopZone"), "OnTriggerEnter2D", CameraTrigger(manager.camera));
 				Transform target = (Transform)Fields.Get(gate, point);
@@ -260,7 +260,7 @@ namespace Game.Tests
 					Assert.True(EngineLoop.RunUntil(() => encounter.gameObject.activeSelf && !manager.failController.enabled, BossScenes.kDeltaTime, 900));
 					BaseWalkController walk = (BaseWalkController)Fields.Get(vehicle.chuDriver.walk, "_autoWalkController");
 					Assert.True(EngineLoop.RunUntil(() => !walk.isLocked, BossScenes.kDeltaTime, 600));
-					// The camera's trigger entering the zoom zone (the player's walk to it is played by the test).
+					// The camera's trigger entering the zoom zone (NFR's camera holds no trigger: the test plays it).
 					BossScenes.Send(encounter.GetComponentInChildren<WunderCameraExtra.WunderCameraZone>(), "OnTriggerEnter2D", CameraTrigger(manager.camera));
 					NFE_ChoicePopup popup = (NFE_ChoicePopup)Fields.Get(encounter, "_popup");
 					Assert.True(EngineLoop.RunUntil(() => popup.buttonState, BossScenes.kDeltaTime, 900));
