@@ -146,6 +146,19 @@ namespace Start
 			};
 		}
 
+		// The race camera's trigger (a box at the view's middle, its size a placeholder) that the quests' scenes' and the gates'
+		// stop zones meet (STR and SWR, whose quests' scenes wait for it; the other races' gates still have it played by tests).
+		private static string[] CameraTrigger()
+		{
+			return new[]
+			{
+				"/CameraTrigger:WunderCameraTrigger+Rigidbody2D+BoxCollider2D@_camera",
+				"/CameraTrigger:WunderCameraTrigger._camera=_camera",
+				"/CameraTrigger:WunderCameraTrigger.Rigidbody2D.bodyType#Kinematic",
+				"/CameraTrigger:WunderCameraTrigger.BoxCollider2D.isTrigger#True",
+			};
+		}
+
 		// A rider prefab's fields (under the path of the rider's field in the riders' container; a method: partial files'
 		// static fields are set in no set order, and the boss table reads it too).
 		private static string[] RiderFields()
@@ -317,7 +330,12 @@ namespace Start
 			"_vehicleLoader._effects._defaultGroup._groundJumpParticles",
 			"_vehicleLoader._effects._defaultGroup._groundRideParticles",
 			"_vehicleLoader._driverLoader._slideParticlesPrefab",
-			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animationController",
+			// Chu's animation events' receiver beside his animator; his stand-up clip (1 s, a placeholder) ends in its event.
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator+ChuDriveAnimationController",
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animationController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator.ChuDriveAnimationController",
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator.runtimeAnimatorController.animationClips[1]",
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator.runtimeAnimatorController.animationClips.0.name#RideStandup",
+			"_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_EndStandup",
 			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._stepsPlayer:RandomAudioClipPlayer._source",
 			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._walkAwayController._animator.runtimeAnimatorController.behaviours.0:BroStandUpReadyStateMachineBehaviour",
 			"_vehicleLoader._driverLoader._drivers._broDriverPrefab._walkAwayController._walkManager",
@@ -374,9 +392,11 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
-			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed a placeholder).
+			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed a placeholder),
+			// or by the player's Left and Right once a quest's scene unlocks his walk.
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab",
-				"+ChuWalkManager+RaceAutoPhysWalkController+RaceWalkWorker",
+				"+ChuWalkManager+RaceAutoPhysWalkController+RacePressPhysWalkController+RaceWalkWorker",
+				".RacePressPhysWalkController._delayDuration#0",
 				"._animator+SpriteRenderer",
 				"._walk=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.ChuWalkManager",
 				".ChuWalkManager._autoWalkController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.RaceAutoPhysWalkController",
@@ -740,7 +760,7 @@ namespace Start
 					"._chuMusicDialogue",
 					"._broWalkAwayDialogue"))),
 			// STR: the pants quest's generator (before the usual race's).
-			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.CameraTrigger(), Supplies.PassTriggers(),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle", "BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest", "PantsQuest"),
 				Supplies.PantsFields(7),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
@@ -851,7 +871,7 @@ namespace Start
 				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
 			// SWR: the girlfriend quest's generator (before the usual race's).
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.CameraTrigger(), Supplies.PassTriggers(),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
 				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest", "GirlfriendQuest"),
 				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9), Supplies.GirlfriendQuest(10),
