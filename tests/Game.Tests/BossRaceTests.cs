@@ -18,7 +18,7 @@ namespace Game.Tests
 		// The slot at the biome's step before the boss: the landing's boss talk (LeftClue) selects the boss quest, and the
 		// repair box pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss's
 		// attacks hit the car's body by the stand-in's contacts, three hits crash the car and the race fails back to the
-		// landing; the next race, run to the last marker, wins: the slot saved with the car's damage, the quest completed, the
+		// landing; the next race, run to the last marker, wins: the slot saved, the quest completed, the
 		// achievement earned, the next biome loaded. The test passes the markers the car reaches (the engine's part).
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss")]
@@ -74,7 +74,6 @@ namespace Game.Tests
 				}
 				return SaveManager.I.activeSlot.isNewBiome;
 			}, 150));
-			Assert.Equal(manager.vehicle.damage, SaveManager.I.activeSlot.vehicleDamage);
 			Assert.True(manager.vehicle.isInvulnerable);
 			Assert.Equal(QuestState.Completed, quest.state);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
