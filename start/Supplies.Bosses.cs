@@ -311,7 +311,10 @@ namespace Start
 				"_boss._crawlTongue._blendedPointsRoot",
 				"_boss._crawlTongue._spline",
 				"_boss._crawlTongue._animatedPointsRoot",
-				// The piercing tongue's animator on its own object: its attack clip's end (a second, a placeholder) hides it.
+				// The piercing tongue's animator on its own object, which stays where the tongue pierces the road ahead of the car
+				// (not carried along by the giant): its attack clip's end (a second, a placeholder) hides it. The tongues' damagers
+				// are triggers.
+				"_boss._pierceTongue@_projectileRoot",
 				"_boss._pierceTongue+Animator",
 				"_boss._pierceTongue._animator=_boss._pierceTongue.Animator",
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips[1]",
@@ -323,12 +326,15 @@ namespace Start
 				"_boss._pierceTongue._damager+BoxCollider2D",
 				"_boss._pierceTongue._damager._collider=_boss._pierceTongue._damager.BoxCollider2D",
 				"_boss._pierceTongue._damager.tag#Damager",
+				"_boss._pierceTongue._damager.BoxCollider2D.isTrigger#True",
 				"_boss._spankTongue._damager+BoxCollider2D",
 				"_boss._spankTongue._damager._collider=_boss._spankTongue._damager.BoxCollider2D",
 				"_boss._spankTongue._damager.tag#Damager",
+				"_boss._spankTongue._damager.BoxCollider2D.isTrigger#True",
 				"_boss._crawlTongue._damager+BoxCollider2D",
 				"_boss._crawlTongue._damager._collider=_boss._crawlTongue._damager.BoxCollider2D",
 				"_boss._crawlTongue._damager.tag#Damager",
+				"_boss._crawlTongue._damager.BoxCollider2D.isTrigger#True",
 				"_boss._animator",
 				"_boss._pierceTongue",
 				"_boss._spankTongue",
