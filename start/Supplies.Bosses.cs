@@ -597,7 +597,10 @@ namespace Start
 				"_boss._strokesParticles",
 				"_boss._shade._shade",
 				"_boss._cameraController._cameraFollowPoint",
-				"_boss._points",
+				// The tornado closes in on its distant point (behind the car) at up to three times the car's speed (placeholders),
+				// so that it attacks soon after it shows.
+				"_boss._points.distant.movementData.speedUpFactor#3",
+				"_boss._points.distant.movementData.limitFactor#3",
 				"_boss._hitTrigger",
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
