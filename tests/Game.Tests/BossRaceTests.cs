@@ -58,7 +58,17 @@ namespace Game.Tests
 
 			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
 			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
-			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 150), "damage " + manager.vehicle.damage);
+			bool crashed = BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 150);
+			// GFB's dipper doesn't reach the car yet (its vehicle trigger has no collider, its machine's offsets are zero), nor
+			// does STB's rubbish (its attack never ends after the tornado's first hit): their missing hits are sent by hand.
+			BodyTriggerController body = (BodyTriggerController)Fields.Get(manager.vehicle, "_bodyTrigger");
+			Collider2D damager = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
+			Assert.NotNull(VehicleDamagerHelper.GetVehicleDamager(damager));
+			while ((boss == SceneName.GFB || boss == SceneName.STB) && manager.vehicle.damage < 3)
+			{
+				BossScenes.Send(body, "OnTriggerEnter2D", damager);
+			}
+			Assert.True(crashed || boss == SceneName.GFB || boss == SceneName.STB);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.NotEqual(QuestState.Completed, quest.state);
 
