@@ -16,7 +16,7 @@ namespace Start
 				Supplies.Quests(1, "WinterForest", "WF_Ashberries", "WF_Sleepers", "WF_Snowmen", "WF_Hares:Carrot", "WF_Crow:Boss", "WF_Blueberries:Side"),
 				Supplies.Quests(2, "GreenForest", "GF_Frogs:Flamethrower", "GF_BearHouses", "GF_Fawns:Carrot", "GF_Hares:Brush", "GF_Bear:Boss"),
 				Supplies.Quests(3, "Steppe", "ST_Billboards", "ST_Dew", "ST_Hat", "ST_Pants", "ST_Tornado:Boss"),
-				Supplies.Quests(4, "RockyMountains", "RM_Sticks", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
+				Supplies.Quests(4, "RockyMountains", "RM_Sticks:Scissors", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
 				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano:Bat", "KC_Giant:Boss"),
 				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
 				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
@@ -374,9 +374,10 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
-			// Chu walks by himself on his own body (a story gate's walk; his speed a placeholder).
+			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed a placeholder).
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab",
 				"+ChuWalkManager+RaceAutoPhysWalkController+RaceWalkWorker",
+				"._animator+SpriteRenderer",
 				"._walk=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.ChuWalkManager",
 				".ChuWalkManager._autoWalkController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.RaceAutoPhysWalkController",
 				".ChuWalkManager._walkSpeed.value#3",
@@ -400,7 +401,10 @@ namespace Start
 				new[] { "Slam", "_config|_backWheel|_frontWheel|_saltCollectPoint" },
 				Supplies.With(new[] { "Axe", "", "Axe", "_chopAudio", "_chopPoint" }, weapon),
 				Supplies.With(new[] { "Bat", "", "Bat", "_kickAudio", "_kickPoint" }, weapon),
-				Supplies.With(new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint" }, weapon),
+				// (The scissors' animator on the holder, whose "Use" clip's event chops at the point above the car: placeholders.)
+				new[] { "Scissors", "", "Scissors", "_chopAudio", "_chopPoint.localPosition#0,1,0", "_wooshAudio", "_wooshSounds", "transform+Animator",
+					"_animator=.Animator", "Animator.runtimeAnimatorController.animationClips[1]", "Animator.runtimeAnimatorController.animationClips.0.name#Use",
+					"Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Chop", "Animator.runtimeAnimatorController.animationClips.0.length#0.25" },
 				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint" }, weapon),
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
@@ -492,7 +496,7 @@ namespace Start
 				for (int i = 0; i < 4; i++)
 				{
 					string at = "._parts." + i;
-					string kind = part == "CactusTotemPart" && i == 0 ? "MushroomCactusTotemPart" : part;
+					string kind = part == "CactusTotemPart" && i == 0 ? "MushroomCactusTotemPart" : type == "FlowerTotemObstacle" && i == 0 ? "FlowerTotemPart" : part;
 					totem = Supplies.With(totem, at + ":" + kind + "+BoxCollider2D+SpriteRenderer", at + ".BoxCollider2D.isTrigger#True", at + "._particles");
 					totem = kind == "BarrelTotemPart" ? Supplies.With(totem, at + "._bodyGameObject")
 						: kind == "CactusTotemPart" ? Supplies.With(totem, at + "._leftHandSprite", at + "._rightHandSprite", at + "._totemPreset")
@@ -686,7 +690,7 @@ namespace Start
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" },
 				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying between two points around
-				// Chu, its dialogues without lines (placeholders).
+				// Chu, the woods point Chu walks to, its dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#GFE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform",
@@ -700,7 +704,7 @@ namespace Start
 					"._segmentGenerator._path.0.p2#20,0",
 					"._spoloh._spoloh",
 					"._chuWalkLeftBorder",
-					"._chuWoodsPoint",
+					"._chuWoodsPoint.localPosition#4,0,0",
 					"._stopZone+BoxCollider2D",
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._zoomZone+BoxCollider2D",
@@ -709,8 +713,10 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuMusicDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
-				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest"),
+			// STR: the pants quest's generator (before the usual race's).
+			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle", "BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest", "PantsQuest"),
+				Supplies.PantsFields(7),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.BillboardsFields(5),
@@ -728,7 +734,7 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" },
-				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble), its
+				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble, Chu's walk point), its
 				// dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#STE",
@@ -739,7 +745,7 @@ namespace Start
 					"._segmentGenerator._path.0.p1#10,0",
 					"._segmentGenerator._path.0.p2#20,0",
 					"._chuWalkLeftBorder",
-					"._chuHeadInPoint",
+					"._chuHeadInPoint.localPosition#4,0,0",
 					"._stopZone+BoxCollider2D",
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._stoneHead._animator",
@@ -751,20 +757,21 @@ namespace Start
 					"._chuHeadDialogue",
 					"._broWalkAwayDialogue"))),
 			new Supply(null, typeof(RMR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#StoneBox:_damagerType#StoneBox", "FeathersQuest",
-				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest"),
+				"RollingStonesObstacle", "BridgeObstacle", "FlyingBushQuest", "BlackSlimeQuest", "SaltQuest", "FlowerTotemObstacle", "FlowerBudQuest"),
 				Supplies.QuestClusters(1, "BirdCluster"),
 				// The mountains' own obstacles and the quests' (Supplies.Obstacles.Mountain.cs); the salt piles on their own layer.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle", Supplies.RollingStonesFields()),
 				Supplies.BridgeFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
 				Supplies.FlyingBushFields("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()), Supplies.MountainGuarantees(7, 3), new[] {
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()),
+				Supplies.FlowerTotemFields("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle"), Supplies.MountainGuarantees(9, 3), new[] {
 				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
 			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle",
-				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest"),
+				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest", "LavaLakeObstacle"),
 				// The city's own obstacles and the quests' (Supplies.Obstacles.Mountain.cs).
 				Supplies.StalactitesFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.CaveFields()),
@@ -772,7 +779,8 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.RisingBoxFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()), Supplies.MountainGuarantees(10, 6), new[] {
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(11, 6), new[] {
 				// The hover box, the city's first obstacle, comes at least every third.
 				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
@@ -791,7 +799,7 @@ namespace Start
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#KCE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform" },
-				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, its dialogues without lines (placeholders).
+				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, Chu's walk points ahead of it, its dialogues without lines (placeholders).
 				Supplies.Under("_eventGateTrigger._prefab",
 					"._animator",
 					"._floaterPreset",
@@ -803,8 +811,8 @@ namespace Start
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._parallaxLayer",
 					"._cameraBounds",
-					"._preEntrancePoint",
-					"._entrancePoint",
+					"._preEntrancePoint.localPosition#3,0,0",
+					"._entrancePoint.localPosition#4,0,0",
 					"._chuTintMaterial",
 					"._chuStartDialogue",
 					"._chuSpolohDialogue",
@@ -816,9 +824,11 @@ namespace Start
 				"QuickSandObstacle", "DesertBeetleObstacle"),
 				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
-				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest"),
-				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9),
+			// SWR: the girlfriend quest's generator (before the usual race's).
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
+				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest", "GirlfriendQuest"),
+				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9), Supplies.GirlfriendQuest(10),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",

@@ -236,7 +236,7 @@ namespace Start
 			new Supply(null, typeof(STR_Manager), Supplies.RaceBackpack()),
 			new Supply(null, typeof(RMR_Manager), Supplies.RaceBackpack()),
 			new Supply(null, typeof(KCR_Manager), Supplies.RaceBackpack()),
-			new Supply(null, typeof(DDR_Manager), Supplies.RaceBackpack()),
+			new Supply(null, typeof(DDR_Manager), Supplies.Join(Supplies.RaceBackpack(), Supplies.DesertBattery())),
 			new Supply(null, typeof(SWR_Manager), Supplies.RaceBackpack()),
 		};
 
@@ -303,7 +303,7 @@ namespace Start
 						entries.Add(holders + "." + h + ".prefab:" + powerUp[2] + "ModificatorHolder");
 						for (int f = 3; f < powerUp.Length; f++)
 						{
-							entries.Add(holders + "." + h + ".prefab." + powerUp[f]);
+							entries.Add(holders + "." + h + ".prefab." + powerUp[f].Replace("=.", "=" + holders + "." + h + ".prefab."));
 						}
 						h++;
 					}
