@@ -5,28 +5,6 @@ namespace Start
 {
 	public static partial class Supplies
 	{
-		// What the scene's animator states would hold to tell the components beside the animator (its
-		// IAnimatorStateEnterSubscriber, IAnimatorStateExitSubscriber) of the state's enter and exit: src holds no such
-		// behaviour, so the start gives it, in its plainest form.
-		public sealed class StateSubscribersBehaviour : UnityEngine.StateMachineBehaviour
-		{
-			public override void OnStateEnter(UnityEngine.Animator animator, UnityEngine.AnimatorStateInfo stateInfo, int layerIndex)
-			{
-				foreach (IAnimatorStateEnterSubscriber subscriber in animator.GetComponents<IAnimatorStateEnterSubscriber>())
-				{
-					subscriber.OnStateEnter(animator, stateInfo, layerIndex);
-				}
-			}
-
-			public override void OnStateExit(UnityEngine.Animator animator, UnityEngine.AnimatorStateInfo stateInfo, int layerIndex)
-			{
-				foreach (IAnimatorStateExitSubscriber subscriber in animator.GetComponents<IAnimatorStateExitSubscriber>())
-				{
-					subscriber.OnStateExit(animator, stateInfo, layerIndex);
-				}
-			}
-		}
-
 		// A sound player of a field typed as the abstract player: the pitch player, its source blank.
 		private static string Sound(string field)
 		{
@@ -336,7 +314,7 @@ namespace Start
 				"._controller._drumPresentationPrefab._animator.runtimeAnimatorController.animationClips.0.isDefault#True",
 				"._controller._drumPresentationPrefab._animator.runtimeAnimatorController.animationClips.1.name#Run",
 				"._controller._drumPresentationPrefab._animator.runtimeAnimatorController.animationClips.1.next#Idle",
-				"._controller._drumPresentationPrefab._animator.runtimeAnimatorController.animationClips.1.behaviours.0:StateSubscribersBehaviour",
+				"._controller._drumPresentationPrefab._animator.runtimeAnimatorController.animationClips.1.behaviours.0:StateSubscribersAnimatorBehaviour",
 				"._controller._chuWalkLeftBorderMaxOffset",
 				"._controller._chuWalkLeftBorder",
 				"._controller._chuWitchdoctorPoint.localPosition#8,0,0",
