@@ -228,6 +228,9 @@ namespace Start
 				"._fakeSurfaceCollider+UsualSurface",
 				"._fakeSurfaceCollider.gameObject.tag#Surface",
 				"._fakeSurfaceCollider.gameObject.layer#14",
+				// (Both surfaces' tops level with the ground, so that the car drives on over them.)
+				"._surfaceCollider.offset#0,-0.5",
+				"._fakeSurfaceCollider.offset#0,-0.5",
 				"._cameraZoneCollider.isTrigger#True",
 				"._effects._crack+Animator",
 				"._effects._trail.sprite",

@@ -1,7 +1,9 @@
 // The Rocky Mountains' and Kele City's races from the program's start: with each of their quests selected, the car drives
-// over every obstacle kind of the race and the quest's obstacles with no fault, and performs those it performs by itself.
+// over every obstacle kind of the race and the quest's obstacles with no fault, and performs those it performs by itself or
+// by a typed power-up.
 using System.Collections.Generic;
 using System.Linq;
+using Quests.FlyingBushInternal;
 using Xunit;
 
 namespace Game.Tests
@@ -12,37 +14,74 @@ namespace Game.Tests
 	public class RaceMountainObstacleTests : SaveFolderTest
 	{
 		// Each config is drawn at least once in a few others (the race's table), so a minute's drive lays every kind. The car
-		// takes the black slime's bubble, presses the salt's detonator, squashes the beetle and fills the guano's indicator; the
-		// flying bush (scissors) and the volcanoes (suction) are performed by power-ups.
+		// takes the black slime's bubble, presses the salt's detonator, squashes the beetle, fills the guano's indicator and
+		// picks the flower totem's bud (the flowers the side quest); the sticks' scissors (the quest's power-up) are used by a
+		// typed Use as the flying bush comes over the car, their clip's event chopping it; the volcanoes need the suction. A
+		// lava lake catches the car (it is stuck and the race fails back to KCL).
 		[Theory]
-		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Sticks, "FlyingBushQuest", false)]
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Sticks, "FlyingBushQuest", true)]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_BlackSlime, "BlackSlimeQuest", true)]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Salt, "SaltQuest", true)]
+		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Flowers, "FlowerTotemObstacle", true)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_Spices, "VolcanoesQuest", false)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_BeetleSlime, "BeetleSlimeQuest", true)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.KC_Guano, "GuanoQuest", true)]
+		[InlineData(BiomeName.KeleCity, SceneName.KCR, QuestName.NONE, "LavaLakeObstacle", false)]
 		public void EveryObstacleKindAndTheQuestsObstaclesAreLaidAndMet(BiomeName biome, SceneName scene, QuestName name, string quest, bool performed)
 		{
-			UnityEngine.Random.InitState(7);
-			RaceDriveTests.Race(biome, scene, name);
-			string[] kinds = biome == BiomeName.RockyMountains
-				? new[] { "RandomBoxObstacle", "RollingStonesObstacle", "BridgeObstacle", quest }
-				: new[] { "RandomBoxObstacle", "BarrelsTotemObstacle", "StalactitesObstacle", "CaveObstacle", "BarrelController", "RisingBoxObstacle", quest };
-			int frame = 0;
-			HashSet<string> seen = new HashSet<string>();
-
-			string faults = RaceDriveTests.Drive(60f, () =>
+			TypedLines typed = new TypedLines();
+			try
 			{
-				if (++frame % 20 == 0)
+				UnityEngine.Random.InitState(7);
+				BossScenes.BootIntoSlot(slot => slot.biomeName = biome, typed);
+				if (name == QuestName.RM_Flowers)
 				{
-					seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
+					QuestManager.I.SelectSideQuest(name);
 				}
-			});
+				else
+				{
+					QuestManager.I.SelectMainQuest(name);
+				}
+				string[] kinds = biome == BiomeName.RockyMountains
+					? new[] { "RandomBoxObstacle", "RollingStonesObstacle", "BridgeObstacle", "FlowerTotemObstacle", quest }
+					: new[] { "RandomBoxObstacle", "BarrelsTotemObstacle", "StalactitesObstacle", "CaveObstacle", "BarrelController", "RisingBoxObstacle", quest };
+				int frame = 0, used = -60;
+				bool caught = false;
+				HashSet<string> seen = new HashSet<string>();
 
-			Assert.True(faults.Length == 0, faults);
-			Assert.Equal(scene, SceneLoadManager.I.currentSceneName);
-			Assert.Empty(kinds.Except(seen));
-			Assert.Equal(performed, SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount > 0);
+				string faults = RaceDriveTests.Drive(60f, () =>
+				{
+					if (BaseRaceManager.I == null)
+					{
+						return;
+					}
+					BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+					caught |= vehicle.state == VehicleState.AlmostStuck && Object.FindObjectsOfType<Obstacles.LakeInternal.LavaLakeObstacle>().Any(o => !o.isInPool);
+					// A bush's chop trigger just ahead of the scissors' chop point: the player presses Use.
+					ScissorsModificatorHolder scissors = name == QuestName.RM_Sticks ? vehicle.GetComponentInChildren<ScissorsModificatorHolder>() : null;
+					float x = scissors != null ? ((Transform)Fields.Get(scissors, "_chopPoint")).position.x : float.NaN;
+					if (++frame - used > 60 && Object.FindObjectsOfType<FlyingBushChopTrigger>().Any(t => t.state && t.transform.position.x - x is > 0f and < 1.2f))
+					{
+						typed.Type("Use");
+						used = frame;
+					}
+					if (frame % 20 == 0)
+					{
+						seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
+					}
+				}, () => BossScenes.Load<BaseUsualRaceManager>(scene));
+
+				Assert.True(faults.Length == 0, faults);
+				// Caught by a lava lake, the stuck car fails the race back to KCL.
+				Assert.True(caught || quest != "LavaLakeObstacle");
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == (caught ? SceneName.KCL : scene), BossScenes.kDeltaTime, 600));
+				Assert.Empty(kinds.Except(seen));
+				Assert.Equal(performed, name != QuestName.NONE && SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount > 0);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
 		}
 	}
 }
