@@ -763,6 +763,8 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()),
 				Supplies.FlowerTotemFields("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle"), Supplies.MountainGuarantees(9, 3), new[] {
+				// The feathers' clusters, the first quest's, come at least every third.
+				"_worldBuilder._obstacleGenerator._configsList._list.1._normalData.guaranteedCount#2",
 				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
@@ -777,9 +779,11 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(11, 6), new[] {
-				// The hover box, the city's first obstacle, comes at least every third.
-				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2" },
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(10, 6), new[] {
+				// The hover box, the city's first obstacle, and the mushroom juice, the first quest's, come at least every third (the
+				// lava lake, which ends the race, has no guarantee).
+				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._normalData.guaranteedCount#2" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
