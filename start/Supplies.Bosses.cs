@@ -155,6 +155,8 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.BoxCollider2D.isTrigger#True",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.tag#Damager",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
+				// It keeps up behind the car (its normal top speed above the car's, a placeholder) and lunges at its attack triggers.
+				"_chuchunya._normalSpeedRange.max#4",
 				"_chuchunya._attackProbabilities[1]",
 				"_chuchunya._attackProbabilities.0#1",
 				"_switcher._currentBiomeScene#NFL",
@@ -284,6 +286,11 @@ namespace Start
 			new Supply(null, typeof(KCB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#DDL",
+				// A longer road (120 units, placeholders): the giant, come up from behind the view, reaches its place beside the
+				// car and attacks before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
 				// The attack triggers along the road (each kind of tongue, a placeholder spacing) and the giant's shown tongue:
 				// the state its bool enters, whose behaviour reports it.
 				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
@@ -386,7 +393,7 @@ namespace Start
 				"_boss._animator=_boss._beamController.Animator",
 				"_boss._beamController._animator=_boss._beamController.Animator",
 				"_boss._stonesController._animator=_boss._beamController.Animator",
-				"_boss._animator.runtimeAnimatorController.animationClips[3]",
+				"_boss._animator.runtimeAnimatorController.animationClips[4]",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.name#Run",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.next#Charge",
 				"_boss._animator.runtimeAnimatorController.animationClips.1.name#Charge",
@@ -397,6 +404,11 @@ namespace Start
 				"_boss._animator.runtimeAnimatorController.animationClips.2.behaviours.0:EyeBeamShotAnimatorBehaviour",
 				"_boss._animator.runtimeAnimatorController.animationClips.2.enables.0#_damager/EyeBeamDamager",
 				"_boss._animator.runtimeAnimatorController.animationClips.2.next#Charge",
+				// A salt shot that hurts the eye shuts it: no beam for a minute (a placeholder), then it charges again. A player
+				// who fires the salt the race hands out wins the run.
+				"_boss._animator.runtimeAnimatorController.animationClips.3.name#Damage",
+				"_boss._animator.runtimeAnimatorController.animationClips.3.length#60",
+				"_boss._animator.runtimeAnimatorController.animationClips.3.next#Charge",
 				"_boss._spawningBoxController._animator",
 				"_boss._spawningBoxController._iris",
 				"_boss._spawningBoxController._spawnPoint",
@@ -428,6 +440,9 @@ namespace Start
 			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null)),
 				"_switcher._currentBiomeScene#FBL",
 				"_switcher._nextBiomeScene#Outro",
+				// A longer road (120 units, placeholders): the crow's beam comes three times before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#120",
 				"_commonData.crow._root",
 				// The crow's attack in its plainest form: the red eye's beam alone (its weight 1, a placeholder). Its clip's state
 				// is the ready state the beam waits to leave; its exit-time transition leads back to the crow's idle (a second
@@ -445,9 +460,13 @@ namespace Start
 				"_commonData.crow._attacks.0._preset",
 				"_commonData.crow._attacks.0._shock._particles",
 				"_commonData.crow._attacks.0._vehicleMaterialController._material",
+				// The beam's damager rides with the camera, a trigger reaching down across the view's middle (a placeholder for the
+				// beam turned from the crow's head to the ground), where the car drives.
+				"_commonData.crow._attacks.0._damager@_camera",
 				"_commonData.crow._attacks.0._damager+BoxCollider2D",
 				"_commonData.crow._attacks.0._damager._collider=_commonData.crow._attacks.0._damager.BoxCollider2D",
 				"_commonData.crow._attacks.0._damager.BoxCollider2D.isTrigger#True",
+				"_commonData.crow._attacks.0._damager.BoxCollider2D.size#2,40",
 				"_commonData.crow._attacks.0._damager.tag#Damager",
 				"_commonData.audioController._swampAmbience",
 				"_commonData.audioController._swampLoop+AudioSource",
@@ -482,14 +501,14 @@ namespace Start
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#FB_Boss")),
-			// The clash's attacks are scheduled by the attack generator beside the markers' (every 40 units, a placeholder: two
-			// on the 60-unit road, fewer than the three hits that crash the car).
+			// The clash's attacks are scheduled by the attack generator beside the markers' (every 20 units, a placeholder: enough
+			// on the 60-unit road for the three hits that crash the car).
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields,
 					new[] { "_worldBuilder._otherPersistentGenerators:DDB_AttackGenerator[2]", "_worldBuilder._otherPersistentGenerators.0:ReverseDistanceMarkerGenerator" },
 					Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_worldBuilder._otherPersistentGenerators.1._clashController=_clash",
-				"_worldBuilder._otherPersistentGenerators.1._period.min#40",
-				"_worldBuilder._otherPersistentGenerators.1._period.max#40",
+				"_worldBuilder._otherPersistentGenerators.1._period.min#20",
+				"_worldBuilder._otherPersistentGenerators.1._period.max#20",
 				"_switcher._currentBiomeScene#DDL",
 				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",
@@ -558,13 +577,11 @@ namespace Start
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
-				// A longer road (120 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
-				// distant point and attacks before the last marker. Its rubbish attack is left out (no rubbish prefabs supplied).
-				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
-				"_boss._attackController._rubbishProbabilities._normal#0",
-				"_boss._attackController._rubbishProbabilities._assisted#0",
+				// A longer road (200 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
+				// distant point and attacks (three times) before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#200",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#200",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#100",
 				"_firstRevealDialogue",
 				"_subsRevealDialogues._list._list:Dialogue[1]",
 				"_winController._finishBushLink",
@@ -578,7 +595,29 @@ namespace Start
 				"_boss._hitTrigger",
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
-				"_boss._attackController._rubbish",
+				// The rubbish attack in its plainest form: one piece, its silhouette swirling in the tornado (between its bottom and
+				// top points) and thrown out at its eject point, then dropped ahead of the tornado as an obstacle, a trigger whose
+				// damager hurts the car's body (a rock; one-unit boxes, placeholders).
+				"_boss._attackController._rubbish._silhouetteRoot",
+				"_boss._attackController._rubbish._obstacleRoot",
+				"_boss._attackController._rubbish._bottomPoint",
+				"_boss._attackController._rubbish._topPoint.localPosition#0,3,0",
+				"_boss._attackController._rubbish._ejectPoint.localPosition#0,5,0",
+				"_boss._attackController._rubbish._throwAudioPlayer:RandomAudioClipPlayer._source",
+				"_boss._attackController._rubbish._rubbishPrefabs[1].silhouette@/Prefabs:Transform",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._animator",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._sprite",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._preset",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle@/Prefabs:Transform",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._animator",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger+BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger._trigger=_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger.BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._trigger._trigger.isTrigger#True",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager+BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager._trigger=_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager.BoxCollider2D",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager._trigger.isTrigger#True",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager._type#TornadoRock",
+				"_boss._attackController._rubbish._rubbishPrefabs.0.obstacle._damager.tag#Damager",
 				// The suction's trigger on its own object (its contacts reach it), its reach around the tornado 3 units (a
 				// placeholder); the triggers and damagers touch, not push.
 				"_boss._attackController._sucker._trigger+BoxCollider2D",
@@ -616,9 +655,9 @@ namespace Start
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
 				new[]
 			{
-				// A box every 40 units (a placeholder: two on the 60-unit road, fewer than the three hits that crash the car).
-				"_worldBuilder._obstacleGenerator._periodRange.min#40",
-				"_worldBuilder._obstacleGenerator._periodRange.max#40",
+				// A box every 15 units (a placeholder: enough on the 60-unit road for the three hits that crash the car).
+				"_worldBuilder._obstacleGenerator._periodRange.min#15",
+				"_worldBuilder._obstacleGenerator._periodRange.max#15",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._config",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Propeller",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:PropellerModificatorHolder._animator",

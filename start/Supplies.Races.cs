@@ -374,9 +374,10 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
-			// Chu walks by himself on his own body (a story gate's walk; his speed a placeholder).
+			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed a placeholder).
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab",
 				"+ChuWalkManager+RaceAutoPhysWalkController+RaceWalkWorker",
+				"._animator+SpriteRenderer",
 				"._walk=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.ChuWalkManager",
 				".ChuWalkManager._autoWalkController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.RaceAutoPhysWalkController",
 				".ChuWalkManager._walkSpeed.value#3",
@@ -689,7 +690,7 @@ namespace Start
 				"_switcher._currentBiomeScene#GFL",
 				"_eventGateTrigger" },
 				// The GFE gate: its ground flat and 20 long, its stop and zoom zones' triggers, Spoloh flying between two points around
-				// Chu, its dialogues without lines (placeholders).
+				// Chu, the woods point Chu walks to, its dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#GFE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform",
@@ -703,7 +704,7 @@ namespace Start
 					"._segmentGenerator._path.0.p2#20,0",
 					"._spoloh._spoloh",
 					"._chuWalkLeftBorder",
-					"._chuWoodsPoint",
+					"._chuWoodsPoint.localPosition#4,0,0",
 					"._stopZone+BoxCollider2D",
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._zoomZone+BoxCollider2D",
@@ -712,8 +713,10 @@ namespace Start
 					"._chuSpolohDialogue",
 					"._chuMusicDialogue",
 					"._broWalkAwayDialogue"))),
-			new Supply(null, typeof(STR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle",
-				"BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest"),
+			// STR: the pants quest's generator (before the usual race's).
+			new Supply(null, typeof(STR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:STR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "DewQuest", "MoleObstacle", "BigGoatObstacle", "FenceObstacle", "BillboardsQuest", "HatQuest", "PantsQuest"),
+				Supplies.PantsFields(7),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.BigGoatFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
 				Supplies.BillboardsFields(5),
@@ -731,7 +734,7 @@ namespace Start
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
 				"_mirageController._trigger._questName#ST_Pants" },
-				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble), its
+				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble, Chu's walk point), its
 				// dialogues without lines (placeholders).
 				new[] {
 				"_switcher._nextBiomeScene#STE",
@@ -742,7 +745,7 @@ namespace Start
 					"._segmentGenerator._path.0.p1#10,0",
 					"._segmentGenerator._path.0.p2#20,0",
 					"._chuWalkLeftBorder",
-					"._chuHeadInPoint",
+					"._chuHeadInPoint.localPosition#4,0,0",
 					"._stopZone+BoxCollider2D",
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._stoneHead._animator",
@@ -800,7 +803,7 @@ namespace Start
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#KCE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform" },
-				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, its dialogues without lines (placeholders).
+				// The KCE gate: its ground flat and 20 long, its stop zone's trigger, Chu's walk points ahead of it, its dialogues without lines (placeholders).
 				Supplies.Under("_eventGateTrigger._prefab",
 					"._animator",
 					"._floaterPreset",
@@ -812,8 +815,8 @@ namespace Start
 					"._stopZone.BoxCollider2D.isTrigger#True",
 					"._parallaxLayer",
 					"._cameraBounds",
-					"._preEntrancePoint",
-					"._entrancePoint",
+					"._preEntrancePoint.localPosition#3,0,0",
+					"._entrancePoint.localPosition#4,0,0",
 					"._chuTintMaterial",
 					"._chuStartDialogue",
 					"._chuSpolohDialogue",
@@ -825,9 +828,11 @@ namespace Start
 				"QuickSandObstacle", "DesertBeetleObstacle"),
 				Supplies.QuickSand(3), Supplies.DesertBeetle(4), new[] {
 				"_switcher._currentBiomeScene#DDL" })),
-			new Supply(null, typeof(SWR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
-				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest"),
-				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9),
+			// SWR: the girlfriend quest's generator (before the usual race's).
+			new Supply(null, typeof(SWR_Manager), Supplies.Join(new[] { "_worldBuilder._obstacleGenerator:SWR_ObstacleGenerator" }, Supplies.kUsualRaceFields, Supplies.PassTriggers(),
+				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
+				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest", "GirlfriendQuest"),
+				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9), Supplies.GirlfriendQuest(10),
 				// The gift tree: its trunk and two branches the gift's buckets hang on.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
