@@ -782,11 +782,11 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle", Supplies.VolcanoesFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
-				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(10, 6), new[] {
-				// The hover box, the city's first obstacle, and the mushroom juice, the first quest's, come at least every third (the
-				// lava lake, which ends the race, has no guarantee).
+				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(11, 6), new[] {
+				// The hover box, the city's first obstacle, comes at least every third; the lava lake, which ends the race, not before
+				// the eleventh (then overdue, it comes).
 				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2",
-				"_worldBuilder._obstacleGenerator._configsList._list.1._normalData.guaranteedCount#2" },
+				"_worldBuilder._obstacleGenerator._configsList._list.10._normalData.skipFirstTimes#10" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",

@@ -16,8 +16,8 @@ namespace Game.Tests
 		// Each config is drawn at least once in a few others (the race's table), so a minute's drive lays every kind. The car
 		// takes the black slime's bubble, presses the salt's detonator, squashes the beetle, fills the guano's indicator and
 		// picks the flower totem's bud (the flowers the side quest); the sticks' scissors (the quest's power-up) are used by a
-		// typed Use as the flying bush comes over the car, their clip's event chopping it; the volcanoes need the suction. A
-		// lava lake catches the car (it is stuck and the race fails back to KCL).
+		// typed Use as the flying bush comes over the car, their clip's event chopping it; the volcanoes need the suction. The
+		// lava lake, KCR's eleventh obstacle, catches the car (it is stuck and the race fails back to KCL).
 		[Theory]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Sticks, "FlyingBushQuest", true)]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_BlackSlime, "BlackSlimeQuest", true)]
@@ -49,7 +49,7 @@ namespace Game.Tests
 				bool caught = false;
 				HashSet<string> seen = new HashSet<string>();
 
-				string faults = RaceDriveTests.Drive(60f, () =>
+				string faults = RaceDriveTests.Drive(quest == "LavaLakeObstacle" ? 75f : 60f, () =>
 				{
 					if (BaseRaceManager.I == null)
 					{
