@@ -784,9 +784,11 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(11, 6), new[] {
 				// The hover box, the city's first obstacle, comes at least every third; the lava lake, which ends the race, not before
-				// the eleventh (then overdue, it comes).
+				// the eleventh (then overdue, it comes), the same when the races assist a player who failed three in a row.
 				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2",
-				"_worldBuilder._obstacleGenerator._configsList._list.10._normalData.skipFirstTimes#10" },
+				"_worldBuilder._obstacleGenerator._configsList._list.10._normalData.skipFirstTimes#10",
+				"_worldBuilder._obstacleGenerator._configsList._list.10._assistedData.skipFirstTimes#10",
+				"_worldBuilder._obstacleGenerator._configsList._list.10._assistedData.guaranteedCount#6" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
