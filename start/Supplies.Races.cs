@@ -812,6 +812,8 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.5._obstacle", Supplies.BlackSlimeFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.6._obstacle", Supplies.SaltFields()),
 				Supplies.FlowerTotemFields("_worldBuilder._obstacleGenerator._configsList._list.7._obstacle"), Supplies.MountainGuarantees(9, 3), new[] {
+				// The feathers' clusters, the first quest's, come at least every third.
+				"_worldBuilder._obstacleGenerator._configsList._list.1._normalData.guaranteedCount#2",
 				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
@@ -827,8 +829,12 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.8._obstacle", Supplies.BeetleSlimeFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.9._obstacle", Supplies.GuanoFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.10._obstacle", Supplies.LavaLakeFields()), Supplies.MountainGuarantees(11, 6), new[] {
-				// The hover box, the city's first obstacle, comes at least every third.
-				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2" },
+				// The hover box, the city's first obstacle, comes at least every third; the lava lake, which ends the race, not before
+				// the eleventh (then overdue, it comes), the same when the races assist a player who failed three in a row.
+				"_worldBuilder._obstacleGenerator._configsList._list.0._normalData.guaranteedCount#2",
+				"_worldBuilder._obstacleGenerator._configsList._list.10._normalData.skipFirstTimes#10",
+				"_worldBuilder._obstacleGenerator._configsList._list.10._assistedData.skipFirstTimes#10",
+				"_worldBuilder._obstacleGenerator._configsList._list.10._assistedData.guaranteedCount#6" },
 				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._preset",
