@@ -78,21 +78,7 @@ namespace Start
 			return Supplies.Join(
 				// The ice lake: its length the preset's, its ground a flat slope down and up round a middle (placeholders); its box
 				// freezes a vulnerable car's body (the permanent lake damage: the car slides to a stop and is stuck).
-				Supplies.Under(kForestConfigs + "3._obstacle",
-					"._preset",
-					"._matterTransform",
-					"._triggerCollider=.BoxCollider2D",
-					"._surfaceCollider+UsualSurface",
-					"._surfaceCollider.gameObject.tag#Surface",
-					"._surfaceCollider.gameObject.layer#14",
-					"._fakeSurfaceCollider+UsualSurface",
-					"._fakeSurfaceCollider.gameObject.tag#Surface",
-					"._fakeSurfaceCollider.gameObject.layer#14",
-					"._cameraZoneCollider.isTrigger#True",
-					"._effects._crack+Animator",
-					"._effects._trail.sprite",
-					"._effects._trailAudio",
-					"._effects._trailAudioTranform",
+				Supplies.Under(kForestConfigs + "3._obstacle", Supplies.With(Supplies.LakeFields(),
 					"._vehicleTrigger+BoxCollider2D",
 					"._vehicleTrigger._collider=._vehicleTrigger.BoxCollider2D",
 					"._vehicleTrigger.BoxCollider2D.isTrigger#True",
@@ -104,7 +90,7 @@ namespace Start
 					"._segmentGeneratorProto._endSlopeProto._path.0.p1#0.5,0",
 					"._segmentGeneratorProto._endSlopeProto._path.0.p2#1,0",
 					"._rainGlow._rainGlowSprite",
-					"._bubbles+ParticleSystem+ParticleSystemRenderer"),
+					"._bubbles+ParticleSystem+ParticleSystemRenderer")),
 				// The sleeper: one sleeper (a placeholder count), woken by the horn once the crow's tutorial is done; the box
 				// the car's body meets begins that tutorial the first time.
 				Supplies.Under(kForestConfigs + "4._obstacle",

@@ -215,27 +215,13 @@ namespace Start
 		// its pass trigger unsafe unlocks the lava lake's photo.
 		private static string[] LavaLakeFields()
 		{
-			return Supplies.Join(new[]
+			return Supplies.Join(Supplies.LakeFields(), new[]
 			{
-				"._preset",
 				"._heatHaze",
 				"._particles[1]+ParticleSystem+ParticleSystemRenderer",
-				"._matterTransform",
-				"._triggerCollider=.BoxCollider2D",
-				"._surfaceCollider+UsualSurface",
-				"._surfaceCollider.gameObject.tag#Surface",
-				"._surfaceCollider.gameObject.layer#14",
-				"._fakeSurfaceCollider+UsualSurface",
-				"._fakeSurfaceCollider.gameObject.tag#Surface",
-				"._fakeSurfaceCollider.gameObject.layer#14",
 				// (Both surfaces' tops level with the ground, so that the car drives on over them.)
 				"._surfaceCollider.offset#0,-0.5",
 				"._fakeSurfaceCollider.offset#0,-0.5",
-				"._cameraZoneCollider.isTrigger#True",
-				"._effects._crack+Animator",
-				"._effects._trail.sprite",
-				"._effects._trailAudio",
-				"._effects._trailAudioTranform",
 			}, Supplies.MountainTrigger("._vehicleTrigger", "_collider"), Supplies.MountainComposite("._segmentGeneratorProto"));
 		}
 

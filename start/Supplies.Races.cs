@@ -566,6 +566,28 @@ namespace Start
 			return common;
 		}
 
+		// A lake's fields (the ice lake, the lava lake): its box, its two ground surfaces, its camera zone and its blank effects.
+		private static string[] LakeFields()
+		{
+			return new[]
+			{
+				"._preset",
+				"._matterTransform",
+				"._triggerCollider=.BoxCollider2D",
+				"._surfaceCollider+UsualSurface",
+				"._surfaceCollider.gameObject.tag#Surface",
+				"._surfaceCollider.gameObject.layer#14",
+				"._fakeSurfaceCollider+UsualSurface",
+				"._fakeSurfaceCollider.gameObject.tag#Surface",
+				"._fakeSurfaceCollider.gameObject.layer#14",
+				"._cameraZoneCollider.isTrigger#True",
+				"._effects._crack+Animator",
+				"._effects._trail.sprite",
+				"._effects._trailAudio",
+				"._effects._trailAudioTranform",
+			};
+		}
+
 		// A hill's fields: its stretch of ground (flat, two long: a placeholder), the trigger whose entering cuts the engine and
 		// the one whose leaving restarts it.
 		private static string[] HillFields()
