@@ -479,7 +479,7 @@ public class MazeGenerator
     }
 
     /// <summary>
-    /// Searches outward from the highest-weight cell through cells that are no heavier, and picks
+    /// Searches outward from the highest-weight cell through cells that are no heavier, each once, and picks
     /// the first neighbour that is more than frankComfyDist below the max and has a wall above it.
     /// If none qualifies, frank stays at its last value.
     /// </summary>
@@ -498,6 +498,7 @@ public class MazeGenerator
 
         var weightMap = maze.weightMap;
         var queue = new Queue<Vector2i>(maze.size.x * maze.size.y / 4);
+        var visited = new HashSet<Vector2i> { analyzedTile };
         queue.Enqueue(analyzedTile);
 
         while (queue.Count > 0)
@@ -515,7 +516,7 @@ public class MazeGenerator
                     return;
 				}
 
-                if (adjWeight <= curWeight)
+                if (adjWeight <= curWeight && visited.Add(adjTileCoord))
 				{
 				    queue.Enqueue(adjTileCoord);
 				}

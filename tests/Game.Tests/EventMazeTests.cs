@@ -13,6 +13,17 @@ namespace Game.Tests
 		// 7 by 7 cells, 4 tiles each, plus 1: 29 by 29 tiles; link factor 20; four rooms up to 3 by 3; impacts 1 and 1; Frank 8 away.
 		private static readonly Vector2i kSize = new Vector2i(29, 29);
 
+		// The start's smallest maze (2 by 2 cells, one 1 by 1 room, Frank 1 away) for seed 7: its equal-weight neighbours are
+		// each looked at once, so the search for Frank's place ends.
+		[Fact]
+		public void TheSearchForFranksPlaceEndsInTheSmallestMaze()
+		{
+			Random.InitState(7);
+			MazeGenerator generator = new MazeGenerator();
+			generator.Generate(new Vector2i(9, 9), 20, 1, new Vector2i(1, 1), 1f, 1f);
+			Assert.True(System.Threading.Tasks.Task.Run(() => generator.FindFranksComfyPlace(1)).Wait(10000));
+		}
+
 		// Whatever the seed: the outer ring is wall but for an entrance on the left edge and an exit on the right (rows
 		// mirrored), every walkable tile is reached from the maze's far point (none keeps int.MaxValue), room triggers lie
 		// on floor, and Frank sits on reachable floor under a wall, more than 8 steps of weight below the maximum.

@@ -29,6 +29,8 @@ namespace Game.Tests
 		[Fact]
 		public void ToolsAreBoughtAndRefundedACarAndASkinEquippedADearToolRefusedAndTheArrowCodePaysOnce()
 		{
+			// The code's arrows are drawn at random: one seed, so that no run's earlier presses happen to type it.
+			Random.InitState(1);
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
 			TextReader stdin = Console.In;
