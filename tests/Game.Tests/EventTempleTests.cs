@@ -118,6 +118,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheMazeIsWalkedFromTheRaceToTheMusicPlayerAndOutWithTypedMoves()
 		{
+			// The maze is drawn at random: one seed, so that each run walks the same one.
+			Random.InitState(1);
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try

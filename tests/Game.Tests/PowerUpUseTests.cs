@@ -59,9 +59,10 @@ namespace Game.Tests
 		// A quest done by a power-up's animation event: the quest picked on the landing's callboard (its power-up given for its
 		// steps), the race started from the landing; once the car nears the quest's obstacle, the typed Use uses the power-up
 		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
-		// launch of a carrot) does a step, kept in the slot. (The sapling, passing alone, failed once in the whole run: its case is out until that is found.)
+		// launch of a carrot or a sapling) does a step, kept in the slot.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_DeadTrees, 2, 0.7f)]
+		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_Saplings, 3, 6f)]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFR, QuestName.WF_Snowmen, 2, 0.9f)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Hares, 3, 2.7f)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Fawns, 2, 6f)]
