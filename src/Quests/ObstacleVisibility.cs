@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Quests
 {
 	/// <summary>
-	/// One set per obstacle type T, made on first access and registered with the manager.
+	/// One set per obstacle type T, made on first access and registered with the manager on each access.
 	/// </summary>
 	public class ObstacleVisibility<T> : HashSet<T>, IObstacleVisibility where T : IVisibileObstacle
 	{
@@ -15,8 +15,8 @@ namespace Quests
 				if (!_instance)
 				{
 					_instance = new ObstacleVisibility<T>();
-					ObstacleVisibilityManager.I.Register(_instance);
 				}
+				ObstacleVisibilityManager.I.Register(_instance);
 				return _instance;
 			}
 		}

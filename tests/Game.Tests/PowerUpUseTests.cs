@@ -56,6 +56,19 @@ namespace Game.Tests
 			}
 		}
 
+		// The young trees a race saw are forgotten as its manager goes (it clears the visible quest obstacles), in every race:
+		// a later race's sapling flies to a tree of its own track, not to one of an earlier race.
+		[Fact]
+		public void EveryRacesEndForgetsTheYoungTreesItSaw()
+		{
+			for (int race = 0; race < 2; race++)
+			{
+				Quests.ObstacleVisibility<Quests.YoungTreeQuest>.I.Add(null);
+				Quests.ObstacleVisibilityManager.I.Clear();
+				Assert.Empty(Quests.ObstacleVisibility<Quests.YoungTreeQuest>.I);
+			}
+		}
+
 		// A quest done by a power-up's animation event: the quest picked on the landing's callboard (its power-up given for its
 		// steps), the race started from the landing; once the car nears the quest's obstacle, the typed Use uses the power-up
 		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
