@@ -202,6 +202,10 @@ namespace Start
 			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",
+				// A longer road (120 units, placeholders): the bear drops its dipper three times before the last marker.
+				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
 				// The sleeping bear of the intro: the car's touch shakes it; its shake's event wakes it, its waking's end
 				// hands the intro camera back (clips of one second, placeholders).
 				"/SleepingBear:GFB_SleepingBear+Animator",
@@ -245,10 +249,22 @@ namespace Start
 				"_introStageController._segmentGenerator:PredefinedSegmentGenerator._path[1]",
 				"_introStageController._bearBoss=_boss",
 				"_introStageController._introDialogue",
-				"_boss._dipper._animator",
+				// The dipper's own animator (clips of a second, placeholders): the lift's end raises it; the drop switches on its
+				// damager (on the dipper, where the car is once the machine is close) while it lasts, and its end lowers it.
+				"_boss._dipper+Animator",
+				"_boss._dipper._animator=_boss._dipper.Animator",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips[2]",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.0.name#LiftDipper",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_DipperUp",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.name#DropDipper",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_DipperDown",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.enables.0#_dipperDamager/GFB_DipperDamager",
 				"_boss._machine._aimPoint",
 				"_boss._cameraController._machine=_boss._machine",
-				"_boss._vehicleDipperTrigger",
+				// Under the dipper, a trigger meeting the car's body.
+				"_boss._vehicleDipperTrigger+BoxCollider2D",
+				"_boss._vehicleDipperTrigger._trigger=_boss._vehicleDipperTrigger.BoxCollider2D",
+				"_boss._vehicleDipperTrigger._trigger.isTrigger#True",
 				"_boss._obstacleHitTrigger",
 				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
 				"_boss._appearPoint.localPosition#-6,0,0",
@@ -264,20 +280,28 @@ namespace Start
 				// The machine drives on from its start (the scene sets it moving), pushed at its body's centre.
 				"_boss._machine._isMoving#True",
 				"_boss._machine._forcePoint",
-				"_boss._machine._backSurfaceProbe",
-				"_boss._machine._frontSurfaceProbe",
+				"_boss._machine._backSurfaceProbe.localPosition#-1,0,0",
+				"_boss._machine._frontSurfaceProbe.localPosition#1,0,0",
+				// Its aim point (its centre) waits 2 units behind the car, comes up onto it to drop the dipper and leaves 20
+				// behind, at up to one and a half times the car's normal speed (placeholders).
+				"_boss._machine._offsets.distant#-2",
+				"_boss._machine._offsets.offscreen#-20",
+				"_boss._machine._normalSpeedData.normalFactor#1.5",
 				"_boss._hitWave._damager+BoxCollider2D",
 				"_boss._hitWave._damager._collider=_boss._hitWave._damager.BoxCollider2D",
 				"_boss._hitWave._damager.tag#Damager",
 				"_boss._hitWave._damager.BoxCollider2D.isTrigger#True",
-				"_boss._damagers._dipperDamager+BoxCollider2D",
+				// The dipper's damager, off until its drop; the dipper's miss watch takes it and the hit wave, whose damager is the
+				// damagers' one.
+				"_boss._damagers._dipperDamager+BoxCollider2D@_boss._dipper",
 				"_boss._damagers._dipperDamager._collider=_boss._damagers._dipperDamager.BoxCollider2D",
 				"_boss._damagers._dipperDamager.tag#Damager",
 				"_boss._damagers._dipperDamager.BoxCollider2D.isTrigger#True",
-				"_boss._damagers._hitWaveDamager+BoxCollider2D",
-				"_boss._damagers._hitWaveDamager._collider=_boss._damagers._hitWaveDamager.BoxCollider2D",
-				"_boss._damagers._hitWaveDamager.tag#Damager",
-				"_boss._damagers._hitWaveDamager.BoxCollider2D.isTrigger#True",
+				"_boss._damagers._dipperDamager.enabled#False",
+				"_boss._damagers._dipperDamager.BoxCollider2D.enabled#False",
+				"_boss._dipper._missDetector._dipperDamager=_boss._damagers._dipperDamager",
+				"_boss._dipper._missDetector._hitWave=_boss._hitWave",
+				"_boss._damagers._hitWaveDamager=_boss._hitWave._damager",
 				"_physicsSettings",
 				"_boss._damagers",
 				"_boss._machine",
@@ -605,14 +629,15 @@ namespace Start
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
 				// The rubbish attack in its plainest form: one piece, its silhouette swirling in the tornado (between its bottom and
-				// top points) and thrown out at its eject point, then dropped ahead of the tornado as an obstacle, a trigger whose
-				// damager hurts the car's body (a rock; one-unit boxes, placeholders).
+				// top points) and thrown out at its eject point, then dropped ahead of the tornado as an obstacle left on the road, a
+				// trigger whose damager hurts the car's body (a rock; one-unit boxes, placeholders).
 				"_boss._attackController._rubbish._silhouetteRoot",
-				"_boss._attackController._rubbish._obstacleRoot",
+				"_boss._attackController._rubbish._obstacleRoot@_projectileRoot",
 				"_boss._attackController._rubbish._bottomPoint",
 				"_boss._attackController._rubbish._topPoint.localPosition#0,3,0",
 				"_boss._attackController._rubbish._ejectPoint.localPosition#0,5,0",
 				"_boss._attackController._rubbish._throwAudioPlayer:RandomAudioClipPlayer._source",
+				"_boss._attackController._rubbish._throwAudioPlayer._container",
 				"_boss._attackController._rubbish._rubbishPrefabs[1]._probability#1",
 				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette@/Prefabs:Transform",
 				"_boss._attackController._rubbish._rubbishPrefabs.0.silhouette._animator",

@@ -2,7 +2,6 @@
 // its intro, its attack, a loss after three hits and a win at the last marker.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using DALRITRO.Landings;
 using Quests;
 using Xunit;
@@ -58,19 +57,7 @@ namespace Game.Tests
 
 			BaseRaceManager manager = Object.FindObjectOfType<BaseRaceManager>();
 			Assert.True(BossScenes.Drive(manager, () => ((CanvasGroup)Fields.Get(manager.raceCounters, "_canvasGroup")).alpha > 0f, 60));
-			bool handSent = boss == SceneName.GFB || boss == SceneName.STB;
-			Assert.True(handSent || BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 150), "damage " + manager.vehicle.damage);
-			// GFB's dipper doesn't reach the car yet (its vehicle trigger has no collider, its machine's offsets are zero), nor
-			// does STB's rubbish (its attack never ends after the tornado's first hit): their missing hits are sent by hand.
-			if (handSent)
-			{
-				Collider2D damager = null;
-				Assert.True(BossScenes.Drive(manager, () => (damager = BossRaceTests.LiveDamager(manager)) != null, 90));
-				while (manager.vehicle.damage < 3)
-				{
-					BossScenes.Send((Component)Fields.Get(manager.vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager);
-				}
-			}
+			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.damage >= 3, 150), "damage " + manager.vehicle.damage);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.NotEqual(QuestState.Completed, quest.state);
 
@@ -130,14 +117,6 @@ namespace Game.Tests
 				EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString(), BossScenes.kDeltaTime, 120);
 			}
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == boss.ToString() && Object.FindObjectOfType<BaseRaceManager>()?.vehicle != null, BossScenes.kDeltaTime, 60 * 20));
-		}
-
-		// A damager of the boss come alive (its collider enabled, tagged as the car's body finds it), or the one that hit the car.
-		private static Collider2D LiveDamager(BaseRaceManager manager)
-		{
-			Component hit = manager.vehicle.lastHitDamager as Component;
-			return hit != null ? hit.GetComponent<Collider2D>()
-				: Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("Damager") && c.GetComponent<IVehicleDamager>() != null);
 		}
 
 		// DDB from DDL, as the theory's rows: the tomb (DDE) done and the desert's three quests completed by the races, the
