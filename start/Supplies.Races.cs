@@ -17,8 +17,8 @@ namespace Start
 				Supplies.Quests(2, "GreenForest", "GF_Frogs:Flamethrower", "GF_BearHouses", "GF_Fawns:Carrot", "GF_Hares:Brush", "GF_Bear:Boss"),
 				Supplies.Quests(3, "Steppe", "ST_Billboards", "ST_Dew", "ST_Hat", "ST_Pants", "ST_Tornado:Boss"),
 				Supplies.Quests(4, "RockyMountains", "RM_Sticks:Scissors", "RM_BlackSlime", "RM_Salt:Salt", "RM_Feathers", "RM_Eye:Boss", "RM_Flowers:Side"),
-				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Juicer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano", "KC_Giant:Boss"),
-				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
+				Supplies.Quests(5, "KeleCity", "KC_MushroomJuice:Mushroomer", "KC_Spices:Suction", "KC_BeetleSlime", "KC_Guano", "KC_Giant:Boss"),
+				Supplies.Quests(6, "DustyDesert", "DD_CactusJuice:Juicer", "DD_Rain", "DD_Battery:Battery", "DD_Promise", "DD_TitansClash:Boss"),
 				Supplies.Quests(7, "Swamp", "SW_Gifts:Gift", "SW_Flowers", "SW_Mint", "SW_Girlfriend", "SW_Lovers:Boss"),
 				Supplies.Quests(8, "Final", "FB_Crow:Boss"))),
 			// The quest manager's profile: no task-complete keys (a completed quest's notification has an empty text).
@@ -431,7 +431,10 @@ namespace Start
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
 				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
 				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
-				new[] { "Juicer", "", "Juicer", "_animator", "_usageAudio" },
+				// The juicer's box ahead of the car, which its Use clip (held while in use) switches on: the trigger the cactus totem meets.
+				new[] { "Juicer", "", "Juicer", "_usageAudio", "transform.localPosition#1,0,0", "+BoxCollider2D", "BoxCollider2D.isTrigger#True", "BoxCollider2D.enabled#False",
+					"+Animator", "_animator=.Animator", "Animator.runtimeAnimatorController.animationClips[1]", "Animator.runtimeAnimatorController.animationClips.0.name#Use",
+					"Animator.runtimeAnimatorController.animationClips.0.enables.0#BoxCollider2D", "Animator.runtimeAnimatorController.animationClips.0.next#Use" },
 				new[] { "Flamethrower", "_preset", "Flamethrower", "_animator" },
 				new[] { "Stormshield", "_preset", "Stormshield", "_animator" },
 				new[] { "Battery", "_preset", "Battery", "_animator", "_fullEnergy", "_blinkEnergy", "_completeGlow" },
@@ -442,8 +445,13 @@ namespace Start
 				new[] { "Carrot", "_cannon|_preset._prefab._sprite|_preset._prefab._explosionParticles|_preset._prefab._preset" },
 				new[] { "Sapling", "_cannon|_preset._prefab._trailParticles|_preset._prefab._explosionParticles|_preset._prefab._preset" },
 				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
-				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon._animator", "_cannon._audio", "_cannon._launchPoint",
-					"_particleSystem", "_spear", "_target", "_preset", "_spearRigidbody", "_spearTrigger:BoxCollider2D" },
+				// The mushroomer's cannon (its Use clip's event launches) and its spear, a trigger tagged as the mushroomer's, flown to
+				// the target ahead of the car and above it (placeholders).
+				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon+Animator", "_cannon._animator=._cannon.Animator",
+					"_cannon.Animator.runtimeAnimatorController.animationClips[1]", "_cannon.Animator.runtimeAnimatorController.animationClips.0.name#Use",
+					"_cannon.Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Launch", "_cannon.Animator.runtimeAnimatorController.animationClips.0.length#0.25",
+					"_cannon._audio", "_cannon._launchPoint", "_particleSystem", "_spear+BoxCollider2D", "_spear.gameObject.tag#Mushroomer", "_target.localPosition#4,1,0",
+					"_preset", "_spearRigidbody", "_spearTrigger=._spear.BoxCollider2D", "_spear.BoxCollider2D.isTrigger#True", "_spear.BoxCollider2D.enabled#False" },
 			};
 		}
 
@@ -857,9 +865,10 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list.10._normalData.skipFirstTimes#10",
 				"_worldBuilder._obstacleGenerator._configsList._list.10._assistedData.skipFirstTimes#10",
 				"_worldBuilder._obstacleGenerator._configsList._list.10._assistedData.guaranteedCount#6" },
-				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms.
+				// The mushroom juice: the stone the mushroomer's spear hits and two of its mushrooms, one of them shown (a placeholder).
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
-					"._preset",
+					"._preset._mushroomsCountPercentRange.min#0.5",
+					"._preset._mushroomsCountPercentRange.max#0.5",
 					"._stoneSprite",
 					"._spearTrigger+BoxCollider2D",
 					"._spearTrigger._trigger=._spearTrigger.BoxCollider2D",
@@ -869,7 +878,9 @@ namespace Start
 					"._mushrooms[2]._popParticles",
 					"._mushrooms[2]._preset._mushroomSprites[1]",
 					"._mushrooms[2]._popAudio._source",
-					"._mushrooms[2]._collectAudio._source"), new[] {
+					"._mushrooms[2]._popAudio._container",
+					"._mushrooms[2]._collectAudio._source",
+					"._mushrooms[2]._collectAudio._container"), new[] {
 				"_switcher._currentBiomeScene#KCL",
 				"_switcher._nextBiomeScene#KCE",
 				"_eventGateTrigger._prefab@/Prefabs:Transform" },

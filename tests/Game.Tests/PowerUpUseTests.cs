@@ -59,18 +59,21 @@ namespace Game.Tests
 		// A quest done by a power-up's animation event: the quest picked on the landing's callboard (its power-up given for its
 		// steps), the race started from the landing; once the car nears the quest's obstacle, the typed Use uses the power-up
 		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
-		// launch of a carrot or a sapling) does a step, kept in the slot.
+		// launch of a carrot or a sapling, the mushroomer's launch of its spear at the mushroom juice's stone, whose mushroom flies
+		// to the car) does a step, kept in the slot.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_DeadTrees, 2, 0.7f)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_Saplings, 3, 6f)]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFR, QuestName.WF_Snowmen, 2, 0.9f)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Hares, 3, 2.7f)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Fawns, 2, 6f)]
+		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCR, QuestName.KC_MushroomJuice, 0, 4f, 3)]
 		public void ATypedUseNearTheQuestsObstacleDoesAStep(BiomeName biome, SceneName landing, SceneName race, QuestName quest, int downs,
-			float reach)
+			float reach, int seed = 5)
 		{
-			// The track is drawn at random: one seed, so that each run lays the same obstacles.
-			UnityEngine.Random.InitState(5);
+			// The track is drawn at random: one seed, so that each run lays the same obstacles (KCR's seed lays the mushroom
+			// juice first).
+			UnityEngine.Random.InitState(seed);
 			TypedLines typed = new TypedLines();
 			try
 			{
@@ -80,13 +83,15 @@ namespace Game.Tests
 					slot.persistentBiomeData.nf.landing.sceneState = DALRITRO.Landings.NFL_SceneState.Usual;
 					slot.persistentBiomeData.wf.landing.sceneState = DALRITRO.Landings.WFL_SceneState.Usual;
 					slot.persistentBiomeData.gf.landing.sceneState = DALRITRO.Landings.GFL_SceneState.Usual;
+					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
 				}, typed);
 				SceneLoadManager.I.LoadScene(landing);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), kDeltaTime, 600));
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
-				// The callboard (left of the shop), the quest's task, back to the shop and down to the repair box: the first Use
-				// stops the tow, the next repairs the car, the one once it works starts the race.
-				string[] lines = new[] { "Left", "Use" }.Concat(Enumerable.Repeat("Down", downs)).Concat(new[] { "Use", "Back", "Right", "Down" }).ToArray();
+				// The callboard (left of the shop; in KCL, where the tic-tac-toe is left of the shop, left of the repair box), the
+				// quest's task, back to the shop and down to the repair box: the first Use stops the tow, the next repairs the car,
+				// the one once it works starts the race.
+				string[] lines = (landing == SceneName.KCL ? new[] { "Down", "Left", "Use" } : new[] { "Left", "Use" }).Concat(Enumerable.Repeat("Down", downs)).Concat(new[] { "Use", "Back", "Right", "Down" }).ToArray();
 				foreach (string line in lines)
 				{
 					typed.Type(line);
@@ -114,6 +119,42 @@ namespace Game.Tests
 				Assert.True(faults.Length == 0, faults);
 				Assert.True(used);
 				Assert.Equal(1, SaveManager.I.activeSlot.questStorage.quests[quest].doneStepCount);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		// The cactus juice selected (as the board does; its juicer given for its steps) and DDR loaded: once the car nears a
+		// cactus totem, the typed Use holds the juicer out, whose box (on while its Use clip holds) the totem meets: a step.
+		[Fact]
+		public void ATypedJuicerUseNearACactusTotemDoesAStep()
+		{
+			UnityEngine.Random.InitState(5);
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.DustyDesert, typed);
+				QuestManager.I.SelectMainQuest(QuestName.DD_CactusJuice);
+				SceneLoadManager.I.LoadScene(SceneName.DDR);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.DDR.ToString(), kDeltaTime, 600));
+				bool used = false;
+
+				string faults = RaceDriveTests.Drive(20f, () =>
+				{
+					BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+					if (!used && vehicle != null && UnityEngine.Object.FindObjectsOfType<CactusTotemObstacle>().Any(o => !o.isInPool
+						&& o.transform.position.x > vehicle.transform.position.x && o.transform.position.x - vehicle.transform.position.x < 3f))
+					{
+						typed.Type("Use");
+						used = true;
+					}
+				});
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(used);
+				Assert.Equal(1, SaveManager.I.activeSlot.questStorage.quests[QuestName.DD_CactusJuice].doneStepCount);
 			}
 			finally
 			{
