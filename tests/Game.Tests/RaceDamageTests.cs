@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obstacles.BridgeInternal;
-using Obstacles.RockInternal;
 using Xunit;
 
 namespace Game.Tests
@@ -53,40 +52,35 @@ namespace Game.Tests
 	}
 
 	[Collection("Engine")]
-	public class RaceDamageTests : SaveFolderTest, IDisposable
+	public class RaceDamageTests : SaveFolderTest
 	{
-		public RaceDamageTests()
+		/// <summary>One of the loaded race's own obstacles of kind T, out of its obstacle generator's pool (not laid on the track).</summary>
+		internal static T Obstacle<T>() where T : BaseObstacle
 		{
-			RaceStage.Open();
+			ObstacleGenerator generator = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			ObstacleConfig[] configs = ((ObstacleConfigList)Fields.Get(generator, "_configsList")).list;
+			int i = Array.FindIndex(configs, config => config.obstacle is T);
+			return (T)((DALRITRO.Utilities.ComponentPool<BaseObstacle>[])Fields.Get(generator, "_pools"))[i].Pop();
 		}
 
-		public new void Dispose()
+		/// <summary>The race's box and its bridge (RMR's) out of their pools, the body of its car and the listeners on its damage and state.</summary>
+		private static (BodyTriggerController body, BoxObstacle box, BridgeObstacle bridge) Bridge()
 		{
-			base.Dispose();
-			RaceStage.Close();
+			RaceDriveTests.Race(BiomeName.RockyMountains, SceneName.RMR);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			return ((BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger"), Obstacle<RandomBoxObstacle>(), Obstacle<BridgeObstacle>());
 		}
 
-		/// <summary>A damager's collider as the obstacle prefab holds it: tagged Damager.</summary>
-		private static Collider2D Damager<T>(string name) where T : Component
-		{
-			GameObject gameObject = new GameObject(name);
-			gameObject.tag = "Damager";
-			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
-			return collider;
-		}
-
-		// Damagers touching the vehicle's body report to its damage handler: single ones (rocks) add a damage point
-		// each, a permanent one changes the state: the bridge cliff leaves it almost stuck, no fail; the abyss under it makes it
-		// fallen, the fail controller runs with FailType.Fallen and the switcher reloads the race scene.
+		// RMR's damagers touching its car's body report to its damage handler: single ones (the boxes) add a damage point each,
+		// a permanent one changes the state: the bridge's cliff leaves it almost stuck, no fail; the abyss under it makes it
+		// fallen, the fail controller runs with FailType.Fallen and the switcher goes back to the landing. The contacts are sent
+		// as the engine reports them: the stand-in's flat ground under the bridge never lets the car fall into its abyss.
 		[Fact]
-		public void SingleDamagersAddDamageAndTheAbyssFailsTheRaceBackToItsScene()
+		public void SingleDamagersAddDamageAndTheAbyssFailsTheRace()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			manager.worldBuilder.Init();
-			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
+			(BodyTriggerController body, BoxObstacle box, BridgeObstacle bridge) = Bridge();
+			BaseRaceManager manager = BaseRaceManager.I;
+			BaseVehicleController vehicle = manager.vehicle;
 			List<IVehicleDamager> damages = new List<IVehicleDamager>();
 			vehicle.onUsualDamage += damages.Add;
 			List<VehicleState> states = new List<VehicleState>();
@@ -94,29 +88,29 @@ namespace Game.Tests
 			List<FailType> fails = new List<FailType>();
 			manager.failController.onRun += fails.Add;
 
-			Collider2D rock = Damager<RockDamager>("Rock");
-			RaceStage.Send(body, "OnTriggerEnter2D", Damager<RockDamager>("Rock1"));
-			RaceStage.Send(body, "OnTriggerEnter2D", rock);
+			BoxObstacle second = Obstacle<RandomBoxObstacle>();
+			BossScenes.Send(body, "OnTriggerEnter2D", box.GetComponent<Collider2D>());
+			BossScenes.Send(body, "OnTriggerEnter2D", second.GetComponent<Collider2D>());
 			Assert.Equal(2, vehicle.damage);
 			Assert.Equal(2, damages.Count);
-			Assert.Same(rock.GetComponent<RockDamager>(), vehicle.lastHitDamager);
-			// An untagged collider is no damager.
-			RaceStage.Send(body, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
+			Assert.Same(second, vehicle.lastHitDamager);
+			// An untagged collider (the box's recycler's) is no damager.
+			BossScenes.Send(body, "OnTriggerEnter2D", ((Component)Fields.Get(box, "_recyclerSlave")).GetComponent<Collider2D>());
 			Assert.Equal(2, vehicle.damage);
 
-			RaceStage.Send(body, "OnTriggerEnter2D", Damager<BridgeCliffDamager>("Cliff"));
+			BossScenes.Send(body, "OnTriggerEnter2D", ((Component)Fields.Get(Fields.Get(bridge, "_cliff"), "_damager")).GetComponent<Collider2D>());
 			Assert.Equal(new[] { VehicleState.AlmostStuck }, states);
 			Assert.Empty(fails);
 
-			RaceStage.Send(body, "OnTriggerEnter2D", Damager<BridgeAbyssDamager>("Abyss"));
+			BossScenes.Send(body, "OnTriggerEnter2D", Abyss(bridge));
 			Assert.Equal(VehicleState.Fallen, states[states.Count - 1]);
 			Assert.Equal(new[] { FailType.Fallen }, fails);
 			Assert.Equal(2, vehicle.damage);
 
-			// After the eclipse the race scene is loaded anew: the old scene's objects are gone.
-			Assert.True(EngineLoop.RunUntil(() => manager == null, RaceStage.kDeltaTime, 300));
-			Assert.Equal(SceneName.KCR, SceneLoadManager.I.currentSceneName);
-			Assert.Equal(SceneName.KCR, SceneLoadManager.I.previousSceneName);
+			// After the eclipse the landing is loaded: the race's objects are gone.
+			Assert.True(EngineLoop.RunUntil(() => manager == null, BossScenes.kDeltaTime, 300));
+			Assert.Equal(SceneName.RML, SceneLoadManager.I.currentSceneName);
+			Assert.Equal(SceneName.RMR, SceneLoadManager.I.previousSceneName);
 		}
 
 		// An event that takes a fail over (the gates) disables the fail controller: its listeners still hear the fail,
@@ -124,23 +118,28 @@ namespace Game.Tests
 		[Fact]
 		public void ADisabledFailControllerTellsItsListenersButLeavesTheSceneAlone()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			manager.worldBuilder.Init();
+			(BodyTriggerController body, BoxObstacle box, BridgeObstacle bridge) = Bridge();
+			BaseRaceManager manager = BaseRaceManager.I;
 			List<FailType> fails = new List<FailType>();
 			manager.failController.onPrepare += fails.Add;
 			manager.failController.onRun += fails.Add;
 			CoopManager.I.state = CoopState.Secondary;
 
 			manager.failController.enabled = false;
-			RaceStage.Send((BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", Damager<BridgeAbyssDamager>("Abyss"));
+			BossScenes.Send(body, "OnTriggerEnter2D", Abyss(bridge));
 			Assert.Equal(new[] { FailType.Fallen, FailType.Fallen }, fails);
 			Assert.Equal(CoopState.Secondary, manager.failController.lastCoopState);
 			Assert.Equal(CoopState.Primary, CoopManager.I.state);
 
-			EngineLoop.Run(300, RaceStage.kDeltaTime);
+			EngineLoop.Run(300, BossScenes.kDeltaTime);
 			Assert.True(manager != null);
+			Assert.Equal(SceneName.RMR, SceneLoadManager.I.currentSceneName);
+		}
+
+		/// <summary>The abyss's damager under the bridge, as the car's body meets it.</summary>
+		private static Collider2D Abyss(BridgeObstacle bridge)
+		{
+			return ((BridgeAbyssDamager)Fields.Get(bridge, "_damager")).collider;
 		}
 	}
 }

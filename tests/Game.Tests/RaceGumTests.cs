@@ -2,8 +2,6 @@
 // it from one obstacle hit.
 using System;
 using System.Collections.Generic;
-using DALRITRO.Utilities;
-using Obstacles.RockInternal;
 using Race;
 using Xunit;
 
@@ -12,38 +10,23 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceGumTests : SaveFolderTest, IDisposable
+	public class RaceGumTests : SaveFolderTest
 	{
-		public RaceGumTests()
-		{
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
-		// The race's gum manager (Resources prefab) in co-op, the second player in control: while its counter is hidden a
-		// use does nothing; shown, a use spends one gum of the slot and blows the bubble (the vehicle shielded: the next
-		// obstacle hit does no damage and pops it at the frame's end); the hit after that damages again.
+		// KCR loaded from the start, two gums in the slot, its gum manager (the start's Resources prefab) with the second player
+		// in control: while its counter is hidden a use does nothing; shown, a use spends one gum of the slot and blows the
+		// bubble (the car shielded: the next hit by one of the race's boxes does no damage and pops it at the frame's end);
+		// the hit after that damages again. The boxes' contacts are sent as the engine reports them.
 		[Fact]
 		public void TheSecondPlayersGumShieldsTheVehicleFromOneHitAndCostsOneGum()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			Fields.Set(manager, "_vehicle", vehicle);
-			Fields.Set(manager, "_rootCanvasGroup", new GameObject("RootCanvas").AddComponent<CanvasGroup>());
+			BossScenes.BootIntoSlot(slot =>
+			{
+				slot.biomeName = BiomeName.KeleCity;
+				slot.gumStorage.count = 2;
+			});
+			BossScenes.Load<KCR_Manager>(SceneName.KCR);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
 			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
-
-			GumManager prefab = RaceStage.Prefab<GumManager>("RaceGumManager", 2);
-			Fields.Set(prefab, "_prefab", RaceStage.Prefab<Gum>("Gum"));
-			Fields.Set(prefab, "_uiPrefab", RaceStage.Prefab<GumUIPiece>("GumUIPiece"));
-			Fields.Set(prefab, "_tip", RaceStage.Prefab<SingleSpriteRendererTip>("GumTip"));
-			Resources.Register("Prefabs/Managers/RaceGumManager", prefab.gameObject);
-			GumDataManager.I.count = 2;
 			CoopManager.I.state = CoopState.Secondary;
 
 			List<bool> states = new List<bool>();
@@ -51,6 +34,7 @@ namespace Game.Tests
 			Gum.onStateChange += onState;
 			try
 			{
+				GumManager.I.Hide(true);
 				GumManager.I.TryUse();
 				Assert.Equal(2, GumManager.I.count);
 				Assert.False(Gum.isBeingUsed);
@@ -61,27 +45,19 @@ namespace Game.Tests
 				Assert.True(Gum.isBeingUsed);
 				Assert.Equal(new[] { true }, states);
 
-				RaceStage.Send(body, "OnTriggerEnter2D", Rock("Rock1"));
+				BossScenes.Send(body, "OnTriggerEnter2D", RaceDamageTests.Obstacle<RandomBoxObstacle>().GetComponent<Collider2D>());
 				Assert.Equal(0, vehicle.damage);
-				EngineLoop.Step(RaceStage.kDeltaTime);
+				EngineLoop.Step(BossScenes.kDeltaTime);
 				Assert.False(Gum.isBeingUsed);
 				Assert.Equal(new[] { true, false }, states);
 
-				RaceStage.Send(body, "OnTriggerEnter2D", Rock("Rock2"));
+				BossScenes.Send(body, "OnTriggerEnter2D", RaceDamageTests.Obstacle<RandomBoxObstacle>().GetComponent<Collider2D>());
 				Assert.Equal(1, vehicle.damage);
 			}
 			finally
 			{
 				Gum.onStateChange -= onState;
 			}
-		}
-
-		private static Collider2D Rock(string name)
-		{
-			GameObject gameObject = new GameObject(name) { tag = "Damager" };
-			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			RaceStage.Fill(gameObject.AddComponent<RockDamager>(), gameObject.transform, 2);
-			return collider;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 namespace Game.Tests
@@ -6,19 +5,8 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceVehicleTests : SaveFolderTest, IDisposable
+	public class RaceVehicleTests : SaveFolderTest
 	{
-		public RaceVehicleTests()
-		{
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
 		/// <summary>A vehicle prefab as the VehicleContainer lists it: named by its car, with the two seats.</summary>
 		internal static WheelVehicleController VehiclePrefab(CarName carName)
 		{
@@ -45,7 +33,7 @@ namespace Game.Tests
 			return rider;
 		}
 
-		/// <summary>The scene's vehicle loader: the container of two cars, the riders' container, the camera's follower.</summary>
+		/// <summary>The hand-built race stage's vehicle loader (for the tests still on RaceStage): the container of two cars, the riders' container, the camera's follower.</summary>
 		internal static UsualVehicleLoader Loader(KCR_Manager manager)
 		{
 			GameObject root = new GameObject("VehicleLoader");
@@ -72,19 +60,23 @@ namespace Game.Tests
 			return loader;
 		}
 
-		// The damage the slot carries from a boss win is put back on the car only in the new biome's first race.
+		// The damage the slot carries from a boss win is put back on the car only in the new biome's first race: KCR loaded
+		// from the start with a damage carried, first as the new biome's race, then as a later one.
 		[Fact]
 		public void CarriedDamageIsRestoredOnlyWhenEnteringANewBiome()
 		{
-			KCR_Manager manager = RaceStage.Scene();
+			BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.KeleCity);
 			SaveSlot slot = SaveManager.I.activeSlot;
 			slot.vehicleDamage = 1;
 
 			slot.isNewBiome = true;
-			Assert.Equal(1, Loader(manager).Load().damage);
+			Assert.Equal(1, BossScenes.Load<KCR_Manager>(SceneName.KCR).vehicle.damage);
 
 			slot.isNewBiome = false;
-			Assert.Equal(0, Loader(manager).Load().damage);
+			BaseRaceManager first = BaseRaceManager.I;
+			SceneLoadManager.I.LoadScene(SceneName.KCR);
+			Assert.True(EngineLoop.RunUntil(() => first == null && BaseRaceManager.I?.vehicle != null, BossScenes.kDeltaTime, 600));
+			Assert.Equal(0, BaseRaceManager.I.vehicle.damage);
 		}
 	}
 }
