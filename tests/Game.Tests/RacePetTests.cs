@@ -1,4 +1,4 @@
-using System;
+using System.Linq;
 using DALRITRO.Utilities;
 using Race;
 using Xunit;
@@ -8,36 +8,13 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RacePetTests : SaveFolderTest, IDisposable
+	public class RacePetTests : SaveFolderTest
 	{
-		// The pets' presets (Resources): the owl, the fox and Random, all locked.
-		public RacePetTests()
+		/// <summary>KCR loaded from the start (its pets' presets the start's) and the race's pet controller, with a container of
+		/// the fox and the owl prefabs, made here: the start's race scenes hold no pet controller nor pet prefabs.</summary>
+		private static RacePetController PetController()
 		{
-			RaceStage.Open();
-			PetPresetContainer presets = ScriptableObject.CreateInstance<PetPresetContainer>();
-			Fields.Set(Fields.Get(presets, "_pets"), "_list", new[] { Preset(PetName.Owl), Preset(PetName.Fox), Preset(PetName.Random) });
-			Resources.Register("ScriptableObjects/PetPresetContainer", presets);
-		}
-
-		private static PetPreset Preset(PetName name)
-		{
-			PetPreset preset = ScriptableObject.CreateInstance<PetPreset>();
-			RaceStage.Fill(preset, null, 0);
-			Fields.Set(preset, "_petName", (PetNameStableEnum)name);
-			Fields.Set(preset, "_state", PetState.Locked);
-			return preset;
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
-		// The race's pet controller as the race scene holds it, with a container of the fox and the owl prefabs.
-		private static RacePetController PetController(KCR_Manager manager)
-		{
-			Fields.Set(manager.worldBuilder, "_obstacleGenerator", new GameObject("Obstacles").AddComponent<ObstacleGenerator>());
+			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
 			RacePetContainer pets = ScriptableObject.CreateInstance<RacePetContainer>();
 			Fields.Set(Fields.Get(pets, "_pets"), "_list", new BaseRacePet[] { RaceStage.Prefab<FoxRacePet>("Fox"), RaceStage.Prefab<OwlyRacePet>("Owl") });
 			RaceStage.Enable(pets);
@@ -47,18 +24,17 @@ namespace Game.Tests
 			Fields.Set(controller, "_petContainer", pets);
 			RaceStage.Fill(controller, holder.transform, 1);
 			holder.SetActive(true);
+			Fields.Set(BaseRaceManager.I, "_petController", controller);
 			return controller;
 		}
 
 		// The pet the slot selected (PetManager over PetServer) is the one the race's pet controller brings: the owl
-		// out of the container of fox and owl, made hidden under the controller's root; the horn taken, it shows and works.
+		// out of the container of fox and owl, made hidden under the controller's root; the horn taken by the car, it shows
+		// and works.
 		[Fact]
 		public void TheRaceBringsTheSelectedPetHiddenUntilTheHornCallsIt()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			Fields.Set(manager, "_vehicle", RaceVehicleTests.Loader(manager).Load());
-			RacePetController controller = PetController(manager);
+			RacePetController controller = PetController();
 			Transform root = (Transform)Fields.Get(controller, "_root");
 
 			Assert.False(PetManager.I.IsAvailable(PetName.Owl));
@@ -72,25 +48,23 @@ namespace Game.Tests
 			Assert.False(owl.gameObject.activeSelf);
 			Assert.False(controller.hasPetRun);
 
-			// The horn pick-up is what calls the pet: the generator weighs its prefab while a pet waits; taken, it runs the
-			// pet, and then weighs nothing.
-			Fields.Set(manager, "_petController", controller);
+			// The horn pick-up is what calls the pet: the generator weighs its prefab while a pet waits; taken by the car's
+			// collectable taker, it runs the pet, and then weighs nothing. The start's races lay no horn: its prefab is made here,
+			// its taking sent as the engine reports the contact.
 			HornPowerup prefab = RaceStage.Prefab<HornPowerup>("Horn");
 			prefab.InitPrefab();
-			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, manager.worldBuilder.transform);
+			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, BaseRaceManager.I.worldBuilder.transform);
 			HornPowerup horn = (HornPowerup)pool.Pop();
 			horn.Init(hinted => { });
-			horn.OnSpawn(new Vector3(4f, 0f, 0f));
+			horn.OnSpawn(BaseRaceManager.I.vehicle.transform.position + new Vector3(4f, 0f, 0f));
 			Assert.Equal(1f, prefab.probabilityFactor);
-			Collider2D taker = new GameObject("VehicleTaker") { tag = "CollectableTaker" }.AddComponent<BoxCollider2D>();
-			Fields.Set(taker.gameObject.AddComponent<VehicleCollectableTaker>(), "_vehicle", manager.vehicle);
-			RaceStage.Send(horn, "OnTriggerEnter2D", taker);
+			BossScenes.Send(horn, "OnTriggerEnter2D", BaseRaceManager.I.vehicle.GetComponentInChildren<VehicleCollectableTaker>().GetComponent<Collider2D>());
 
 			Assert.True(owl.gameObject.activeSelf);
 			Assert.Equal(0f, prefab.probabilityFactor);
 			Assert.True(controller.isPetRunning);
 			Assert.Equal(PetName.Owl, controller.lastRunningPet);
-			EngineLoop.Run(3, RaceStage.kDeltaTime);
+			EngineLoop.Run(3, BossScenes.kDeltaTime);
 			Assert.True(controller.isPetRunning);
 		}
 
@@ -100,6 +74,17 @@ namespace Game.Tests
 		[Fact]
 		public void RandomIsSavedAsTheSelectionAndTheRaceBringsAnUnlockedPetForIt()
 		{
+			RacePetController controller = PetController();
+			// The start's pet table lists the six pets and no Random: its preset is added to the start's container here, the
+			// slot read anew.
+			PetPresetContainer presets = Resources.Load<PetPresetContainer>("ScriptableObjects/PetPresetContainer");
+			PetPreset random = ScriptableObject.CreateInstance<PetPreset>();
+			RaceStage.Fill(random, null, 0);
+			Fields.Set(random, "_petName", (PetNameStableEnum)PetName.Random);
+			Fields.Set(random, "_state", PetState.Locked);
+			Fields.Set(Fields.Get(presets, "_pets"), "_list", presets.pets.Append(random).ToArray());
+			SaveManager.I.SelectSlot(SaveManager.I.activeSlotID, true);
+
 			PetManager.I.UnlockAndSelect(PetName.Random);
 			Assert.Equal(PetName.NONE, PetManager.I.selectedPetName);
 			Assert.False(PetManager.I.IsAvailable(PetName.Random));
@@ -113,12 +98,6 @@ namespace Game.Tests
 			Assert.Equal(PetState.Selected, saved[PetName.Random].state);
 			Assert.Equal(PetState.Deselected, saved[PetName.Owl].state);
 			Assert.Equal(PetState.Locked, saved[PetName.Fox].state);
-
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			Fields.Set(manager, "_vehicle", RaceVehicleTests.Loader(manager).Load());
-			RacePetController controller = PetController(manager);
-			Fields.Set(manager, "_petController", controller);
 
 			controller.Init();
 			Assert.True(controller.isPetAvailable);

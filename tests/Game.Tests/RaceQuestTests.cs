@@ -1,5 +1,5 @@
 using System;
-using System.Linq;
+using System.Collections.Generic;
 using DALRITRO.Utilities;
 using Quests;
 using Xunit;
@@ -9,52 +9,28 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceQuestTests : SaveFolderTest, IDisposable
+	public class RaceQuestTests : SaveFolderTest
 	{
-		// A Winter Forest journey whose quest presets (Resources) list the blueberry side quest: two berries to take.
-		public RaceQuestTests()
-		{
-			RaceStage.Open();
-			SaveManager.I.activeSlot.biomeName = BiomeName.WinterForest;
-			QuestPreset berries = ScriptableObject.CreateInstance<QuestPreset>();
-			RaceStage.Fill(berries, null, 0);
-			Fields.Set(berries, "_questName", (QuestNameStableEnum)QuestName.WF_Blueberries);
-			Fields.Set(berries, "_type", QuestType.Side);
-			Fields.Set(berries, "_state", QuestState.Unlocked);
-			Fields.Set(berries, "_requiredStepCount", 2);
-			Fields.Set(berries, "_biomeName", (BiomeNameStableEnum)BiomeName.WinterForest);
-			QuestPresetContainer.BiomeQuestPreset biome = new QuestPresetContainer.BiomeQuestPreset();
-			Fields.Set(biome, "_biomeName", (BiomeNameStableEnum)BiomeName.WinterForest);
-			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			Fields.Set(list, "_list", new[] { berries });
-			Fields.Set(biome, "_quests", list);
-			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
-			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biome });
-			RaceStage.Enable(container);
-			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
-		// A quest obstacle generates only while its quest is selected; the riders taking a berry performs it once:
-		// one done step for the quest and the slot's perform storage marked; the second berry completes the quest.
+		// WFR loaded from the start, no quest selected; its blueberry (the side quest's obstacle, out of its generator's pool)
+		// generates only while its quest is selected; the car's collectable taker taking a spawned berry performs it once: one
+		// done step for the quest and the slot's perform storage marked; berries taken anew complete the quest (the start's
+		// step count). The takings are sent as the engine reports the contact.
 		[Fact]
 		public void TakingBerriesAddsQuestStepsMarksThePerformStorageAndCompletesTheQuest()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			manager.worldBuilder.Init();
-			BlueberryQuest prefab = RaceStage.Prefab<BlueberryQuest>("Blueberry");
-			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, prefab, manager.worldBuilder.transform);
+			RaceDriveTests.Race(BiomeName.WinterForest, SceneName.WFR);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			Collider2D taker = vehicle.GetComponentInChildren<VehicleCollectableTaker>().GetComponent<Collider2D>();
 			QuestObstaclePerformStorage performed = SaveManager.I.activeSlot.questObstaclePerformStorage;
-			Collider2D taker = new GameObject("Taker") { tag = "CollectableTaker" }.AddComponent<BoxCollider2D>();
-			taker.gameObject.AddComponent<DriverCollectableTaker>();
 
+			// The start's table gives the berries no hint camera zone: the one they show until first performed is made here.
+			ComponentPool<BaseObstacle> pool = RaceDamageTests.Pool<BlueberryQuest>();
+			GameObject zone = new GameObject("Hint");
+			zone.AddComponent<BoxCollider2D>();
+			WunderCameraExtra.WunderCameraZone hint = zone.AddComponent<WunderCameraExtra.WunderCameraZone>();
+			pool.list.ForEach(o => Fields.Set(o, "_hintCameraZone", hint));
 			BlueberryQuest berry = (BlueberryQuest)pool.Pop();
-			Assert.True(Hint(berry).state);
+			Assert.True(hint.state);
 			Assert.False(berry.canGenerate);
 			QuestManager.I.SelectSideQuest(QuestName.WF_Blueberries);
 			Quest quest = QuestManager.I.sideQuest;
@@ -62,74 +38,55 @@ namespace Game.Tests
 			Assert.True(berry.canGenerate);
 			Assert.False(performed.isPerformed[QuestObstaclePerformSaveKey.Blueberry]);
 
-			berry.OnSpawn(new Vector2(5f, 0f));
-			RaceStage.Send(berry, "OnTriggerEnter2D", taker);
-			RaceStage.Send(berry, "OnTriggerEnter2D", taker);
+			// Laid on the track ahead of the car, lifted by its preset's offset.
+			Vector2 point = new Vector2(vehicle.transform.position.x + 5f, 0f);
+			Assert.True(BaseRaceManager.I.worldBuilder.surfacePathGenerator.Sample(ref point, out Vector2 self, true));
+			berry.OnSpawn(point);
+			Assert.Equal(point.y + 0.8f, berry.transform.position.y, 3);
+			BossScenes.Send(berry, "OnTriggerEnter2D", taker);
+			BossScenes.Send(berry, "OnTriggerEnter2D", taker);
 			Assert.Equal(1, quest.doneStepCount);
 			Assert.Equal(QuestObstaclePassState.Success, berry.passState);
 			Assert.True(performed.isPerformed[QuestObstaclePerformSaveKey.Blueberry]);
 
-			// The berry goes back to the pool and comes again, its camera hint off now; taken anew, it completes the quest.
-			pool.Push(berry);
-			berry = (BlueberryQuest)pool.Pop();
-			Assert.Equal(QuestObstaclePassState.Ignored, berry.passState);
-			Assert.False(Hint(berry).state);
-			berry.OnSpawn(new Vector2(9f, 0f));
-			RaceStage.Send(berry, "OnTriggerEnter2D", taker);
-			Assert.Equal(2, quest.doneStepCount);
+			// Each berry comes again out of the pool, the camera hint off now; taken, it counts, till the quest is complete.
+			for (int step = 2; step <= quest.requiredStepCount; step++)
+			{
+				pool.Push(berry);
+				hint.state = true;
+				berry = (BlueberryQuest)pool.Pop();
+				Assert.Equal(QuestObstaclePassState.Ignored, berry.passState);
+				Assert.False(hint.state);
+				berry.OnSpawn(point);
+				BossScenes.Send(berry, "OnTriggerEnter2D", taker);
+				Assert.Equal(step, quest.doneStepCount);
+			}
 			Assert.Equal(QuestState.Completed, quest.state);
 		}
 
-		// The world builder's obstacle generator gives a quest obstacle no weight while its quest is not selected: nothing
-		// is laid as the camera moves on; once the quest is selected, berries are laid on the track's path.
+		// WFR's obstacle generator gives the blueberry's config no weight while its quest is not selected: the obstacles it lays
+		// as the car drives on are others; selected, its config weighs its probability (the berries then laid and picked: RaceForestObstacleTests).
 		[Fact]
 		public void TheObstacleGeneratorLaysQuestObstaclesOnlyWhileTheirQuestIsSelected()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			WorldBuilder builder = manager.worldBuilder;
-			ObstacleGenerator obstacles = new GameObject("Obstacles").AddComponent<ObstacleGenerator>();
-			obstacles.transform.SetParent(builder.transform, false);
-			BlueberryQuest prefab = RaceStage.Prefab<BlueberryQuest>("Blueberry");
-			Fields.Set(prefab, "_hintCameraZone", null);
-			ObstacleConfig config = new ObstacleConfig();
-			Fields.Set(config, "_obstacle", prefab);
-			Fields.Set(config, "_pathGenerator", builder.surfacePathGenerator);
-			Fields.Set(config, "_parent", obstacles.transform);
-			Fields.Set(config, "_poolSize", 16);
-			ObstacleConfigList configs = new ObstacleConfigList();
-			Fields.Set(configs, "_list", new[] { config });
-			Fields.Set(obstacles, "_configsList", configs);
-			Fields.Set(obstacles, "_periodRange", new FloatRange(5f, 5f));
-			Fields.Set(builder, "_obstacleGenerator", obstacles);
-			builder.Init();
+			RaceDriveTests.Race(BiomeName.WinterForest, SceneName.WFR);
+			ObstacleGenerator generator = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			ObstacleConfig berries = Array.Find(((ObstacleConfigList)Fields.Get(generator, "_configsList")).list, config => config.obstacle is BlueberryQuest);
+			List<BaseObstacle> laid = new List<BaseObstacle>();
+			generator.onSpawn += laid.Add;
 
-			manager.camera.transform.position = new Vector3(30f, 0f, 0f);
-			EngineLoop.Run(20, RaceStage.kDeltaTime);
-			Assert.Empty(obstacles.GetComponentsInChildren<BlueberryQuest>());
-
-			QuestManager.I.SelectSideQuest(QuestName.WF_Blueberries);
-			manager.camera.transform.position = new Vector3(60f, 0f, 0f);
-			EngineLoop.Run(30, RaceStage.kDeltaTime);
-			// One every period (5), on the path.
-			BlueberryQuest[] berries = obstacles.GetComponentsInChildren<BlueberryQuest>().OrderBy(b => b.transform.position.x).ToArray();
-			Assert.True(berries.Length > 1);
-			for (int i = 0; i < berries.Length; i++)
+			string faults = "";
+			for (int second = 0; second < 30 && laid.Count < 3 && BaseRaceManager.I != null; second++)
 			{
-				BlueberryQuest berry = berries[i];
-				Vector2 point = berry.transform.position;
-				if (i > 0)
-				{
-					Assert.Equal(5f, point.x - berries[i - 1].transform.position.x, 3);
-				}
-				Assert.True(builder.surfacePathGenerator.Sample(ref point, out Vector2 self, true));
-				// Lifted by its preset's offset.
-				Assert.Equal(point.y + 0.8f, berry.transform.position.y, 3);
+				faults += RaceDriveTests.Drive(1f);
 			}
-		}
 
-		private static WunderCameraExtra.WunderCameraZone Hint(BlueberryQuest berry)
-		{
-			return (WunderCameraExtra.WunderCameraZone)Fields.Get(berry, "_hintCameraZone");
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(laid.Count >= 2, "laid " + laid.Count);
+			Assert.DoesNotContain(laid, o => o is BlueberryQuest);
+			Assert.Equal(0f, berries.probability);
+			QuestManager.I.SelectSideQuest(QuestName.WF_Blueberries);
+			Assert.True(berries.probability > 0f);
 		}
 	}
 }

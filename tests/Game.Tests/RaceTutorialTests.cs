@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MasterMenuInternal;
+using Tutorial;
 using Xunit;
 
 namespace Game.Tests
@@ -13,62 +15,36 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// The tutorial race's obstacle generator lays nothing of itself: the scenario feeds it obstacle types, and each
-		// tick of the world builder lays the next fed one on the track; a type it has no config for is dropped.
+		// The tutorial race (loaded from the start) lays nothing of itself: its scenario feeds its obstacle generator the first
+		// totem, laid on the track, and waits for its pass; each tick of the world builder lays the next fed type, on the
+		// ground's path ahead of the car; a type it has no config for (a rock) is dropped.
 		[Fact]
 		public void TheTutorialObstacleGeneratorLaysOnlyTheObstaclesItIsFed()
 		{
-			RaceStage.Open();
-			try
-			{
-				RaceTutorialTests.FedObstacles();
-			}
-			finally
-			{
-				RaceStage.Close();
-			}
-		}
+			BossScenes.BootIntoSlot(slot => slot.tutorialState = TutorialState.Race);
+			Tutorial_Manager manager = BossScenes.Load<Tutorial_Manager>(SceneName.Tutorial);
+			TutorialObstacleGenerator obstacles = (TutorialObstacleGenerator)manager.worldBuilder.obstacleGenerator;
+			BaseObstacle totem = Assert.Single(Laid());
+			Assert.IsType<TutorialTotemObstacle>(totem);
+			EngineLoop.Run(5, kDeltaTime);
+			Assert.Same(totem, Assert.Single(Laid()));
 
-		private static void FedObstacles()
-		{
-			KCR_Manager manager = RaceStage.Scene();
-			WorldBuilder builder = manager.worldBuilder;
-			GameObject holder = new GameObject("TutorialObstacles");
-			holder.SetActive(false);
-			holder.transform.SetParent(builder.transform, false);
-			TutorialObstacleGenerator obstacles = holder.AddComponent<TutorialObstacleGenerator>();
-			ObstacleConfig config = new ObstacleConfig();
-			Fields.Set(config, "_obstacle", RaceStage.Prefab<SnowdriftObstacle>("Snowdrift"));
-			Fields.Set(config, "_pathGenerator", builder.surfacePathGenerator);
-			Fields.Set(config, "_parent", holder.transform);
-			Fields.Set(config, "_poolSize", 2);
-			ObstacleConfigList configs = new ObstacleConfigList();
-			Fields.Set(configs, "_list", new[] { config });
-			Fields.Set(obstacles, "_configsList", configs);
-			holder.SetActive(true);
-			Fields.Set(builder, "_obstacleGenerator", obstacles);
-			builder.Init();
-
-			manager.camera.transform.position = new Vector3(10f, 0f, 0f);
-			EngineLoop.Run(5, RaceStage.kDeltaTime);
-			Assert.Empty(Laid(holder));
-
-			obstacles.Feed(UsualObstacleType.Hill);
-			EngineLoop.Run(2, RaceStage.kDeltaTime);
-			Assert.Empty(Laid(holder));
+			obstacles.Feed(UsualObstacleType.Rock);
+			EngineLoop.Run(2, kDeltaTime);
+			Assert.Single(Laid());
 
 			obstacles.Feed(UsualObstacleType.Snowdrift);
 			obstacles.Feed(UsualObstacleType.Snowdrift);
-			EngineLoop.Step(RaceStage.kDeltaTime);
-			Assert.Single(Laid(holder));
-			EngineLoop.Step(RaceStage.kDeltaTime);
-			SnowdriftObstacle[] laid = Laid(holder);
-			Assert.Equal(2, laid.Length);
-			// Laid at the builder's moment (camera x + 2) plus the generator's offset (1), on the path.
-			Vector2 point = laid[0].transform.position;
-			Assert.Equal(13f, point.x, 3);
-			Assert.True(builder.surfacePathGenerator.Sample(ref point, out Vector2 self, true));
-			Assert.Equal(point.y, laid[0].transform.position.y, 3);
+			EngineLoop.Step(kDeltaTime);
+			Assert.Equal(2, Laid().Length);
+			EngineLoop.Step(kDeltaTime);
+			BaseObstacle[] laid = Laid();
+			Assert.Equal(2, laid.Count(o => o is TutorialSnowdriftObstacle));
+			Vector2 point = laid.First(o => o is TutorialSnowdriftObstacle).transform.position;
+			Assert.True(point.x > manager.vehicle.transform.position.x);
+			float y = point.y;
+			Assert.True(manager.worldBuilder.surfacePathGenerator.Sample(ref point, out Vector2 self, true));
+			Assert.Equal(point.y, y, 3);
 		}
 
 		// A new journey picked from the title by typed lines plays the intro, whose end goes on to the tutorial race, which
@@ -154,10 +130,11 @@ namespace Game.Tests
 			return typed;
 		}
 
-		/// <summary>The snowdrifts out of the pool.</summary>
-		private static SnowdriftObstacle[] Laid(GameObject holder)
+		/// <summary>The race's obstacles out of their generator's pools.</summary>
+		private static BaseObstacle[] Laid()
 		{
-			return System.Array.FindAll(holder.GetComponentsInChildren<SnowdriftObstacle>(true), o => !o.isInPool);
+			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			return ((DALRITRO.Utilities.ComponentPool<BaseObstacle>[])Fields.Get(obstacles, "_pools")).SelectMany(pool => pool.list).Where(o => !o.isInPool).ToArray();
 		}
 	}
 }
