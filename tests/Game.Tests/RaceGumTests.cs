@@ -13,7 +13,7 @@ namespace Game.Tests
 	public class RaceGumTests : SaveFolderTest
 	{
 		// KCR loaded from the start, two gums in the slot, its gum manager (the start's Resources prefab) with the second player
-		// in control: while its counter is hidden a use does nothing; shown, a use spends one gum of the slot and blows the
+		// in control: while the race's UI is hidden (as at a stop) a use does nothing; shown again, a use spends one gum of the slot and blows the
 		// bubble (the car shielded: the next hit by one of the race's boxes does no damage and pops it at the frame's end);
 		// the hit after that damages again. The boxes' contacts are sent as the engine reports them.
 		[Fact]
@@ -34,12 +34,12 @@ namespace Game.Tests
 			Gum.onStateChange += onState;
 			try
 			{
-				GumManager.I.Hide(true);
+				BaseRaceManager.I.uiController.HideUI(true);
 				GumManager.I.TryUse();
 				Assert.Equal(2, GumManager.I.count);
 				Assert.False(Gum.isBeingUsed);
 
-				GumManager.I.Show(true);
+				BaseRaceManager.I.uiController.ShowUI(true);
 				GumManager.I.TryUse();
 				Assert.Equal(1, GumDataManager.I.count);
 				Assert.True(Gum.isBeingUsed);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DALRITRO.Utilities;
 using Quests;
 using Xunit;
@@ -64,29 +65,31 @@ namespace Game.Tests
 			Assert.Equal(QuestState.Completed, quest.state);
 		}
 
-		// WFR's obstacle generator gives the blueberry's config no weight while its quest is not selected: the obstacles it lays
-		// as the car drives on are others; selected, its config weighs its probability (the berries then laid and picked: RaceForestObstacleTests).
+		// RMR's obstacle generator (no quest selected) gives its quests' obstacles' configs no weight: the obstacles it lays as the
+		// car drives on are all the race's own; once a quest (the feathers) is selected, its config weighs its probability (a
+		// selected quest's obstacles laid: RaceDriveTests, RaceForestObstacleTests). (RMR: no obstacle of its ends the race.)
 		[Fact]
 		public void TheObstacleGeneratorLaysQuestObstaclesOnlyWhileTheirQuestIsSelected()
 		{
-			RaceDriveTests.Race(BiomeName.WinterForest, SceneName.WFR);
+			RaceDriveTests.Race(BiomeName.RockyMountains, SceneName.RMR);
 			ObstacleGenerator generator = BaseRaceManager.I.worldBuilder.obstacleGenerator;
-			ObstacleConfig berries = Array.Find(((ObstacleConfigList)Fields.Get(generator, "_configsList")).list, config => config.obstacle is BlueberryQuest);
+			ObstacleConfig[] configs = ((ObstacleConfigList)Fields.Get(generator, "_configsList")).list;
 			List<BaseObstacle> laid = new List<BaseObstacle>();
 			generator.onSpawn += laid.Add;
 
 			string faults = "";
-			for (int second = 0; second < 30 && laid.Count < 3 && BaseRaceManager.I != null; second++)
+			for (int second = 0; second < 30 && laid.Count < 2; second++)
 			{
 				faults += RaceDriveTests.Drive(1f);
 			}
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(laid.Count >= 2, "laid " + laid.Count);
-			Assert.DoesNotContain(laid, o => o is BlueberryQuest);
-			Assert.Equal(0f, berries.probability);
-			QuestManager.I.SelectSideQuest(QuestName.WF_Blueberries);
-			Assert.True(berries.probability > 0f);
+			Assert.DoesNotContain(laid, o => o is BaseQuestObstacle);
+			ObstacleConfig feathers = Array.Find(configs, config => config.obstacle is FeathersQuest);
+			Assert.All(configs.Where(config => config.obstacle is BaseQuestObstacle), config => Assert.Equal(0f, config.probability));
+			QuestManager.I.SelectMainQuest(QuestName.RM_Feathers);
+			Assert.True(feathers.probability > 0f);
 		}
 	}
 }
