@@ -212,7 +212,7 @@ namespace Start
 
 		// The lava lake: its length the preset's, its ground a flat slope down and up round a middle (placeholders); a vulnerable
 		// car's body meeting its box is caught (the permanent lava damage: the car slides to a stop and is stuck); a car leaving
-		// its pass trigger unsafe unlocks the lava lake's photo.
+		// its pass trigger unsafe (flown over the lava) unlocks the lava lake's photo.
 		private static string[] LavaLakeFields()
 		{
 			return Supplies.Join(Supplies.LakeFields(), new[]
@@ -222,6 +222,9 @@ namespace Start
 				// (Both surfaces' tops level with the ground, so that the car drives on over them.)
 				"._surfaceCollider.offset#0,-0.5",
 				"._fakeSurfaceCollider.offset#0,-0.5",
+				// (The lava's box reaches a tenth above the ground (a placeholder), so that a car on the lake is in it and a car in
+				// the air over it is not.)
+				".BoxCollider2D.offset#0,-0.4",
 			}, Supplies.MountainTrigger("._vehicleTrigger", "_collider"), Supplies.MountainComposite("._segmentGeneratorProto"));
 		}
 
