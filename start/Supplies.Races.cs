@@ -56,6 +56,7 @@ namespace Start
 			return new[]
 			{
 				"._config",
+				"._config._hoverHeightAboveSurfaceLimit#0.8",
 				"._audioPreset",
 				"._engineStartSource",
 				"._engineLoopSource",

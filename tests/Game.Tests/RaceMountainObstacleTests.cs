@@ -83,5 +83,65 @@ namespace Game.Tests
 				typed.lines.CompleteAdding();
 			}
 		}
+
+		// The lava lake's photo: a car crossing a lava lake unprotected (not invulnerable) unlocks it as it leaves the lake's
+		// pass trigger. From KCL by typed lines (the repair box, the race starter), with a propeller bought (as the shop does):
+		// the typed Use as a lava lake nears lifts the car over the lava, it lands beyond, and the photo is kept in the slot.
+		[Fact]
+		public void APropellerFlightOverALavaLakeUnlocksItsPhoto()
+		{
+			const int kPropeller = 109;
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = BiomeName.KeleCity;
+					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
+				}, typed);
+				ItemManager.I.AlterShopItemState(kPropeller);
+				SceneLoadManager.I.LoadScene(SceneName.KCL);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, BossScenes.kDeltaTime, 600));
+				typed.Type("Down");
+				for (int i = 0; i < 10 && SceneLoadManager.I.currentSceneName != SceneName.KCR; i++)
+				{
+					typed.Type("Use");
+					EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCR, BossScenes.kDeltaTime, 120);
+				}
+				Assert.Equal(SceneName.KCR, SceneLoadManager.I.currentSceneName);
+				Obstacles.LakeInternal.LavaLakeObstacle lake = null;
+				bool caught = false;
+
+				string faults = RaceDriveTests.Drive(90f, () =>
+				{
+					BaseVehicleController vehicle = BaseRaceManager.I?.vehicle;
+					if (vehicle == null || SceneLoadManager.I.currentSceneName != SceneName.KCR)
+					{
+						return;
+					}
+					caught |= vehicle.state == VehicleState.AlmostStuck;
+					// A lava lake two and a half ahead: the player presses Use (the propeller, the only power-up in the slots).
+					if (lake == null)
+					{
+						lake = Object.FindObjectsOfType<Obstacles.LakeInternal.LavaLakeObstacle>().FirstOrDefault(o => !o.isInPool
+							&& o.transform.position.x - vehicle.transform.position.x is > 0f and < 2.5f);
+						if (lake != null)
+						{
+							typed.Type("Use");
+						}
+					}
+				});
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.NotNull(lake);
+				Assert.False(caught);
+				Assert.Equal(TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.KC_Photo_LavaLake));
+				Assert.True(SaveManager.I.activeSlot.travelBookStorage.photos.ContainsKey(TravelBook.ContentName.KC_Photo_LavaLake));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
 	}
 }
