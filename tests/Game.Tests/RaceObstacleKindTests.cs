@@ -1,5 +1,5 @@
-// The race's obstacle kinds with rules of their own, as the obstacle generator's pool hands them out over the race track:
-// the totem's stack of parts, the breakable box, the fence's vegetables, the lava lake and the mole.
+// The race's obstacle kinds with rules of their own, as the start's race's obstacle generator pools them: the totem's stack
+// of parts, the breakable box, the fence's vegetables, the lava lake and the mole.
 using System;
 using System.Linq;
 using Obstacles;
@@ -13,95 +13,95 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceObstacleKindTests : SaveFolderTest, IDisposable
+	public class RaceObstacleKindTests : SaveFolderTest
 	{
-		public RaceObstacleKindTests()
+		private const float kDeltaTime = 1f / 60f;
+		/// <summary>Where a test's obstacle is spawned: ahead of the car, which drives on, so that it meets only the contacts the test sends.</summary>
+		internal const float kAhead = 40f;
+
+		/// <summary>The start's race in the biome, its obstacle generator held and what it had laid back in the pools, so that
+		/// nothing but the test's obstacle meets the car; the pool of the race's own T (its config's).</summary>
+		internal static ComponentPool<BaseObstacle> Pool<T>(BiomeName biome, SceneName scene) where T : BaseObstacle
 		{
-			RaceStage.Open();
-			RaceStage.Scene().worldBuilder.Init();
+			RaceDriveTests.Race(biome, scene);
+			ObstacleGenerator generator = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			generator.enabled = false;
+			foreach (BaseObstacle laid in UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool))
+			{
+				laid.Recycle();
+			}
+			ObstacleConfig[] configs = ((ObstacleConfigList)Fields.Get(generator, "_configsList")).list;
+			int id = Array.FindIndex(configs, config => config.obstacle is T);
+			Assert.True(id >= 0, typeof(T).Name);
+			return ((ComponentPool<BaseObstacle>[])Fields.Get(generator, "_pools"))[id];
 		}
 
-		public new void Dispose()
+		/// <summary>The obstacle out of its pool (OnInstantiate, OnPop), spawned on the track at x kAhead.</summary>
+		internal static T Spawn<T>(ComponentPool<BaseObstacle> pool) where T : BaseObstacle
 		{
-			base.Dispose();
-			RaceStage.Close();
+			BaseObstacle obstacle = pool.Pop();
+			obstacle.OnSpawn(new Vector2(kAhead, 0f));
+			return (T)obstacle;
 		}
 
-		/// <summary>A collider tagged as the hitter's (the vehicle's body, its bumper, the goat pet), with its own body.</summary>
+		/// <summary>The race vehicle's body trigger (tagged VehicleBody).</summary>
+		internal static Collider2D Body()
+		{
+			return ((Component)Fields.Get(BaseRaceManager.I.vehicle, "_bodyTrigger")).GetComponent<Collider2D>();
+		}
+
+		/// <summary>A collider tagged as a hitter this race lacks (the bumper modificator, the goat pet), with its own body.</summary>
 		private static Collider2D Hitter(string tag)
 		{
+			if (tag == "VehicleBody")
+			{
+				return Body();
+			}
 			GameObject gameObject = new GameObject(tag) { tag = tag };
 			gameObject.AddComponent<Rigidbody2D>();
 			return gameObject.AddComponent<BoxCollider2D>();
 		}
 
-		/// <summary>The obstacle out of its pool (OnInstantiate, OnPop), spawned on the track.</summary>
-		private static T Spawn<T>(ComponentPool<BaseObstacle> pool) where T : BaseObstacle
-		{
-			BaseObstacle obstacle = pool.Pop();
-			obstacle.OnSpawn(new Vector2(10f, 0f));
-			return (T)obstacle;
-		}
-
-		private static ComponentPool<BaseObstacle> Pool(BaseObstacle prefab)
-		{
-			return new ComponentPool<BaseObstacle>(1, prefab, new GameObject("Obstacles").transform);
-		}
-
-		// A wooden totem stacks four parts of height 1 (its preset's count) on each spawn. A part hit by the vehicle falls alone:
-		// the pass fails, the totem's collider goes off; by the bumper: the pass holds and the parts can't be hit any more; by the
-		// goat: the part and the preset's goat count above it fall, the totem still stands in the way. Parts above slide down.
+		// A wooden totem (NFR's) stacks its preset's count of parts of height 1 on each spawn. A part hit by the vehicle falls
+		// alone: the pass fails, the totem's collider goes off; by the bumper: the pass holds and the parts can't be hit any
+		// more; by the goat: the part and the preset's goat count above it fall, the totem still stands in the way. Parts above
+		// slide down.
 		[Theory]
-		[InlineData("VehicleBody", 1, UsualObstaclePassState.Failure, false)]
-		[InlineData("Bumper", 1, UsualObstaclePassState.Success, false)]
-		[InlineData("Goat", 2, UsualObstaclePassState.Success, true)]
-		public void ATotemPartHitDropsPartsByWhatHitIt(string hitter, int fallen, UsualObstaclePassState pass, bool blocking)
+		[InlineData("VehicleBody", UsualObstaclePassState.Failure, false)]
+		[InlineData("Bumper", UsualObstaclePassState.Success, false)]
+		[InlineData("Goat", UsualObstaclePassState.Success, true)]
+		public void ATotemPartHitDropsPartsByWhatHitIt(string hitter, UsualObstaclePassState pass, bool blocking)
 		{
-			GameObject prefab = EngineLoop.CreatePrefab("Totem");
-			BoxCollider2D collider = prefab.AddComponent<BoxCollider2D>();
-			WoodenTotemObstacle totem = prefab.AddComponent<WoodenTotemObstacle>();
-			WoodenTotemPart[] parts = new WoodenTotemPart[4];
-			for (int i = 0; i < parts.Length; i++)
-			{
-				GameObject part = new GameObject("Part" + i);
-				part.transform.SetParent(prefab.transform, false);
-				part.AddComponent<SpriteRenderer>();
-				part.AddComponent<BoxCollider2D>();
-				parts[i] = part.AddComponent<WoodenTotemPart>();
-				RaceStage.Fill(parts[i], part.transform, 2);
-			}
-			Fields.Set(totem, "_parts", parts);
-			TotemPreset preset = ScriptableObject.CreateInstance<TotemPreset>();
-			Fields.Set(preset, "_partsCountRange", new IntRange(4, 4));
+			WoodenTotemObstacle totem = Spawn<WoodenTotemObstacle>(Pool<WoodenTotemObstacle>(BiomeName.NightForest, SceneName.NFR));
+			TotemPreset preset = (TotemPreset)Fields.Get(totem, "_preset");
+			// The start's table leaves the preset's goat count null (the goat pet is no part of its races): the asset's one.
 			Fields.Set(preset, "_goatPartsCount", (IntReference)1);
 			preset.OnAfterDeserialize();
-			Fields.Set(totem, "_preset", preset);
-			RaceStage.Fill(totem, prefab.transform, 0);
-
-			totem = Spawn<WoodenTotemObstacle>(Pool(totem));
-			collider = totem.GetComponent<BoxCollider2D>();
-			parts = totem.GetComponentsInChildren<WoodenTotemPart>().OrderBy(part => part.index).ToArray();
+			int fallen = hitter == "Goat" ? 2 : 1;
+			BoxCollider2D collider = totem.GetComponent<BoxCollider2D>();
+			WoodenTotemPart[] parts = totem.GetComponentsInChildren<WoodenTotemPart>().OrderBy(part => part.index).ToArray();
+			Assert.Equal(4, parts.Length);
 			Assert.All(parts, part => Assert.True(part.state && part.GetComponent<SpriteRenderer>().enabled));
 			Assert.Equal(new[] { 0f, 1f, 2f, 3f }, parts.Select(part => part.transform.localPosition.y + 0.02f).Select(y => (float)Math.Round(y, 3)));
 			Assert.Equal(4f, collider.size.y, 3);
 
+			// Hits sent as the engine sends them (the car would meet the totem only seconds later, and only with its body).
 			Collider2D hit = Hitter(hitter);
-			RaceStage.Send(parts[1], "OnTriggerEnter2D", hit);
-			// The same body touching the part below breaks nothing more.
 			RaceStage.Send(parts[0], "OnTriggerEnter2D", hit);
-			Assert.True(parts[0].state);
+			// The same body touching the part above breaks nothing more.
+			RaceStage.Send(parts[1], "OnTriggerEnter2D", hit);
 			Assert.Equal(4 - fallen, parts.Count(part => part.state));
-			Assert.False(parts[1].GetComponent<SpriteRenderer>().enabled);
+			Assert.False(parts[0].GetComponent<SpriteRenderer>().enabled);
 			Assert.Equal(pass, totem.passState);
 			Assert.Equal(blocking, collider.enabled);
 			Assert.Equal(4f - fallen, collider.size.y, 3);
 			Assert.Equal(hitter != "Bumper", parts[3].collider.enabled);
-			EngineLoop.Run(60, RaceStage.kDeltaTime);
+			RaceDriveTests.Drive(1f);
 			Assert.Equal(3f - fallen, parts[3].transform.localPosition.y + 0.02f, 3);
 		}
-	
-		// A box breaks (sprite hidden, its collider off) when the vehicle's body, its bumper or the goat hits it; only the body
-		// fails its pass; other contacts leave it whole. Back from the pool and spawned anew it stands whole.
+
+		// A box (KCR's) breaks (sprite hidden, its collider off) when the vehicle's body, its bumper or the goat hits it; only
+		// the body fails its pass; other contacts leave it whole. Back from the pool and spawned anew it stands whole.
 		[Theory]
 		[InlineData("VehicleBody", true, UsualObstaclePassState.Failure)]
 		[InlineData("Bumper", true, UsualObstaclePassState.Success)]
@@ -109,9 +109,7 @@ namespace Game.Tests
 		[InlineData("Surface", false, UsualObstaclePassState.Success)]
 		public void ABoxBreaksOnTheVehicleItsBumperOrTheGoatAndStandsAgainWhenRespawned(string hitter, bool broken, UsualObstaclePassState pass)
 		{
-			RandomBoxObstacle prefab = RaceStage.Prefab<RandomBoxObstacle>("Box");
-			Fields.Set(prefab, "_sprites", null);
-			ComponentPool<BaseObstacle> pool = Pool(prefab);
+			ComponentPool<BaseObstacle> pool = Pool<RandomBoxObstacle>(BiomeName.KeleCity, SceneName.KCR);
 			RandomBoxObstacle box = Spawn<RandomBoxObstacle>(pool);
 			SpriteRenderer sprite = (SpriteRenderer)Fields.Get(box, "_sprite");
 			Collider2D collider = box.GetComponent<Collider2D>();
@@ -128,123 +126,77 @@ namespace Game.Tests
 			Assert.True(sprite.enabled && collider.enabled);
 			Assert.Equal(UsualObstaclePassState.Success, box.passState);
 		}
-	
-		// A fence lays vegetables along its random length; the vehicle's body touching one of them stops every vegetable of
-		// the fence from damaging (one hit per fence) and fails the fence's pass.
+
+		// A fence (GFR's) lays vegetables along its random length; the vehicle's body touching one of them stops every vegetable
+		// of the fence from damaging (one hit per fence) and fails the fence's pass.
 		[Fact]
 		public void AVegetableHitDisarmsTheWholeFenceAndFailsItsPass()
 		{
-			GameObject prefab = EngineLoop.CreatePrefab("Fence");
-			FenceObstacle fence = prefab.AddComponent<FenceObstacle>();
-			FenceObstaclePreset preset = ScriptableObject.CreateInstance<FenceObstaclePreset>();
-			Vegetable carrot = RaceStage.Prefab<Vegetable>("Carrot");
-			Fields.Set(carrot, "_collider", carrot.gameObject.AddComponent<BoxCollider2D>());
-			Fields.Set(preset, "_vegetablePrefabs", new[] { carrot });
-			Fields.Set(preset, "_lengthRange", new FloatRange(1f, 1f));
-			Fields.Set(preset, "_scarecrowCounts", new[] { 0 });
-			RaceStage.Fill(preset, null, 1);
-			RaceStage.Enable(preset);
-			Fields.Set(fence, "_preset", preset);
-			RaceStage.Fill(fence, prefab.transform, 0);
-			FenceBuilder builder = (FenceBuilder)Fields.Get(fence, "_fenceBuilder");
-			Fields.Set(builder, "_stakePrefab", RaceStage.Prefab<FenceStake>("Stake"));
-			Fields.Set(builder, "_lathPrefab", RaceStage.Prefab<FenceLath>("Lath"));
-
-			fence = Spawn<FenceObstacle>(Pool(fence));
-			Vegetable[] vegetables = UnityEngine.Object.FindObjectsOfType<Vegetable>().Where(v => v.gameObject.activeInHierarchy).ToArray();
-			Assert.True(vegetables.Length > 5);
+			FenceObstacle fence = Spawn<FenceObstacle>(Pool<FenceObstacle>(BiomeName.GreenForest, SceneName.GFR));
+			Vegetable[] vegetables = fence.GetComponentsInChildren<Vegetable>().Where(v => v.gameObject.activeInHierarchy).ToArray();
+			Assert.True(vegetables.Length > 1);
 			Assert.All(vegetables, v => Assert.True(((Collider2D)Fields.Get(v, "_collider")).enabled));
 
-			RaceStage.Send(vegetables[2], "OnTriggerEnter2D", Hitter("VehicleBody"));
+			RaceStage.Send(vegetables[1], "OnTriggerEnter2D", Body());
 			Assert.All(vegetables, v => Assert.False(((Collider2D)Fields.Get(v, "_collider")).enabled));
 			Assert.Equal(UsualObstaclePassState.Failure, fence.passState);
 		}
-	
-		// A lava lake met by the vehicle's body: a vulnerable vehicle finds its damaging trigger (the real surface off), leaving it
-		// unlocks the lava lake photo, and the crash turns the lake solid; an invulnerable one finds the real surface, the lake
-		// is safe and its pass unlocks nothing.
+
+		// A lava lake (KCR's) met by the vehicle's body: a vulnerable vehicle finds its damaging trigger (the real surface off),
+		// leaving it unlocks the lava lake photo, and the crash turns the lake solid; an invulnerable one finds the real
+		// surface, the lake is safe and its pass unlocks nothing.
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
 		public void ALavaLakeIsSolidForAnInvulnerableVehicleAndUnlocksItsPhotoOnlyWhenCrossedUnsafe(bool invulnerable)
 		{
-			Resources.Register("Prefabs/Managers/TravelBookManager", RaceStage.Prefab<TravelBook.TravelBookManager>("TravelBookManager").gameObject);
-			KCR_Manager manager = (KCR_Manager)BaseRaceManager.I;
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			Fields.Set(manager, "_vehicle", vehicle);
-			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
-			body.tag = "VehicleBody";
-			Collider2D bodyCollider = body.gameObject.AddComponent<BoxCollider2D>();
-			Obstacles.LakeInternal.LavaLakeObstacle prefab = RaceStage.Prefab<Obstacles.LakeInternal.LavaLakeObstacle>("LavaLake");
-			// Its surface asset: a flat slope down, the lake's middle and a flat slope up.
-			CompositeSurfaceGenerator ground = ScriptableObject.CreateInstance<CompositeSurfaceGenerator>();
-			Fields.Set(ground, "_begin", null);
-			Fields.Set(ground, "_endProto", null);
-			foreach (string slope in new[] { "_beginSlope", "_endSlopeProto" })
-			{
-				PredefinedSegmentGenerator flat = ScriptableObject.CreateInstance<PredefinedSegmentGenerator>();
-				RaceGateTests.Flat(flat);
-				Fields.Set(ground, slope, flat);
-			}
-			Fields.Set(ground, "_middleProto", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
-			Fields.Set(prefab, "_segmentGeneratorProto", ground);
-			Obstacles.LakeInternal.LakeVehicleTrigger trigger = (Obstacles.LakeInternal.LakeVehicleTrigger)Fields.Get(prefab, "_vehicleTrigger");
-			Fields.Set(trigger, "_collider", trigger.gameObject.AddComponent<BoxCollider2D>());
-			Obstacles.LakeInternal.LavaLakeObstacle lake = Spawn<Obstacles.LakeInternal.LavaLakeObstacle>(Pool(prefab));
-			trigger = (Obstacles.LakeInternal.LakeVehicleTrigger)Fields.Get(lake, "_vehicleTrigger");
+			Obstacles.LakeInternal.LavaLakeObstacle lake = Spawn<Obstacles.LakeInternal.LavaLakeObstacle>(Pool<Obstacles.LakeInternal.LavaLakeObstacle>(BiomeName.KeleCity, SceneName.KCR));
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			Obstacles.LakeInternal.LakeVehicleTrigger trigger = (Obstacles.LakeInternal.LakeVehicleTrigger)Fields.Get(lake, "_vehicleTrigger");
 			BoxCollider2D damaging = (BoxCollider2D)Fields.Get(lake, "_triggerCollider");
 			BoxCollider2D surface = (BoxCollider2D)Fields.Get(lake, "_surfaceCollider");
 
 			vehicle.isInvulnerable = invulnerable;
-			RaceStage.Send(trigger, "OnTriggerEnter2D", bodyCollider);
-			RaceStage.Send(trigger, "OnTriggerStay2D", bodyCollider);
+			RaceStage.Send(trigger, "OnTriggerEnter2D", Body());
+			RaceStage.Send(trigger, "OnTriggerStay2D", Body());
 			Assert.Equal(!invulnerable, damaging.enabled);
 			Assert.Equal(invulnerable, surface.enabled);
 			lake.OnPassTrigger(ObstaclePassTriggerState.Exit);
 			Assert.Equal(invulnerable ? TravelBook.ContentState.Locked : TravelBook.ContentState.Unlocked, TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.KC_Photo_LavaLake));
 
+			// The crash clip's event, sent as the car's animator would at the crash.
 			RaceStage.Send(vehicle, "AnimEvent_Crash");
 			Assert.False(damaging.enabled);
 			Assert.True(surface.enabled);
 		}
-	
-		// The vehicle's body entering a mole's trigger sets the mole running underground after it (from the preset's offset, for
-		// its distance), its damaging collider off; surfaced, it hits the body once: the car takes a damage point
+
+		// The vehicle's body entering a mole's (STR's) trigger sets the mole running underground after it (from the preset's
+		// offset, for its distance), its damaging collider off; surfaced, it hits the body once: the car takes a damage point
 		// through its damage handler and the mole's pass fails.
 		[Fact]
 		public void AMoleRunsUndergroundThenSurfacesAndHitsTheVehicleOnce()
 		{
-			KCR_Manager manager = (KCR_Manager)BaseRaceManager.I;
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
-			body.tag = "VehicleBody";
-			Collider2D bodyCollider = body.gameObject.AddComponent<BoxCollider2D>();
-			MoleObstacle prefab = RaceStage.Prefab<MoleObstacle>("Mole");
-			Fields.Set(prefab, "_trigger", prefab.gameObject.AddComponent<BoxCollider2D>());
-			Obstacles.MoleInternal.MoleDamager damager = (Obstacles.MoleInternal.MoleDamager)Fields.Get(prefab, "_damager");
-			damager.tag = "Damager";
-			Fields.Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
-			MoleObstaclePreset preset = (MoleObstaclePreset)Fields.Get(prefab, "_preset");
-			Fields.Set(preset, "_distance", new FloatRange(3f, 3f));
-			Fields.Set(preset, "_startOffset", new FloatRange(1f, 1f));
-			MoleObstacle mole = Spawn<MoleObstacle>(Pool(prefab));
-			damager = (Obstacles.MoleInternal.MoleDamager)Fields.Get(mole, "_damager");
+			MoleObstacle mole = Spawn<MoleObstacle>(Pool<MoleObstacle>(BiomeName.Steppe, SceneName.STR));
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			Collider2D body = Body();
+			MoleObstaclePreset preset = (MoleObstaclePreset)Fields.Get(mole, "_preset");
+			FloatRange offset = (FloatRange)Fields.Get(preset, "_startOffset");
+			FloatRange distance = (FloatRange)Fields.Get(preset, "_distance");
+			Obstacles.MoleInternal.MoleDamager damager = (Obstacles.MoleInternal.MoleDamager)Fields.Get(mole, "_damager");
 			Collider2D hitter = (Collider2D)Fields.Get(damager, "_collider");
-			Assert.Equal(4f, mole.length);
+			Assert.InRange(mole.length, offset.min + distance.min - 0.001f, offset.max + distance.max + 0.001f);
 
-			RaceStage.Send(mole, "OnTriggerEnter2D", bodyCollider);
+			RaceStage.Send(mole, "OnTriggerEnter2D", body);
 			Assert.False(((Collider2D)Fields.Get(mole, "_trigger")).enabled);
 			// Underground its damaging collider is off.
-			EngineLoop.Run(10, RaceStage.kDeltaTime);
+			RaceDriveTests.Drive(10 * kDeltaTime);
 			Assert.False(hitter.enabled);
-			Assert.InRange(damager.transform.position.x, 11f, 14f);
+			Assert.InRange(damager.transform.position.x, kAhead + offset.min - 0.001f, kAhead + mole.length);
 
-			Assert.True(EngineLoop.RunUntil(() => hitter.enabled, RaceStage.kDeltaTime, 1200));
-			Assert.InRange(damager.transform.position.x, 14f, 14.5f);
-			RaceStage.Send(body, "OnTriggerEnter2D", hitter);
-			RaceStage.Send(damager, "OnTriggerEnter2D", bodyCollider);
+			Assert.True(EngineLoop.RunUntil(() => hitter.enabled, kDeltaTime, 1200));
+			Assert.InRange(damager.transform.position.x, kAhead + mole.length - 0.001f, kAhead + mole.length + 0.5f);
+			RaceStage.Send(body.GetComponent<BodyTriggerController>(), "OnTriggerEnter2D", hitter);
+			RaceStage.Send(damager, "OnTriggerEnter2D", body);
 			Assert.Equal(1, vehicle.damage);
 			Assert.False(hitter.enabled);
 			Assert.Equal(UsualObstaclePassState.Failure, mole.passState);
