@@ -36,12 +36,28 @@ namespace Game.Tests
 			return ((ComponentPool<BaseObstacle>[])Fields.Get(generator, "_pools"))[id];
 		}
 
+		/// <summary>The loaded race's own prefab of T (its obstacle generator's config's), whose preset its pooled ones share.</summary>
+		internal static T Prefab<T>() where T : BaseObstacle
+		{
+			ObstacleConfig[] configs = ((ObstacleConfigList)Fields.Get(BaseRaceManager.I.worldBuilder.obstacleGenerator, "_configsList")).list;
+			return (T)configs.First(config => config.obstacle is T).obstacle;
+		}
+
 		/// <summary>The obstacle out of its pool (OnInstantiate, OnPop), spawned on the track at x kAhead.</summary>
 		internal static T Spawn<T>(ComponentPool<BaseObstacle> pool) where T : BaseObstacle
 		{
 			BaseObstacle obstacle = pool.Pop();
 			obstacle.OnSpawn(new Vector2(kAhead, 0f));
 			return (T)obstacle;
+		}
+
+		/// <summary>Steps the frames (the start's own run ended in a quit, after which EngineLoop.Run steps none).</summary>
+		internal static void Run(int frames)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				EngineLoop.Step(kDeltaTime);
+			}
 		}
 
 		/// <summary>The race vehicle's body trigger (tagged VehicleBody).</summary>
@@ -96,7 +112,7 @@ namespace Game.Tests
 			Assert.Equal(blocking, collider.enabled);
 			Assert.Equal(4f - fallen, collider.size.y, 3);
 			Assert.Equal(hitter != "Bumper", parts[3].collider.enabled);
-			RaceDriveTests.Drive(1f);
+			Run(60);
 			Assert.Equal(3f - fallen, parts[3].transform.localPosition.y + 0.02f, 3);
 		}
 
@@ -189,7 +205,7 @@ namespace Game.Tests
 			RaceStage.Send(mole, "OnTriggerEnter2D", body);
 			Assert.False(((Collider2D)Fields.Get(mole, "_trigger")).enabled);
 			// Underground its damaging collider is off.
-			RaceDriveTests.Drive(10 * kDeltaTime);
+			Run(10);
 			Assert.False(hitter.enabled);
 			Assert.InRange(damager.transform.position.x, kAhead + offset.min - 0.001f, kAhead + mole.length);
 
