@@ -1,7 +1,7 @@
-// Race pick-up placement tests: the pick-up generator casts down at its moment and sets the pick-up on the first surface
-// it accepts; the ground and the surfaces over it are colliders tagged and layered as the scene's are.
+// Race pick-up placement tests: the start's race's pick-up generator casts down at its moment and sets the pick-up on the
+// first surface it accepts; the surfaces over the track are colliders tagged and layered as the scene's are.
 using System;
-using DALRITRO.Utilities;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -9,18 +9,9 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RacePickupPlacementTests : SaveFolderTest, IDisposable
+	public class RacePickupPlacementTests : SaveFolderTest
 	{
-		public RacePickupPlacementTests()
-		{
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
+		private const float kDeltaTime = 1f / 60f;
 
 		/// <summary>The project's layer settings, named by the start, there before any of the game's code runs.</summary>
 		[System.Runtime.CompilerServices.ModuleInitializer]
@@ -38,38 +29,37 @@ namespace Game.Tests
 			return gameObject.AddComponent<T>();
 		}
 
-		// The rain's moment comes at x 5: the ray from above passes a bridge's deck (not a surface a pick-up takes) and a
-		// trigger on another layer, and sets the rain drum on the sloping ground below, half a unit up.
+		// The rain drum's moment comes (KCR's generator's next): the ray from above passes a bridge's deck (not a surface a
+		// pick-up takes) and a trigger on another layer over the track, and sets the rain drum on the track's ground below,
+		// half a unit up.
 		[Fact]
 		public void TheRainPickupIsSetOnTheGroundTheRayMeets()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			RainyPowerup rain = RaceStage.Prefab<RainyPowerup>("Rain");
-			PowerupConfig config = new PowerupConfig();
-			Fields.Set(config, "_powerup", rain);
-			PowerupConfigList configs = new PowerupConfigList();
-			Fields.Set(configs, "_list", new[] { config });
-			UsualPowerupGenerator generator = RaceStage.Child<UsualPowerupGenerator>(manager.worldBuilder.transform, "Powerups", 1);
-			Fields.Set(generator, "_configsList", configs);
-			Fields.Set(generator, "_firstMomentRange", new FloatRange(5f, 5f));
-
-			EdgeCollider2D ground = RacePickupPlacementTests.Surface<EdgeCollider2D>(SurfaceType.Ground, new Vector3(0f, -1f, 0f), 30f);
-			ground.points = new[] { new Vector2(0f, 0f), new Vector2(10f, 0f) };
-			RacePickupPlacementTests.Surface<BoxCollider2D>(SurfaceType.Bridge, new Vector3(5f, 4f, 0f), 0f).size = new Vector2(3f, 0.5f);
+			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
+			Component generator = (Component)builder.powerupGenerator;
+			float x = (float)Fields.Get(generator, "_nextMoment");
+			// No start's race lays a bridge deck or a trigger over its ground: the two the ray passes, as scenes hold them.
+			RacePickupPlacementTests.Surface<BoxCollider2D>(SurfaceType.Bridge, new Vector3(x, 20f, 0f), 0f).size = new Vector2(3f, 0.5f);
 			CircleCollider2D trigger = new GameObject("Trigger").AddComponent<CircleCollider2D>();
 			trigger.isTrigger = true;
-			trigger.transform.position = new Vector3(5f, 6f, 0f);
-			EngineLoop.Step(RaceStage.kDeltaTime);
+			trigger.transform.position = new Vector3(x, 22f, 0f);
 
-			generator.Init();
-			generator.Tick(6.9f);
-			Assert.Null(generator.GetComponentInChildren<RainyPowerup>());
-			generator.Tick(7f);
+			// The drum already laid goes back to its pool before the car takes it (the rain it begins holds the next drum back).
+			foreach (RainyPowerup laid in generator.GetComponentsInChildren<RainyPowerup>())
+			{
+				laid.Recycle();
+			}
+			Func<RainyPowerup> drum = () => generator.GetComponentsInChildren<RainyPowerup>().FirstOrDefault(d => Math.Abs(d.transform.position.x - x) < 1f);
+			Assert.Null(drum());
+			Assert.True(EngineLoop.RunUntil(() => drum() != null, kDeltaTime, 60 * 10));
 
-			RainyPowerup spawned = generator.GetComponentInChildren<RainyPowerup>();
-			float y = -1f + 5f * Mathf.Tan(30f * Mathf.Deg2Rad) + 0.5f;
-			Assert.Equal(5f, spawned.transform.position.x, 3);
-			Assert.Equal(y, spawned.transform.position.y, 3);
+			// At the frame's moment, the first past the generator's.
+			Vector3 position = drum().transform.position;
+			Assert.InRange(position.x, x, x + 0.1f);
+			Vector2 ground = new Vector2(position.x, 0f);
+			builder.surfacePathGenerator.SampleDeep(ref ground, true);
+			Assert.Equal(ground.y + 0.5f, position.y, 2);
 		}
 	}
 }

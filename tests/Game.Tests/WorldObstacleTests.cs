@@ -1,5 +1,6 @@
-// The race's scenery obstacles (lianas, piranhas) as the obstacle generator's pool hands them out, met by the loaded race vehicle,
-// and the gangway fence and cavern chambers as the environment generators' pools hand them out over the race track.
+// The race's scenery obstacles (lianas, piranhas) as the start's Swamp race's obstacle generator pools them, met by its
+// vehicle, and the gangway fence and cavern chambers over a start's race track. The contacts are sent as the engine sends
+// them (the obstacle lies ahead of the driving car, which would meet it only later).
 using System;
 using System.Linq;
 using Caverns;
@@ -14,29 +15,16 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class WorldObstacleTests : SaveFolderTest, IDisposable
+	public class WorldObstacleTests : SaveFolderTest
 	{
-		public WorldObstacleTests()
-		{
-			RaceStage.Open();
-		}
+		private const float kDeltaTime = 1f / 60f;
 
-		public new void Dispose()
+		/// <summary>SWR's race, nothing laid on it, and its pooled T spawned ahead of the car; the vehicle's body trigger.</summary>
+		private static T Swamp<T>(out ComponentPool<BaseObstacle> pool, out Collider2D body) where T : BaseObstacle
 		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
-		/// <summary>The race scene with its vehicle loaded; the vehicle's body trigger as its prefab holds it (tagged, with a collider).</summary>
-		private static Collider2D RaceBody(out BaseVehicleController vehicle)
-		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			vehicle = RaceVehicleTests.Loader(manager).Load();
-			manager.worldBuilder.Init();
-			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
-			body.tag = CompareTagConsts.kVehicleBody;
-			return body.gameObject.AddComponent<BoxCollider2D>();
+			pool = RaceObstacleKindTests.Pool<T>(BiomeName.Swamp, SceneName.SWR);
+			body = RaceObstacleKindTests.Body();
+			return RaceObstacleKindTests.Spawn<T>(pool);
 		}
 
 		// The vines take a vehicle's speed and jump while it is inside and give them back as it leaves; one that stops inside
@@ -44,28 +32,14 @@ namespace Game.Tests
 		[Fact]
 		public void LianasHoldTheVehicleWhileInsideAndLiftAndHitOneThatStops()
 		{
-			Collider2D body = RaceBody(out BaseVehicleController vehicle);
-			GameObject prefab = EngineLoop.CreatePrefab("Lianas");
-			LianasObstacle lianas = prefab.AddComponent<LianasObstacle>();
-			Collider2D trigger = prefab.AddComponent<BoxCollider2D>();
-			Fields.Set(lianas, "_triggerCollider", trigger);
-			RectTransform flowers = new GameObject("Flowers").AddComponent<RectTransform>();
-			flowers.SetParent(prefab.transform, false);
-			Fields.Set(lianas, "_flowersController", flowers.gameObject.AddComponent<LianasFlowersController>());
-			RaceStage.Fill(lianas, prefab.transform, 0);
-			((AreaEffector2D)Fields.Get(lianas, "_viscosity")).gameObject.AddComponent<BoxCollider2D>();
-			((RecyclerSlave)Fields.Get(lianas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
-			LianasDamager damager = (LianasDamager)Fields.Get(lianas, "_damager");
-			Fields.Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
-			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, lianas, new GameObject("Obstacles").transform);
-			BaseObstacle spawned = pool.Pop();
-			spawned.OnSpawn(new Vector2(10f, 0f));
+			BaseObstacle spawned = Swamp<LianasObstacle>(out _, out Collider2D body);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
 			Assert.False(((LianasDamager)Fields.Get(spawned, "_damager")).state);
 
 			vehicle.bodyRigidbody.velocity = new Vector2(2f, 0f);
 			float jumpFactor = vehicle.jumpFactor;
 			RaceStage.Send(spawned, "OnTriggerEnter2D", body);
-			EngineLoop.Run(90, RaceStage.kDeltaTime);
+			RaceObstacleKindTests.Run(90);
 			Assert.Equal(0f, vehicle.targetSpeedFactor);
 			Assert.Equal(0f, vehicle.jumpFactor);
 			Assert.False(vehicle.condition.isFlyable);
@@ -73,16 +47,14 @@ namespace Game.Tests
 			RaceStage.Send(spawned, "OnTriggerExit2D", body);
 			Assert.Equal(jumpFactor, vehicle.jumpFactor);
 			Assert.True(vehicle.condition.isFlyable);
-			EngineLoop.Run(90, RaceStage.kDeltaTime);
+			RaceObstacleKindTests.Run(90);
 			Assert.Equal(1f, vehicle.targetSpeedFactor);
 
 			// Stopped inside: lifted (no control, no riding) after the pull delay, the damager armed after the fail delay.
 			RaceStage.Send(spawned, "OnTriggerEnter2D", body);
-			// No ground holds the hand-built stage's car: it is kept from falling.
-			vehicle.bodyRigidbody.gravityScale = 0f;
 			vehicle.bodyRigidbody.velocity = Vector2.zero;
 			LianasDamager spawnedDamager = (LianasDamager)Fields.Get(spawned, "_damager");
-			EngineLoop.RunUntil(() => spawnedDamager.state, RaceStage.kDeltaTime, 120);
+			EngineLoop.RunUntil(() => spawnedDamager.state, kDeltaTime, 120);
 			Assert.True(spawnedDamager.state);
 			Assert.False(vehicle.condition.isControllable);
 			Assert.False(vehicle.condition.isRidable);
@@ -103,26 +75,12 @@ namespace Game.Tests
 		[Fact]
 		public void PiranhasAreArmedOnEachSpawnAndSpentByTheVehicle()
 		{
-			Collider2D body = RaceBody(out _);
-			GameObject prefab = EngineLoop.CreatePrefab("Piranhas");
-			PiranhasObstacle piranhas = prefab.AddComponent<PiranhasObstacle>();
-			RaceStage.Fill(piranhas, prefab.transform, 0);
-			// The surface asset's slopes down into the pond and up out of it.
-			PiranhasSurfaceGenerator surface = (PiranhasSurfaceGenerator)Fields.Get(piranhas, "_segmentGenerator");
-			Fields.Set(Fields.Get(surface, "_topSegment"), "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, -0.5f) } });
-			Fields.Set(Fields.Get(surface, "_bottomSegment"), "_path", new[] { new BezierCurve { p0 = new Vector2(0f, -0.5f), p1 = new Vector2(0.5f, -0.25f), p2 = new Vector2(1f, 0f) } });
-			((RecyclerSlave)Fields.Get(piranhas, "_recyclerSlave")).gameObject.AddComponent<BoxCollider2D>();
-			foreach (Component part in new[] { (Component)Fields.Get(piranhas, "_damager"), (Component)Fields.Get(piranhas, "_trigger") })
-			{
-				Fields.Set(part, part is PiranhasDamager ? "_collider" : "_trigger", part.gameObject.AddComponent<BoxCollider2D>());
-			}
-			ComponentPool<BaseObstacle> pool = new ComponentPool<BaseObstacle>(1, piranhas, new GameObject("Obstacles").transform);
-			BaseObstacle spawned = pool.Pop();
+			BaseObstacle spawned = Swamp<PiranhasObstacle>(out ComponentPool<BaseObstacle> pool, out Collider2D body);
 			PiranhasDamager damager = (PiranhasDamager)Fields.Get(spawned, "_damager");
 			PiranhasVehicleTrigger trigger = (PiranhasVehicleTrigger)Fields.Get(spawned, "_trigger");
-			spawned.OnSpawn(new Vector2(10f, 0f));
 			Assert.True(damager.state && trigger.state);
 
+			// A collider that is not the car's body (a stone's) leaves the trigger armed.
 			RaceStage.Send(trigger, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
 			Assert.True(trigger.state);
 			RaceStage.Send(trigger, "OnTriggerEnter2D", body);
@@ -132,18 +90,19 @@ namespace Game.Tests
 
 			spawned.Recycle();
 			Assert.Same(spawned, pool.Pop());
-			spawned.OnSpawn(new Vector2(30f, 0f));
+			spawned.OnSpawn(new Vector2(RaceObstacleKindTests.kAhead + 20f, 0f));
 			Assert.True(damager.state && trigger.state);
 		}
 
-		// A spawned fence sets its stakes on the track only as the world moment passes them, a lath joining every second
-		// stake to the one two back; pushed to the pool it gives back every stake and lath, and its next spawn starts anew.
+		// A spawned fence sets its stakes on the track only as the world moment (the camera's, following the driving car)
+		// passes them, a lath joining every second stake to the one two back; pushed to the pool it gives back every stake and
+		// lath, and its next spawn starts anew.
 		[Fact]
 		public void AGangwayFenceRisesAsTheMomentReachesItAndClearsWhenPushed()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			WorldBuilder builder = manager.worldBuilder;
-			builder.Init();
+			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
+			// No start's table lays a gangway fence: its prefab as its asset holds it.
 			GameObject prefab = EngineLoop.CreatePrefab("GangwayFence");
 			GangwayFenceProxy fence = prefab.AddComponent<GangwayFenceProxy>();
 			GangwayFencePreset preset = ScriptableObject.CreateInstance<GangwayFencePreset>();
@@ -158,33 +117,33 @@ namespace Game.Tests
 			ComponentPool<EnvironmentItem> pool = new ComponentPool<EnvironmentItem>(1, fence, new GameObject("Environment").transform);
 
 			EnvironmentItem spawned = pool.Pop();
-			spawned.OnSpawn(new Vector3(10f, 0f, 0f), builder.surfacePathGenerator);
-			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			spawned.OnSpawn(new Vector3(builder.moment + 2f, 0f, 0f), builder.surfacePathGenerator);
+			RaceObstacleKindTests.Run(2);
 			Assert.Empty(Shown<GangwayFenceStake>(spawned));
 
-			// Moment 12: the stakes up to x 11 stand (2.98 / 31 apart), on the track or dug into it; laths at stakes 2, 4, ... 10.
-			manager.camera.transform.position = new Vector3(10f, 0f, 0f);
-			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			// Part of the way: the stakes the moment is one past stand (2.98 / 31 apart), on the track or dug into it; laths at
+			// stakes 2, 4, ...
+			Assert.True(EngineLoop.RunUntil(() => Shown<GangwayFenceStake>(spawned).Length > 10, kDeltaTime, 600));
 			GangwayFenceStake[] stakes = Shown<GangwayFenceStake>(spawned);
-			Assert.Equal(11, stakes.Length);
-			Assert.Equal(5, Shown<GangwayFenceLath>(spawned).Length);
+			Assert.InRange(stakes.Length, 11, 30);
+			Assert.All(stakes, stake => Assert.True(stake.point.x <= builder.moment - 1f));
+			Assert.Equal((stakes.Length - 1) / 2, Shown<GangwayFenceLath>(spawned).Length);
 			foreach (GangwayFenceStake stake in stakes)
 			{
 				Vector2 ground = new Vector2(stake.point.x, 0f);
 				builder.surfacePathGenerator.SampleDeep(ref ground, true);
 				Assert.InRange(stake.point.y, ground.y - 0.4f, ground.y);
 			}
-			manager.camera.transform.position = new Vector3(20f, 0f, 0f);
-			EngineLoop.Run(2, RaceStage.kDeltaTime);
-			Assert.Equal(31, Shown<GangwayFenceStake>(spawned).Length);
+			Assert.True(EngineLoop.RunUntil(() => Shown<GangwayFenceStake>(spawned).Length == 31, kDeltaTime, 600));
+			RaceObstacleKindTests.Run(2);
 			Assert.Equal(15, Shown<GangwayFenceLath>(spawned).Length);
 
 			spawned.Recycle();
 			Assert.Empty(Shown<GangwayFenceStake>(spawned));
 			Assert.Empty(Shown<GangwayFenceLath>(spawned));
 			Assert.Same(spawned, pool.Pop());
-			spawned.OnSpawn(new Vector3(30f, 0f, 0f), builder.surfacePathGenerator);
-			EngineLoop.Run(2, RaceStage.kDeltaTime);
+			spawned.OnSpawn(new Vector3(builder.moment + 20f, 0f, 0f), builder.surfacePathGenerator);
+			RaceObstacleKindTests.Run(2);
 			Assert.Empty(Shown<GangwayFenceStake>(spawned));
 		}
 
@@ -193,9 +152,10 @@ namespace Game.Tests
 		[Fact]
 		public void ACavernChamberTakesAHoleOnEachLayerAndGivesThemBack()
 		{
-			KCR_Manager manager = RaceStage.Scene();
+			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			BaseRaceManager manager = BaseRaceManager.I;
 			WorldBuilder builder = manager.worldBuilder;
-			builder.Init();
+			// No start's race has caverns: the cavern manager, its layers and prefabs as the scene and assets hold them.
 			WunderCameraExtra.WunderCameraParallax parallax = manager.camera.gameObject.AddComponent<WunderCameraExtra.WunderCameraParallax>();
 			manager.camera.AddSubordinate(parallax);
 			GameObject prefab = EngineLoop.CreatePrefab("Hole");
@@ -224,11 +184,11 @@ namespace Game.Tests
 			Fields.Set(caverns, "_preset", ScriptableObject.CreateInstance<CavernsPreset>());
 			Fields.Set(caverns, "_layers", layers);
 			cavernObject.SetActive(true);
-			EngineLoop.Step(RaceStage.kDeltaTime);
+			EngineLoop.Step(kDeltaTime);
 			ComponentPool<BaseEnvironmentSurfaceSlice> pool = new ComponentPool<BaseEnvironmentSurfaceSlice>(1, RaceStage.Prefab<CavernChamber>("Chamber"), new GameObject("Chambers").transform);
 
 			BaseEnvironmentSurfaceSlice chamber = pool.Pop();
-			chamber.OnSpawn(new Vector2(20f, 0f));
+			chamber.OnSpawn(new Vector2(builder.moment + 20f, 0f));
 			Assert.InRange(chamber.offset, 1.8f, 2.2f);
 			foreach (Transform root in layerRoots)
 			{
