@@ -30,6 +30,13 @@ namespace Game.Tests
 			{
 				laid.Recycle();
 			}
+			return Pool<T>();
+		}
+
+		/// <summary>The pool of the loaded race's own T (its obstacle generator's config's).</summary>
+		internal static ComponentPool<BaseObstacle> Pool<T>() where T : BaseObstacle
+		{
+			ObstacleGenerator generator = BaseRaceManager.I.worldBuilder.obstacleGenerator;
 			ObstacleConfig[] configs = ((ObstacleConfigList)Fields.Get(generator, "_configsList")).list;
 			int id = Array.FindIndex(configs, config => config.obstacle is T);
 			Assert.True(id >= 0, typeof(T).Name);

@@ -35,7 +35,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheRainPickupIsSetOnTheGroundTheRayMeets()
 		{
-			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			// KCR's race, nothing laid on it (a lava lake or a cave where the drum comes would hold no ground the ray takes).
+			RaceObstacleKindTests.Pool<RandomBoxObstacle>(BiomeName.KeleCity, SceneName.KCR);
 			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
 			Component generator = (Component)builder.powerupGenerator;
 			float x = (float)Fields.Get(generator, "_nextMoment");

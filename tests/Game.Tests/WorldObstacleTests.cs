@@ -80,8 +80,8 @@ namespace Game.Tests
 			PiranhasVehicleTrigger trigger = (PiranhasVehicleTrigger)Fields.Get(spawned, "_trigger");
 			Assert.True(damager.state && trigger.state);
 
-			// A collider that is not the car's body (a stone's) leaves the trigger armed.
-			RaceStage.Send(trigger, "OnTriggerEnter2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
+			// A collider that is not the car's body (SWR's log box's) leaves the trigger armed.
+			RaceStage.Send(trigger, "OnTriggerEnter2D", RaceObstacleKindTests.Spawn<RandomBoxObstacle>(RaceObstacleKindTests.Pool<RandomBoxObstacle>()).GetComponent<Collider2D>());
 			Assert.True(trigger.state);
 			RaceStage.Send(trigger, "OnTriggerEnter2D", body);
 			RaceStage.Send(damager, "OnTriggerEnter2D", body);
@@ -100,7 +100,8 @@ namespace Game.Tests
 		[Fact]
 		public void AGangwayFenceRisesAsTheMomentReachesItAndClearsWhenPushed()
 		{
-			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			// KCR's race, nothing laid on it (so that no obstacle stops the car and the moment with it).
+			RaceObstacleKindTests.Pool<RandomBoxObstacle>(BiomeName.KeleCity, SceneName.KCR);
 			WorldBuilder builder = BaseRaceManager.I.worldBuilder;
 			// No start's table lays a gangway fence: its prefab as its asset holds it.
 			GameObject prefab = EngineLoop.CreatePrefab("GangwayFence");
@@ -152,7 +153,8 @@ namespace Game.Tests
 		[Fact]
 		public void ACavernChamberTakesAHoleOnEachLayerAndGivesThemBack()
 		{
-			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			// KCR's race, nothing laid on it (so that no obstacle stops the car and the moment with it).
+			RaceObstacleKindTests.Pool<RandomBoxObstacle>(BiomeName.KeleCity, SceneName.KCR);
 			BaseRaceManager manager = BaseRaceManager.I;
 			WorldBuilder builder = manager.worldBuilder;
 			// No start's race has caverns: the cavern manager, its layers and prefabs as the scene and assets hold them.
