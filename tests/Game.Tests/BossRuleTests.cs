@@ -1,5 +1,5 @@
-// Boss races: the rules of the bosses' attacks left by BossAttackTests and BossTornadoTests, driven through the bosses'
-// own classes; each contact, animation event and animator state the engine would report is sent as it would send it.
+// Boss races: the rules of the bosses' attacks left by BossRaceTests, BossAttackTests and BossTornadoTests, on the boss
+// scenes the start builds; the contacts are the stand-in's physics meeting the parts the test lays on the car's body.
 using System;
 using System.Collections.Generic;
 using Xunit;
@@ -10,73 +10,66 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class BossRuleTests : SaveFolderTest, IDisposable
+	public class BossRuleTests : SaveFolderTest
 	{
-		private const float kDeltaTime = RaceStage.kDeltaTime;
+		private const float kDeltaTime = BossScenes.kDeltaTime;
 		private static readonly int kHeadTurned = Animator.StringToHash("IsHeadTurned");
-
-		public BossRuleTests()
-		{
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
+		private static readonly int kTongueShown = Animator.StringToHash("IsTongueShown");
 
 		// ---- KCB: the giant ----
 
 		// The giant takes a pierce trigger only once it walks beside the rider (not while approaching). The attack stops the
-		// obstacles, shows the tongue; once the tongue's idle state is entered it strikes ahead of the vehicle after its
-		// delay. The hide event ends it: a miss unless the tongue's damager touched the vehicle's body (which the vehicle's
+		// obstacles and shows the tongue; once the animator is in the tongue's idle state it strikes ahead of the vehicle after
+		// its delay. Its clip's end hides it: a miss unless the tongue's damager touched the vehicle's body (which the vehicle's
 		// damage handler takes as a hit); either way the obstacles come back.
 		[Fact]
 		public void TheGiantsPierceTongueIsAMissOnlyWhenItsDamagerNeverTouchedTheVehicle()
 		{
-			(GiantBoss giant, BaseVehicleController vehicle) = Giant();
+			KCB_Manager manager = BossRuleTests.Boss<KCB_Manager>(SceneName.KCB, "kc", true);
+			// The intro stopped before its reveal: the test reveals the giant behind the rider as the intro does.
+			manager.StopAllCoroutines();
+			GiantBoss giant = (GiantBoss)Get(manager, "_boss");
+			BaseVehicleController vehicle = manager.vehicle;
 			GiantPierceTongue tongue = (GiantPierceTongue)Get(giant, "_pierceTongue");
+			GiantTongueDamager damager = (GiantTongueDamager)Get(tongue, "_damager");
 			Animator animator = (Animator)Get(giant, "_animator");
-			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			ObstacleGenerator obstacles = manager.worldBuilder.obstacleGenerator;
 			int tongues = 0, misses = 0;
 			giant.onTongue += () => tongues++;
 			giant.onMiss += () => misses++;
 
 			// Revealed behind the rider: still approaching, the trigger is let pass.
 			giant.RevealBehind();
-			EngineLoop.Step(kDeltaTime);
-			Trigger(GiantBaseTongue.Type.Pierce);
+			BossRuleTests.Trigger(manager, GiantBaseTongue.Type.Pierce);
 			Assert.Equal(0, tongues);
-			// Beside the rider it walks on (its head no longer turned back): now the triggers count.
 			Assert.True(animator.GetBool(kHeadTurned));
-			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 1200));
+			// Revealed close (as the later runs do), beside the rider it walks on (its head no longer turned back): now the
+			// triggers count.
+			giant.RevealClose();
+			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 600));
 
 			for (int attack = 0; attack < 2; attack++)
 			{
-				Trigger(GiantBaseTongue.Type.Pierce);
+				BossRuleTests.Trigger(manager, GiantBaseTongue.Type.Pierce);
 				Assert.Equal(attack + 1, tongues);
 				Assert.False(obstacles.enabled);
-				Assert.True(animator.GetBool(Animator.StringToHash("IsTongueShown")));
-				// The animator reaches the tongue's idle state.
-				EngineLoop.Run(30, kDeltaTime);
-				Assert.False(tongue.wait.keepWaiting);
-				EnterExit(animator).OnStateEnter(animator, default, 0);
+				Assert.True(animator.GetBool(kTongueShown));
 				Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 120));
 				Assert.True(tongue.transform.position.x > vehicle.transform.position.x);
-				GiantTongueDamager damager = (GiantTongueDamager)Get(tongue, "_damager");
 				Assert.True(damager.state);
-				if (attack == 1)
+				if (attack == 0)
 				{
-					// The second tongue reaches the vehicle's body: the damager and the body both report the contact.
-					RaceStage.Send(damager, "OnTriggerEnter2D", Body(vehicle));
-					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+					// The first tongue pierces out of the rider's way.
+					damager.transform.position += new Vector3(0f, 100f, 0f);
+				}
+				else
+				{
+					// The second tongue reaches the vehicle's body.
+					BossRuleTests.Touch(damager, vehicle);
 					Assert.False(damager.state);
 				}
-				// The hide animation's end event.
-				RaceStage.Send(tongue, "AnimEvent_OnHide");
-				EngineLoop.Step(kDeltaTime);
-				Assert.False(animator.GetBool(Animator.StringToHash("IsTongueShown")));
+				// The attack clip's end event hides it.
+				Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kTongueShown), kDeltaTime, 120));
 				Assert.True(obstacles.enabled);
 				Assert.Equal(1, misses);
 				Assert.Equal(attack, vehicle.damage);
@@ -89,129 +82,107 @@ namespace Game.Tests
 		[Fact]
 		public void TheGiantSpanksFromTheCamerasLeftEdgeAndComesBackAfterIt()
 		{
-			(GiantBoss giant, BaseVehicleController vehicle) = Giant();
+			// The spank state of the tongue's animator, its behaviour reporting the exit (the start's KCB lays the spanking
+			// tongue's animator bare): added to the scene as it is built.
+			Action<UnityEngine.SceneManagement.Scene> build = null;
+			KCB_Manager manager = BossRuleTests.Boss<KCB_Manager>(SceneName.KCB, "kc", true, () =>
+			{
+				build = EngineLoop.SceneContent;
+				EngineLoop.SceneContent = scene =>
+				{
+					build(scene);
+					foreach (GameObject root in scene.GetRootGameObjects())
+					{
+						foreach (GiantSpankTongue spanking in root.GetComponentsInChildren<GiantSpankTongue>(true))
+						{
+							AnimationClip spank = new AnimationClip { name = "Spank", next = "Idle" };
+							spank.behaviours.Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
+							((Animator)Get(spanking, "_animator")).runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { spank, new AnimationClip { name = "Idle" } } };
+						}
+					}
+				};
+			});
+			EngineLoop.SceneContent = build;
+			GiantBoss giant = (GiantBoss)Get(manager, "_boss");
 			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
 			Animator animator = (Animator)Get(giant, "_animator");
-			ObstacleGenerator obstacles = BaseRaceManager.I.worldBuilder.obstacleGenerator;
+			ObstacleGenerator obstacles = manager.worldBuilder.obstacleGenerator;
 			int cunnings = 0, misses = 0;
 			giant.onCunning += () => cunnings++;
 			giant.onMiss += () => misses++;
+			// The intro stopped: the giant revealed behind the rider and then close beside it, as the intro and later runs do.
+			manager.StopAllCoroutines();
 			giant.RevealBehind();
-			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 1200));
+			BossRuleTests.Frames(1);
+			giant.RevealClose();
+			Assert.True(EngineLoop.RunUntil(() => !animator.GetBool(kHeadTurned), kDeltaTime, 600));
 
-			Trigger(GiantBaseTongue.Type.Spank);
+			BossRuleTests.Trigger(manager, GiantBaseTongue.Type.Spank);
 			Assert.Equal(1, cunnings);
 			Assert.False(obstacles.enabled);
 			// It falls back out of sight behind the camera's left edge; the rider drives on (the camera follows), the edge
 			// passes the giant: there the tongue strikes.
-			EngineLoop.Run(1800, kDeltaTime);
-			Assert.False(tongue.wait.keepWaiting);
-			vehicle.transform.position += new Vector3(2f, 0f, 0f);
-			Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 600));
-			Assert.True(giant.transform.position.x < BaseRaceManager.I.camera.anchors[WunderCamera.Anchor.Left].x);
+			Assert.True(EngineLoop.RunUntil(() => tongue.wait.keepWaiting, kDeltaTime, 1200));
+			Assert.True(giant.transform.position.x < manager.camera.anchors[WunderCamera.Anchor.Left].x);
 			Assert.True(((GiantTongueDamager)Get(tongue, "_damager")).state);
 			Assert.True(EngineLoop.RunUntil(() => obstacles.enabled, kDeltaTime, 300));
 
 			// The tongue's animator leaves its spank state.
-			EnterExit((Animator)Get(tongue, "_animator")).OnStateExit(null, default, 0);
-			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 10));
+			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 300));
 			Assert.False(animator.GetBool(Animator.StringToHash("IsCunning")));
 			Assert.True(animator.GetBool(kHeadTurned));
 		}
 
-		// The KCB giant as its scene holds it, beside the race scene's loaded vehicle: tongues with their damagers (tagged,
-		// with colliders), the animator's controller listing the tongue's idle-state behaviour; set up as KCB_Manager does.
-		private static (GiantBoss, BaseVehicleController) Giant()
+		// The rider's body reaching one of the giant's attack triggers on the road: a copy of the trigger KCB's obstacle
+		// generator lays, of the given kind (the start's are all of the first), spawned on the body.
+		private static void Trigger(BaseRaceManager manager, GiantBaseTongue.Type type)
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			// KCB's surface path lies over a master path (the ground the giant walks on).
-			SimplePathGenerator master = new GameObject("MasterPath").AddComponent<SimplePathGenerator>();
-			Set(master, "_proceduralGeneratorPrototype", ScriptableObject.CreateInstance<SimpleSlopeSegmentGenerator>());
-			Set(manager.worldBuilder.surfacePathGenerator, "_master", master);
-			manager.worldBuilder.Init();
-			GameObject root = new GameObject("Giant");
-			root.SetActive(false);
-			Animator animator = root.AddComponent<Animator>();
-			animator.runtimeAnimatorController = new RuntimeAnimatorController();
-			EnterExitStateAnimatorBehaviour idle = ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>();
-			Set(idle, "_behaviourName", "TongueIdle");
-			((List<StateMachineBehaviour>)Get(animator.runtimeAnimatorController, "behaviours")).Add(idle);
-			GiantBoss giant = root.AddComponent<GiantBoss>();
-			Set(giant, "_animator", animator);
-			RaceStage.Fill(giant, root.transform, 1);
-			foreach (string name in new[] { "_pierceTongue", "_spankTongue", "_crawlTongue" })
-			{
-				Component damager = (Component)Get(Get(giant, name), "_damager");
-				damager.tag = "Damager";
-				Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
-			}
-			// The spanking tongue's animator: the behaviour on its spank state.
-			Animator spank = (Animator)Get(Get(giant, "_spankTongue"), "_animator");
-			spank.runtimeAnimatorController = new RuntimeAnimatorController();
-			((List<StateMachineBehaviour>)Get(spank.runtimeAnimatorController, "behaviours")).Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
-			// The crawling tongue's animated points, base to tip.
-			Transform points = (Transform)Get(Get(giant, "_crawlTongue"), "_animatedPointsRoot");
-			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Base");
-			RaceStage.Child<GiantCrawlTongueAnimatedPoint>(points, "Tip");
-			root.SetActive(true);
-			giant.Init(vehicle);
-			return (giant, vehicle);
-		}
-
-		// The enter/exit behaviour on an animator's state (the giant's tongue idle, the spanking tongue's spank).
-		private static EnterExitStateAnimatorBehaviour EnterExit(Animator animator)
-		{
-			return animator.GetBehaviour<EnterExitStateAnimatorBehaviour>();
-		}
-
-		// The rider's body reaches one of the giant's attack triggers on the road, as the engine reports the contact.
-		private static void Trigger(GiantBaseTongue.Type type)
-		{
-			// Made by the obstacle generator's pool.
-			GameObject gameObject = new GameObject("AttackTrigger");
-			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			GiantBossAttackTrigger trigger = gameObject.AddComponent<GiantBossAttackTrigger>();
-			RaceStage.Fill(trigger, gameObject.transform, 2);
+			ObstacleConfig config = ((ObstacleConfig[])Get(Get(manager.worldBuilder.obstacleGenerator, "_configsList"), "_list"))[0];
+			GiantBossAttackTrigger trigger = (GiantBossAttackTrigger)Object.Instantiate(config.obstacle);
 			Set(trigger, "_type", type);
-			Set(trigger, "_trigger", collider);
 			trigger.OnInstantiate();
-			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
-			RaceStage.Send(trigger, "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+			trigger.OnSpawn(BossRuleTests.Body(manager.vehicle).transform.position);
+			BossRuleTests.Frames(1);
 		}
 
 		// ---- NFB: Chuchunya ----
 
 		// Chuchunya attacks at an attack trigger it sees only while the attack probability of the current stretch is above
 		// zero; each distance marker it sees moves on to the next stretch's probability. The attack comes after its
-		// scream, with its damager on; it calms down on its own when the attack runs out (no hit), or at once when its
-		// vehicle trigger meets the rider's body (the vehicle's damage handler takes the damager's hit). At the last
-		// marker it hides.
+		// scream, with its damager on; it calms down on its own when the attack runs out (no hit), or at once when it
+		// meets the rider's body (the vehicle's damage handler takes the damager's hit). At the last marker it hides.
 		[Fact]
 		public void ChuchunyaAttacksOnlyOnAStretchWithAChanceAndCalmsDownOnAHitOrWhenTheAttackRunsOut()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			ChuchunyaController boss = Chuchunya();
+			NFB_Manager manager = BossRuleTests.Boss<NFB_Manager>(SceneName.NFB, "nf", false);
+			// The race's run stopped: its generators stay off, the test lays each trigger and marker.
+			manager.StopAllCoroutines();
+			BaseVehicleController vehicle = manager.vehicle;
+			ChuchunyaController boss = (ChuchunyaController)Get(manager, "_chuchunya");
 			ChuchunyaDamager damager = (ChuchunyaDamager)Get(boss, "_damager");
 			Component vision = (Component)Get(boss, "_visionTrigger");
+			// A road whose first stretch is calm (the start's NFB has one stretch, its chance one).
+			Set(boss, "_attackProbabilities", new[] { 0f, 1f, 1f });
 			List<ChuchunyaController.State> states = new List<ChuchunyaController.State>();
 			boss.onStateChanged += (from, to) => states.Add(to);
-			// As NFB_Manager's start does, out of the intro; it runs 5 s after its start.
-			boss.Init(vehicle, false);
+			// Out of the intro, it runs 5 s after the race's start.
 			Assert.True(EngineLoop.RunUntil(() => states.Contains(ChuchunyaController.State.Normal), kDeltaTime, 400));
 
 			// The first stretch's chance is zero: no attack.
-			RaceStage.Send(vision, "OnTriggerEnter2D", Tagged<ChuchunyaAttackTrigger>("Damager"));
-			EngineLoop.Run(60, kDeltaTime);
+			BossRuleTests.Lay<ChuchunyaAttackTrigger>(manager.worldBuilder.obstacleGenerator, vision);
+			BossRuleTests.Frames(1);
+			BossRuleTests.Frames(60);
 			Assert.Equal(new[] { ChuchunyaController.State.Normal }, states);
 
-			// Past a marker (the first of three) the chance is one: the scream first, then the attack until it runs out.
-			SimpleDistanceMarker marker = (SimpleDistanceMarker)Tagged<SimpleDistanceMarker>("DistanceMarker").GetComponent<BaseDistanceMarker>();
-			marker.Init(0, 3);
-			RaceStage.Send(vision, "OnTriggerEnter2D", marker.GetComponent<Collider2D>());
-			RaceStage.Send(vision, "OnTriggerEnter2D", Tagged<ChuchunyaAttackTrigger>("Damager"));
+			// Past a marker (the first of three) the chance is one: the scream first, then the attack, from far behind the
+			// rider, until it runs out.
+			BossRuleTests.Pass((Component)Get(manager, "_markerGenerator"), vision, 0);
+			BossRuleTests.Lay<ChuchunyaAttackTrigger>(manager.worldBuilder.obstacleGenerator, vision);
+			BossRuleTests.Frames(1);
 			Assert.Equal(ChuchunyaController.State.PreAttack, states[states.Count - 1]);
+			Rigidbody2D body = (Rigidbody2D)Get(boss, "_body");
+			body.position -= new Vector2(30f, 0f);
+			boss.transform.position = body.position;
 			Assert.False(damager.state);
 			Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
 			Assert.Equal(ChuchunyaController.State.Attack, states[states.Count - 1]);
@@ -219,73 +190,78 @@ namespace Game.Tests
 			Assert.Equal(ChuchunyaController.State.CalmDownNoHit, states[states.Count - 1]);
 
 			// The next attack reaches the rider: calmed down at once, after a hit.
-			EngineLoop.Run(60, kDeltaTime);
-			RaceStage.Send(vision, "OnTriggerEnter2D", Tagged<ChuchunyaAttackTrigger>("Damager"));
+			BossRuleTests.Frames(60);
+			BossRuleTests.Lay<ChuchunyaAttackTrigger>(manager.worldBuilder.obstacleGenerator, vision);
+			BossRuleTests.Frames(1);
 			Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
-			RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
-			RaceStage.Send((Component)Get(boss, "_vehicleTrigger"), "OnTriggerEnter2D", Body(vehicle));
+			BossRuleTests.Touch(damager, vehicle);
+			// Its car trigger meets the body too (the stand-in's contact reaches the damager only: this one is sent).
+			BossScenes.Send((Component)Get(boss, "_vehicleTrigger"), "OnTriggerEnter2D", BossRuleTests.Body(vehicle));
 			Assert.Equal(ChuchunyaController.State.CalmDownAfterHit, states[states.Count - 1]);
 			Assert.False(damager.state);
 			Assert.Equal(1, vehicle.damage);
 
 			// The last marker: it hides.
-			marker.Init(2, 3);
-			RaceStage.Send(vision, "OnTriggerEnter2D", marker.GetComponent<Collider2D>());
+			BossRuleTests.Pass((Component)Get(manager, "_markerGenerator"), vision, 2);
 			Assert.Equal(ChuchunyaController.State.Hide, states[states.Count - 1]);
 		}
 
-		// Chuchunya as the NFB scene holds it: its triggers (each with its collider, awake before the boss takes them), its
-		// body, the damager's collider, the scream durations and the chance of each stretch of the road.
-		private static ChuchunyaController Chuchunya()
+		// A copy of the part the scene's generator lays (its first config's), spawned where the given collider is (met at the
+		// next step).
+		private static T Lay<T>(Component generator, Component at) where T : Component
 		{
-			GameObject root = new GameObject("Chuchunya");
-			root.SetActive(false);
-			ChuchunyaController boss = root.AddComponent<ChuchunyaController>();
-			foreach ((string field, Type type) in new[] { ("_visionTrigger", typeof(ChuchunyaVisionTrigger)), ("_vehicleTrigger", typeof(ChuchunyaVehicleTrigger)) })
-			{
-				GameObject trigger = new GameObject(field);
-				trigger.AddComponent<BoxCollider2D>();
-				Set(boss, field, trigger.AddComponent(type));
-				trigger.transform.SetParent(root.transform, false);
-			}
-			RaceStage.Fill(boss, root.transform, 1);
-			Set(boss, "_body", root.AddComponent<Rigidbody2D>());
-			Set(boss, "_collider", root.AddComponent<CircleCollider2D>());
-			Component damager = (Component)Get(boss, "_damager");
-			Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
-			Set(boss, "_attackScreamDuration", 0.5f);
-			Set(boss, "_calmDownScreamDuration", 0.5f);
-			Set(boss, "_attackProbabilities", new[] { 0f, 1f, 1f });
-			root.SetActive(true);
-			return boss;
+			object config = ((Array)Get(Get(generator, generator is ObstacleGenerator ? "_configsList" : "_configs"), "_list")).GetValue(0);
+			Component prefab = (Component)Get(config, generator is ObstacleGenerator ? "_obstacle" : "_marker");
+			T part = Object.Instantiate(prefab).GetComponent<T>();
+			part.transform.position = at.transform.position;
+			return part;
+		}
+
+		// A distance marker the scene's generator lays, the index-th of three, spawned where the collider is and met.
+		private static void Pass(Component generator, Component at, int index)
+		{
+			SimpleDistanceMarker marker = BossRuleTests.Lay<SimpleDistanceMarker>(generator, at);
+			marker.Init(index, 3);
+			marker.Spawn(at.transform.position, 0f);
+			BossRuleTests.Frames(1);
 		}
 
 		// ---- GFB: the bear's machine ----
 
 		// A totem, hedgehogs or a blast reaching the bear's obstacle hit trigger hurts it only while it takes part in the
 		// race: not while passive (its reveal), and of the damagers only those three kinds. Once the rider crashes the bear
-		// retreats and takes no more hits.
+		// retreats and takes no more hits. (The start's GFB lays neither totems nor rocks and gives the hit trigger no
+		// collider: the test plays the damagers' contacts.)
 		[Fact]
 		public void TheBearIsHurtByTotemsOnlyWhileActiveAndNotOnceItRetreats()
 		{
-			(GFB_BearBoss bear, BaseVehicleController vehicle) = Bear();
+			GFB_Manager manager = BossRuleTests.Boss<GFB_Manager>(SceneName.GFB, "gf", false);
+			GFB_BearBoss bear = (GFB_BearBoss)Get(manager, "_boss");
 			Component hitTrigger = (Component)Get(bear, "_obstacleHitTrigger");
+			// The start's GFB gives the bear no damage audio, which its hit plays: a plain player built by hand.
+			GameObject audio = new GameObject("DamageAudio");
+			audio.SetActive(false);
+			RandomAudioClipPlayer damageAudio = audio.AddComponent<RandomAudioClipPlayer>();
+			RaceStage.Fill(damageAudio, audio.transform, 1);
+			audio.SetActive(true);
+			Set(bear, "_damageAudio", damageAudio);
 			int hits = 0;
 			bear.onHit += () => hits++;
-			// As GFB_Manager's main stage does: revealed passive, then active.
-			bear.Run(GFB_BearBossHelper.State.Passive);
-			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
+			// GFB's main stage reveals it passive, then (its dialogue over) active.
+			Assert.True(EngineLoop.RunUntil(() => bear.gameObject.activeSelf, kDeltaTime, 600));
+			Assert.Equal(GFB_BearBossHelper.State.Passive, (GFB_BearBossHelper.State)Get(bear, "_state"));
+			BossScenes.Send(hitTrigger, "OnTriggerEnter2D", BossRuleTests.Damager<GFB_TotemObstacle>());
 			Assert.Equal(0, hits);
-			bear.SetActive();
-			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<Obstacles.RockInternal.RockDamager>("Damager"));
+			Assert.True(EngineLoop.RunUntil(() => (GFB_BearBossHelper.State)Get(bear, "_state") == GFB_BearBossHelper.State.Active, kDeltaTime, 1200));
+			BossScenes.Send(hitTrigger, "OnTriggerEnter2D", BossRuleTests.Damager<Obstacles.RockInternal.RockDamager>());
 			Assert.Equal(0, hits);
-			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
+			BossScenes.Send(hitTrigger, "OnTriggerEnter2D", BossRuleTests.Damager<GFB_TotemObstacle>());
 			Assert.Equal(1, hits);
 
 			// The rider crashes (the vehicle's crash animation event).
-			RaceStage.Send(vehicle, "AnimEvent_Crash");
-			Assert.Equal(VehicleState.Crashed, vehicle.state);
-			RaceStage.Send(hitTrigger, "OnTriggerEnter2D", Tagged<GFB_TotemObstacle>("Damager"));
+			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
+			Assert.Equal(VehicleState.Crashed, manager.vehicle.state);
+			BossScenes.Send(hitTrigger, "OnTriggerEnter2D", BossRuleTests.Damager<GFB_TotemObstacle>());
 			Assert.Equal(1, hits);
 		}
 
@@ -294,62 +270,55 @@ namespace Game.Tests
 		[Fact]
 		public void TheBearsDipperDropIsAMissUnlessTheDipperOrItsWaveHitsTheRider()
 		{
-			(GFB_BearBoss bear, BaseVehicleController vehicle) = Bear();
+			GFB_Manager manager = BossRuleTests.Boss<GFB_Manager>(SceneName.GFB, "gf", false);
+			GFB_BearBoss bear = (GFB_BearBoss)Get(manager, "_boss");
+			BaseVehicleController vehicle = manager.vehicle;
 			GFB_Dipper dipper = (GFB_Dipper)Get(bear, "_dipper");
 			GFB_BearBossMissDetector watch = (GFB_BearBossMissDetector)Get(dipper, "_missDetector");
 			int misses = 0;
 			watch.onMiss += () => misses++;
-			// The travel book the dipper unlocks the bear's photo in (a manager from the Resources folder).
-			Resources.Register("Prefabs/Managers/TravelBookManager", RaceStage.Prefab<TravelBook.TravelBookManager>("TravelBookManager").gameObject);
-			// Revealed, as GFB_Manager's main stage does.
-			bear.Run(GFB_BearBossHelper.State.Passive);
-			EngineLoop.Step(kDeltaTime);
+			// Revealed by the main stage, which is then stopped: the bear stays passive, the test lifts and drops the dipper.
+			Assert.True(EngineLoop.RunUntil(() => bear.gameObject.activeSelf, kDeltaTime, 600));
+			Assert.Equal(GFB_BearBossHelper.State.Passive, (GFB_BearBossHelper.State)Get(bear, "_state"));
+			((MonoBehaviour)Get(manager, "_mainStageController")).StopAllCoroutines();
 
 			// Down: nothing to drop.
 			Assert.False(dipper.Drop());
-			EngineLoop.Run(120, kDeltaTime);
+			BossRuleTests.Frames(120);
 			Assert.Equal(0, misses);
 
-			// The lift animation's event: up. Dropped onto nothing: a miss.
-			RaceStage.Send(dipper, "AnimEvent_DipperUp");
-			Assert.True(dipper.Drop());
-			EngineLoop.Run(30, kDeltaTime);
+			// Lifted (its clip's end event: up). Dropped onto nothing: a miss.
+			dipper.Lift();
+			Assert.True(EngineLoop.RunUntil(() => dipper.Drop(), kDeltaTime, 120));
+			BossRuleTests.Frames(30);
 			Assert.Equal(0, misses);
 			Assert.True(EngineLoop.RunUntil(() => misses == 1, kDeltaTime, 120));
 
 			// Dropped again onto the rider, then the wave reaches the rider after a drop: no miss either time.
 			foreach (string damager in new[] { "_dipperDamager", "_hitWave" })
 			{
-				Assert.True(dipper.Drop());
+				dipper.Lift();
+				Assert.True(EngineLoop.RunUntil(() => dipper.Drop(), kDeltaTime, 120));
 				Component hit = (Component)Get(watch, damager);
-				RaceStage.Send(hit is GFB_HitWave wave ? wave.damager : hit, "OnTriggerEnter2D", Body(vehicle));
-				EngineLoop.Run(180, kDeltaTime);
+				if (hit is GFB_HitWave wave)
+				{
+					// The wave's contact sent (the bear's fist hit, which sends the wave, is a curve the start's GFB lacks).
+					BossScenes.Send(wave.damager, "OnTriggerEnter2D", BossRuleTests.Body(vehicle));
+				}
+				else
+				{
+					BossRuleTests.Touch(hit, vehicle);
+				}
+				BossRuleTests.Frames(180);
 				Assert.Equal(1, misses);
 			}
-		}
-
-		// The GFB bear as its scene holds it: its dipper's miss watch takes the dipper's damager and the bear's hit wave;
-		// set up beside the race scene's vehicle as GFB_Manager's start does.
-		private static (GFB_BearBoss, BaseVehicleController) Bear()
-		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			GameObject root = new GameObject("BearBoss");
-			root.SetActive(false);
-			GFB_BearBoss bear = RaceStage.Child<GFB_BearBoss>(root.transform, "Bear");
-			Component watch = (Component)Get(Get(bear, "_dipper"), "_missDetector");
-			Set(watch, "_hitWave", Get(bear, "_hitWave"));
-			Component dipperDamager = (Component)Get(watch, "_dipperDamager");
-			Set(dipperDamager, "_collider", dipperDamager.gameObject.AddComponent<BoxCollider2D>());
-			root.SetActive(true);
-			bear.Init(vehicle);
-			return (bear, vehicle);
 		}
 
 		// ---- STB: the tornado's obstacles ----
 
 		// A mole that has surfaced and is met by the tornado's hit trigger is knocked down: its damager is off, so the rider
-		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again.
+		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again. (The start's
+		// STB lays no moles: the test builds one and plays the hit trigger's contact.)
 		[Fact]
 		public void TheTornadoKnocksDownASurfacedMoleOncePerRun()
 		{
@@ -373,18 +342,19 @@ namespace Game.Tests
 				mole.Run(4f, 2f, 0f);
 				Assert.True(((TornadoBossObstacles.STB_ObstacleBossTrigger)bossTrigger).state);
 				Assert.True(EngineLoop.RunUntil(() => damager.enabled, kDeltaTime, 60));
-				RaceStage.Send(bossTrigger, "OnTriggerEnter2D", tornadoTrigger);
+				BossScenes.Send(bossTrigger, "OnTriggerEnter2D", tornadoTrigger);
 				Assert.False(damager.enabled);
 				Assert.False(((TornadoBossObstacles.STB_ObstacleBossTrigger)bossTrigger).state);
 			}
 		}
 
 		// A totem met by the tornado's hit trigger collapses whole: every stacked part falls, and its collider and pass
-		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once.
+		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once. (The start's STB
+		// lays no totems: the test builds one on its road and plays the hit trigger's contact.)
 		[Fact]
 		public void TheTornadoCollapsesAWholeTotemAndFreesTheRoad()
 		{
-			RaceStage.Scene();
+			BossRuleTests.Boss<STB_Manager>(SceneName.STB, "st", false);
 			GameObject gameObject = new GameObject("Totem");
 			gameObject.SetActive(false);
 			BoxCollider2D collider = gameObject.AddComponent<BoxCollider2D>();
@@ -417,7 +387,7 @@ namespace Game.Tests
 			Assert.True(pass.state);
 
 			GameObject tornado = new GameObject("TornadoHitTrigger") { tag = "TornadoBossHitTrigger" };
-			RaceStage.Send(bossTrigger, "OnTriggerEnter2D", tornado.AddComponent<BoxCollider2D>());
+			BossScenes.Send(bossTrigger, "OnTriggerEnter2D", tornado.AddComponent<BoxCollider2D>());
 			Assert.All(parts, p => Assert.False(p.state));
 			Assert.False(collider.enabled);
 			Assert.False(pass.state);
@@ -433,36 +403,29 @@ namespace Game.Tests
 		[Fact]
 		public void TheFinalCrowsBeamMasksTheVehicleWhileOnAndIsAMissOnlyWithoutAHit()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			ALDAREX.CrowRedAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowRedAttackReadyStateAnimatorBehaviour>();
-			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowBeamAttack>(ALDAREX.CrowAttackType.Red, ready);
+			ALDAREX_Manager manager = BossRuleTests.Boss<ALDAREX_Manager>(SceneName.ALDAREX, "fb", false);
+			BaseVehicleController vehicle = manager.vehicle;
+			ALDAREX.ALDAREX_Crow crow = ((ALDAREX.CommonData)Get(manager, "_commonData")).crow;
 			ALDAREX.CrowBeamAttack beam = (ALDAREX.CrowBeamAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
 			ALDAREX.ALDAREX_BeamDamager damager = (ALDAREX.ALDAREX_BeamDamager)Get(beam, "_damager");
-			Set(damager, "_collider", damager.gameObject.AddComponent<BoxCollider2D>());
-			damager.tag = "Damager";
-			Material material = new Material((Shader)null);
-			Set(Get(beam, "_vehicleMaterialController"), "_material", material);
+			Material material = (Material)Get(Get(beam, "_vehicleMaterialController"), "_material");
 			ParticleSystem shock = (ParticleSystem)Get(Get(beam, "_shock"), "_particles");
 			List<ALDAREX.CrowAttackType> misses = new List<ALDAREX.CrowAttackType>();
 			crow.onMiss += misses.Add;
-			crow.Init(false);
 
 			for (int attack = 0; attack < 2; attack++)
 			{
-				Assert.True(EngineLoop.RunUntil(() => beam.isRunning, kDeltaTime, 400));
-				// Aimed and waiting for the animator: no beam yet, however long it waits.
-				EngineLoop.Run(480, kDeltaTime);
+				Assert.True(EngineLoop.RunUntil(() => beam.isRunning, kDeltaTime, 600));
+				// Aimed, the animator in the red attack's ready state: no beam yet. The first beam sweeps above the rider.
 				Assert.False(damager.state);
-				// The animator leaves the red attack's ready state.
-				ready.OnStateExit(crow.animator, default, 0);
-				Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
+				damager.transform.localPosition = new Vector3(0f, attack == 0 ? 100f : 0f, 0f);
+				// The animator leaves the ready state (its clip over).
+				Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 900));
 				Assert.Equal(1f, material.GetFloat(Shader.PropertyToID("_Masked")));
 				if (attack == 1)
 				{
-					// The beam sweeps over the rider's body: the damager and the body report the contact.
-					RaceStage.Send(damager, "OnTriggerEnter2D", Body(vehicle));
-					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+					// The beam sweeps over the rider's body.
+					BossRuleTests.Touch(damager, vehicle);
 					Assert.False(damager.state);
 					Assert.True(shock.isPlaying);
 				}
@@ -481,9 +444,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheFinalCrowsFeathersAreAMissOnlyWhenNoneHitsAndOneHitDisarmsThemAll()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			manager.worldBuilder.Init();
+			BaseVehicleController vehicle = BossRuleTests.Final(out ALDAREX_Manager manager);
+			int damage = vehicle.damage;
 			ALDAREX.CrowBlueAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowBlueAttackReadyStateAnimatorBehaviour>();
 			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowFeathersAttack>(ALDAREX.CrowAttackType.Blue, ready);
 			ALDAREX.CrowFeathersAttack feathers = (ALDAREX.CrowFeathersAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
@@ -509,7 +471,7 @@ namespace Game.Tests
 			for (int attack = 0; attack < 2; attack++)
 			{
 				Assert.True(EngineLoop.RunUntil(() => feathers.isRunning, kDeltaTime, 400));
-				EngineLoop.Run(120, kDeltaTime);
+				BossRuleTests.Frames(120);
 				Assert.All(damagers, d => Assert.False(d.state));
 				// The animator leaves the blue attack's ready state: the feathers fan out and are shot.
 				ready.OnStateExit(crow.animator, default, 0);
@@ -518,17 +480,16 @@ namespace Game.Tests
 				if (attack == 1)
 				{
 					// The second feather meets the rider's body, which takes the hit.
-					RaceStage.Send(damagers[1], "OnTriggerEnter2D", Body(vehicle));
-					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damagers[1].GetComponent<Collider2D>());
+					BossRuleTests.Touch(damagers[1], vehicle);
 					Assert.All(damagers, d => Assert.False(d.state));
 				}
-				// The feathers pass the camera's recycler.
+				// The feathers pass the camera's recycler (ALDAREX's camera holds none: its contact is sent).
 				GameObject master = new GameObject("Recycler");
 				master.AddComponent<BoxCollider2D>();
-				RaceStage.Send(master.AddComponent<RecyclerMaster>(), "OnTriggerEnter2D", recycler.trigger);
+				BossScenes.Send(master.AddComponent<RecyclerMaster>(), "OnTriggerEnter2D", recycler.trigger);
 				Assert.False(feathers.isRunning);
 				Assert.Equal(new[] { ALDAREX.CrowAttackType.Blue }, misses);
-				Assert.Equal(attack, vehicle.damage);
+				Assert.Equal(damage + attack, vehicle.damage);
 			}
 		}
 
@@ -538,9 +499,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheFinalCrowsHitWaveWaitsForTheRiderToLandAndIsAMissOnlyWithoutAHit()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			manager.worldBuilder.Init();
+			BaseVehicleController vehicle = BossRuleTests.Final(out ALDAREX_Manager manager);
+			int damage = vehicle.damage;
 			ALDAREX.CrowGreenAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowGreenAttackReadyStateAnimatorBehaviour>();
 			ALDAREX.CrowGreenAttackGroundHitStateAnimatorBehaviour groundHit = ScriptableObject.CreateInstance<ALDAREX.CrowGreenAttackGroundHitStateAnimatorBehaviour>();
 			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowHitWaveAttack>(ALDAREX.CrowAttackType.Green, ready, groundHit);
@@ -556,29 +516,28 @@ namespace Game.Tests
 			for (int attack = 0; attack < 2; attack++)
 			{
 				Assert.True(EngineLoop.RunUntil(() => wave.isRunning, kDeltaTime, 400));
-				// The rider is in the air (its ground reporters report leaving the ground) when the animator leaves the ready
+				// The rider is in the air (its ground reporters' report sent: a real jump lands before the crow's wait is over) when the animator leaves the ready
 				// state: the crow holds its strike, and a ground hit state now is not the strike.
-				RaceStage.Send(vehicle, "OnExitRidableSurface");
+				BossScenes.Send(vehicle, "OnExitRidableSurface");
 				Assert.True(vehicle.condition.isInAir);
 				ready.OnStateExit(crow.animator, default, 0);
-				EngineLoop.Run(30, kDeltaTime);
+				BossRuleTests.Frames(30);
 				groundHit.OnStateExit(crow.animator, default, 0);
-				EngineLoop.Run(300, kDeltaTime);
+				BossRuleTests.Frames(300);
 				Assert.True(wave.isRunning);
 				// Landed: the strike; the ground hit state sends the wave, its damager armed as it starts along it.
-				RaceStage.Send(vehicle, "OnEnterRidableSurface");
-				EngineLoop.Step(kDeltaTime);
+				BossScenes.Send(vehicle, "OnEnterRidableSurface");
+				BossRuleTests.Frames(1);
 				groundHit.OnStateExit(crow.animator, default, 0);
 				Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
 				if (attack == 1)
 				{
-					RaceStage.Send(damager, "OnTriggerEnter2D", Body(vehicle));
-					RaceStage.Send((Component)Get(vehicle, "_bodyTrigger"), "OnTriggerEnter2D", damager.GetComponent<Collider2D>());
+					BossRuleTests.Touch(damager, vehicle);
 					Assert.False(damager.state);
 				}
 				Assert.True(EngineLoop.RunUntil(() => !wave.isRunning, kDeltaTime, 300));
 				Assert.Equal(new[] { ALDAREX.CrowAttackType.Green }, misses);
-				Assert.Equal(attack, vehicle.damage);
+				Assert.Equal(damage + attack, vehicle.damage);
 			}
 		}
 
@@ -590,9 +549,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheFinalCrowsSpawnedBoxesStandWhereTheEffectsEndedAndAreAMissOnlyWithoutAFailedPass()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			BaseVehicleController vehicle = RaceVehicle(manager);
-			manager.worldBuilder.Init();
+			BaseVehicleController vehicle = BossRuleTests.Final(out ALDAREX_Manager manager);
+			int damage = vehicle.damage;
 			ALDAREX.CrowPinkAttackReadyStateAnimatorBehaviour ready = ScriptableObject.CreateInstance<ALDAREX.CrowPinkAttackReadyStateAnimatorBehaviour>();
 			ALDAREX.ALDAREX_Crow crow = Crow<ALDAREX.CrowSpawningAttack>(ALDAREX.CrowAttackType.Pink, ready);
 			ALDAREX.CrowSpawningAttack spawning = (ALDAREX.CrowSpawningAttack)((ALDAREX.BaseCrowAttack[])Get(crow, "_attacks"))[0];
@@ -632,7 +590,7 @@ namespace Game.Tests
 			for (int attack = 0; attack < 2; attack++)
 			{
 				Assert.True(EngineLoop.RunUntil(() => spawning.isRunning, kDeltaTime, 400));
-				EngineLoop.Run(120, kDeltaTime);
+				BossRuleTests.Frames(120);
 				Assert.Empty(playing());
 				// The animator leaves the pink attack's ready state: the effects play one after another.
 				ready.OnStateExit(crow.animator, default, 0);
@@ -640,27 +598,36 @@ namespace Game.Tests
 				ALDAREX.CrowSpawningObstacleEffect[] played = playing();
 				Array.Sort(played, (a, b) => a.position.x.CompareTo(b.position.x));
 				Assert.Equal(new[] { 2f, 3f, 4f }, Array.ConvertAll(played, e => e.transform.localPosition.x));
-				EngineLoop.Run(120, kDeltaTime);
+				BossRuleTests.Frames(120);
 				Assert.Equal(3 * attack, spawned.Count);
 				// Each effect's animation ends (its end event): a box where it was.
-				Array.ForEach(played, e => RaceStage.Send(e, "AnimEvent_OnEnd"));
-				EngineLoop.Step(kDeltaTime);
+				Array.ForEach(played, e => BossScenes.Send(e, "AnimEvent_OnEnd"));
+				BossRuleTests.Frames(1);
 				BaseObstacle[] boxes = spawned.GetRange(3 * attack, 3).ToArray();
 				Assert.Equal(Array.ConvertAll(played, e => e.position.x), Array.ConvertAll(boxes, b => b.transform.position.x));
 				Assert.Equal(new[] { false, false, true }, Array.ConvertAll(boxes, b => ((BaseObstaclePassTrigger)Get(b, "_passTrigger")).state));
 				if (attack == 1)
 				{
 					// The rider's body breaks the last box, then leaves its pass trigger.
-					RaceStage.Send(boxes[2], "OnTriggerEnter2D", Body(vehicle));
+					BossScenes.Send(boxes[2], "OnTriggerEnter2D", Body(vehicle));
 					GameObject pass = new GameObject("VehiclePassTrigger") { tag = "VehiclePassTrigger" };
-					RaceStage.Send(((BaseObstaclePassTrigger)Get(boxes[2], "_passTrigger")).exit, "OnTriggerExit2D", pass.AddComponent<BoxCollider2D>());
+					BossScenes.Send(((BaseObstaclePassTrigger)Get(boxes[2], "_passTrigger")).exit, "OnTriggerExit2D", pass.AddComponent<BoxCollider2D>());
 				}
 				Assert.True(EngineLoop.RunUntil(() => !spawning.isRunning, kDeltaTime, 300));
 				Assert.Equal(new[] { ALDAREX.CrowAttackType.Pink }, misses);
 			}
 		}
 
-		// The final crow as the ALDAREX scene holds it, with one attack of type T (its fields filled) and the eye of its colour;
+		// The ALDAREX scene from the start, its crow stopped (the start's crow attacks with its red beam only): the test's crow,
+		// built with the one attack it looks at, attacks the rider beside it.
+		private static BaseVehicleController Final(out ALDAREX_Manager manager)
+		{
+			manager = BossRuleTests.Boss<ALDAREX_Manager>(SceneName.ALDAREX, "fb", false);
+			((ALDAREX.CommonData)Get(manager, "_commonData")).crow.Stop();
+			return manager.vehicle;
+		}
+
+		// The final crow built by hand, with one attack of type T (its fields filled) and the eye of its colour;
 		// its animator's controller lists the given state behaviours.
 		private static ALDAREX.ALDAREX_Crow Crow<T>(ALDAREX.CrowAttackType type, params StateMachineBehaviour[] behaviours) where T : ALDAREX.BaseCrowAttack
 		{
@@ -682,24 +649,19 @@ namespace Game.Tests
 
 		// ---- RMB: the eye boss ----
 
-		// During the eye boss's intro the power-up generator is in single mode: nothing comes until the manager allows
-		// manual generation, then one salt at a time; the next comes only once the salt out is used (the stash reports
-		// it) or refused (the bag's shuffle hands it back). In auto mode it draws from the stash as usual races do.
+		// During the eye boss's intro the power-up generator is in single mode: nothing comes until the intro allows manual
+		// generation, then one salt at a time; the next comes only once the salt out is used (the stash reports it) or
+		// refused (the bag's shuffle hands it back). In auto mode it draws from the stash as usual races do.
 		[Fact]
 		public void TheEyeBossStageHandsOutOneSaltAtATimeUntilItIsUsedOrRefused()
 		{
-			GameObject holder = new GameObject("Modificators");
-			UsualModificatorStash stash = holder.AddComponent<UsualModificatorStash>();
-			RMB_ModificatorGenerator generator = holder.AddComponent<RMB_ModificatorGenerator>();
-			Set(generator, "_stash", stash);
-			generator.Init();
+			RMB_Manager manager = BossRuleTests.Boss<RMB_Manager>(SceneName.RMB, "rm", true);
+			RMB_ModificatorGenerator generator = (RMB_ModificatorGenerator)Get(manager, "_modificatorGenerator");
 			Assert.False(generator.canGenerate);
 
-			// As RMB_Manager's intro does once its start dialogue is over.
-			generator.mode = RMB_ModificatorGenerator.Mode.Single;
-			generator.allowManualGeneration = true;
-			Assert.True(generator.canGenerate);
-			Assert.Equal(ModificatorName.Salt, generator.Generate());
+			// The intro's start dialogue over, the race hands out a salt (the backpack's slot shows it), and no other.
+			Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<UIModificatorController>() != null, kDeltaTime, 600));
+			Assert.Equal(RMB_ModificatorGenerator.Mode.Single, generator.mode);
 			Assert.False(generator.canGenerate);
 			generator.Refuse(ModificatorName.Salt);
 			Assert.True(generator.canGenerate);
@@ -715,31 +677,45 @@ namespace Game.Tests
 
 		// ---- Shared set-up ----
 
-		// The race scene's vehicle, loaded and handed to its manager as the race's start does; the scene's obstacle generator.
-		private static BaseVehicleController RaceVehicle(KCR_Manager manager)
+		// The boss scene loaded from the start, its biome's intro to play this session or already seen; before it loads, the
+		// given change to the scene's making.
+		private static T Boss<T>(SceneName scene, string biome, bool intro, Action making = null) where T : BaseRaceManager
 		{
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			Set(manager, "_vehicle", vehicle);
-			Set(manager.worldBuilder, "_obstacleGenerator", RaceStage.Child<ObstacleGenerator>(manager.worldBuilder.transform, "Obstacles", 2));
-			return vehicle;
+			BossScenes.BootIntoSlot();
+			Set(Get(Get(SaveManager.I.activeSlot.sessionBiomeData, biome), biome == "fb" ? "fight" : "boss"), "intro", intro);
+			making?.Invoke();
+			return BossScenes.Load<T>(scene);
 		}
 
-		// A collider on the road, tagged as its prefab is, holding T.
-		private static Collider2D Tagged<T>(string tag) where T : Component
+		// The start's own run ended (Quit): frames are stepped one by one.
+		private static void Frames(int count)
 		{
-			GameObject gameObject = new GameObject(typeof(T).Name) { tag = tag };
-			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
-			return collider;
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step(kDeltaTime);
+			}
+		}
+
+		// The part brought onto the vehicle's body: the stand-in's physics reports the contact to both at the next step.
+		private static void Touch(Component part, BaseVehicleController vehicle)
+		{
+			part.transform.position = BossRuleTests.Body(vehicle).transform.position;
+			BossRuleTests.Frames(1);
 		}
 
 		// The vehicle's body collider, tagged as its prefab holds it.
 		private static Collider2D Body(BaseVehicleController vehicle)
 		{
-			Component body = (Component)Get(vehicle, "_bodyTrigger");
-			body.tag = "VehicleBody";
-			return body.GetComponent<Collider2D>() ?? body.gameObject.AddComponent<BoxCollider2D>();
+			return ((Component)Get(vehicle, "_bodyTrigger")).GetComponent<Collider2D>();
+		}
+
+		// A damager's collider as its obstacle prefab holds it (tagged Damager), built by hand (GFB lays none).
+		private static Collider2D Damager<T>() where T : Component
+		{
+			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
+			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
+			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			return collider;
 		}
 	}
 }
