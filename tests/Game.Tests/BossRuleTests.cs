@@ -194,7 +194,10 @@ namespace Game.Tests
 			BossRuleTests.Lay<ChuchunyaAttackTrigger>(manager.worldBuilder.obstacleGenerator, vision);
 			BossRuleTests.Frames(1);
 			Assert.True(EngineLoop.RunUntil(() => damager.state, kDeltaTime, 60));
-			BossRuleTests.Touch(damager, vehicle);
+			// The damager brought where the boss's lunge (fast: a unit a frame) carries it onto the body at the next step.
+			Vector2 lunge = ((Rigidbody2D)Get(boss, "_body")).velocity * Time.fixedDeltaTime;
+			damager.transform.position = (Vector2)BossRuleTests.Body(vehicle).transform.position - lunge;
+			BossRuleTests.Frames(1);
 			// Its car trigger meets the body too (the stand-in's contact reaches the damager only: this one is sent).
 			BossScenes.Send((Component)Get(boss, "_vehicleTrigger"), "OnTriggerEnter2D", BossRuleTests.Body(vehicle));
 			Assert.Equal(ChuchunyaController.State.CalmDownAfterHit, states[states.Count - 1]);

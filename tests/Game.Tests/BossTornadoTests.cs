@@ -1,4 +1,5 @@
-// Boss races: the Steppe tornado's attacks, on the boss as the STB scene holds it.
+// Boss races: the Steppe tornado's attacks, on the boss as the STB scene holds it; its contacts with the car's body are the
+// stand-in's physics meeting the parts the test brings onto it.
 using System.Collections.Generic;
 using TornadoBossInternal;
 using Xunit;
@@ -34,8 +35,7 @@ namespace Game.Tests
 			// Reaching the rider's body ends the chase: no miss.
 			chaser.Run();
 			Frames(30);
-			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
-			RaceStage.Send((Component)Fields.Get(chaser, "_damager"), "OnTriggerEnter2D", body.AddComponent<BoxCollider2D>());
+			Touch((Component)Fields.Get(chaser, "_damager"), vehicle);
 			Assert.True(EngineLoop.RunUntil(() => !chaser.wait.keepWaiting, BossScenes.kDeltaTime, 10));
 			Assert.Equal(1, misses);
 
@@ -66,15 +66,13 @@ namespace Game.Tests
 			int misses = 0;
 			sucker.onMiss += () => misses++;
 			Component trigger = (Component)Fields.Get(sucker, "_trigger");
-			GameObject body = new GameObject("VehicleBody") { tag = "VehicleBody" };
-			Collider2D bodyCollider = body.AddComponent<BoxCollider2D>();
 
 			shield.Use();
 			sucker.Run();
 			Frames(60);
 			Assert.True(vehicle.targetSpeedFactor < 1f);
 			Assert.True(vehicle.isControllable);
-			RaceStage.Send(trigger, "OnTriggerEnter2D", bodyCollider);
+			Touch(trigger, vehicle);
 			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.False(vehicle.isControllable);
 			Assert.Equal(1f, vehicle.targetSpeedFactor);
@@ -87,12 +85,12 @@ namespace Game.Tests
 			shield.Unuse();
 			sucker.Run();
 			EngineLoop.Step(BossScenes.kDeltaTime);
-			RaceStage.Send(trigger, "OnTriggerEnter2D", bodyCollider);
+			Touch(trigger, vehicle);
 			Frames(80);
 			Assert.True(Vector2.Distance(new Vector2(-3f, 6f), vehicle.transform.position) < 0.2f);
 			Assert.False(vehicle.isControllable);
 			Assert.True(EngineLoop.RunUntil(() => !sucker.wait.keepWaiting, BossScenes.kDeltaTime, 120));
-			RaceStage.Send((Component)Fields.Get(sucker, "_damager"), "OnTriggerEnter2D", bodyCollider);
+			Touch((Component)Fields.Get(sucker, "_damager"), vehicle);
 			Assert.True(vehicle.isControllable);
 			Assert.Equal(1, misses);
 		}
@@ -104,6 +102,13 @@ namespace Game.Tests
 			{
 				EngineLoop.Step(BossScenes.kDeltaTime);
 			}
+		}
+
+		// The part brought onto the vehicle's body: the stand-in's physics reports the contact to both at the next step.
+		private static void Touch(Component part, BaseVehicleController vehicle)
+		{
+			part.transform.position = ((Component)Fields.Get(vehicle, "_bodyTrigger")).transform.position;
+			Frames(1);
 		}
 
 		// The STB scene from the start (its vehicle's stormshield and the shield's holder as the prefab holds them), and the
