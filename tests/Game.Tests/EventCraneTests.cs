@@ -41,7 +41,7 @@ namespace Game.Tests
 				EventScenes.Frames(60);
 				for (int i = 0; i < 10; i++)
 				{
-					RaceStage.Send(crater, "OnParticleCollision", crater.gameObject);
+					BossScenes.Send(crater, "OnParticleCollision", crater.gameObject);
 				}
 				EventScenes.Frames(90);
 				Assert.Equal(-2f, level.position.y, 3);
@@ -51,7 +51,7 @@ namespace Game.Tests
 				// The flow's drops hitting the crater (the engine stand-in has no particles).
 				for (int i = 0; i < 10; i++)
 				{
-					RaceStage.Send(crater, "OnParticleCollision", crater.gameObject);
+					BossScenes.Send(crater, "OnParticleCollision", crater.gameObject);
 				}
 				EventScenes.Frames(90);
 				Assert.Equal(-1.5f, level.position.y, 3);
@@ -82,7 +82,7 @@ namespace Game.Tests
 				// stand-in does not solve, played by sending the zone's contact.
 				Assert.False(manager.isChallengeWon);
 				RME_MeteoriteTrigger takeOut = Array.Find(Object.FindObjectsOfType<RME_MeteoriteTrigger>(), t => t.name == "TakeOut");
-				RaceStage.Send(takeOut, "OnTriggerEnter2D", meteorite.GetComponent<Collider2D>());
+				BossScenes.Send(takeOut, "OnTriggerEnter2D", meteorite.GetComponent<Collider2D>());
 				Assert.True(manager.isChallengeWon);
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete);
 				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "RML", kDeltaTime, 60 * 60));
@@ -95,35 +95,39 @@ namespace Game.Tests
 			}
 		}
 
-		// The crane on its rail, its bucket on the rope: it moves along the rail and refuses a move within 0.01 of a
-		// border; the bucket caught on its left side (its side sensor's contact) stops moves to the left and lifting the
-		// rope, while lowering still turns the wheel; freed (the contact ends), it moves left again.
+		// The crane on its rail in the start's RME (its borders at -1 and 1), its bucket on the rope: it moves along the rail
+		// and refuses a move within 0.01 of a border; the bucket caught on its left side (its side sensor's contact) stops
+		// moves to the left and lifting the rope, while lowering still turns the wheel; freed (the contact ends), it moves
+		// left again. (The start's RME lays no side sensors: the test adds the left one to the bucket and sends its contacts.)
 		[Fact]
 		public void TheCraneKeepsToItsRailAndNeitherMovesNorLiftsABucketCaughtOnThatSide()
 		{
-			GameObject root = new GameObject("Construction");
-			root.SetActive(false);
-			RME_Bucket bucket = Part<RME_Bucket>(root, "Bucket");
-			RME_Rope rope = Part<RME_Rope>(root, "Rope", "_bucket", bucket);
-			Transform left = new GameObject("LeftBorder").transform, right = new GameObject("RightBorder").transform;
-			left.localPosition = new Vector3(-1f, 0f, 0f);
-			right.localPosition = new Vector3(0.005f, 0f, 0f);
-			RME_PurpurYoke crane = Part<RME_PurpurYoke>(root, "Crane", "_bucket", bucket, "_rope", rope, "_leftBorder", left, "_rightBorder", right);
-			RME_BucketStuckTrigger sensor = Part<RME_BucketStuckTrigger>(root, "LeftSensor", "_bucket", bucket);
-			root.SetActive(true);
-			EventScenes.Frames(1);
+			Load();
+			RME_PurpurYoke crane = Object.FindObjectOfType<RME_PurpurYoke>();
+			RME_Bucket bucket = (RME_Bucket)Fields.Get(crane, "_bucket");
 			Transform yoke = (Transform)Fields.Get(crane, "_yokeTransform");
 			Transform wheel = (Transform)Fields.Get(crane, "_wheel");
-			Rigidbody2D ropeTop = (Rigidbody2D)Fields.Get(rope, "_yokeRb");
+			Rigidbody2D ropeTop = (Rigidbody2D)Fields.Get(Fields.Get(crane, "_rope"), "_yokeRb");
+			GameObject side = new GameObject("LeftSensor");
+			side.SetActive(false);
+			side.transform.SetParent(bucket.transform, false);
+			RME_BucketStuckTrigger sensor = side.AddComponent<RME_BucketStuckTrigger>();
+			Fields.Set(sensor, "_bucket", bucket);
+			side.SetActive(true);
 
-			crane.MoveRight();
-			Assert.Equal(0f, yoke.localPosition.x);
-			crane.MoveLeft();
+			// Driven right to its border: the move within 0.01 of it is refused.
+			for (int i = 0; i < 60; i++)
+			{
+				crane.MoveRight();
+			}
 			float x = yoke.localPosition.x;
-			Assert.True(x < 0f);
-			Assert.Equal(x, ropeTop.position.x, 5);
+			Assert.InRange(x, 0.99f, 1.01f);
+			crane.MoveLeft();
+			x = yoke.localPosition.x;
+			Assert.True(x < 0.99f);
+			Assert.Equal(yoke.position.x, ropeTop.position.x, 5);
 
-			RaceStage.Send(sensor, "OnTriggerEnter2D", root.AddComponent<BoxCollider2D>());
+			BossScenes.Send(sensor, "OnTriggerEnter2D", side.AddComponent<BoxCollider2D>());
 			crane.MoveLeft();
 			Assert.Equal(x, yoke.localPosition.x);
 			Quaternion turn = wheel.localRotation;
@@ -132,49 +136,48 @@ namespace Game.Tests
 			crane.RotateClockwise();
 			Assert.NotEqual(turn, wheel.localRotation);
 
-			RaceStage.Send(sensor, "OnTriggerExit2D", root.GetComponent<BoxCollider2D>());
+			BossScenes.Send(sensor, "OnTriggerExit2D", side.GetComponent<BoxCollider2D>());
 			crane.MoveLeft();
 			Assert.True(yoke.localPosition.x < x);
 		}
 
-		// The water the pipes pour into the bucket is counted in bursts: reports 0.1 s apart or closer add up to the 50
-		// drops that fill it; a longer gap starts the count again.
+		// The water the pipes pour into the start's RME bucket is counted in bursts: reports 0.1 s apart or closer add up to
+		// the 50 drops that fill it; a longer gap starts the count again. (The stand-in has no particles: the counter's
+		// reports are the test's.)
 		[Fact]
 		public void TheBucketFillsOnlyFromAnUnbrokenFlow()
 		{
-			GameObject root = new GameObject("Crane");
-			RME_BucketCollisionsCounter counter = Part<RME_BucketCollisionsCounter>(root, "BucketCounter");
-			RME_Bucket bucket = Part<RME_Bucket>(root, "Bucket", "_blockCollider", Collider(root, "BucketBlock"));
-			Rigidbody2D body = (Rigidbody2D)Fields.Get(bucket, "_rigidbody");
+			Load();
+			RME_BucketCollisionsCounter counter = Object.FindObjectOfType<RME_BucketCollisionsCounter>();
+			Rigidbody2D body = (Rigidbody2D)Fields.Get(Object.FindObjectOfType<RME_Bucket>(), "_rigidbody");
+			float empty = body.mass;
 			counter.ParticleTrigger(30);
 			EventScenes.Frames(12);
 			counter.ParticleTrigger(30);
-			Assert.Equal(1f, body.mass);
+			Assert.Equal(empty, body.mass);
 			counter.ParticleTrigger(5);
 			EventScenes.Frames(3);
 			counter.ParticleTrigger(15);
 			Assert.Equal(5f, body.mass);
 		}
 
-		// A part of the scene under root: the given fields set as the scene file has them, the others plainest.
-		private static T Part<T>(GameObject root, string name, params object[] fields) where T : Component
+		// A game booted from the start and RME loaded (as EventFlowTests loads it); its manager.
+		private static RME_Manager Load()
 		{
-			GameObject gameObject = new GameObject(name);
-			gameObject.transform.SetParent(root.transform, false);
-			T component = gameObject.AddComponent<T>();
-			for (int i = 0; i < fields.Length; i += 2)
+			TextReader stdin = Console.In;
+			Console.SetIn(TextReader.Null);
+			try
 			{
-				Fields.Set(component, (string)fields[i], fields[i + 1]);
+				EventScenes.Boot();
 			}
-			RaceStage.Fill(component, gameObject.transform, 0);
-			return component;
-		}
-
-		private static BoxCollider2D Collider(GameObject root, string name)
-		{
-			GameObject gameObject = new GameObject(name);
-			gameObject.transform.SetParent(root.transform, false);
-			return gameObject.AddComponent<BoxCollider2D>();
+			finally
+			{
+				Console.SetIn(stdin);
+			}
+			SceneLoadManager.I.LoadScene(SceneName.RME);
+			Assert.True(EngineLoop.RunUntil(() => RME_Manager.I != null, kDeltaTime, 10));
+			EventScenes.Frames(5);
+			return RME_Manager.I;
 		}
 	}
 }
