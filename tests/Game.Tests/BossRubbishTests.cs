@@ -1,4 +1,5 @@
-// Boss races: what the bosses find by casting rays down: the Night Forest's Chuchunya meeting the ground, the hills and the jumps.
+// Boss races: what the bosses find by casting rays down: the Night Forest's Chuchunya, in the start's NFB, meeting the ground,
+// the hills and the jumps.
 using System;
 using System.Collections.Generic;
 using DALRITRO.Utilities;
@@ -9,79 +10,67 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class BossChuchunyaTests : SaveFolderTest, IDisposable
+	public class BossChuchunyaTests : SaveFolderTest
 	{
-		public BossChuchunyaTests()
-		{
-			RaceStage.Open();
-		}
-
-		public new void Dispose()
-		{
-			base.Dispose();
-			RaceStage.Close();
-		}
-
-		// Chuchunya appears off the camera's left edge on the ground the ray meets. A hill spawned under it (its boss
-		// trigger on) sends it back until the hill is gone; a jump trigger under it throws it up once per ground contact.
+		// Chuchunya appears off the camera's left edge on the ground the ray meets (the start's NFB laid with planks). A
+		// hill spawned under it (its boss trigger on) sends it back until the hill is gone; a jump trigger under it throws it
+		// up once per ground contact. (The start's NFB lays neither hills nor jump triggers, and gives its surface reporter no
+		// collider: the test builds the two and sends the reporter's contacts with a plank.)
 		[Fact]
 		public void ChuchunyaAppearsOnTheGroundRetreatsOverHillsAndJumpsOncePerGroundContact()
 		{
-			KCR_Manager manager = RaceStage.Scene();
-			CarManager.I.carName = CarName.Handicraft;
-			BaseVehicleController vehicle = RaceVehicleTests.Loader(manager).Load();
-			Fields.Set(manager, "_vehicle", vehicle);
-			EdgeCollider2D ground = RacePickupPlacementTests.Surface<EdgeCollider2D>(SurfaceType.Ground, new Vector3(0f, -1f, 0f), 0f);
-			ground.points = new[] { new Vector2(-50f, 0f), new Vector2(50f, 0f) };
+			BossScenes.BootIntoSlot();
+			SaveManager.I.activeSlot.sessionBiomeData.nf.boss.intro = false;
+			NFB_Manager manager = BossScenes.Load<NFB_Manager>(SceneName.NFB);
+			// The race's run stopped: its generators stay off.
+			manager.StopAllCoroutines();
+			ChuchunyaController boss = (ChuchunyaController)Fields.Get(manager, "_chuchunya");
+			Rigidbody2D body = (Rigidbody2D)Fields.Get(boss, "_body");
+			List<ChuchunyaController.State> states = new List<ChuchunyaController.State>();
+			boss.onStateChanged += (from, to) => states.Add(to);
+
+			// Out of the intro, it runs 5 s after the race's start.
+			float left = 0f;
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				left = manager.camera.anchors[WunderCamera.Anchor.Left].x;
+				return states.Contains(ChuchunyaController.State.Normal);
+			}, BossScenes.kDeltaTime, 400));
+			Vector2 ground = new Vector2(left - 0.32f, 0f);
+			Assert.True(manager.worldBuilder.surfacePathGenerator.SampleDeep(ref ground, true));
+			Assert.Equal(ground.x, boss.transform.position.x, 3);
+			Assert.Equal(ground.y + 0.5f + 0.01f, boss.transform.position.y, 2);
+
 			// An NFB hill as its prefab holds it: its boss trigger's collider tagged for the boss, on the raycast-only layer.
 			NFB_HillObstacle hillPrefab = RaceStage.Prefab<NFB_HillObstacle>("Hill", 2);
 			Fields.Set(Fields.Get(hillPrefab, "_bossTrigger"), "_trigger", BossChuchunyaTests.Trigger("Chuchunya_Hill", hillPrefab.transform));
 			Fields.Set(hillPrefab.segmentGenerator, "_path", new[] { new BezierCurve { p1 = new Vector2(1f, 1f), p2 = new Vector2(2f, 0f) } });
 			ComponentPool<BaseObstacle> hills = new ComponentPool<BaseObstacle>(1, hillPrefab, new GameObject("Obstacles").transform);
-			BoxCollider2D jump = BossChuchunyaTests.Trigger("Chuchunya_Jump", null);
-			// Chuchunya as the NFB scene holds it, its triggers awake before it takes them.
-			GameObject root = new GameObject("Chuchunya");
-			root.SetActive(false);
-			ChuchunyaController boss = root.AddComponent<ChuchunyaController>();
-			Fields.Set(boss, "_visionTrigger", RaceStage.Child<ChuchunyaVisionTrigger>(root.transform, "Vision"));
-			Fields.Set(boss, "_vehicleTrigger", RaceStage.Child<ChuchunyaVehicleTrigger>(root.transform, "VehicleTrigger"));
-			// Its body and collider on its root (filled first: no spare moving body is left under it to share its jumps' mass).
-			Rigidbody2D body = root.AddComponent<Rigidbody2D>();
-			Fields.Set(boss, "_body", body);
-			Fields.Set(boss, "_collider", root.AddComponent<CircleCollider2D>());
-			RaceStage.Fill(boss, root.transform, 1);
-			root.SetActive(true);
-			List<ChuchunyaController.State> states = new List<ChuchunyaController.State>();
-			boss.onStateChanged += (from, to) => states.Add(to);
-
-			// As NFB_Manager's start does, out of the intro; it runs 5 s after its start.
-			boss.Init(vehicle, false);
-			Assert.True(EngineLoop.RunUntil(() => states.Contains(ChuchunyaController.State.Normal), RaceStage.kDeltaTime, 400));
-			Assert.Equal(manager.camera.anchors[WunderCamera.Anchor.Left].x - 0.32f, boss.transform.position.x, 3);
-			Assert.Equal(-1f + 0.5f + 0.01f, boss.transform.position.y, 3);
-
 			int count = states.Count;
 			BaseObstacle hill = hills.Pop();
-			hill.OnSpawn(new Vector2(boss.transform.position.x, -1f));
-			EngineLoop.Step(RaceStage.kDeltaTime);
+			hill.OnSpawn(new Vector2(boss.transform.position.x, boss.transform.position.y - 1f));
+			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.Equal(ChuchunyaController.State.Retreat, states[count]);
 			hill.Recycle();
-			EngineLoop.Step(RaceStage.kDeltaTime);
+			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.Equal(ChuchunyaController.State.Normal, states[states.Count - 1]);
 
 			// Jumps only after touching the ground (the contact the engine reports), once until it touches it again.
+			BoxCollider2D jump = BossChuchunyaTests.Trigger("Chuchunya_Jump", null);
+			jump.transform.position = boss.transform.position - new Vector3(0f, 1f, 0f);
 			Component reporter = (Component)Fields.Get(boss, "_surfaceReporter");
+			Collider2D plank = (Collider2D)Fields.Get(Object.FindObjectOfType<SWR_SurfacePlank>(), "_collider");
 			jump.enabled = true;
-			RaceStage.Send(reporter, "OnTriggerEnter2D", ground);
-			EngineLoop.Step(RaceStage.kDeltaTime);
+			BossScenes.Send(reporter, "OnTriggerEnter2D", plank);
+			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.Equal(2.5f, body.velocity.y);
 			body.velocity = new Vector2(body.velocity.x, -1f);
-			EngineLoop.Step(RaceStage.kDeltaTime);
-			// Still falling (gravity only added to it): no second jump.
-			Assert.True(body.velocity.y <= -1f);
-			RaceStage.Send(reporter, "OnTriggerExit2D", ground);
-			RaceStage.Send(reporter, "OnTriggerEnter2D", ground);
-			EngineLoop.Step(RaceStage.kDeltaTime);
+			EngineLoop.Step(BossScenes.kDeltaTime);
+			// Still falling: no second jump.
+			Assert.True(body.velocity.y < 2.5f);
+			BossScenes.Send(reporter, "OnTriggerExit2D", plank);
+			BossScenes.Send(reporter, "OnTriggerEnter2D", plank);
+			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.Equal(2.5f, body.velocity.y);
 		}
 

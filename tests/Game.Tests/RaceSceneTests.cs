@@ -118,6 +118,7 @@ namespace Game.Tests
 
 		// When the ground's path is laid anew from a point on (as an obstacle cancelled there does), the world builder
 		// rebuilds the ground and the scenery laid along the same path from that point: each hill stands on the new path.
+		// (The start's KCR lays no scenery along the ground's path: the test adds the hills to the scene as it is built.)
 		[Fact]
 		public void SceneryAlongTheGroundsPathIsRebuiltWithTheGround()
 		{
