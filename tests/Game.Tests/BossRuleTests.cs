@@ -261,7 +261,7 @@ namespace Game.Tests
 			BossScenes.Send(hitTrigger, "OnTriggerEnter2D", BossRuleTests.Damager<GFB_TotemObstacle>());
 			Assert.Equal(1, hits);
 
-			// The rider crashes (the vehicle's crash animation event).
+			// The rider crashes (the car's animator's crash event; the stand-in's animator has no transitions: the test sends it).
 			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
 			Assert.Equal(VehicleState.Crashed, manager.vehicle.state);
 			BossScenes.Send(hitTrigger, "OnTriggerEnter2D", BossRuleTests.Damager<GFB_TotemObstacle>());
@@ -611,8 +611,9 @@ namespace Game.Tests
 				Assert.Equal(new[] { false, false, true }, Array.ConvertAll(boxes, b => ((BaseObstaclePassTrigger)Get(b, "_passTrigger")).state));
 				if (attack == 1)
 				{
-					// The rider's body breaks the last box, then leaves its pass trigger.
-					BossScenes.Send(boxes[2], "OnTriggerEnter2D", Body(vehicle));
+					// The rider's body breaks the last box, then leaves its pass trigger (the car's pass trigger, which the start's
+					// vehicle lacks, sent).
+					BossRuleTests.Touch(boxes[2], vehicle);
 					GameObject pass = new GameObject("VehiclePassTrigger") { tag = "VehiclePassTrigger" };
 					BossScenes.Send(((BaseObstaclePassTrigger)Get(boxes[2], "_passTrigger")).exit, "OnTriggerExit2D", pass.AddComponent<BoxCollider2D>());
 				}
