@@ -717,8 +717,10 @@ namespace Game.Tests
 		private static Collider2D Damager<T>() where T : Component
 		{
 			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
+			gameObject.SetActive(false);
 			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
 			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
+			gameObject.SetActive(true);
 			return collider;
 		}
 	}
