@@ -55,19 +55,10 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class RaceDamageTests : SaveFolderTest
 	{
-		/// <summary>The loaded race's obstacle generator's pool of its obstacles of kind T.</summary>
-		internal static ComponentPool<BaseObstacle> Pool<T>() where T : BaseObstacle
-		{
-			ObstacleGenerator generator = BaseRaceManager.I.worldBuilder.obstacleGenerator;
-			ObstacleConfig[] configs = ((ObstacleConfigList)Fields.Get(generator, "_configsList")).list;
-			int i = Array.FindIndex(configs, config => config.obstacle is T);
-			return ((ComponentPool<BaseObstacle>[])Fields.Get(generator, "_pools"))[i];
-		}
-
 		/// <summary>One of the loaded race's own obstacles of kind T, out of its pool (not laid on the track).</summary>
 		internal static T Obstacle<T>() where T : BaseObstacle
 		{
-			return (T)RaceDamageTests.Pool<T>().Pop();
+			return (T)RaceObstacleKindTests.Pool<T>().Pop();
 		}
 
 		/// <summary>The race's box and its bridge (RMR's) out of their pools, the body of its car and the listeners on its damage and state.</summary>

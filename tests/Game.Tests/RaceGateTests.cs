@@ -1,7 +1,6 @@
 // The story gates into the event scenes, from the start: a gate trigger of the race scene spawns its gate while the biome's
 // main quests come near the required count; the loaded vehicle crashing then plays the gate and leads into the event scene
-// (NF's deer encounter plays in the race). The static helpers below the first are the hand-built KCR stage's, which other
-// race tests use.
+// (NF's deer encounter plays in the race).
 using System;
 using System.IO;
 using System.Reflection;
@@ -16,131 +15,12 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class RaceGateTests : SaveFolderTest
 	{
-		/// <summary>The biome's main quests (of the given steps) as the quest presets (Resources) list them: the first completed ones done.</summary>
-		internal static void MainQuests(BiomeName biome, int completed, int steps, params QuestName[] names)
-		{
-			SaveManager.I.activeSlot.biomeName = biome;
-			QuestPreset[] presets = new QuestPreset[names.Length];
-			for (int i = 0; i < names.Length; i++)
-			{
-				presets[i] = ScriptableObject.CreateInstance<QuestPreset>();
-				RaceStage.Fill(presets[i], null, 0);
-				Fields.Set(presets[i], "_questName", (QuestNameStableEnum)names[i]);
-				Fields.Set(presets[i], "_type", QuestType.General);
-				Fields.Set(presets[i], "_state", i < completed ? QuestState.Completed : QuestState.Unlocked);
-				Fields.Set(presets[i], "_requiredStepCount", steps);
-				Fields.Set(presets[i], "_biomeName", (BiomeNameStableEnum)biome);
-			}
-			QuestPresetContainer.BiomeQuestPreset biomeQuests = new QuestPresetContainer.BiomeQuestPreset();
-			Fields.Set(biomeQuests, "_biomeName", (BiomeNameStableEnum)biome);
-			QuestPresetContainer.QuestPresetList list = new QuestPresetContainer.QuestPresetList();
-			Fields.Set(list, "_list", presets);
-			Fields.Set(biomeQuests, "_quests", list);
-			QuestPresetContainer container = ScriptableObject.CreateInstance<QuestPresetContainer>();
-			Fields.Set(Fields.Get(container, "_questList"), "_list", new[] { biomeQuests });
-			RaceStage.Enable(container);
-			Resources.Register("ScriptableObjects/QuestPresetContainer", container);
-			QuestManagerProfile profile = ScriptableObject.CreateInstance<QuestManagerProfile>();
-			RaceStage.Fill(profile, null, 1);
-			RaceStage.Enable(profile);
-			Resources.Register("Profiles/QuestManagerProfile", profile);
-		}
-
-		/// <summary>The race scene with its vehicle loaded and its world built (obstacle, pick-up and mushroom generators on).</summary>
-		internal static BaseVehicleController Race(KCR_Manager manager, ObstacleGenerator obstacles = null)
-		{
-			WorldBuilder builder = manager.worldBuilder;
-			Fields.Set(builder, "_obstacleGenerator", obstacles ?? RaceStage.Child<ObstacleGenerator>(builder.transform, "Obstacles", 1));
-			Fields.Set(builder, "_powerupGenerator", RaceStage.Child<UsualPowerupGenerator>(builder.transform, "Powerups", 1));
-			Fields.Set(builder, "_mushroomGenerator", RaceStage.Child<DummyMushroomGenerator>(builder.transform, "Mushrooms", 1));
-			// The master menu's in-game table, its leave button shown during the race.
-			GameObject table = new GameObject("IngameTable");
-			table.SetActive(false);
-			MasterMenuInternal.IngameTable ingame = table.AddComponent<MasterMenuInternal.IngameTable>();
-			Fields.Set(ingame, "_leaveRaceButton", new GameObject("LeaveRace").AddComponent<MasterMenuInternal.LeaveButtonExposed>());
-			GameObject leaveChallenge = new GameObject("LeaveChallenge");
-			leaveChallenge.SetActive(false);
-			Fields.Set(ingame, "_leaveChallengeButton", leaveChallenge.AddComponent<MasterMenuInternal.LeaveButtonExposed>());
-			Fields.Set(Fields.Get(MasterMenu.I, "_controller"), "_ingameTable", ingame);
-			// The scene's main camera (speech bubbles are placed on its view) and the race camera's parallax.
-			new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
-			WunderCameraExtra.WunderCameraParallax parallax = manager.camera.gameObject.AddComponent<WunderCameraExtra.WunderCameraParallax>();
-			manager.camera.AddSubordinate(parallax);
-			Fields.Set(manager.camera, "_parallax", parallax);
-			((RectTransform)Fields.Get(manager, "_speechBubbleRoot")).gameObject.AddComponent<Canvas>();
-			CarManager.I.carName = CarName.Handicraft;
-			UsualVehicleLoader loader = RaceVehicleTests.Loader(manager);
-			// Chu's prefab walks by himself: walk manager, auto walk and walk worker on his own GameObject.
-			ChuDriverController chu = (ChuDriverController)Fields.Get(Fields.Get(Fields.Get(loader, "_driverLoader"), "_drivers"), "_chuDriverPrefab");
-			chu.gameObject.AddComponent<Rigidbody2D>();
-			chu.animator.gameObject.AddComponent<SpriteRenderer>();
-			ChuWalkManager walk = chu.gameObject.AddComponent<ChuWalkManager>();
-			Fields.Set(walk, "_autoWalkController", chu.gameObject.AddComponent<RaceAutoPhysWalkController>());
-			RaceStage.Fill(chu.gameObject.AddComponent<RaceWalkWorker>(), chu.transform, 2);
-			FloatVariable speed = ScriptableObject.CreateInstance<FloatVariable>();
-			speed.value = 3f;
-			Fields.Set(walk, "_walkSpeed", speed);
-			Fields.Set(walk, "_animator", chu.animator);
-			Fields.Set(chu, "_walk", walk);
-			BaseVehicleController vehicle = loader.Load();
-			Fields.Set(manager, "_vehicle", vehicle);
-			builder.Init();
-			return vehicle;
-		}
-
-		/// <summary>Another biome's race scene: its manager in place of KCR's, on the same scene parts.</summary>
-		internal static T Biome<T>(KCR_Manager race) where T : BaseUsualRaceManager
-		{
-			T manager = race.gameObject.AddComponent<T>();
-			for (Type t = typeof(BaseUsualRaceManager); t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					field.SetValue(manager, field.GetValue(race));
-				}
-			}
-			Object.DestroyImmediate(race);
-			typeof(T).GetField("_hiddableEnvironmentGenerators", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(manager, new TickableGenerator[0]);
-			return manager;
-		}
-
-		/// <summary>A gate's predefined ground: flat, 20 long.</summary>
-		internal static void Flat(PredefinedSegmentGenerator segment)
-		{
-			Fields.Set(segment, "_path", new[] { new BezierCurve { p0 = Vector2.zero, p1 = new Vector2(10f, 0f), p2 = new Vector2(20f, 0f) } });
-		}
-
 		/// <summary>The camera's trigger collider (tagged, its level the lowest).</summary>
 		internal static Collider2D CameraTrigger(WunderCamera camera)
 		{
 			GameObject gameObject = new GameObject("CameraTrigger") { tag = "WunderCameraTrigger" };
 			gameObject.AddComponent<WunderCameraExtra.WunderCameraTrigger>().camera = camera;
 			return gameObject.AddComponent<BoxCollider2D>();
-		}
-
-		/// <summary>A damager's collider as its obstacle prefab holds it (tagged Damager).</summary>
-		internal static Collider2D Damager<T>() where T : Component
-		{
-			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
-			Collider2D collider = gameObject.AddComponent<BoxCollider2D>();
-			RaceStage.Fill(gameObject.AddComponent<T>(), gameObject.transform, 2);
-			return collider;
-		}
-
-		/// <summary>Two rocks and a last hit on the vehicle's body, then the vehicle animator's crash event (the thrown Chu
-		/// touching the ground and sliding if slide).</summary>
-		internal static void Crash(BaseVehicleController vehicle, Collider2D lastHit, bool slide = false)
-		{
-			BodyTriggerController body = (BodyTriggerController)Fields.Get(vehicle, "_bodyTrigger");
-			foreach (Collider2D hit in new[] { Damager<Obstacles.RockInternal.RockDamager>(), Damager<Obstacles.RockInternal.RockDamager>(), lastHit })
-			{
-				RaceStage.Send(body, "OnTriggerEnter2D", hit);
-			}
-			RaceStage.Send(vehicle, "AnimEvent_Crash");
-			if (slide)
-			{
-				RaceStage.Send(vehicle.chuDriver.crashController, "OnTriggerEnter2D", new GameObject("Ground") { tag = "Surface" }.AddComponent<BoxCollider2D>());
-			}
 		}
 
 		/// <summary>A game in slot 1 in the biome, its quests done as their completion saves them, the main quest selected (as
@@ -212,8 +92,9 @@ namespace Game.Tests
 			Assert.Equal(!pants, Fields.Get(Fields.Get(manager, "_eventGateTrigger"), "_controller") != null);
 			if (fence)
 			{
-				// The fence's vegetable hitting the car's body (the start's STR lays no fence: the test plays its vegetable).
-				BossScenes.Send((Component)Fields.Get(manager.vehicle, "_bodyTrigger"), "OnTriggerEnter2D", Damager<Obstacles.FenceInternal.Vegetable>());
+				// The vegetable of the start's STR fence hitting the car's body.
+				Obstacles.FenceInternal.Vegetable[] vegetables = (Obstacles.FenceInternal.Vegetable[])Fields.Get(Fields.Get(RaceObstacleKindTests.Prefab<Obstacles.FenceObstacle>(), "_preset"), "_vegetablePrefabs");
+				BossScenes.Send((Component)Fields.Get(manager.vehicle, "_bodyTrigger"), "OnTriggerEnter2D", vegetables[0].GetComponent<Collider2D>());
 			}
 			BossScenes.Send(manager.vehicle, "AnimEvent_Crash");
 			Assert.Equal(started, !manager.switcher.enabled);

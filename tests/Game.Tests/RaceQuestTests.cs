@@ -25,7 +25,7 @@ namespace Game.Tests
 			QuestObstaclePerformStorage performed = SaveManager.I.activeSlot.questObstaclePerformStorage;
 
 			// The start's table gives the berries no hint camera zone: the one they show until first performed is made here.
-			ComponentPool<BaseObstacle> pool = RaceDamageTests.Pool<BlueberryQuest>();
+			ComponentPool<BaseObstacle> pool = RaceObstacleKindTests.Pool<BlueberryQuest>();
 			GameObject zone = new GameObject("Hint");
 			zone.AddComponent<BoxCollider2D>();
 			WunderCameraExtra.WunderCameraZone hint = zone.AddComponent<WunderCameraExtra.WunderCameraZone>();
