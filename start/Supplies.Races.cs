@@ -234,6 +234,31 @@ namespace Start
 			}, Supplies.ArtTab("/RaceInventory"));
 		}
 
+		// The mushrooms along the track (the game's money): the generator's preset at its defaults, its two kinds' prefabs under
+		// the scene's holder of prefabs, each a trigger the car's collectable taker picks, going back to its pool behind the
+		// camera; the rain mushroom (its preset at its defaults) risen only while it rains.
+		private static string[] Mushrooms()
+		{
+			string[] entries =
+			{
+				"_worldBuilder._mushroomGenerator:MushroomGenerator._preset",
+				"_worldBuilder._mushroomGenerator._parent",
+			};
+			foreach (string kind in new[] { "_usualMushroomPrefab", "_rainMushroomPrefab" })
+			{
+				entries = Supplies.Join(entries, new[] { "_worldBuilder._mushroomGenerator." + kind + "+CircleCollider2D@/Prefabs:Transform" },
+					Supplies.Under("_worldBuilder._mushroomGenerator." + kind,
+						"._collider=.CircleCollider2D",
+						".CircleCollider2D.isTrigger#True",
+						"._sprite",
+						"._smashAudio",
+						"._particles",
+						"._recyclerSlave+BoxCollider2D",
+						"._recyclerSlave.BoxCollider2D.isTrigger#True"));
+			}
+			return Supplies.With(entries, "_worldBuilder._mushroomGenerator._rainMushroomPrefab._preset");
+		}
+
 		// The reaction controller's aspects, each with its priority, one line of Chu's in its dialogue container and its other
 		// containers empty (the damage's first: the Tutorial puts its own damage reaction there). The priorities and the
 		// lines' keys are placeholders.
@@ -308,7 +333,6 @@ namespace Start
 			"_worldBuilder._surfaceGenerator._plankPrefab._sprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._rainGlow._rainGlowSprite",
 			"_worldBuilder._surfaceGenerator._plankPrefab._preset",
-			"_worldBuilder._mushroomGenerator:DummyMushroomGenerator",
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
 			// The pick-ups along the track: the rain drum, whose taking begins the rain (its preset's own duration).
 			"_worldBuilder._powerupGenerator._spawnParent",
@@ -366,6 +390,7 @@ namespace Start
 			"_modificatorStash:UsualModificatorStash",
 			"_modificatorGenerator:UsualModificatorGenerator._stash=_modificatorStash",
 		},
+			Supplies.Mushrooms(),
 			Supplies.Aspects(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0", Supplies.DamageClips()),
