@@ -53,7 +53,7 @@ namespace Game.Tests
 		// the liana's rising box hit it once (a damage point; all but the piranhas fail their pass); the quick sand and the
 		// lianas slow it to a stop and hold it till it is stuck, which ends the race back in the landing.
 		[Theory]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 1, "DesertBeetleObstacle", UsualObstaclePassState.Failure)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 3, "DesertBeetleObstacle", UsualObstaclePassState.Failure)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 4, "QuickSandObstacle", null)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, 6, "SundewsObstacle", UsualObstaclePassState.Failure)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, 8, "PiranhasObstacle", UsualObstaclePassState.Success)]
@@ -89,7 +89,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 2, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Girlfriend, 6, 0, 0f)]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 3, 0, 4f)]
 		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
 		{
 			TypedLines typed = new TypedLines();
