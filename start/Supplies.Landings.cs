@@ -1184,8 +1184,18 @@ namespace Start
 				"_zoneManager.LND_WorldZone._persistentBacklights.4=_routeHelper._inventoryBagBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.5=_routeHelper._pointerBacklight",
 				"/ShopEntrance:LND_ShopEntrance._shopSceneName#DDS",
-				// The repair box (the race starter) below the shop.
+				// As in NFL: the repair box (the race starter) below and right of the shop, the callboard left of it; the
+				// callboard between the mailbox and the shop; the repair box's way back up to the shop and left to the
+				// callboard; the mailbox back to the callboard, the pointer to the mailbox.
 				"_routeHelper._shopBacklight._route.m_Down=_routeHelper._repairBoxBacklight",
+				"_routeHelper._shopBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._shopBacklight._route.m_Right=_routeHelper._repairBoxBacklight",
+				"_routeHelper._callboardBacklight._route.m_Left=_routeHelper._mailboxBacklight",
+				"_routeHelper._callboardBacklight._route.m_Right=_routeHelper._shopBacklight",
+				"_routeHelper._repairBoxBacklight._route.m_Up=_routeHelper._shopBacklight",
+				"_routeHelper._repairBoxBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._mailboxBacklight._route.m_Right=_routeHelper._callboardBacklight",
+				"_routeHelper._pointerBacklight._route.m_Right=_routeHelper._mailboxBacklight",
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
