@@ -83,6 +83,11 @@ namespace Start
 			// The body's trigger collider, tagged as the damagers and markers look for it.
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
+			// The car's obstacle pass trigger, which the obstacles' pass triggers meet (a child of the car: the trigger tags its
+			// own GameObject).
+			"/PassTrigger0:VehicleObstaclePassTrigger+BoxCollider2D@_vehicleLoader._vehicleContainer._vehicles._list.0",
+			"/PassTrigger0:VehicleObstaclePassTrigger.BoxCollider2D.isTrigger#True@_vehicleLoader._vehicleContainer._vehicles._list.0",
+			"/PassTrigger0:VehicleObstaclePassTrigger._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.0@_vehicleLoader._vehicleContainer._vehicles._list.0",
 			// The ground is laid ahead of the camera.
 			"_worldBuilder._momentOffset#12",
 		});

@@ -611,11 +611,10 @@ namespace Game.Tests
 				Assert.Equal(new[] { false, false, true }, Array.ConvertAll(boxes, b => ((BaseObstaclePassTrigger)Get(b, "_passTrigger")).state));
 				if (attack == 1)
 				{
-					// The rider's body breaks the last box, then leaves its pass trigger (the car's pass trigger, which the start's
-					// vehicle lacks, sent).
+					// The rider's body breaks the last box, then the car's pass trigger leaves the box's (the box taken off the car).
 					BossRuleTests.Touch(boxes[2], vehicle);
-					GameObject pass = new GameObject("VehiclePassTrigger") { tag = "VehiclePassTrigger" };
-					BossScenes.Send(((BaseObstaclePassTrigger)Get(boxes[2], "_passTrigger")).exit, "OnTriggerExit2D", pass.AddComponent<BoxCollider2D>());
+					boxes[2].transform.position += new Vector3(0f, 100f, 0f);
+					BossRuleTests.Frames(1);
 				}
 				Assert.True(EngineLoop.RunUntil(() => !spawning.isRunning, kDeltaTime, 300));
 				Assert.Equal(new[] { ALDAREX.CrowAttackType.Pink }, misses);
