@@ -255,7 +255,8 @@ namespace Start
 				"_introStageController._bearBoss=_boss",
 				"_introStageController._introDialogue",
 				// The dipper's own animator (clips of a second, placeholders): the lift's end raises it; the drop switches on its
-				// damager (on the dipper, where the car is once the machine is close) while it lasts, and its end lowers it.
+				// damager (on the dipper, where the car is once the machine is close) and its hit wave (sent from the dipper along
+				// the ground) while it lasts, and its end lowers it.
 				"_boss._dipper+Animator",
 				"_boss._dipper._animator=_boss._dipper.Animator",
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips[2]",
@@ -264,6 +265,7 @@ namespace Start
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.name#DropDipper",
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_DipperDown",
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.enables.0#_dipperDamager/GFB_DipperDamager",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.enables.1#_hitWave/GFB_HitWave",
 				"_boss._machine._aimPoint",
 				"_boss._cameraController._machine=_boss._machine",
 				// Under the dipper, a trigger meeting the car's body.
@@ -273,10 +275,12 @@ namespace Start
 				"_boss._obstacleHitTrigger",
 				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
 				"_boss._appearPoint.localPosition#-6,0,0",
+				// The hit wave's pieces (each shows one sprite, a placeholder, and meanwhile switches the wave's damager on where it is).
+				"_boss._hitWave@_boss._dipper",
 				"_boss._hitWave._prefab._wave",
 				"_boss._hitWave._prefab._particles",
 				"_boss._hitWave._prefab._renderer",
-				"_boss._hitWave._prefab._sprites",
+				"_boss._hitWave._prefab._sprites._sprites[1]",
 				"_boss._hitWave._root",
 				"_boss._hitWave._shakerPreset",
 				"_vehicleDriversRoot",

@@ -301,14 +301,15 @@ namespace Game.Tests
 			foreach (string damager in new[] { "_dipperDamager", "_hitWave" })
 			{
 				dipper.Lift();
-				Assert.True(EngineLoop.RunUntil(() => dipper.Drop(), kDeltaTime, 120));
+				Assert.True(EngineLoop.RunUntil(() => dipper.state == GFB_BearBossHelper.Dipper.Up, kDeltaTime, 120));
 				Component hit = (Component)Get(watch, damager);
-				if (hit is GFB_HitWave wave)
+				if (hit is GFB_HitWave)
 				{
-					// The wave's contact sent (the bear's fist hit, which sends the wave, is a curve the start's GFB lacks).
-					BossScenes.Send(wave.damager, "OnTriggerEnter2D", BossRuleTests.Body(vehicle));
+					// The drop sends the wave from under the rider's body.
+					hit.transform.position = BossRuleTests.Body(vehicle).transform.position;
 				}
-				else
+				Assert.True(dipper.Drop());
+				if (hit is GFB_DipperDamager)
 				{
 					BossRuleTests.Touch(hit, vehicle);
 				}
