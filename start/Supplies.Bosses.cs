@@ -169,7 +169,9 @@ namespace Start
 				"_chuchunya._body=_chuchunya.Rigidbody2D",
 				"_chuchunya._collider=_chuchunya.CircleCollider2D",
 				"_chuchunya._animator",
-				"_chuchunya._surfaceReporter",
+				// Its ground reporter, a trigger as wide as its body: it meets the planks it runs on (its jumps wait for them).
+				"_chuchunya._surfaceReporter+CircleCollider2D",
+				"_chuchunya._surfaceReporter.CircleCollider2D.isTrigger#True",
 				"_chuchunya._visionTrigger+CircleCollider2D",
 				"_chuchunya._damager+CircleCollider2D",
 				"_chuchunya._damager._collider=_chuchunya._damager.CircleCollider2D",
