@@ -1131,8 +1131,14 @@ namespace Start
 				"_carSpirit._target",
 				"_carSpirit._waitPoint",
 				"_carSpirit._kitPoint",
-				"_kit",
-				"_kit._animator",
+				// The restore kit's animator beside the kit: its restore's clip (a second, a placeholder) brings the car back
+				// and ends the restore.
+				"_kit+Animator",
+				"_kit._animator=_kit.Animator",
+				"_kit._animator.runtimeAnimatorController.animationClips[1]",
+				"_kit._animator.runtimeAnimatorController.animationClips.0.name#IsRestoring",
+				"_kit._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnCarAppeared",
+				"_kit._animator.runtimeAnimatorController.animationClips.0.events.1#AnimEvent_OnRestoreComplete",
 				"_tomb",
 				"_tomb._phraseAwait:PhraseAwaitTrigger",
 				"_tomb._animator",
