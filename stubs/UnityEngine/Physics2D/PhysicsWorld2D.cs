@@ -9,8 +9,7 @@
 //   shortest axis of overlap, and takes away its velocity into them;
 // - finds which colliders touch (box, circle and edge by their real shapes, within the engine's contact offset) and sends
 //   OnTriggerEnter2D/Stay2D/Exit2D(Collider2D) when either is a trigger, else OnCollisionEnter2D/Stay2D/Exit2D(Collision2D),
-//   to the MonoBehaviours (enabled or not) of each collider's GameObject and of its body's GameObject; a collider disabled by
-//   an earlier message of the same step gets no enter (it left the world at once, as in the engine).
+//   to the MonoBehaviours (enabled or not) of each collider's GameObject and of its body's GameObject.
 // A pair is met only when one side has a simulated non-static body (a collision: a dynamic one); colliders of one body never
 // meet; every layer meets every other (the stand-in has no layer matrix).
 // It does not: solve rotation from contacts, bounce, rub (no friction), sweep fast bodies (they may pass through thin
@@ -457,12 +456,6 @@ namespace UnityEngine
 			PhysicsWorld2D.touching = now;
 			foreach (KeyValuePair<Pair, bool> contact in begun)
 			{
-				// A collider an earlier message of this step disabled has left the world: its contact does not begin.
-				if (!contact.Key.a.enabled || !contact.Key.b.enabled)
-				{
-					now.Remove(contact.Key);
-					continue;
-				}
 				PhysicsWorld2D.Send(contact.Key, contact.Value, "Enter2D");
 			}
 			foreach (KeyValuePair<Pair, bool> contact in kept)
