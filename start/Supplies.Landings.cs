@@ -351,7 +351,7 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._crowBackDialogue._phrases._list.1._event=_eventContainer._events.3",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Owl",
 				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4"),
-			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager", 4,
+			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager", 4, Supplies.Join(new[] {
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -521,8 +521,10 @@ namespace Start
 				"_dialogueHelper._ferretUnlockServer._dialogue._phrases._list.0._event=_eventContainer._events.2",
 				"_dialogueHelper._ferretUnlockServer._dialogue._phrases._list.1._event=_eventContainer._events.3",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Deerman",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4"),
-			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager", 4,
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4",
+				// The reminder's popup window, on the popup zone of the landing's zone manager.
+				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone"))),
+			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager", 4, Supplies.Join(new[] {
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -734,7 +736,9 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._foxUnlockNoDialogue:Dialogue._phrases._list[2]._speakerName#Fox",
 				"_dialogueHelper._cutSceneServer._foxUnlockNoDialogue._phrases._list.1._event=_eventContainer._events.3",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Fox",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4"),
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4",
+				// The reminder's popup window, on the popup zone of the landing's zone manager.
+				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone"))),
 			Landing(typeof(DALRITRO.Landings.RML_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -978,8 +982,8 @@ namespace Start
 				"_routeHelper._petInventoryBagBacklight:WorldBacklightButton",
 				"_routeHelper._mailboxBacklight:WorldBacklightButton",
 				"_routeHelper._boardBacklight:WorldBacklightButton",
-				"_repairBoxBacklight:WorldBacklightButton",
-				"_repairBoxBacklight._backlight",
+				// The arrival shows the route's repair box button (the one that presses the box).
+				"_repairBoxBacklight=_routeHelper._repairBoxBacklight",
 				"_callboard",
 				"_callboard._canvasGroup",
 				"_repairBox._kickable",
@@ -1092,7 +1096,9 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.0._event=_eventContainer._events.1",
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.1._event=_eventContainer._events.2",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Kele",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3" }, Supplies.XOCells())),
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3",
+				// The reminder's popup window, on the popup zone of the landing's zone manager.
+				"_zoneManager+PopupZone" }, Supplies.XOCells(), Supplies.Popup("_zoneManager.PopupZone"))),
 			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
