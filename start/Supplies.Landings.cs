@@ -351,7 +351,7 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._crowBackDialogue._phrases._list.1._event=_eventContainer._events.3",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Owl",
 				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4"),
-			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager", 4, Supplies.Join(new[] {
+			Landing(typeof(DALRITRO.Landings.GFL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -521,10 +521,8 @@ namespace Start
 				"_dialogueHelper._ferretUnlockServer._dialogue._phrases._list.0._event=_eventContainer._events.2",
 				"_dialogueHelper._ferretUnlockServer._dialogue._phrases._list.1._event=_eventContainer._events.3",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Deerman",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4",
-				// The reminder's popup window, on the popup zone of the landing's zone manager.
-				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone"))),
-			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager", 4, Supplies.Join(new[] {
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4"),
+			Landing(typeof(DALRITRO.Landings.STL_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
 				"_tamePetManager._dialogueServer",
@@ -736,9 +734,7 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._foxUnlockNoDialogue:Dialogue._phrases._list[2]._speakerName#Fox",
 				"_dialogueHelper._cutSceneServer._foxUnlockNoDialogue._phrases._list.1._event=_eventContainer._events.3",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Fox",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4",
-				// The reminder's popup window, on the popup zone of the landing's zone manager.
-				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone"))),
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.4"),
 			Landing(typeof(DALRITRO.Landings.RML_Manager), "LND_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -1096,9 +1092,7 @@ namespace Start
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.0._event=_eventContainer._events.1",
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.1._event=_eventContainer._events.2",
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Kele",
-				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3",
-				// The reminder's popup window, on the popup zone of the landing's zone manager.
-				"_zoneManager+PopupZone" }, Supplies.XOCells(), Supplies.Popup("_zoneManager.PopupZone"))),
+				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.3" }, Supplies.XOCells())),
 			Landing(typeof(DALRITRO.Landings.DDL_Manager), "DDL_TaskManager", 4,
 				// The tame pet manager its story steps hide and bring back.
 				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
@@ -1747,8 +1741,10 @@ namespace Start
 			{
 				all = Supplies.Join(all, new[] { string.Format("_taskManager._tasks.{0}._localizable=_taskManager._tasks.{0}._taskText.Localizable", i) });
 			}
-			// The backpack's key goes to the world's inventory bag.
-			return new Supply(null, manager, Supplies.Join(all, new[] { "_zoneManager.LND_WorldZone._inventoryBagBacklight=_routeHelper._inventoryBagBacklight" }));
+			// The backpack's key goes to the world's inventory bag; the task reminder's popup window (racing without a task once
+			// the callboard is known) on the popup zone of the landing's zone manager.
+			return new Supply(null, manager, Supplies.Join(all, new[] { "_zoneManager.LND_WorldZone._inventoryBagBacklight=_routeHelper._inventoryBagBacklight",
+				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone")));
 		}
 
 		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab

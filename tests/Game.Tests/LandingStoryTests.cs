@@ -143,10 +143,10 @@ namespace Game.Tests
 
 		// A slot as a boss win leaves it (the next biome new, its landing at its arrival): the landing loaded from the start
 		// plays its arrival (Chu pulls the car in, or walks in), whose talk, its lines advanced by Use, ends it. Then the
-		// lines a player types there (a task taken from the callboard the arrival opens, Back, the way to the repair box,
-		// its repair and go, the reminder's No) make the landing's race starter load the biome's race.
+		// lines a player types there (a task taken from the callboard the arrival opens, or none: WFL's, Back, the way to the
+		// repair box, its repair and go, the reminder's No) make the landing's race starter load the biome's race.
 		[Theory]
-		[InlineData(SceneName.WFL, BiomeName.WinterForest, "Use Use", "Use Back Down Use Use", SceneName.WFR)]
+		[InlineData(SceneName.WFL, BiomeName.WinterForest, "Use Use", "Back Down Use Use Use", SceneName.WFR)]
 		[InlineData(SceneName.GFL, BiomeName.GreenForest, "Use Use", "Down Use Use Use", SceneName.GFR)]
 		[InlineData(SceneName.STL, BiomeName.Steppe, "Use Use", "Use Use Use", SceneName.STR)]
 		[InlineData(SceneName.RML, BiomeName.RockyMountains, "Use Use", "Use Back Down Use Use", SceneName.RMR)]
