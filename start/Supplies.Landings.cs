@@ -1410,6 +1410,9 @@ namespace Start
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				// The repair box below the shop (the swamp's route helper sets the bags' routes only).
 				"_routeHelper._shopBacklight._route.m_Down=_routeHelper._repairBoxBacklight",
+				// Left from the shop is the callboard, right from the callboard the shop (as in NFL).
+				"_routeHelper._shopBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._callboardBacklight._route.m_Right=_routeHelper._shopBacklight",
 				"_zoneManager+LND_CallboardZone",
 				"_zoneManager.LND_CallboardZone._callboard=_callboard",
 				"_zoneManager.LND_CallboardZone._tasks=_taskManager._tasks",
