@@ -83,6 +83,11 @@ namespace Start
 			// The body's trigger collider, tagged as the damagers and markers look for it.
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger+Rigidbody2D+BoxCollider2D",
 			"_vehicleLoader._vehicleContainer._vehicles._list.0._bodyTrigger.tag#VehicleBody",
+			// The car's obstacle pass trigger, which the obstacles' pass triggers meet (a child of the car: the trigger tags its
+			// own GameObject).
+			"/PassTrigger0:VehicleObstaclePassTrigger+BoxCollider2D@_vehicleLoader._vehicleContainer._vehicles._list.0",
+			"/PassTrigger0:VehicleObstaclePassTrigger.BoxCollider2D.isTrigger#True@_vehicleLoader._vehicleContainer._vehicles._list.0",
+			"/PassTrigger0:VehicleObstaclePassTrigger._vehicle=_vehicleLoader._vehicleContainer._vehicles._list.0@_vehicleLoader._vehicleContainer._vehicles._list.0",
 			// The ground is laid ahead of the camera.
 			"_worldBuilder._momentOffset#12",
 		});
@@ -164,7 +169,9 @@ namespace Start
 				"_chuchunya._body=_chuchunya.Rigidbody2D",
 				"_chuchunya._collider=_chuchunya.CircleCollider2D",
 				"_chuchunya._animator",
-				"_chuchunya._surfaceReporter",
+				// Its ground reporter, a trigger as wide as its body: it meets the planks it runs on (its jumps wait for them).
+				"_chuchunya._surfaceReporter+CircleCollider2D",
+				"_chuchunya._surfaceReporter.CircleCollider2D.isTrigger#True",
 				"_chuchunya._visionTrigger+CircleCollider2D",
 				"_chuchunya._damager+CircleCollider2D",
 				"_chuchunya._damager._collider=_chuchunya._damager.CircleCollider2D",
@@ -250,7 +257,8 @@ namespace Start
 				"_introStageController._bearBoss=_boss",
 				"_introStageController._introDialogue",
 				// The dipper's own animator (clips of a second, placeholders): the lift's end raises it; the drop switches on its
-				// damager (on the dipper, where the car is once the machine is close) while it lasts, and its end lowers it.
+				// damager (on the dipper, where the car is once the machine is close) and its hit wave (sent from the dipper along
+				// the ground) while it lasts, and its end lowers it.
 				"_boss._dipper+Animator",
 				"_boss._dipper._animator=_boss._dipper.Animator",
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips[2]",
@@ -259,6 +267,7 @@ namespace Start
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.name#DropDipper",
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_DipperDown",
 				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.enables.0#_dipperDamager/GFB_DipperDamager",
+				"_boss._dipper._animator.runtimeAnimatorController.animationClips.1.enables.1#_hitWave/GFB_HitWave",
 				"_boss._machine._aimPoint",
 				"_boss._cameraController._machine=_boss._machine",
 				// Under the dipper, a trigger meeting the car's body.
@@ -268,10 +277,12 @@ namespace Start
 				"_boss._obstacleHitTrigger",
 				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
 				"_boss._appearPoint.localPosition#-6,0,0",
+				// The hit wave's pieces (each shows one sprite, a placeholder, and meanwhile switches the wave's damager on where it is).
+				"_boss._hitWave@_boss._dipper",
 				"_boss._hitWave._prefab._wave",
 				"_boss._hitWave._prefab._particles",
 				"_boss._hitWave._prefab._renderer",
-				"_boss._hitWave._prefab._sprites",
+				"_boss._hitWave._prefab._sprites._sprites[1]",
 				"_boss._hitWave._root",
 				"_boss._hitWave._shakerPreset",
 				"_vehicleDriversRoot",

@@ -1131,8 +1131,14 @@ namespace Start
 				"_carSpirit._target",
 				"_carSpirit._waitPoint",
 				"_carSpirit._kitPoint",
-				"_kit",
-				"_kit._animator",
+				// The restore kit's animator beside the kit: its restore's clip (a second, a placeholder) brings the car back
+				// and ends the restore.
+				"_kit+Animator",
+				"_kit._animator=_kit.Animator",
+				"_kit._animator.runtimeAnimatorController.animationClips[1]",
+				"_kit._animator.runtimeAnimatorController.animationClips.0.name#IsRestoring",
+				"_kit._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnCarAppeared",
+				"_kit._animator.runtimeAnimatorController.animationClips.0.events.1#AnimEvent_OnRestoreComplete",
 				"_tomb",
 				"_tomb._phraseAwait:PhraseAwaitTrigger",
 				"_tomb._animator",
@@ -1184,8 +1190,18 @@ namespace Start
 				"_zoneManager.LND_WorldZone._persistentBacklights.4=_routeHelper._inventoryBagBacklight",
 				"_zoneManager.LND_WorldZone._persistentBacklights.5=_routeHelper._pointerBacklight",
 				"/ShopEntrance:LND_ShopEntrance._shopSceneName#DDS",
-				// The repair box (the race starter) below the shop.
+				// As in NFL: the repair box (the race starter) below and right of the shop, the callboard left of it; the
+				// callboard between the mailbox and the shop; the repair box's way back up to the shop and left to the
+				// callboard; the mailbox back to the callboard, the pointer to the mailbox.
 				"_routeHelper._shopBacklight._route.m_Down=_routeHelper._repairBoxBacklight",
+				"_routeHelper._shopBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._shopBacklight._route.m_Right=_routeHelper._repairBoxBacklight",
+				"_routeHelper._callboardBacklight._route.m_Left=_routeHelper._mailboxBacklight",
+				"_routeHelper._callboardBacklight._route.m_Right=_routeHelper._shopBacklight",
+				"_routeHelper._repairBoxBacklight._route.m_Up=_routeHelper._shopBacklight",
+				"_routeHelper._repairBoxBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._mailboxBacklight._route.m_Right=_routeHelper._callboardBacklight",
+				"_routeHelper._pointerBacklight._route.m_Right=_routeHelper._mailboxBacklight",
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._callboardBacklight._buttonEvent.AddPersistentListener=_callboard.OnOpenButtonPress",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",

@@ -42,7 +42,8 @@ namespace Start
 		}
 
 		// The desert beetle: its own box the running beetle's damager, a second (circle) one the flying beetle's; its vehicle
-		// trigger where it stands, its chase trigger four before it; the hero damager a trigger on it.
+		// trigger two before it (a flying beetle swaps its damagers before the car meets it), its chase trigger four before it;
+		// the hero damager a trigger half a unit before it (the car meets it, not the flying circle, first).
 		private static string[] DesertBeetle(int i)
 		{
 			return Supplies.Under(Supplies.ObstacleAt(i),
@@ -56,6 +57,7 @@ namespace Start
 				"._vehicleTrigger+BoxCollider2D",
 				"._vehicleTrigger._trigger=._vehicleTrigger.BoxCollider2D",
 				"._vehicleTrigger.BoxCollider2D.isTrigger#True",
+				"._vehicleTrigger.transform.localPosition#-2,0,0",
 				"._chaseTrigger+BoxCollider2D",
 				"._chaseTrigger._trigger=._chaseTrigger.BoxCollider2D",
 				"._chaseTrigger.BoxCollider2D.isTrigger#True",
@@ -65,6 +67,7 @@ namespace Start
 				"._heroDamager+BoxCollider2D",
 				"._heroDamager._trigger=._heroDamager.BoxCollider2D",
 				"._heroDamager.BoxCollider2D.isTrigger#True",
+				"._heroDamager.transform.localPosition#-0.5,0,0",
 				"._heroDamager.gameObject.tag#Damager");
 		}
 

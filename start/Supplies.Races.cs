@@ -337,7 +337,7 @@ namespace Start
 			"_worldBuilder._powerupGenerator:UsualPowerupGenerator",
 			// The pick-ups along the track: the rain drum, whose taking begins the rain (its preset's own duration).
 			"_worldBuilder._powerupGenerator._spawnParent",
-			"_worldBuilder._powerupGenerator._configsList._list[1]._probability#1",
+			"_worldBuilder._powerupGenerator._configsList._list[2]._probability#1",
 			// A drum every 10 (the generator's own period) is on the track for the camera's 22 from its spawn to the recycler: three.
 			"_worldBuilder._powerupGenerator._configsList._list.0._poolSize#3",
 			"_worldBuilder._powerupGenerator._configsList._list.0._powerup:RainyPowerup+CircleCollider2D@/Prefabs:Transform",
@@ -393,6 +393,7 @@ namespace Start
 		},
 			Supplies.Mushrooms(),
 			Supplies.Aspects(),
+			Supplies.Pets(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0", Supplies.DamageClips()),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.1", Supplies.DamageClips()),

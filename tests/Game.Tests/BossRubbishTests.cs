@@ -14,8 +14,7 @@ namespace Game.Tests
 	{
 		// Chuchunya appears off the camera's left edge on the ground the ray meets (the start's NFB laid with planks). A
 		// hill spawned under it (its boss trigger on) sends it back until the hill is gone; a jump trigger under it throws it
-		// up once per ground contact. (The start's NFB lays neither hills nor jump triggers, and gives its surface reporter no
-		// collider: the test builds the two and sends the reporter's contacts with a plank.)
+		// up once per ground contact. (The start's NFB lays neither hills nor jump triggers: the test builds the two.)
 		[Fact]
 		public void ChuchunyaAppearsOnTheGroundRetreatsOverHillsAndJumpsOncePerGroundContact()
 		{
@@ -55,23 +54,18 @@ namespace Game.Tests
 			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.Equal(ChuchunyaController.State.Normal, states[states.Count - 1]);
 
-			// Jumps only after touching the ground (the contact the engine reports), once until it touches it again.
+			// Jumps only while its ground reporter touches a plank, once until it touches one again: over the jump trigger it
+			// jumps, falls back (no jump in the air) and jumps again once landed.
 			BoxCollider2D jump = BossChuchunyaTests.Trigger("Chuchunya_Jump", null);
 			jump.transform.position = boss.transform.position - new Vector3(0f, 1f, 0f);
-			Component reporter = (Component)Fields.Get(boss, "_surfaceReporter");
-			Collider2D plank = (Collider2D)Fields.Get(Object.FindObjectOfType<SWR_SurfacePlank>(), "_collider");
+			SurfaceContactReporter reporter = (SurfaceContactReporter)Fields.Get(boss, "_surfaceReporter");
+			Assert.NotEmpty(reporter.surfaces);
 			jump.enabled = true;
-			BossScenes.Send(reporter, "OnTriggerEnter2D", plank);
 			EngineLoop.Step(BossScenes.kDeltaTime);
 			Assert.Equal(2.5f, body.velocity.y);
-			body.velocity = new Vector2(body.velocity.x, -1f);
-			EngineLoop.Step(BossScenes.kDeltaTime);
-			// Still falling: no second jump.
-			Assert.True(body.velocity.y < 2.5f);
-			BossScenes.Send(reporter, "OnTriggerExit2D", plank);
-			BossScenes.Send(reporter, "OnTriggerEnter2D", plank);
-			EngineLoop.Step(BossScenes.kDeltaTime);
-			Assert.Equal(2.5f, body.velocity.y);
+			Assert.True(EngineLoop.RunUntil(() => body.velocity.y < 0f, BossScenes.kDeltaTime, 120));
+			Assert.Empty(reporter.surfaces);
+			Assert.True(EngineLoop.RunUntil(() => body.velocity.y == 2.5f, BossScenes.kDeltaTime, 120));
 		}
 
 		// A trigger of the road the boss raycasts for, on the raycast-only layer, 100 units wide; off at first.

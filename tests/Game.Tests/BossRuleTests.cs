@@ -301,14 +301,15 @@ namespace Game.Tests
 			foreach (string damager in new[] { "_dipperDamager", "_hitWave" })
 			{
 				dipper.Lift();
-				Assert.True(EngineLoop.RunUntil(() => dipper.Drop(), kDeltaTime, 120));
+				Assert.True(EngineLoop.RunUntil(() => dipper.state == GFB_BearBossHelper.Dipper.Up, kDeltaTime, 120));
 				Component hit = (Component)Get(watch, damager);
-				if (hit is GFB_HitWave wave)
+				if (hit is GFB_HitWave)
 				{
-					// The wave's contact sent (the bear's fist hit, which sends the wave, is a curve the start's GFB lacks).
-					BossScenes.Send(wave.damager, "OnTriggerEnter2D", BossRuleTests.Body(vehicle));
+					// The drop sends the wave from under the rider's body.
+					hit.transform.position = BossRuleTests.Body(vehicle).transform.position;
 				}
-				else
+				Assert.True(dipper.Drop());
+				if (hit is GFB_DipperDamager)
 				{
 					BossRuleTests.Touch(hit, vehicle);
 				}
@@ -611,11 +612,10 @@ namespace Game.Tests
 				Assert.Equal(new[] { false, false, true }, Array.ConvertAll(boxes, b => ((BaseObstaclePassTrigger)Get(b, "_passTrigger")).state));
 				if (attack == 1)
 				{
-					// The rider's body breaks the last box, then leaves its pass trigger (the car's pass trigger, which the start's
-					// vehicle lacks, sent).
+					// The rider's body breaks the last box, then the car's pass trigger leaves the box's (the box taken off the car).
 					BossRuleTests.Touch(boxes[2], vehicle);
-					GameObject pass = new GameObject("VehiclePassTrigger") { tag = "VehiclePassTrigger" };
-					BossScenes.Send(((BaseObstaclePassTrigger)Get(boxes[2], "_passTrigger")).exit, "OnTriggerExit2D", pass.AddComponent<BoxCollider2D>());
+					boxes[2].transform.position += new Vector3(0f, 100f, 0f);
+					BossRuleTests.Frames(1);
 				}
 				Assert.True(EngineLoop.RunUntil(() => !spawning.isRunning, kDeltaTime, 300));
 				Assert.Equal(new[] { ALDAREX.CrowAttackType.Pink }, misses);

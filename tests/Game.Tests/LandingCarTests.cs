@@ -5,6 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	using UnityEngine;
+	using UnityEngine.SceneManagement;
 	using static LandingStoryTests;
 
 	[Collection("Engine")]
@@ -81,6 +82,55 @@ namespace Game.Tests
 			box.OnPress();
 			Assert.True(body.activeSelf);
 			Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
+		}
+
+		// A slot as KCB's win leaves it (the desert its new biome, DDL at its arrival, the car not the ghost car): DDL waits for the
+		// car's restore. The repair box, pressed by typed lines, locks the world and sends the car spirit to the kit, whose
+		// restore (its clip's events) brings the car back; the Raimond's talk of the restore, its lines advanced by Use, ends
+		// it: the car restored in the slot, the world given back, and the repair box starts DDR.
+		[Fact]
+		public void TheRepairBoxRestoresDDLsCarAndThenStartsTheRace()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = BiomeName.DustyDesert;
+					slot.isNewBiome = true;
+				}, typed);
+				SceneLoadManager.I.LoadScene(SceneName.DDL);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "DDL", BossScenes.kDeltaTime, 600));
+				Frames(3);
+				SlotBiomeData.PersistentBiomeData.DD.Landing save = SaveManager.I.activeSlot.persistentBiomeData.dd.landing;
+				LND_WorldZone world = Object.FindObjectOfType<LND_WorldZone>();
+				GameObject car = ((Component)Get(DDL_Manager.I, "_car._car")).gameObject;
+				Assert.Equal(DDL_SceneState.CarRestore, save.sceneState.value);
+				Assert.False(car.activeSelf);
+
+				typed.Type("Down");
+				typed.Type("Use");
+				Frames(3);
+				Assert.False(world.isUnlocked);
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					typed.Type("Use");
+					return EngineLoop.RunUntil(() => save.carRestored && world.isUnlocked, BossScenes.kDeltaTime, 60);
+				}, BossScenes.kDeltaTime, 20));
+				Assert.Equal(DDL_SceneState.AfterCarRestore, save.sceneState.value);
+				Assert.True(car.activeSelf);
+
+				typed.Type("Down");
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					typed.Type("Use");
+					return EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "DDR", BossScenes.kDeltaTime, 150);
+				}, BossScenes.kDeltaTime, 10));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
 		}
 
 		// The scene switch to a scene of the start, and its first frames.

@@ -73,7 +73,7 @@ namespace Game.Tests
 		// steps), the race started from the landing; once the car nears the quest's obstacle, the typed Use uses the power-up
 		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
 		// launch of a carrot or a sapling, the mushroomer's launch of its spear at the mushroom juice's stone, whose mushroom flies
-		// to the car) does a step, kept in the slot.
+		// to the car; the juicer held out, whose box, on while its Use clip holds, a cactus totem meets) does a step, kept in the slot.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_DeadTrees, 2, 0.7f)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_Saplings, 3, 6f)]
@@ -81,6 +81,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Hares, 3, 2.7f)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Fawns, 2, 6f)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCR, QuestName.KC_MushroomJuice, 0, 4f, 3)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDL, SceneName.DDR, QuestName.DD_CactusJuice, 0, 3f)]
 		public void ATypedUseNearTheQuestsObstacleDoesAStep(BiomeName biome, SceneName landing, SceneName race, QuestName quest, int downs,
 			float reach, int seed = 5)
 		{
@@ -97,6 +98,9 @@ namespace Game.Tests
 					slot.persistentBiomeData.wf.landing.sceneState = DALRITRO.Landings.WFL_SceneState.Usual;
 					slot.persistentBiomeData.gf.landing.sceneState = DALRITRO.Landings.GFL_SceneState.Usual;
 					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
+					// DDL's car restored (else the repair box's press starts the restoring of the car, which locks the world).
+					slot.persistentBiomeData.dd.landing.sceneState = DALRITRO.Landings.DDL_SceneState.Usual;
+					slot.persistentBiomeData.dd.landing.carRestored = true;
 				}, typed);
 				SceneLoadManager.I.LoadScene(landing);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), kDeltaTime, 600));
@@ -121,7 +125,7 @@ namespace Game.Tests
 				string faults = RaceDriveTests.Drive(20f, () =>
 				{
 					BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
-					if (!used && vehicle != null && UnityEngine.Object.FindObjectsOfType<BaseQuestObstacle>().Any(o => !o.isInPool && o.questName == quest
+					if (!used && vehicle != null && UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Any(o => !o.isInPool && (o as IQuestObstacle)?.questName == quest
 						&& o.transform.position.x > vehicle.transform.position.x && o.transform.position.x - vehicle.transform.position.x < reach))
 					{
 						typed.Type("Use");
@@ -132,42 +136,6 @@ namespace Game.Tests
 				Assert.True(faults.Length == 0, faults);
 				Assert.True(used);
 				Assert.Equal(1, SaveManager.I.activeSlot.questStorage.quests[quest].doneStepCount);
-			}
-			finally
-			{
-				typed.lines.CompleteAdding();
-			}
-		}
-
-		// The cactus juice selected (as the board does; its juicer given for its steps) and DDR loaded: once the car nears a
-		// cactus totem, the typed Use holds the juicer out, whose box (on while its Use clip holds) the totem meets: a step.
-		[Fact]
-		public void ATypedJuicerUseNearACactusTotemDoesAStep()
-		{
-			UnityEngine.Random.InitState(5);
-			TypedLines typed = new TypedLines();
-			try
-			{
-				BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.DustyDesert, typed);
-				QuestManager.I.SelectMainQuest(QuestName.DD_CactusJuice);
-				SceneLoadManager.I.LoadScene(SceneName.DDR);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.DDR.ToString(), kDeltaTime, 600));
-				bool used = false;
-
-				string faults = RaceDriveTests.Drive(20f, () =>
-				{
-					BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
-					if (!used && vehicle != null && UnityEngine.Object.FindObjectsOfType<CactusTotemObstacle>().Any(o => !o.isInPool
-						&& o.transform.position.x > vehicle.transform.position.x && o.transform.position.x - vehicle.transform.position.x < 3f))
-					{
-						typed.Type("Use");
-						used = true;
-					}
-				});
-
-				Assert.True(faults.Length == 0, faults);
-				Assert.True(used);
-				Assert.Equal(1, SaveManager.I.activeSlot.questStorage.quests[QuestName.DD_CactusJuice].doneStepCount);
 			}
 			finally
 			{

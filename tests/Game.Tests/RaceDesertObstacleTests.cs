@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Obstacles;
 using Xunit;
 
 namespace Game.Tests
@@ -78,6 +79,30 @@ namespace Game.Tests
 			Assert.Equal(pass, first.passState);
 		}
 
+		// A flying beetle (the preset's chase-vs-rise ratio draws the kind at each spawn: spawned again till it flies) met by
+		// the car: its vehicle trigger, before it, swaps its running damager for the flying and hero damagers and starts its
+		// rise; the first of these the car's body meets explodes it and turns all off: one damage point, its pass failed.
+		[Fact]
+		public void AFlyingBeetleMetByTheCarGivesOneDamagePoint()
+		{
+			DesertBeetleObstacle beetle = (DesertBeetleObstacle)RaceObstacleKindTests.Pool<DesertBeetleObstacle>(BiomeName.DustyDesert, SceneName.DDR).Pop();
+			Assert.True((float)Fields.Get(Fields.Get(beetle, "_preset"), "_chaseVsRiseRatio") > 0f);
+			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+			Vector2 point = new Vector2(vehicle.transform.position.x + 10f, vehicle.transform.position.y);
+			Assert.True(SurfaceHelper.Sample(ref point));
+			for (int i = 0; i < 64 && beetle.type != UsualObstacleType.FlyingBeetle; i++)
+			{
+				beetle.OnSpawn(point);
+			}
+			Assert.Equal(UsualObstacleType.FlyingBeetle, beetle.type);
+
+			string faults = Drive(30f, () => vehicle.transform.position.x > beetle.transform.position.x + 4f);
+
+			Assert.True(faults.Length == 0, faults);
+			Assert.Equal(1, vehicle.damage);
+			Assert.Equal(UsualObstaclePassState.Failure, beetle.passState);
+		}
+
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
 		// it) cut till its ring is full; the steppe's pants and the swamp's girlfriend, laid by the crash, whose scene takes the
@@ -89,7 +114,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 2, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Girlfriend, 6, 0, 0f)]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 3, 0, 4f)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
 		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
 		{
 			TypedLines typed = new TypedLines();

@@ -1,82 +1,105 @@
+// The pet a landing gave comes in the race: the start's race scenes hold the pet controller, its container of the pets'
+// prefabs and the horn pick-up that calls the pet.
+using System;
 using System.Linq;
-using DALRITRO.Utilities;
+using DALRITRO.Landings;
 using Race;
 using Xunit;
 
 namespace Game.Tests
 {
 	using UnityEngine;
+	using UnityEngine.SceneManagement;
 
 	[Collection("Engine")]
 	public class RacePetTests : SaveFolderTest
 	{
-		/// <summary>KCR loaded from the start (its pets' presets the start's) and the race's pet controller, with a container of
-		/// the fox and the owl prefabs, made here: the start's race scenes hold no pet controller nor pet prefabs.</summary>
-		private static RacePetController PetController()
-		{
-			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
-			RacePetContainer pets = ScriptableObject.CreateInstance<RacePetContainer>();
-			Fields.Set(Fields.Get(pets, "_pets"), "_list", new BaseRacePet[] { RaceStage.Prefab<FoxRacePet>("Fox"), RaceStage.Prefab<OwlyRacePet>("Owl") });
-			RaceStage.Enable(pets);
-			GameObject holder = new GameObject("Pets");
-			holder.SetActive(false);
-			RacePetController controller = holder.AddComponent<RacePetController>();
-			Fields.Set(controller, "_petContainer", pets);
-			RaceStage.Fill(controller, holder.transform, 1);
-			holder.SetActive(true);
-			Fields.Set(BaseRaceManager.I, "_petController", controller);
-			return controller;
-		}
+		private const float kDeltaTime = 1f / 60f;
 
-		// The pet the slot selected (PetManager over PetServer) is the one the race's pet controller brings: the owl
-		// out of the container of fox and owl, made hidden under the controller's root; the horn taken by the car, it shows
-		// and works.
+		// A game in the rocky mountains whose flower quest the races completed: RML, loaded from the start, plays the goat's
+		// unlock talk by itself, whose end tames and selects the goat. The race started from the landing's repair box brings
+		// the goat, made hidden under the race's pet controller; the horn pick-up weighs while the goat waits and comes along
+		// the track; the car takes it, the goat shows and runs, and the horn weighs nothing more.
 		[Fact]
-		public void TheRaceBringsTheSelectedPetHiddenUntilTheHornCallsIt()
+		public void ThePetTheLandingGaveComesInTheRaceWhenTheCarTakesTheHorn()
 		{
-			RacePetController controller = PetController();
-			Transform root = (Transform)Fields.Get(controller, "_root");
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName.value = BiomeName.RockyMountains;
+					slot.persistentBiomeData.rm.landing.sceneState = RML_SceneState.Usual;
+				}, typed);
+				SaveSlot slot = SaveManager.I.activeSlot;
+				QuestManager.I.CompleteQuest(QuestName.RM_Flowers);
+				Assert.False(PetManager.I.IsAvailable(PetName.Goat));
 
-			Assert.False(PetManager.I.IsAvailable(PetName.Owl));
-			PetManager.I.UnlockAndSelect(PetName.Owl);
-			Assert.Equal(PetName.Owl, PetManager.I.selectedPetName);
+				SceneLoadManager.I.LoadScene(SceneName.RML);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.RML.ToString() && RML_Manager.I != null, kDeltaTime, 600));
+				Assert.Equal(RML_SceneState.GoatUnlock, slot.persistentBiomeData.rm.landing.sceneState.value);
+				Assert.True(EngineLoop.RunUntil(() => slot.persistentBiomeData.rm.landing.sceneState.value == RML_SceneState.Usual, kDeltaTime, 900));
+				Assert.Equal(PetName.Goat, PetManager.I.selectedPetName);
+				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
 
-			controller.Init();
-			Assert.True(controller.isPetAvailable);
-			BaseRacePet[] made = root.GetComponentsInChildren<BaseRacePet>(true);
-			OwlyRacePet owl = Assert.IsType<OwlyRacePet>(Assert.Single(made));
-			Assert.False(owl.gameObject.activeSelf);
-			Assert.False(controller.hasPetRun);
+				// The repair box, below the shop: its presses start the race.
+				typed.Type("Down");
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					typed.Type("Use");
+					return EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.RMR.ToString(), kDeltaTime, 150);
+				}, kDeltaTime, 10));
+				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
 
-			// The horn pick-up is what calls the pet: the generator weighs its prefab while a pet waits; taken by the car's
-			// collectable taker, it runs the pet, and then weighs nothing. The start's races lay no horn: its prefab is made here,
-			// its taking sent as the engine reports the contact.
-			HornPowerup prefab = RaceStage.Prefab<HornPowerup>("Horn");
-			prefab.InitPrefab();
-			ComponentPool<BasePowerup> pool = new ComponentPool<BasePowerup>(1, prefab, BaseRaceManager.I.worldBuilder.transform);
-			HornPowerup horn = (HornPowerup)pool.Pop();
-			horn.Init(hinted => { });
-			horn.OnSpawn(BaseRaceManager.I.vehicle.transform.position + new Vector3(4f, 0f, 0f));
-			Assert.Equal(1f, prefab.probabilityFactor);
-			BossScenes.Send(horn, "OnTriggerEnter2D", BaseRaceManager.I.vehicle.GetComponentInChildren<VehicleCollectableTaker>().GetComponent<Collider2D>());
+				RacePetController controller = BaseRaceManager.I.petController;
+				Assert.True(controller.isPetAvailable);
+				GoatRacePet goat = Assert.IsType<GoatRacePet>(Assert.Single(((Transform)Fields.Get(controller, "_root")).GetComponentsInChildren<BaseRacePet>(true)));
+				Assert.False(goat.gameObject.activeSelf);
+				Assert.False(controller.hasPetRun);
+				HornPowerup horn = Object.FindObjectsOfType<HornPowerup>(true).Single(p => p.transform.parent.name == "Prefabs");
+				Assert.Equal(1f, horn.probabilityFactor);
 
-			Assert.True(owl.gameObject.activeSelf);
-			Assert.Equal(0f, prefab.probabilityFactor);
-			Assert.True(controller.isPetRunning);
-			Assert.Equal(PetName.Owl, controller.lastRunningPet);
-			EngineLoop.Run(3, BossScenes.kDeltaTime);
-			Assert.True(controller.isPetRunning);
+				bool taken = false;
+				Action onTake = () => taken = true;
+				HornPowerup.onTake += onTake;
+				string faults = "";
+				try
+				{
+					// The pick-ups are drawn at random: the race is driven until the horn comes and is taken, then a second on.
+					for (int i = 0; i < 80 && !taken; i++)
+					{
+						faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !goat.gameObject.activeSelf));
+					}
+					faults += RaceDriveTests.Drive(1f);
+				}
+				finally
+				{
+					HornPowerup.onTake -= onTake;
+				}
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(taken);
+				Assert.True(goat.gameObject.activeSelf);
+				Assert.True(controller.isPetRunning);
+				Assert.Equal(PetName.Goat, controller.lastRunningPet);
+				Assert.Equal(0f, horn.probabilityFactor);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
 		}
 
 		// Random can't be taken while no pet is unlocked; taken after the owl, it is the one selected in the slot (the
-		// owl deselected, the fox still locked) and stays so when the slot is read again. The race's pet controller
-		// then makes the unlocked owl (the container has no Random prefab) and runs it.
+		// owl deselected, the fox still locked) and stays so when the slot is read again. KCR's pet controller then makes
+		// the unlocked owl (the container has no Random prefab) and runs it.
 		[Fact]
 		public void RandomIsSavedAsTheSelectionAndTheRaceBringsAnUnlockedPetForIt()
 		{
-			RacePetController controller = PetController();
-			// The start's pet table lists the six pets and no Random: its preset is added to the start's container here, the
-			// slot read anew.
+			RaceDriveTests.Race(BiomeName.KeleCity, SceneName.KCR);
+			RacePetController controller = BaseRaceManager.I.petController;
+			// The start's pet table lists the six pets and no Random (SWL's story selects it): its preset is added to the
+			// start's container here, the slot read anew.
 			PetPresetContainer presets = Resources.Load<PetPresetContainer>("ScriptableObjects/PetPresetContainer");
 			PetPreset random = ScriptableObject.CreateInstance<PetPreset>();
 			RaceStage.Fill(random, null, 0);
@@ -99,6 +122,7 @@ namespace Game.Tests
 			Assert.Equal(PetState.Deselected, saved[PetName.Owl].state);
 			Assert.Equal(PetState.Locked, saved[PetName.Fox].state);
 
+			// The race's start inits the controller: the selection is read as a race loaded now would read it.
 			controller.Init();
 			Assert.True(controller.isPetAvailable);
 			OwlyRacePet owl = Assert.IsType<OwlyRacePet>(Assert.Single(((Transform)Fields.Get(controller, "_root")).GetComponentsInChildren<BaseRacePet>(true)));
