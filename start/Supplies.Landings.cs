@@ -206,6 +206,12 @@ namespace Start
 				"_chu._idleToWalkDelay",
 				"_chu._walkAwait:PhraseAwaitTrigger",
 				"_chu._arrivePoint",
+				// Chu's animator beside its clips' event handler: the arrival pull's clip (a second, a placeholder) ends the pull.
+				"_chu._animControl+Animator",
+				"_chu._animator=_chu._animControl.Animator",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsPullingCarArrival",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnArrivalPullEnd",
 				"_chu._walkSpeed",
 				"_chu._turnAwait:PhraseAwaitTrigger",
 				"_chu._animator",
@@ -369,6 +375,12 @@ namespace Start
 				"_routeHelper._callboardBacklight:WorldBacklightButton",
 				"_chu",
 				"_chu._arrivePoint",
+				// Chu's animator beside its clips' event handler: the arrival pull's clip (a second, a placeholder) ends the pull.
+				"_chu._animControl+Animator",
+				"_chu._animator=_chu._animControl.Animator",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsPullingCarArrival",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnArrivalPullEnd",
 				"_chu._walkSpeed",
 				"_chu._turnAwait:PhraseAwaitTrigger",
 				"_chu._animator",
@@ -534,6 +546,12 @@ namespace Start
 				"_routeHelper._callboardBacklight:WorldBacklightButton",
 				"_chu",
 				"_chu._arrivePoint",
+				// Chu's animator beside its clips' event handler: the arrival pull's clip (a second, a placeholder) ends the pull.
+				"_chu._animControl+Animator",
+				"_chu._animator=_chu._animControl.Animator",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsPullingCarArrival",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnArrivalPullEnd",
 				"_chu._walkSpeed",
 				"_chu._turnAwait:PhraseAwaitTrigger",
 				"_chu._animator",
@@ -741,6 +759,12 @@ namespace Start
 				"_routeHelper._repairBoxBacklight:WorldBacklightButton",
 				"_chu",
 				"_chu._arrivePoint",
+				// Chu's animator beside its clips' event handler: the arrival pull's clip (a second, a placeholder) ends the pull.
+				"_chu._animControl+Animator",
+				"_chu._animator=_chu._animControl.Animator",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsPullingCarArrival",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnArrivalPullEnd",
 				"_chu._walkSpeed",
 				"_chu._turnAwait:PhraseAwaitTrigger",
 				"_chu._animator",
@@ -908,6 +932,7 @@ namespace Start
 				"_chu._kettlePoint",
 				"_chu._sauceParticles",
 				"_chu._walkSpeed",
+				"_chu._walkSpeed.value#1",
 				"_chu._turnAwait:PhraseAwaitTrigger",
 				"_chu._animator",
 				"_chu._animControl",
@@ -953,8 +978,8 @@ namespace Start
 				"_routeHelper._petInventoryBagBacklight:WorldBacklightButton",
 				"_routeHelper._mailboxBacklight:WorldBacklightButton",
 				"_routeHelper._boardBacklight:WorldBacklightButton",
-				"_repairBoxBacklight:WorldBacklightButton",
-				"_repairBoxBacklight._backlight",
+				// The arrival shows the route's repair box button (the one that presses the box).
+				"_repairBoxBacklight=_routeHelper._repairBoxBacklight",
 				"_callboard",
 				"_callboard._canvasGroup",
 				"_repairBox._kickable",
@@ -1053,12 +1078,15 @@ namespace Start
 				"/KeleSpeaker:Speaker._speechBubble._positioner._rightArrow+RectTransform",
 				"/KeleSpeaker:Speaker._speechBubble._positioner._rightArrow._holderTransform",
 				"/KeleSpeaker:Speaker._speechBubble._positioner._rightArrow._bubbleLayout:VerticalLayoutGroup",
-				"_eventContainer._events[4]",
+				"_eventContainer._events[5]",
 				"_eventContainer._events.0._eventName#ArrivalEnd",
 				"_eventContainer._events.1._eventName#RobotUnlockStart",
 				"_eventContainer._events.2._eventName#RobotUnlockEnd",
 				"_eventContainer._events.3._eventName#BossEnd",
+				"_eventContainer._events.4._eventName#CarSpiritMoveToBox",
+				// The arrival's talk sends the car spirit to the repair box, then ends.
 				"_dialogueHelper._cutSceneServer._arrivalDialogue:Dialogue._phrases._list[2]._speakerName#Kele",
+				"_dialogueHelper._cutSceneServer._arrivalDialogue._phrases._list.0._event=_eventContainer._events.4",
 				"_dialogueHelper._cutSceneServer._arrivalDialogue._phrases._list.1._event=_eventContainer._events.0",
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue:Dialogue._phrases._list[2]._speakerName#Kele",
 				"_dialogueHelper._cutSceneServer._robotUnlockDialogue._phrases._list.0._event=_eventContainer._events.1",
@@ -1308,6 +1336,12 @@ namespace Start
 				"_chu",
 				"_chu._arrivePullStartPoint",
 				"_chu._arrivePullEndPoint",
+				// Chu's animator beside its clips' event handler: the arrival pull's clip (a second, a placeholder) ends the pull.
+				"_chu._animControl+Animator",
+				"_chu._animator=_chu._animControl.Animator",
+				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsPullingCarArrival",
+				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnArrivalPullEnd",
 				"_chu._walkSpeed",
 				"_chu._turnAwait:PhraseAwaitTrigger",
 				"_chu._animator",
@@ -1370,6 +1404,9 @@ namespace Start
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				// The repair box below the shop (the swamp's route helper sets the bags' routes only).
 				"_routeHelper._shopBacklight._route.m_Down=_routeHelper._repairBoxBacklight",
+				// Left from the shop is the callboard, right from the callboard the shop (as in NFL).
+				"_routeHelper._shopBacklight._route.m_Left=_routeHelper._callboardBacklight",
+				"_routeHelper._callboardBacklight._route.m_Right=_routeHelper._shopBacklight",
 				"_zoneManager+LND_CallboardZone",
 				"_zoneManager.LND_CallboardZone._callboard=_callboard",
 				"_zoneManager.LND_CallboardZone._tasks=_taskManager._tasks",
@@ -1707,8 +1744,10 @@ namespace Start
 			{
 				all = Supplies.Join(all, new[] { string.Format("_taskManager._tasks.{0}._localizable=_taskManager._tasks.{0}._taskText.Localizable", i) });
 			}
-			// The backpack's key goes to the world's inventory bag.
-			return new Supply(null, manager, Supplies.Join(all, new[] { "_zoneManager.LND_WorldZone._inventoryBagBacklight=_routeHelper._inventoryBagBacklight" }));
+			// The backpack's key goes to the world's inventory bag; the task reminder's popup window (racing without a task once
+			// the callboard is known) on the popup zone of the landing's zone manager.
+			return new Supply(null, manager, Supplies.Join(all, new[] { "_zoneManager.LND_WorldZone._inventoryBagBacklight=_routeHelper._inventoryBagBacklight",
+				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone")));
 		}
 
 		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab

@@ -471,7 +471,12 @@ namespace Start
 				// The quest cannons' shots (made while their quest is the main quest), from the salt's cannon holder.
 				new[] { "Carrot", "_cannon|_preset._prefab._sprite|_preset._prefab._explosionParticles|_preset._prefab._preset" },
 				new[] { "Sapling", "_cannon|_preset._prefab._trailParticles|_preset._prefab._explosionParticles|_preset._prefab._preset" },
-				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_launchPoint" },
+				// The gift's holder throws its buckets from a pool of its preset's size, each a trigger on a kinematic body that hooks
+				// onto the gift tree's branch (placeholders); the prefab's trigger off, as a pushed bucket's (a pop switches it on).
+				new[] { "Gift", "", "Gift", "_bucketPrefab", "_bucketRoot", "_preset", "_preset._bucketPoolSize#3", "_preset._throw.curve", "_launchPoint",
+					"_bucketPrefab._sprite", "_bucketPrefab+BoxCollider2D+Rigidbody2D", "_bucketPrefab.Rigidbody2D.bodyType#Kinematic", "_bucketPrefab._collider=._bucketPrefab.BoxCollider2D", "_bucketPrefab.BoxCollider2D.isTrigger#True",
+					"_bucketPrefab.BoxCollider2D.enabled#False", "_bucketPrefab._preset=._preset", "_bucketPrefab._particles", "_bucketPrefab._throwAudio", "_bucketPrefab._dropAudio",
+					"_bucketPrefab._attachAudio", "_bucketPrefab._rotator" },
 				// The mushroomer's cannon (its Use clip's event launches) and its spear, a trigger tagged as the mushroomer's, flown to
 				// the target ahead of the car and above it (placeholders).
 				new[] { "Mushroomer", "", "Mushroomer", "_animator", "_cannon+Animator", "_cannon._animator=._cannon.Animator",
@@ -941,17 +946,26 @@ namespace Start
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox", "GiftQuest", "ThornsPitObstacle", "SwampTotemObstacle",
 				"SundewsObstacle", "PiranhasObstacle", "LianasObstacle", "LianaRisingBoxObstacle", "FlowersQuest", "MintQuest", "GirlfriendQuest"),
 				Supplies.Sundews(4), Supplies.Piranhas(5), Supplies.Lianas(6), Supplies.LianaRisingBox(7), Supplies.FlowersQuest(8), Supplies.MintQuest(9), Supplies.GirlfriendQuest(10),
-				// The gift tree: its trunk and two branches the gift's buckets hang on.
+				// The gift tree: its trunk and two branches the gift's buckets hang on, each a trigger tagged as a quest obstacle (its
+				// sprite's height a placeholder).
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					"._trunk",
 					"._preset",
 					"._leftBranch._sprite",
 					"._leftBranch._attachPoint",
-					"._leftBranch._collider",
+					"._leftBranch+BoxCollider2D",
+					"._leftBranch._collider=._leftBranch.BoxCollider2D",
+					"._leftBranch.BoxCollider2D.isTrigger#True",
+					"._leftBranch.gameObject.tag#QuestObstacle",
+					"._leftBranch._sprite.size#0.32,0.2",
 					"._leftBranch._spritesContainer",
 					"._rightBranch._sprite",
 					"._rightBranch._attachPoint",
-					"._rightBranch._collider",
+					"._rightBranch+BoxCollider2D",
+					"._rightBranch._collider=._rightBranch.BoxCollider2D",
+					"._rightBranch.BoxCollider2D.isTrigger#True",
+					"._rightBranch.gameObject.tag#QuestObstacle",
+					"._rightBranch._sprite.size#0.32,0.2",
 					"._rightBranch._spritesContainer",
 					"._visibilityPoint"), new[] {
 				"_switcher._currentBiomeScene#SWL" })),

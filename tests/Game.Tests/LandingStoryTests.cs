@@ -141,6 +141,67 @@ namespace Game.Tests
 			Assert.True(faults.ToString().Length == 0, faults.ToString());
 		}
 
+		// A slot as a boss win leaves it (the next biome new, its landing at its arrival): the landing loaded from the start
+		// plays its arrival (Chu pulls the car in, or walks in), whose talk, its lines advanced by Use, ends it. Then the
+		// lines a player types there (a task taken from the callboard the arrival opens, or none: WFL's, Back, the way to the
+		// repair box, its repair and go, the reminder's No) make the landing's race starter load the biome's race.
+		[Theory]
+		[InlineData(SceneName.WFL, BiomeName.WinterForest, "Use Use", "Back Down Use Use Use", SceneName.WFR)]
+		[InlineData(SceneName.GFL, BiomeName.GreenForest, "Use Use", "Down Use Use Use", SceneName.GFR)]
+		[InlineData(SceneName.STL, BiomeName.Steppe, "Use Use", "Use Use Use", SceneName.STR)]
+		[InlineData(SceneName.RML, BiomeName.RockyMountains, "Use Use", "Use Back Down Use Use", SceneName.RMR)]
+		[InlineData(SceneName.KCL, BiomeName.KeleCity, "Use Use", "Back Use Use", SceneName.KCR)]
+		[InlineData(SceneName.SWL, BiomeName.Swamp, "Use Use", "Use Back Down Use Use", SceneName.SWR)]
+		[InlineData(SceneName.FBL, BiomeName.Final, "Use Use", "Down Use Use", SceneName.ALDAREX)]
+		public void EachLandingsArrivalEndsAndItsRaceStarterLoadsTheRace(SceneName landing, BiomeName biome, string arrival, string race, SceneName raceScene)
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = biome;
+					slot.isNewBiome = true;
+				}, typed);
+				SceneLoadManager.I.LoadScene(landing);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), kDeltaTime, 600));
+				object save = Get(FindManager(landing), "_sceneSave");
+				Func<string> step = () =>
+				{
+					object state = Get(save, "sceneState");
+					return state.GetType().GetProperty("value").GetValue(state).ToString();
+				};
+				Assert.Equal("Arrival", step());
+
+				Press(typed, arrival);
+				Assert.NotEqual("Arrival", step());
+
+				Press(typed, race);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == raceScene.ToString(), kDeltaTime, 300));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		// The landing's manager (the one of the scene's name).
+		private static MonoBehaviour FindManager(SceneName landing)
+		{
+			return (MonoBehaviour)Object.FindObjectOfType(typeof(NFL_Manager).Assembly.GetType("DALRITRO.Landings." + landing + "_Manager"));
+		}
+
+		// Each line typed once the landing has played on for two seconds (a tween, a clip, a talk's phrase).
+		private static void Press(TypedLines typed, string lines)
+		{
+			foreach (string line in lines.Split(' '))
+			{
+				Frames(120);
+				typed.Type(line);
+			}
+			Frames(120);
+		}
+
 		// The program's frames went by in Main (--frames 0 ends it with Quit): the test steps its own.
 		internal static void Frames(int count)
 		{

@@ -73,7 +73,8 @@ namespace Game.Tests
 		// steps), the race started from the landing; once the car nears the quest's obstacle, the typed Use uses the power-up
 		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
 		// launch of a carrot or a sapling, the mushroomer's launch of its spear at the mushroom juice's stone, whose mushroom flies
-		// to the car; the juicer held out, whose box, on while its Use clip holds, a cactus totem meets) does a step, kept in the slot.
+		// to the car; the juicer held out, whose box, on while its Use clip holds, a cactus totem meets; the gift's bucket thrown
+		// onto the gift tree's branch) does a step, kept in the slot. SWR's gift tree comes late in its track: a longer drive.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_DeadTrees, 2, 0.7f)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_Saplings, 3, 6f)]
@@ -82,8 +83,9 @@ namespace Game.Tests
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Fawns, 2, 6f)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCR, QuestName.KC_MushroomJuice, 0, 4f, 3)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDL, SceneName.DDR, QuestName.DD_CactusJuice, 0, 3f)]
+		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.SWR, QuestName.SW_Gifts, 0, 1.2f, 5, 40f)]
 		public void ATypedUseNearTheQuestsObstacleDoesAStep(BiomeName biome, SceneName landing, SceneName race, QuestName quest, int downs,
-			float reach, int seed = 5)
+			float reach, int seed = 5, float seconds = 20f)
 		{
 			// The track is drawn at random: one seed, so that each run lays the same obstacles (KCR's seed lays the mushroom
 			// juice first).
@@ -98,6 +100,7 @@ namespace Game.Tests
 					slot.persistentBiomeData.wf.landing.sceneState = DALRITRO.Landings.WFL_SceneState.Usual;
 					slot.persistentBiomeData.gf.landing.sceneState = DALRITRO.Landings.GFL_SceneState.Usual;
 					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
+					slot.persistentBiomeData.sw.landing.sceneState = DALRITRO.Landings.SWL_SceneState.Usual;
 					// DDL's car restored (else the repair box's press starts the restoring of the car, which locks the world).
 					slot.persistentBiomeData.dd.landing.sceneState = DALRITRO.Landings.DDL_SceneState.Usual;
 					slot.persistentBiomeData.dd.landing.carRestored = true;
@@ -122,7 +125,7 @@ namespace Game.Tests
 				}, kDeltaTime, 10));
 				bool used = false;
 
-				string faults = RaceDriveTests.Drive(20f, () =>
+				string faults = RaceDriveTests.Drive(seconds, () =>
 				{
 					BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
 					if (!used && vehicle != null && UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Any(o => !o.isInPool && (o as IQuestObstacle)?.questName == quest

@@ -405,7 +405,7 @@ namespace DALRITRO.Landings
         {
             base.Unsubscribe();
             LND_CarManager.onGoodToGo -= OnCarGoodToGo;
-            LND_CarManager.onRepair -= OnRepairBoxTriggeredArrival;
+            LND_BaseRepairBox.onTrigger -= OnRepairBoxTriggeredArrival;
 
             // Unity objects may already be destroyed during teardown, so both references are
             // checked before detaching.
