@@ -185,6 +185,46 @@ namespace Game.Tests
 			}
 		}
 
+		// KCL left at its arrival once the car spirit has reached the repair box (the box asks for the repair, not yet
+		// pressed), for NFL as a race's end leaves it (the car towed in): the press that stops the tow leaves the car
+		// broken, the next repairs it, and nothing leaves for the race (KCL's box handler went with KCL: neither the task
+		// reminder before the race nor the race comes).
+		[Fact]
+		public void KCLsArrivalLeftBeforeItsRepairBoxIsPressedAnswersNoLaterRepairBox()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = BiomeName.KeleCity;
+					slot.isNewBiome = true;
+					slot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
+				}, typed);
+				SceneLoadManager.I.LoadScene(SceneName.KCL);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.KCL.ToString(), kDeltaTime, 600));
+				Assert.True(EngineLoop.RunUntil(() => LND_RepairBoxState.Repair.Equals(Get(KCL_Manager.I, "_repairBox._state")), kDeltaTime, 600));
+
+				// The first car again, one a tow brings in: the ghost car KCL's arrival gave flies in at once in the start
+				// (its spirit's points have no places).
+				SaveManager.I.activeSlot.carName = CarName.Handicraft;
+				SceneLoadManager.I.LoadScene(SceneName.NFL);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
+				Press(typed, "Down Use");
+				Assert.Equal(LND_RepairBoxState.Repair, Get(NFL_Manager.I, "_repairBox._state"));
+				Assert.Equal(LND_CarState.IsBroken, Get(NFL_Manager.I, "_car._state"));
+
+				Press(typed, "Use");
+				Assert.Equal(LND_CarState.IsWorking, Get(NFL_Manager.I, "_car._state"));
+				Assert.False((bool)Get(PopupWindow.I, "_isOpened"));
+				Assert.False(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name != SceneName.NFL.ToString(), kDeltaTime, 120));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
 		// The landing's manager (the one of the scene's name).
 		private static MonoBehaviour FindManager(SceneName landing)
 		{
