@@ -164,16 +164,7 @@ namespace Game.Tests
 		// A game booted from the start and RME loaded (as EventFlowTests loads it); its manager.
 		private static RME_Manager Load()
 		{
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				EventScenes.Boot();
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
+			EventScenes.Boot();
 			SceneLoadManager.I.LoadScene(SceneName.RME);
 			Assert.True(EngineLoop.RunUntil(() => RME_Manager.I != null, kDeltaTime, 10));
 			EventScenes.Frames(5);

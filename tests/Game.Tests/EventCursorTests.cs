@@ -1,7 +1,6 @@
 // The desert tomb challenge (DDE) beyond the search itself: the virtual cursor the keys and the mouse drive, and the
 // mummy's choice popup with the TV session it leads to.
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine.UI;
 using Xunit;
@@ -108,16 +107,7 @@ namespace Game.Tests
 		// DDE loaded from the booted start, the slot saved in the search state.
 		private void LoadSearch()
 		{
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				EventScenes.Boot();
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
+			EventScenes.Boot();
 			SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.state = DDE_SceneState.Search;
 			SceneLoadManager.I.LoadScene(SceneName.DDE);
 			Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, kDeltaTime, 10));
