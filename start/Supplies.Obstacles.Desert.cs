@@ -142,7 +142,9 @@ namespace Start
 				Supplies.Under(Supplies.ObstacleAt(i) + "._viscosity.BoxCollider2D", area));
 		}
 
-		// The liana's rising box: its own box the damager, its rise trigger three before it, the hero damager a trigger on it.
+		// The liana's rising box: its own box the damager, its rise trigger three before it; the hero damager a trigger half a
+		// unit before it, tagged as the car's body finds its damagers (the car's body meets it, not the box, first: the hero's
+		// damage point, the box exploded and its own box off).
 		private static string[] LianaRisingBox(int i)
 		{
 			return Supplies.Under(Supplies.ObstacleAt(i),
@@ -158,6 +160,8 @@ namespace Start
 				"._heroDamager+BoxCollider2D",
 				"._heroDamager._trigger=._heroDamager.BoxCollider2D",
 				"._heroDamager.BoxCollider2D.isTrigger#True",
+				"._heroDamager.transform.localPosition#-0.5,0,0",
+				"._heroDamager.gameObject.tag#Damager",
 				"._liana._animator",
 				"._riseAudio");
 		}

@@ -51,16 +51,17 @@ namespace Game.Tests
 		}
 
 		// Each heavier obstacle, the first the seed lays on the track, met by the car: the beetle, the sundews, the piranhas and
-		// the liana's rising box hit it once (a damage point; all but the piranhas fail their pass); the quick sand and the
-		// lianas slow it to a stop and hold it till it is stuck, which ends the race back in the landing.
+		// the liana's rising box hit it once (a damage point, by the damager named; all but the piranhas fail their pass; the
+		// rising box's is its hero damager, before it, which the car's body meets first); the quick sand and the lianas slow it
+		// to a stop and hold it till it is stuck, which ends the race back in the landing.
 		[Theory]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 3, "DesertBeetleObstacle", UsualObstaclePassState.Failure)]
-		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 4, "QuickSandObstacle", null)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, 6, "SundewsObstacle", UsualObstaclePassState.Failure)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, 8, "PiranhasObstacle", UsualObstaclePassState.Success)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, 2, "LianasObstacle", null)]
-		[InlineData(BiomeName.Swamp, SceneName.SWR, 10, "LianaRisingBoxObstacle", UsualObstaclePassState.Failure)]
-		public void EachHeavierObstacleMetByTheCarDoesWhatItsCodeDoes(BiomeName biome, SceneName scene, int seed, string kind, UsualObstaclePassState? pass)
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 3, "DesertBeetleObstacle", UsualObstaclePassState.Failure, DamagerType.DesertBeetle)]
+		[InlineData(BiomeName.DustyDesert, SceneName.DDR, 4, "QuickSandObstacle", null, null)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 6, "SundewsObstacle", UsualObstaclePassState.Failure, DamagerType.Sundew)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 8, "PiranhasObstacle", UsualObstaclePassState.Success, DamagerType.Piranhas)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 2, "LianasObstacle", null, null)]
+		[InlineData(BiomeName.Swamp, SceneName.SWR, 10, "LianaRisingBoxObstacle", UsualObstaclePassState.Failure, DamagerType.RisingBoxHero)]
+		public void EachHeavierObstacleMetByTheCarDoesWhatItsCodeDoes(BiomeName biome, SceneName scene, int seed, string kind, UsualObstaclePassState? pass, DamagerType? hit)
 		{
 			BaseUsualObstacle first = (BaseUsualObstacle)Race(null, biome, scene, QuestName.NONE, seed, new int[0]);
 			Assert.Equal(kind, first.GetType().Name);
@@ -76,6 +77,7 @@ namespace Game.Tests
 				return;
 			}
 			Assert.Equal(1, vehicle.damage);
+			Assert.Equal(hit, vehicle.lastHitDamager.damagerType);
 			Assert.Equal(pass, first.passState);
 		}
 
