@@ -7,8 +7,8 @@ namespace Start
 		// The race's pet controller, the pets' parent its root, and its container holding a prefab of each pet src/ has (the
 		// Random choice is one of the unlocked pets: it has none). Each prefab holds the parts its code reads: the fox's UI goes
 		// on its placeholder in the backpack, the ferret's backpack with its slot into the race's inventory, the chameleon on
-		// Chu's pivot; the goat's surface effects wait off until their link. Presets keep their own values; animators, sprites
-		// and sounds are blank placeholders.
+		// Chu's pivot; the goat's surface effects wait off until their link. Presets keep their own values (the goat's runtime
+		// values are set: GoatWork); animators, sprites and sounds are blank placeholders.
 		private static string[] Pets()
 		{
 			string pets = "_petController._petContainer._pets._list";
@@ -32,6 +32,7 @@ namespace Start
 					"._recycleSlave", "._backSurfaceProbe", "._frontSurfaceProbe", "._surfaceReporter", "._horns+Rigidbody2D",
 					"._horns._body=._horns.Rigidbody2D", "._hitParticles", "._jumpSurfaceEffects.gameObject.SetActive#False",
 					"._slideSurfaceEffects.gameObject.SetActive#False", "._talkPlayer:RandomAudioClipPlayer._source"),
+				Supplies.Under(pets + ".4", Supplies.GoatWork()),
 				Supplies.Under(pets + ".5:ChameleonRacePet", "._preset", "._animator", "+Rigidbody2D", "._body=.Rigidbody2D", "._tongueSprite",
 					"._skin._material", "._skin._afraidMaps[1]", "._tongueOutAudio:RandomAudioClipPlayer._source",
 					"._tongueInAudio:RandomAudioClipPlayer._source"),
@@ -47,6 +48,63 @@ namespace Start
 					"._powerup._animator",
 					"._powerup._recyclerSlave+BoxCollider2D",
 					"._powerup._recyclerSlave.BoxCollider2D.isTrigger#True"));
+		}
+
+		// The goat's work on the track: its preset's runtime values (the engine copies them from the asset as it loads it; the
+		// start's assets are not loaded, so they are set here): the serialized defaults where the preset has them, plain move
+		// data for each phase where it has none (up to 10 a second, 20 a second² either way, easing within 2 of its target; no
+		// prediction: its predicted place adds its speed to its body's velocity, so a predicting goat settles short of its
+		// target, never within the threshold that makes it follow). Its body has no gravity and a drag of 0.5 for the ground's
+		// friction, its surface reporter a 1×2 trigger: the stand-in's contacts meet every layer, and a goat on solid feet
+		// would shove the car as it passes it. Its horns' trigger (their body kinematic: its simulation is their switch) meets
+		// the obstacles' damagers, its recycler slave's the camera's recycler. No identity types: it jumps and is thrusted on
+		// no marked trigger.
+		private static string[] GoatWork()
+		{
+			string[] work =
+			{
+				"._preset.maxActivityWork#4",
+				"._preset.maxActivityTime#30",
+				"._preset.startOffset#-1",
+				"._preset.normalVehicleOffset#0.7",
+				"._preset.shortThrustedVehicleOffset#1.2",
+				"._preset.longThrustedVehicleOffset#1.8",
+				"._preset.leaveOffset#-1",
+				"._preset.targetThreshold#0.01",
+				"._preset.refSpeedRange.min#2.5",
+				"._preset.refSpeedRange.max#4",
+				"._preset.animSpeedRange.min#0.8",
+				"._preset.animSpeedRange.max#1.5",
+				"._preset.angleSmoothing#0.5",
+				"._preset.fallenAngularDrag#2",
+				"._preset.closeWorkDuration#0.25",
+				"._preset.gallopSampleDistance#0.1",
+				"._preset.gallopHeightThreshold#0.1",
+				"._preset.gallopDuration#2",
+				"._preset.maxIdentityDistance#1",
+				"._preset.usualJumpVelocity#1.2,2.2",
+				"._preset.forwardJumpDistance#0.25",
+				"._preset.forwardJumpVelocity#1.2,2.2",
+				"._preset.shortThrustDistance#0.8",
+				"._preset.shortThrustDuration#1.25",
+				"._body.gravityScale#0",
+				"._body.drag#0.5",
+				"._surfaceReporter+BoxCollider2D",
+				"._surfaceReporter.BoxCollider2D.size#1,2",
+				"._surfaceReporter.BoxCollider2D.isTrigger#True",
+				"._horns+BoxCollider2D",
+				"._horns.BoxCollider2D.isTrigger#True",
+				"._horns.Rigidbody2D.bodyType#Kinematic",
+				"._recycleSlave+BoxCollider2D",
+				"._recycleSlave.BoxCollider2D.isTrigger#True",
+			};
+			foreach (string phase in new[] { "approach", "follow", "shortThrust", "longThrust", "leave" })
+			{
+				work = Supplies.With(work, Supplies.Under("._preset." + phase + "MoveData.",
+					"maxAccelerationTime#0.1", "xSpeedRange.max#10", "xAccelerationRange.min#-20",
+					"xAccelerationRange.max#20", "xPosRefDistanceRange.max#2", "xNegRefDistanceRange.min#-2"));
+			}
+			return work;
 		}
 	}
 }

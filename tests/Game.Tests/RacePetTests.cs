@@ -16,12 +16,14 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// A game in the rocky mountains whose flower quest the races completed: RML, loaded from the start, plays the goat's
-		// unlock talk by itself, whose end tames and selects the goat. The race started from the landing's repair box brings
-		// the goat, made hidden under the race's pet controller; the horn pick-up weighs while the goat waits and comes along
-		// the track; the car takes it, the goat shows and runs, and the horn weighs nothing more.
+		// A game in the rocky mountains whose goat is tamed (RML's goat talk tames it: LandingPetTests): the race started from
+		// RML's repair box brings the goat, made hidden under the race's pet controller; the horn pick-up weighs while the goat
+		// waits and comes along the track; the car takes it, the goat shows and runs, and the horn weighs nothing more. The
+		// goat comes from behind the screen's left edge, runs past the car and keeps ahead of it; its horns ram the obstacles'
+		// damagers they meet, and its run ends by its preset (four works done it falls and is left behind; its 30 s up it
+		// leaves): it hides while the car races on.
 		[Fact]
-		public void ThePetTheLandingGaveComesInTheRaceWhenTheCarTakesTheHorn()
+		public void ThePetTheLandingGaveComesInTheRaceWhenTheCarTakesTheHornAndDoesItsWork()
 		{
 			TypedLines typed = new TypedLines();
 			try
@@ -31,15 +33,9 @@ namespace Game.Tests
 					slot.biomeName.value = BiomeName.RockyMountains;
 					slot.persistentBiomeData.rm.landing.sceneState = RML_SceneState.Usual;
 				}, typed);
-				SaveSlot slot = SaveManager.I.activeSlot;
-				QuestManager.I.CompleteQuest(QuestName.RM_Flowers);
-				Assert.False(PetManager.I.IsAvailable(PetName.Goat));
-
+				PetManager.I.UnlockAndSelect(PetName.Goat);
 				SceneLoadManager.I.LoadScene(SceneName.RML);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.RML.ToString() && RML_Manager.I != null, kDeltaTime, 600));
-				Assert.Equal(RML_SceneState.GoatUnlock, slot.persistentBiomeData.rm.landing.sceneState.value);
-				Assert.True(EngineLoop.RunUntil(() => slot.persistentBiomeData.rm.landing.sceneState.value == RML_SceneState.Usual, kDeltaTime, 900));
-				Assert.Equal(PetName.Goat, PetManager.I.selectedPetName);
 				EngineLoop.RunUntil(() => false, kDeltaTime, 3);
 
 				// The repair box, below the shop: its presses start the race.
@@ -65,24 +61,49 @@ namespace Game.Tests
 				string faults = "";
 				try
 				{
-					// The pick-ups are drawn at random: the race is driven until the horn comes and is taken, then a second on.
+					// The pick-ups are drawn at random: the race is driven until the horn comes and is taken.
 					for (int i = 0; i < 80 && !taken; i++)
 					{
 						faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !goat.gameObject.activeSelf));
 					}
-					faults += RaceDriveTests.Drive(1f);
 				}
 				finally
 				{
 					HornPowerup.onTake -= onTake;
 				}
-
-				Assert.True(faults.Length == 0, faults);
 				Assert.True(taken);
 				Assert.True(goat.gameObject.activeSelf);
 				Assert.True(controller.isPetRunning);
 				Assert.Equal(PetName.Goat, controller.lastRunningPet);
 				Assert.Equal(0f, horn.probabilityFactor);
+
+				// It comes from behind the car, runs past it and keeps 0.7 ahead of it (its preset's offset) for two seconds.
+				Transform car = BaseRaceManager.I.vehicle.transform;
+				Transform body = goat.transform;
+				Assert.True(body.position.x < car.position.x);
+				float ahead = 0f;
+				for (int i = 0; i < 20 && ahead < 0.6f; i++)
+				{
+					faults += RaceDriveTests.Drive(0.5f);
+					ahead = body.position.x - car.position.x;
+				}
+				Assert.True(ahead >= 0.6f, "the goat is " + ahead + " ahead of the car");
+				faults += RaceDriveTests.Drive(2f, () => Assert.InRange(body.position.x - car.position.x, 0.4f, 1f));
+
+				// Its horns ram the damagers they meet (the hit particles play); its run ends by its works or its time (the last
+				// fall left behind the screen's left edge), and it hides.
+				ParticleSystem hit = (ParticleSystem)Fields.Get(goat, "_hitParticles");
+				bool rammed = false;
+				for (int i = 0; i < 90 && goat.isRunning; i++)
+				{
+					faults += RaceDriveTests.Drive(0.5f, () => rammed |= hit.isPlaying);
+				}
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(rammed);
+				Assert.False(goat.isRunning);
+				Assert.False(goat.gameObject.activeSelf);
+				Assert.False(controller.isPetRunning);
+				Assert.Equal(SceneName.RMR.ToString(), SceneManager.GetActiveScene().name);
 			}
 			finally
 			{
