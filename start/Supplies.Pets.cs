@@ -24,6 +24,7 @@ namespace Start
 				Supplies.Under(pets + ".1:OwlyRacePet", "._preset", "._animator", "._speechBubble",
 					"._talkPlayer:RandomAudioClipPlayer._source", "._wingbeatPlayer:RandomAudioClipPlayer._source"),
 				Supplies.Under(pets + ".2:RobotRacePet", "._preset", "._animator", "._beamSprite", "._beamEnd"),
+				Supplies.Under(pets + ".2", Supplies.RobotWork()),
 				Supplies.Under(pets + ".3:FerretRacePet", "._preset", "._animator", "+Rigidbody2D", "._body=.Rigidbody2D", "._rotationRoot",
 					"._backpack+RectTransform", "._backpack._animator", "._backpack._slotController._slot+RectTransform._button",
 					"._backpack._slotController._slot._backlight._button+Image", "._backpack._slotController._container",
@@ -103,6 +104,42 @@ namespace Start
 				work = Supplies.With(work, Supplies.Under("._preset." + phase + "MoveData.",
 					"maxAccelerationTime#0.1", "xSpeedRange.max#10", "xAccelerationRange.min#-20",
 					"xAccelerationRange.max#20", "xPosRefDistanceRange.max#2", "xNegRefDistanceRange.min#-2"));
+			}
+			return work;
+		}
+
+		// The robot's work on the track, as the goat's: its preset's serialized defaults as its runtime values, and plain move
+		// data for each phase (either way along each axis: up to 10 a second, 20 a second², easing within 2 of its target; no
+		// tilt). It flies by its own code, above the car, whose damage its beam repairs.
+		private static string[] RobotWork()
+		{
+			string[] work =
+			{
+				"._preset.maxActivityWork#4",
+				"._preset.maxActivityTime#30",
+				"._preset.startOffset#-1,1",
+				"._preset.vehicleOffset#0.32,0.5",
+				"._preset.leaveOffset#2,4",
+				"._preset.targetThreshold#0.01",
+				"._preset.refSpeedRange.min#2.5",
+				"._preset.refSpeedRange.max#4",
+				"._preset.animSpeedRange.min#0.8",
+				"._preset.animSpeedRange.max#1.5",
+				"._preset.minHeight#0.1",
+				"._preset.heightPredictionTime#0.25",
+				"._preset.heightFilter#0.1",
+				"._preset.healingBeamStartAngle#-90",
+				"._preset.healingDuration#2",
+				"._preset.coolDownDuration#20",
+			};
+			foreach (string phase in new[] { "approach", "follow", "leave" })
+			{
+				work = Supplies.With(work, Supplies.Under("._preset." + phase + "MoveData.",
+					"maxAccelerationTime#0.1", "predictionTime#0.1", "slowDistanceThreshold#-0.2", "xSpeedRange.min#-10",
+					"xSpeedRange.max#10", "ySpeedRange.min#-10", "ySpeedRange.max#10", "xAccelerationRange.min#-20",
+					"xAccelerationRange.max#20", "yAccelerationRange.min#-20", "yAccelerationRange.max#20",
+					"xPosRefDistanceRange.max#2", "xNegRefDistanceRange.min#-2", "yPosRefDistanceRange.max#2",
+					"yNegRefDistanceRange.min#-2"));
 			}
 			return work;
 		}

@@ -55,23 +55,7 @@ namespace Game.Tests
 				HornPowerup horn = Object.FindObjectsOfType<HornPowerup>(true).Single(p => p.transform.parent.name == "Prefabs");
 				Assert.Equal(1f, horn.probabilityFactor);
 
-				bool taken = false;
-				Action onTake = () => taken = true;
-				HornPowerup.onTake += onTake;
-				string faults = "";
-				try
-				{
-					// The pick-ups are drawn at random: the race is driven until the horn comes and is taken.
-					for (int i = 0; i < 80 && !taken; i++)
-					{
-						faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !goat.gameObject.activeSelf));
-					}
-				}
-				finally
-				{
-					HornPowerup.onTake -= onTake;
-				}
-				Assert.True(taken);
+				string faults = RacePetTests.TakeHorn(goat);
 				Assert.True(goat.gameObject.activeSelf);
 				Assert.True(controller.isPetRunning);
 				Assert.Equal(PetName.Goat, controller.lastRunningPet);
@@ -109,6 +93,65 @@ namespace Game.Tests
 			{
 				typed.lines.CompleteAdding();
 			}
+		}
+
+		// A game in Kele City whose robot is tamed (KCL's story gives it): KCR, loaded through the game's scene switch, brings
+		// it, and the car takes the horn. The robot flies in from the screen's top left to its place above the car; a damage
+		// the car takes from KCR's boxes while the robot is there, its beam repairs (its preset's two seconds' healing).
+		[Fact]
+		public void TheRobotTheHornCallsRepairsTheCar()
+		{
+			BossScenes.BootIntoSlot(slot => slot.biomeName.value = BiomeName.KeleCity);
+			PetManager.I.UnlockAndSelect(PetName.Robot);
+			BaseRaceManager race = BossScenes.Load<BaseUsualRaceManager>(SceneName.KCR);
+			RobotRacePet robot = Assert.IsType<RobotRacePet>(Assert.Single(((Transform)Fields.Get(race.petController, "_root")).GetComponentsInChildren<BaseRacePet>(true)));
+			string faults = RacePetTests.TakeHorn(robot);
+			Assert.True(race.petController.isPetRunning);
+
+			Transform car = race.vehicle.transform;
+			Func<float> off = () => Vector2.Distance(robot.transform.position, (Vector2)car.position + new Vector2(0.32f, 0.5f));
+			for (int i = 0; i < 20 && off() > 0.1f; i++)
+			{
+				faults += RaceDriveTests.Drive(0.5f);
+			}
+			Assert.True(off() <= 0.1f, "the robot is " + off() + " off its place");
+
+			// Once the car bears a damage, the robot's beam takes it away (the drive repairs only a car at its worst damage).
+			bool repaired = false;
+			int last = race.vehicle.damage;
+			for (int i = 0; i < 60 && !repaired; i++)
+			{
+				faults += RaceDriveTests.Drive(0.5f, () =>
+				{
+					repaired |= last == 1 && race.vehicle.damage == 0;
+					last = race.vehicle.damage;
+				});
+			}
+			Assert.True(faults.Length == 0, faults);
+			Assert.True(repaired);
+		}
+
+		// The race is driven until the horn pick-up, drawn at random among the others, comes and is taken (the pet hidden till
+		// then); returns what was logged as a fault.
+		private static string TakeHorn(BaseRacePet pet)
+		{
+			bool taken = false;
+			Action onTake = () => taken = true;
+			HornPowerup.onTake += onTake;
+			string faults = "";
+			try
+			{
+				for (int i = 0; i < 80 && !taken; i++)
+				{
+					faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !pet.gameObject.activeSelf));
+				}
+			}
+			finally
+			{
+				HornPowerup.onTake -= onTake;
+			}
+			Assert.True(taken);
+			return faults;
 		}
 
 		// Random can't be taken while no pet is unlocked; taken after the owl, it is the one selected in the slot (the
