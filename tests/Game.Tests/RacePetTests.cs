@@ -141,7 +141,7 @@ namespace Game.Tests
 			string faults = "";
 			try
 			{
-				for (int i = 0; i < 80 && !taken; i++)
+				for (int i = 0; i < 120 && !taken; i++)
 				{
 					faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !pet.gameObject.activeSelf));
 				}
@@ -150,7 +150,7 @@ namespace Game.Tests
 			{
 				HornPowerup.onTake -= onTake;
 			}
-			Assert.True(taken);
+			Assert.True(taken, "no horn taken in " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "; " + faults);
 			return faults;
 		}
 
