@@ -328,12 +328,20 @@ namespace Start
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
 				// The attack triggers along the road (each kind of tongue, a placeholder spacing) and the giant's shown tongue:
 				// the state its bool enters, whose behaviour reports it.
-				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
+				// The second config's triggers are the spank's, as likely as the pierce's.
+				"_worldBuilder._obstacleGenerator._configsList._list[2]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._trigger=_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.BoxCollider2D",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._trigger.isTrigger#True",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._parent",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._type#Spank",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._trigger=_worldBuilder._obstacleGenerator._configsList._list.1._obstacle.BoxCollider2D",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._trigger.isTrigger#True",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16",
 				"_boss._animator.runtimeAnimatorController.animationClips[1]",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.name#IsTongueShown",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.behaviours.0:EnterExitStateAnimatorBehaviour._behaviourName#TongueIdle",
@@ -355,7 +363,14 @@ namespace Start
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips[1]",
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips.0.name#Attack",
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnHide",
-				"_boss._spankTongue._animator",
+				// The spanking tongue's animator (clips of a second, placeholders): its wave, then its spank, whose state's exit (on
+				// to its idle) ends the attack.
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips[3]",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.0.name#Wave",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.1.name#Spank",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.1.behaviours.0:EnterExitStateAnimatorBehaviour",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.1.next#Idle",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.2.name#Idle",
 				"_boss._crawlTongue._animator",
 				"_ostController._ost",
 				"_boss._pierceTongue._damager+BoxCollider2D",
@@ -366,6 +381,8 @@ namespace Start
 				"_boss._spankTongue._damager._collider=_boss._spankTongue._damager.BoxCollider2D",
 				"_boss._spankTongue._damager.tag#Damager",
 				"_boss._spankTongue._damager.BoxCollider2D.isTrigger#True",
+				// The spank's reach: from the tongue behind the camera's left edge across the view, where the car drives (a placeholder).
+				"_boss._spankTongue._damager.BoxCollider2D.size#40,40",
 				"_boss._crawlTongue._damager+BoxCollider2D",
 				"_boss._crawlTongue._damager._collider=_boss._crawlTongue._damager.BoxCollider2D",
 				"_boss._crawlTongue._damager.tag#Damager",
@@ -615,7 +632,12 @@ namespace Start
 				// Chu's look back at the clash's end, an aspect of the race's reactions.
 				"_winController._reactionAspect",
 				"_reactionController._aspects.0.aspect=_winController._reactionAspect")),
-			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+			// STB's obstacles, which the tornado smashes: a totem and a mole (its damager the tornado's kind), each with its boss
+			// trigger.
+			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")),
+					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True"),
+					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._damager._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
 				// A longer road (200 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
@@ -636,7 +658,13 @@ namespace Start
 				// so that it attacks soon after it shows.
 				"_boss._points.distant.movementData.speedUpFactor#3",
 				"_boss._points.distant.movementData.limitFactor#3",
-				"_boss._hitTrigger",
+				// The tornado's obstacle hit trigger, on a body of its own (the stand-in meets a pair only where one side has one),
+				// tagged as the obstacles' boss triggers look for it; it reaches 10 units around the tornado (a placeholder).
+				"_boss._hitTrigger+Rigidbody2D+BoxCollider2D",
+				"_boss._hitTrigger.Rigidbody2D.bodyType#Kinematic",
+				"_boss._hitTrigger.BoxCollider2D.isTrigger#True",
+				"_boss._hitTrigger.BoxCollider2D.size#20,20",
+				"_boss._hitTrigger.gameObject.tag#TornadoBossHitTrigger",
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
 				// The rubbish attack in its plainest form: one piece, its silhouette swirling in the tornado (between its bottom and

@@ -82,27 +82,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGiantSpanksFromTheCamerasLeftEdgeAndComesBackAfterIt()
 		{
-			// The spank state of the tongue's animator, its behaviour reporting the exit (the start's KCB lays the spanking
-			// tongue's animator bare): added to the scene as it is built.
-			Action<UnityEngine.SceneManagement.Scene> build = null;
-			KCB_Manager manager = BossRuleTests.Boss<KCB_Manager>(SceneName.KCB, "kc", true, () =>
-			{
-				build = EngineLoop.SceneContent;
-				EngineLoop.SceneContent = scene =>
-				{
-					build(scene);
-					foreach (GameObject root in scene.GetRootGameObjects())
-					{
-						foreach (GiantSpankTongue spanking in root.GetComponentsInChildren<GiantSpankTongue>(true))
-						{
-							AnimationClip spank = new AnimationClip { name = "Spank", next = "Idle" };
-							spank.behaviours.Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
-							((Animator)Get(spanking, "_animator")).runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { spank, new AnimationClip { name = "Idle" } } };
-						}
-					}
-				};
-			});
-			EngineLoop.SceneContent = build;
+			KCB_Manager manager = BossRuleTests.Boss<KCB_Manager>(SceneName.KCB, "kc", true);
 			GiantBoss giant = (GiantBoss)Get(manager, "_boss");
 			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
 			Animator animator = (Animator)Get(giant, "_animator");
@@ -110,6 +90,8 @@ namespace Game.Tests
 			int cunnings = 0, misses = 0;
 			giant.onCunning += () => cunnings++;
 			giant.onMiss += () => misses++;
+			// The tongue strikes out of the rider's way.
+			((Component)Get(tongue, "_damager")).transform.position += new Vector3(0f, 100f, 0f);
 			// The intro stopped: the giant revealed behind the rider and then close beside it, as the intro and later runs do.
 			manager.StopAllCoroutines();
 			giant.RevealBehind();

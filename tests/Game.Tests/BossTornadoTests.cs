@@ -96,6 +96,41 @@ namespace Game.Tests
 		}
 
 		// The start's own run ended (Quit): frames are stepped one by one.
+		// STB from the start: the tornado following the car smashes the obstacles it meets on the road: a totem it reaches
+		// collapses whole, a surfaced mole it reaches is knocked down before it hurts the car; either way the obstacle's boss
+		// trigger is spent. The test passes the markers the car reaches (the engine's part).
+		[Theory]
+		[InlineData(typeof(TornadoBossObstacles.STB_TotemObstacle))]
+		[InlineData(typeof(TornadoBossObstacles.STB_MoleDamager))]
+		public void TheTornadoSmashesTheTotemsAndMolesItMeetsOnTheRoad(System.Type kind)
+		{
+			BossScenes.BootIntoSlot();
+			STB_Manager manager = BossScenes.Load<STB_Manager>(SceneName.STB);
+			// The first obstacle of the kind whose boss trigger is armed (the totem laid on the road, the mole surfaced).
+			TornadoBossObstacles.STB_ObstacleBossTrigger trigger = null;
+			Assert.True(BossScenes.Drive(manager, () =>
+			{
+				foreach (TornadoBossObstacles.STB_ObstacleBossTrigger each in Object.FindObjectsOfType<TornadoBossObstacles.STB_ObstacleBossTrigger>())
+				{
+					trigger = trigger ?? (each.state && each.transform.parent.GetComponent(kind) != null ? each : null);
+				}
+				return trigger != null;
+			}, 60));
+			Component obstacle = trigger.transform.parent.GetComponent(kind);
+
+			Assert.True(BossScenes.Drive(manager, () => !trigger.state, 10));
+			if (obstacle is TornadoBossObstacles.STB_TotemObstacle)
+			{
+				Assert.All((Obstacles.TotemInternal.BaseTotemPart[])Fields.Get(obstacle, "_parts"), part => Assert.False(part.state));
+			}
+			else
+			{
+				Assert.False(((Collider2D)Fields.Get(obstacle, "_collider")).enabled);
+				BossScenes.Drive(manager, () => false, 2);
+				Assert.NotSame(obstacle, manager.vehicle.lastHitDamager);
+			}
+		}
+
 		private static void Frames(int count)
 		{
 			for (int i = 0; i < count; i++)
