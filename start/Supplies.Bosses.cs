@@ -140,6 +140,16 @@ namespace Start
 			Supplies.kBossStartFields);
 
 
+		// The recycler riding behind the camera, which takes the obstacles left behind back to their pool (as in the usual races).
+		private static readonly string[] kBossRecycler =
+		{
+			"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
+			"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
+			"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
+			"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
+			"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
+		};
+
 		// Each boss scene's switcher goes back to its biome's landing and on to the next biome's (BiomeName's order).
 		private static readonly Supply[] kBossScenes =
 		{
@@ -206,7 +216,10 @@ namespace Start
 				"_crowBoss._animator.runtimeAnimatorController.animationClips.1.enables.0#Weapon/BoxCollider2D",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#WF_Boss")),
-			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+			// GFB's obstacles, which the bear runs into: a totem with its boss trigger, taken back to its pool behind the camera.
+			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+					Supplies.Obstacles("GFB_TotemObstacle"), Supplies.kBossRecycler,
+					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",
 				// A longer road (120 units, placeholders): the bear drops its dipper three times before the last marker.
@@ -274,7 +287,16 @@ namespace Start
 				"_boss._vehicleDipperTrigger+BoxCollider2D",
 				"_boss._vehicleDipperTrigger._trigger=_boss._vehicleDipperTrigger.BoxCollider2D",
 				"_boss._vehicleDipperTrigger._trigger.isTrigger#True",
-				"_boss._obstacleHitTrigger",
+				// The bear's hull, tagged as the obstacles' boss triggers look for it (a totem it meets collapses), and its obstacle
+				// hit trigger, which the totem's damager meets: the bear's hit plays its damage sound (one clip, a placeholder).
+				"/Hull:BoxCollider2D@_boss",
+				"/Hull:BoxCollider2D.isTrigger#True@_boss",
+				"/Hull:BoxCollider2D.gameObject.tag#BearBossHitTrigger@_boss",
+				"_boss._obstacleHitTrigger+BoxCollider2D",
+				"_boss._obstacleHitTrigger._trigger=_boss._obstacleHitTrigger.BoxCollider2D",
+				"_boss._obstacleHitTrigger._trigger.isTrigger#True",
+				"_boss._damageAudio:RandomAudioClipPlayer._source",
+				"_boss._damageAudio._container._clips[1]",
 				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
 				"_boss._appearPoint.localPosition#-6,0,0",
 				// The hit wave's pieces (each shows one sprite, a placeholder, and meanwhile switches the wave's damager on where it is).
@@ -633,9 +655,9 @@ namespace Start
 				"_winController._reactionAspect",
 				"_reactionController._aspects.0.aspect=_winController._reactionAspect")),
 			// STB's obstacles, which the tornado smashes: a totem and a mole (its damager the tornado's kind), each with its boss
-			// trigger.
+			// trigger, taken back to their pool behind the camera.
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
-					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")),
+					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")), Supplies.kBossRecycler,
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True"),
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._damager._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#STL",

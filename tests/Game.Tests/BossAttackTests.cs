@@ -197,6 +197,24 @@ namespace Game.Tests
 			Assert.True(BossScenes.Drive(manager, () => !tongue.wait.keepWaiting && !animator.GetBool(Animator.StringToHash("IsCunning")), 10));
 		}
 
+		// GFB from the start: the bear's machine follows the car through the totems on the road; a totem its hull meets
+		// collapses and hurts the bear, whose hit plays its damage sound. The test passes the bear's wake-up trigger and the
+		// markers the car reaches (the engine's part).
+		[Fact]
+		public void TheGreenForestBearRunsIntoATotemAndSoundsItsDamage()
+		{
+			BossScenes.BootIntoSlot();
+			GFB_Manager manager = BossScenes.Load<GFB_Manager>(SceneName.GFB);
+			GFB_BearBoss bear = (GFB_BearBoss)Get(manager, "_boss");
+			AudioSource damageAudio = (AudioSource)Get(Get(bear, "_damageAudio"), "_source");
+			int hits = 0;
+			bear.onHit += () => hits++;
+
+			Assert.True(BossScenes.Drive(manager, () => hits == 1, 60));
+			Assert.NotNull(damageAudio.clip);
+			Assert.Contains(Object.FindObjectsOfType<GFB_TotemObstacle>(), totem => !((GFB_ObstacleBossTrigger)Get(totem, "_bossTrigger")).state);
+		}
+
 		// The final landslide's pass trigger reports the exit, as the engine's contact ends it.
 		private static void PassFinalLandslide()
 		{

@@ -215,21 +215,13 @@ namespace Game.Tests
 
 		// A totem, hedgehogs or a blast reaching the bear's obstacle hit trigger hurts it only while it takes part in the
 		// race: not while passive (its reveal), and of the damagers only those three kinds. Once the rider crashes the bear
-		// retreats and takes no more hits. (The start's GFB lays neither totems nor rocks and gives the hit trigger no
-		// collider: the test plays the damagers' contacts.)
+		// retreats and takes no more hits. (The test plays the damagers' contacts.)
 		[Fact]
 		public void TheBearIsHurtByTotemsOnlyWhileActiveAndNotOnceItRetreats()
 		{
 			GFB_Manager manager = BossRuleTests.Boss<GFB_Manager>(SceneName.GFB, "gf", false);
 			GFB_BearBoss bear = (GFB_BearBoss)Get(manager, "_boss");
 			Component hitTrigger = (Component)Get(bear, "_obstacleHitTrigger");
-			// The start's GFB gives the bear no damage audio, which its hit plays: a plain player built by hand.
-			GameObject audio = new GameObject("DamageAudio");
-			audio.SetActive(false);
-			RandomAudioClipPlayer damageAudio = audio.AddComponent<RandomAudioClipPlayer>();
-			RaceStage.Fill(damageAudio, audio.transform, 1);
-			audio.SetActive(true);
-			Set(bear, "_damageAudio", damageAudio);
 			int hits = 0;
 			bear.onHit += () => hits++;
 			// GFB's main stage reveals it passive, then (its dialogue over) active.

@@ -104,6 +104,8 @@ namespace Game.Tests
 		[InlineData(typeof(TornadoBossObstacles.STB_MoleDamager))]
 		public void TheTornadoSmashesTheTotemsAndMolesItMeetsOnTheRoad(System.Type kind)
 		{
+			// The obstacles are drawn at random: one seed, whose road soon has both kinds.
+			UnityEngine.Random.InitState(1);
 			BossScenes.BootIntoSlot();
 			STB_Manager manager = BossScenes.Load<STB_Manager>(SceneName.STB);
 			// The first obstacle of the kind whose boss trigger is armed (the totem laid on the road, the mole surfaced).
