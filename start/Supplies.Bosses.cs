@@ -219,6 +219,8 @@ namespace Start
 			// GFB's obstacles, which the bear runs into: a totem with its boss trigger, taken back to its pool behind the camera.
 			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 					Supplies.Obstacles("GFB_TotemObstacle"), Supplies.kBossRecycler,
+					// Enough totems for a run to the last marker (a placeholder).
+					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16" },
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",
@@ -658,6 +660,8 @@ namespace Start
 			// trigger, taken back to their pool behind the camera.
 			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")), Supplies.kBossRecycler,
+					// Enough of each for a run to the last marker (a placeholder).
+					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16", "_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16" },
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True"),
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._damager._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#STL",
