@@ -295,8 +295,8 @@ namespace Game.Tests
 		// ---- STB: the tornado's obstacles ----
 
 		// A mole that has surfaced and is met by the tornado's hit trigger is knocked down: its damager is off, so the rider
-		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again. (The start's
-		// STB lays no moles: the test builds one and plays the hit trigger's contact.)
+		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again. (The test
+		// builds one mole, run twice, and plays the hit trigger's contact: the start's moles come at random along the road.)
 		[Fact]
 		public void TheTornadoKnocksDownASurfacedMoleOncePerRun()
 		{
@@ -327,8 +327,8 @@ namespace Game.Tests
 		}
 
 		// A totem met by the tornado's hit trigger collapses whole: every stacked part falls, and its collider and pass
-		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once. (The start's STB
-		// lays no totems: the test builds one on its road and plays the hit trigger's contact.)
+		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once. (The test builds
+		// one on its road and plays the hit trigger's contact twice: the start's totems come at random along the road.)
 		[Fact]
 		public void TheTornadoCollapsesAWholeTotemAndFreesTheRoad()
 		{
@@ -687,7 +687,7 @@ namespace Game.Tests
 			return ((Component)Get(vehicle, "_bodyTrigger")).GetComponent<Collider2D>();
 		}
 
-		// A damager's collider as its obstacle prefab holds it (tagged Damager), built by hand (GFB lays none).
+		// A damager's collider as its obstacle prefab holds it (tagged Damager), built by hand: each kind met when the test says.
 		private static Collider2D Damager<T>() where T : Component
 		{
 			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
