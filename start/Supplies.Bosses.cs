@@ -140,6 +140,16 @@ namespace Start
 			Supplies.kBossStartFields);
 
 
+		// The recycler riding behind the camera, which takes the obstacles left behind back to their pool (as in the usual races).
+		private static readonly string[] kBossRecycler =
+		{
+			"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
+			"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
+			"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
+			"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
+			"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
+		};
+
 		// Each boss scene's switcher goes back to its biome's landing and on to the next biome's (BiomeName's order).
 		private static readonly Supply[] kBossScenes =
 		{
@@ -206,7 +216,12 @@ namespace Start
 				"_crowBoss._animator.runtimeAnimatorController.animationClips.1.enables.0#Weapon/BoxCollider2D",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#WF_Boss")),
-			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+			// GFB's obstacles, which the bear runs into: a totem with its boss trigger, taken back to its pool behind the camera.
+			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+					Supplies.Obstacles("GFB_TotemObstacle"), Supplies.kBossRecycler,
+					// Enough totems for a run to the last marker (a placeholder).
+					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16" },
+					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",
 				// A longer road (120 units, placeholders): the bear drops its dipper three times before the last marker.
@@ -274,7 +289,16 @@ namespace Start
 				"_boss._vehicleDipperTrigger+BoxCollider2D",
 				"_boss._vehicleDipperTrigger._trigger=_boss._vehicleDipperTrigger.BoxCollider2D",
 				"_boss._vehicleDipperTrigger._trigger.isTrigger#True",
-				"_boss._obstacleHitTrigger",
+				// The bear's hull, tagged as the obstacles' boss triggers look for it (a totem it meets collapses), and its obstacle
+				// hit trigger, which the totem's damager meets: the bear's hit plays its damage sound (one clip, a placeholder).
+				"/Hull:BoxCollider2D@_boss",
+				"/Hull:BoxCollider2D.isTrigger#True@_boss",
+				"/Hull:BoxCollider2D.gameObject.tag#BearBossHitTrigger@_boss",
+				"_boss._obstacleHitTrigger+BoxCollider2D",
+				"_boss._obstacleHitTrigger._trigger=_boss._obstacleHitTrigger.BoxCollider2D",
+				"_boss._obstacleHitTrigger._trigger.isTrigger#True",
+				"_boss._damageAudio:RandomAudioClipPlayer._source",
+				"_boss._damageAudio._container._clips[1]",
 				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
 				"_boss._appearPoint.localPosition#-6,0,0",
 				// The hit wave's pieces (each shows one sprite, a placeholder, and meanwhile switches the wave's damager on where it is).
@@ -328,12 +352,20 @@ namespace Start
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
 				// The attack triggers along the road (each kind of tongue, a placeholder spacing) and the giant's shown tongue:
 				// the state its bool enters, whose behaviour reports it.
-				"_worldBuilder._obstacleGenerator._configsList._list[1]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
+				// The second config's triggers are the spank's, as likely as the pierce's.
+				"_worldBuilder._obstacleGenerator._configsList._list[2]._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._trigger=_worldBuilder._obstacleGenerator._configsList._list.0._obstacle.BoxCollider2D",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._trigger.isTrigger#True",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._parent",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle:GiantBossAttackTrigger+BoxCollider2D@/Prefabs:Transform",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._type#Spank",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._trigger=_worldBuilder._obstacleGenerator._configsList._list.1._obstacle.BoxCollider2D",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._trigger.isTrigger#True",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._pathGenerator=_worldBuilder._surfacePathGenerator",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._parent",
+				"_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16",
 				"_boss._animator.runtimeAnimatorController.animationClips[1]",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.name#IsTongueShown",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.behaviours.0:EnterExitStateAnimatorBehaviour._behaviourName#TongueIdle",
@@ -355,7 +387,14 @@ namespace Start
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips[1]",
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips.0.name#Attack",
 				"_boss._pierceTongue._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_OnHide",
-				"_boss._spankTongue._animator",
+				// The spanking tongue's animator (clips of a second, placeholders): its wave, then its spank, whose state's exit (on
+				// to its idle) ends the attack.
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips[3]",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.0.name#Wave",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.1.name#Spank",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.1.behaviours.0:EnterExitStateAnimatorBehaviour",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.1.next#Idle",
+				"_boss._spankTongue._animator.runtimeAnimatorController.animationClips.2.name#Idle",
 				"_boss._crawlTongue._animator",
 				"_ostController._ost",
 				"_boss._pierceTongue._damager+BoxCollider2D",
@@ -366,6 +405,8 @@ namespace Start
 				"_boss._spankTongue._damager._collider=_boss._spankTongue._damager.BoxCollider2D",
 				"_boss._spankTongue._damager.tag#Damager",
 				"_boss._spankTongue._damager.BoxCollider2D.isTrigger#True",
+				// The spank's reach: from the tongue behind the camera's left edge across the view, where the car drives (a placeholder).
+				"_boss._spankTongue._damager.BoxCollider2D.size#40,40",
 				"_boss._crawlTongue._damager+BoxCollider2D",
 				"_boss._crawlTongue._damager._collider=_boss._crawlTongue._damager.BoxCollider2D",
 				"_boss._crawlTongue._damager.tag#Damager",
@@ -615,7 +656,14 @@ namespace Start
 				// Chu's look back at the clash's end, an aspect of the race's reactions.
 				"_winController._reactionAspect",
 				"_reactionController._aspects.0.aspect=_winController._reactionAspect")),
-			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
+			// STB's obstacles, which the tornado smashes: a totem and a mole (its damager the tornado's kind), each with its boss
+			// trigger, taken back to their pool behind the camera.
+			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")), Supplies.kBossRecycler,
+					// Enough of each for a run to the last marker (a placeholder).
+					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16", "_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16" },
+					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True"),
+					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._damager._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#STL",
 				"_switcher._nextBiomeScene#RML",
 				// A longer road (200 units, placeholders): the tornado, revealed behind the view's left edge, comes up to its
@@ -636,7 +684,13 @@ namespace Start
 				// so that it attacks soon after it shows.
 				"_boss._points.distant.movementData.speedUpFactor#3",
 				"_boss._points.distant.movementData.limitFactor#3",
-				"_boss._hitTrigger",
+				// The tornado's obstacle hit trigger, on a body of its own (the stand-in meets a pair only where one side has one),
+				// tagged as the obstacles' boss triggers look for it; it reaches 10 units around the tornado (a placeholder).
+				"_boss._hitTrigger+Rigidbody2D+BoxCollider2D",
+				"_boss._hitTrigger.Rigidbody2D.bodyType#Kinematic",
+				"_boss._hitTrigger.BoxCollider2D.isTrigger#True",
+				"_boss._hitTrigger.BoxCollider2D.size#20,20",
+				"_boss._hitTrigger.gameObject.tag#TornadoBossHitTrigger",
 				"_boss._hitTriggerNormal",
 				"_boss._hitTriggerTight",
 				// The rubbish attack in its plainest form: one piece, its silhouette swirling in the tornado (between its bottom and

@@ -82,27 +82,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGiantSpanksFromTheCamerasLeftEdgeAndComesBackAfterIt()
 		{
-			// The spank state of the tongue's animator, its behaviour reporting the exit (the start's KCB lays the spanking
-			// tongue's animator bare): added to the scene as it is built.
-			Action<UnityEngine.SceneManagement.Scene> build = null;
-			KCB_Manager manager = BossRuleTests.Boss<KCB_Manager>(SceneName.KCB, "kc", true, () =>
-			{
-				build = EngineLoop.SceneContent;
-				EngineLoop.SceneContent = scene =>
-				{
-					build(scene);
-					foreach (GameObject root in scene.GetRootGameObjects())
-					{
-						foreach (GiantSpankTongue spanking in root.GetComponentsInChildren<GiantSpankTongue>(true))
-						{
-							AnimationClip spank = new AnimationClip { name = "Spank", next = "Idle" };
-							spank.behaviours.Add(ScriptableObject.CreateInstance<EnterExitStateAnimatorBehaviour>());
-							((Animator)Get(spanking, "_animator")).runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { spank, new AnimationClip { name = "Idle" } } };
-						}
-					}
-				};
-			});
-			EngineLoop.SceneContent = build;
+			KCB_Manager manager = BossRuleTests.Boss<KCB_Manager>(SceneName.KCB, "kc", true);
 			GiantBoss giant = (GiantBoss)Get(manager, "_boss");
 			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
 			Animator animator = (Animator)Get(giant, "_animator");
@@ -110,6 +90,8 @@ namespace Game.Tests
 			int cunnings = 0, misses = 0;
 			giant.onCunning += () => cunnings++;
 			giant.onMiss += () => misses++;
+			// The tongue strikes out of the rider's way.
+			((Component)Get(tongue, "_damager")).transform.position += new Vector3(0f, 100f, 0f);
 			// The intro stopped: the giant revealed behind the rider and then close beside it, as the intro and later runs do.
 			manager.StopAllCoroutines();
 			giant.RevealBehind();
@@ -233,21 +215,13 @@ namespace Game.Tests
 
 		// A totem, hedgehogs or a blast reaching the bear's obstacle hit trigger hurts it only while it takes part in the
 		// race: not while passive (its reveal), and of the damagers only those three kinds. Once the rider crashes the bear
-		// retreats and takes no more hits. (The start's GFB lays neither totems nor rocks and gives the hit trigger no
-		// collider: the test plays the damagers' contacts.)
+		// retreats and takes no more hits. (The test plays the damagers' contacts.)
 		[Fact]
 		public void TheBearIsHurtByTotemsOnlyWhileActiveAndNotOnceItRetreats()
 		{
 			GFB_Manager manager = BossRuleTests.Boss<GFB_Manager>(SceneName.GFB, "gf", false);
 			GFB_BearBoss bear = (GFB_BearBoss)Get(manager, "_boss");
 			Component hitTrigger = (Component)Get(bear, "_obstacleHitTrigger");
-			// The start's GFB gives the bear no damage audio, which its hit plays: a plain player built by hand.
-			GameObject audio = new GameObject("DamageAudio");
-			audio.SetActive(false);
-			RandomAudioClipPlayer damageAudio = audio.AddComponent<RandomAudioClipPlayer>();
-			RaceStage.Fill(damageAudio, audio.transform, 1);
-			audio.SetActive(true);
-			Set(bear, "_damageAudio", damageAudio);
 			int hits = 0;
 			bear.onHit += () => hits++;
 			// GFB's main stage reveals it passive, then (its dialogue over) active.
@@ -321,8 +295,8 @@ namespace Game.Tests
 		// ---- STB: the tornado's obstacles ----
 
 		// A mole that has surfaced and is met by the tornado's hit trigger is knocked down: its damager is off, so the rider
-		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again. (The start's
-		// STB lays no moles: the test builds one and plays the hit trigger's contact.)
+		// drives over it unhurt, and its boss trigger is spent; the mole's next run arms the boss trigger again. (The test
+		// builds one mole, run twice, and plays the hit trigger's contact: the start's moles come at random along the road.)
 		[Fact]
 		public void TheTornadoKnocksDownASurfacedMoleOncePerRun()
 		{
@@ -353,8 +327,8 @@ namespace Game.Tests
 		}
 
 		// A totem met by the tornado's hit trigger collapses whole: every stacked part falls, and its collider and pass
-		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once. (The start's STB
-		// lays no totems: the test builds one on its road and plays the hit trigger's contact.)
+		// trigger go off (the road is free and the totem is not counted as passed); a totem is smashed once. (The test builds
+		// one on its road and plays the hit trigger's contact twice: the start's totems come at random along the road.)
 		[Fact]
 		public void TheTornadoCollapsesAWholeTotemAndFreesTheRoad()
 		{
@@ -713,7 +687,7 @@ namespace Game.Tests
 			return ((Component)Get(vehicle, "_bodyTrigger")).GetComponent<Collider2D>();
 		}
 
-		// A damager's collider as its obstacle prefab holds it (tagged Damager), built by hand (GFB lays none).
+		// A damager's collider as its obstacle prefab holds it (tagged Damager), built by hand: each kind met when the test says.
 		private static Collider2D Damager<T>() where T : Component
 		{
 			GameObject gameObject = new GameObject(typeof(T).Name) { tag = "Damager" };
