@@ -95,7 +95,6 @@ namespace Game.Tests
 			Assert.Equal(1, misses);
 		}
 
-		// The start's own run ended (Quit): frames are stepped one by one.
 		// STB from the start: the tornado following the car smashes the obstacles it meets on the road: a totem it reaches
 		// collapses whole, a surfaced mole it reaches is knocked down before it hurts the car; either way the obstacle's boss
 		// trigger is spent. The test passes the markers the car reaches (the engine's part).
@@ -133,6 +132,7 @@ namespace Game.Tests
 			}
 		}
 
+		// The start's own run ended (Quit): frames are stepped one by one.
 		private static void Frames(int count)
 		{
 			for (int i = 0; i < count; i++)
