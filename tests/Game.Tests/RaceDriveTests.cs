@@ -11,61 +11,8 @@ namespace Game.Tests
 	using UnityEngine;
 
 	[Collection("Engine")]
-	public class RaceDriveTests : SaveFolderTest
+	public partial class RaceDriveTests : SaveFolderTest
 	{
-		private const float kDeltaTime = 1f / 60f;
-
-		/// <summary>A game in slot 1 in the biome, the main quest selected (as the landing's board does), the start booted
-		/// and the race loaded through the game's scene switch.</summary>
-		internal static void Race(BiomeName biome, SceneName scene, QuestName quest = QuestName.NONE)
-		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			SaveManager.I.activeSlot.biomeName = biome;
-			TextReader stdin = Console.In;
-			Console.SetIn(TextReader.Null);
-			try
-			{
-				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			}
-			finally
-			{
-				Console.SetIn(stdin);
-			}
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-			QuestManager.I.SelectMainQuest(quest);
-			string faults = Drive(0f, () => { }, () => BossScenes.Load<BaseUsualRaceManager>(scene));
-			Assert.True(faults.Length == 0, faults);
-		}
-
-		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one); returns what was logged as a fault.</summary>
-		internal static string Drive(float seconds, Action frame = null, Action first = null)
-		{
-			TextWriter stderr = Console.Error;
-			StringWriter faults = new StringWriter();
-			Console.SetError(faults);
-			try
-			{
-				first?.Invoke();
-				for (int i = 0; i < seconds / kDeltaTime; i++)
-				{
-					// The car repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
-					BaseRaceManager race = BaseRaceManager.I;
-					if (race != null && race.vehicle != null && race.vehicle.damage >= 2)
-					{
-						race.vehicle.Repair();
-					}
-					EngineLoop.Step(kDeltaTime);
-					frame?.Invoke();
-				}
-			}
-			finally
-			{
-				Console.SetError(stderr);
-			}
-			return faults.ToString();
-		}
-
 		// The car drives on along the ground, which is laid on ahead of it, and the camera keeps up with it; it meets KCR's
 		// boxes and takes a damage from each, and the ones left behind the camera go back to their pool.
 		[Fact]
