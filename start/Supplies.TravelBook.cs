@@ -34,7 +34,7 @@ namespace Start
 			return entries;
 		}
 
-		// Each landing's item inventory, a child of the scene like the pet inventory, with its tool and art tabs; the
+		// Each landing's item inventory, a child of the scene like the pet inventory, with its tool tab's four slots (as the race's) and its art tab; the
 		// world's bag button presses the inventory's bag button; the tabs' input zones.
 		private static Supply[] LandingItemInventories()
 		{
@@ -57,6 +57,11 @@ namespace Start
 				"/ItemInventory._tabs.0._toggle._opened",
 				"/ItemInventory._tabs.0._toggle._closed",
 				"/ItemInventory._tabs.0._badge",
+				"/ItemInventory._tabs.0._slots:InventoryToolSlot[4]._itemParent",
+				"/ItemInventory._tabs.0._slots:InventoryToolSlot[4]._countText",
+				"/ItemInventory._tabs.0._slots:InventoryToolSlot[4]._corner",
+				"/ItemInventory._tabs.0._slots:InventoryToolSlot[4]._frame",
+				"/ItemInventory._tabs.0._slots:InventoryToolSlot[4]._badge",
 				"_routeHelper._inventoryBagBacklight._buttonEvent.AddPersistentListener=/ItemInventory._bagBacklight.Press",
 			}, Supplies.ArtTab("/ItemInventory"), Supplies.InventoryTabZones("/ItemInventory", 1));
 			return Array.ConvertAll(managers, manager => new Supply(null, manager, fields));
@@ -118,7 +123,7 @@ namespace Start
 		}
 
 		// The journal prefab: controller, worker, content manager, navigator and input zone on its root, two pages each
-		// holding half of the book's contents.
+		// holding half of the book's contents, each content's highlight a button that opens it.
 		private static string[] Journal()
 		{
 			string[] entries = new[]
@@ -143,6 +148,8 @@ namespace Start
 				".TravelBookWorker._pages[2]+RectTransform+Canvas+CanvasGroup",
 				".TravelBookContentManager._worker=.TravelBookWorker",
 				".TravelBookContentManager._pages=.TravelBookWorker._pages",
+				".TravelBookContentManager._eclipse._eclipse+RawImage",
+				".TravelBookContentManager._closeContentButtonUsualPoint",
 				".TravelBookNavigator._worker=.TravelBookWorker",
 				".TravelBookNavigator._inputZone=.TravelBookZone",
 				".TravelBookNavigator._defaultPage=.TravelBookWorker._pages.0",
@@ -163,7 +170,8 @@ namespace Start
 					".TravelBookZone." + name + "=.TravelBookContentManager." + name,
 				});
 			}
-			// Every content of the book, half on each page, each of the class its type names.
+			// Every content of the book, half on each page, each of the class its type names; its preset's scales all 1, a sound
+		// each (placeholders).
 			ContentName[] names = (ContentName[])Enum.GetValues(typeof(ContentName));
 			int half = (names.Length + 1) / 2;
 			for (int i = 0; i < 2; i++)
@@ -191,17 +199,30 @@ namespace Start
 					{
 						content + ":TravelBook" + type + "+RectTransform",
 						content + "._name#" + name,
-						content + "._preset",
+						content + "._preset._openAudios[1]",
+						content + "._preset._closeAudios[1]",
+						content + "._preset._postAudios[1]",
+						content + "._preset._idleScale#1,1,1",
+						content + "._preset._postScale#1,1,1",
+						content + "._preset._squeezeScale#1,1,1",
+						content + "._preset._openScale#1,1,1",
 						content + "._self+RectTransform+RawImage",
 						content + "._copyParent",
 						content + "._badge",
-						content + "._backlight:UIBacklightSimple._graphic:RawImage",
+						content + "._backlight:UIBacklightButton._button+Image",
+						content + "._backlight._button.onClick.AddPersistentListener=" + content + ".OnOpenButtonPress",
 						content + "._souvenirParts[1]",
 					}, type != ContentType.Photo ? new string[0] : new[]
 					{
 						content + "._image=" + content + "._self.RawImage",
 						content + "._closeButtonPoint",
 					});
+				}
+				// A page's contents in a row: Left and Right move between neighbours.
+				for (int k = 0; k + 1 < count; k++)
+				{
+					string content = page + "._contents." + k + "._backlight", next = page + "._contents." + (k + 1) + "._backlight";
+					entries = Supplies.Join(entries, new[] { content + "._route.m_Right=" + next, next + "._route.m_Left=" + content });
 				}
 			}
 			return entries;

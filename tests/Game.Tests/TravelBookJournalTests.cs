@@ -1,4 +1,5 @@
-// The travel book from the start: a photo unlocked in a race shows, rendered, in the journal the landing's backpack opens.
+// The travel book from the start: a photo unlocked in a race shows, rendered, in the journal the landing's backpack opens,
+// and opens there by typed lines.
 using System;
 using DALRITRO.Landings;
 using TravelBook;
@@ -19,7 +20,8 @@ namespace Game.Tests
 		// The photo is unlocked through TravelBookManager.UnlockPhoto (the race's own unlock needs its obstacle reached); NFL
 		// is past its introductions (its world unlocked).
 		// Typed lines: the backpack's key (Key_I) goes to the world's bag button, Use opens the backpack, NextItem its art
-		// tab, Use on its travel book slot the journal; Back closes it, Back closes the backpack.
+		// tab, Use on its travel book slot the journal; Use posts and Use opens the photo; Back closes it, Back the journal,
+		// Back the backpack.
 		[Fact]
 		public void APhotoUnlockedInARaceShowsInTheJournalOpenedByATypedLineInTheLandingsBackpack()
 		{
@@ -50,6 +52,16 @@ namespace Game.Tests
 				Texture texture = ((RawImage)Fields.Get(photo, "_image")).texture;
 				Assert.NotNull(texture);
 				Assert.Same(TravelBookManager.I.GetTexture(ContentName.WF_Photo_Lake), texture);
+
+				// The new photo is highlighted: Use posts it, Use again opens it (its copy, grown to the centre, shows the texture).
+				Press(typed, "Use");
+				Assert.Equal(ContentState.Posted, TravelBookManager.I.GetContentState(ContentName.WF_Photo_Lake));
+				Press(typed, "Use");
+				RawImage copy = (RawImage)Fields.Get(photo, "_copyImage");
+				Assert.True(copy.gameObject.activeInHierarchy);
+				Assert.Same(texture, copy.texture);
+				Press(typed, "Back");
+				Assert.False(copy.gameObject.activeInHierarchy);
 
 				Press(typed, "Back");
 				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
