@@ -107,14 +107,34 @@ namespace Game.Tests
 			Assert.Equal(SystemLanguage.English, server.currentLanguage);
 		}
 
+		// The build's sheet from the start, nothing registered: NFL's callboard, opened by typed lines (Left from the shop,
+		// Use), shows its tasks' texts, each its quest's task key in English.
 		[Fact]
-		public void TheBuildsSheetsServeTheKeysTheCodeNamesWithNothingRegistered()
+		public void TheCallboardOpenedByTypedLinesShowsItsTasksFromTheBuildsSheet()
 		{
-			// A system language the engine does not know (Unknown) is served in English.
-			LocalizationManager manager = WithUiCulture("", () => LocalizationManager.I);
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot => slot.persistentBiomeData.nf.landing.sceneState = DALRITRO.Landings.NFL_SceneState.Usual, typed);
+				SceneLoadManager.I.LoadScene(SceneName.NFL);
+				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "NFL", 1f / 60f, 600));
+				object manager = Object.FindObjectOfType<DALRITRO.Landings.NFL_Manager>();
+				EngineLoop.RunUntil(() => false, 1f / 60f, 3);
+				foreach (string line in new[] { "Left", "Use" })
+				{
+					typed.Type(line);
+					EngineLoop.RunUntil(() => false, 1f / 60f, 3);
+				}
 
-			Assert.Equal("Keyboard", manager.GetString("Hardware_UseKeyboard"));
-			Assert.Equal("Player 2 uses {0}", manager.GetString("Notification_Player2_Uses"));
+				Assert.True((bool)Fields.Get(Fields.Get(manager, "_callboard"), "_isOpened"));
+				DALRITRO.Landings.LND_BaseTask[] tasks = (DALRITRO.Landings.LND_BaseTask[])Fields.Get(Fields.Get(manager, "_taskManager"), "_tasks");
+				Assert.Equal(new[] { "Collect mushrooms", "Spray the rare trees", "Cut the dead trees", "Plant the saplings" },
+					System.Array.ConvertAll(tasks, task => task.taskText.text));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
 		}
 
 		[Fact]
