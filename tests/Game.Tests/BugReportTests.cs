@@ -26,16 +26,34 @@ namespace Game.Tests
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 				EngineLoop.RunUntil(() => false, kDeltaTime, 120);
+				BugReportManager form = BugReportManager.I;
+				CanvasGroup group = (CanvasGroup)Fields.Get(form, "_formCanvasGroup");
+				Assert.Equal(0f, group.alpha);
 
 				typed.Type("Key_F6");
 				Assert.True(EngineLoop.RunUntil(() => opened, kDeltaTime, 60));
+				Assert.Equal(1f, group.alpha);
+				Assert.Equal(0f, Time.timeScale);
 
-				// The form's send button is clicked with the mouse, which the console input has not.
-				BugReportManager.I.OnSubmitButtonPress();
+				// The form's buttons are clicked with the mouse, which the console input has not: their clicks.
+				Button[] buttons = group.GetComponentsInChildren<Button>();
+				buttons[0].onClick.Invoke();
+				Assert.Equal(1f, Time.timeScale);
 				object receiver = Fields.Get(Fields.Get(MasterMenu.I, "_controller"), "_notificationReceiver");
 				Text text = ((Component)Fields.Get(receiver, "_localizable")).GetComponent<Text>();
 				// The stand-in's client refuses every send: the form closes and the "send failed" notice shows.
 				Assert.True(EngineLoop.RunUntil(() => text.text == "Bug report could not be sent", kDeltaTime, 120));
+				Assert.Equal(0f, group.alpha);
+
+				// Opened again, its cancel closes it: time runs as before (the title's menu, shown meanwhile, holds it) and the
+				// players take input again.
+				float timeScale = Time.timeScale;
+				typed.Type("Key_F6");
+				Assert.True(EngineLoop.RunUntil(() => group.alpha == 1f, kDeltaTime, 60));
+				buttons[1].onClick.Invoke();
+				Assert.Equal(0f, group.alpha);
+				Assert.Equal(timeScale, Time.timeScale);
+				Assert.True(InputManager.I.primaryPlayer.isActive);
 			}
 			finally
 			{
