@@ -531,7 +531,7 @@ namespace Start
 				"_arrivalDialogue._phrases._list:Phrase[1]._event=_dialogueEventContainer._events.0",
 				"_challengeCompleteDialogue._phrases._list:Phrase[1]",
 				// The crater's water: four levels (none, low, medium, high) half a unit apart; its body kinematic (its tween moves
-				// it), its collider a trigger; the crater counter of the flow's drops.
+				// it), its collider a trigger; the crater counter of the flow's drops, its collider the crater's floor.
 				"/Water:RME_Water._waterLevels[4]",
 				"/Water:RME_Water._waterLevels.0.localPosition#0,-2,0",
 				"/Water:RME_Water._waterLevels.1.localPosition#0,-1.5,0",
@@ -544,8 +544,10 @@ namespace Start
 				"/Water:RME_Water._rigidbody.bodyType#Kinematic",
 				"/Water:RME_Water._wavesManager",
 				"/Water:RME_Water._bubblesParticles",
-				"/Water:RME_Water._craterCounter._collider+BoxCollider2D",
-				"/Water:RME_Water._craterCounter._collider=/Water:RME_Water._craterCounter._collider.BoxCollider2D",
+				"/Water:RME_Water._craterCounter+BoxCollider2D",
+				"/Water:RME_Water._craterCounter._collider=/Water:RME_Water._craterCounter.BoxCollider2D",
+				"/Water:RME_Water._craterCounter.transform.localPosition#0,-2,0",
+				"/Water:RME_Water._craterCounter._collider.size#2,0.2",
 				// The meteorite in the crater, its body on itself; no gravity (the scene's buoyancy effector, which the engine
 				// stand-in lacks, keeps it afloat once it is dynamic).
 				"/Water:RME_Water._meteorite+Rigidbody2D+BoxCollider2D",
@@ -564,12 +566,17 @@ namespace Start
 				"/Yokes:RME_YokesManager._red:RME_YellowYoke",
 				"/Yokes:RME_YokesManager._green:RME_YellowYoke",
 				"/Yokes:RME_YokesManager._yellow:RME_YellowYoke",
-			}, Supplies.Yoke("/Yokes:RME_YokesManager._red"), Supplies.Yoke("/Yokes:RME_YokesManager._green"), Supplies.Yoke("/Yokes:RME_YokesManager._yellow"), new[]
+			}, Supplies.Yoke("/Yokes:RME_YokesManager._red"), Supplies.Yoke("/Yokes:RME_YokesManager._green"), Supplies.Yoke("/Yokes:RME_YokesManager._yellow"),
+				Supplies.Flow("/Yokes:RME_YokesManager._red", "-0.75", "collisionSettings.enabled#True"),
+				Supplies.Flow("/Yokes:RME_YokesManager._yellow", "0.5", "triggerSettings.enabled#True",
+					"triggerSettings.colliders.0=/Crane:RME_PurpurYoke._bucket.BoxCollider2D", "+RME_YokeParticles",
+					"RME_YokeParticles._particleSystem=/Yokes:RME_YokesManager._yellow._waterParticles.1", "RME_YokeParticles._counter=/BucketCounter:RME_BucketCollisionsCounter"),
+				Supplies.Rope("/Crane:RME_PurpurYoke._rope", 9), new[]
 			{
 				// The crane on its rail (borders a unit either side), its rope's top a kinematic body the crane moves, the bucket
-				// hanging from it half a unit right of the meteorite, at its height (the rope's joints, which the engine stand-in
-				// does not solve, stand as the bucket under the rope's top). The bucket's catch trigger at its middle, its block
-				// collider (off until it is full) below; the take-out trigger above the crater.
+				// hanging from the rope's last segment half a unit right of the meteorite, at its height, under the yellow flow.
+				// The bucket's catch trigger at its middle, its block collider (off until it is full) under the meteorite's
+				// bottom; the take-out trigger above the crater, a rope segment's lift above the meteorite.
 				"/Crane:RME_PurpurYoke._moveSpeed#3",
 				"/Crane:RME_PurpurYoke._constructionWheels._leftWheel",
 				"/Crane:RME_PurpurYoke._constructionWheels._rightWheel",
@@ -586,14 +593,18 @@ namespace Start
 				"/Crane:RME_PurpurYoke._rope._yokeRb",
 				"/Crane:RME_PurpurYoke._rope._yokeRb.position#0.5,0",
 				"/Crane:RME_PurpurYoke._rope._yokeRb.bodyType#Kinematic",
-				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D@/Crane:RME_PurpurYoke._rope._yokeRb",
-				"/Crane:RME_PurpurYoke._bucket.transform.localPosition#0,-1,0",
+				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D+DistanceJoint2D+BoxCollider2D@/Crane:RME_PurpurYoke._rope",
 				"/Crane:RME_PurpurYoke._bucket._rigidbody=/Crane:RME_PurpurYoke._bucket.Rigidbody2D",
-				"/Crane:RME_PurpurYoke._bucket._rigidbody.bodyType#Kinematic",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.position#0.5,-1",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.drag#10",
+				"/Crane:RME_PurpurYoke._bucket.DistanceJoint2D.connectedBody=/Crane:RME_PurpurYoke._rope._segments.8.Rigidbody2D",
+				"/Crane:RME_PurpurYoke._bucket.DistanceJoint2D.distance#0.2",
+				"/Crane:RME_PurpurYoke._bucket.BoxCollider2D.isTrigger#True",
+				"/Crane:RME_PurpurYoke._bucket.BoxCollider2D.size#0.4,0.3",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider+BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider=/Crane:RME_PurpurYoke._bucket._blockCollider.BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider.size#0.4,0.1",
-				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.5",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.15",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider.enabled#False",
 				"/Crane:RME_PurpurYoke._bucket._waterCollider=/Water:RME_Water._water.BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._audioSource",
@@ -604,9 +615,10 @@ namespace Start
 				"/Catch:RME_MeteoriteTrigger._collider.isTrigger#True",
 				"/TakeOut:RME_MeteoriteTrigger+BoxCollider2D",
 				"/TakeOut:RME_MeteoriteTrigger._eventType#TakeOut",
-				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,1,0",
+				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,-0.6,0",
 				"/TakeOut:RME_MeteoriteTrigger._collider=/TakeOut:RME_MeteoriteTrigger.BoxCollider2D",
 				"/TakeOut:RME_MeteoriteTrigger._collider.isTrigger#True",
+				"/TakeOut:RME_MeteoriteTrigger._collider.size#1,0.5",
 				"/BucketCounter:RME_BucketCollisionsCounter",
 				// The world zone's backlights, the red yoke's first, ringed by Key_Tab (right) and Key_ShiftTab (left): Up and
 				// Down turn a pipe yoke; on the crane Left and Right move it, Up and Down wind the rope.
@@ -1185,6 +1197,39 @@ namespace Start
 				"._transform",
 				"._audioSource",
 				"._audioClips[2]");
+		}
+
+		// A pipe yoke's flow at its success (45 degrees): the bottom one of its particle systems, x along, its drops (60 a
+		// second) falling from the pipe (no start speed), with the module settings given (the stand-in's names) under it.
+		private static string[] Flow(string yoke, string x, params string[] settings)
+		{
+			string flow = yoke + "._waterParticles.1";
+			System.Collections.Generic.List<string> paths = new System.Collections.Generic.List<string> { yoke + "._waterPlayContainer._conditions.0.Angle#45", yoke + "._waterPlayContainer._conditions.0.State#Bottom",
+				flow + ".transform.localPosition#" + x + ",0,0", flow + ".mainSettings.startSpeed#0", flow + ".mainSettings.gravityModifier#1",
+				flow + ".emissionSettings.rateOverTime.constantMax#60" };
+			foreach (string setting in settings)
+			{
+				paths.Add(flow + (setting.StartsWith("+") ? "" : ".") + setting);
+			}
+			return paths.ToArray();
+		}
+
+		// The crane rope's N segments (from the rope's top body) hanging a tenth apart under it, each a dynamic body with drag
+		// whose distance joint holds it to the one above; the top one the second, joined to the top body (the first, off at
+		// the top, comes back as the rope is lowered; wound up, the top one goes and the next is joined).
+		private static string[] Rope(string rope, int count)
+		{
+			System.Collections.Generic.List<string> paths = new System.Collections.Generic.List<string> { rope + "._mainSegmentIndex#1", rope + "._segments[" + count + "]+Rigidbody2D+DistanceJoint2D",
+				rope + "._segments[" + count + "]._primaryRenderer", rope + "._segments[" + count + "]._secondaryRenderer", rope + "._segments[" + count + "]._elementTransform" };
+			for (int i = 0; i < count; i++)
+			{
+				string segment = rope + "._segments." + i;
+				paths.AddRange(new[] { segment + "._rigidbody=" + segment + ".Rigidbody2D", segment + "._rigidbody.position#0.5," + (-0.1f * i).ToString(System.Globalization.CultureInfo.InvariantCulture),
+					segment + "._rigidbody.drag#10", segment + "._joint=" + segment + ".DistanceJoint2D", segment + "._joint.distance#0.1",
+					segment + "._joint.connectedBody=" + (i < 2 ? rope + "._yokeRb" : rope + "._segments." + (i - 1) + ".Rigidbody2D") });
+			}
+			paths.Add(rope + "._segments.0._rigidbody.simulated#False");
+			return paths.ToArray();
 		}
 
 		// N backlights at the path ringed in order (each one's right the next, its left the one before), their colliders triggers.

@@ -1,7 +1,7 @@
 // The meteorite challenge (RME): three yokes turn the water into the crater, the water cools the meteorite, the crane's
 // bucket catches it and takes it out.
 using System;
-using System.IO;
+using MasterMenuInternal;
 using Xunit;
 
 namespace Game.Tests
@@ -13,21 +13,34 @@ namespace Game.Tests
 	{
 		private const float kDeltaTime = 1f / 60f;
 
-		// The race's RME gate goes on to RME (RMR's switcher, Destination.Next). Chu arrives and notices the meteorite; the
-		// camera settling starts the challenge on the red yoke. Turned the wrong way (Down), the red yoke lets no water; turned
-		// to its success (Up, Up), it asks for low water, which waits for the flow to hit the crater, then rises. Key_Tab and
-		// Up on the green yoke raise it to medium (the meteorite cooled), on the yellow to high (the meteorite afloat,
-		// dynamic). The bucket filled, the crane (Key_Tab, Left…) brings it over the meteorite, which it catches; the red yoke
-		// turned back drains the crater while the caught meteorite stays afloat. Taken out, the challenge is won and stored:
-		// the meteorite art is presented and unlocked, the photo unlocked, and RML loads, the slot saved.
+		// From RMR, its three main quests done (the slot's story point): the car crashes and the race's RME gate leads on to
+		// RME (RMR's switcher, Destination.Next). Chu arrives and notices the meteorite; the camera settling starts the
+		// challenge on the red yoke. Turned the wrong way (Down), the red yoke lets no water; turned to its success (Up, Up),
+		// it asks for low water, which waits for its flow's drops to hit the crater, then rises. Key_Tab and Up on the green
+		// yoke raise it to medium (the meteorite cooled), on the yellow to high (the meteorite afloat, dynamic), and the
+		// yellow pipe's flow fills the bucket. The crane (Key_Tab, Left…) brings the bucket over the meteorite, which it
+		// catches; the red yoke turned back drains the crater while the caught meteorite stays afloat. The rope wound up
+		// (Key_ShiftTab, Up…) lifts the bucket with the meteorite into the take-out zone: the challenge is won and stored,
+		// the meteorite art presented and unlocked, the photo unlocked, and RML loads, the slot saved.
 		[Fact]
 		public void TheMeteoriteIsCooledCaughtAndTakenOutWithTypedKeysFromTheRace()
 		{
-			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try
 			{
-				RME_Manager manager = EventScenes.ByRoute<RME_Manager>(typed, SceneName.RMR, SceneName.RME);
+				BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.RockyMountains, typed);
+				foreach (QuestName quest in new[] { QuestName.RM_Sticks, QuestName.RM_BlackSlime, QuestName.RM_Salt })
+				{
+					QuestManager.I.CompleteQuest(quest);
+				}
+				typed.Type("");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+				MasterMenu.I.SlideDownAndHide();
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
+				BossScenes.Load<RMR_Manager>(SceneName.RMR);
+				string faults = RaceDriveTests.Drive(0f, null, () => Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.RME, kDeltaTime, 60 * 120)));
+				Assert.True(faults.Length == 0, faults);
+				RME_Manager manager = RME_Manager.I;
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Meteorite));
 				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, kDeltaTime, 60 * 30));
 				RME_Water water = Object.FindObjectOfType<RME_Water>();
@@ -35,25 +48,14 @@ namespace Game.Tests
 				RME_Meteorite meteorite = (RME_Meteorite)Fields.Get(water, "_meteorite");
 				Rigidbody2D meteoriteBody = (Rigidbody2D)Fields.Get(meteorite, "_rigidbody");
 				ParticleSystem.EmissionModule steam = ((ParticleSystem)Fields.Get(meteorite, "_steam")).emission;
-				RME_CraterCounter crater = (RME_CraterCounter)Fields.Get(water, "_craterCounter");
 
 				EventScenes.Press(typed, "Down");
-				EventScenes.Frames(60);
-				for (int i = 0; i < 10; i++)
-				{
-					BossScenes.Send(crater, "OnParticleCollision", crater.gameObject);
-				}
-				EventScenes.Frames(90);
+				EventScenes.Frames(150);
 				Assert.Equal(-2f, level.position.y, 3);
 				EventScenes.Press(typed, "Up", "Up");
-				EventScenes.Frames(60);
+				EventScenes.Frames(30);
 				Assert.Equal(-2f, level.position.y, 3);
-				// The flow's drops hitting the crater (the engine stand-in has no particles).
-				for (int i = 0; i < 10; i++)
-				{
-					BossScenes.Send(crater, "OnParticleCollision", crater.gameObject);
-				}
-				EventScenes.Frames(90);
+				EventScenes.Frames(150);
 				Assert.Equal(-1.5f, level.position.y, 3);
 				Assert.True(steam.enabled);
 				EventScenes.Press(typed, "Key_Tab", "Up");
@@ -61,12 +63,10 @@ namespace Game.Tests
 				Assert.Equal(-1f, level.position.y, 3);
 				Assert.False(steam.enabled);
 				EventScenes.Press(typed, "Key_Tab", "Up");
-				EventScenes.Frames(90);
+				EventScenes.Frames(120);
 				Assert.Equal(-0.5f, level.position.y, 3);
 				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteBody.bodyType);
 
-				// The pipe's water pouring into the bucket (the stand-in's particles again).
-				Object.FindObjectOfType<RME_BucketCollisionsCounter>().ParticleTrigger(50);
 				EventScenes.Press(typed, "Key_Tab");
 				for (int i = 0; i < 40 && !(bool)Fields.Get(meteorite, "_isCatched"); i++)
 				{
@@ -78,11 +78,12 @@ namespace Game.Tests
 				Assert.Equal(-2f, level.position.y, 3);
 				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteBody.bodyType);
 
-				// The rope wound up lifts the bucket with the meteorite into the take-out zone: the rope's joints, which the
-				// stand-in does not solve, played by sending the zone's contact.
 				Assert.False(manager.isChallengeWon);
-				RME_MeteoriteTrigger takeOut = Array.Find(Object.FindObjectsOfType<RME_MeteoriteTrigger>(), t => t.name == "TakeOut");
-				BossScenes.Send(takeOut, "OnTriggerEnter2D", meteorite.GetComponent<Collider2D>());
+				EventScenes.Press(typed, "Key_ShiftTab");
+				for (int i = 0; i < 40 && !manager.isChallengeWon; i++)
+				{
+					EventScenes.Press(typed, "Up");
+				}
 				Assert.True(manager.isChallengeWon);
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete);
 				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "RML", kDeltaTime, 60 * 60));
@@ -91,7 +92,6 @@ namespace Game.Tests
 			finally
 			{
 				typed.lines.CompleteAdding();
-				Console.SetIn(stdin);
 			}
 		}
 

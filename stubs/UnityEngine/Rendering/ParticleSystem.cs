@@ -1,4 +1,9 @@
-// Stand-in for the engine's ParticleSystem: play state and module settings are kept; no particle is simulated or drawn.
+// Stand-in for the engine's ParticleSystem: play state and module settings are kept; nothing is drawn. Only a playing
+// system whose collision or trigger module is on moves particles (Step, from the physics step): emitted at its rate from
+// its position along its forward axis at its start speed, they fall by its gravity modifier times Physics2D.gravity and
+// live their start lifetime. One meeting a solid collider (collision on) sends OnParticleCollision(the system's
+// GameObject) to that collider's GameObject and ends there; one entering a collider the trigger module lists (trigger on)
+// is an Enter particle, and the system's GameObject gets OnParticleTrigger. A stopped system's particles are gone.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,6 +45,7 @@ namespace UnityEngine
 		private readonly VelocitySettings velocitySettings = new VelocitySettings();
 		private readonly TriggerSettings triggerSettings = new TriggerSettings();
 		private readonly TrailSettings trailSettings = new TrailSettings();
+		private readonly CollisionSettings collisionSettings = new CollisionSettings();
 		// Run-time state: a copy made by Instantiate starts afresh, as in the engine.
 		[System.NonSerialized]
 		private bool playing;
@@ -47,6 +53,25 @@ namespace UnityEngine
 		private bool emitting;
 		[System.NonSerialized]
 		private float playStartTime;
+		[System.NonSerialized]
+		private List<Drop> drops;
+		[System.NonSerialized]
+		private float toEmit;
+		[System.NonSerialized]
+		private List<Particle> entered = new List<Particle>();
+
+		private sealed class Drop
+		{
+			public Vector2 position;
+			public Vector2 velocity;
+			public float age;
+			public bool inside;
+		}
+
+		public ParticleSystem()
+		{
+			PhysicsWorld2D.Add(this);
+		}
 
 		// A system that does not loop stops by itself once its duration and the longest particle lifetime have passed.
 		public bool isPlaying
@@ -180,7 +205,92 @@ namespace UnityEngine
 		public int GetTriggerParticles(ParticleSystemTriggerEventType type, List<Particle> particles)
 		{
 			particles.Clear();
-			return 0;
+			if (type == ParticleSystemTriggerEventType.Enter && this.entered != null)
+			{
+				particles.AddRange(this.entered);
+			}
+			return particles.Count;
+		}
+
+		// One physics step of dt seconds among the live solid colliders (see the top of the file).
+		internal void Step(float dt, List<Collider2D> solids)
+		{
+			bool collide = this.collisionSettings.enabled;
+			bool trigger = this.triggerSettings.enabled;
+			this.entered = this.entered ?? new List<Particle>();
+			this.entered.Clear();
+			if (!this.isPlaying || !(collide || trigger))
+			{
+				this.drops = null;
+				return;
+			}
+			this.drops = this.drops ?? new List<Drop>();
+			if (this.isEmitting && this.emissionSettings.enabled)
+			{
+				for (this.toEmit += this.emissionSettings.rateOverTime.constantMax * dt; this.toEmit >= 1f; this.toEmit -= 1f)
+				{
+					if (this.drops.Count < this.mainSettings.maxParticles)
+					{
+						this.drops.Add(new Drop { position = this.transform.position, velocity = (Vector2)this.transform.forward * this.mainSettings.startSpeed });
+					}
+				}
+			}
+			for (int i = this.drops.Count - 1; i >= 0; i--)
+			{
+				Drop drop = this.drops[i];
+				drop.velocity += Physics2D.gravity * (this.mainSettings.gravityModifier * dt);
+				Vector2 step = drop.velocity * dt;
+				Collider2D met = collide ? ParticleSystem.Meet(solids, drop.position, step) : null;
+				drop.position += step;
+				drop.age += dt;
+				bool inside = trigger && this.triggerSettings.colliders.Exists(c => ParticleSystem.Holds(c as Collider2D, drop.position));
+				if (inside && !drop.inside)
+				{
+					this.entered.Add(new Particle { position = drop.position, startLifetime = this.mainSettings.startLifetime.constantMax, remainingLifetime = this.mainSettings.startLifetime.constantMax - drop.age });
+				}
+				drop.inside = inside;
+				if (met != null)
+				{
+					PhysicsWorld2D.SendToScripts(met.gameObject, "OnParticleCollision", this.gameObject, typeof(GameObject));
+				}
+				if (met != null || drop.age >= this.mainSettings.startLifetime.constantMax)
+				{
+					this.drops.RemoveAt(i);
+				}
+			}
+			if (this.entered.Count > 0)
+			{
+				PhysicsWorld2D.SendToScripts(this.gameObject, "OnParticleTrigger", null, typeof(GameObject));
+			}
+		}
+
+		// The nearest solid collider along the particle's step.
+		private static Collider2D Meet(List<Collider2D> solids, Vector2 from, Vector2 step)
+		{
+			float nearest = step.magnitude;
+			Collider2D met = null;
+			if (nearest <= 0f)
+			{
+				return null;
+			}
+			foreach (Collider2D collider in solids)
+			{
+				float distance;
+				Vector2 normal;
+				if (collider.enabled && collider.Raycast(from, step / step.magnitude, nearest, out distance, out normal))
+				{
+					nearest = distance;
+					met = collider;
+				}
+			}
+			return met;
+		}
+
+		private static bool Holds(Collider2D collider, Vector2 point)
+		{
+			float distance;
+			Vector2 normal;
+			return collider != null && collider.isActiveAndEnabled && collider.Raycast(point, Vector2.up, 0f, out distance, out normal);
 		}
 
 		public void SetTriggerParticles(ParticleSystemTriggerEventType type, List<Particle> particles)
@@ -196,6 +306,8 @@ namespace UnityEngine
 			public MinMaxCurve startLifetime = new MinMaxCurve(5f);
 			public MinMaxCurve startSize = new MinMaxCurve(1f);
 			public MinMaxGradient startColor = new MinMaxGradient(Color.white);
+			public float startSpeed = 5f;
+			public float gravityModifier;
 			public ParticleSystemSimulationSpace simulationSpace;
 			public Transform customSimulationSpace;
 			public float simulationSpeed = 1f;
@@ -227,6 +339,11 @@ namespace UnityEngine
 		{
 			public bool enabled;
 			public readonly List<Component> colliders = new List<Component>();
+		}
+
+		internal sealed class CollisionSettings
+		{
+			public bool enabled;
 		}
 
 		internal sealed class TrailSettings
