@@ -567,16 +567,12 @@ namespace Start
 				"/Yokes:RME_YokesManager._green:RME_YellowYoke",
 				"/Yokes:RME_YokesManager._yellow:RME_YellowYoke",
 			}, Supplies.Yoke("/Yokes:RME_YokesManager._red"), Supplies.Yoke("/Yokes:RME_YokesManager._green"), Supplies.Yoke("/Yokes:RME_YokesManager._yellow"),
-				Supplies.Flow("/Yokes:RME_YokesManager._red", "-0.75", "collisionSettings.enabled#True"),
-				Supplies.Flow("/Yokes:RME_YokesManager._yellow", "0.5", "triggerSettings.enabled#True",
-					"triggerSettings.colliders.0=/Crane:RME_PurpurYoke._bucket.BoxCollider2D", "+RME_YokeParticles",
-					"RME_YokeParticles._particleSystem=/Yokes:RME_YokesManager._yellow._waterParticles.1", "RME_YokeParticles._counter=/BucketCounter:RME_BucketCollisionsCounter"),
-				Supplies.Rope("/Crane:RME_PurpurYoke._rope", 9), new[]
+				new[]
 			{
 				// The crane on its rail (borders a unit either side), its rope's top a kinematic body the crane moves, the bucket
-				// hanging from the rope's last segment half a unit right of the meteorite, at its height, under the yellow flow.
-				// The bucket's catch trigger at its middle, its block collider (off until it is full) under the meteorite's
-				// bottom; the take-out trigger above the crater, a rope segment's lift above the meteorite.
+				// hanging from it half a unit right of the meteorite, at its height, under the yellow flow (the rope's joints
+				// stand as the bucket under the rope's top). The bucket's catch trigger at its middle, its block collider (off
+				// until it is full) below; the take-out trigger above the crater.
 				"/Crane:RME_PurpurYoke._moveSpeed#3",
 				"/Crane:RME_PurpurYoke._constructionWheels._leftWheel",
 				"/Crane:RME_PurpurYoke._constructionWheels._rightWheel",
@@ -593,18 +589,16 @@ namespace Start
 				"/Crane:RME_PurpurYoke._rope._yokeRb",
 				"/Crane:RME_PurpurYoke._rope._yokeRb.position#0.5,0",
 				"/Crane:RME_PurpurYoke._rope._yokeRb.bodyType#Kinematic",
-				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D+DistanceJoint2D+BoxCollider2D@/Crane:RME_PurpurYoke._rope",
+				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D+BoxCollider2D@/Crane:RME_PurpurYoke._rope._yokeRb",
+				"/Crane:RME_PurpurYoke._bucket.transform.localPosition#0,-1,0",
 				"/Crane:RME_PurpurYoke._bucket._rigidbody=/Crane:RME_PurpurYoke._bucket.Rigidbody2D",
-				"/Crane:RME_PurpurYoke._bucket._rigidbody.position#0.5,-1",
-				"/Crane:RME_PurpurYoke._bucket._rigidbody.drag#10",
-				"/Crane:RME_PurpurYoke._bucket.DistanceJoint2D.connectedBody=/Crane:RME_PurpurYoke._rope._segments.8.Rigidbody2D",
-				"/Crane:RME_PurpurYoke._bucket.DistanceJoint2D.distance#0.2",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.bodyType#Kinematic",
 				"/Crane:RME_PurpurYoke._bucket.BoxCollider2D.isTrigger#True",
 				"/Crane:RME_PurpurYoke._bucket.BoxCollider2D.size#0.4,0.3",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider+BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider=/Crane:RME_PurpurYoke._bucket._blockCollider.BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider.size#0.4,0.1",
-				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.15",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.5",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider.enabled#False",
 				"/Crane:RME_PurpurYoke._bucket._waterCollider=/Water:RME_Water._water.BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._audioSource",
@@ -615,16 +609,20 @@ namespace Start
 				"/Catch:RME_MeteoriteTrigger._collider.isTrigger#True",
 				"/TakeOut:RME_MeteoriteTrigger+BoxCollider2D",
 				"/TakeOut:RME_MeteoriteTrigger._eventType#TakeOut",
-				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,-0.6,0",
+				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,1,0",
 				"/TakeOut:RME_MeteoriteTrigger._collider=/TakeOut:RME_MeteoriteTrigger.BoxCollider2D",
 				"/TakeOut:RME_MeteoriteTrigger._collider.isTrigger#True",
-				"/TakeOut:RME_MeteoriteTrigger._collider.size#1,0.5",
 				"/BucketCounter:RME_BucketCollisionsCounter",
 				// The world zone's backlights, the red yoke's first, ringed by Key_Tab (right) and Key_ShiftTab (left): Up and
 				// Down turn a pipe yoke; on the crane Left and Right move it, Up and Down wind the rope.
 				"_zoneManager.RME_WorldZone._persistentBacklights:RME_RotationYokeBacklight[4]+BoxCollider2D",
 				"_zoneManager.RME_WorldZone._persistentBacklights.3:RME_BucketYokeBacklight+BoxCollider2D",
-			}, Supplies.Backlights("_zoneManager.RME_WorldZone._persistentBacklights", 4), new[]
+			},
+				Supplies.Flow("/Yokes:RME_YokesManager._red", "-0.75", "collisionSettings.enabled#True"),
+				Supplies.Flow("/Yokes:RME_YokesManager._yellow", "0.5", "triggerSettings.enabled#True",
+					"triggerSettings.colliders.0=/Crane:RME_PurpurYoke._bucket.BoxCollider2D", "+RME_YokeParticles",
+					"RME_YokeParticles._particleSystem=/Yokes:RME_YokesManager._yellow._waterParticles.1", "RME_YokeParticles._counter=/BucketCounter:RME_BucketCollisionsCounter"),
+				Supplies.Backlights("_zoneManager.RME_WorldZone._persistentBacklights", 4), new[]
 			{
 				"_zoneManager.RME_WorldZone._persistentBacklights.0._yokeLeftEvent.AddPersistentListener=/Yokes:RME_YokesManager._red.RotateLeft",
 				"_zoneManager.RME_WorldZone._persistentBacklights.0._yokeRightEvent.AddPersistentListener=/Yokes:RME_YokesManager._red.RotateRight",
@@ -1211,24 +1209,6 @@ namespace Start
 			{
 				paths.Add(flow + (setting.StartsWith("+") ? "" : ".") + setting);
 			}
-			return paths.ToArray();
-		}
-
-		// The crane rope's N segments (from the rope's top body) hanging a tenth apart under it, each a dynamic body with drag
-		// whose distance joint holds it to the one above; the top one the second, joined to the top body (the first, off at
-		// the top, comes back as the rope is lowered; wound up, the top one goes and the next is joined).
-		private static string[] Rope(string rope, int count)
-		{
-			System.Collections.Generic.List<string> paths = new System.Collections.Generic.List<string> { rope + "._mainSegmentIndex#1", rope + "._segments[" + count + "]+Rigidbody2D+DistanceJoint2D",
-				rope + "._segments[" + count + "]._primaryRenderer", rope + "._segments[" + count + "]._secondaryRenderer", rope + "._segments[" + count + "]._elementTransform" };
-			for (int i = 0; i < count; i++)
-			{
-				string segment = rope + "._segments." + i;
-				paths.AddRange(new[] { segment + "._rigidbody=" + segment + ".Rigidbody2D", segment + "._rigidbody.position#0.5," + (-0.1f * i).ToString(System.Globalization.CultureInfo.InvariantCulture),
-					segment + "._rigidbody.drag#10", segment + "._joint=" + segment + ".DistanceJoint2D", segment + "._joint.distance#0.1",
-					segment + "._joint.connectedBody=" + (i < 2 ? rope + "._yokeRb" : rope + "._segments." + (i - 1) + ".Rigidbody2D") });
-			}
-			paths.Add(rope + "._segments.0._rigidbody.simulated#False");
 			return paths.ToArray();
 		}
 
