@@ -133,6 +133,46 @@ namespace Game.Tests
 			}
 		}
 
+		// Back from a race on NFL by typed lines: the repair box stops the tow and repairs the car, whose repair clip's end
+		// starts its engine (after the ignition); after a visit to the shop the repaired car's go starts the race (the task
+		// reminder's No first, when it asks).
+		[Fact]
+		public void AfterARepairAndAShopVisitTheRepairBoxStartsTheRace()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot => slot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual, typed);
+				Load(SceneName.NFL);
+				foreach (string line in new[] { "Down", "Use", "Use" })
+				{
+					typed.Type(line);
+					Frames(3);
+				}
+				AudioSource engine = (AudioSource)Get(NFL_Manager.I, "_car._car._audioControl._engineSource");
+				Assert.True(EngineLoop.RunUntil(() => engine.isPlaying, BossScenes.kDeltaTime, 180));
+
+				typed.Type("Up");
+				Frames(3);
+				typed.Type("Use");
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFS", BossScenes.kDeltaTime, 600));
+				Frames(3);
+				typed.Type("Back");
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFL", BossScenes.kDeltaTime, 600));
+				Frames(3);
+				typed.Type("Down");
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					typed.Type("Use");
+					return EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "NFR", BossScenes.kDeltaTime, 150);
+				}, BossScenes.kDeltaTime, 3));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
 		// The scene switch to a scene of the start, and its first frames.
 		private static void Load(SceneName scene)
 		{

@@ -324,8 +324,8 @@ namespace DALRITRO.Landings
 		{
 			switch(_state)
 			{
-				// Repaired and IsBeingRepaired are left out, so the box does nothing for a car
-				// that is not in a working state.
+				// IsBeingRepaired is left out, so the box does nothing for a car that is not in
+				// a working state.
 				default:
 					break;
 
@@ -342,6 +342,7 @@ namespace DALRITRO.Landings
 					onRepair.InvokeSafe();
 					break;
 
+				case LND_CarState.IsRepaired:
 				case LND_CarState.IsWorking:
 					onGoodToGo.InvokeSafe();
 					break;
