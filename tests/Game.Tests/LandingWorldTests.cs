@@ -136,7 +136,8 @@ namespace Game.Tests
 		}
 
 		// The mailbox's postcard (130 mushrooms): with the slot's 100 the buy button is refused and nothing is spent; with
-		// 140 it is paid once, and the postcard's tab opens; a later press of the button spends nothing more.
+		// 140 it is paid once, and the postcard's tab opens; a later press of the button spends nothing more, nor one after
+		// a visit to the shop, nor one in the next run (the slot written as a race's end writes it).
 		[Fact]
 		public void APostcardIsBoughtOnceAndRefusedWithoutTheMoney()
 		{
@@ -154,6 +155,28 @@ namespace Game.Tests
 			Assert.Equal(ZoneName.MailboxPostcard, zone);
 
 			this.Type("Back", "Use");
+			Assert.Equal(10, ItemManager.I.money);
+
+			this.Type("Back", "Back");
+			Assert.Equal(ZoneName.World, zone);
+			this.Type("Right", "Right", "Use");
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
+			this.Type("Back");
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
+			Frames(3);
+			this.Type("Left", "Left", "Use", "Down", "Use");
+			Assert.True(LND_MailboxManager.I.isPostcardBought);
+			Assert.Equal(10, ItemManager.I.money);
+
+			SaveManager.I.Save(true);
+			EngineLoop.Reset();
+			this.typed.lines.CompleteAdding();
+			LandingStoryTests.Boot();
+			SaveManager.I.SelectSlot(1);
+			SceneLoadManager.I.LoadScene(SceneName.NFL);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
+			Frames(3);
+			Assert.True(LND_MailboxManager.I.isPostcardBought);
 			Assert.Equal(10, ItemManager.I.money);
 		}
 

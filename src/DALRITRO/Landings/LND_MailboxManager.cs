@@ -73,6 +73,7 @@ namespace DALRITRO.Landings
 			}
 
 			_isPostcardBought = true;
+			SaveManager.I.activeSlot.postcardStorage.isBought[BiomeManager.I.biomeName] = true;
 			onPostcardBought?.Invoke();
 			return MailboxBuyStatus.Success;
 		}
@@ -93,10 +94,12 @@ namespace DALRITRO.Landings
 		}
 
 		/// <summary>
-		/// Brings the pen pals up to date with the biome and counts the unread letters.
+		/// Reads the biome's postcard from the slot, brings the pen pals up to date with the biome
+		/// and counts the unread letters.
 		/// </summary>
 		public void InitMailbox()
 		{
+			_isPostcardBought = SaveManager.I.activeSlot.postcardStorage.isBought[BiomeManager.I.biomeName];
 			_unreadLetterCount = 0;
 			foreach (LND_LetterFriend friend in GetFriendServer().GetFriends())
 			{
