@@ -1637,8 +1637,9 @@ namespace Start
 			string[] common =
 			{
 				// The zones: the world's (its buttons, each pressing what it names, are the landing's own), the
-				// mailbox's tabs', and the callboard's for a landing that has one.
-				"_zoneManager:LND_ZoneManager+LND_WorldZone+LND_MailboxMainTabZone+LND_MailboxPostcardTabZone",
+				// mailbox's tabs', the pet bag's, and the callboard's for a landing that has one.
+				"_zoneManager:LND_ZoneManager+LND_WorldZone+LND_MailboxMainTabZone+LND_MailboxPostcardTabZone+LND_PetInventoryZone",
+				"_zoneManager.LND_PetInventoryZone._closeBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_WorldZone._clue=_dialogueManager._clue",
 				"_rootCanvasGroup",
 				"_bro._bro._animator",
@@ -1750,7 +1751,7 @@ namespace Start
 				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone")));
 		}
 
-		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab
+		// The pet inventory (its bag the world's pet bag, a slot for each pet) and the tame pet manager with an owner for each pet: its prefab
 		// (an inactive object the owner copies, with the parts the pet's code reads), where it is put, its route and its
 		// speech bubble. The manager shows the selected pet.
 		private static string[] LandingPets()
@@ -1807,6 +1808,14 @@ namespace Start
 			string[] bubbles = { ".0._speechBubble", ".1._speechBubble", ".2._speechBubble", ".4._speechBubble" };
 			string[] prefabs = { ".0._prefab", ".1._prefab", ".2._prefab", ".3._prefab", ".4._prefab", ".5._prefab" };
 			List<string> all = new List<string>(pets);
+			foreach (string part in new[] { "._backlight._button+Image", "._note._localizable+Text", "._equipMarkObject", "._petObject", "._lockedObject", "._missedObject", "._questionMarkPuncher" })
+			{
+				all.Add("/PetInventory._slots[6]" + part);
+			}
+			for (PetName pet = PetName.Owl; pet < PetName.Random; pet++)
+			{
+				all.Add("/PetInventory._slots." + (int)pet + "._petName#" + pet);
+			}
 			foreach (string bubble in bubbles)
 			{
 				all.AddRange(Supplies.SpeechBubble(kOwners + bubble + ":LongSpeechBubble"));
@@ -1843,21 +1852,25 @@ namespace Start
 		}
 
 		// The car manager's container: a car prefab for each car the slot can have (the tutorial's is the tutorial race's
-		// alone), with the parts its code reads; the car moves by its own transform.
+		// alone), with the parts its code reads; the car moves by its own transform. Its animator is beside its clips'
+		// event handler: the repair's clip (a second, a placeholder) ends the repair (rumble, ignition).
 		private static string[] LandingCars()
 		{
 			const string kList = "_car._container._cars._list";
 			string[] each =
 			{
 				"._root=.transform",
-				"._animator",
+				"._animControl+Animator",
+				"._animator=._animControl.Animator",
+				"._animator.runtimeAnimatorController.animationClips[1]",
+				"._animator.runtimeAnimatorController.animationClips.0.name#Repair",
+				"._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_RepairFinished",
 				"._kickable",
 				"._sideCar",
 				"._hornRingsCanvas",
 				"._audioControl._repairSource",
 				"._audioControl._ignitionSource.clip",
 				"._audioControl._engineSource",
-				"._animControl",
 			};
 			string[] cars =
 			{

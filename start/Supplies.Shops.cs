@@ -194,7 +194,7 @@ namespace Start
 				"_shelfGen._prefab.ShopShelfData.newCornerObject.SetActive#False",
 				"_shelfGen._prefab.ShopShelfData.lockedShelfObject.SetActive#False",
 				"_shelfGen._prefab.ShopShelfData.amountObject.SetActive#False",
-			}, Supplies.ShopTab(0), Supplies.ShopTab(1), Supplies.ShopTab(2), Supplies.Under("_shelfGen._prefab.ShopShelfData.",
+			}, Supplies.ShopTab(0, 19), Supplies.ShopTab(1, 2), Supplies.ShopTab(2, 2), Supplies.Under("_shelfGen._prefab.ShopShelfData.",
 				"amountObject", "costObject", "newCornerObject", "lockedShelfObject", "buyButtonRoot", "splitButtonsRoot",
 				"buySplitShadow", "refundSplitShadow", "fullShadow", "itemParent", "costText", "amountText", "nameLocalizable",
 				"buySplitStateHelper", "refundSplitStateHelper", "open._rectTransform", "open._openSound:GameUIAudioClipPreset",
@@ -206,8 +206,9 @@ namespace Start
 		}
 
 		// Tab i: its root, animator and frame; the route helper's scroll view i (with its helper) under the root, its content
-		// (the generator's parent i) under its viewport.
-		private static string[] ShopTab(int i)
+		// (the generator's parent i) under its viewport, as tall as its shelves (each the prefab's 100) with its top at the
+		// viewport's (the scroll at its top).
+		private static string[] ShopTab(int i, int shelves)
 		{
 			string tab = "_tabSwitcher._tabs." + i + ".";
 			return new[]
@@ -220,6 +221,8 @@ namespace Start
 				tab + "scrollRect.viewport",
 				tab + "scrollRect.content=_shelfGen._parents." + i,
 				"_shelfGen._parents." + i + ".SetParent=" + tab + "scrollRect.viewport",
+				"_shelfGen._parents." + i + ".sizeDelta#100," + (shelves * 100),
+				"_shelfGen._parents." + i + ".localPosition#0," + (50 - shelves * 50) + ",0",
 				"_zoneManager.ShopMainZone._shelfPuller._scrollRects." + i + "._scrollRectHelper=_routeHelper._centerers." + i,
 				"/Konami:ShopKonamiCode._shelfScrollRects." + i + "=" + tab + "scrollRect",
 			};

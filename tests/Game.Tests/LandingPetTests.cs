@@ -16,7 +16,7 @@ namespace Game.Tests
 		// A game in the rocky mountains whose flower quest the races completed: RML, loaded from the start, plays the
 		// goat's unlock talk by itself (the witch doctor's); its end tames the goat, kept selected in the slot. On the
 		// next visit the landing's tame pet manager has the goat out of its owner as the pet it shows, and the world's pet
-		// bag is reached by typed lines and opens the pet inventory.
+		// bag is reached by typed lines and opens the pet inventory, the goat in its slot, worn, until Back.
 		[Fact]
 		public void TheGoatTamedOnItsLandingIsSelectedAndShownOnTheNextVisit()
 		{
@@ -51,6 +51,10 @@ namespace Game.Tests
 					Frames(3);
 				}
 				Assert.True((bool)Get(LND_PetInventory.I, "_isOpen"));
+				Assert.True(((GameObject)Get(LND_PetInventory.I.slots[(int)PetName.Goat], "_equipMarkObject")).activeSelf);
+				typed.Type("Back");
+				Frames(3);
+				Assert.False((bool)Get(LND_PetInventory.I, "_isOpen"));
 			}
 			finally
 			{

@@ -77,6 +77,7 @@ namespace Game.Tests
 					code[i] = kDirections[direction];
 					wrong[i] = kDirections[(direction + 1) % 4];
 				}
+				Assert.False((bool)Fields.Get(konami, "_hasBottomShelfBeenPulled"));
 				for (int i = 0; i < 19; i++)
 				{
 					this.Press("Down");
