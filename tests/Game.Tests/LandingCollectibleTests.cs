@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using DALRITRO.Landings;
 using Xunit;
@@ -11,11 +12,11 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class LandingCollectibleTests : SaveFolderTest
 	{
-		// NFL as the start builds it, over a game in slot 1 (100 mushrooms, the gum not yet thrown). The bro's kicks reach
-		// the mouse and the stash as the engine's overlap at his foot would, and the gum's landing and pick-up are the
-		// engine's animation event and trigger contact (the start types no second player's lines). The kicked mouse throws
-		// its gum, which is picked up once; the stash's first kick only shakes it, the next find it and pay a mushroom each
-		// for two seconds. On the next visit both stay paid.
+		// NFL as the start builds it, over a game in slot 1 (100 mushrooms, the gum not yet thrown, co-op open). The title's
+		// key gives player one the keyboard and player two what is left, the keyboard too: the bro is in, and his kick
+		// (UICancel, pressed for player two as the keyboard is his) reaches the mouse at his foot first, which throws its gum;
+		// it lands there and the bro picks it up, counted once. Then the stash: its first kick only shakes it, the next finds
+		// it and pays a mushroom, and once its two seconds are over it pays nothing. On the next visit both stay paid.
 		[Fact]
 		public void NFLsGumAndStashPayOnce()
 		{
@@ -23,41 +24,43 @@ namespace Game.Tests
 			SaveManager.I.SelectSlot(1);
 			SlotBiomeData.PersistentBiomeData.NF.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.nf.landing;
 			landing.sceneState = NFL_SceneState.Usual;
-			Boot();
-			int gums = GumDataManager.I.count;
-			(NFL_Mouse mouse, KickableMaster stash, LND_BroController bro) = Visit();
+			SaveManager.I.activeSlot.coopAccess = CoopAccess.Unlocked;
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
+			{
+				JourneyTests.BootToOpenMenu(typed);
+				MasterMenu.I.Hide(0f, true);
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, 1f / 60f, 600));
+				int gums = GumDataManager.I.count;
+				NFL_Mouse mouse = Visit();
 
-			mouse.GetComponent<KickableMaster>().Kick(bro);
-			NFL_Gum gum = (NFL_Gum)Get(mouse, "_gum");
-			Assert.Equal(NFL_Gum.State.OnGround, landing.gumState);
-			Assert.False(mouse.gameObject.activeSelf);
-			Message(gum, "AnimEvent_JumpEnd");
-			Collider2D trigger = (Collider2D)Get(gum, "_trigger");
-			Assert.True(trigger.enabled);
-			Message(bro, "OnTriggerEnter2D", trigger);
-			Message(bro, "OnTriggerEnter2D", trigger);
-			Assert.Equal(NFL_Gum.State.Received, landing.gumState);
-			Assert.Equal(gums + 1, GumDataManager.I.count);
+				Kick(typed);
+				Assert.False(mouse.gameObject.activeSelf);
+				Assert.Equal(NFL_Gum.State.Received, landing.gumState);
+				Assert.Equal(gums + 1, GumDataManager.I.count);
 
-			stash.Kick(bro);
-			Assert.Equal(100, ItemManager.I.money);
-			stash.Kick(bro);
-			stash.Kick(bro);
-			Assert.True(SaveManager.I.activeSlot.mushroomStashStorage.isFound[BiomeName.NightForest]);
-			Assert.Equal(102, (int)SaveManager.I.activeSlot.itemStorage.money);
-			Frames(130);
-			stash.Kick(bro);
-			Assert.Equal(102, ItemManager.I.money);
+				Kick(typed);
+				Assert.Equal(100, ItemManager.I.money);
+				Kick(typed);
+				Assert.True(SaveManager.I.activeSlot.mushroomStashStorage.isFound[BiomeName.NightForest]);
+				Assert.Equal(101, (int)SaveManager.I.activeSlot.itemStorage.money);
+				Frames(130);
+				Kick(typed);
+				Assert.Equal(101, ItemManager.I.money);
 
-			(NFL_Mouse later, KickableMaster laterStash, _) = Visit();
-			Assert.True(later.gameObject.activeSelf);
-			Assert.False(((NFL_Gum)Get(later, "_gum")).gameObject.activeSelf);
-			later.GetComponent<KickableMaster>().Kick(bro);
-			laterStash.Kick(bro);
-			laterStash.Kick(bro);
-			Assert.Equal(NFL_Gum.State.Received, landing.gumState);
-			Assert.Equal(gums + 1, GumDataManager.I.count);
-			Assert.Equal(102, ItemManager.I.money);
+				NFL_Mouse later = Visit();
+				Assert.True(later.gameObject.activeSelf);
+				Assert.False(((NFL_Gum)Get(later, "_gum")).gameObject.activeSelf);
+				Kick(typed);
+				Assert.Equal((NFL_Gum.State.Received, gums + 1, 101), (landing.gumState, GumDataManager.I.count, (int)ItemManager.I.money));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
 		}
 
 		// FBL as the start builds it: the piranha's kick reaches it through its one-value kick event (the bro's kick at it
@@ -90,14 +93,19 @@ namespace Game.Tests
 			Assert.False(FBL_Manager.I.GetComponentInChildren<FBL_Piranha>(true).gameObject.activeSelf);
 		}
 
-		// NFL loaded from the start: its gum's mouse, its stash and the bro.
-		private static (NFL_Mouse, KickableMaster, LND_BroController) Visit()
+		// NFL loaded from the start: its gum's mouse.
+		private static NFL_Mouse Visit()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Frames(3);
-			Transform root = NFL_Manager.I.transform;
-			return (root.GetComponentInChildren<NFL_Mouse>(true), root.GetComponentInChildren<LND_KickableEmptyResponseStash>(true).GetComponent<KickableMaster>(),
-				(LND_BroController)Get(NFL_Manager.I, "_bro._bro"));
+			return NFL_Manager.I.GetComponentInChildren<NFL_Mouse>(true);
+		}
+
+		// The bro's kick, typed; its clip (a second) ends it.
+		private static void Kick(TypedLines typed)
+		{
+			typed.Type("UICancel");
+			Frames(75);
 		}
 
 		// A message the engine sends (an animation event, a trigger contact).

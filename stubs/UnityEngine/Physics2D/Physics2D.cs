@@ -1,5 +1,5 @@
 // Stand-in for the engine's 2D physics queries: raycasts meet the shapes of the active colliders in the loaded scenes, and
-// so does a point's overlap with no layer mask; the other queries (casts of shapes, overlaps) find nothing.
+// so does a point's overlap; the other queries (casts of shapes, overlaps) find nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -104,18 +104,18 @@ namespace UnityEngine
 		// The colliders holding the point (a ray from it meets them at once), triggers too.
 		public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results)
 		{
-			List<RaycastHit2D> hits = Physics2D.Cast(point, Vector2.up, 0f, ~0, true);
+			return Physics2D.OverlapPointNonAlloc(point, results, ~0);
+		}
+
+		public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask)
+		{
+			List<RaycastHit2D> hits = Physics2D.Cast(point, Vector2.up, 0f, layerMask, true);
 			int count = System.Math.Min(hits.Count, results.Length);
 			for (int i = 0; i < count; i++)
 			{
 				results[i] = hits[i].collider;
 			}
 			return count;
-		}
-
-		public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask)
-		{
-			return 0;
 		}
 
 		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
