@@ -165,24 +165,36 @@ namespace Start
 				"_dialogueHelper._bossServer._dialogue:Dialogue._phrases._list[2]._speakerName#Wolf",
 				"_dialogueHelper._bossServer._dialogue._phrases._list.1._event=_eventContainer._events.2",
 				// The gum's mouse: kicked, it throws the gum (out beside the world's buttons, its trigger on it), which
-				// the bro picks up; and a mushroom stash (its first kick only shakes it; it pays for two seconds).
-				"/Mouse:NFL_Mouse+KickableMaster+KickableEvent._animator",
+				// the bro picks up; and a mushroom stash (its first kick only shakes it; it pays for two seconds). Both
+				// are at the bro's foot on the kickables' layer (ObstacleSpecial), the mouse kicked first; the gum's jump
+				// clip (a second) lands it there, where the bro's box meets it.
+				"/Mouse:NFL_Mouse+KickableMaster+KickableEvent+BoxCollider2D._animator",
+				"/Mouse:KickableMaster.gameObject.layer#20",
+				"/Mouse:KickableMaster._order#1",
+				"_bro._bro+BoxCollider2D+Rigidbody2D",
+				"_bro._bro.BoxCollider2D.isTrigger#True",
+				"_bro._bro.Rigidbody2D.bodyType#Kinematic",
+				"/Mouse:NFL_Mouse._gum+Animator@_routeHelper",
+				"/Mouse:NFL_Mouse._gum._animator=/Mouse:NFL_Mouse._gum.Animator",
+				"/Mouse:NFL_Mouse._gum._animator.runtimeAnimatorController.animationClips[1]",
+				"/Mouse:NFL_Mouse._gum._animator.runtimeAnimatorController.animationClips.0.name#Jump",
+				"/Mouse:NFL_Mouse._gum._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_JumpEnd",
 				"/Mouse:NFL_Mouse._kickable=/Mouse:KickableMaster",
 				"/Mouse:KickableEvent._onKick.AddPersistentListener=/Mouse:NFL_Mouse.OnKickEvent",
 				"/Mouse:NFL_Mouse._gum+BoxCollider2D@_routeHelper",
 				"/Mouse:NFL_Mouse._gum.tag#ChewingGum",
 				"/Mouse:NFL_Mouse._gum._trigger=/Mouse:NFL_Mouse._gum.BoxCollider2D",
-				"/Mouse:NFL_Mouse._gum._animator",
 				"/Mouse:NFL_Mouse._gum._splash",
 				"/Mouse:NFL_Mouse._gum._body",
 				"/Mouse:NFL_Mouse._gum._receiveAudio",
-				"/Stash:LND_KickableEmptyResponseStash+KickableMaster._biomeName#NightForest",
+				"/Stash:LND_KickableEmptyResponseStash+KickableMaster+BoxCollider2D._biomeName#NightForest",
 				"/Stash:LND_KickableEmptyResponseStash._skipKickCount#1",
 				"/Stash:LND_KickableEmptyResponseStash._duration.value#2",
 				"/Stash:LND_KickableEmptyResponseStash._mushroomParticles",
 				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
 				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
-				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source"),
+				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source",
+				"/Stash:KickableMaster.gameObject.layer#20"),
 			Landing(typeof(DALRITRO.Landings.WFL_Manager), "LND_TaskManager", 4,
 				"_bro._locationHelper:WFL_BroLocationHelper",
 				"_bro._locationHelper._pullRoute",
@@ -1637,11 +1649,17 @@ namespace Start
 			string[] common =
 			{
 				// The zones: the world's (its buttons, each pressing what it names, are the landing's own), the
-				// mailbox's tabs', and the callboard's for a landing that has one.
-				"_zoneManager:LND_ZoneManager+LND_WorldZone+LND_MailboxMainTabZone+LND_MailboxPostcardTabZone",
+				// mailbox's tabs', the pet bag's, and the callboard's for a landing that has one.
+				"_zoneManager:LND_ZoneManager+LND_WorldZone+LND_MailboxMainTabZone+LND_MailboxPostcardTabZone+LND_PetInventoryZone",
+				"_zoneManager.LND_PetInventoryZone._closeBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_WorldZone._clue=_dialogueManager._clue",
 				"_rootCanvasGroup",
-				"_bro._bro._animator",
+				// The bro's animator beside his clips' event handler: the kick's clip (a second, a placeholder) ends the kick.
+				"_bro._bro+Animator",
+				"_bro._bro._animator=_bro._bro.Animator",
+				"_bro._bro._animator.runtimeAnimatorController.animationClips[1]",
+				"_bro._bro._animator.runtimeAnimatorController.animationClips.0.name#IsKicking",
+				"_bro._bro._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_KickEnd",
 				"_bro._bro._kickPoint",
 				"_bro._bro._swingSource",
 				"_bro._bro._stepsPlayer:RandomPitchAudioClipPlayer._source",
@@ -1750,7 +1768,7 @@ namespace Start
 				"_zoneManager+PopupZone" }, Supplies.Popup("_zoneManager.PopupZone")));
 		}
 
-		// The pet inventory (its bag the world's pet bag) and the tame pet manager with an owner for each pet: its prefab
+		// The pet inventory (its bag the world's pet bag, a slot for each pet) and the tame pet manager with an owner for each pet: its prefab
 		// (an inactive object the owner copies, with the parts the pet's code reads), where it is put, its route and its
 		// speech bubble. The manager shows the selected pet.
 		private static string[] LandingPets()
@@ -1807,6 +1825,14 @@ namespace Start
 			string[] bubbles = { ".0._speechBubble", ".1._speechBubble", ".2._speechBubble", ".4._speechBubble" };
 			string[] prefabs = { ".0._prefab", ".1._prefab", ".2._prefab", ".3._prefab", ".4._prefab", ".5._prefab" };
 			List<string> all = new List<string>(pets);
+			foreach (string part in new[] { "._backlight._button+Image", "._note._localizable+Text", "._equipMarkObject", "._petObject", "._lockedObject", "._missedObject", "._questionMarkPuncher" })
+			{
+				all.Add("/PetInventory._slots[6]" + part);
+			}
+			for (PetName pet = PetName.Owl; pet < PetName.Random; pet++)
+			{
+				all.Add("/PetInventory._slots." + (int)pet + "._petName#" + pet);
+			}
 			foreach (string bubble in bubbles)
 			{
 				all.AddRange(Supplies.SpeechBubble(kOwners + bubble + ":LongSpeechBubble"));
@@ -1843,21 +1869,25 @@ namespace Start
 		}
 
 		// The car manager's container: a car prefab for each car the slot can have (the tutorial's is the tutorial race's
-		// alone), with the parts its code reads; the car moves by its own transform.
+		// alone), with the parts its code reads; the car moves by its own transform. Its animator is beside its clips'
+		// event handler: the repair's clip (a second, a placeholder) ends the repair (rumble, ignition).
 		private static string[] LandingCars()
 		{
 			const string kList = "_car._container._cars._list";
 			string[] each =
 			{
 				"._root=.transform",
-				"._animator",
+				"._animControl+Animator",
+				"._animator=._animControl.Animator",
+				"._animator.runtimeAnimatorController.animationClips[1]",
+				"._animator.runtimeAnimatorController.animationClips.0.name#Repair",
+				"._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_RepairFinished",
 				"._kickable",
 				"._sideCar",
 				"._hornRingsCanvas",
 				"._audioControl._repairSource",
 				"._audioControl._ignitionSource.clip",
 				"._audioControl._engineSource",
-				"._animControl",
 			};
 			string[] cars =
 			{
