@@ -6,13 +6,12 @@ namespace Start
 		private static readonly Supply[] kEventScenes =
 		{
 			// The routes in: the usual races' switchers go on (Destination.Next, which the event gates and WFR's event
-			// controller take) to their biome's event scene; RMR's (its RME gate trigger) to RME, SWR's to SWE.
+			// controller take) to their biome's event scene; RMR's (its RME gate trigger) to RME. Nothing switches SWR's on.
 			new Supply(null, typeof(GFR_Manager), "_switcher._nextBiomeScene#GFE"),
 			new Supply(null, typeof(STR_Manager), "_switcher._nextBiomeScene#STE"),
 			new Supply(null, typeof(KCR_Manager), "_switcher._nextBiomeScene#KCE"),
 			new Supply(null, typeof(WFR_Manager), Supplies.Join(new[] { "_switcher._nextBiomeScene#WFE" }, Supplies.WfeChallenge())),
 			new Supply(null, typeof(RMR_Manager), "_switcher._nextBiomeScene#RME"),
-			new Supply(null, typeof(SWR_Manager), "_switcher._nextBiomeScene#SWE"),
 			// GFE: the manager's GameObject also holds the audio and fail controllers (GFRE_AudioController, GFRE_FailController).
 			new Supply(null, typeof(GFRE_Manager),
 				"gameObject+GFRE_AudioController+GFRE_FailController",
@@ -64,8 +63,10 @@ namespace Start
 				"_xylo._rectTransform",
 				"_xylo._inputController",
 				"_hintManager._frameTrigger+BoxCollider2D",
+				"_hintManager._frameTrigger.BoxCollider2D.isTrigger#True",
 				"_hintManager._frameGlowAnimator",
-				"_hintManager._hintPrefab+GFRE_Hint+SpriteRenderer+ParticleSystem+BoxCollider2D",
+				"_hintManager._hintPrefab+GFRE_Hint+SpriteRenderer+ParticleSystem+BoxCollider2D+Rigidbody2D",
+				"_hintManager._hintPrefab.Rigidbody2D.bodyType#Kinematic",
 				"_hintManager._hintPrefab.GFRE_Hint._spriteContainer=_xylo._keys.0._spritesContainer",
 				"_hintManager._hintPrefab.GFRE_Hint._particleColorsContainer",
 				"_hintManager._hintPrefab.GFRE_Hint._iconSpriteRenderer=_hintManager._hintPrefab.SpriteRenderer",
@@ -389,6 +390,7 @@ namespace Start
 				"_mazeController.floorTriggerPrefab+BoxCollider2D+STRE_MazeTrigger+AudioSource@/MazePrefabs:Transform",
 				"_mazeController.floorTriggerPrefab.STRE_MazeTrigger.button",
 				"_mazeController.floorTriggerPrefab.STRE_MazeTrigger._audioSource=_mazeController.floorTriggerPrefab.AudioSource",
+				"_mazeController.floorTriggerPrefab.STRE_MazeTrigger._soundsContainer._clips[1]",
 				"_mazeController.floorTriggerPrefab.STRE_MazeTrigger._dialogues._containersArray:DialogueContainer[1]._list._list:Dialogue[1]",
 				"/frank:STRE_FrankController._dialogueSystem=_dialogueSystem",
 				"_wunderCamera._lateEffectors.0:WunderCameraFollower",
@@ -409,6 +411,10 @@ namespace Start
 				"_outsideStoneHead._singAudioSource",
 				"_outsideStoneHead._screamAudioSource",
 				"_birdController+Animator",
+				// The bird's song clip ends in its event (the bird poops on the stone head).
+				"_birdController.Animator.runtimeAnimatorController.animationClips[1]",
+				"_birdController.Animator.runtimeAnimatorController.animationClips.0.name#Sing",
+				"_birdController.Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Poop",
 				"_leaveInsideEclipsePreset",
 				"_enterOutsideEclipsePreset",
 				"_birdPartEclipse",

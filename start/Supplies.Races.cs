@@ -111,8 +111,9 @@ namespace Start
 		// A car's animator, on the car (its clips' events call the car's methods), and its damage states (under the car's path;
 		// a method: the boss table reads it too): each damage level's ride loops (the layer starts in the first), a hit leads
 		// from each ride to the next, a repair (the tutorial's instant one) leads back, and a hit at the worst damage crashes
-		// the car (then the race fails back to its landing); a hit during the crash leads nowhere. Clips 1 s long, the
-		// crash's a quarter (placeholders).
+		// the car (then the race fails back to its landing), on a layer of its own: once the KeepAlive bool entered its state
+		// there, the crash's event keeps the car alive; a hit during the crash leads nowhere. Clips 1 s long, the crash's a
+		// quarter (placeholders).
 		private static string[] DamageClips()
 		{
 			string clips = "._animator.runtimeAnimatorController.animationClips";
@@ -120,7 +121,7 @@ namespace Start
 			{
 				"+Animator",
 				"._animator=.Animator",
-				clips + "[8]",
+				clips + "[11]",
 				clips + ".0.name#RideD0",
 				clips + ".0.next#RideD0",
 				clips + ".0.isDefault#True",
@@ -136,7 +137,7 @@ namespace Start
 				clips + ".4.next#RideD2",
 				clips + ".5.name#Hit",
 				clips + ".5.from#RideD2",
-				clips + ".5.events.0#AnimEvent_Crash",
+				clips + ".5.next#Crash",
 				clips + ".5.length#0.25",
 				clips + ".6.name#Repair",
 				clips + ".6.from#RideD1",
@@ -144,11 +145,22 @@ namespace Start
 				clips + ".7.name#Repair",
 				clips + ".7.from#RideD2",
 				clips + ".7.next#RideD1",
+				clips + ".8.name#KeepAlive",
+				clips + ".8.layer#1",
+				clips + ".9.name#Crash",
+				clips + ".9.layer#1",
+				clips + ".9.length#0",
+				clips + ".9.events.0#AnimEvent_Crash",
+				clips + ".10.name#Crash",
+				clips + ".10.layer#1",
+				clips + ".10.from#KeepAlive",
+				clips + ".10.length#0",
+				clips + ".10.events.0#AnimEvent_Crash_KeepAlive",
 			};
 		}
 
 		// The race camera's trigger (a box at the view's middle, its size a placeholder) that the quests' scenes' and the gates'
-		// stop zones meet (STR and SWR, whose quests' scenes wait for it; the other races' gates still have it played by tests).
+		// stop zones meet (STR and SWR, whose quests' scenes wait for it; GFR's and KCR's gates).
 		private static string[] CameraTrigger()
 		{
 			return new[]
@@ -779,7 +791,7 @@ namespace Start
 				"_sleeperQuest",
 				"_eventController._rockObstacleGenerator",
 				"_eventController._modificatorGenerator._stash=_eventController._modificatorStash" })),
-			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle",
+			new Supply(null, typeof(GFR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.CameraTrigger(), Supplies.PassTriggers(), Supplies.Obstacles("RockBoxObstacle", "FrogQuest", "WoodenTotemObstacle",
 				"HedgehogsObstacle", "FenceObstacle", "SleepingBearQuest", "HarePaintQuest", "FawnCarrotQuest"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle", Supplies.HedgehogsFields()),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.4._obstacle", Supplies.FenceFields()),
@@ -880,7 +892,7 @@ namespace Start
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),
-			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle",
+			new Supply(null, typeof(KCR_Manager), Supplies.Join(Supplies.kUsualRaceFields, Supplies.CameraTrigger(), Supplies.PassTriggers(), Supplies.Obstacles("RandomBoxObstacle:_obstacleType#HoverBox:_damagerType#HoverBox", "MushroomJuiceQuest", "BarrelsTotemObstacle",
 				"StalactitesObstacle", "CaveObstacle", "BarrelObstacle", "RisingBoxObstacle", "VolcanoesQuest", "BeetleSlimeQuest", "GuanoQuest", "LavaLakeObstacle"),
 				// The city's own obstacles and the quests' (Supplies.Obstacles.Mountain.cs).
 				Supplies.StalactitesFields("_worldBuilder._obstacleGenerator._configsList._list.3._obstacle"),

@@ -24,7 +24,7 @@ namespace Game.Tests
 			TypedLines typed = new TypedLines();
 			try
 			{
-				KCE_Manager manager = EventScenes.ByRoute<KCE_Manager>(typed, SceneName.KCR, SceneName.KCE);
+				KCE_Manager manager = EventScenes.ByGate<KCE_Manager>(typed, BiomeName.KeleCity, SceneName.KCR, SceneName.KCE, kDone);
 				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Skull));
 				KCE_Pattern pattern = manager.pattern;
 				KCE_Laser main = Object.FindObjectOfType<KCE_MainLaser>();
@@ -75,7 +75,7 @@ namespace Game.Tests
 			KCE_WireCut.onWireCut += onCut;
 			try
 			{
-				KCE_Manager manager = EventScenes.ByRoute<KCE_Manager>(typed, SceneName.KCR, SceneName.KCE);
+				KCE_Manager manager = EventScenes.ByGate<KCE_Manager>(typed, BiomeName.KeleCity, SceneName.KCR, SceneName.KCE, kDone);
 				TurnedOn(manager.pattern, Object.FindObjectOfType<KCE_MainLaser>());
 				Assert.True(EngineLoop.RunUntil(() => cut == 0, EventScenes.kDeltaTime, 60 * 61));
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "KCL", EventScenes.kDeltaTime, 60 * 30));
@@ -88,6 +88,9 @@ namespace Game.Tests
 				Console.SetIn(stdin);
 			}
 		}
+
+		// The KC main quests the gate requires done.
+		private static readonly QuestName[] kDone = { QuestName.KC_MushroomJuice, QuestName.KC_Spices };
 
 		// The generator turned on (the spoloh in it): the main crystal the pattern's first, the wheel at red, the main laser on.
 		private static void TurnedOn(KCE_Pattern pattern, KCE_Laser main)

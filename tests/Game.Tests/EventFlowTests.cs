@@ -75,6 +75,39 @@ namespace Game.Tests
 	{
 		public const float kDeltaTime = 1f / 60f;
 
+		/// <summary>A game in slot 1 in the race's biome, its main quests done (as their completion saves them), booted through
+		/// the start with the typed lines as its input and the race loaded: the car drives into the track's obstacles till their
+		/// third hit crashes it, the race's gate places itself, and once Chu's walk is the player's, typed Right lines walk him
+		/// into the gate's stop zone, which leads on to the event scene: its manager.</summary>
+		public static T ByGate<T>(TypedLines typed, BiomeName biome, SceneName race, SceneName scene, params QuestName[] done) where T : Component
+		{
+			BossScenes.BootIntoSlot(slot => slot.biomeName = biome, typed);
+			foreach (QuestName quest in done)
+			{
+				QuestManager.I.CompleteQuest(quest);
+			}
+			// Any key at the title: the primary player takes the keyboard.
+			typed.Type("");
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+			MasterMenu.I.SlideDownAndHide();
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
+			BossScenes.Load<BaseRaceManager>(race);
+			for (int i = 0; i < 60 * 180 && SceneManager.GetActiveScene().name != scene.ToString(); i++)
+			{
+				BaseRaceManager manager = BaseRaceManager.I;
+				if (manager != null && typed.lines.Count == 0 && !((BaseWalkController)Get(manager.vehicle.chuDriver.walk, "_autoWalkController")).isLocked)
+				{
+					typed.Type("Right");
+				}
+				EngineLoop.Step(kDeltaTime);
+			}
+			Assert.Equal(scene.ToString(), SceneManager.GetActiveScene().name);
+			Frames(2);
+			T found = Object.FindObjectOfType<T>();
+			Assert.NotNull(found);
+			return found;
+		}
+
 		/// <summary>A game in slot 1 booted through the start with the typed lines as its input; the race loaded and its
 		/// switcher going on (Destination.Next, as the race's event gate ends): the event scene's manager.</summary>
 		public static T ByRoute<T>(TypedLines typed, SceneName race, SceneName scene, Action<SaveSlot> prepare = null) where T : Component
