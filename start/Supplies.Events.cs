@@ -67,6 +67,7 @@ namespace Start
 				"_hintManager._frameGlowAnimator",
 				"_hintManager._hintPrefab+GFRE_Hint+SpriteRenderer+ParticleSystem+BoxCollider2D+Rigidbody2D",
 				"_hintManager._hintPrefab.Rigidbody2D.bodyType#Kinematic",
+				"_hintManager._hintPrefab.SetActive#False",
 				"_hintManager._hintPrefab.GFRE_Hint._spriteContainer=_xylo._keys.0._spritesContainer",
 				"_hintManager._hintPrefab.GFRE_Hint._particleColorsContainer",
 				"_hintManager._hintPrefab.GFRE_Hint._iconSpriteRenderer=_hintManager._hintPrefab.SpriteRenderer",

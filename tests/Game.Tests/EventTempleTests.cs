@@ -110,11 +110,12 @@ namespace Game.Tests
 			throw new InvalidOperationException("no such tile");
 		}
 
-		// The race's gate goes on to STE (STR's switcher). The entering dialogue hands Chu to the player, who walks the maze
+		// STR's gate leads on to STE (ByGate). The entering dialogue hands Chu to the player, who walks the maze
 		// with typed moves (a move line steps Chu while it is held). Walked back out at the entrance first, the dark void
 		// asks to leave; "Right" and "Use" (No) keep Chu in; a wall walked into stops it. Walked to the music player, Chu
 		// grabs it, walks back out through the dark void, and outside the win dialogue stores the challenge, presents the
-		// walkman art and flies the bird onto the stone head; its anger ends the scene into STL, the slot saved.
+		// walkman art and flies the bird onto the stone head; its song's poop angers the head, whose anger ends the scene into
+		// STL, the slot saved.
 		[Fact]
 		public void TheMazeIsWalkedFromTheRaceToTheMusicPlayerAndOutWithTypedMoves()
 		{
@@ -124,7 +125,8 @@ namespace Game.Tests
 			TypedLines typed = new TypedLines();
 			try
 			{
-				STRE_Manager manager = EventScenes.ByRoute<STRE_Manager>(typed, SceneName.STR, SceneName.STE);
+				STRE_Manager manager = EventScenes.ByGate<STRE_Manager>(typed, BiomeName.Steppe, SceneName.STR, SceneName.STE,
+					QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat);
 				Assert.True(EngineLoop.RunUntil(() => (bool)EventScenes.Get(manager, "_isPlayerControllable"), kDeltaTime, 60 * 20));
 				MazeGenerator.IMaze maze = ((STRE_MazeController)EventScenes.Get(manager, "_mazeController")).GetMaze();
 				Transform chu = manager.insideChu.chuTransform;
@@ -156,13 +158,36 @@ namespace Game.Tests
 					EventScenes.Press(typed, "Left");
 				}
 				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.persistentBiomeData.st.challenge.isComplete, kDeltaTime, 60 * 30));
-				STRE_BirdController bird = (STRE_BirdController)EventScenes.Get(manager, "_birdController");
-				Assert.True(EngineLoop.RunUntil(() => bird.gameObject.activeSelf, kDeltaTime, 60 * 60));
-				EventScenes.Frames(60 * 10);
-				// The bird's song clip raising its event (the animator stand-in plays no clips).
-				bird.AnimEvent_Poop();
 				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "STL", kDeltaTime, 60 * 30));
 				EventScenes.AssertEnded(ArtName.Walkman, TravelBook.ContentName.ST_Photo_Event);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
+		// STR's gate leads on to STE; Chu walked back out at the entrance, "Use" says yes to leaving: outside, the fail line
+		// ends the scene into STL, the challenge stored done, no walkman art.
+		[Fact]
+		public void LeavingTheMazeFailsTheChallengeIntoTheLanding()
+		{
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			try
+			{
+				STRE_Manager manager = EventScenes.ByGate<STRE_Manager>(typed, BiomeName.Steppe, SceneName.STR, SceneName.STE,
+					QuestName.ST_Billboards, QuestName.ST_Dew, QuestName.ST_Hat);
+				Assert.True(EngineLoop.RunUntil(() => (bool)EventScenes.Get(manager, "_isPlayerControllable"), kDeltaTime, 60 * 20));
+				for (int i = 0; i < 100 && !(PopupWindow.I != null && (bool)EventScenes.Get(PopupWindow.I, "_isOpened")); i++)
+				{
+					EventScenes.Press(typed, "Left");
+				}
+				EventScenes.Press(typed, "Use");
+				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "STL", kDeltaTime, 60 * 60));
+				Assert.Equal(REV_ChallengeState.Left, manager.challengeState);
+				EventScenes.AssertSaved(() => SaveManager.I.activeSlot.persistentBiomeData.st.challenge.isComplete && !ItemManager.I.IsArtUnlocked(ArtName.Walkman));
 			}
 			finally
 			{
