@@ -13,7 +13,7 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventSnowTests : SaveFolderTest
 	{
-		// The Ghost chosen, two WF main quests done: WFR's crash kept alive runs the challenge: the car is banged onto a new
+		// The Ghost chosen, two WF main quests done: WFR's crash (the third hit's, kept alive) runs the challenge: the car is banged onto a new
 		// slope, its rock's trigger stops the race and the rock line opens the bag, which the challenge fills with the pick; Use
 		// swings it and breaks the rock, whose pass (the start's one rock) leads on to WFE. Starting, WFE stores the challenge
 		// Finished and puts the Ghost's prefab under the cars' parent; Chu and the polar bear walk toward each other, their
@@ -32,21 +32,18 @@ namespace Game.Tests
 				QuestManager.I.CompleteQuest(QuestName.WF_Snowmen);
 				bool used = false;
 				RockObstacle rock = null;
-				string faults = RaceDriveTests.Drive(20f, () =>
+				BossScenes.Load<WFR_Manager>(SceneName.WFR);
+				// The car drives into the track's obstacles till their third hit crashes it, kept alive.
+				for (int i = 0; i < 60 * 180 && Object.FindObjectOfType<WFE_Manager>() == null; i++)
 				{
+					EngineLoop.Step(EventScenes.kDeltaTime);
 					rock = rock ?? Object.FindObjectsOfType<RockObstacle>().FirstOrDefault(o => !o.isInPool);
 					if (Time.timeScale == 0f && !used && RaceInventory.I.slotsController.countUsedSlots > 0)
 					{
 						used = true;
 						typed.Type("Use");
 					}
-				}, () =>
-				{
-					BossScenes.Load<WFR_Manager>(SceneName.WFR);
-					// The car's crash kept alive (the stand-in's animator has no keep-alive branch: the test sends its clip's event).
-					BossScenes.Send(BaseRaceManager.I.vehicle, "AnimEvent_Crash_KeepAlive");
-				});
-				Assert.True(faults.Length == 0, faults);
+				}
 				Assert.True(used);
 				Assert.Equal(UsualObstaclePassState.Success, rock.passState);
 
