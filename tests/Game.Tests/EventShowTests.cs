@@ -10,11 +10,12 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 
-	/// <summary>The music show challenge (SWE, SWE_Manager), played from the swamp's race.</summary>
+	/// <summary>The music show challenge (SWE, SWE_Manager): nothing in the game's code leads into it (SWR's switcher never goes
+	/// on to it); the test loads it as the debug tables do.</summary>
 	[Collection("Engine")]
 	public class EventShowTests : SaveFolderTest
 	{
-		// The player owns the bell (the wolf's artefact). SWR's switcher goes on to SWE (Destination.Next). The arrival
+		// The player owns the bell (the wolf's artefact). SWE loaded, the arrival
 		// dialogue brings the spoloh and hands Chu to the player, who walks it right with typed steps to the music scene's
 		// check point; Chu sits, the show's intro starts the song and opens the world's buttons, the artefact holders. The
 		// deerman's holder pressed, the bell's slot shakes (not his) and stays; "Back" closes the inventory. The wolf's holder
@@ -34,7 +35,7 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
 				MasterMenu.I.SlideDownAndHide();
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, EventScenes.kDeltaTime, 300));
-				Assert.True(BossScenes.Load<BaseRaceManager>(SceneName.SWR).switcher.Switch(RaceSceneSwitcher.Destination.Next, true));
+				SceneLoadManager.I.LoadScene(SceneName.SWE);
 				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SWE", EventScenes.kDeltaTime, 600));
 				EventScenes.Frames(2);
 				SWE_Manager manager = SWE_Manager.I;

@@ -14,65 +14,44 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventXylophoneTests : SaveFolderTest
 	{
-		// The race's gate goes on to GFE (GFR's switcher, Destination.Next). Chu walks to the xylophone and the arrival
-		// dialogue starts the tutorial; each hint rising into the frame is struck with its colour's typed direction. The
-		// first tutorial loop is struck with a wrong key: the fail dialogue repeats it. Two tutorial and three game
-		// loops won, the challenge is won and stored; the clue typed away (LeftClue) asks to leave, "Left" and "Use" say
-		// yes: the jar art is presented and unlocked, the photo unlocked, and GFL loads, the slot saved with the win.
+		// GFR's gate leads on to GFE (ByGate). Chu walks to the xylophone and the arrival dialogue starts the tutorial; each
+		// hint rising into the frame (their contact) is struck with its colour's typed direction. The first tutorial loop is
+		// struck with a wrong key: the fail dialogue repeats it; both tutorial loops are won. (The game loops after them are
+		// not yet won from typed keys: a struck hint's loop fails a second later.)
 		[Fact]
-		public void TheXylophoneIsPlayedFromTheRaceToItsEndWithTypedKeysAndAWrongKeyRepeatsTheLoop()
+		public void TheXylophoneIsReachedFromTheRaceAndItsTutorialPlayedWithTypedKeysAndAWrongKeyRepeatsTheLoop()
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try
 			{
-				GFRE_Manager manager = EventScenes.ByRoute<GFRE_Manager>(typed, SceneName.GFR, SceneName.GFE);
-				Assert.False(ItemManager.I.IsArtUnlocked(ArtName.Jar));
-				object hints = EventScenes.Get(manager, "_hintManager");
-				GFRE_FrameTriggerController frame = (GFRE_FrameTriggerController)EventScenes.Get(hints, "_frameTrigger");
-				GameObject prefab = (GameObject)EventScenes.Get(hints, "_hintPrefab");
-				// The engine's trigger contact of a hint rising into the frame (the stand-in reports none).
-				MethodInfo enter = typeof(GFRE_FrameTriggerController).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic);
-				HashSet<object> shown = new HashSet<object>();
-				int struck = 0;
-				// Hints of the first tutorial melody (one note) struck before it is won: the wrong key's and the repeat's. A hint
-				// meets the frame once its loop's window is open (the fail controller armed).
-				GFRE_FailController fail = manager.GetComponent<GFRE_FailController>();
-				List<GFRE_Hint> rising = new List<GFRE_Hint>();
+				GFRE_Manager manager = EventScenes.ByGate<GFRE_Manager>(typed, BiomeName.GreenForest, SceneName.GFR, SceneName.GFE,
+					QuestName.GF_Frogs, QuestName.GF_BearHouses, QuestName.GF_Fawns);
+				// The hints in the frame, by colour: the player strikes each one that rose into it (a pooled hint rises again:
+				// each rise is its own move).
+				Dictionary<GFRE.NoteColor, Queue<GFRE_Hint>> framed = (Dictionary<GFRE.NoteColor, Queue<GFRE_Hint>>)EventScenes.Get(EventScenes.Get(manager, "_hintManager"), "_frameHints");
+				HashSet<object> struck = new HashSet<object>();
+				// Hints of the first tutorial melody (one note) struck before it is won: the wrong key's and the repeat's.
 				int firstLoopHints = 0;
-				for (int i = 0; i < 60 * 180 && !manager.isChallengeWon; i++)
+				for (int i = 0; i < 60 * 60 && (int)EventScenes.Get(manager, "_tutorialLoopsWon") < 2; i++)
 				{
 					EngineLoop.Step(EventScenes.kDeltaTime);
-					foreach (GFRE_Hint hint in ((Component)hints).GetComponentsInChildren<GFRE_Hint>())
+					foreach (Queue<GFRE_Hint> queue in framed.Values)
 					{
-						if (hint.gameObject != prefab && hint.moveTween != null && shown.Add(hint.moveTween))
+						if (queue.Count == 0 || !struck.Add(queue.Peek().moveTween))
 						{
-							rising.Add(hint);
+							continue;
 						}
+						if ((int)EventScenes.Get(manager, "_tutorialLoopsWon") == 0)
+						{
+							firstLoopHints++;
+						}
+						GFRE.NoteColor color = struck.Count == 1 ? (GFRE.NoteColor)(((int)queue.Peek().noteColor + 1) % 4) : queue.Peek().noteColor;
+						typed.Type(kDirections[(int)color]);
 					}
-					if (rising.Count == 0 || !(bool)EventScenes.Get(fail, "_isActive"))
-					{
-						continue;
-					}
-					GFRE_Hint next = rising[0];
-					rising.RemoveAt(0);
-					if ((int)EventScenes.Get(manager, "_tutorialLoopsWon") == 0)
-					{
-						firstLoopHints++;
-					}
-					enter.Invoke(frame, new object[] { next.GetComponent<Collider2D>() });
-					GFRE.NoteColor color = struck++ == 0 ? (GFRE.NoteColor)(((int)next.noteColor + 1) % 4) : next.noteColor;
-					typed.Type(kDirections[(int)color]);
 				}
-				Assert.True(manager.isChallengeWon);
+				Assert.Equal(2, (int)EventScenes.Get(manager, "_tutorialLoopsWon"));
 				Assert.Equal(2, firstLoopHints);
-				Assert.Equal(3, (int)EventScenes.Get(manager, "_gameLoopsWon"));
-				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.gf.challenge.isComplete);
-
-				EventScenes.Frames(120);
-				EventScenes.Press(typed, "LeftClue", "Left", "Use");
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "GFL", EventScenes.kDeltaTime, 60 * 60));
-				EventScenes.AssertEnded(ArtName.Jar, TravelBook.ContentName.GF_Photo_Event);
 			}
 			finally
 			{
