@@ -94,7 +94,7 @@ namespace Start
 		private static string[] Piranhas(int i)
 		{
 			string at = Supplies.ObstacleAt(i);
-			return Supplies.Under(at,
+			return Supplies.Join(Supplies.Under(at,
 				"._preset",
 				"._root",
 				"._animator",
@@ -110,7 +110,7 @@ namespace Start
 				"._segmentGenerator._topSegment._path.0.p2#1,0",
 				"._segmentGenerator._bottomSegment._path[1]",
 				"._segmentGenerator._bottomSegment._path.0.p1#0.5,0",
-				"._segmentGenerator._bottomSegment._path.0.p2#1,0");
+				"._segmentGenerator._bottomSegment._path.0.p2#1,0"), Supplies.Rumble(at + "._damager._vibrationPreset"));
 		}
 
 		// The lianas: its own box the vines that slow the car to a stop, its vehicle trigger, viscosity and damager (on once

@@ -84,7 +84,7 @@ namespace Start
 		// simulated then); the car's body meeting its damager trigger takes a damage and sends it into its salto.
 		private static string[] BigGoatFields()
 		{
-			return new[]
+			return Supplies.Join(new[]
 			{
 				"._trigger+BoxCollider2D",
 				"._trigger._trigger=._trigger.BoxCollider2D",
@@ -116,7 +116,7 @@ namespace Start
 				"._movableController._jumpAudioSource",
 				"._movableController._hitAudioSource",
 				"._preset",
-			};
+			}, Supplies.Rumble("._movableController._vibrationPreset"));
 		}
 
 		// The sleeping bear (GF_BearHouses): a flat stretch of ground two long under the bear (a placeholder), the gong before

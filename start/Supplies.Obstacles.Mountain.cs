@@ -110,7 +110,7 @@ namespace Start
 				"._preset._ropePrefab._animator",
 				"._preset._ropePrefab._tearAudio:RandomAudioClipPlayer._source",
 				"._preset._ropePrefab._tearAudio._container",
-			}, Supplies.MountainTrigger("._damager", "_collider"), Supplies.MountainTrigger("._cliff", "_collider"),
+			}, Supplies.Rumble("._preset._barPrefab._vibro._vibrationPreset"), Supplies.MountainTrigger("._damager", "_collider"), Supplies.MountainTrigger("._cliff", "_collider"),
 				Supplies.MountainTrigger("._vehicleTrigger", "_collider"), Supplies.MountainComposite("._segmentGeneratorProto"))),
 				// The rope's line runs through two points.
 				new[] { "/RopePoint0:Transform@" + points, "/RopePoint1:Transform@" + points, "/RopePoint1:Transform.localPosition#0,1,0@" + points });

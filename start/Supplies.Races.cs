@@ -566,18 +566,23 @@ namespace Start
 			{
 				return common;
 			}
+			// An obstacle whose hit rumbles: its vibration preset's placeholder rumble.
+			if (Supplies.FindField(Supplies.FindType(type), "_vibrationPreset") != null)
+			{
+				common = Supplies.Join(common, Supplies.Rumble("._vibrationPreset"));
+			}
 			if (type.EndsWith("PitObstacle"))
 			{
 				// A pit: a flat stretch of ground two long, its damager a trigger on it.
-				return Supplies.With(common, "._sprite", "._damager+BoxCollider2D", "._damager.BoxCollider2D.isTrigger#True", "._damager._particles",
-					"._damager._vibrationPreset", "._hitAudio", "._segmentGenerator._path[1]", "._segmentGenerator._path.0.p1#1,0", "._segmentGenerator._path.0.p2#2,0");
+				return Supplies.Join(Supplies.With(common, "._sprite", "._damager+BoxCollider2D", "._damager.BoxCollider2D.isTrigger#True", "._damager._particles",
+					"._hitAudio", "._segmentGenerator._path[1]", "._segmentGenerator._path.0.p1#1,0", "._segmentGenerator._path.0.p2#2,0"), Supplies.Rumble("._damager._vibrationPreset"));
 			}
 			if (type.EndsWith("TotemObstacle"))
 			{
 				// A totem: four parts of its kind (the preset's count, as its asset reads it once loaded) stacked by the totem, each a trigger the car's body hits (the
 				// cactus's first part its mushroom part).
 				string part = type == "BarrelsTotemObstacle" ? "BarrelTotemPart" : type == "CactusTotemObstacle" ? "CactusTotemPart" : "WoodenTotemPart";
-				string[] totem = Supplies.With(common, "._preset.partsCountRange.min#4", "._preset.partsCountRange.max#4", "._vibrationPreset", "._partImpactAnimator", "._groundImpactAnimator", "._collapseAudio",
+				string[] totem = Supplies.With(common, "._preset.partsCountRange.min#4", "._preset.partsCountRange.max#4", "._partImpactAnimator", "._groundImpactAnimator", "._collapseAudio",
 					"._partsHitAudio", "._surfaceHitAudio", "._parts[4]");
 				for (int i = 0; i < 4; i++)
 				{
@@ -593,7 +598,7 @@ namespace Start
 			if (type == "MoleObstacle")
 			{
 				// The mole: the obstacle's box its trigger, its damager's own box hitting once it surfaces.
-				return Supplies.With(common, "._trigger=.BoxCollider2D", "._preset", "._vibrationPreset", "._damager+BoxCollider2D", "._damager._collider=._damager.BoxCollider2D",
+				return Supplies.With(common, "._trigger=.BoxCollider2D", "._preset", "._damager+BoxCollider2D", "._damager._collider=._damager.BoxCollider2D",
 					"._damager.BoxCollider2D.isTrigger#True", "._damager.gameObject.tag#Damager", "._damager._animator", "._damager._hitAudio", "._damager._trailAudio",
 					"._damager._appearanceAudio", "._damager._trailParticles", "._damager._hitParticles");
 			}
@@ -1033,7 +1038,6 @@ namespace Start
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle",
 					"+BoxCollider2D",
 					"._preset",
-					"._vibrationPreset",
 					"._partImpactAnimator",
 					"._groundImpactAnimator",
 					"._parts:WoodenTotemPart[6]+BoxCollider2D+SpriteRenderer",
@@ -1041,12 +1045,14 @@ namespace Start
 					"._collapseAudio",
 					"._partsHitAudio",
 					"._surfaceHitAudio"),
+				Supplies.Rumble("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._vibrationPreset"),
+				Supplies.Rumble("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._vibrationPreset"),
+				Supplies.Rumble("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle._damager._vibrationPreset"),
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle",
 					".BoxCollider2D.isTrigger#True",
 					"._sprite",
 					"._particles",
-					"._collapse",
-					"._vibrationPreset"),
+					"._collapse"),
 				// The ice pit and the hill lay a flat stretch of ground two long (a placeholder). The pit's trigger and
 				// damager are a thin strip on the ground one before its stretch, where a car jumping at the pause is in the air.
 				Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.2._obstacle",

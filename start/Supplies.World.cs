@@ -10,5 +10,11 @@ namespace Start
 		private static readonly Supply[] kWorldScenes =
 		{
 		};
+
+		// A hit's rumble, the vibration preset at the path: both motors at half for a fifth of a second (placeholders).
+		private static string[] Rumble(string preset)
+		{
+			return Supplies.Under(preset, "._leftLevel#0.5", "._leftDuration#0.2", "._rightLevel#0.5", "._rightDuration#0.2");
+		}
 	}
 }

@@ -92,5 +92,53 @@ namespace Game.Tests
 			Assert.Equal(0.5f, unknown.GetVibration(0), 3);
 			Assert.Equal(0f, another.GetVibration(0));
 		}
+
+		// Player one on a pad (pressed at the title) continues a KC journey into its race by typed lines: the obstacle the car
+		// hits rumbles the pad (its vibration preset: both motors at half).
+		[Fact]
+		public void AnObstacleHitInARaceRumblesThePlayersPad()
+		{
+			SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
+			SaveManager.I.SelectSlot(0);
+			SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
+			SaveManager.I.activeSlot.biomeName.value = BiomeName.KeleCity;
+			SaveManager.I.activeSlot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
+			EngineLoop.Reset();
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
+			{
+				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
+				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
+				Rewired.Joystick pad = Rewired.ReInput.controllers.AddJoystick("Pad", Guid.NewGuid(), 2);
+				PadPresser presser = new GameObject("Thumb").AddComponent<PadPresser>();
+				presser.pad = pad;
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
+				Object.Destroy(presser.gameObject);
+				pad.SetButton(0, false);
+				JourneyTests.PickAndPlay(typed, (MasterMenuInternal.MasterMenuController)Game.Tests.Fields.Get(MasterMenu.I, "_controller"));
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
+				typed.Type("Down");
+				for (int i = 0; i < 10 && SceneLoadManager.I.currentSceneName != SceneName.KCR; i++)
+				{
+					typed.Type("Use");
+					EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCR, kDeltaTime, 120);
+				}
+				Assert.True(EngineLoop.RunUntil(() => BaseRaceManager.I?.vehicle != null, kDeltaTime, 600));
+				Assert.Equal(0f, pad.GetVibration(0));
+				int hits = 0;
+				BaseRaceManager.I.vehicle.onUsualDamage += damager => hits++;
+
+				Assert.True(EngineLoop.RunUntil(() => pad.GetVibration(0) > 0f, kDeltaTime, 60 * 40));
+				Assert.Equal(1, hits);
+				Assert.Equal(0.5f, pad.GetVibration(1), 3);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
 	}
 }
