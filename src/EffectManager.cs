@@ -184,9 +184,10 @@ public class EffectManager : UnityAutoSingleton<EffectManager, UnityAutoSingleto
 
 	void OnSceneLoaded(SceneName sceneName)
 	{
-		// Cameras from a newly loaded scene missed the last apply, so only the HDR flag is pushed
-		// again on scene load.
+		// Cameras from a newly loaded scene missed the last apply: their HDR flag and post-processing
+		// layers are pushed again on scene load.
 		ApplyCameras(_currentConfigGroup.bloom);
+		ApplyPostProcessingStack(_currentConfigGroup);
 	}
 
 	void Subscribe()

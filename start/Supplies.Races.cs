@@ -310,7 +310,7 @@ namespace Start
 			"/RecyclerMaster:RecyclerMaster.transform.localPosition#-12,0,0",
 			"/RecyclerMaster:RecyclerMaster.transform.localScale#1,100,1",
 			"_camera._anchors",
-			"_camera._slave+Camera",
+			"_camera._slave+Camera+PostProcessLayer",
 			"_camera._slave.tag#MainCamera",
 			"_camera._guide",
 			"_camera._encloser",

@@ -11,6 +11,48 @@ namespace Game.Tests
 	using UnityEngine;
 	using UnityEngine.Rendering.PostProcessing;
 
+	[Collection("Engine")]
+	public class EffectLevelTests : SaveFolderTest
+	{
+		private const float kDeltaTime = 1f / 60f;
+
+		// The options' effects level, from none chosen (the all-on fallback) to Off, Low and back to Off, switches the menu
+		// camera's post-processing layer as the level's group engages the stack; a race loaded then has its camera's off too.
+		[Fact]
+		public void EachEffectsLevelSwitchesTheCamerasPostProcessingLayers()
+		{
+			System.IO.TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
+			{
+				MasterMenuInternal.MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
+				PostProcessLayer menu = MasterMenu.I.GetComponentInChildren<PostProcessLayer>(true);
+				Assert.True(menu.enabled);
+				JourneyTests.Press(typed, "Key_O");
+				Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable.name == MasterMenuInternal.MasterMenuTable.Name.OptionsGameplay, kDeltaTime, 120));
+				JourneyTests.Press(typed, "Button_RB");
+				Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable.name == MasterMenuInternal.MasterMenuTable.Name.OptionsSettings, kDeltaTime, 120));
+				EngineLoop.RunUntil(() => false, kDeltaTime, 40);
+				foreach ((string line, EffectsLevel level, bool engaged) in new[] { ("Right", EffectsLevel.Off, false), ("Right", EffectsLevel.Low, true), ("Left", EffectsLevel.Off, false) })
+				{
+					JourneyTests.Press(typed, line);
+					Assert.Equal(level, OptionsManager.I.settings.effectsLevel);
+					Assert.Equal(engaged, menu.enabled);
+				}
+
+				SceneLoadManager.I.LoadScene(SceneName.KCR);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCR, kDeltaTime, 10));
+				Assert.False(Object.FindObjectOfType<KCR_Manager>().GetComponentInChildren<PostProcessLayer>(true).enabled);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+	}
+
 	/// <summary>The EffectManager prefab as the Resources folder holds it (a Low level group and an all-on fallback), and a scene camera with the post-processing layer and lens flares.</summary>
 	[Collection("Engine")]
 	public class EffectTests : SaveFolderTest
