@@ -33,7 +33,7 @@ namespace Start
 					"._engineCutTrigger._decelerationDuration#8",
 					"._engineRestartTrigger.transform.localPosition#2,0,0")),
 				// The dead tree: its chop trigger, a trunk four high on the axe's ray's layer, tagged as a quest obstacle; its
-				// falling copy on no parallax layer.
+				// falling copy on the race's dead trees layer.
 				Supplies.Under(kForestConfigs + "6._obstacle",
 					"._preset",
 					"._visibilityPoint",
@@ -44,6 +44,7 @@ namespace Start
 					"._chopTrigger.BoxCollider2D.offset#0,2",
 					"._chopTrigger.gameObject.tag#QuestObstacle",
 					"._chopTrigger.gameObject.layer#9",
+					"._fallingCopy._parallaxLayerKey#DeadTrees",
 					"._fallingCopy._animator",
 					"._fallingCopy._fallAudio",
 					"._animator",
@@ -68,6 +69,10 @@ namespace Start
 				{
 					// The mushroom quest's counter, in the scene (it removes itself unless the mushrooms are the main quest).
 					"/MushroomQuest:MushroomQuestController",
+					// The falling dead trees' parallax layer (its factor a placeholder).
+					"/DeadTrees:WunderCameraParallaxLayer@_cameraParallax",
+					"/DeadTrees:WunderCameraParallaxLayer._factor#0.8,1",
+					"_cameraParallax._layers.0=/DeadTrees",
 				});
 		}
 

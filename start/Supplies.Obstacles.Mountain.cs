@@ -152,7 +152,7 @@ namespace Start
 				"._preset._randomSectionsPoolSize#6",
 				"._preset._solidSectionsPoolSize#6",
 				"._preset._reactTime#1",
-				"._parallaxLayer",
+				"._parallaxLayer._factor#0.9,1",
 				"._damager:BoxCollider2D+CaveDamager",
 				"._damager.isTrigger#True",
 				"._damager.gameObject.tag#Damager",

@@ -392,6 +392,7 @@ namespace Start
 			"_modificatorGenerator:UsualModificatorGenerator._stash=_modificatorStash",
 		},
 			Supplies.Mushrooms(),
+			Supplies.DayParts(),
 			Supplies.Aspects(),
 			Supplies.Pets(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),
@@ -882,6 +883,7 @@ namespace Start
 				// The feathers' clusters, the first quest's, come at least every third.
 				"_worldBuilder._obstacleGenerator._configsList._list.1._normalData.guaranteedCount#2",
 				"/SaltPiles:WunderCameraParallaxLayer@_cameraParallax",
+				"/SaltPiles:WunderCameraParallaxLayer._factor#0.8,1",
 				"_cameraParallax._layers.0=/SaltPiles",
 				"_switcher._currentBiomeScene#RML",
 				"_eventGateTrigger" })),

@@ -11,6 +11,19 @@ namespace Start
 		{
 		};
 
+		// What a race shows by day part, told by its weather controller's day part handler: a sky by day and one in the evening
+		// (placeholders: blank objects on the camera).
+		private static string[] DayParts()
+		{
+			return new[]
+			{
+				"/DaySky:DayPartDependentObject@_camera",
+				"/DaySky:DayPartDependentObject._dayPart#Day",
+				"/EveningSky:DayPartDependentObject@_camera",
+				"/EveningSky:DayPartDependentObject._dayPart#Evening",
+			};
+		}
+
 		// A hit's rumble, the vibration preset at the path: both motors at half for a fifth of a second (placeholders).
 		private static string[] Rumble(string preset)
 		{

@@ -8,6 +8,24 @@ namespace Game.Tests
 {
 	using UnityEngine;
 
+	[Collection("Engine")]
+	public class RaceParallaxTests : SaveFolderTest
+	{
+		// RMR's salt piles layer (factor 0.8 across, 1 up) keeps a fifth of the rig's move across as the rig follows the car.
+		[Fact]
+		public void ARaceParallaxLayerMovesByItsFactorWithTheRig()
+		{
+			RaceDriveTests.Race(BiomeName.RockyMountains, SceneName.RMR);
+			Transform rig = BaseRaceManager.I.camera.transform;
+			Transform layer = BaseRaceManager.I.cameraParallax["SaltPiles"].transform;
+			Vector3 rigStart = rig.position, layerStart = layer.position;
+			EngineLoop.RunUntil(() => false, 1f / 60f, 300);
+			Assert.True(rig.position.x - rigStart.x > 5f);
+			Assert.Equal((rig.position.x - rigStart.x) * 0.2f, layer.position.x - layerStart.x, 2);
+			Assert.Equal(layerStart.y, layer.position.y, 3);
+		}
+	}
+
 	/// <summary>The WunderCamera rig as a race scene holds it (slave camera with anchors, guide, encloser) with a follower and a shaker as its late effectors and the parallax as its subordinate.</summary>
 	[Collection("Engine")]
 	public class CameraTests : SaveFolderTest

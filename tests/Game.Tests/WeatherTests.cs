@@ -7,6 +7,27 @@ namespace Game.Tests
 {
 	using UnityEngine;
 
+	[Collection("Engine")]
+	public class RaceDayPartTests : SaveFolderTest
+	{
+		// A race after a landing that stored the evening: the race's weather controller applies it and its handler tells the
+		// race's day part dependents: the evening's sky shows, the day's hides.
+		[Fact]
+		public void TheRacesDayPartShowsItsDependentsOfThatDayPartOnly()
+		{
+			BossScenes.BootIntoSlot(slot =>
+			{
+				slot.weatherSessionStorage.lastDaypart = DayPart.Evening;
+				slot.weatherSessionStorage.lastWeatherTypes = new[] { WeatherType.Cloudy };
+			});
+			KCR_Manager race = BossScenes.Load<KCR_Manager>(SceneName.KCR);
+			DayPartDependentObject[] dependents = race.GetComponentsInChildren<DayPartDependentObject>(true);
+			Assert.Equal(new[] { "DaySky", "EveningSky" }, System.Array.ConvertAll(dependents, dependent => dependent.name));
+			Assert.False(dependents[0].gameObject.activeSelf);
+			Assert.True(dependents[1].gameObject.activeSelf);
+		}
+	}
+
 	/// <summary>A scene's WeatherController with one weighted config (Cloudy at Evening) and the slot's weather storage.</summary>
 	[Collection("Engine")]
 	public class WeatherTests : SaveFolderTest, IDisposable
