@@ -168,8 +168,16 @@ namespace Start
 				"_artPresentation._container._arts.0._art:JarArt+RectTransform._itemRectTransform",
 				"_artPresentation._container._arts.0._art._animator",
 				"_artPresentation._container._arts.0._art._achievement._key#GF_Challenge",
+				"_standController._fireflyGenerator=_fireFlyGenerator",
+				// A struck hint's burst (2 s, its drops 1.5 s): the hint stays in the frame till the burst ends and its pooling
+				// leaves the frame's trigger, which fails the loop then armed; 3.5 s falls after its own loop, before the next.
+				"_hintManager._hintPrefab.ParticleSystem.mainSettings.duration#2",
+				"_hintManager._hintPrefab.ParticleSystem.mainSettings.startLifetime.constantMax#1.5",
 			},
-				Supplies.EventSpeaker("_dialoguePlayer"), Supplies.ArtPresentation(), Supplies.Popup("_zoneManager.PopupZone"))),
+				Supplies.EventSpeaker("_dialoguePlayer"), Supplies.ArtPresentation(), Supplies.Popup("_zoneManager.PopupZone"),
+				// The stand's four jars (its array's four empty places): a failed game loop cracks the next.
+				System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(System.Linq.Enumerable.Range(0, 4), i => Supplies.Under("_standController._jarControllers." + i,
+					"._capSprite", "._normalSprite", "._crackedSprite", "._crackParticles", ".breakParticles", "._crackAudioSource", "._breakAudioSource"))))),
 			new Supply(null, typeof(RME_Manager),
 				"_eclipse",
 				"_startEclipsePreset",

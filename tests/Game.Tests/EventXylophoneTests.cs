@@ -16,10 +16,11 @@ namespace Game.Tests
 	{
 		// GFR's gate leads on to GFE (ByGate). Chu walks to the xylophone and the arrival dialogue starts the tutorial; each
 		// hint rising into the frame (their contact) is struck with its colour's typed direction. The first tutorial loop is
-		// struck with a wrong key: the fail dialogue repeats it; both tutorial loops are won. (The game loops after them are
-		// not yet won from typed keys: a struck hint's loop fails a second later.)
+		// struck with a wrong key: the fail dialogue repeats it; both tutorial loops and the three game loops are won, no jar
+		// cracked. The deerman's clue, its popup's Yes: the jar art presented, GFL loads, the slot keeps the challenge
+		// complete, the art and the photo.
 		[Fact]
-		public void TheXylophoneIsReachedFromTheRaceAndItsTutorialPlayedWithTypedKeysAndAWrongKeyRepeatsTheLoop()
+		public void TheXylophoneIsReachedFromTheRaceWonWithTypedKeysAfterAWrongKeyRepeatsALoopAndLeftForTheLanding()
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
@@ -33,7 +34,7 @@ namespace Game.Tests
 				HashSet<object> struck = new HashSet<object>();
 				// Hints of the first tutorial melody (one note) struck before it is won: the wrong key's and the repeat's.
 				int firstLoopHints = 0;
-				for (int i = 0; i < 60 * 60 && (int)EventScenes.Get(manager, "_tutorialLoopsWon") < 2; i++)
+				for (int i = 0; i < 60 * 45 && manager.challengeState == REV_ChallengeState.Play; i++)
 				{
 					EngineLoop.Step(EventScenes.kDeltaTime);
 					foreach (Queue<GFRE_Hint> queue in framed.Values)
@@ -50,8 +51,13 @@ namespace Game.Tests
 						typed.Type(kDirections[(int)color]);
 					}
 				}
-				Assert.Equal(2, (int)EventScenes.Get(manager, "_tutorialLoopsWon"));
+				Assert.Equal(REV_ChallengeState.Won, manager.challengeState);
 				Assert.Equal(2, firstLoopHints);
+				Assert.Equal(0, (int)EventScenes.Get(manager, "_gameLoopsFailed"));
+				EventScenes.Press(typed, "LeftClue", "Left", "Use");
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "GFL", EventScenes.kDeltaTime, 60 * 20));
+				EventScenes.AssertSaved(() => SaveManager.I.activeSlot.persistentBiomeData.gf.challenge.isComplete && ItemManager.I.IsArtUnlocked(ArtName.Jar)
+					&& TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.GF_Photo_Event) == TravelBook.ContentState.Unlocked);
 			}
 			finally
 			{
