@@ -127,17 +127,16 @@ namespace Start
 		private static readonly string[] kBossRaceFields = Supplies.Join(Supplies.kBossManagerFields,
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]", Supplies.VehicleFields()),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0", Supplies.DamageClips()),
-			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController",
-				"+ModificatorHolderDispatcher._persistentModificators:StormshieldModificator[1]._preset",
-				".ModificatorHolderDispatcher._holderPrefabs._holders._list[1].type#Stormshield",
-				".ModificatorHolderDispatcher._holderPrefabs._holders._list.0.prefab:StormshieldModificatorHolder._animator"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab.", "_animationController", "_walk", "_chameleonPivot"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab.", "_stepsPlayer:RandomAudioClipPlayer._source", "_walkAwayController._animator", "_walkAwayController._walkManager+RaceWalkWorker", "_gumPoint"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
-			Supplies.kBossStartFields);
+			Supplies.kBossStartFields,
+			// The backpack's power-up slots and the car's power-ups, as in the usual races (one car here): the stash's held tools
+			// come into the slots.
+			System.Array.FindAll(Supplies.RaceBackpack(), entry => !entry.Contains("._vehicles._list.1.")));
 
 
 		// The recycler riding behind the camera, which takes the obstacles left behind back to their pool (as in the usual races).
@@ -421,16 +420,11 @@ namespace Start
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#KC_Boss")),
 			// The scene's modificator and obstacle generators are the boss's own kinds (its wake and the eye boss cast them), set
-			// before the common fields; so is the car's salt cannon beside its shield (the common fields give each its preset,
-			// and name the first holder the shield's).
+			// before the common fields.
 			new Supply(null, typeof(RMB_Manager), Supplies.Join(Supplies.With(new[]
 				{
 					"_modificatorGenerator:RMB_ModificatorGenerator",
 					"_worldBuilder._obstacleGenerator:RMB_ObstacleGenerator",
-					"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._modificatorController+ModificatorHolderDispatcher._persistentModificators[2]",
-					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.0:StormshieldModificator",
-					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1:SaltModificator",
-					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
 				}, Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null))),
 				new[]
 			{
@@ -439,22 +433,9 @@ namespace Start
 				// A longer road (100 units, placeholders): the intro, which waits for the first salt shot, ends before the last marker.
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#50",
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#100",
-				// The salt the intro hands out: its cannon's launch comes at the end of its one-second Use clip (a placeholder); its
-				// shot flies at the eye's salt target.
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._cannon",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._preset._prefab._trailParticles",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._preset._prefab._explosionParticles",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._preset._prefab._hitAudio",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._preset._prefab._preset",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Cannon",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:CannonModificatorHolder+Animator",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator=_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab.Animator",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator.runtimeAnimatorController.animationClips[1]",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator.runtimeAnimatorController.animationClips.0.name#Use",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Launch",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._audio",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._launchPoint",
-			}, Supplies.PowerUpSlot("Salt"), new[]
+				// The salt the intro hands out (the backpack's): its shot flies at the eye's salt target.
+			}, Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators." + System.Array.FindIndex(Supplies.CarPowerUps(), p => p[0] == "Salt"),
+				"._preset._prefab._trailParticles", "._preset._prefab._explosionParticles", "._preset._prefab._hitAudio", "._preset._prefab._preset"), new[]
 			{
 				// The intro's dialogues (empty, placeholders), but for the end dialogue's two lines (empty text): its first opens the
 				// eye, its second sends the witch doctor away (the scene's actions of its dialogue events).
@@ -477,6 +458,9 @@ namespace Start
 				"_boss._stonesController._animator=_boss._beamController.Animator",
 				"_boss._animator.runtimeAnimatorController.animationClips[4]",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.name#Run",
+				// The eye's opening lasts past the intro's end dialogue (8 s, a placeholder), whose silenced input would
+				// otherwise leave its first shots unanswerable.
+				"_boss._animator.runtimeAnimatorController.animationClips.0.length#8",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.next#Charge",
 				"_boss._animator.runtimeAnimatorController.animationClips.1.name#Charge",
 				"_boss._animator.runtimeAnimatorController.animationClips.1.behaviours.0:EyeBeamChargeAnimatorBehaviour",
@@ -658,7 +642,8 @@ namespace Start
 				"_reactionController._aspects.0.aspect=_winController._reactionAspect")),
 			// STB's obstacles, which the tornado smashes: a totem and a mole (its damager the tornado's kind), each with its boss
 			// trigger, taken back to their pool behind the camera.
-			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+			// Its stash and generator are the boss's own kinds (the generator hands out the stormshield the suction asks for).
+			new Supply(null, typeof(STB_Manager), Supplies.With(Supplies.Join(new[] { "_modificatorGenerator:STB_ModificatorGenerator", "_modificatorStash:STB_ModificatorStash" }, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")), Supplies.kBossRecycler,
 					// Enough of each for a run to the last marker (a placeholder).
 					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16", "_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16" },
@@ -743,27 +728,14 @@ namespace Start
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
 			// Its attacks are the swamp's obstacles (SWR's box kind) on the way, taken back to their pool behind the camera as
 			// in the usual races.
-			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) beside its shield, set before the
-			// common fields, which give the shield its preset and holder.
-			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.Join(Supplies.Join(new[]
-				{
-					"_vehicleLoader:UsualVehicleLoader._vehicleContainer._vehicles._list:WheelVehicleController[1]._modificatorController+ModificatorHolderDispatcher._persistentModificators[2]",
-					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.0:StormshieldModificator",
-					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1:PropellerModificator",
-					"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list[2]",
-				}, Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
+			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) is among the backpack's power-ups.
+			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.Join(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
 				new[]
 			{
 				// A box every 15 units (a placeholder: enough on the 60-unit road for the three hits that crash the car).
 				"_worldBuilder._obstacleGenerator._periodRange.min#15",
 				"_worldBuilder._obstacleGenerator._periodRange.max#15",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.1._config",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.type#Propeller",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab:PropellerModificatorHolder._animator",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController.ModificatorHolderDispatcher._holderPrefabs._holders._list.1.prefab._usageAudio",
-			}, Supplies.PowerUpSlot("Propeller"), new[]
-			{
 				"/RecyclerMaster:RecyclerMaster+Rigidbody2D+BoxCollider2D@_camera",
 				"/RecyclerMaster:RecyclerMaster.Rigidbody2D.bodyType#Kinematic",
 				"/RecyclerMaster:RecyclerMaster.BoxCollider2D.isTrigger#True",
@@ -799,28 +771,6 @@ namespace Start
 				"_introDialogue1",
 				"_introCameraBounds" })),
 		};
-
-		// The backpack's power-up slot for a boss race's one power-up (each slot's highlight presses its own button).
-		private static string[] PowerUpSlot(string modificator)
-		{
-			return new[]
-			{
-				"/Slots._slots[3]._button+Image",
-				"/Slots._slots.0._backlight._button=/Slots._slots.0._button",
-				"/Slots._slots.1._backlight._button=/Slots._slots.1._button",
-				"/Slots._slots.2._backlight._button=/Slots._slots.2._button",
-				"/Slots._container._values:UIModificatorController[1]+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._config",
-				"/Slots._container._values:UIModificatorController[1]._icon",
-				"/Slots._container._values:UIModificatorController[1]._back",
-				"/Slots._container._values:UIModificatorController[1]._usualFrame+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._activeFrame+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._activeGlow+RectTransform",
-				"/Slots._container._values:UIModificatorController[1]._framesGroup",
-				"/Slots._container._values:UIModificatorController[1]._commonGroup",
-				"/Slots._container._values.0._name#" + modificator,
-			};
-		}
 
 		private static string[] Join(params string[][] lists)
 		{
