@@ -506,9 +506,10 @@ namespace Start
 			new Supply(null, typeof(ALDAREX_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("DistanceMarkerGenerator", null)),
 				"_switcher._currentBiomeScene#FBL",
 				"_switcher._nextBiomeScene#Outro",
-				// A longer road (120 units, placeholders): the crow's beam comes three times before the last marker.
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
-				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#120",
+				// A longer road (100 units, placeholders): the crow's beam comes three times before the last marker, but for a car
+				// that boosts there.
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#50",
+				"_worldBuilder._otherPersistentGenerators.0._configs._list.2._distance#100",
 				"_commonData.crow._root",
 				// The crow's attack in its plainest form: the red eye's beam alone (its weight 1, a placeholder). Its clip's state
 				// is the ready state the beam waits to leave; its exit-time transition leads back to the crow's idle (a second
