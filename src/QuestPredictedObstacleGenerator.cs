@@ -184,7 +184,7 @@ public abstract class QuestPredictedObstacleGenerator < Q > : ObstacleGenerator
         {
             SpawnState state = base.Spawn(_questID, moment);
 
-            if (state == SpawnState.Drop)
+            if (state == SpawnState.Ok)
             {
                 _isQuestSpawned = true;
             }

@@ -832,7 +832,7 @@ namespace Start
 				Supplies.QuestClusters(1, "DewCluster"), new[] {
 				"_switcher._currentBiomeScene#STL",
 				"_eventGateTrigger",
-				// The Puya mirage, seen once the pants quest is half done (markers' places are placeholders).
+				// The Puya mirage, seen once the hat quest (whose wind the mirage blows) is half done (markers' places are placeholders).
 				"_mirageController:PuyaMirageController._spawnRoot",
 				"_mirageController._prefab@/Prefabs:Transform",
 				"_mirageController._prefab._animator",
@@ -841,7 +841,7 @@ namespace Start
 				"_mirageController._prefab._hidingMarker.localPosition#30,0,0",
 				"_mirageController._prefab._completionMarker.localPosition#20,0,0",
 				"_mirageController._preset",
-				"_mirageController._trigger._questName#ST_Pants" },
+				"_mirageController._trigger._questName#ST_Hat" },
 				// The STE gate: its ground flat and 20 long, its stop zone's trigger, the stone head (its speaker and bubble, Chu's walk point), its
 				// dialogues without lines (placeholders).
 				new[] {

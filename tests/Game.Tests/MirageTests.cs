@@ -1,5 +1,6 @@
-// STR's Puya mirage from the program's start: the pants quest half done, the next obstacle passed plays it, and it is
-// seen once per slot.
+// STR's Puya mirage from the program's start: the hat quest selected at STL's callboard and half done in the race, the
+// next obstacle passed plays it, and it is seen once per slot.
+using DALRITRO.Landings;
 using Mirage;
 using Xunit;
 
@@ -10,29 +11,50 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class MirageTests : SaveFolderTest
 	{
-		// The pants quest half done (its obstacles are not in the race's table: the test counts its steps), the car drives
-		// through STR: a passed box plays the mirage (the gameplay paused, the car invulnerable), the camera drives on past
-		// its completion marker and it ends, its seen flag kept in the slot, so it is no longer possible.
+		// STL's callboard (the bag, left of it), the hat (its third task), Back, the repair box below the bag (stop the tow,
+		// repair, go): the car picks the hat twice in STR, then a passed obstacle plays the mirage (the gameplay paused, the car
+		// invulnerable), the camera drives on past its completion marker and it ends, its seen flag kept in the slot, so it
+		// is no longer possible.
 		[Fact]
 		public void TheMirageRunsOnceItsQuestIsHalfDoneAndAnObstaclePassedAndItsSeenFlagIsSaved()
 		{
-			RaceDriveTests.Race(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants);
-			PuyaMirageController mirage = (PuyaMirageController)Fields.Get(BaseRaceManager.I, "_mirageController");
-			QuestManager.I.IncreaseDoneStepsCount(QuestName.ST_Pants, 2);
-			Assert.True(mirage.trigger.isPossible);
-
-			bool ran = false, invulnerable = false;
-			string faults = RaceDriveTests.Drive(40f, () =>
+			TypedLines typed = new TypedLines();
+			try
 			{
-				ran |= mirage.isRunning;
-				invulnerable |= mirage.isRunning && BaseRaceManager.I.vehicle.isInvulnerable;
-			});
+				// The track is drawn at random: one seed, so that each run lays the same hats.
+				Random.InitState(10);
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName = BiomeName.Steppe;
+					slot.persistentBiomeData.st.landing.sceneState = STL_SceneState.Usual;
+				}, typed);
+				SceneLoadManager.I.LoadScene(SceneName.STL);
+				foreach (string line in "Key_I Left Use Down Down Use Back Key_I Down Use Use Use".Split(' '))
+				{
+					LandingStoryTests.Frames(60);
+					typed.Type(line);
+				}
+				Assert.True(EngineLoop.RunUntil(() => BaseRaceManager.I != null, 1f / 60f, 120));
+				PuyaMirageController mirage = (PuyaMirageController)Fields.Get(BaseRaceManager.I, "_mirageController");
+				Assert.True(mirage.trigger.isPossible);
 
-			Assert.True(faults.Length == 0, faults);
-			Assert.True(ran && invulnerable);
-			Assert.False(mirage.isRunning);
-			Assert.True(SaveManager.I.activeSlot.mirageStorage.puya);
-			Assert.False(mirage.trigger.isPossible);
+				bool ran = false, invulnerable = false;
+				string faults = RaceDriveTests.Drive(45f, () =>
+				{
+					ran |= mirage.isRunning;
+					invulnerable |= mirage.isRunning && BaseRaceManager.I.vehicle.isInvulnerable;
+				});
+
+				Assert.True(faults.Length == 0, faults);
+				Assert.True(ran && invulnerable);
+				Assert.False(mirage.isRunning);
+				Assert.True(SaveManager.I.activeSlot.mirageStorage.puya);
+				Assert.False(mirage.trigger.isPossible);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
 		}
 	}
 }
