@@ -31,7 +31,7 @@ namespace Game.Tests
 				SceneLoadManager.I.LoadScene(SceneName.STL);
 				foreach (string line in "Key_I Left Use Down Down Use Back Key_I Down Use Use Use".Split(' '))
 				{
-					LandingStoryTests.Frames(60);
+					EngineLoop.RunUntil(() => false, 1f / 60f, 60);
 					typed.Type(line);
 				}
 				Assert.True(EngineLoop.RunUntil(() => BaseRaceManager.I != null, 1f / 60f, 120));
