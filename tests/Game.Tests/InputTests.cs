@@ -109,6 +109,9 @@ namespace Game.Tests
 			Console.SetIn(typed);
 			try
 			{
+				// The race draws its obstacles from the engine's Random (seeded by the clock, kept through the process): a seed
+				// whose first obstacle hit is one that rumbles (a stalactite, a cave or a barrel has no rumble).
+				Random.InitState(3);
 				Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
 				Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
 				Rewired.Joystick pad = Rewired.ReInput.controllers.AddJoystick("Pad", Guid.NewGuid(), 2);
