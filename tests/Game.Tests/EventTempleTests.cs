@@ -173,6 +173,8 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingTheMazeFailsTheChallengeIntoTheLanding()
 		{
+			// The race's obstacles and the maze are drawn at random: the maze walk's seed, whose race leads into STE.
+			Random.InitState(1);
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try
