@@ -63,6 +63,48 @@ namespace Game.Tests
 			}
 		}
 
+		// Every other landing as the start builds it (its usual state, co-op open): the bro's two kicks reach its gum giver
+		// (at his foot, kicked first: the gum lands there and he picks it up) or, where none stands there, its stash (its
+		// first kick only shakes it, the next pays a mushroom).
+		[Theory]
+		[InlineData(SceneName.WFL, "wf", 101, 0)]
+		[InlineData(SceneName.GFL, "gf", 100, 1)]
+		[InlineData(SceneName.RML, "rm", 101, 0)]
+		[InlineData(SceneName.KCL, "kc", 101, 0)]
+		[InlineData(SceneName.DDL, "dd", 100, 1)]
+		[InlineData(SceneName.SWL, "sw", 101, 0)]
+		[InlineData(SceneName.FBL, "fb", 100, 1)]
+		public void TheBrosKickReachesEachLandingsGumOrStash(SceneName scene, string biome, int money, int gums)
+		{
+			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
+			SaveManager.I.SelectSlot(1);
+			object landing = Get(SaveManager.I.activeSlot.persistentBiomeData, biome + ".landing");
+			FieldInfo state = Fields.Field(landing.GetType(), "sceneState");
+			MethodInfo usual = Array.Find(state.FieldType.GetMethods(), m => m.Name == "op_Implicit" && m.ReturnType == state.FieldType);
+			state.SetValue(landing, usual.Invoke(null, new[] { Enum.Parse(usual.GetParameters()[0].ParameterType, "Usual") }));
+			SaveManager.I.activeSlot.coopAccess = CoopAccess.Unlocked;
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
+			try
+			{
+				JourneyTests.BootToOpenMenu(typed);
+				MasterMenu.I.Hide(0f, true);
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, 1f / 60f, 600));
+				int count = GumDataManager.I.count;
+				SceneLoadManager.I.LoadScene(scene);
+				Frames(3);
+				Kick(typed);
+				Kick(typed);
+				Assert.Equal((money, count + gums), (ItemManager.I.money, GumDataManager.I.count));
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
+		}
+
 		// FBL as the start builds it: the piranha's kick reaches it through its one-value kick event (the bro's kick at it
 		// is the engine's overlap at his foot); it throws its gum, which the bro picks up once, and hides on the next visit.
 		[Fact]
