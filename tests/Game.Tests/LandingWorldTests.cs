@@ -180,6 +180,37 @@ namespace Game.Tests
 			Assert.Equal(10, ItemManager.I.money);
 		}
 
+		// The mailbox's pen pal: the write-letter button opens the friend tab, the wolf's button his letter tab; with no
+		// letter yet, the begin-mailing button pays the first answer (50 mushrooms) and his letter shows (its text from
+		// the sheet); back on the friend tab and in again, it shows at once, nothing spent.
+		[Fact]
+		public void AFriendsLetterIsBoughtAndShownInTheMailbox()
+		{
+			this.BootIntoNFL(NFL_SceneState.Usual);
+			LND_LetterController letter = (LND_LetterController)Get(Object.FindObjectOfType<LND_MailboxLetterTab>(), "_letter");
+
+			this.Type("Left", "Left", "Use", "Use");
+			Assert.Equal(ZoneName.MailboxFriend, zone);
+			this.Type("Use");
+			Assert.Equal(ZoneName.MailboxLetter, zone);
+			Assert.False(letter.gameObject.activeSelf);
+
+			this.Type("Use");
+			Assert.True(letter.gameObject.activeSelf);
+			Assert.Equal("Hello friend! Write to me from the forest.", letter.GetComponentInChildren<UnityEngine.UI.Text>(true).text);
+			Assert.Equal(1, SaveManager.I.activeSlot.letterFriendStorage.friends[LetterFriendName.Wolf].unlockedLetterCount);
+			Assert.Equal(50, ItemManager.I.money);
+			Frames(30);
+			Assert.Equal(1f, ((CanvasGroup)Get(letter, "_noteCanvasGroup")).alpha);
+
+			this.Type("Back");
+			Assert.Equal(ZoneName.MailboxFriend, zone);
+			Assert.False(letter.gameObject.activeSelf);
+			this.Type("Use", "Use");
+			Assert.True(letter.gameObject.activeSelf);
+			Assert.Equal(50, ItemManager.I.money);
+		}
+
 		// After the shop's introduction, input starts on the shop: down is the repair box, whose press with the car
 		// working starts the race, writing the next step (the callboard's introduction) into the slot; the race scene
 		// loads once the screen has faded.
