@@ -206,7 +206,7 @@ namespace Game.Tests
 			this.Type("Back");
 			Assert.Equal(ZoneName.MailboxFriend, zone);
 			Assert.False(letter.gameObject.activeSelf);
-			this.Type("Use", "Use");
+			this.Type("Use");
 			Assert.True(letter.gameObject.activeSelf);
 			Assert.Equal(50, ItemManager.I.money);
 		}
