@@ -298,8 +298,9 @@ namespace Start
 				"_boss._obstacleHitTrigger._trigger.isTrigger#True",
 				"_boss._damageAudio:RandomAudioClipPlayer._source",
 				"_boss._damageAudio._container._clips[1]",
-				// The bear appears six units right of the camera's left edge, on the ground laid from the start (a placeholder).
-				"_boss._appearPoint.localPosition#-6,0,0",
+				// The bear appears ten units right of the camera's left edge, on the ground laid from the start (from x 0; a
+				// placeholder): a later run's bear appears while the camera's left edge is still 8 left of it.
+				"_boss._appearPoint.localPosition#-10,0,0",
 				// The hit wave's pieces (each shows one sprite, a placeholder, and meanwhile switches the wave's damager on where it is).
 				"_boss._hitWave@_boss._dipper",
 				"_boss._hitWave._prefab._wave",
