@@ -26,7 +26,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss", ModificatorName.Booster)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss", ModificatorName.None)]
 		// NFB's, MIVOTRA's, GFB's and STB's runs are not yet won by typed lines (NFB's attacks come at every pick, MIVOTRA's
-		// boxes meet no bumper, GFB's car leaves the laid ground, STB's suction holds the car): their rows end at the loss.
+		// boxes meet no bumper, GFB's dipper meets the car at each approach, STB's suction holds the car): their rows end at the loss.
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, null, ModificatorName.None)]
 		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, null, ModificatorName.None)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, null, ModificatorName.None)]
