@@ -1,7 +1,8 @@
 // The console as the input device. A typed line presses a button for one frame: a key of the keyboard (what the
 // title waits for: any physical button) and the primary player's action that the line names (a constant of
 // Consts.Input.Action, e.g. "UICancel" or "DPad_Down", any case), and the second player's too while the keyboard is
-// his (co-op); an empty or unknown line presses UISubmit.
+// his (co-op); an empty or unknown line presses UISubmit. "Click Name" is the mouse instead: the pointer on the active
+// object of that name, its left button clicked there (the click the event system sends to the object under the pointer).
 // The frame after a press releases it; the next line is pressed on the frame after that.
 using System;
 using System.Collections.Concurrent;
@@ -10,6 +11,8 @@ using System.Reflection;
 using System.Threading;
 using Rewired;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace Start
@@ -102,7 +105,11 @@ namespace Start
 				return;
 			}
 			string line;
-			if (this.input.TryTake(out line))
+			if (this.input.TryTake(out line) && line.StartsWith("Click ", StringComparison.OrdinalIgnoreCase))
+			{
+				InputDriver.Click(line.Substring(6).Trim());
+			}
+			else if (line != null)
 			{
 				string name;
 				this.pressed = ConsoleInput.ActionOf(line, out name);
@@ -114,6 +121,18 @@ namespace Start
 					second.SetButton(this.pressed, true);
 				}
 			}
+		}
+
+		/// <summary>The pointer on the named object, on the graphic a ray meets there (its own or its first child's), and the
+		/// click sent up the hierarchy from it, to the first object that takes it.</summary>
+		private static void Click(string name)
+		{
+			GameObject target = Array.Find(Object.FindObjectsOfType<Transform>(), t => t.name == name && t.gameObject.activeInHierarchy)?.gameObject;
+			Graphic graphic = target != null ? target.GetComponentInChildren<Graphic>() : null;
+			GameObject hit = graphic != null && graphic.raycastTarget ? graphic.gameObject : target;
+			PointerEventData pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+			GameObject clicked = ExecuteEvents.ExecuteHierarchy(hit, pointer, ExecuteEvents.pointerClickHandler);
+			Console.Out.WriteLine("[start] Click " + name + (clicked != null ? " on " + clicked.name + "." : ": nothing clicked."));
 		}
 
 		/// <summary>A press not yet released is released with the driver (the input stand-in's players outlive an engine

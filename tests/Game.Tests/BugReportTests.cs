@@ -35,10 +35,8 @@ namespace Game.Tests
 				Assert.Equal(1f, group.alpha);
 				Assert.Equal(0f, Time.timeScale);
 
-				// The form's buttons are clicked with the mouse, which the console input has not: their clicks.
-				Button[] buttons = group.GetComponentsInChildren<Button>();
-				buttons[0].onClick.Invoke();
-				Assert.Equal(1f, Time.timeScale);
+				// The form's buttons are clicked with the mouse: the console's pointer line.
+				typed.Type("Click SendButton");
 				object receiver = Fields.Get(Fields.Get(MasterMenu.I, "_controller"), "_notificationReceiver");
 				Text text = ((Component)Fields.Get(receiver, "_localizable")).GetComponent<Text>();
 				// The stand-in's client refuses every send: the form closes and the "send failed" notice shows.
@@ -50,8 +48,8 @@ namespace Game.Tests
 				float timeScale = Time.timeScale;
 				typed.Type("Key_F6");
 				Assert.True(EngineLoop.RunUntil(() => group.alpha == 1f, kDeltaTime, 60));
-				buttons[1].onClick.Invoke();
-				Assert.Equal(0f, group.alpha);
+				typed.Type("Click CancelButton");
+				Assert.True(EngineLoop.RunUntil(() => group.alpha == 0f, kDeltaTime, 5));
 				Assert.Equal(timeScale, Time.timeScale);
 				Assert.True(InputManager.I.primaryPlayer.isActive);
 			}
