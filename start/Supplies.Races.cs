@@ -405,6 +405,7 @@ namespace Start
 		},
 			Supplies.Mushrooms(),
 			Supplies.DayParts(),
+			Supplies.Clouds("_weatherController._container._configs._list.0._prefabs.0"),
 			Supplies.Aspects(),
 			Supplies.Pets(),
 			Supplies.Under("_vehicleLoader._vehicleContainer._vehicles._list[2]", Supplies.VehicleFields()),

@@ -24,6 +24,14 @@ namespace Start
 			};
 		}
 
+		// The race's cloudy weather: one layer of clouds on its parallax layer, 0.5 across (a placeholder); no clouds in it (the
+		// Resources hold no cloud).
+		private static string[] Clouds(string cloudy)
+		{
+			return Supplies.Under(cloudy, "._preset", "._layers[1]+WunderCameraParallaxLayer", "._layers.0._parallaxLayer=._layers.0.WunderCameraParallaxLayer",
+				"._layers.0._parallaxLayer._factor#0.5,1", "._layers.0._preset", "._layers.0._container");
+		}
+
 		// A hit's rumble, the vibration preset at the path: both motors at half for a fifth of a second (placeholders).
 		private static string[] Rumble(string preset)
 		{

@@ -11,18 +11,31 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class RaceParallaxTests : SaveFolderTest
 	{
-		// RMR's salt piles layer (factor 0.8 across, 1 up) keeps a fifth of the rig's move across as the rig follows the car.
+		// RMR's salt piles layer (factor 0.8 across, 1 up) keeps a fifth of the rig's move across as the rig follows the car
+		// (the race played from RML by typed lines).
 		[Fact]
 		public void ARaceParallaxLayerMovesByItsFactorWithTheRig()
 		{
-			RaceDriveTests.Race(BiomeName.RockyMountains, SceneName.RMR);
-			Transform rig = BaseRaceManager.I.camera.transform;
-			Transform layer = BaseRaceManager.I.cameraParallax["SaltPiles"].transform;
-			Vector3 rigStart = rig.position, layerStart = layer.position;
-			EngineLoop.RunUntil(() => false, 1f / 60f, 300);
-			Assert.True(rig.position.x - rigStart.x > 5f);
-			Assert.Equal((rig.position.x - rigStart.x) * 0.2f, layer.position.x - layerStart.x, 2);
-			Assert.Equal(layerStart.y, layer.position.y, 3);
+			System.IO.TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			try
+			{
+				MasterMenuInternal.MasterMenuController controller = EffectLevelTests.BootInLanding(typed,
+					slot => slot.persistentBiomeData.rm.landing.sceneState = DALRITRO.Landings.RML_SceneState.Usual, BiomeName.RockyMountains);
+				EffectLevelTests.PlayToRace(typed, controller, SceneName.RML, SceneName.RMR);
+				Transform rig = BaseRaceManager.I.camera.transform;
+				Transform layer = BaseRaceManager.I.cameraParallax["SaltPiles"].transform;
+				Vector3 rigStart = rig.position, layerStart = layer.position;
+				EngineLoop.RunUntil(() => false, 1f / 60f, 300);
+				Assert.True(rig.position.x - rigStart.x > 5f);
+				Assert.Equal((rig.position.x - rigStart.x) * 0.2f, layer.position.x - layerStart.x, 2);
+				Assert.Equal(layerStart.y, layer.position.y, 3);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
 		}
 	}
 

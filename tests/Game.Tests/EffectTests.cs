@@ -17,16 +17,16 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 
 		// The options' effects level, from none chosen (the all-on fallback) to Off, Low and back to Off, switches the menu
-		// camera's post-processing layer as the level's group engages the stack; a race loaded then has its camera's off too.
+		// camera's post-processing layer as the level's group engages the stack; the race then played (from KCL) has its
+		// camera's off too.
 		[Fact]
 		public void EachEffectsLevelSwitchesTheCamerasPostProcessingLayers()
 		{
 			System.IO.TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
-			Console.SetIn(typed);
 			try
 			{
-				MasterMenuInternal.MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
+				MasterMenuInternal.MasterMenuController controller = EffectLevelTests.BootInLanding(typed, slot => slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual, BiomeName.KeleCity);
 				PostProcessLayer menu = MasterMenu.I.GetComponentInChildren<PostProcessLayer>(true);
 				Assert.True(menu.enabled);
 				JourneyTests.Press(typed, "Key_O");
@@ -41,8 +41,9 @@ namespace Game.Tests
 					Assert.Equal(engaged, menu.enabled);
 				}
 
-				SceneLoadManager.I.LoadScene(SceneName.KCR);
-				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCR, kDeltaTime, 10));
+				JourneyTests.Press(typed, "Back");
+				Assert.True(EngineLoop.RunUntil(() => controller.tableSlider.activeTable == controller.journeySelectioTable, kDeltaTime, 120));
+				EffectLevelTests.PlayToRace(typed, controller, SceneName.KCL, SceneName.KCR);
 				Assert.False(Object.FindObjectOfType<KCR_Manager>().GetComponentInChildren<PostProcessLayer>(true).enabled);
 			}
 			finally
@@ -50,6 +51,32 @@ namespace Game.Tests
 				typed.lines.CompleteAdding();
 				Console.SetIn(stdin);
 			}
+		}
+
+		/// <summary>A journey in slot 0 in the biome past its tutorial, prepared, and the start booted to the open menu.</summary>
+		internal static MasterMenuInternal.MasterMenuController BootInLanding(TypedLines typed, Action<SaveSlot> prepare, BiomeName biome)
+		{
+			SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
+			SaveManager.I.SelectSlot(0);
+			SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
+			SaveManager.I.activeSlot.biomeName.value = biome;
+			prepare(SaveManager.I.activeSlot);
+			Console.SetIn(typed);
+			return JourneyTests.BootToOpenMenu(typed);
+		}
+
+		/// <summary>The journey played (its landing loads), then the repair box below the shop pressed until the race runs.</summary>
+		internal static void PlayToRace(TypedLines typed, MasterMenuInternal.MasterMenuController controller, SceneName landing, SceneName race)
+		{
+			JourneyTests.PickAndPlay(typed, controller);
+			Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == landing && MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 600));
+			typed.Type("Down");
+			for (int i = 0; i < 10 && SceneLoadManager.I.currentSceneName != race; i++)
+			{
+				typed.Type("Use");
+				EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == race, kDeltaTime, 120);
+			}
+			Assert.True(EngineLoop.RunUntil(() => BaseRaceManager.I?.vehicle != null, kDeltaTime, 600));
 		}
 	}
 

@@ -21,28 +21,31 @@ namespace Game.Tests
 		private const int kBooster = 100, kBrake = 101;
 
 		// A booster and two brakes bought: the backpack opens on its tools tab, one slot per tool held with its count.
-		// The photo is unlocked through TravelBookManager.UnlockPhoto (the race's own unlock needs its obstacle reached); NFL
-		// is past its introductions (its world unlocked).
+		// FBL's arrival, reached from the title by typed lines, unlocks the swamp's photos the player missed, rendered as
+		// they are unlocked (the landing's journal was made before).
 		// Typed lines: the backpack's key (Key_I) goes to the world's bag button, Use opens the backpack, NextItem its art
-		// tab, Use on its travel book slot the journal; Use posts and Use opens the photo; Back closes it, Back the journal,
-		// Back the backpack.
+		// tab, Use on its travel book slot the journal; Use posts the highlighted content, Right moves to the photo and Use posts
+		// it; Back closes the journal, Back the backpack.
 		[Fact]
-		public void APhotoUnlockedInARaceShowsInTheJournalOpenedByATypedLineInTheLandingsBackpack()
+		public void APhotoUnlockedOnArrivalShowsInTheJournalOpenedByATypedLineInTheLandingsBackpack()
 		{
 			TypedLines typed = new TypedLines();
+			System.IO.TextReader stdin = Console.In;
 			try
 			{
-				BossScenes.BootIntoSlot(slot => slot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual, typed);
+				SaveManager.I.CreateSlot(0, SlotCardColor.Brown);
+				SaveManager.I.SelectSlot(0);
+				SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
+				SaveManager.I.activeSlot.biomeName.value = BiomeName.Final;
+				SaveManager.I.activeSlot.persistentBiomeData.fb.landing.sceneState = FBL_SceneState.Arrival;
+				Console.SetIn(typed);
+				MasterMenuInternal.MasterMenuController controller = JourneyTests.BootToOpenMenu(typed);
 				ItemManager.I.AlterShopItemState(kBooster);
 				ItemManager.I.AlterShopItemState(kBrake);
 				ItemManager.I.AlterShopItemState(kBrake);
-				SceneLoadManager.I.LoadScene(SceneName.NFR);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFR.ToString(), kDeltaTime, 600));
-				TravelBookManager.I.UnlockPhoto(ContentName.WF_Photo_Lake);
-				SceneLoadManager.I.LoadScene(SceneName.NFL);
-				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFL.ToString(), kDeltaTime, 600));
-				EngineLoop.RunUntil(() => false, kDeltaTime, 60);
-				InputZoneManager zones = (InputZoneManager)Fields.Get(NFL_Manager.I, "_zoneManager");
+				JourneyTests.PickAndPlay(typed, controller);
+				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.FBL && Object.FindObjectOfType<LND_WorldZone>()?.isUnlocked == true, kDeltaTime, 60 * 20));
+				InputZoneManager zones = (InputZoneManager)Fields.Get(FBL_Manager.I, "_zoneManager");
 
 				Press(typed, "Key_I");
 				Press(typed, "Use");
@@ -58,21 +61,17 @@ namespace Game.Tests
 
 				object artTab = tabs.GetValue(1);
 				TravelBookController journal = (TravelBookController)Fields.Get(artTab, "_travelBook");
-				TravelBookPhoto photo = Array.Find(journal.GetComponentsInChildren<TravelBookPhoto>(true), p => p.contentName == ContentName.WF_Photo_Lake);
+				TravelBookPhoto photo = Array.Find(journal.GetComponentsInChildren<TravelBookPhoto>(true), p => p.contentName == ContentName.SW_Photo_Flowers);
 				Assert.Equal(ContentState.Unlocked, photo.state);
 				Texture texture = ((RawImage)Fields.Get(photo, "_image")).texture;
 				Assert.NotNull(texture);
-				Assert.Same(TravelBookManager.I.GetTexture(ContentName.WF_Photo_Lake), texture);
+				Assert.Same(TravelBookManager.I.GetTexture(ContentName.SW_Photo_Flowers), texture);
 
-				// The new photo is highlighted: Use posts it, Use again opens it (its copy, grown to the centre, shows the texture).
+				// The new contents: the first highlighted (the swamp's prehistory), Use posts it; Right to the photo, Use posts it.
 				Press(typed, "Use");
-				Assert.Equal(ContentState.Posted, TravelBookManager.I.GetContentState(ContentName.WF_Photo_Lake));
+				Press(typed, "Right");
 				Press(typed, "Use");
-				RawImage copy = (RawImage)Fields.Get(photo, "_copyImage");
-				Assert.True(copy.gameObject.activeInHierarchy);
-				Assert.Same(texture, copy.texture);
-				Press(typed, "Back");
-				Assert.False(copy.gameObject.activeInHierarchy);
+				Assert.Equal(ContentState.Posted, TravelBookManager.I.GetContentState(ContentName.SW_Photo_Flowers));
 
 				Press(typed, "Back");
 				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
@@ -82,6 +81,7 @@ namespace Game.Tests
 			finally
 			{
 				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using Weather;
 using Xunit;
@@ -10,21 +11,32 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class RaceDayPartTests : SaveFolderTest
 	{
-		// A race after a landing that stored the evening: the race's weather controller applies it and its handler tells the
-		// race's day part dependents: the evening's sky shows, the day's hides.
+		// A race after a landing that stored the evening (KCL, the race played from it by typed lines): the race's weather
+		// controller applies it and its handler tells the race's day part dependents: the evening's sky shows, the day's hides.
 		[Fact]
 		public void TheRacesDayPartShowsItsDependentsOfThatDayPartOnly()
 		{
-			BossScenes.BootIntoSlot(slot =>
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			try
 			{
-				slot.weatherSessionStorage.lastDaypart = DayPart.Evening;
-				slot.weatherSessionStorage.lastWeatherTypes = new[] { WeatherType.Cloudy };
-			});
-			KCR_Manager race = BossScenes.Load<KCR_Manager>(SceneName.KCR);
-			DayPartDependentObject[] dependents = race.GetComponentsInChildren<DayPartDependentObject>(true);
-			Assert.Equal(new[] { "DaySky", "EveningSky" }, System.Array.ConvertAll(dependents, dependent => dependent.name));
-			Assert.False(dependents[0].gameObject.activeSelf);
-			Assert.True(dependents[1].gameObject.activeSelf);
+				MasterMenuInternal.MasterMenuController controller = EffectLevelTests.BootInLanding(typed, slot =>
+				{
+					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
+					slot.weatherSessionStorage.lastDaypart = DayPart.Evening;
+					slot.weatherSessionStorage.lastWeatherTypes = new[] { WeatherType.Cloudy };
+				}, BiomeName.KeleCity);
+				EffectLevelTests.PlayToRace(typed, controller, SceneName.KCL, SceneName.KCR);
+				DayPartDependentObject[] dependents = BaseRaceManager.I.GetComponentsInChildren<DayPartDependentObject>(true);
+				Assert.Equal(new[] { "DaySky", "EveningSky" }, System.Array.ConvertAll(dependents, dependent => dependent.name));
+				Assert.False(dependents[0].gameObject.activeSelf);
+				Assert.True(dependents[1].gameObject.activeSelf);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
+			}
 		}
 	}
 

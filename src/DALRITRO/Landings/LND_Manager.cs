@@ -255,7 +255,7 @@ namespace DALRITRO.Landings
 			{
 				if (ContentType.Photo == TravelBookHelper.GetContentType(name))
 				{
-					_travelBookManager.UnlockPhoto(name);
+					_travelBookManager.UnlockPhoto(name, true);
 				}
 				else
 				{
