@@ -24,8 +24,8 @@ namespace Game.Tests
 		// FBL's arrival, reached from the title by typed lines, unlocks the swamp's photos the player missed, rendered as
 		// they are unlocked (the landing's journal was made before).
 		// Typed lines: the backpack's key (Key_I) goes to the world's bag button, Use opens the backpack, NextItem its art
-		// tab, Use on its travel book slot the journal; Use posts the highlighted content, Right moves to the photo and Use posts
-		// it; Back closes the journal, Back the backpack.
+		// tab, Use on its travel book slot the journal; Use posts each new content highlighted in turn, Left moves back to the
+		// photo, Use opens it; Back closes it, Back the journal, Back the backpack.
 		[Fact]
 		public void APhotoUnlockedOnArrivalShowsInTheJournalOpenedByATypedLineInTheLandingsBackpack()
 		{
@@ -67,11 +67,21 @@ namespace Game.Tests
 				Assert.NotNull(texture);
 				Assert.Same(TravelBookManager.I.GetTexture(ContentName.SW_Photo_Flowers), texture);
 
-				// The new contents: the first highlighted (the swamp's prehistory), Use posts it; Right to the photo, Use posts it.
+				// Each new content highlighted in turn, the rest locked: Use posts the swamp's prehistory, the photo, the
+				// yeties' and the event's; then Left, Left back to the photo, Use opens it.
 				Press(typed, "Use");
-				Press(typed, "Right");
 				Press(typed, "Use");
 				Assert.Equal(ContentState.Posted, TravelBookManager.I.GetContentState(ContentName.SW_Photo_Flowers));
+				Press(typed, "Use");
+				Press(typed, "Use");
+				Press(typed, "Left");
+				Press(typed, "Left");
+				Press(typed, "Use");
+				RawImage copy = (RawImage)Fields.Get(photo, "_copyImage");
+				Assert.True(EngineLoop.RunUntil(() => copy.gameObject.activeInHierarchy, kDeltaTime, 300));
+				Assert.Same(texture, copy.texture);
+				Press(typed, "Back");
+				Assert.False(copy.gameObject.activeInHierarchy);
 
 				Press(typed, "Back");
 				Assert.Equal(ZoneName.InventoryArtTab, Zone(zones));
