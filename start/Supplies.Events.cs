@@ -582,12 +582,12 @@ namespace Start
 				"/Yokes:RME_YokesManager._green:RME_YellowYoke",
 				"/Yokes:RME_YokesManager._yellow:RME_YellowYoke",
 			}, Supplies.Yoke("/Yokes:RME_YokesManager._red"), Supplies.Yoke("/Yokes:RME_YokesManager._green"), Supplies.Yoke("/Yokes:RME_YokesManager._yellow"),
-				new[]
+				Supplies.Rope("/Crane:RME_PurpurYoke._rope", 10), new[]
 			{
 				// The crane on its rail (borders a unit either side), its rope's top a kinematic body the crane moves, the bucket
-				// hanging from it half a unit right of the meteorite, at its height, under the yellow flow (the rope's joints
-				// stand as the bucket under the rope's top). The bucket's catch trigger at its middle, its block collider (off
-				// until it is full) below; the take-out trigger above the crater.
+				// hanging from the rope's last segment half a unit right of the meteorite, at its height, under the yellow flow.
+				// The bucket's catch trigger at its middle, its block collider (off until it is full) a little under the
+				// meteorite's bottom; the take-out trigger above the crater, two rope segments' lift above the meteorite.
 				"/Crane:RME_PurpurYoke._moveSpeed#3",
 				"/Crane:RME_PurpurYoke._constructionWheels._leftWheel",
 				"/Crane:RME_PurpurYoke._constructionWheels._rightWheel",
@@ -604,16 +604,18 @@ namespace Start
 				"/Crane:RME_PurpurYoke._rope._yokeRb",
 				"/Crane:RME_PurpurYoke._rope._yokeRb.position#0.5,0",
 				"/Crane:RME_PurpurYoke._rope._yokeRb.bodyType#Kinematic",
-				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D+BoxCollider2D@/Crane:RME_PurpurYoke._rope._yokeRb",
-				"/Crane:RME_PurpurYoke._bucket.transform.localPosition#0,-1,0",
+				"/Crane:RME_PurpurYoke._bucket+Rigidbody2D+DistanceJoint2D+BoxCollider2D@/Crane:RME_PurpurYoke._rope",
 				"/Crane:RME_PurpurYoke._bucket._rigidbody=/Crane:RME_PurpurYoke._bucket.Rigidbody2D",
-				"/Crane:RME_PurpurYoke._bucket._rigidbody.bodyType#Kinematic",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.position#0.5,-1",
+				"/Crane:RME_PurpurYoke._bucket._rigidbody.drag#10",
+				"/Crane:RME_PurpurYoke._bucket.DistanceJoint2D.connectedBody=/Crane:RME_PurpurYoke._rope._segments.9.Rigidbody2D",
+				"/Crane:RME_PurpurYoke._bucket.DistanceJoint2D.distance#0.1",
 				"/Crane:RME_PurpurYoke._bucket.BoxCollider2D.isTrigger#True",
 				"/Crane:RME_PurpurYoke._bucket.BoxCollider2D.size#0.4,0.3",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider+BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider=/Crane:RME_PurpurYoke._bucket._blockCollider.BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider.size#0.4,0.1",
-				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.5",
+				"/Crane:RME_PurpurYoke._bucket._blockCollider.offset#0,-0.2",
 				"/Crane:RME_PurpurYoke._bucket._blockCollider.enabled#False",
 				"/Crane:RME_PurpurYoke._bucket._waterCollider=/Water:RME_Water._water.BoxCollider2D",
 				"/Crane:RME_PurpurYoke._bucket._audioSource",
@@ -624,9 +626,10 @@ namespace Start
 				"/Catch:RME_MeteoriteTrigger._collider.isTrigger#True",
 				"/TakeOut:RME_MeteoriteTrigger+BoxCollider2D",
 				"/TakeOut:RME_MeteoriteTrigger._eventType#TakeOut",
-				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,1,0",
+				"/TakeOut:RME_MeteoriteTrigger.transform.localPosition#0,-0.55,0",
 				"/TakeOut:RME_MeteoriteTrigger._collider=/TakeOut:RME_MeteoriteTrigger.BoxCollider2D",
 				"/TakeOut:RME_MeteoriteTrigger._collider.isTrigger#True",
+				"/TakeOut:RME_MeteoriteTrigger._collider.size#1,0.5",
 				"/BucketCounter:RME_BucketCollisionsCounter",
 				// The world zone's backlights, the red yoke's first, ringed by Key_Tab (right) and Key_ShiftTab (left): Up and
 				// Down turn a pipe yoke; on the crane Left and Right move it, Up and Down wind the rope.
@@ -1224,6 +1227,24 @@ namespace Start
 			{
 				paths.Add(flow + (setting.StartsWith("+") ? "" : ".") + setting);
 			}
+			return paths.ToArray();
+		}
+
+		// The crane rope's N segments hanging a tenth apart under its top body, each a dynamic body with drag whose distance joint
+		// holds it to the one above; the second joined to the top body (the first, off, comes back as the rope is lowered; wound
+		// up, the top one goes and the next is joined to the top body).
+		private static string[] Rope(string rope, int count)
+		{
+			System.Collections.Generic.List<string> paths = new System.Collections.Generic.List<string> { rope + "._mainSegmentIndex#1", rope + "._segments[" + count + "]+Rigidbody2D+DistanceJoint2D",
+				rope + "._segments[" + count + "]._primaryRenderer", rope + "._segments[" + count + "]._secondaryRenderer", rope + "._segments[" + count + "]._elementTransform" };
+			for (int i = 0; i < count; i++)
+			{
+				string segment = rope + "._segments." + i;
+				paths.AddRange(new[] { segment + "._rigidbody=" + segment + ".Rigidbody2D", segment + "._rigidbody.position#0.5," + (-0.1f * i).ToString(System.Globalization.CultureInfo.InvariantCulture),
+					segment + "._rigidbody.drag#10", segment + "._joint=" + segment + ".DistanceJoint2D", segment + "._joint.distance#0.1",
+					segment + "._joint.connectedBody=" + (i < 2 ? rope + "._yokeRb" : rope + "._segments." + (i - 1) + ".Rigidbody2D") });
+			}
+			paths.Add(rope + "._segments.0._rigidbody.simulated#False");
 			return paths.ToArray();
 		}
 

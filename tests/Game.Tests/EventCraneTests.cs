@@ -1,6 +1,5 @@
 // The meteorite challenge (RME): three yokes turn the water into the crater, the water cools the meteorite, the crane's
 // bucket catches it and takes it out.
-using System;
 using MasterMenuInternal;
 using Xunit;
 
@@ -18,9 +17,10 @@ namespace Game.Tests
 		// challenge on the red yoke. Turned the wrong way (Down), the red yoke lets no water; turned to its success (Up, Up),
 		// it asks for low water, which waits for its flow's drops to hit the crater, then rises. Key_Tab and Up on the green
 		// yoke raise it to medium (the meteorite cooled), on the yellow to high (the meteorite afloat, dynamic), and the
-		// yellow pipe's flow fills the bucket. The crane (Key_Tab, Left…) brings the bucket over the meteorite, which it
-		// catches; the red yoke turned back drains the crater while the caught meteorite stays afloat. The rope wound up
-		// (Key_ShiftTab, Up…) lifts the bucket with the meteorite into the take-out zone: the challenge is won and stored,
+		// yellow pipe's flow fills the bucket. The crane (Key_Tab, Left×10, a moment after each as the bucket swings after it
+		// on its rope) brings the bucket over the meteorite, which it catches; the red yoke turned back drains the crater
+		// while the caught meteorite stays afloat. The rope wound up (Key_ShiftTab, Up…: a segment less per quarter second
+		// held) lifts the bucket, whose bottom lifts the meteorite into the take-out zone: the challenge is won and stored,
 		// the meteorite art presented and unlocked, the photo unlocked, and RML loads, the slot saved.
 		[Fact]
 		public void TheMeteoriteIsCooledCaughtAndTakenOutWithTypedKeysFromTheRace()
@@ -68,9 +68,10 @@ namespace Game.Tests
 				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteBody.bodyType);
 
 				EventScenes.Press(typed, "Key_Tab");
-				for (int i = 0; i < 40 && !(bool)Fields.Get(meteorite, "_isCatched"); i++)
+				for (int i = 0; i < 10; i++)
 				{
 					EventScenes.Press(typed, "Left");
+					EventScenes.Frames(16);
 				}
 				Assert.True((bool)Fields.Get(meteorite, "_isCatched"));
 				EventScenes.Press(typed, "Key_Tab", "Down");
@@ -78,11 +79,12 @@ namespace Game.Tests
 				Assert.Equal(-2f, level.position.y, 3);
 				Assert.Equal(RigidbodyType2D.Dynamic, meteoriteBody.bodyType);
 
-				// The rope wound up lifts the bucket with the meteorite into the take-out zone: the rope's joints, which the start's
-				// RME does not lay (the bucket hangs under the rope's top), played by sending the zone's contact.
 				Assert.False(manager.isChallengeWon);
-				RME_MeteoriteTrigger takeOut = Array.Find(Object.FindObjectsOfType<RME_MeteoriteTrigger>(), t => t.name == "TakeOut");
-				BossScenes.Send(takeOut, "OnTriggerEnter2D", meteorite.GetComponent<Collider2D>());
+				EventScenes.Press(typed, "Key_ShiftTab");
+				for (int i = 0; i < 48 && !manager.isChallengeWon; i++)
+				{
+					EventScenes.Press(typed, "Up");
+				}
 				Assert.True(manager.isChallengeWon);
 				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.rm.challenge.isComplete);
 				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "RML", kDeltaTime, 60 * 60));

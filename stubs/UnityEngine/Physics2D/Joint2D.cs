@@ -1,4 +1,5 @@
-// Stand-in for the engine's 2D joints and effectors: settings kept; nothing is constrained or pushed.
+// Stand-in for the engine's 2D joints and effectors: settings kept; only a distance joint constrains (the physics step keeps
+// its body at its distance from the connected anchor); effectors push nothing.
 namespace UnityEngine
 {
 	public class Joint2D : Behaviour
@@ -22,6 +23,11 @@ namespace UnityEngine
 
 	public sealed class DistanceJoint2D : AnchoredJoint2D
 	{
+		public DistanceJoint2D()
+		{
+			PhysicsWorld2D.Add(this);
+		}
+
 		public float distance { get; set; } = 1f;
 
 		public bool maxDistanceOnly { get; set; }

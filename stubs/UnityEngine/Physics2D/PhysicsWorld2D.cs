@@ -5,6 +5,9 @@
 //   (MovePosition moves it at once); a Static body stays. A body moves its GameObject's transform, so its children too;
 //   a body under another simulated non-static body's GameObject is carried by it as if its joints held it fast (its
 //   colliders count as the outer body's; a force on the outer body moves the masses of the dynamic bodies it carries);
+// - keeps each enabled DistanceJoint2D's simulated dynamic body (on the joint's GameObject) at the joint's distance from its
+//   connected anchor (at most that far with maxDistanceOnly), one pass in the order the joints were made: the body is moved
+//   along the line between them and loses its velocity along it;
 // - pushes a dynamic body out of the solid (non-trigger) colliders of other bodies and of static colliders, along the
 //   shortest axis of overlap, and takes away its velocity into them;
 // - finds which colliders touch (box, circle and edge by their real shapes, within the engine's contact offset) and sends
@@ -14,7 +17,7 @@
 // A pair is met only when one side has a simulated non-static body (a collision: a dynamic one); colliders of one body never
 // meet; every layer meets every other (the stand-in has no layer matrix).
 // It does not: solve rotation from contacts, bounce, rub (no friction), sweep fast bodies (they may pass through thin
-// colliders), sleep, or solve joints (joints keep their values; bodies apart in the hierarchy are not held together).
+// colliders), sleep, or solve other joints (they keep their values; bodies apart in the hierarchy are not held together by them).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -106,6 +109,7 @@ namespace UnityEngine
 
 		private static readonly List<Collider2D> colliders = new List<Collider2D>();
 		private static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+		private static readonly List<DistanceJoint2D> joints = new List<DistanceJoint2D>();
 		private static readonly List<ParticleSystem> particleSystems = new List<ParticleSystem>();
 		// The pairs touching after the last step, and whether each is a trigger contact.
 		private static Dictionary<Pair, bool> touching = new Dictionary<Pair, bool>();
@@ -121,6 +125,11 @@ namespace UnityEngine
 			PhysicsWorld2D.bodies.Add(body);
 		}
 
+		internal static void Add(DistanceJoint2D joint)
+		{
+			PhysicsWorld2D.joints.Add(joint);
+		}
+
 		internal static void Add(ParticleSystem system)
 		{
 			PhysicsWorld2D.particleSystems.Add(system);
@@ -128,6 +137,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			PhysicsWorld2D.joints.Clear();
 			PhysicsWorld2D.particleSystems.Clear();
 			PhysicsWorld2D.colliders.Clear();
 			PhysicsWorld2D.bodies.Clear();
@@ -156,6 +166,11 @@ namespace UnityEngine
 				{
 					PhysicsWorld2D.Integrate(body, dt);
 				}
+			}
+			PhysicsWorld2D.joints.RemoveAll(j => j.isDestroyed);
+			foreach (DistanceJoint2D joint in PhysicsWorld2D.joints)
+			{
+				PhysicsWorld2D.Hold(joint);
 			}
 
 			List<Entry> entries = new List<Entry>();
@@ -186,6 +201,27 @@ namespace UnityEngine
 					system.Step(dt, solids);
 				}
 			}
+		}
+
+		private static void Hold(DistanceJoint2D joint)
+		{
+			Rigidbody2D body = joint.GetComponent<Rigidbody2D>();
+			Rigidbody2D other = joint.connectedBody;
+			if (!joint.enabled || !PhysicsWorld2D.IsLive(joint) || body == null || !body.simulated || body.bodyType != RigidbodyType2D.Dynamic
+				|| PhysicsWorld2D.Carrier(body) != body || (other != null && !other.simulated))
+			{
+				return;
+			}
+			Vector2 anchor = other != null ? (Vector2)other.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
+			Vector2 offset = (Vector2)joint.transform.TransformPoint(joint.anchor) - anchor;
+			float length = offset.magnitude;
+			if (length < 1e-6f || (joint.maxDistanceOnly && length <= joint.distance))
+			{
+				return;
+			}
+			Vector2 direction = offset / length;
+			body.position += direction * (joint.distance - length);
+			body.velocity -= direction * Vector2.Dot(body.velocity, direction);
 		}
 
 		// One walk up from an enabled collider: false when it is inactive, in a prefab or on a body not simulated; else the
