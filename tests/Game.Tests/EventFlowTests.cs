@@ -108,30 +108,6 @@ namespace Game.Tests
 			return found;
 		}
 
-		/// <summary>A game in slot 1 booted through the start with the typed lines as its input; the race loaded and its
-		/// switcher going on (Destination.Next, as the race's event gate ends): the event scene's manager.</summary>
-		public static T ByRoute<T>(TypedLines typed, SceneName race, SceneName scene, Action<SaveSlot> prepare = null) where T : Component
-		{
-			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
-			SaveManager.I.SelectSlot(1);
-			prepare?.Invoke(SaveManager.I.activeSlot);
-			Console.SetIn(typed);
-			Assert.Equal(0, Start.Program.Main(new string[] { "--frames", "0" }));
-			Assert.True(EngineLoop.RunUntil(() => MasterManager.I != null, kDeltaTime, 10));
-			// Any key at the title: the primary player takes the keyboard.
-			typed.Type("");
-			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
-			MasterMenu.I.SlideDownAndHide();
-			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
-			BaseRaceManager manager = BossScenes.Load<BaseRaceManager>(race);
-			Assert.True(manager.switcher.Switch(RaceSceneSwitcher.Destination.Next, true));
-			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
-			Frames(2);
-			T found = Object.FindObjectOfType<T>();
-			Assert.NotNull(found);
-			return found;
-		}
-
 		/// <summary>Each line typed and pressed, with a few frames after it.</summary>
 		public static void Press(TypedLines typed, params string[] lines)
 		{
