@@ -233,10 +233,12 @@ namespace Start
 				at + "._connector.BoxCollider2D.isTrigger#True",
 				at + "._connector.Rigidbody2D.bodyType#Kinematic",
 				at + "._connector.gameObject.tag#BillboardsWireConnector",
-				// STR's billboards: one, on the ground's path.
+				// STR's billboards: one, on the ground's path, back in the pool once its recycler slave meets the recycler behind the camera.
 				"_billboardsRoot",
 				"_billboardsPathGenerator=_worldBuilder._surfacePathGenerator",
 				"_billboardsPreset._billboards:BillboardsSingleBillboard[1]._animator",
+				"_billboardsPreset._billboards.0._recyclerSlave+BoxCollider2D",
+				"_billboardsPreset._billboards.0._recyclerSlave.BoxCollider2D.isTrigger#True",
 			});
 		}
 

@@ -133,19 +133,29 @@ namespace Game.Tests
 				}
 
 				bool subScene = quest == QuestName.ST_Pants || quest == QuestName.SW_Girlfriend;
-				faults += Drive(40f, () =>
+				// The pants once more in a second race, started from STL's repair box (stop the tow, repair, go).
+				int races = quest == QuestName.ST_Pants ? 2 : 1;
+				for (int race = 0; race < races; race++)
 				{
-					// Once the scene unlocks Chu's walk, the player walks him right till the camera meets the stop zone.
-					if (subScene && BaseRaceManager.I != null && typed.lines.Count == 0
-						&& !((BaseWalkController)Fields.Get(BaseRaceManager.I.vehicle.chuDriver.walk, "_autoWalkController")).isLocked)
+					foreach (string line in race == 0 ? new string[0] : "Key_I Down Use Use Use Use".Split(' '))
 					{
-						typed.Type("Right");
+						faults += Drive(10f, () => DALRITRO.Landings.STL_Manager.I != null) + Drive(1f, () => BaseRaceManager.I != null);
+						typed.Type(line);
 					}
-					return done.doneStepCount > 0 && (!subScene || BaseRaceManager.I == null);
-				});
+					faults += Drive(40f, () =>
+					{
+						// Once the scene unlocks Chu's walk, the player walks him right till the camera meets the stop zone.
+						if (subScene && BaseRaceManager.I != null && typed.lines.Count == 0
+							&& !((BaseWalkController)Fields.Get(BaseRaceManager.I.vehicle.chuDriver.walk, "_autoWalkController")).isLocked)
+						{
+							typed.Type("Right");
+						}
+						return done.doneStepCount > race && (!subScene || BaseRaceManager.I == null);
+					});
+				}
 
 				Assert.True(faults.Length == 0, faults);
-				Assert.Equal(1, done.doneStepCount);
+				Assert.Equal(races, done.doneStepCount);
 				if (subScene)
 				{
 					Assert.Equal(scene == SceneName.STR ? SceneName.STL : SceneName.SWL, SceneLoadManager.I.currentSceneName);

@@ -88,7 +88,7 @@ namespace Game.Tests
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
-			});
+			}, null, () => laid && !kinds.Split(',').Except(seen).Any());
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(laid);

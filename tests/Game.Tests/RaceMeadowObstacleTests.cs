@@ -52,12 +52,13 @@ namespace Game.Tests
 		// A selected quest's obstacles come among the race's, and the car meets them: the sleeping bear's gong, rung by the car's
 		// collectable taker, wakes the bear, a step of the quest in the slot; the hare runs off before the car and escapes, the
 		// fawn hides from it (each performed by a power-up: the brush, the carrot); the billboards' wire, taken along, meets its
-		// socket; the flying hat is taken by the car's collectable taker.
+		// socket, twice (the second lights the pool's billboard again, back from behind the camera); the flying hat is taken by
+		// the car's collectable taker.
 		[Theory]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_BearHouses, "SleepingBearQuest", 1)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares, "HarePaintQuest", 0)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Fawns, "FawnCarrotQuest", 0)]
-		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Billboards, "BillboardsQuest", 1)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Billboards, "BillboardsQuest", 2)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Hat, "HatQuest", 1)]
 		public void ASelectedQuestsObstaclesComeAndAreMet(BiomeName biome, SceneName scene, QuestName name, string kind, int done)
 		{
@@ -67,7 +68,7 @@ namespace Game.Tests
 			HashSet<string> seen;
 			try
 			{
-				seen = Drive(biome, scene, name, 30f);
+				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f);
 			}
 			finally
 			{

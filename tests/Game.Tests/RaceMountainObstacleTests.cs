@@ -49,6 +49,9 @@ namespace Game.Tests
 				bool caught = false;
 				HashSet<string> seen = new HashSet<string>();
 
+				// Driven until every kind is laid and the quest's step done, or a lava lake caught the car.
+				System.Func<bool> done = () => caught || quest != "LavaLakeObstacle" && !kinds.Except(seen).Any()
+					&& (!performed || SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount > 0);
 				string faults = RaceDriveTests.Drive(quest == "LavaLakeObstacle" ? 75f : 60f, () =>
 				{
 					if (BaseRaceManager.I == null)
@@ -69,7 +72,7 @@ namespace Game.Tests
 					{
 						seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
 					}
-				}, () => BossScenes.Load<BaseUsualRaceManager>(scene));
+				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done);
 
 				Assert.True(faults.Length == 0, faults);
 				// Caught by a lava lake, the stuck car fails the race back to KCL.

@@ -37,8 +37,9 @@ namespace Game.Tests
 			Assert.True(faults.Length == 0, faults);
 		}
 
-		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one); returns what was logged as a fault.</summary>
-		internal static string Drive(float seconds, Action frame = null, Action first = null)
+		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one) until the seconds are up or
+		/// until holds; returns what was logged as a fault.</summary>
+		internal static string Drive(float seconds, Action frame = null, Action first = null, Func<bool> until = null)
 		{
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
@@ -46,7 +47,7 @@ namespace Game.Tests
 			try
 			{
 				first?.Invoke();
-				for (int i = 0; i < seconds / kDeltaTime; i++)
+				for (int i = 0; i < seconds / kDeltaTime && until?.Invoke() != true; i++)
 				{
 					// The car repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
 					BaseRaceManager race = BaseRaceManager.I;
