@@ -147,7 +147,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The dialogues, the master servers first; each ends on a line carrying the event its step waits for, said by the wolf
 				// guide (the shop's and the callboard's introductions) or the wolf before Chuchunya (the boss talk).
-				"_dialogueManager._servers[4]",
+				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers.4=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -310,7 +311,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[4]",
+				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers.4=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -465,7 +467,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[6]",
+				"_dialogueManager._servers[7]",
+				"_dialogueManager._servers.6=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._ferretUnlockServer",
@@ -691,7 +694,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[4]",
+				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers.4=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -878,7 +882,8 @@ namespace Start
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow+RectTransform",
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow._holderTransform",
 				"_witchDoctor._fly._speaker._speechBubble._positioner._rightArrow._bubbleLayout:VerticalLayoutGroup",
-				"_dialogueManager._servers[4]",
+				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers.4=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -1056,7 +1061,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[4]",
+				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers.4=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._questServer",
@@ -1268,7 +1274,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers[6]",
+				"_dialogueManager._servers.5=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._carRestoreServer",
 				"_dialogueManager._servers.2=_dialogueHelper._bossServer",
@@ -1450,7 +1457,8 @@ namespace Start
 				"_zoneManager.LND_CallboardZone._closeFrontBacklight:UIBacklightButton._button+Image",
 				"_zoneManager.LND_CallboardZone._closeBackBacklight:UIBacklightButton._button+Image",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[5]",
+				"_dialogueManager._servers[6]",
+				"_dialogueManager._servers.5=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				"_dialogueManager._servers.1=_dialogueHelper._bossServer",
 				"_dialogueManager._servers.2=_dialogueHelper._concertServer",
@@ -1585,7 +1593,8 @@ namespace Start
 				"_routeHelper._shopBacklight._buttonEvent.AddPersistentListener=/ShopEntrance.Enter",
 				"_routeHelper._repairBoxBacklight._buttonEvent.AddPersistentListener=_repairBox.OnPress",
 				// The landing's dialogue servers, the master servers first.
-				"_dialogueManager._servers[1]",
+				"_dialogueManager._servers[2]",
+				"_dialogueManager._servers.1=_tamePetManager._dialogueServer",
 				"_dialogueManager._servers.0=_dialogueHelper._cutSceneServer",
 				// A mushroom stash (its first kick only shakes it; it pays for two seconds).
 				// The gum's piranha: it hops away from the player along the shore; kicked, it throws the gum (under a root of its
@@ -1872,7 +1881,7 @@ namespace Start
 				"/PetInventory:LND_PetInventory._bagBadge",
 				"/PetInventory:LND_PetInventory._eclipse+RawImage",
 				"/PetInventory:LND_PetInventory._audios",
-				"_tamePetManager._dialoguePlayer:LND_DialoguePlayer",
+				"_tamePetManager._dialoguePlayer=_dialogueManager._player",
 				"_tamePetManager._dialogueServer",
 				kOwners + "[6]",
 				kOwners + ".0:LND_TameOwlOwner._prefab._animator",
@@ -1929,6 +1938,18 @@ namespace Start
 			foreach (string prefab in prefabs)
 			{
 				all.Add(kOwners + prefab + ".gameObject.SetActive#False");
+			}
+			// Each talking pet's greetings: for every biome one dialogue of one phrase, the pet's line.
+			foreach (string talker in new[] { "0TameOwl", "1TameFerret", "2TameFox", "4TameRobot" })
+			{
+				string list = kOwners + "." + talker[0] + "._prefab._dialogueContainer._biomeDialogues._list";
+				all.Add(list + "[9]");
+				for (BiomeName biome = BiomeName.NightForest; biome <= BiomeName.Final; biome++)
+				{
+					all.AddRange(Supplies.Under(list + "." + (int)biome + ".", "_biomeName#" + biome, "_dialogues._list:Dialogue[1]",
+						"_dialogues._list.0._phrases._list[1]", "_dialogues._list.0._phrases._list.0._speakerName#" + talker.Substring(1),
+						"_dialogues._list.0._phrases._list.0._localizationKey#Pets_Greeting_" + talker.Substring(1)));
+				}
 			}
 			return all.ToArray();
 		}

@@ -62,6 +62,22 @@ namespace Game.Tests
 			}
 		}
 
+		// A new game in Kele City with the robot tamed: KCL, loaded from the start, plays its arrival by itself; the talk's
+		// end has the robot drive in, and its arrival picks its greeting for the biome (refused, the callboard open) with no fault.
+		[Fact]
+		public void TheTamedRobotDrivesInAndGreetsAfterKCLsArrival()
+		{
+			BossScenes.BootIntoSlot(slot => slot.biomeName.value = BiomeName.KeleCity);
+			PetManager.I.UnlockAndSelect(PetName.Robot);
+			SceneLoadManager.I.LoadScene(SceneName.KCL);
+			string faults = RaceDriveTests.Drive(5f);
+			Assert.True(faults.Length == 0, faults);
+			Assert.Equal(KCL_SceneState.Usual, SaveManager.I.activeSlot.persistentBiomeData.kc.landing.sceneState.value);
+			LND_TameRobot robot = (LND_TameRobot)Get(KCL_Manager.I, "_tamePetManager._current._pet");
+			Assert.Equal(TamePetState.In, Get(robot, "_state"));
+			Assert.True(robot.gameObject.activeInHierarchy);
+		}
+
 		private static void Visit()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.RML);
