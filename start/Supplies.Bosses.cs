@@ -182,7 +182,11 @@ namespace Start
 				"_chuchunya._surfaceReporter+CircleCollider2D",
 				"_chuchunya._surfaceReporter.CircleCollider2D.isTrigger#True",
 				"_chuchunya._visionTrigger+CircleCollider2D",
+				// It runs 2 behind the car (a placeholder) and lunges to it in an attack; its claws reach a little past its
+				// body (its circle's radius 0.6, placeholders), so only a lunge the car can't outrun hits.
+				"_chuchunya._vehicleUnderrun#-2",
 				"_chuchunya._damager+CircleCollider2D",
+				"_chuchunya._damager.CircleCollider2D.radius#0.6",
 				"_chuchunya._damager._collider=_chuchunya._damager.CircleCollider2D",
 				"_chuchunya._damager.tag#Damager",
 				"_chuchunya._rotationRoot",
