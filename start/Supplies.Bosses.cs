@@ -733,7 +733,8 @@ namespace Start
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
 			// Its attacks are the swamp's obstacles (SWR's box kind) on the way, taken back to their pool behind the camera as
 			// in the usual races.
-			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) is among the backpack's power-ups.
+			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) is among the backpack's power-ups, and
+			// its bumper, which breaks the box it meets.
 			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.Join(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
 				new[]

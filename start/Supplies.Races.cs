@@ -469,7 +469,12 @@ namespace Start
 				// The brush held out one ahead of the car, above a hare it paints (a placeholder reach).
 				Supplies.With(new[] { "Brush", "", "Brush", "_paintAudio", "_paintPoint.localPosition#1,0.5,0" }, Supplies.Swing("AnimEvent_Paint")),
 				Supplies.With(new[] { "Pick", "", "Pick", "_hitAudio", "_hitPoint", "_animator.runtimeAnimatorController.behaviours.0:EnterExitStateAnimatorBehaviour" }, weapon),
-				new[] { "Bumper", "", "Bumper", "_animator", "_usageAudio" },
+				// The bumper's box ahead of the car, tagged as a bumper, which its Use clip (held while in use) switches on: the boxes
+				// it meets break on it.
+				new[] { "Bumper", "", "Bumper", "_usageAudio", "transform.localPosition#1,0,0", "+BoxCollider2D", "BoxCollider2D.isTrigger#True", "BoxCollider2D.enabled#False",
+					"gameObject.tag#Bumper", "+Animator", "_animator=.Animator", "Animator.runtimeAnimatorController.animationClips[1]",
+					"Animator.runtimeAnimatorController.animationClips.0.name#Use", "Animator.runtimeAnimatorController.animationClips.0.enables.0#BoxCollider2D",
+					"Animator.runtimeAnimatorController.animationClips.0.next#Use" },
 				new[] { "Propeller", "_config", "Propeller", "_animator", "_usageAudio" },
 				// The juicer's box ahead of the car, which its Use clip (held while in use) switches on: the trigger the cactus totem meets.
 				new[] { "Juicer", "", "Juicer", "_usageAudio", "transform.localPosition#1,0,0", "+BoxCollider2D", "BoxCollider2D.isTrigger#True", "BoxCollider2D.enabled#False",
