@@ -182,7 +182,11 @@ namespace Start
 				"_chuchunya._surfaceReporter+CircleCollider2D",
 				"_chuchunya._surfaceReporter.CircleCollider2D.isTrigger#True",
 				"_chuchunya._visionTrigger+CircleCollider2D",
+				// It runs 2 behind the car (a placeholder) and lunges to it in an attack; its claws reach a little past its
+				// body (its circle's radius 0.6, placeholders), so only a lunge the car can't outrun hits.
+				"_chuchunya._vehicleUnderrun#-2",
 				"_chuchunya._damager+CircleCollider2D",
+				"_chuchunya._damager.CircleCollider2D.radius#0.6",
 				"_chuchunya._damager._collider=_chuchunya._damager.CircleCollider2D",
 				"_chuchunya._damager.tag#Damager",
 				"_chuchunya._rotationRoot",
@@ -730,7 +734,8 @@ namespace Start
 			// MIVOTRA: the swamp's boss race with the towed trailer, hitched at the vehicle's trailer point.
 			// Its attacks are the swamp's obstacles (SWR's box kind) on the way, taken back to their pool behind the camera as
 			// in the usual races.
-			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) is among the backpack's power-ups.
+			// The car's propeller (bought in the shop: it lifts the trailer on its balloons) is among the backpack's power-ups, and
+			// its bumper, which breaks the box it meets.
 			new Supply(null, typeof(MIVOTRA.MIVOTRA_Manager), Supplies.Join(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 				Supplies.Obstacles("RandomBoxObstacle:_obstacleType#LogBox:_damagerType#LogBox")),
 				new[]
