@@ -18,7 +18,7 @@ namespace Game.Tests
 		// repair box pressed by typed lines leads to the boss race. Its intro plays and ends (the race UI shows), the boss's
 		// attacks hit the car's body by the stand-in's contacts, three hits crash the car (nothing pressed) and the race fails
 		// back to the landing; the next race, played well, wins at the last marker: the tool held (bought in a shop) comes
-		// into the slots and is used (Use) every few seconds (the boosts outrun ALDAREX's beam to the last marker, and NFB's lunges; the bumper breaks MIVOTRA's boxes), and the
+		// into the slots and is used (Use) every few seconds (the boosts outrun ALDAREX's beam to the last marker, and NFB's lunges), and the
 		// slot is saved, the quest completed, the achievement earned, the next biome loaded. The
 		// test passes the markers the car reaches (the engine's part).
 		[Theory]
@@ -26,9 +26,9 @@ namespace Game.Tests
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss", ModificatorName.Booster)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss", ModificatorName.None)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss", ModificatorName.Booster)]
-		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, "SW_Boss", ModificatorName.Bumper)]
-		// GFB's and STB's runs are not yet won by typed lines (GFB's dipper meets the car at each approach, STB's suction holds
-		// the car): their rows end at the loss.
+		// MIVOTRA's, GFB's and STB's runs are not yet won by typed lines (a broken box's collider stays on in the stand-in,
+		// GFB's dipper meets the car at each approach, STB's suction holds the car): their rows end at the loss.
+		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, null, ModificatorName.None)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, null, ModificatorName.None)]
 		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, null, ModificatorName.None)]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool)

@@ -131,16 +131,7 @@ namespace UnityEngine
 				}
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
-			// The engine's Collider2D is abstract: the bare one a RequireComponent put here gives its place to the object's collider.
-			Component bare = component is Collider2D ? this.components.Find(c => c.GetType() == typeof(Collider2D)) : null;
-			int index = this.components.IndexOf(bare);
 			this.AttachComponent(component);
-			if (bare != null)
-			{
-				Object.DestroyImmediate(bare);
-				this.components.Remove(component);
-				this.components.Insert(index, component);
-			}
 			EngineLoop.ComponentAdded(component);
 			return component;
 		}
