@@ -649,6 +649,9 @@ namespace Start
 					System.Array.ConvertAll(Supplies.Obstacles("STB_TotemObstacle", "MoleObstacle"), path => path.Replace("._list.1._obstacle._damager+", "._list.1._obstacle._damager:STB_MoleDamager+")), Supplies.kBossRecycler,
 					// Enough of each for a run to the last marker (a placeholder).
 					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16", "_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16" },
+					// A mole starts its run as the car comes within 10 (its trigger's reach, a placeholder): it surfaces beyond the
+					// tornado's hit trigger, which then knocks it down ahead of the car.
+					new[] { "_worldBuilder._obstacleGenerator._configsList._list.1._obstacle.BoxCollider2D.size#20,1" },
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True"),
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.1._obstacle._damager._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#STL",
@@ -683,6 +686,12 @@ namespace Start
 				// The rubbish attack in its plainest form: one piece, its silhouette swirling in the tornado (between its bottom and
 				// top points) and thrown out at its eject point, then dropped ahead of the tornado as an obstacle left on the road, a
 				// trigger whose damager hurts the car's body (a rock; one-unit boxes, placeholders).
+				// The tornado's attack in its plainest form: the suction alone (the rubbish's and the chase's weights 0,
+				// placeholders), which a stormshield in use turns into a miss.
+				"_boss._attackController._rubbishProbabilities._normal#0",
+				"_boss._attackController._rubbishProbabilities._assisted#0",
+				"_boss._attackController._chaserProbabilities._normal#0",
+				"_boss._attackController._chaserProbabilities._assisted#0",
 				"_boss._attackController._rubbish._silhouetteRoot",
 				"_boss._attackController._rubbish._obstacleRoot@_projectileRoot",
 				"_boss._attackController._rubbish._bottomPoint",
