@@ -218,8 +218,8 @@ namespace Start
 			// GFB's obstacles, which the bear runs into: a totem with its boss trigger, taken back to its pool behind the camera.
 			new Supply(null, typeof(GFB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields, Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator"),
 					Supplies.Obstacles("GFB_TotemObstacle"), Supplies.kBossRecycler,
-					// Enough totems for a run to the last marker, one every 60 units (placeholders).
-					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16", "_worldBuilder._obstacleGenerator._periodRange.min#60", "_worldBuilder._obstacleGenerator._periodRange.max#60" },
+					// Enough totems for a run to the last marker (a placeholder).
+					new[] { "_worldBuilder._obstacleGenerator._configsList._list.0._poolSize#16" },
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",

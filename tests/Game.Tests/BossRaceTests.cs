@@ -25,12 +25,12 @@ namespace Game.Tests
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss", ModificatorName.None)]
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss", ModificatorName.Booster)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss", ModificatorName.None)]
-		// NFB's and MIVOTRA's runs are not yet won by typed lines (NFB's attacks come at every pick, MIVOTRA's boxes meet no
-		// bumper): their rows end at the loss. GFB's boosted car keeps ahead of the bear's dipper; STB's stormshield in use
-		// turns the tornado's suction into a miss.
+		// NFB's, MIVOTRA's and GFB's runs are not yet won by typed lines (NFB's attacks come at every pick, MIVOTRA's boxes
+		// meet no bumper, GFB's totems every 10 units hit the car): their rows end at the loss. STB's stormshield in use turns
+		// the tornado's suction into a miss.
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, null, ModificatorName.None)]
 		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, null, ModificatorName.None)]
-		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, "GF_Boss", ModificatorName.Booster)]
+		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, null, ModificatorName.None)]
 		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, "ST_Boss", ModificatorName.Stormshield)]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool)
 		{
