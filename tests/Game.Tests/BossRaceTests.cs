@@ -26,11 +26,12 @@ namespace Game.Tests
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss", ModificatorName.Booster)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss", ModificatorName.None)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss", ModificatorName.Booster)]
-		// MIVOTRA's, GFB's and STB's runs are not yet won by typed lines (a broken box's collider stays on in the stand-in,
-		// GFB's dipper meets the car at each approach, STB's suction holds the car): their rows end at the loss.
+		// STB's stormshield in use turns the tornado's suction into a miss.
+		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, "ST_Boss", ModificatorName.Stormshield)]
+		// MIVOTRA's and GFB's runs are not yet won by typed lines (a broken box's collider stays on in the stand-in, GFB's
+		// totems every 10 units hit the car): their rows end at the loss.
 		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, null, ModificatorName.None)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, null, ModificatorName.None)]
-		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, null, ModificatorName.None)]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool)
 		{
 			TypedLines typed = new TypedLines();
