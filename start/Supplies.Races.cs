@@ -554,9 +554,12 @@ namespace Start
 			{
 				string[] parts = obstacles[i].Split(':');
 				string at = "_worldBuilder._obstacleGenerator._configsList._list." + i;
-				entries = Supplies.Join(entries, new[]
+				// A box's collider is on its prefab before the box (as in its asset): its RequireComponent adds no other one.
+				string[] made = typeof(BoxObstacle).IsAssignableFrom(Supplies.FindType(parts[0]))
+					? new[] { "/_obstacle" + i + ":" + parts[0] + "+BoxCollider2D@/Prefabs:Transform", at + "._obstacle=/_obstacle" + i + ":" + parts[0] }
+					: new[] { at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform" };
+				entries = Supplies.Join(entries, made, new[]
 				{
-					at + "._obstacle:" + parts[0] + "+BoxCollider2D@/Prefabs:Transform",
 					at + "._pathGenerator=_worldBuilder._surfacePathGenerator",
 					at + "._parent",
 					at + "._poolSize#4",

@@ -28,9 +28,9 @@ namespace Game.Tests
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss", ModificatorName.Booster)]
 		// STB's stormshield in use turns the tornado's suction into a miss.
 		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, "ST_Boss", ModificatorName.Stormshield)]
-		// MIVOTRA's and GFB's runs are not yet won by typed lines (a broken box's collider stays on in the stand-in, GFB's
-		// totems every 10 units hit the car): their rows end at the loss.
-		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, null, ModificatorName.None)]
+		// MIVOTRA's bumper in use breaks the next box.
+		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, "SW_Boss", ModificatorName.Bumper)]
+		// GFB's run is not yet won by typed lines (its totems every 10 units hit the car): its row ends at the loss.
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, null, ModificatorName.None)]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool)
 		{
