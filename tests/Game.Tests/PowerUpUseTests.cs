@@ -134,7 +134,7 @@ namespace Game.Tests
 						typed.Type("Use");
 						used = true;
 					}
-				});
+				}, repair: quest == QuestName.SW_Gifts);
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.True(used);

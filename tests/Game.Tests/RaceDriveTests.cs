@@ -14,20 +14,22 @@ namespace Game.Tests
 	public partial class RaceDriveTests : SaveFolderTest
 	{
 		// The car drives on along the ground, which is laid on ahead of it, and the camera keeps up with it; it meets KCR's
-		// boxes and takes a damage from each, and the ones left behind the camera go back to their pool.
+		// boxes and takes a damage from each, and the ones left behind the camera go back to their pool (driven to the second
+		// hit: the third crashes the car).
 		[Fact]
 		public void TheCarDrivesAlongTheTrackAndTakesDamageFromTheObstacles()
 		{
+			UnityEngine.Random.InitState(5);
 			Race(BiomeName.KeleCity, SceneName.KCR);
 			BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
 			int hits = 0;
 			vehicle.onUsualDamage += damager => hits++;
 
-			string faults = Drive(20f);
+			string faults = Drive(20f, null, null, () => hits >= 2 && UnityEngine.Object.FindObjectsOfType<BaseObstacle>(true).Any(o => o.isInPool));
 
 			Assert.True(faults.Length == 0, faults);
 			float x = vehicle.transform.position.x;
-			Assert.True(x > 30f, "x = " + x);
+			Assert.True(x > 15f, "x = " + x);
 			Assert.InRange(vehicle.transform.position.y, 0f, 1f);
 			Assert.InRange(BaseRaceManager.I.camera.transform.position.x, x - 2f, x);
 			SWR_SurfacePlank[] planks = ((Component)BaseRaceManager.I.worldBuilder.surfaceGenerator).GetComponentsInChildren<SWR_SurfacePlank>();
@@ -88,7 +90,7 @@ namespace Game.Tests
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
-			}, null, () => laid && !kinds.Split(',').Except(seen).Any());
+			}, null, () => laid && !kinds.Split(',').Except(seen).Any(), scene is SceneName.STR or SceneName.GFR or SceneName.SWR or SceneName.DDR);
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(laid);
@@ -116,7 +118,7 @@ namespace Game.Tests
 				{
 					rain |= taken && weather.Get(WeatherType.Rain).state;
 					spoken |= BaseRaceManager.I.reactionController.dialoguePlayer.isPlaying;
-				});
+				}, null, () => rain && spoken);
 			}
 			finally
 			{

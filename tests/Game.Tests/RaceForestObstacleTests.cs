@@ -58,7 +58,9 @@ namespace Game.Tests
 					seen.Add(obstacle.GetType().Name);
 					felled |= obstacle is TreefallObstacle && ((TreefallObstacle)obstacle).passState == UsualObstaclePassState.Failure;
 				}
-			}, () => BossScenes.Load<BaseUsualRaceManager>(scene));
+			}, () => BossScenes.Load<BaseUsualRaceManager>(scene), () => !kinds.Split(',').Except(seen).Any() && (scene != SceneName.NFR || quest != QuestName.NONE || felled && cut)
+				&& (kinds != "IceLakeObstacle" || SceneLoadManager.I.currentSceneName == SceneName.WFL) && (quest != QuestName.WF_Hares && !side || SaveManager.I.activeSlot.questStorage.quests[quest].doneStepCount >= 1),
+				quest is QuestName.NONE or QuestName.WF_Snowmen or QuestName.WF_Hares);
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(!kinds.Split(',').Except(seen).Any(), string.Join(",", seen));
@@ -101,7 +103,8 @@ namespace Game.Tests
 						typed.Type("CarHorn");
 						horned = true;
 					}
-				}, () => race = BossScenes.Load<WFR_Manager>(SceneName.WFR));
+				}, () => race = BossScenes.Load<WFR_Manager>(SceneName.WFR), () => SaveManager.I.activeSlot.persistentBiomeData.wf.race.sleeperTutorialComplete
+					&& SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Sleepers].doneStepCount == 1, true);
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.True(horned);

@@ -12,7 +12,7 @@ namespace Game.Tests
 	{
 		/// <summary>The race loaded from the start (the quest selected) and driven for the seconds: the kinds of the obstacles
 		/// laid (looked at every 20 frames) and "hit:" the damagers the car was hit by, with the faults logged.</summary>
-		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds)
+		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds, Func<HashSet<string>, bool> until, bool repair)
 		{
 			UnityEngine.Random.InitState(5);
 			RaceDriveTests.Race(biome, scene, quest);
@@ -20,6 +20,10 @@ namespace Game.Tests
 			int frame = 0;
 			string faults = RaceDriveTests.Drive(seconds, () =>
 			{
+				if (BaseRaceManager.I == null)
+				{
+					return;
+				}
 				IVehicleDamager hit = BaseRaceManager.I.vehicle.lastHitDamager;
 				if (hit != null)
 				{
@@ -32,7 +36,7 @@ namespace Game.Tests
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
-			});
+			}, null, () => until(seen), repair);
 			Assert.True(faults.Length == 0, faults);
 			return seen;
 		}
@@ -44,7 +48,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Steppe, SceneName.STR, "RandomBoxObstacle,MoleObstacle,BigGoatObstacle,FenceObstacle,hit:Goat,hit:FenceVegetable")]
 		public void EveryObstacleKindIsLaidAndTheCarMeetsTheHeavierOnes(BiomeName biome, SceneName scene, string kinds)
 		{
-			HashSet<string> seen = Drive(biome, scene, QuestName.NONE, 40f);
+			HashSet<string> seen = Drive(biome, scene, QuestName.NONE, 40f, s => !kinds.Split(',').Except(s).Any(), true);
 
 			Assert.Empty(kinds.Split(',').Except(seen));
 		}
@@ -68,7 +72,7 @@ namespace Game.Tests
 			HashSet<string> seen;
 			try
 			{
-				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f);
+				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f, s => s.Contains(kind) && Steps(name) >= done && passed + Steps(name) >= 1, name == QuestName.ST_Billboards);
 			}
 			finally
 			{
@@ -76,9 +80,11 @@ namespace Game.Tests
 			}
 
 			Assert.Contains(kind, seen);
-			int steps = SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount;
+			int steps = Steps(name);
 			Assert.True(steps >= done, "done = " + steps);
 			Assert.True(passed + steps >= 1, "passed = " + passed);
 		}
+
+		private static int Steps(QuestName name) => SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount;
 	}
 }

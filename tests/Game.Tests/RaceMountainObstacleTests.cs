@@ -72,7 +72,7 @@ namespace Game.Tests
 					{
 						seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
 					}
-				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done);
+				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done, biome == BiomeName.KeleCity);
 
 				Assert.True(faults.Length == 0, faults);
 				// Caught by a lava lake, the stuck car fails the race back to KCL.
@@ -133,7 +133,7 @@ namespace Game.Tests
 							typed.Type("Use");
 						}
 					}
-				});
+				}, repair: true);
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.NotNull(lake);

@@ -25,6 +25,8 @@ namespace Game.Tests
 		[Fact]
 		public void ThePetTheLandingGaveComesInTheRaceWhenTheCarTakesTheHornAndDoesItsWork()
 		{
+			// The track is drawn at random: one seed, under which the horn comes and the goat's run ends before a third hit.
+			UnityEngine.Random.InitState(5);
 			TypedLines typed = new TypedLines();
 			try
 			{
@@ -105,14 +107,14 @@ namespace Game.Tests
 			PetManager.I.UnlockAndSelect(PetName.Robot);
 			BaseRaceManager race = BossScenes.Load<BaseUsualRaceManager>(SceneName.KCR);
 			RobotRacePet robot = Assert.IsType<RobotRacePet>(Assert.Single(((Transform)Fields.Get(race.petController, "_root")).GetComponentsInChildren<BaseRacePet>(true)));
-			string faults = RacePetTests.TakeHorn(robot);
+			string faults = RacePetTests.TakeHorn(robot, true);
 			Assert.True(race.petController.isPetRunning);
 
 			Transform car = race.vehicle.transform;
 			Func<float> off = () => Vector2.Distance(robot.transform.position, (Vector2)car.position + new Vector2(0.32f, 0.5f));
 			for (int i = 0; i < 20 && off() > 0.1f; i++)
 			{
-				faults += RaceDriveTests.Drive(0.5f);
+				faults += RaceDriveTests.Drive(0.5f, repair: true);
 			}
 			Assert.True(off() <= 0.1f, "the robot is " + off() + " off its place");
 
@@ -125,7 +127,7 @@ namespace Game.Tests
 				{
 					repaired |= last == 1 && race.vehicle.damage == 0;
 					last = race.vehicle.damage;
-				});
+				}, repair: true);
 			}
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(repaired);
@@ -133,7 +135,7 @@ namespace Game.Tests
 
 		// The race is driven until the horn pick-up, drawn at random among the others, comes and is taken (the pet hidden till
 		// then); returns what was logged as a fault.
-		private static string TakeHorn(BaseRacePet pet)
+		private static string TakeHorn(BaseRacePet pet, bool repair = false)
 		{
 			bool taken = false;
 			Action onTake = () => taken = true;
@@ -143,7 +145,7 @@ namespace Game.Tests
 			{
 				for (int i = 0; i < 120 && !taken; i++)
 				{
-					faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !pet.gameObject.activeSelf));
+					faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !pet.gameObject.activeSelf), repair: repair);
 				}
 			}
 			finally

@@ -38,8 +38,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one) until the seconds are up or
-		/// until holds; returns what was logged as a fault.</summary>
-		internal static string Drive(float seconds, Action frame = null, Action first = null, Func<bool> until = null)
+		/// until holds; returns what was logged as a fault. With repair (the tests that still lean on it: issue 33) the car is
+		/// repaired by hand at its worst damage, so that the race runs on past three hits.</summary>
+		internal static string Drive(float seconds, Action frame = null, Action first = null, Func<bool> until = null, bool repair = false)
 		{
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
@@ -49,9 +50,8 @@ namespace Game.Tests
 				first?.Invoke();
 				for (int i = 0; i < seconds / kDeltaTime && until?.Invoke() != true; i++)
 				{
-					// The car repaired at its worst damage (as the robot pet repairs it), so that the race runs on past three hits.
 					BaseRaceManager race = BaseRaceManager.I;
-					if (race != null && race.vehicle != null && race.vehicle.damage >= 2)
+					if (repair && race != null && race.vehicle != null && race.vehicle.damage >= 2)
 					{
 						race.vehicle.Repair();
 					}
