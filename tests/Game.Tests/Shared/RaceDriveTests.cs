@@ -38,7 +38,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one) until the seconds are up or
-		/// until holds; returns what was logged as a fault. With repair (the tests that still lean on it: issue 33) the car is
+		/// until holds; returns what was logged as a fault. With repair (the tests whose drives still crash before their checks) the car is
 		/// repaired by hand at its worst damage, so that the race runs on past three hits.</summary>
 		internal static string Drive(float seconds, Action frame = null, Action first = null, Func<bool> until = null, bool repair = false)
 		{
