@@ -41,6 +41,8 @@ namespace Start
 					LayerMask.SetLayerName(layer++, name.Name);
 				}
 			}
+			// The project's physics settings: the riders pass through each other.
+			Physics2D.IgnoreLayerCollision(SmartTagsAndLayers.Layers.Hero.Get, SmartTagsAndLayers.Layers.Hero.Get);
 		}
 
 		public static int Main(string[] args)

@@ -187,6 +187,7 @@ namespace Start
 				"._animator",
 				"._speaker",
 				"._collider:BoxCollider2D",
+				"._collider.gameObject.layer#8",
 				"._flyoutConfig",
 				"._slideAudio",
 				"._poseController",

@@ -1,5 +1,6 @@
 // Stand-in for the engine's 2D physics queries: raycasts meet the shapes of the active colliders in the loaded scenes, and
-// so does a point's overlap; the other queries (casts of shapes, overlaps) find nothing.
+// so does a point's overlap; the other queries (casts of shapes, overlaps) find nothing. It keeps the layer collision matrix
+// the physics step reads (every pair of layers meets unless set to ignore each other).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,6 +45,20 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+
+		// Bit layer2 of entry layer1 (and the mirror) set: the two layers don't meet.
+		private static readonly int[] s_IgnoredLayers = new int[32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			s_IgnoredLayers[layer1] = ignore ? s_IgnoredLayers[layer1] | 1 << layer2 : s_IgnoredLayers[layer1] & ~(1 << layer2);
+			s_IgnoredLayers[layer2] = ignore ? s_IgnoredLayers[layer2] | 1 << layer1 : s_IgnoredLayers[layer2] & ~(1 << layer1);
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return (s_IgnoredLayers[layer1] & 1 << layer2) != 0;
+		}
 
 		// Triggers are met as by the engine's default (queriesHitTriggers on).
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)

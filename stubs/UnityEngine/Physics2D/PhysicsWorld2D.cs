@@ -15,7 +15,7 @@
 //   to the MonoBehaviours (enabled or not) of each collider's GameObject and of its body's GameObject;
 // - steps the particles of the particle systems (ParticleSystem.Step) among the solid colliders.
 // A pair is met only when one side has a simulated non-static body (a collision: a dynamic one); colliders of one body never
-// meet; every layer meets every other (the stand-in has no layer matrix).
+// meet; nor do colliders whose GameObjects' layers are set to ignore each other (Physics2D.IgnoreLayerCollision).
 // It does not: solve rotation from contacts, bounce, rub (no friction), sweep fast bodies (they may pass through thin
 // colliders), sleep, or solve other joints (they keep their values; bodies apart in the hierarchy are not held together by them).
 using System;
@@ -319,7 +319,7 @@ namespace UnityEngine
 				mover.Measure();
 				foreach (Entry other in entries)
 				{
-					if (other.collider.isTrigger || ReferenceEquals(other.body, mover.body))
+					if (other.collider.isTrigger || ReferenceEquals(other.body, mover.body) || PhysicsWorld2D.Ignored(mover, other))
 					{
 						continue;
 					}
@@ -345,6 +345,11 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		private static bool Ignored(Entry a, Entry b)
+		{
+			return Physics2D.GetIgnoreLayerCollision(a.collider.gameObject.layer, b.collider.gameObject.layer);
 		}
 
 		// The deepest overlap of two colliders' shapes (negative: the gap), with the unit normal from a to b.
@@ -480,7 +485,7 @@ namespace UnityEngine
 				for (int j = 0; j < entries.Count; j++)
 				{
 					Entry b = entries[j];
-					if (i == j || (b.IsMoving && j < i) || ReferenceEquals(a.body, b.body))
+					if (i == j || (b.IsMoving && j < i) || ReferenceEquals(a.body, b.body) || PhysicsWorld2D.Ignored(a, b))
 					{
 						continue;
 					}
