@@ -74,6 +74,8 @@ namespace Start
 				"._specialTriggerHolder",
 				"._animator",
 				"+Rigidbody2D",
+				// More than its sidecar's two bodies, whose mass a co-op race takes off the car's.
+				".Rigidbody2D.mass#3",
 				"._crashCollider:BoxCollider2D",
 				"._crashCollider.transform.localPosition#0,0.5,0",
 				"._sidecar:WheelSidecarController._animator",

@@ -36,8 +36,8 @@ namespace Game.Tests
 		}
 
 		// Co-op open in the slot, two gums and a brake bought; player one takes his pad at the title, the keyboard is player
-		// two's. The race starts in co-op with the gums shown, player one in control; his power-up used (the typed Use)
-		// hands control to player two, whose kick (the typed Kick, his keyboard's) spends one of his gums.
+		// two's. The race starts in co-op with the gums shown, its car driving on, player one in control; his power-up used
+		// (the typed Use) hands control to player two, whose kick (the typed Kick, his keyboard's) spends one of his gums.
 		[Fact]
 		public void PlayerOnesPowerUpHandsTheRaceToPlayerTwoAndHisGums()
 		{
@@ -62,6 +62,7 @@ namespace Game.Tests
 
 				string faults = RaceDriveTests.Drive(2f, null, () => BossScenes.Load<KCR_Manager>(SceneName.KCR));
 				Assert.True(faults.Length == 0, faults);
+				Assert.True(BaseRaceManager.I.vehicle.transform.position.x > 3f);
 				Assert.Equal(CoopMode.Coop, CoopManager.I.mode);
 				Assert.Equal(CoopState.Primary, CoopManager.I.state);
 
