@@ -227,6 +227,10 @@ namespace Start
 					Supplies.Under("_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._bossTrigger", "+BoxCollider2D", "._trigger=.BoxCollider2D", ".BoxCollider2D.isTrigger#True")),
 				"_switcher._currentBiomeScene#GFL",
 				"_switcher._nextBiomeScene#STL",
+				// A totem of one part, and the car's jumper (as the tutorial's; placeholders) that jumps it.
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._preset.partsCountRange.min#1",
+				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._preset.partsCountRange.max#1",
+				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.2._config._velocity#0.9,6",
 				// A longer road (120 units, placeholders): the bear drops its dipper three times before the last marker.
 				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",

@@ -30,8 +30,8 @@ namespace Game.Tests
 		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, "ST_Boss", ModificatorName.Stormshield)]
 		// MIVOTRA's bumper in use breaks the next box.
 		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.MIVOTRA, SceneName.FBL, "SW_Boss", ModificatorName.Bumper)]
-		// GFB's run is not yet won by typed lines (its totems every 10 units hit the car): its row ends at the loss.
-		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, null, ModificatorName.None)]
+		// GFB's jumper jumps the totems, which the bear behind runs into.
+		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFB, SceneName.STL, "GF_Boss", ModificatorName.Jumper)]
 		public void TheLandingLeadsToItsBossWhichAttacksThreeHitsLoseAndTheLastMarkerWins(BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool)
 		{
 			TypedLines typed = new TypedLines();
@@ -53,12 +53,12 @@ namespace Game.Tests
 			BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, biome), typed);
 			if (tool != ModificatorName.None)
 			{
-				ItemManager.I.SetModItemAmount(tool, 12);
+				ItemManager.I.SetModItemAmount(tool, tool == ModificatorName.Jumper ? 20 : 12);
 			}
-			BossRaceTests.Fight(typed, landing, boss, next, achievement, tool != ModificatorName.None);
+			BossRaceTests.Fight(typed, landing, boss, next, achievement, tool);
 		}
 
-		private static void Fight(TypedLines typed, SceneName landing, SceneName boss, SceneName next, string achievement, bool useTool = false)
+		private static void Fight(TypedLines typed, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool = ModificatorName.None)
 		{
 			SceneLoadManager.I.LoadScene(landing);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 600));
@@ -81,7 +81,9 @@ namespace Game.Tests
 			Assert.True(BossScenes.Drive(manager, () =>
 			{
 				// The held tool used every five seconds once the slots show it.
-				if (useTool && ++frame % 300 == 0 && Object.FindObjectOfType<UIModificatorController>() != null)
+				// GFB's jumper: used when a totem comes 1.3 to 1.6 ahead, or the bear comes up close with no totem near.
+				if (tool == ModificatorName.Jumper ? BossRaceTests.JumpNow(manager) : tool != ModificatorName.None && ++frame % 300 == 0
+					&& Object.FindObjectOfType<UIModificatorController>() != null)
 				{
 					typed.Type("Use");
 				}
@@ -91,6 +93,15 @@ namespace Game.Tests
 			Assert.Equal(QuestState.Completed, quest.state);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.Contains(achievement, earned);
+		}
+
+		private static bool JumpNow(BaseRaceManager manager)
+		{
+			float x = manager.vehicle.transform.position.x;
+			List<float> ahead = new List<GFB_TotemObstacle>(Object.FindObjectsOfType<GFB_TotemObstacle>()).ConvertAll(t => t.transform.position.x - x);
+			GFB_BearBoss bear = (GFB_BearBoss)Fields.Get(manager, "_boss");
+			return manager.vehicle.condition.isJumpable && Object.FindObjectOfType<UIModificatorController>() != null && (ahead.Exists(d => d > 1.3f && d < 1.6f)
+				|| Fields.Get(bear, "_state").ToString() == "Approaching" && x - bear.transform.position.x < 1.5f && !ahead.Exists(d => d > 0f && d < 4.5f));
 		}
 
 		private static void BeforeBoss(SaveSlot slot, BiomeName biome)
