@@ -231,7 +231,7 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._preset.partsCountRange.min#1",
 				"_worldBuilder._obstacleGenerator._configsList._list.0._obstacle._preset.partsCountRange.max#1",
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._modificatorController._persistentModificators.2._config._velocity#0.9,6",
-				// A longer road (120 units, placeholders): the bear drops its dipper three times before the last marker.
+				// A longer road (120 units, placeholders): the bear drops its dipper and the totems stand before the last marker.
 				"_worldBuilder._otherPersistentGenerators.0._targetDistance#120",
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.0._distance#120",
 				"_worldBuilder._otherPersistentGenerators.0._configs._list.1._distance#60",
