@@ -31,7 +31,9 @@ namespace Game.Tests
 			// The track is drawn at random: one seed, so that each run lays the same obstacles.
 			Random.InitState(seed);
 			bool side = quest == QuestName.WF_Blueberries;
-			BossScenes.BootIntoSlot(slot => slot.biomeName = biome);
+			TypedLines tools = quest is QuestName.NONE or QuestName.WF_Snowmen or QuestName.WF_Hares ? new TypedLines() : null;
+			BossScenes.BootIntoSlot(slot => slot.biomeName = biome, tools);
+			ItemManager.I.SetModItemAmount(ModificatorName.Bumper, tools != null ? 12 : 0);
 			if (side)
 			{
 				QuestManager.I.SelectSideQuest(quest);
@@ -60,7 +62,7 @@ namespace Game.Tests
 				}
 			}, () => BossScenes.Load<BaseUsualRaceManager>(scene), () => !kinds.Split(',').Except(seen).Any() && (scene != SceneName.NFR || quest != QuestName.NONE || felled && cut)
 				&& (kinds != "IceLakeObstacle" || SceneLoadManager.I.currentSceneName == SceneName.WFL) && (quest != QuestName.WF_Hares && !side || SaveManager.I.activeSlot.questStorage.quests[quest].doneStepCount >= 1),
-				quest is QuestName.NONE or QuestName.WF_Snowmen or QuestName.WF_Hares);
+				tools: tools);
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(!kinds.Split(',').Except(seen).Any(), string.Join(",", seen));
@@ -91,6 +93,7 @@ namespace Game.Tests
 				Random.InitState(7);
 				BossScenes.BootIntoSlot(slot => slot.biomeName = BiomeName.WinterForest, typed);
 				QuestManager.I.SelectMainQuest(QuestName.WF_Sleepers);
+				ItemManager.I.SetModItemAmount(ModificatorName.Bumper, 12);
 				WFR_Manager race = null;
 				SleeperQuestSharedData shared = null;
 				bool horned = false;
@@ -104,7 +107,7 @@ namespace Game.Tests
 						horned = true;
 					}
 				}, () => race = BossScenes.Load<WFR_Manager>(SceneName.WFR), () => SaveManager.I.activeSlot.persistentBiomeData.wf.race.sleeperTutorialComplete
-					&& SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Sleepers].doneStepCount == 1, true);
+					&& SaveManager.I.activeSlot.questStorage.quests[QuestName.WF_Sleepers].doneStepCount == 1, tools: typed);
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.True(horned);

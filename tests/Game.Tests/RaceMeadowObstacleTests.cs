@@ -12,10 +12,11 @@ namespace Game.Tests
 	{
 		/// <summary>The race loaded from the start (the quest selected) and driven for the seconds: the kinds of the obstacles
 		/// laid (looked at every 20 frames) and "hit:" the damagers the car was hit by, with the faults logged.</summary>
-		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds, Func<HashSet<string>, bool> until, bool repair)
+		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds, Func<HashSet<string>, bool> until, bool bumpers, bool repair = false)
 		{
 			UnityEngine.Random.InitState(5);
-			RaceDriveTests.Race(biome, scene, quest);
+			TypedLines tools = bumpers ? new TypedLines() : null;
+			RaceDriveTests.Race(biome, scene, quest, tools);
 			HashSet<string> seen = new HashSet<string>();
 			int frame = 0;
 			string faults = RaceDriveTests.Drive(seconds, () =>
@@ -36,7 +37,7 @@ namespace Game.Tests
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
-			}, null, () => until(seen), repair);
+			}, null, () => until(seen), repair, tools);
 			Assert.True(faults.Length == 0, faults);
 			return seen;
 		}
@@ -72,7 +73,7 @@ namespace Game.Tests
 			HashSet<string> seen;
 			try
 			{
-				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f, s => s.Contains(kind) && Steps(name) >= done && passed + Steps(name) >= 1, name == QuestName.ST_Billboards);
+				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f, s => s.Contains(kind) && Steps(name) >= done && passed + Steps(name) >= 1, false, name == QuestName.ST_Billboards);
 			}
 			finally
 			{
