@@ -75,7 +75,7 @@ namespace Game.Tests
 		{
 			// The track is drawn at random: one seed, so that each run lays the same obstacles.
 			UnityEngine.Random.InitState(5);
-			TypedLines tools = scene is SceneName.STR or SceneName.GFR or SceneName.SWR or SceneName.DDR ? new TypedLines() : null;
+			TypedLines tools = scene is SceneName.STR or SceneName.GFR or SceneName.DDR ? new TypedLines() : null;
 			Race(biome, scene, name, tools);
 			int frame = 0;
 			bool laid = name == QuestName.NONE;
@@ -91,7 +91,7 @@ namespace Game.Tests
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
-			}, null, () => laid && !kinds.Split(',').Except(seen).Any(), tools: tools);
+			}, null, () => laid && !kinds.Split(',').Except(seen).Any(), scene == SceneName.SWR, tools);
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(laid);

@@ -34,6 +34,7 @@ namespace Game.Tests
 			{
 				UnityEngine.Random.InitState(7);
 				BossScenes.BootIntoSlot(slot => slot.biomeName = biome, typed);
+				ItemManager.I.SetModItemAmount(ModificatorName.Bumper, name == QuestName.KC_Guano ? 12 : 0);
 				if (name == QuestName.RM_Flowers)
 				{
 					QuestManager.I.SelectSideQuest(name);
@@ -72,7 +73,7 @@ namespace Game.Tests
 					{
 						seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
 					}
-				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done, biome == BiomeName.KeleCity);
+				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done, biome == BiomeName.KeleCity && name != QuestName.KC_Guano, name == QuestName.KC_Guano ? typed : null);
 
 				Assert.True(faults.Length == 0, faults);
 				// Caught by a lava lake, the stuck car fails the race back to KCL.
