@@ -103,39 +103,39 @@ namespace Game.Tests
 		[Fact]
 		public void TheRobotTheHornCallsRepairsTheCar()
 		{
-			BossScenes.BootIntoSlot(slot => slot.biomeName.value = BiomeName.KeleCity);
+			// The track is drawn at random: one seed, under which a box hits the car once the robot is there. Bumpers held (as
+			// the shop sells them) and used till the robot is in its place: the boxes they break don't crash the car.
+			UnityEngine.Random.InitState(3);
+			TypedLines tools = new TypedLines();
+			BossScenes.BootIntoSlot(slot => slot.biomeName.value = BiomeName.KeleCity, tools);
 			PetManager.I.UnlockAndSelect(PetName.Robot);
+			ItemManager.I.SetModItemAmount(ModificatorName.Bumper, 12);
 			BaseRaceManager race = BossScenes.Load<BaseUsualRaceManager>(SceneName.KCR);
 			RobotRacePet robot = Assert.IsType<RobotRacePet>(Assert.Single(((Transform)Fields.Get(race.petController, "_root")).GetComponentsInChildren<BaseRacePet>(true)));
-			string faults = RacePetTests.TakeHorn(robot, true);
+			string faults = RacePetTests.TakeHorn(robot, tools);
 			Assert.True(race.petController.isPetRunning);
 
 			Transform car = race.vehicle.transform;
 			Func<float> off = () => Vector2.Distance(robot.transform.position, (Vector2)car.position + new Vector2(0.32f, 0.5f));
-			for (int i = 0; i < 20 && off() > 0.1f; i++)
-			{
-				faults += RaceDriveTests.Drive(0.5f, repair: true);
-			}
+			faults += RaceDriveTests.Drive(10f, until: () => off() <= 0.1f, tools: tools);
 			Assert.True(off() <= 0.1f, "the robot is " + off() + " off its place");
 
-			// Once the car bears a damage, the robot's beam takes it away (the drive repairs only a car at its worst damage).
+			// Once the car bears a damage, the robot's beam takes it away.
 			bool repaired = false;
 			int last = race.vehicle.damage;
-			for (int i = 0; i < 60 && !repaired; i++)
+			faults += RaceDriveTests.Drive(30f, () =>
 			{
-				faults += RaceDriveTests.Drive(0.5f, () =>
-				{
-					repaired |= last == 1 && race.vehicle.damage == 0;
-					last = race.vehicle.damage;
-				}, repair: true);
-			}
+				repaired |= last == 1 && race.vehicle.damage == 0;
+				last = race.vehicle.damage;
+			}, until: () => repaired);
+			tools.lines.CompleteAdding();
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(repaired);
 		}
 
 		// The race is driven until the horn pick-up, drawn at random among the others, comes and is taken (the pet hidden till
-		// then); returns what was logged as a fault.
-		private static string TakeHorn(BaseRacePet pet, bool repair = false)
+		// then); returns what was logged as a fault. With tools, Use is typed every two seconds.
+		private static string TakeHorn(BaseRacePet pet, TypedLines tools = null)
 		{
 			bool taken = false;
 			Action onTake = () => taken = true;
@@ -145,7 +145,7 @@ namespace Game.Tests
 			{
 				for (int i = 0; i < 120 && !taken; i++)
 				{
-					faults += RaceDriveTests.Drive(0.5f, () => Assert.True(taken || !pet.gameObject.activeSelf), repair: repair);
+					faults += RaceDriveTests.Drive(tools == null ? 0.5f : 2f, () => Assert.True(taken || !pet.gameObject.activeSelf), tools: tools);
 				}
 			}
 			finally
