@@ -74,7 +74,7 @@ namespace Game.Tests
 		// drawn into the highlighted slot, whose clip's event (the axe's chop, the bat's kick, the brush's stroke, the cannon's
 		// launch of a carrot or a sapling, the mushroomer's launch of its spear at the mushroom juice's stone, whose mushroom flies
 		// to the car; the juicer held out, whose box, on while its Use clip holds, a cactus totem meets; the gift's bucket thrown
-		// onto the gift tree's branch) does a step, kept in the slot. SWR's gift tree comes late in its track: a longer drive.
+		// onto the gift tree's branch) does a step, kept in the slot.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_DeadTrees, 2, 0.7f)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFR, QuestName.NF_Saplings, 3, 6f)]
@@ -83,12 +83,12 @@ namespace Game.Tests
 		[InlineData(BiomeName.GreenForest, SceneName.GFL, SceneName.GFR, QuestName.GF_Fawns, 2, 6f)]
 		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCR, QuestName.KC_MushroomJuice, 0, 4f, 3)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDL, SceneName.DDR, QuestName.DD_CactusJuice, 0, 3f)]
-		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.SWR, QuestName.SW_Gifts, 0, 1.2f, 5, 40f)]
+		[InlineData(BiomeName.Swamp, SceneName.SWL, SceneName.SWR, QuestName.SW_Gifts, 0, 1.2f, 13, 6f)]
 		public void ATypedUseNearTheQuestsObstacleDoesAStep(BiomeName biome, SceneName landing, SceneName race, QuestName quest, int downs,
 			float reach, int seed = 5, float seconds = 20f)
 		{
 			// The track is drawn at random: one seed, so that each run lays the same obstacles (KCR's seed lays the mushroom
-			// juice first).
+			// juice first; SWR's the gift tree, reached unhurt; the lianas after it would grab the car: a short drive).
 			UnityEngine.Random.InitState(seed);
 			TypedLines typed = new TypedLines();
 			try
@@ -134,7 +134,7 @@ namespace Game.Tests
 						typed.Type("Use");
 						used = true;
 					}
-				}, repair: quest == QuestName.SW_Gifts);
+				});
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.True(used);
