@@ -62,7 +62,9 @@ namespace Game.Tests
 
 		// Another biome's selected quest lays its own obstacles among the race's (the dew's and feathers' clusters the game's
 		// code counts nowhere; the others are done by a quest power-up), and the biome's obstacle kinds come too (DDR's: the
-		// stone box, the bones pit and the cactus totem).
+		// stone box, the bones pit and the cactus totem). In SWR the player types Use while a totem or box is 2.5 to 5 units
+		// ahead and no bumper is out (the first press after a use only highlights the slot again): the bumper breaks it; the
+		// thorns pit and a sundew are the car's two hits before the last kind is laid.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees, "SnowdriftObstacle,WoodenTotemObstacle")]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Dew, "RandomBoxObstacle,MoleObstacle")]
@@ -75,7 +77,7 @@ namespace Game.Tests
 		{
 			// The track is drawn at random: one seed, so that each run lays the same obstacles.
 			UnityEngine.Random.InitState(5);
-			TypedLines tools = scene is SceneName.STR or SceneName.GFR or SceneName.DDR ? new TypedLines() : null;
+			TypedLines tools = scene is SceneName.STR or SceneName.GFR or SceneName.DDR or SceneName.SWR ? new TypedLines() : null;
 			Race(biome, scene, name, tools);
 			int frame = 0;
 			bool laid = name == QuestName.NONE;
@@ -89,9 +91,16 @@ namespace Game.Tests
 					{
 						laid |= obstacle is BaseQuestObstacle && ((BaseQuestObstacle)obstacle).questName == name;
 						seen.Add(obstacle.GetType().Name);
+						BaseVehicleController car = BaseRaceManager.I.vehicle;
+						float ahead = obstacle.transform.position.x - car.transform.position.x;
+						if (scene == SceneName.SWR && obstacle is SwampTotemObstacle or RandomBoxObstacle && ahead is > 2.5f and < 5f
+							&& !car.modificatorController.GetModificator(ModificatorName.Bumper).isUsed)
+						{
+							tools.Type("Use");
+						}
 					}
 				}
-			}, null, () => laid && !kinds.Split(',').Except(seen).Any(), scene == SceneName.SWR, tools);
+			}, null, () => laid && !kinds.Split(',').Except(seen).Any(), tools: scene == SceneName.SWR ? null : tools);
 
 			Assert.True(faults.Length == 0, faults);
 			Assert.True(laid);
