@@ -52,6 +52,7 @@ namespace Quests
 
 		private bool _isGrabbed;
 		private bool _isConnected;
+		private bool _isLive;
 
 		/// <summary>
 		/// Static, so at most one instance is live across the pool; canGenerate and OnSpawn both
@@ -120,6 +121,7 @@ namespace Quests
 			base.OnSpawn(point);
 
 			_isSpawned = true;
+			_isLive = true;
 			_isGrabbed = false;
 			_isConnected = false;
 			_billboard = null;
@@ -155,7 +157,9 @@ namespace Quests
 		{
 			base.Recycle();
 
-			_isSpawned = false;
+			// Only the live one frees the place: one the generator hands back unspawned (CanSpawn, another live) leaves it.
+			_isSpawned &= !_isLive;
+			_isLive = false;
 		}
 
 		private void InitTrigger()

@@ -11,12 +11,24 @@ namespace Game.Tests
 	public class RaceMeadowObstacleTests : SaveFolderTest
 	{
 		/// <summary>The race loaded from the start (the quest selected) and driven for the seconds: the kinds of the obstacles
-		/// laid (looked at every 20 frames) and "hit:" the damagers the car was hit by, with the faults logged.</summary>
-		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds, Func<HashSet<string>, bool> until, bool bumpers, bool repair = false)
+		/// laid (looked at every 20 frames) and "hit:" the damagers the car was hit by, with the faults logged. With a pet, its
+		/// story point in the slot (unlocked and selected) before the race is loaded.</summary>
+		private static HashSet<string> Drive(BiomeName biome, SceneName scene, QuestName quest, float seconds, Func<HashSet<string>, bool> until, bool bumpers, PetName pet = PetName.NONE)
 		{
 			UnityEngine.Random.InitState(5);
 			TypedLines tools = bumpers ? new TypedLines() : null;
-			RaceDriveTests.Race(biome, scene, quest, tools);
+			if (pet == PetName.NONE)
+			{
+				RaceDriveTests.Race(biome, scene, quest, tools);
+			}
+			else
+			{
+				BossScenes.BootIntoSlot(slot => slot.biomeName.value = biome, tools);
+				PetManager.I.UnlockAndSelect(pet);
+				QuestManager.I.SelectMainQuest(quest);
+				ItemManager.I.SetModItemAmount(ModificatorName.Bumper, 12);
+				BossScenes.Load<BaseUsualRaceManager>(scene);
+			}
 			HashSet<string> seen = new HashSet<string>();
 			int frame = 0;
 			string faults = RaceDriveTests.Drive(seconds, () =>
@@ -37,7 +49,7 @@ namespace Game.Tests
 						seen.Add(obstacle.GetType().Name);
 					}
 				}
-			}, null, () => until(seen), repair, tools);
+			}, null, () => until(seen), tools: tools);
 			Assert.True(faults.Length == 0, faults);
 			return seen;
 		}
@@ -57,8 +69,9 @@ namespace Game.Tests
 		// A selected quest's obstacles come among the race's, and the car meets them: the sleeping bear's gong, rung by the car's
 		// collectable taker, wakes the bear, a step of the quest in the slot; the hare runs off before the car and escapes, the
 		// fawn hides from it (each performed by a power-up: the brush, the carrot); the billboards' wire, taken along, meets its
-		// socket, twice (the second lights the pool's billboard again, back from behind the camera); the flying hat is taken by
-		// the car's collectable taker.
+		// socket, twice (the second lights the pool's billboard again, back from behind the camera; the robot, KCL's story, which
+		// the horn taken calls, repairs the car's damages meanwhile, bumpers held and used); the flying hat is taken by the car's
+		// collectable taker.
 		[Theory]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_BearHouses, "SleepingBearQuest", 1)]
 		[InlineData(BiomeName.GreenForest, SceneName.GFR, QuestName.GF_Hares, "HarePaintQuest", 0)]
@@ -73,7 +86,8 @@ namespace Game.Tests
 			HashSet<string> seen;
 			try
 			{
-				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f, s => s.Contains(kind) && Steps(name) >= done && passed + Steps(name) >= 1, false, name == QuestName.ST_Billboards);
+				seen = Drive(biome, scene, name, Math.Max(1, done) * 30f, s => s.Contains(kind) && Steps(name) >= done && passed + Steps(name) >= 1,
+					name == QuestName.ST_Billboards, name == QuestName.ST_Billboards ? PetName.Robot : PetName.NONE);
 			}
 			finally
 			{
