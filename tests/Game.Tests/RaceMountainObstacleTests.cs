@@ -17,7 +17,8 @@ namespace Game.Tests
 		// takes the black slime's bubble, presses the salt's detonator, squashes the beetle, fills the guano's indicator and
 		// picks the flower totem's bud (the flowers the side quest); the sticks' scissors (the quest's power-up) are used by a
 		// typed Use as the flying bush comes over the car, their clip's event chopping it; the volcanoes need the suction. The
-		// lava lake, KCR's eleventh obstacle, catches the car (it is stuck and the race fails back to KCL).
+		// lava lake, KCR's eleventh obstacle, catches the car (it is stuck and the race fails back to KCL). In KCR the player holds
+		// bumpers (as the shop sells them) and takes one as a box, totem or the cave's request for it comes.
 		[Theory]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_Sticks, "FlyingBushQuest", true)]
 		[InlineData(BiomeName.RockyMountains, SceneName.RMR, QuestName.RM_BlackSlime, "BlackSlimeQuest", true)]
@@ -32,9 +33,9 @@ namespace Game.Tests
 			TypedLines typed = new TypedLines();
 			try
 			{
-				UnityEngine.Random.InitState(7);
+				UnityEngine.Random.InitState(biome == BiomeName.RockyMountains ? 7 : name == QuestName.NONE ? 6 : 2);
 				BossScenes.BootIntoSlot(slot => slot.biomeName = biome, typed);
-				ItemManager.I.SetModItemAmount(ModificatorName.Bumper, name == QuestName.KC_Guano ? 12 : 0);
+				ItemManager.I.SetModItemAmount(ModificatorName.Bumper, biome == BiomeName.KeleCity ? 12 : 0);
 				if (name == QuestName.RM_Flowers)
 				{
 					QuestManager.I.SelectSideQuest(name);
@@ -69,11 +70,16 @@ namespace Game.Tests
 						typed.Type("Use");
 						used = frame;
 					}
+					if (biome == BiomeName.KeleCity && frame - used > 8 && !vehicle.modificatorController.GetModificator(ModificatorName.Bumper).isUsed && BoxAhead(vehicle))
+					{
+						Take(typed, ModificatorName.Bumper);
+						used = frame;
+					}
 					if (frame % 20 == 0)
 					{
 						seen.UnionWith(Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).Select(o => o.GetType().Name));
 					}
-				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done, biome == BiomeName.KeleCity && name != QuestName.KC_Guano, name == QuestName.KC_Guano ? typed : null);
+				}, () => BossScenes.Load<BaseUsualRaceManager>(scene), done);
 
 				Assert.True(faults.Length == 0, faults);
 				// Caught by a lava lake, the stuck car fails the race back to KCL.
@@ -145,6 +151,26 @@ namespace Game.Tests
 			finally
 			{
 				typed.lines.CompleteAdding();
+			}
+		}
+
+		// A box, totem or rising box up to three ahead, or a cave showing the bumper (its request); barrels and stalactites are
+		// left to the seed (a bumper does not keep them off the car).
+		private static bool BoxAhead(BaseVehicleController vehicle) =>
+			Object.FindObjectsOfType<Obstacles.CaveObstacle>().Any(c => !c.isInPool && c.passState == UsualObstaclePassState.Passive
+				&& (ModificatorName)Fields.Get(c, "_requestedModificator") == ModificatorName.Bumper)
+			|| Object.FindObjectsOfType<Collider2D>().Any(c => c.enabled && VehicleDamagerHelper.GetDamager(c) is IVehicleDamager d && d.damagerGroup == DamagerGroup.Single
+				&& d.damagerType is not (DamagerType.SlimedBug or DamagerType.Cave or DamagerType.Stalactite or DamagerType.Barrel)
+				&& c.transform.position.x - vehicle.transform.position.x is > 0f and < 3f);
+
+		// The player takes a held tool: Up/Down move the highlight to its slot (full slots are packed toward index 0), Use uses it.
+		private static void Take(TypedLines typed, ModificatorName tool)
+		{
+			InventoryModificatorSlot[] slots = BaseRaceManager.I.masterSlotsController.slots.OfType<InventoryModificatorSlot>().Where(s => s.controller != null).ToArray();
+			InventoryModificatorSlot held = slots.FirstOrDefault(s => s.backlight.isCurrent), wanted = slots.FirstOrDefault(s => s.controller.name == tool);
+			if (held != null && wanted != null)
+			{
+				typed.Type(held.controller.name == tool ? "Use" : wanted.index < held.index ? "Up" : "Down");
 			}
 		}
 	}
