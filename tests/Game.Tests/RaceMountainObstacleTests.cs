@@ -96,7 +96,8 @@ namespace Game.Tests
 
 		// The lava lake's photo: a car crossing a lava lake unprotected (not invulnerable) unlocks it as it leaves the lake's
 		// pass trigger. From KCL by typed lines (the repair box, the race starter), with a propeller bought (as the shop does):
-		// the typed Use as a lava lake nears lifts the car over the lava, it lands beyond, and the photo is kept in the slot.
+		// the typed Use as a lava lake nears lifts the car over the lava, it lands beyond, and the photo is kept in the slot. The
+		// player holds bumpers too and takes one as a box or totem comes.
 		[Fact]
 		public void APropellerFlightOverALavaLakeUnlocksItsPhoto()
 		{
@@ -109,7 +110,9 @@ namespace Game.Tests
 					slot.biomeName = BiomeName.KeleCity;
 					slot.persistentBiomeData.kc.landing.sceneState = DALRITRO.Landings.KCL_SceneState.Usual;
 				}, typed);
+				UnityEngine.Random.InitState(8);
 				ItemManager.I.AlterShopItemState(kPropeller);
+				ItemManager.I.SetModItemAmount(ModificatorName.Bumper, 12);
 				SceneLoadManager.I.LoadScene(SceneName.KCL);
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.KCL, BossScenes.kDeltaTime, 600));
 				typed.Type("Down");
@@ -120,7 +123,8 @@ namespace Game.Tests
 				}
 				Assert.Equal(SceneName.KCR, SceneLoadManager.I.currentSceneName);
 				Obstacles.LakeInternal.LavaLakeObstacle lake = null;
-				bool caught = false;
+				bool caught = false, lifted = false;
+				int frame = 0, used = -60;
 
 				string faults = RaceDriveTests.Drive(90f, () =>
 				{
@@ -130,17 +134,16 @@ namespace Game.Tests
 						return;
 					}
 					caught |= vehicle.state == VehicleState.AlmostStuck;
-					// A lava lake two and a half ahead: the player presses Use (the propeller, the only power-up in the slots).
-					if (lake == null)
+					lifted |= vehicle.modificatorController.GetModificator(ModificatorName.Propeller).isUsed;
+					// A lava lake two and a half ahead: the player takes the propeller; a box or totem ahead: a bumper.
+					lake ??= Object.FindObjectsOfType<Obstacles.LakeInternal.LavaLakeObstacle>().FirstOrDefault(o => !o.isInPool
+						&& o.transform.position.x - vehicle.transform.position.x is > 0f and < 2.5f);
+					if (++frame - used > 8 && (lake != null && !lifted || !vehicle.modificatorController.GetModificator(ModificatorName.Bumper).isUsed && BoxAhead(vehicle)))
 					{
-						lake = Object.FindObjectsOfType<Obstacles.LakeInternal.LavaLakeObstacle>().FirstOrDefault(o => !o.isInPool
-							&& o.transform.position.x - vehicle.transform.position.x is > 0f and < 2.5f);
-						if (lake != null)
-						{
-							typed.Type("Use");
-						}
+						Take(typed, lake != null && !lifted ? ModificatorName.Propeller : ModificatorName.Bumper);
+						used = frame;
 					}
-				}, repair: true);
+				}, until: () => TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.KC_Photo_LavaLake) == TravelBook.ContentState.Unlocked);
 
 				Assert.True(faults.Length == 0, faults);
 				Assert.NotNull(lake);
