@@ -43,10 +43,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs first, then the frames (the start's own run ended: stepped one by one) until the seconds are up or
-		/// until holds; returns what was logged as a fault. With repair (the tests whose drives still crash before their checks) the car is
-		/// repaired by hand at its worst damage, so that the race runs on past three hits. With tools, the player types Use every two seconds once the slots
+		/// until holds; returns what was logged as a fault. With tools, the player types Use every two seconds once the slots
 		/// show a held tool (the bumper breaks the boxes and totems that would crash the car).</summary>
-		internal static string Drive(float seconds, Action frame = null, Action first = null, Func<bool> until = null, bool repair = false, TypedLines tools = null)
+		internal static string Drive(float seconds, Action frame = null, Action first = null, Func<bool> until = null, TypedLines tools = null)
 		{
 			TextWriter stderr = Console.Error;
 			StringWriter faults = new StringWriter();
@@ -56,11 +55,6 @@ namespace Game.Tests
 				first?.Invoke();
 				for (int i = 0; i < seconds / kDeltaTime && until?.Invoke() != true; i++)
 				{
-					BaseRaceManager race = BaseRaceManager.I;
-					if (repair && race != null && race.vehicle != null && race.vehicle.damage >= 2)
-					{
-						race.vehicle.Repair();
-					}
 					if (tools != null && i % 120 == 119 && Object.FindObjectOfType<UIModificatorController>() != null)
 					{
 						tools.Type("Use");
