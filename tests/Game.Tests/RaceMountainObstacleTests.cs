@@ -158,7 +158,7 @@ namespace Game.Tests
 		}
 
 		// A box, totem or rising box up to three ahead, or a cave showing the bumper (its request); barrels and stalactites are
-		// left to the seed (a bumper does not keep them off the car).
+		// left to the seed (a bumper does not keep stalactites off the car).
 		private static bool BoxAhead(BaseVehicleController vehicle) =>
 			Object.FindObjectsOfType<Obstacles.CaveObstacle>().Any(c => !c.isInPool && c.passState == UsualObstaclePassState.Passive
 				&& (ModificatorName)Fields.Get(c, "_requestedModificator") == ModificatorName.Bumper)
