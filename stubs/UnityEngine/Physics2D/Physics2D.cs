@@ -49,10 +49,10 @@ namespace UnityEngine
 		// Bit layer2 of entry layer1 (and the mirror) set: the two layers don't meet.
 		private static readonly int[] s_IgnoredLayers = new int[32];
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			s_IgnoredLayers[layer1] = ignore ? s_IgnoredLayers[layer1] | 1 << layer2 : s_IgnoredLayers[layer1] & ~(1 << layer2);
-			s_IgnoredLayers[layer2] = ignore ? s_IgnoredLayers[layer2] | 1 << layer1 : s_IgnoredLayers[layer2] & ~(1 << layer1);
+			s_IgnoredLayers[layer1] |= 1 << layer2;
+			s_IgnoredLayers[layer2] |= 1 << layer1;
 		}
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
