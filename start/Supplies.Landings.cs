@@ -1884,22 +1884,24 @@ namespace Start
 				"_tamePetManager._dialoguePlayer=_dialogueManager._player",
 				"_tamePetManager._dialogueServer",
 				kOwners + "[6]",
-				kOwners + ".0:LND_TameOwlOwner._prefab._animator",
+				kOwners + ".0:LND_TameOwlOwner._prefab+Animator",
 				kOwners + ".0._prefab._wingbeatAudioPlayer:RandomPitchAudioClipPlayer._source",
 				kOwners + ".0._prefab._speaker._speakerName#TameOwl",
 				kOwners + ".0._prefab._dialogueContainer",
+				kOwners + ".0._prefab._flyIn._curve",
+				kOwners + ".0._prefab._flyOut._curve",
 				kOwners + ".0._route._flyRoot",
 				kOwners + ".0._route._sitRoot",
 				kOwners + ".0._route._startPoint",
 				kOwners + ".0._route._endPoint",
 				kOwners + ".0._speechBubbleOwner",
-				kOwners + ".1:LND_TameFerretOwner._prefab._animator",
+				kOwners + ".1:LND_TameFerretOwner._prefab+Animator",
 				kOwners + ".1._prefab._speaker._speakerName#TameFerret",
 				kOwners + ".1._prefab._dialogueContainer",
 				kOwners + ".1._parent",
 				kOwners + ".1._speechBubbleOwner",
 				kOwners + ".1._nonKickableRoot",
-				kOwners + ".2:LND_TameFoxOwner._prefab._animator",
+				kOwners + ".2:LND_TameFoxOwner._prefab+Animator",
 				kOwners + ".2._prefab._speaker._speakerName#TameFox",
 				kOwners + ".2._prefab._dialogueContainer",
 				kOwners + ".2._parent",
@@ -1931,6 +1933,13 @@ namespace Start
 			{
 				all.Add("/PetInventory._slots." + (int)pet + "._petName#" + pet);
 			}
+			// The slots in a row, in the pets' order: Left and Right move between neighbours.
+			for (int i = 0; i + 1 < (int)PetName.Random; i++)
+			{
+				string slot = "/PetInventory._slots." + i + "._backlight", next = "/PetInventory._slots." + (i + 1) + "._backlight";
+				all.Add(slot + "._route.m_Right=" + next);
+				all.Add(next + "._route.m_Left=" + slot);
+			}
 			foreach (string bubble in bubbles)
 			{
 				all.AddRange(Supplies.SpeechBubble(kOwners + bubble + ":LongSpeechBubble"));
@@ -1938,6 +1947,16 @@ namespace Start
 			foreach (string prefab in prefabs)
 			{
 				all.Add(kOwners + prefab + ".gameObject.SetActive#False");
+			}
+			// The owl's, ferret's and fox's animators beside their clips' event handler (the pet): the clips (a second each,
+			// placeholders) whose ends bring the owl off its seat and down on it, and the ferret and fox out and in.
+			foreach (string prefab in new[] { ".0._prefab", ".1._prefab", ".2._prefab" })
+			{
+				bool owl = prefab == ".0._prefab";
+				string clips = kOwners + prefab + "._animator.runtimeAnimatorController.animationClips";
+				all.AddRange(new[] { kOwners + prefab + "._animator=" + kOwners + prefab + ".Animator", clips + "[2]",
+					clips + ".0.name#" + (owl ? "IsTakeoff" : "IsDisappearing"), clips + ".0.events.0#" + (owl ? "AnimEvent_TakeoffEnd" : "AnimEvent_DisappearEnd"),
+					clips + ".1.name#" + (owl ? "IsAlight" : "IsAppearing"), clips + ".1.events.0#" + (owl ? "AnimEvent_AlightEnd" : "AnimEvent_AppearEnd") });
 			}
 			// Each talking pet's greetings: for every biome one dialogue of one phrase, the pet's line.
 			foreach (string talker in new[] { "0TameOwl", "1TameFerret", "2TameFox", "4TameRobot" })

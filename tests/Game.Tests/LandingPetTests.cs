@@ -16,7 +16,9 @@ namespace Game.Tests
 		// A game in the rocky mountains whose flower quest the races completed: RML, loaded from the start, plays the
 		// goat's unlock talk by itself (the witch doctor's); its end tames the goat, kept selected in the slot. On the
 		// next visit the landing's tame pet manager has the goat out of its owner as the pet it shows, and the world's pet
-		// bag is reached by typed lines and opens the pet inventory, the goat in its slot, worn, until Back.
+		// bag is reached by typed lines and opens the pet inventory, the goat in its slot, worn, until Back. With the owl
+		// tamed before it, in WFL the bag's Left moves from the goat's slot to the owl's (past the locked ferret and fox),
+		// Use wears the owl, and on Back the owl flies in, alights and greets.
 		[Fact]
 		public void TheGoatTamedOnItsLandingIsSelectedAndShownOnTheNextVisit()
 		{
@@ -27,8 +29,10 @@ namespace Game.Tests
 				{
 					slot.biomeName.value = BiomeName.RockyMountains;
 					slot.persistentBiomeData.rm.landing.sceneState = RML_SceneState.Usual;
+					slot.persistentBiomeData.wf.landing.sceneState = WFL_SceneState.Usual;
 				}, typed);
 				SaveSlot slot = SaveManager.I.activeSlot;
+				PetManager.I.UnlockAndSelect(PetName.Owl);
 				QuestManager.I.CompleteQuest(QuestName.RM_Flowers);
 
 				Visit();
@@ -55,6 +59,20 @@ namespace Game.Tests
 				typed.Type("Back");
 				Frames(3);
 				Assert.False((bool)Get(LND_PetInventory.I, "_isOpen"));
+
+				SceneLoadManager.I.LoadScene(SceneName.WFL);
+				Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.WFL.ToString() && WFL_Manager.I != null, kDeltaTime, 600));
+				Frames(3);
+				foreach (string line in new[] { "Key_I", "Left", "Use", "Left", "Left", "Left", "Use", "Back" })
+				{
+					typed.Type(line);
+					Frames(3);
+				}
+				Assert.Equal(PetName.Owl, PetManager.I.selectedPetName);
+				LND_TameOwl owl = (LND_TameOwl)Get(WFL_Manager.I, "_tamePetManager._current._pet");
+				LND_DialogueManager dialogues = (LND_DialogueManager)Get(WFL_Manager.I, "_dialogueManager");
+				Assert.True(EngineLoop.RunUntil(() => dialogues.IsBusy((LND_BaseDialogueServer)Get(WFL_Manager.I, "_tamePetManager._dialogueServer")), kDeltaTime, 600));
+				Assert.Equal(TamePetState.In, Get(owl, "_state"));
 			}
 			finally
 			{
