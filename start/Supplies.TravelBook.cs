@@ -53,6 +53,7 @@ namespace Start
 				"/ItemInventory._audios",
 				"/ItemInventory._tabs[2]",
 				"/ItemInventory._tabs.0:InventoryToolTab._canvasGroup",
+				"/ItemInventory._tabs.0._gumSlotItemPrefab._frame#NONE",
 				"/ItemInventory._tabs.0._toggle._button+Image",
 				"/ItemInventory._tabs.0._toggle._opened",
 				"/ItemInventory._tabs.0._toggle._closed",
