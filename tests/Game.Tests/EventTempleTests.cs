@@ -115,7 +115,7 @@ namespace Game.Tests
 		// asks to leave; "Right" and "Use" (No) keep Chu in; a wall walked into stops it. Walked to the music player, Chu
 		// grabs it, walks back out through the dark void, and outside the win dialogue stores the challenge, presents the
 		// walkman art and flies the bird onto the stone head; its song's poop angers the head, whose anger ends the scene into
-		// STL, the slot saved.
+		// STL, which plays its fox unlock; the slot saved.
 		[Fact]
 		public void TheMazeIsWalkedFromTheRaceToTheMusicPlayerAndOutWithTypedMoves()
 		{
@@ -159,7 +159,25 @@ namespace Game.Tests
 				}
 				Assert.True(EngineLoop.RunUntil(() => SaveManager.I.activeSlot.persistentBiomeData.st.challenge.isComplete, kDeltaTime, 60 * 30));
 				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "STL", kDeltaTime, 60 * 30));
-				EventScenes.AssertEnded(ArtName.Walkman, TravelBook.ContentName.ST_Photo_Event);
+				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Walkman));
+
+				// STL plays its fox unlock: the tow ends, the fox wakes and its talk opens the choice popup, whose yes
+				// (`Click YesButton`) trades the walkman for the fox; the landing's world opens.
+				bool asked = false;
+				Action<bool> onPopup = open => asked |= open;
+				BaseChoicePopup.onStateChanged += onPopup;
+				try
+				{
+					Assert.True(EngineLoop.RunUntil(() => asked, kDeltaTime, 60 * 20));
+				}
+				finally
+				{
+					BaseChoicePopup.onStateChanged -= onPopup;
+				}
+				typed.Type("Click YesButton");
+				Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<DALRITRO.Landings.LND_WorldZone>().isUnlocked, kDeltaTime, 60 * 20));
+				EventScenes.AssertSaved(() => PetManager.I.IsAvailable(PetName.Fox) && !ItemManager.I.IsArtUnlocked(ArtName.Walkman)
+					&& TravelBook.TravelBookManager.I.GetContentState(TravelBook.ContentName.ST_Photo_Event) == TravelBook.ContentState.Unlocked);
 			}
 			finally
 			{
