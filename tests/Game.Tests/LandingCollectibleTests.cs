@@ -55,6 +55,29 @@ namespace Game.Tests
 				Assert.False(((NFL_Gum)Get(later, "_gum")).gameObject.activeSelf);
 				Kick(typed);
 				Assert.Equal((NFL_Gum.State.Received, gums + 1, 101), (landing.gumState, GumDataManager.I.count, (int)ItemManager.I.money));
+
+				// With the gum held NFL loads whole from the shop (`Use`, a tool bought with `Use`, `Back`): its world open, the
+				// backpack's tools tab showing the gum; the race starter (`Down`, `Use`…) loads NFR, where player one's tool
+				// (`Use`) hands the race to player two, whose `Kick` spends the gum.
+				foreach (string line in new[] { "Use", "Use", "Back" })
+				{
+					typed.Type(line);
+					Frames(60);
+				}
+				Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null && Object.FindObjectOfType<LND_WorldZone>().isUnlocked, 1f / 60f, 600));
+				Assert.True(((SlotItem)Get(Object.FindObjectOfType<InventoryToolTab>(), "_gumSlotItem")).gameObject.activeSelf);
+				typed.Type("Down");
+				Assert.True(EngineLoop.RunUntil(() =>
+				{
+					typed.Type("Use");
+					return EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFR, 1f / 60f, 150);
+				}, 1f / 60f, 10));
+				Frames(120);
+				typed.Type("Use");
+				Frames(3);
+				Assert.Equal(CoopState.Secondary, CoopManager.I.state);
+				typed.Type("Kick");
+				Assert.True(EngineLoop.RunUntil(() => GumDataManager.I.count == gums && Race.Gum.isBeingUsed, 1f / 60f, 10));
 			}
 			finally
 			{
