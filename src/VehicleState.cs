@@ -26,7 +26,7 @@ public enum VehicleState
     Driving = Normal,
     // Pets read every state from this one on (any state but Normal) as the end of their work.
     PerformingFinalTurn = Crashed,
-    Finish,
+    Finish = InAir + 1,
     Start,
     Incar,
     Leave,

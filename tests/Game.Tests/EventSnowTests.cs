@@ -13,7 +13,7 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class EventSnowTests : SaveFolderTest
 	{
-		// The Ghost chosen, two WF main quests done: WFR's crash (the third hit's, kept alive) runs the challenge: the car is banged onto a new
+		// The Ghost chosen, two WF main quests done: WFR's crash (the third hit's, kept alive, the race's music kept) runs the challenge: the car is banged onto a new
 		// slope, its rock's trigger stops the race and the rock line opens the bag, which the challenge fills with the pick; Use
 		// swings it and breaks the rock, whose pass (the start's one rock) leads on to WFE. Starting, WFE stores the challenge
 		// Finished and puts the Ghost's prefab under the cars' parent; Chu and the polar bear walk toward each other, their
@@ -32,6 +32,7 @@ namespace Game.Tests
 				QuestManager.I.CompleteQuest(QuestName.WF_Snowmen);
 				bool used = false;
 				RockObstacle rock = null;
+				float music = 0f;
 				BossScenes.Load<WFR_Manager>(SceneName.WFR);
 				// The car drives into the track's obstacles till their third hit crashes it, kept alive.
 				for (int i = 0; i < 60 * 180 && Object.FindObjectOfType<WFE_Manager>() == null; i++)
@@ -41,10 +42,12 @@ namespace Game.Tests
 					if (Time.timeScale == 0f && !used && RaceInventory.I.slotsController.countUsedSlots > 0)
 					{
 						used = true;
+						music = ((AudioSource)EventScenes.Get(EventScenes.Get(BaseRaceManager.I.audioController, "_ostLoop"), "_source")).volume;
 						typed.Type("Use");
 					}
 				}
 				Assert.True(used);
+				Assert.Equal(1f, music);
 				Assert.Equal(UsualObstaclePassState.Success, rock.passState);
 
 				WFE_Manager manager = Object.FindObjectOfType<WFE_Manager>();
