@@ -436,7 +436,8 @@ namespace Start
 				"_vehicleLoader._vehicleContainer._vehicles._list.1._slideAudioController._reporter=_vehicleLoader._vehicleContainer._vehicles._list.1._bodyGroundReporter",
 			},
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab", Supplies.RiderFields()),
-			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed a placeholder),
+			// Chu walks by himself on his own body (a story gate's walk, turning his animator's sprite; his speed and his height
+			// over the ground, his 1×1 box on it, placeholders),
 			// or by the player's Left and Right once a quest's scene unlocks his walk.
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuDriverPrefab",
 				"+ChuWalkManager+RaceAutoPhysWalkController+RacePressPhysWalkController+RaceWalkWorker",
@@ -446,7 +447,7 @@ namespace Start
 				".ChuWalkManager._autoWalkController=_vehicleLoader._driverLoader._drivers._chuDriverPrefab.RaceAutoPhysWalkController",
 				".ChuWalkManager._walkSpeed.value#3",
 				".ChuWalkManager._animator=_vehicleLoader._driverLoader._drivers._chuDriverPrefab._animator",
-				".RaceWalkWorker._positionOffset"),
+				".RaceWalkWorker._positionOffset.value#0,0.5"),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broDriverPrefab", Supplies.RiderFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._chuSpeechBubbleHolderPrefab", Supplies.BubbleFields()),
 			Supplies.Under("_vehicleLoader._driverLoader._drivers._broSpeechBubbleHolderPrefab", Supplies.BubbleFields()));

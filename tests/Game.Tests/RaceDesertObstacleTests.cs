@@ -16,7 +16,7 @@ namespace Game.Tests
 		private const float kDeltaTime = 1f / 60f;
 
 		/// <summary>A game in slot 1 in the biome, the tools bought (as the shop does), the quest selected (as the board does),
-		/// the start booted and the race loaded. The track is drawn at random: the seed lays the same obstacles each run.</summary>
+		/// the start booted and the race (or STL, whose repair box the typed lines start it from) loaded. The track is drawn at random: the seed lays the same obstacles each run.</summary>
 		private static BaseObstacle Race(TypedLines typed, BiomeName biome, SceneName scene, QuestName quest, int seed, int[] bought)
 		{
 			UnityEngine.Random.InitState(seed);
@@ -26,6 +26,11 @@ namespace Game.Tests
 				ItemManager.I.AlterShopItemState(item);
 			}
 			QuestManager.I.SelectMainQuest(quest);
+			if (scene == SceneName.STL)
+			{
+				SceneLoadManager.I.LoadScene(scene);
+				return null;
+			}
 			BossScenes.Load<BaseUsualRaceManager>(scene);
 			return UnityEngine.Object.FindObjectsOfType<BaseObstacle>().Where(o => !o.isInPool).OrderBy(o => o.transform.position.x).FirstOrDefault();
 		}
@@ -107,14 +112,15 @@ namespace Game.Tests
 
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
-		// it) cut till its ring is full; the steppe's pants and the swamp's girlfriend, laid by the crash, whose scene takes the
-		// crash over and ends in the landing; the battery (drawn for its quest, used by a typed Use) charged by the distance
+		// it) cut till its ring is full; the steppe's pants and the swamp's girlfriend, whose scene takes the crash over and
+		// ends in the landing (the pants' from STL too, on a seed whose walk crosses a seam of the ground); the battery (drawn for its quest, used by a typed Use) charged by the distance
 		// driven. Each counts a step in the slot.
 		[Theory]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
-		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 3, 0, 0f)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 5, 0, 0f)]
+		[InlineData(BiomeName.Steppe, SceneName.STL, QuestName.ST_Pants, 4, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Girlfriend, 6, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
 		public void EachQuestsPartInItsRaceCountsAStepInTheSlot(BiomeName biome, SceneName scene, QuestName quest, int seed, int bought, float useAt)
@@ -123,7 +129,7 @@ namespace Game.Tests
 			try
 			{
 				Race(typed, biome, scene, quest, seed, bought == 0 ? new int[0] : new[] { bought });
-				BaseVehicleController vehicle = BaseRaceManager.I.vehicle;
+				BaseVehicleController vehicle = BaseRaceManager.I?.vehicle;
 				Quest done = SaveManager.I.activeSlot.questStorage.quests[quest];
 				string faults = "";
 				if (useAt > 0f)
@@ -133,11 +139,12 @@ namespace Game.Tests
 				}
 
 				bool subScene = quest == QuestName.ST_Pants || quest == QuestName.SW_Girlfriend;
-				// The pants once more in a second race, started from STL's repair box (stop the tow, repair, go).
-				int races = quest == QuestName.ST_Pants ? 2 : 1;
+				// The pants once more in a second race, or in its only one from STL, started from STL's repair box (stop the tow,
+				// repair, go).
+				int races = quest == QuestName.ST_Pants && scene == SceneName.STR ? 2 : 1;
 				for (int race = 0; race < races; race++)
 				{
-					foreach (string line in race == 0 ? new string[0] : "Key_I Down Use Use Use Use".Split(' '))
+					foreach (string line in race == 0 && scene != SceneName.STL ? new string[0] : "Key_I Down Use Use Use Use".Split(' '))
 					{
 						faults += Drive(10f, () => DALRITRO.Landings.STL_Manager.I != null) + Drive(1f, () => BaseRaceManager.I != null);
 						typed.Type(line);
@@ -158,7 +165,7 @@ namespace Game.Tests
 				Assert.Equal(races, done.doneStepCount);
 				if (subScene)
 				{
-					Assert.Equal(scene == SceneName.STR ? SceneName.STL : SceneName.SWL, SceneLoadManager.I.currentSceneName);
+					Assert.Equal(biome == BiomeName.Steppe ? SceneName.STL : SceneName.SWL, SceneLoadManager.I.currentSceneName);
 				}
 			}
 			finally
