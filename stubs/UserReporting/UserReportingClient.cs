@@ -31,15 +31,24 @@ namespace Unity.Cloud.UserReporting.Client
 
 		public UserReportingClientConfiguration Configuration { get; }
 
+		// The answers to this frame's sends, due at the Update after its end: the service answers on a later frame.
+		private Action sent;
+		private Action answers;
+
 		/// <summary>
-		/// Nothing is gathered per frame.
+		/// Nothing is gathered per frame; the answers due are given.
 		/// </summary>
 		public void Update()
 		{
+			Action due = this.answers;
+			this.answers = null;
+			due?.Invoke();
 		}
 
 		public void UpdateOnEndOfFrame()
 		{
+			this.answers += this.sent;
+			this.sent = null;
 		}
 
 		/// <summary>
@@ -58,7 +67,7 @@ namespace Unity.Cloud.UserReporting.Client
 		}
 
 		/// <summary>
-		/// No service is reachable: the callback is told at once that sending failed.
+		/// No service is reachable: the callback is told, in the Update after the frame's end, that sending failed.
 		/// </summary>
 		public void SendUserReport(UserReport userReport, Action<bool, UserReport> callback)
 		{
@@ -67,7 +76,7 @@ namespace Unity.Cloud.UserReporting.Client
 
 		public void SendUserReport(UserReport userReport, Action<float, float> progressCallback, Action<bool, UserReport> callback)
 		{
-			callback?.Invoke(false, userReport);
+			this.sent += () => callback?.Invoke(false, userReport);
 		}
 	}
 }

@@ -42,6 +42,8 @@ namespace Game.Tests
 				// The stand-in's client refuses every send: the form closes and the "send failed" notice shows.
 				Assert.True(EngineLoop.RunUntil(() => text.text == "Bug report could not be sent", kDeltaTime, 120));
 				Assert.Equal(0f, group.alpha);
+				// The refusal comes on a later frame than the send and hides the progress panel shown meanwhile.
+				Assert.Equal(0f, ((CanvasGroup)Fields.Get(form, "_progressCanvasGroup")).alpha);
 
 				// Opened again, its cancel closes it: time runs as before (the title's menu, shown meanwhile, holds it) and the
 				// players take input again.
