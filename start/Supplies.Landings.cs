@@ -40,7 +40,7 @@ namespace Start
 				"_dialogueHelper._bossServer:NFL_BossDialogueServer",
 				"_dialogueHelper._questServer:LND_QuestDialogueServer",
 				"_dialogueHelper._randomServer:LND_RandomDialogueServer",
-				"_beginnerAch",
+				"_beginnerAch._key#NF_Beginner",
 				"_chu._animator",
 				"_chu._animControl",
 				"_chu._pullManager._common:LND_ChuPullCommon",

@@ -102,7 +102,8 @@ namespace Game.Tests
 		}
 
 		// NFL's first step, the shop's introduction: the wolf guide's talk plays by itself, the world locked meanwhile;
-		// its end leaves only the shop to press, and going in moves the story on to the step after the shop's introduction.
+		// its end leaves only the shop to press, and going in moves the story on to the step after the shop's introduction;
+		// back from the shop, the beginner achievement is earned.
 		[Fact]
 		public void TheShopsIntroductionEndsByItsDialogueAndTheShopMovesTheStoryOn()
 		{
@@ -115,6 +116,14 @@ namespace Game.Tests
 			this.Type("Use");
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == SceneName.NFS.ToString(), kDeltaTime, 600));
 			Assert.Equal(NFL_SceneState.AfterShopPresentation, SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState.value);
+
+			// Back in NFL from the first visit, the beginner achievement is recorded under its key.
+			Frames(60);
+			this.Type("Back");
+			Assert.True(EngineLoop.RunUntil(() => SaveManager.I.achievements.simpleAchievements.keys.Count > 0, kDeltaTime, 600));
+			Assert.Equal(SceneName.NFL, SceneLoadManager.I.currentSceneName);
+			Assert.Equal(new[] { "NF_Beginner" }, SaveManager.I.achievements.simpleAchievements.keys.ToArray());
+			Assert.Contains("NF_Beginner", File.ReadAllText(this.PathOf("Achievements.json")));
 		}
 
 		// On the callboard, the first task is the one shown: its press makes its quest the main quest (the slot's quest
