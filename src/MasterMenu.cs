@@ -29,11 +29,26 @@ public class MasterMenu : UnityAutoSingleton<MasterMenu, UnityAutoSingleton.Immo
 	protected override void InitInternal()
 	{
 		_controller.Init(this);
+		SceneLoadManager.onSceneLoaded += OnSceneLoaded;
 		// The menu starts visible only on the main scene. In any other scene it is hidden at once.
 		if (SceneLoadManager.I.currentSceneName != SceneName.Main)
 		{
 			Hide();
 		}
+	}
+
+	protected override void OnDestroyInternal()
+	{
+		SceneLoadManager.onSceneLoaded -= OnSceneLoaded;
+	}
+
+	/// <summary>
+	/// A lock holds for the flow of its own scene (a boss win's transition, a tutorial's pause), so every scene
+	/// loaded starts with the menu unlocked.
+	/// </summary>
+	private void OnSceneLoaded(SceneName sceneName)
+	{
+		Unlock();
 	}
 
 	public void Lock()

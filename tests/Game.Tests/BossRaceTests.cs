@@ -60,7 +60,10 @@ namespace Game.Tests
 
 		private static void Fight(TypedLines typed, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool = ModificatorName.None)
 		{
-			SceneLoadManager.I.LoadScene(landing);
+			// The journey continued from the title (its play leaves the master menu on its in-game table, as the pause finds it).
+			typed.Type("");
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, BossScenes.kDeltaTime, 600));
+			JourneyTests.PickAndPlay(typed, (MasterMenuInternal.MasterMenuController)Fields.Get(MasterMenu.I, "_controller"));
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == landing.ToString(), BossScenes.kDeltaTime, 600));
 			Quest quest = BossRaceTests.TalkAndRace(typed, boss);
 
@@ -93,6 +96,18 @@ namespace Game.Tests
 			Assert.Equal(QuestState.Completed, quest.state);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == next.ToString(), BossScenes.kDeltaTime, 60 * 20));
 			Assert.Contains(achievement, earned);
+
+			// The win's lock on the master menu ends with its transition: in the outro Key_Esc opens the menu; in the next
+			// landing Button_Start pauses and Use resumes.
+			EngineLoop.Run(60, BossScenes.kDeltaTime);
+			typed.Type(next == SceneName.Outro ? "Key_Esc" : "Button_Start");
+			Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, BossScenes.kDeltaTime, 60));
+			if (next != SceneName.Outro)
+			{
+				Assert.Equal(0f, Time.timeScale);
+				typed.Type("Use");
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed && Time.timeScale == 1f, BossScenes.kDeltaTime, 60));
+			}
 		}
 
 		private static bool JumpNow(BaseRaceManager manager)
@@ -107,6 +122,7 @@ namespace Game.Tests
 		private static void BeforeBoss(SaveSlot slot, BiomeName biome)
 		{
 			slot.biomeName = biome;
+			slot.tutorialState = TutorialState.Complete;
 			SlotBiomeData.PersistentBiomeData landings = slot.persistentBiomeData;
 			switch (biome)
 			{
