@@ -1737,7 +1737,7 @@ namespace Start
 				"_car._spiritParent",
 				"_car._spiritStartPoint",
 				"_car._spiritEndPoint",
-				"_car._breakCarAch",
+				"_car._breakCarAch._key#BreakCar",
 				"_dialogueManager._clue._leftClue._animator",
 				"_dialogueManager._clue._leftClue._canvasGroup",
 				"_dialogueManager._clue._leftClue._bubbleButton.m_TargetGraphic:Image",
