@@ -374,6 +374,9 @@ namespace Start
 				"_worldBuilder._obstacleGenerator._configsList._list.1._pathGenerator=_worldBuilder._surfacePathGenerator",
 				"_worldBuilder._obstacleGenerator._configsList._list.1._parent",
 				"_worldBuilder._obstacleGenerator._configsList._list.1._poolSize#16",
+				// Revealed ahead of the car (a later run), the giant walks slower than the car until it is back beside it (its
+				// approaching speed's least factor, a placeholder: at the class's 1 it keeps its lead and never attacks).
+				"_boss._approachingSpeedRange.min#0.5",
 				"_boss._animator.runtimeAnimatorController.animationClips[1]",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.name#IsTongueShown",
 				"_boss._animator.runtimeAnimatorController.animationClips.0.behaviours.0:EnterExitStateAnimatorBehaviour._behaviourName#TongueIdle",

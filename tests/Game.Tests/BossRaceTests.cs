@@ -24,7 +24,8 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss", ModificatorName.None)]
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss", ModificatorName.Booster)]
-		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss", ModificatorName.None)]
+		// KCB's intro run (its later runs below).
+		[InlineData(BiomeName.KeleCity, SceneName.KCL, SceneName.KCB, SceneName.DDL, null, ModificatorName.None)]
 		[InlineData(BiomeName.NightForest, SceneName.NFL, SceneName.NFB, SceneName.WFL, "NF_Boss", ModificatorName.Booster)]
 		// STB's stormshield in use turns the tornado's suction into a miss.
 		[InlineData(BiomeName.Steppe, SceneName.STL, SceneName.STB, SceneName.RML, "ST_Boss", ModificatorName.Stormshield)]
@@ -163,6 +164,30 @@ namespace Game.Tests
 				QuestManager.I.CompleteQuest(QuestName.DD_Battery);
 				QuestManager.I.SelectMainQuest(QuestName.DD_Promise);
 				BossRaceTests.Fight(typed, SceneName.DDL, SceneName.DDB, SceneName.SWL, "DD_Boss");
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		// KCB's later runs (the intro seen this session, as the slot keeps it): the giant, revealed ahead of the car, walks
+		// slower than it until it is beside it, and attacks; with nothing pressed its hits crash the car and the race fails
+		// back to KCL. The next race, boosted (Use on held boosters every five seconds), leaves the giant behind and wins.
+		[Fact]
+		public void TheKeleCityGiantAttacksInLaterRunsTooWhereBoostsOutrunIt()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				UnityEngine.Random.InitState(1);
+				BossScenes.BootIntoSlot(slot =>
+				{
+					BossRaceTests.BeforeBoss(slot, BiomeName.KeleCity);
+					slot.sessionBiomeData.kc.boss.intro = false;
+				}, typed);
+				ItemManager.I.SetModItemAmount(ModificatorName.Booster, 12);
+				BossRaceTests.Fight(typed, SceneName.KCL, SceneName.KCB, SceneName.DDL, "KC_Boss", ModificatorName.Booster);
 			}
 			finally
 			{
