@@ -63,7 +63,7 @@ namespace Game.Tests
 		// Another biome's selected quest lays its own obstacles among the race's (the dew's and feathers' clusters the game's
 		// code counts nowhere; the others are done by a quest power-up), and the biome's obstacle kinds come too (DDR's: the
 		// stone box, the bones pit and the cactus totem). In SWR the player types Use while a totem or box is 2.5 to 5 units
-		// ahead and no bumper is out (the first press after a use only highlights the slot again): the bumper breaks it; the
+		// ahead and no bumper is out (a press while one is on only shakes the slot): the bumper breaks it; the
 		// thorns pit and a sundew are the car's two hits before the last kind is laid.
 		[Theory]
 		[InlineData(BiomeName.NightForest, SceneName.NFR, QuestName.NF_RareTrees, "SnowdriftObstacle,WoodenTotemObstacle")]
