@@ -31,12 +31,11 @@ namespace Unity.Cloud.UserReporting.Client
 
 		public UserReportingClientConfiguration Configuration { get; }
 
-		// The answers to this frame's sends, due at the Update after its end: the service answers on a later frame.
-		private Action sent;
+		// The answers to the sends, given at the next Update: the service answers later, not inside the send.
 		private Action answers;
 
 		/// <summary>
-		/// Nothing is gathered per frame; the answers due are given.
+		/// Nothing is gathered per frame; the answers waiting are given.
 		/// </summary>
 		public void Update()
 		{
@@ -47,8 +46,6 @@ namespace Unity.Cloud.UserReporting.Client
 
 		public void UpdateOnEndOfFrame()
 		{
-			this.answers += this.sent;
-			this.sent = null;
 		}
 
 		/// <summary>
@@ -67,7 +64,7 @@ namespace Unity.Cloud.UserReporting.Client
 		}
 
 		/// <summary>
-		/// No service is reachable: the callback is told, in the Update after the frame's end, that sending failed.
+		/// No service is reachable: the callback is told, at the next Update, that sending failed.
 		/// </summary>
 		public void SendUserReport(UserReport userReport, Action<bool, UserReport> callback)
 		{
@@ -76,7 +73,7 @@ namespace Unity.Cloud.UserReporting.Client
 
 		public void SendUserReport(UserReport userReport, Action<float, float> progressCallback, Action<bool, UserReport> callback)
 		{
-			this.sent += () => callback?.Invoke(false, userReport);
+			this.answers += () => callback?.Invoke(false, userReport);
 		}
 	}
 }
