@@ -1014,13 +1014,9 @@ namespace Start
 				"_modificatorGenerator:TutorialModificatorGenerator",
 				"_modificatorStash:TutorialModificatorStash._tutorialGenerator=_modificatorGenerator",
 			},
-				Supplies.kUsualRaceFields, new[]
+				Supplies.kUsualRaceFields, Supplies.PassTriggers(), new[]
 			{
 				"_vehicleLoader._vehicleContainer._vehicles._list.0._carName#Tutorial",
-				// The car's pass trigger, which the obstacles' pass triggers look for, among its special triggers.
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder+VehicleObstaclePassTrigger+Rigidbody2D+BoxCollider2D",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.Rigidbody2D.bodyType#Kinematic",
-				"_vehicleLoader._vehicleContainer._vehicles._list.0._specialTriggerHolder.BoxCollider2D.isTrigger#True",
 				"_switcher._currentBiomeScene#NFL",
 				"/RaceInventory._lives._lifePrefab._image",
 				"_scenarioController:AdvancedTutorialScenarioController._dialoguePlayer=_dialoguePlayer",

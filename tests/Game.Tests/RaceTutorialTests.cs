@@ -52,7 +52,8 @@ namespace Game.Tests
 		// to it, Use): any at the totem, the bumper at the snowdrift, the jumper over the ice pit, the booster up the hill,
 		// then, the slots full, the highlighted one wasted and the jumper that comes in its place. Then the free ride: the car
 		// as in a real race, with its lives; the player presses nothing, its third hit there crashes it (its animator's
-		// crash clip), the tutorial is complete and the failed race goes on to NFL, where a third session continues it.
+		// crash clip); on the way the car picks the mushrooms on its track (the money rises). The tutorial is complete and
+		// the failed race goes on to NFL, where a third session continues it.
 		[Fact]
 		public void ANewJourneyPlaysTheIntroAndTheTutorialRaceToNFL()
 		{
@@ -75,6 +76,7 @@ namespace Game.Tests
 				ModificatorName[] picks = { ModificatorName.Jumper, ModificatorName.Bumper, ModificatorName.Jumper, ModificatorName.Booster, ModificatorName.None, ModificatorName.Jumper };
 				int stop = 0;
 				TutorialVehicleController car = (TutorialVehicleController)BaseRaceManager.I.vehicle;
+				int money = ItemManager.I.money;
 				for (int i = 0; i < 60 * 120 && car.mode == TutorialVehicleController.Mode.Tutorial; i++)
 				{
 					EngineLoop.Step(kDeltaTime);
@@ -101,6 +103,7 @@ namespace Game.Tests
 				Assert.Equal(picks.Length, stop);
 				Assert.Equal(TutorialVehicleController.Mode.Real, car.mode);
 				Assert.True(EngineLoop.RunUntil(() => car.state == VehicleState.Crashed, kDeltaTime, 60 * 120));
+				Assert.True(ItemManager.I.money > money, "money " + money + " to " + ItemManager.I.money);
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFL, kDeltaTime, 60 * 120));
 				Assert.Equal(TutorialState.Complete, SaveManager.I.activeSlot.tutorialState);
 				Assert.True(faults.ToString() == "", faults.ToString());
