@@ -1,3 +1,5 @@
+using DALRITRO.Utilities;
+
 /// <summary>
 /// Input zones of a race scene. Starts in the RaceMain zone, whose race main zone (it handles the
 /// master menu itself) is exposed to the pets and slot controllers that add handlers and
@@ -30,10 +32,27 @@ public class RaceZoneManager : InputZoneManager
 		}
 	}
 
+	private void OnMasterMenuStateChanged(MasterMenuState masterMenuState)
+	{
+		switch(masterMenuState)
+		{
+			case MasterMenuState.Open:
+				Disable();
+				break;
+
+			case MasterMenuState.Closed:
+				// Input is enabled again at frame end, so the press that closed the menu is not
+				// also read by the zone.
+				StartCoroutine(CoroutineUtility.FrameEndAction(Enable));
+				break;
+		}
+	}
+
 	protected override void OnEnable()
 	{
 		base.OnEnable();
 		RaceInventory.onStateChanged += OnInventoryStateChanged;
+		MasterMenu.I.onStateChanged += OnMasterMenuStateChanged;
 		_inventoryTabZones = new InventoryTabZones(this);
 	}
 
@@ -41,6 +60,7 @@ public class RaceZoneManager : InputZoneManager
 	{
 		base.OnDisable();
 		RaceInventory.onStateChanged -= OnInventoryStateChanged;
+		if(!MasterMenu.isDestroyed) MasterMenu.I.onStateChanged -= OnMasterMenuStateChanged;
 		_inventoryTabZones.Unsubscribe();
 	}
 }

@@ -12,8 +12,9 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class LandingCollectibleTests : SaveFolderTest
 	{
-		// NFL as the start builds it, over a game in slot 1 (100 mushrooms, the gum not yet thrown, co-op open). The title's
-		// key gives player one the keyboard and player two what is left, the keyboard too: the bro is in, and his kick
+		// NFL as the start builds it, over a game in slot 1 (past the tutorial, 100 mushrooms, the gum not yet thrown, co-op
+		// open), played from the title (`Use`, `Use`). The title's key gives player one the keyboard and player two what is
+		// left, the keyboard too: the bro is in, and his kick
 		// (UICancel, pressed for player two as the keyboard is his) reaches the mouse at his foot first, which throws its gum;
 		// it lands there and the bro picks it up, counted once. Then the stash: its first kick only shakes it, the next finds
 		// it and pays a mushroom, and once its two seconds are over it pays nothing. On the next visit both stay paid.
@@ -25,14 +26,14 @@ namespace Game.Tests
 			SlotBiomeData.PersistentBiomeData.NF.Landing landing = SaveManager.I.activeSlot.persistentBiomeData.nf.landing;
 			landing.sceneState = NFL_SceneState.Usual;
 			SaveManager.I.activeSlot.coopAccess = CoopAccess.Unlocked;
+			SaveManager.I.activeSlot.tutorialState = TutorialState.Complete;
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			Console.SetIn(typed);
 			try
 			{
-				JourneyTests.BootToOpenMenu(typed);
-				MasterMenu.I.Hide(0f, true);
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, 1f / 60f, 600));
+				JourneyTests.PickAndPlay(typed, JourneyTests.BootToOpenMenu(typed));
+				Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null && MasterMenu.I.state == MasterMenuState.Closed, 1f / 60f, 600));
 				int gums = GumDataManager.I.count;
 				NFL_Mouse mouse = Visit();
 
@@ -57,22 +58,28 @@ namespace Game.Tests
 				Assert.Equal((NFL_Gum.State.Received, gums + 1, 101), (landing.gumState, GumDataManager.I.count, (int)ItemManager.I.money));
 
 				// With the gum held NFL loads whole from the shop (`Use`, a tool bought with `Use`, `Back`): its world open, the
-				// backpack's tools tab showing the gum; the race starter (`Down`, `Use`…) loads NFR, where player one's tool
-				// (`Use`) hands the race to player two, whose `Kick` spends the gum.
+				// backpack's tools tab showing the gum; the race starter (`Down`, `Use`…) loads NFR. There the pause menu's lines
+				// (`Button_Start`, `Use` resumes; `Button_Start`, `Down`, `Use`, `Use` leaves for NFL) press none of the race's
+				// slots: the tool is still held and player one keeps the race. In the next race player one's tool (`Use`) hands
+				// the race to player two, whose `Kick` spends the gum.
 				foreach (string line in new[] { "Use", "Use", "Back" })
 				{
 					typed.Type(line);
 					Frames(60);
 				}
-				Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null && Object.FindObjectOfType<LND_WorldZone>().isUnlocked, 1f / 60f, 600));
 				Assert.True(((SlotItem)Get(Object.FindObjectOfType<InventoryToolTab>(), "_gumSlotItem")).gameObject.activeSelf);
-				typed.Type("Down");
-				Assert.True(EngineLoop.RunUntil(() =>
+				IntoNFR(typed);
+				DALRITRO.Items.IModItem tool = ItemManager.I.GetAvailableModItems()[0];
+				int held = tool.amount;
+				foreach (string[] lines in new[] { new[] { "Button_Start", "Use" }, new[] { "Button_Start", "Down", "Use", "Use" } })
 				{
-					typed.Type("Use");
-					return EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFR, 1f / 60f, 150);
-				}, 1f / 60f, 10));
-				Frames(120);
+					foreach (string line in lines)
+					{
+						JourneyTests.Press(typed, line);
+					}
+					Assert.Equal((held, CoopState.Primary), (tool.amount, CoopManager.I.state));
+				}
+				IntoNFR(typed);
 				typed.Type("Use");
 				Frames(3);
 				Assert.Equal(CoopState.Secondary, CoopManager.I.state);
@@ -164,6 +171,19 @@ namespace Game.Tests
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
 			Frames(3);
 			return NFL_Manager.I.GetComponentInChildren<NFL_Mouse>(true);
+		}
+
+		// NFL's world open, its race starter (`Down`, `Use`…) loads NFR, whose car drives on.
+		private static void IntoNFR(TypedLines typed)
+		{
+			Assert.True(EngineLoop.RunUntil(() => NFL_Manager.I != null && Object.FindObjectOfType<LND_WorldZone>().isUnlocked, 1f / 60f, 600));
+			typed.Type("Down");
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				typed.Type("Use");
+				return EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == SceneName.NFR, 1f / 60f, 150);
+			}, 1f / 60f, 10));
+			Frames(120);
 		}
 
 		// The bro's kick, typed; its clip (a second) ends it.
