@@ -162,12 +162,14 @@ namespace Game.Tests
 				Assert.True(ItemManager.I.IsArtUnlocked(ArtName.Walkman));
 
 				// STL plays its fox unlock: the tow ends, the fox wakes and its talk opens the choice popup, whose yes
-				// (`Click YesButton`) trades the walkman for the fox; the landing's world opens.
+				// (`Click YesButton`) trades the walkman for the fox; the landing's world opens. Clicked before the fox asks,
+				// the closed popup takes nothing.
 				bool asked = false;
 				Action<bool> onPopup = open => asked |= open;
 				BaseChoicePopup.onStateChanged += onPopup;
 				try
 				{
+					EventScenes.Press(typed, "Click YesButton");
 					Assert.True(EngineLoop.RunUntil(() => asked, kDeltaTime, 60 * 20));
 				}
 				finally
