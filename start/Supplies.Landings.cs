@@ -1642,6 +1642,9 @@ namespace Start
 				"/Stash:LND_KickableEmptyResponseStash._mushroomAudioPlayer:RandomPitchAudioClipPlayer._source",
 				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
 				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source",
+				// The car, broken at the box once its tow ends by itself, stands behind the stash.
+				"_car._container._cars._list.0._kickable._order#0",
+				"_car._container._cars._list.1._kickable._order#0",
 				// The dialogues: said by the Crow (a speaker under the dialogue player), each of a line and a line carrying the
 				// event its step waits for (two, for a talk whose start is an event too).
 				"/CrowSpeaker:Speaker@_dialogueManager._player",
@@ -2023,7 +2026,12 @@ namespace Start
 				"._animator.runtimeAnimatorController.animationClips[1]",
 				"._animator.runtimeAnimatorController.animationClips.0.name#Repair",
 				"._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_RepairFinished",
-				"._kickable",
+				// The car's kick box, on the car (at the bro's foot, on the kickables' layer): kicked before the stash, after a gum giver.
+				"+BoxCollider2D+KickableEvent+KickableMaster",
+				"._kickable=.KickableMaster",
+				"._kickable.gameObject.layer#20",
+				"._kickable._order#1",
+				"._kickable.KickableEvent._onKick.AddPersistentListener=.OnKickEvent",
 				"._sideCar",
 				"._hornRingsCanvas",
 				"._audioControl._repairSource",

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using DALRITRO.Landings;
 using Xunit;
 
@@ -11,53 +13,60 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class LandingCarTests : SaveFolderTest
 	{
-		// Back from a race on the first landing, the car is towed in while the repair box waits. Pressing the box stops
-		// the tow and the car stands broken (the box asks for repair); the next press repairs it (the box says go). Three
-		// kicks break it again; repaired once more, it is kept repaired in the slot when the player leaves for the menu.
-		[Fact]
-		public void TheRepairBoxStopsTheTowAndRepairsTheCarWhichKicksBreak()
+		// A landing (its usual state, co-op open) as the start builds it, by typed lines: the car is towed in while the repair
+		// box waits, and the bro's kick (UICancel, player two's as the keyboard is his) finds NFL's mouse or RML's stash, not
+		// the towed car. The box stops the tow and repairs the car; then the bro's three kicks at it break it (the box asks
+		// for repair) and record BreakCar. Repaired again, three more break it without recording it twice; repaired once
+		// more, it is kept repaired in the slot when the player leaves for the menu, BreakCar saved.
+		[Theory]
+		[InlineData(SceneName.NFL)]
+		[InlineData(SceneName.RML)]
+		public void TheRepairBoxStopsTheTowAndRepairsTheCarWhichKicksBreak(SceneName scene)
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
 			SaveManager.I.SelectSlot(1);
 			SaveManager.I.activeSlot.persistentBiomeData.nf.landing.sceneState = NFL_SceneState.Usual;
-			SaveManager.I.activeSlot.isCarRepaired = false;
-			Boot();
-			int broken = 0, repaired = 0;
-			Action onBroken = () => broken++, onRepair = () => repaired++;
-			LND_CarManager.onBroken += onBroken;
-			LND_CarManager.onRepair += onRepair;
+			SaveManager.I.activeSlot.persistentBiomeData.rm.landing.sceneState = RML_SceneState.Usual;
+			SaveManager.I.activeSlot.coopAccess = CoopAccess.Unlocked;
+			TextReader stdin = Console.In;
+			TypedLines typed = new TypedLines();
+			Console.SetIn(typed);
 			try
 			{
-				Load(SceneName.NFL);
-				LND_BaseRepairBox box = (LND_BaseRepairBox)Get(NFL_Manager.I, "_repairBox");
+				JourneyTests.BootToOpenMenu(typed);
+				MasterMenu.I.Hide(0f, true);
+				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, 1f / 60f, 600));
+				Load(scene);
+				LND_CarManager car = Object.FindObjectOfType<LND_CarManager>();
+				LND_BaseRepairBox box = Object.FindObjectOfType<LND_BaseRepairBox>();
 				Assert.Equal(LND_RepairBoxState.Wait, Get(box, "_state"));
+				Kick(typed);
+				Assert.Equal(LND_CarState.IsBeingPulled, Get(car, "_state"));
 
-				box.OnPress();
-				Assert.Equal(1, broken);
+				Type(typed, "Down", "Use");
 				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
-				Assert.NotNull(((Transform)Get(NFL_Manager.I, "_car._repairBoxParent")).GetComponentInChildren<LND_CarController>());
+				List<string> earned = SaveManager.I.achievements.simpleAchievements.keys;
+				for (int i = 0; i < 2; i++)
+				{
+					Type(typed, "Use");
+					Assert.Equal((LND_CarState.IsWorking, LND_RepairBoxState.Go), (Get(car, "_state"), Get(box, "_state")));
+					Kick(typed);
+					Kick(typed);
+					Assert.Equal(LND_CarState.IsWorking, Get(car, "_state"));
+					Kick(typed);
+					Assert.Equal((LND_CarState.IsBroken, LND_RepairBoxState.Repair), (Get(car, "_state"), Get(box, "_state")));
+					Assert.Equal(new[] { "BreakCar" }, earned.ToArray());
+				}
 
-				box.OnPress();
-				Assert.Equal(1, repaired);
-				Assert.Equal(LND_RepairBoxState.Go, Get(box, "_state"));
-
-				LND_CarController car = (LND_CarController)Get(NFL_Manager.I, "_car._car");
-				car.OnKickEvent();
-				car.OnKickEvent();
-				Assert.Equal(1, broken);
-				car.OnKickEvent();
-				Assert.Equal(2, broken);
-				Assert.Equal(LND_RepairBoxState.Repair, Get(box, "_state"));
-
-				box.OnPress();
-				Assert.Equal(2, repaired);
+				Type(typed, "Use");
 				Load(SceneName.Master);
 				Assert.True(SaveManager.I.activeSlot.isCarRepaired);
+				Assert.Contains("BreakCar", File.ReadAllText(this.PathOf("Achievements.json")));
 			}
 			finally
 			{
-				LND_CarManager.onBroken -= onBroken;
-				LND_CarManager.onRepair -= onRepair;
+				typed.lines.CompleteAdding();
+				Console.SetIn(stdin);
 			}
 		}
 
@@ -171,6 +180,23 @@ namespace Game.Tests
 			{
 				typed.lines.CompleteAdding();
 			}
+		}
+
+		// Typed lines, each with its frames.
+		private static void Type(TypedLines typed, params string[] lines)
+		{
+			foreach (string line in lines)
+			{
+				typed.Type(line);
+				Frames(3);
+			}
+		}
+
+		// The bro's kick, typed; its clip (a second) ends it.
+		private static void Kick(TypedLines typed)
+		{
+			typed.Type("UICancel");
+			Frames(75);
 		}
 
 		// The scene switch to a scene of the start, and its first frames.

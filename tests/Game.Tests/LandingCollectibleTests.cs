@@ -86,17 +86,18 @@ namespace Game.Tests
 			}
 		}
 
-		// Every other landing as the start builds it (its usual state, co-op open): the bro's two kicks reach its gum giver
+		// Every other landing as the start builds it (its usual state, co-op open): the bro's three kicks reach its gum giver
 		// (at his foot, kicked first: the gum lands there and he picks it up) or, where none stands there, its stash (its
-		// first kick only shakes it, the next pays a mushroom).
+		// first kick only shakes it, the next ones pay a mushroom each); FBL's stash, next after its piranha, stands before
+		// its car (broken at the box once its tow ends, a second in).
 		[Theory]
-		[InlineData(SceneName.WFL, "wf", 101, 0)]
+		[InlineData(SceneName.WFL, "wf", 102, 0)]
 		[InlineData(SceneName.GFL, "gf", 100, 1)]
-		[InlineData(SceneName.RML, "rm", 101, 0)]
-		[InlineData(SceneName.KCL, "kc", 101, 0)]
+		[InlineData(SceneName.RML, "rm", 102, 0)]
+		[InlineData(SceneName.KCL, "kc", 102, 0)]
 		[InlineData(SceneName.DDL, "dd", 100, 1)]
-		[InlineData(SceneName.SWL, "sw", 101, 0)]
-		[InlineData(SceneName.FBL, "fb", 100, 1)]
+		[InlineData(SceneName.SWL, "sw", 102, 0)]
+		[InlineData(SceneName.FBL, "fb", 101, 1)]
 		public void TheBrosKickReachesEachLandingsGumOrStash(SceneName scene, string biome, int money, int gums)
 		{
 			SaveManager.I.CreateSlot(1, SlotCardColor.Magenta);
@@ -117,6 +118,7 @@ namespace Game.Tests
 				int count = GumDataManager.I.count;
 				SceneLoadManager.I.LoadScene(scene);
 				Frames(3);
+				Kick(typed);
 				Kick(typed);
 				Kick(typed);
 				Assert.Equal((money, count + gums), (ItemManager.I.money, GumDataManager.I.count));
