@@ -171,7 +171,7 @@ namespace Start
 				// clip (a second) lands it there, where the bro's box meets it.
 				"/Mouse:NFL_Mouse+KickableMaster+KickableEvent+BoxCollider2D._animator",
 				"/Mouse:KickableMaster.gameObject.layer#20",
-				"/Mouse:KickableMaster._order#1",
+				"/Mouse:KickableMaster._order#2",
 				"/Mouse:NFL_Mouse._gum+Animator@_routeHelper",
 				"/Mouse:NFL_Mouse._gum._animator=/Mouse:NFL_Mouse._gum.Animator",
 				"/Mouse:NFL_Mouse._gum._animator.runtimeAnimatorController.animationClips[1]",
@@ -286,7 +286,7 @@ namespace Start
 				// The gum is kicked itself (out of the snow onto the stump, then to the ground).
 				"_owl._gum+KickableMaster+KickableEvent+BoxCollider2D",
 				"_owl._gum.KickableMaster.gameObject.layer#20",
-				"_owl._gum.KickableMaster._order#1",
+				"_owl._gum.KickableMaster._order#2",
 				"_owl._gum.KickableEvent._onKick.AddPersistentListener=_owl._gum.OnKickEvent",
 				// The world's pet bag is the pet inventory's.
 				"_routeHelper._petInventoryBagBacklight=/PetInventory:LND_PetInventory._bagBacklight",
@@ -483,7 +483,7 @@ namespace Start
 				// The gum in the callboard's chest, thrown out when the chest is kicked.
 				"/Chest:GFL_Callboard\u0421hest+KickableMaster+KickableEvent+BoxCollider2D._bodyRenderer",
 				"/Chest:KickableMaster.gameObject.layer#20",
-				"/Chest:KickableMaster._order#1",
+				"/Chest:KickableMaster._order#2",
 				"/Chest:GFL_Callboard\u0421hest._backlightRenderer",
 				"/Chest:GFL_Callboard\u0421hest._gumGroundParent",
 				"/Chest:KickableEvent._onKick.AddPersistentListener=/Chest:GFL_Callboard\u0421hest.OnKickEvent",
@@ -721,7 +721,7 @@ namespace Start
 				// The gum in the trailer's compartment, thrown out when it is kicked.
 				"/Trailer:STL_TrailerCompartment+KickableMaster+KickableEvent+BoxCollider2D._renderer",
 				"/Trailer:KickableMaster.gameObject.layer#20",
-				"/Trailer:KickableMaster._order#1",
+				"/Trailer:KickableMaster._order#2",
 				"/Trailer:STL_TrailerCompartment._openParticles",
 				"/Trailer:STL_TrailerCompartment._closeParticles",
 				"/Trailer:KickableEvent._onKick.AddPersistentListener=/Trailer:STL_TrailerCompartment.OnKickEvent",
@@ -1302,7 +1302,7 @@ namespace Start
 				// The gum machine and its gum.
 				"/Machine:DDL_GumMachine+KickableMaster+KickableEvent+BoxCollider2D._gum+BoxCollider2D@_routeHelper",
 				"/Machine:KickableMaster.gameObject.layer#20",
-				"/Machine:KickableMaster._order#1",
+				"/Machine:KickableMaster._order#2",
 				"/Machine:KickableEvent._onKick.AddPersistentListener=/Machine:DDL_GumMachine.OnKickEvent",
 				"/Machine:DDL_GumMachine._gum.tag#ChewingGum",
 				"/Machine:DDL_GumMachine._gum._trigger=/Machine:DDL_GumMachine._gum.BoxCollider2D",
@@ -1488,7 +1488,7 @@ namespace Start
 				"/Fish:SWL_Fish+BoxCollider2D+KickableMaster+KickableParamEvent._animator",
 				"/Fish:SWL_Fish._kickable=/Fish:KickableMaster",
 				"/Fish:KickableMaster.gameObject.layer#20",
-				"/Fish:KickableMaster._order#1",
+				"/Fish:KickableMaster._order#2",
 				"/Fish:SWL_Fish._bro=_bro._bro",
 				"/Fish:KickableParamEvent._onKick.AddPersistentListener=/Fish:SWL_Fish.OnKickEvent",
 				"/Fish:SWL_Fish._gum+BoxCollider2D@_routeHelper",
@@ -1620,7 +1620,7 @@ namespace Start
 				"/Piranha:FBL_Piranha._sortingGroup",
 				"/Piranha:FBL_Piranha._kickable=/Piranha:KickableMaster",
 				"/Piranha:KickableMaster.gameObject.layer#20",
-				"/Piranha:KickableMaster._order#1",
+				"/Piranha:KickableMaster._order#2",
 				"/Piranha:FBL_Piranha._leftPoint",
 				"/Piranha:FBL_Piranha._rightPoint",
 				"/Piranha:FBL_Piranha._body",
@@ -1647,8 +1647,8 @@ namespace Start
 				"/Stash:LND_KickableEmptyResponseStash._emptyParticles",
 				"/Stash:LND_KickableEmptyResponseStash._emptyAudioPlayer:RandomPitchAudioClipPlayer._source",
 				// The car, broken at the box once its tow ends by itself, stands behind the stash.
-				"_car._container._cars._list.0._kickable._order#0",
-				"_car._container._cars._list.1._kickable._order#0",
+				"_car._container._cars._list.0._kickable._order#-1",
+				"_car._container._cars._list.1._kickable._order#-1",
 				// The dialogues: said by the Crow (a speaker under the dialogue player), each of a line and a line carrying the
 				// event its step waits for (two, for a talk whose start is an event too).
 				"/CrowSpeaker:Speaker@_dialogueManager._player",

@@ -171,7 +171,7 @@ namespace Game.Tests
 		private static NFL_Mouse Visit()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.NFL);
-			Frames(3);
+			Frames(10);
 			return NFL_Manager.I.GetComponentInChildren<NFL_Mouse>(true);
 		}
 
