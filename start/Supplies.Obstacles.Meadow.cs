@@ -80,8 +80,9 @@ namespace Start
 		}
 
 		// The big goat (ST): the car's body entering its wake trigger (4 before it, a placeholder) wakes it; its animator's
-		// clips (1 s) lead from the wake to the jump ahead of the car and the landing, whose events set it running (its body
-		// simulated then); the car's body meeting its damager trigger takes a damage and sends it into its salto.
+		// clips (1 s) lead from the wake to the jump ahead of the car and the landing (from the jump), whose events set it
+		// running (its body simulated then); the car's body meeting its damager trigger takes a damage and sends it into its
+		// salto, whose state tells it it flies: the ground it meets then lands it, its body no longer simulated.
 		private static string[] BigGoatFields()
 		{
 			return Supplies.Join(new[]
@@ -94,13 +95,16 @@ namespace Start
 				"._movableController._animator=._movableController.Animator",
 				"._movableController._body=._movableController.Rigidbody2D",
 				"._movableController._collider=._movableController.CircleCollider2D",
-				"._movableController.Animator.runtimeAnimatorController.animationClips[3]",
+				"._movableController.Animator.runtimeAnimatorController.animationClips[4]",
 				"._movableController.Animator.runtimeAnimatorController.animationClips.0.name#Awake",
 				"._movableController.Animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_Awake",
 				"._movableController.Animator.runtimeAnimatorController.animationClips.1.name#Jump",
 				"._movableController.Animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_JumpStart",
 				"._movableController.Animator.runtimeAnimatorController.animationClips.2.name#Land",
 				"._movableController.Animator.runtimeAnimatorController.animationClips.2.events.0#AnimEvent_JumpFinish",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.2.from#Jump",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.3.name#Salto",
+				"._movableController.Animator.runtimeAnimatorController.animationClips.3.behaviours.0:StateSubscribersAnimatorBehaviour",
 				"._movableController._hitParticles",
 				"._movableController._vehicleTrigger+BoxCollider2D",
 				"._movableController._vehicleTrigger._trigger=._movableController._vehicleTrigger.BoxCollider2D",

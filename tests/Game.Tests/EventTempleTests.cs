@@ -187,12 +187,15 @@ namespace Game.Tests
 		}
 
 		// STR's gate leads on to STE; Chu walked back out at the entrance, "Use" says yes to leaving: outside, the fail line
-		// ends the scene into STL, the challenge stored done, no walkman art.
-		[Fact]
-		public void LeavingTheMazeFailsTheChallengeIntoTheLanding()
+		// ends the scene into STL, the challenge stored done, no walkman art. On seed 14 a big goat flies its salto before the
+		// walking Chu: landed, its body no longer stops him.
+		[Theory]
+		[InlineData(1)]
+		[InlineData(14)]
+		public void LeavingTheMazeFailsTheChallengeIntoTheLanding(int seed)
 		{
 			// The race's obstacles and the maze are drawn at random: the maze walk's seed, whose race leads into STE.
-			Random.InitState(1);
+			Random.InitState(seed);
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try
