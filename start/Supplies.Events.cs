@@ -658,11 +658,12 @@ namespace Start
 			new Supply(null, typeof(STRE_Manager), Supplies.Join(new[]
 			{
 				"_zoneManager+STRE_WorldZone+PopupZone",
-				// The maze at its smallest (2 by 2 cells, 9 by 9 tiles, one room), its walls solid tiles; Chu's body on the object
-				// its moves place, on the level ground of the top-down maze, tagged Player (what the music player, the dark void
-				// and Frank meet); the triggers a tile big; the stone head tips every two steps nearer (in so small a maze).
-				"_mazeController.width#2",
-				"_mazeController.height#2",
+				// A small maze (4 by 4 cells, 17 by 17 tiles, one room: at 2 by 2 every tile may lie as far from both ends, the
+				// music player then on the entrance), its walls solid tiles; Chu's body on the object its moves place, on the level
+				// ground of the top-down maze, tagged Player (what the music player, the dark void and Frank meet); the triggers a
+				// tile big; the stone head tips every two steps nearer (in so small a maze).
+				"_mazeController.width#4",
+				"_mazeController.height#4",
 				"_mazeController.roomNum#1",
 				"_mazeController.maxRoomWidth#1",
 				"_mazeController.maxRoomHeight#1",

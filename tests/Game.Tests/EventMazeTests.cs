@@ -13,7 +13,7 @@ namespace Game.Tests
 		// 7 by 7 cells, 4 tiles each, plus 1: 29 by 29 tiles; link factor 20; four rooms up to 3 by 3; impacts 1 and 1; Frank 8 away.
 		private static readonly Vector2i kSize = new Vector2i(29, 29);
 
-		// The start's smallest maze (2 by 2 cells, one 1 by 1 room, Frank 1 away) for seed 7: its equal-weight neighbours are
+		// The smallest maze (2 by 2 cells, one 1 by 1 room, Frank 1 away) for seed 7: its equal-weight neighbours are
 		// each looked at once, so the search for Frank's place ends.
 		[Fact]
 		public void TheSearchForFranksPlaceEndsInTheSmallestMaze()

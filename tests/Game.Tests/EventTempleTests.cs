@@ -35,8 +35,8 @@ namespace Game.Tests
 				STRE_Manager manager = STRE_Manager.I;
 				STRE_MazeController mazeController = (STRE_MazeController)EventScenes.Get(manager, "_mazeController");
 				MazeGenerator.IMaze maze = mazeController.GetMaze();
-				// The start's maze: 2 by 2 cells, 4 tiles each, plus 1.
-				Assert.Equal(new Vector2i(9, 9), maze.Size);
+				// The start's maze: 4 by 4 cells, 4 tiles each, plus 1.
+				Assert.Equal(new Vector2i(17, 17), maze.Size);
 
 				int tiles = 0;
 				int buttons = 0;
@@ -51,7 +51,7 @@ namespace Game.Tests
 					Vector2i pos = new Vector2i(Mathf.RoundToInt(child.localPosition.x / 0.1999f), Mathf.RoundToInt(child.localPosition.y / 0.1999f));
 					Assert.Equal(maze.Tiles[pos.x, pos.y], tile.type);
 					bool wall = tile.type == MazeGenerator.TileType.Wall;
-					bool wallAbove = pos.y + 1 < 9 && maze.Tiles[pos.x, pos.y + 1] == MazeGenerator.TileType.Wall;
+					bool wallAbove = pos.y + 1 < 17 && maze.Tiles[pos.x, pos.y + 1] == MazeGenerator.TileType.Wall;
 					Assert.Equal(wall && !wallAbove, child.GetComponent<STRE_WallTileHelper>() != null);
 					Assert.Equal(wall && wallAbove, child.GetComponent<STRE_WallFullTileHelper>() != null);
 					Assert.Equal(!wall, child.GetComponent<STRE_FloorTileHelper>() != null);
@@ -63,7 +63,7 @@ namespace Game.Tests
 						Assert.Same(tile.tile, ((GameObject)EventScenes.Get(mazeController, "frank")).transform.parent);
 					}
 				}
-				Assert.Equal(9 * 9, tiles);
+				Assert.Equal(17 * 17, tiles);
 				Assert.Equal(maze.Triggers.Count, buttons);
 				Assert.Equal(2, mazeController.GetComponentsInChildren<STRE_SunRaysController>().Length);
 				Assert.Equal(2, mazeController.GetComponentsInChildren<STRE_DarkVoidController>().Length);
@@ -119,8 +119,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheMazeIsWalkedFromTheRaceToTheMusicPlayerAndOutWithTypedMoves()
 		{
-			// The maze is drawn at random: one seed, so that each run walks the same one.
-			Random.InitState(1);
+			// The maze is drawn at random: one seed, so that each run walks the same one (a short walk: 14 tiles each way).
+			Random.InitState(2);
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
 			try
@@ -190,9 +190,11 @@ namespace Game.Tests
 
 		// STR's gate leads on to STE; Chu walked back out at the entrance, "Use" says yes to leaving: outside, the fail line
 		// ends the scene into STL, the challenge stored done, no walkman art. On seed 14 a big goat flies its salto before the
-		// walking Chu: landed, its body no longer stops him.
+		// walking Chu: landed, its body no longer stops him. On seed 13 a 2 by 2 maze ties every tile's weight, laying the music
+		// player on the entrance (won as Chu steps in); the start's bigger maze keeps it off.
 		[Theory]
 		[InlineData(1)]
+		[InlineData(13)]
 		[InlineData(14)]
 		public void LeavingTheMazeFailsTheChallengeIntoTheLanding(int seed)
 		{
