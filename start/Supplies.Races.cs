@@ -574,7 +574,7 @@ namespace Start
 		}
 
 		// An obstacle prefab's fields (the box's; a quest's, its own in its race's table): its trigger collider (a damager's), its recycler's and pass trigger's (both of its
-		// parts'), and those of its kind.
+		// parts'; none for the big goat and the cave, which report their pass themselves), and those of its kind.
 		private static string[] ObstacleFields(string type)
 		{
 			string[] common =
@@ -588,6 +588,7 @@ namespace Start
 				"._passTrigger._enter.BoxCollider2D.isTrigger#True",
 				"._passTrigger._exit.BoxCollider2D.isTrigger#True",
 			};
+			common = type == "BigGoatObstacle" || type == "CaveObstacle" ? common[..4] : common;
 			if (type.EndsWith("Quest"))
 			{
 				return common;

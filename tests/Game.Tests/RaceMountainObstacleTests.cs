@@ -31,6 +31,10 @@ namespace Game.Tests
 		public void EveryObstacleKindAndTheQuestsObstaclesAreLaidAndMet(BiomeName biome, SceneName scene, QuestName name, string quest, bool performed)
 		{
 			TypedLines typed = new TypedLines();
+			// The caves' passes, each cave's counted once (at its end).
+			List<string> caves = new List<string>();
+			System.Action<IObstacle> onPass = o => caves.AddRange(o is Obstacles.CaveObstacle cave ? new[] { cave.GetInstanceID() + "@" + cave.transform.position.x } : new string[0]);
+			BaseObstaclePassInformer.onPass += onPass;
 			try
 			{
 				UnityEngine.Random.InitState(biome == BiomeName.RockyMountains ? 7 : name == QuestName.NONE ? 6 : 2);
@@ -87,9 +91,12 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => SceneLoadManager.I.currentSceneName == (caught ? SceneName.KCL : scene), BossScenes.kDeltaTime, 600));
 				Assert.Empty(kinds.Except(seen));
 				Assert.Equal(performed, name != QuestName.NONE && SaveManager.I.activeSlot.questStorage.quests[name].doneStepCount > 0);
+				Assert.Equal(caves.Distinct(), caves);
+				Assert.True(biome != BiomeName.KeleCity || caves.Count > 0);
 			}
 			finally
 			{
+				BaseObstaclePassInformer.onPass -= onPass;
 				typed.lines.CompleteAdding();
 			}
 		}
