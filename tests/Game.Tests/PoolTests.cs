@@ -69,6 +69,13 @@ namespace Game.Tests
 			Assert.Same(elsewhere, a.transform.parent);
 			pool.Push(a);
 			Assert.Same(root, a.transform.parent);
+
+			// Pop(out) grows an empty one too (the fences' scarecrows), placing the new instance as Pop does.
+			while (pool.Pop(elsewhere, 0) != null) { }
+			Assert.False(pool.Pop(out PoolToken b, elsewhere, 0));
+			Assert.True(b != null && !b.isInPool && b.transform.GetSiblingIndex() == 0);
+			Assert.Same(elsewhere, b.transform.parent);
+			Assert.Equal(5, pool.size);
 		}
 	}
 }

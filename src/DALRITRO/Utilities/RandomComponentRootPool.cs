@@ -34,8 +34,10 @@ namespace DALRITRO.Utilities
 
 		public bool Pop(out T poolable, Transform parent, int siblingIndex)
 		{
-			poolable = this.Pop(parent, siblingIndex);
-			return poolable != null;
+			bool popped = this.Pop(out poolable);
+			poolable.transform.SetParent(parent, false);
+			poolable.transform.SetSiblingIndex(siblingIndex);
+			return popped;
 		}
 	}
 }
