@@ -108,13 +108,8 @@ namespace Quests
             _gameObject.SetActive(false);
         }
 
-        /// <summary>
-        /// Back in its pool (its object inactive) the scene takes no later crash over.
-        /// </summary>
         public void Clear()
         {
-            UnsubscribeFailController();
-            UnsubscribeCamera();
             _gameObject.SetActive(false);
         }
 
