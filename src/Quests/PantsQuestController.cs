@@ -415,11 +415,12 @@ namespace Quests
 
         /// <summary>
         /// One-shot: unsubscribes and disables the zone before starting the sequence so re-entry
-        /// cannot start it twice.
+        /// cannot start it twice; a later crash is no longer taken over and fails as usual.
         /// </summary>
         private void OnEnterStopZone(WunderCamera camera)
         {
             UnsubscribeCamera();
+            UnsubscribeFailController();
         
             _stopZone.state = false;
             StartCoroutine(ChuFindPantsCoroutine());

@@ -113,7 +113,7 @@ namespace Game.Tests
 		// The quests' parts in their races, the quest selected: the flowers' cluster the car drives through (six colours in a
 		// row); the rain a rain drum on the track begins; the mint the sustained scissors (bought, used by a typed Use before
 		// it) cut till its ring is full; the steppe's pants and the swamp's girlfriend, whose scene takes the crash over and
-		// ends in the landing (the pants' from STL too, on a seed whose walk crosses a seam of the ground; in STR also on a seed whose big goat, hitting the car before the pants come, counts one pass); the battery (drawn for its quest, used by a typed Use) charged by the distance
+		// ends in the landing (the pants' from STL too, on a seed whose walk crosses a seam of the ground; in STR also on a seed whose big goat, hitting the car before the pants come, counts one pass, and on one whose car crashes past the pants' stop zone, a crash the scene no longer takes over); the battery (drawn for its quest, used by a typed Use) charged by the distance
 		// driven. Each counts a step in the slot.
 		[Theory]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
@@ -121,6 +121,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 3, 0, 0f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 4, 0, 0f)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 12, 0, 0f)]
 		[InlineData(BiomeName.Steppe, SceneName.STL, QuestName.ST_Pants, 4, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Girlfriend, 6, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Battery, 10, 0, 4f)]
