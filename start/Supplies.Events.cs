@@ -887,29 +887,42 @@ namespace Start
 				// Chu falls in: its fall clip's event (on the animator's object) tells that Chu got up, which starts the intro.
 				"_chu._animator+DDE_ChuAnimationEventHandler",
 				"_chu._animEventHandler=_chu._animator.DDE_ChuAnimationEventHandler",
-				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips[3]",
 				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsFalling",
 				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_EndStandup",
+				// At the chair: the sit clip's event asks for the TV or the game; the walk bool set while seated plays the get-up
+				// clip, whose event walks Chu to the search point.
+				"_chu._animator.runtimeAnimatorController.animationClips.1.name#IsSitting",
+				"_chu._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_SitDownOnChair",
+				"_chu._animator.runtimeAnimatorController.animationClips.2.name#IsWalking",
+				"_chu._animator.runtimeAnimatorController.animationClips.2.from#IsSitting",
+				"_chu._animator.runtimeAnimatorController.animationClips.2.events.0#AnimEvent_GetUpFromChair",
 				"_chu._chuSearchPoint.localPosition#2,0,0",
 				// The mummy's offer: the popup's zone, its confirm the left (accept) button, its decline the right one.
 				"_zoneManager+ChoicePopupZone",
 				"_zoneManager.ChoicePopupZone._confirmButton=_choicePopup._leftButton",
 				"_zoneManager.ChoicePopupZone._declineButton=_choicePopup._rightButton",
 				"_choicePopup._inputZone=_zoneManager.ChoicePopupZone",
+				// The TV's show or game ended, the screen fades in and out, and the after-TV or after-game line follows.
+				"/ScreenEclipse:DDE_ScreenEclipse",
 				// The dialogues, a phrase per event: the intro hands Chu the walk and has the mummy offer the TV; declined, the
-				// stuck line sends Chu to the search point; the key used, the hurray line brings the rocket's lines (Chu walks
-				// to the exit), the outro (the challenge complete) and the leaving line (the art shown, the landing loaded).
-				"_primaryDialoguePlayer._eventContainer._events:DDE_DialogueEvent[7]",
+				// stuck line sends Chu to the search point; watched, the after-TV line offers the game, whose stuck line (declined)
+				// or after-game line (played) gets Chu up from the chair; the key used, the hurray line brings the rocket's lines
+				// (Chu walks to the exit), the outro (the challenge complete) and the leaving line (the art shown, the landing loaded).
+				"_primaryDialoguePlayer._eventContainer._events:DDE_DialogueEvent[8]",
 				"_primaryDialoguePlayer._eventContainer._events.1._eventName#SkipChuStuckPhrase",
 				"_primaryDialoguePlayer._eventContainer._events.2._eventName#SkipChuFindRocketPhrases",
 				"_primaryDialoguePlayer._eventContainer._events.3._eventName#FindRocketDialogueFinished",
 				"_primaryDialoguePlayer._eventContainer._events.4._eventName#OutroDialogueFinished",
 				"_primaryDialoguePlayer._eventContainer._events.5._eventName#LeaveRocketDialogueFinished",
 				"_primaryDialoguePlayer._eventContainer._events.6._eventName#MummyProposeTv",
+				"_primaryDialoguePlayer._eventContainer._events.7._eventName#MummyProposeGame",
 				"_primaryDialoguePlayer._intro._phrases._list:Phrase[2]",
 				"_primaryDialoguePlayer._intro._phrases._list.0._event=_primaryDialoguePlayer._eventContainer._events.0",
 				"_primaryDialoguePlayer._intro._phrases._list.1._event=_primaryDialoguePlayer._eventContainer._events.6",
 				"_primaryDialoguePlayer._stuck._phrases._list:Phrase[1]._event=_primaryDialoguePlayer._eventContainer._events.1",
+				"_primaryDialoguePlayer._afterWatchTvDialogue._phrases._list:Phrase[1]._event=_primaryDialoguePlayer._eventContainer._events.7",
+				"_primaryDialoguePlayer._afterPlayGameDialogue._phrases._list:Phrase[1]._event=_primaryDialoguePlayer._eventContainer._events.1",
 				"_primaryDialoguePlayer._findRocket._phrases._list:Phrase[2]",
 				"_primaryDialoguePlayer._findRocket._phrases._list.0._event=_primaryDialoguePlayer._eventContainer._events.2",
 				"_primaryDialoguePlayer._findRocket._phrases._list.1._event=_primaryDialoguePlayer._eventContainer._events.3",

@@ -16,9 +16,14 @@ namespace Game.Tests
 		// point and the challenge plays. The virtual cursor, moved and clicked by typed lines (the pointer at the screen's
 		// corner), clicks the chest with no key (locked: the mistake), the box (its clip hands over the clothes key) and the
 		// chest again: the key opens it and wins; the rocket's lines, the outro and the art end the challenge: complete,
-		// the firework and the photo unlocked, DDL loaded.
-		[Fact]
-		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt()
+		// the firework and the photo unlocked, DDL loaded. The TV accepted instead: Chu sits, the show, the fade and the
+		// after-TV line offer the game; accepted (the game, the fade, the after-game line) or declined (the stuck line), Chu
+		// gets up and walks to the search point.
+		[Theory]
+		[InlineData("Decline", null)]
+		[InlineData("Confirm", "Confirm")]
+		[InlineData("Confirm", "Decline")]
+		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt(string tvAnswer, string gameAnswer)
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
@@ -41,8 +46,15 @@ namespace Game.Tests
 				BaseChoicePopup popup = (BaseChoicePopup)EventScenes.Get(manager, "_choicePopup");
 				Assert.True(EngineLoop.RunUntil(() => popup.buttonState, EventScenes.kDeltaTime, 60 * 20));
 
-				EventScenes.Press(typed, "Decline");
-				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, EventScenes.kDeltaTime, 60 * 10));
+				EventScenes.Press(typed, tvAnswer);
+				if (gameAnswer != null)
+				{
+					// The popup shut by the answer (its buttons' state stays), the game offer opens it again.
+					CanvasGroup offer = (CanvasGroup)EventScenes.Get(popup, "_canvasGroup");
+					Assert.True(EngineLoop.RunUntil(() => offer.interactable, EventScenes.kDeltaTime, 60 * 15));
+					EventScenes.Press(typed, gameAnswer);
+				}
+				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, EventScenes.kDeltaTime, 60 * 15));
 				// The camera catching up with Chu.
 				EventScenes.Frames(120);
 				object secondary = EventScenes.Get(manager, "_secondaryDialoguePlayer");
