@@ -887,9 +887,11 @@ namespace Start
 				// Chu falls in: its fall clip's event (on the animator's object) tells that Chu got up, which starts the intro.
 				"_chu._animator+DDE_ChuAnimationEventHandler",
 				"_chu._animEventHandler=_chu._animator.DDE_ChuAnimationEventHandler",
-				"_chu._animator.runtimeAnimatorController.animationClips[1]",
+				"_chu._animator.runtimeAnimatorController.animationClips[2]",
 				"_chu._animator.runtimeAnimatorController.animationClips.0.name#IsFalling",
 				"_chu._animator.runtimeAnimatorController.animationClips.0.events.0#AnimEvent_EndStandup",
+				"_chu._animator.runtimeAnimatorController.animationClips.1.name#IsSitting",
+				"_chu._animator.runtimeAnimatorController.animationClips.1.events.0#AnimEvent_SitDownOnChair",
 				"_chu._chuSearchPoint.localPosition#2,0,0",
 				// The mummy's offer: the popup's zone, its confirm the left (accept) button, its decline the right one.
 				"_zoneManager+ChoicePopupZone",
@@ -899,7 +901,7 @@ namespace Start
 				// The dialogues, a phrase per event: the intro hands Chu the walk and has the mummy offer the TV; declined, the
 				// stuck line sends Chu to the search point; the key used, the hurray line brings the rocket's lines (Chu walks
 				// to the exit), the outro (the challenge complete) and the leaving line (the art shown, the landing loaded).
-				"_primaryDialoguePlayer._eventContainer._events:DDE_DialogueEvent[7]",
+				"_primaryDialoguePlayer._eventContainer._events:DDE_DialogueEvent[8]",
 				"_primaryDialoguePlayer._eventContainer._events.1._eventName#SkipChuStuckPhrase",
 				"_primaryDialoguePlayer._eventContainer._events.2._eventName#SkipChuFindRocketPhrases",
 				"_primaryDialoguePlayer._eventContainer._events.3._eventName#FindRocketDialogueFinished",
@@ -952,6 +954,15 @@ namespace Start
 				"/KeySlots:DDE_KeySlotsManager._keys[1]",
 				"/KeySlots:DDE_KeySlotsManager._keys.0._animator",
 				"/KeySlots:DDE_KeySlotsManager._audioSource",
+				// (eclipse: shared with the TV route) The fade that ends a TV or game session.
+				"/ScreenEclipse:DDE_ScreenEclipse",
+				// The mummy, small, 10 cursor steps above the chest: clicked in the search, its play-game line offers the short
+				// game; accepted, Chu sits (the sit clip's event starts the game) and the fade brings him back to the search.
+				"_mummy+BoxCollider2D",
+				"_mummy.transform.localPosition#-0.2,-1.17,0",
+				"_mummy.BoxCollider2D.size#0.05,0.05",
+				"_primaryDialoguePlayer._eventContainer._events.7._eventName#MummyProposeGameCut",
+				"_primaryDialoguePlayer._playGame._phrases._list:Phrase[1]._event=_primaryDialoguePlayer._eventContainer._events.7",
 			}, Supplies.ArtPresentation(), Supplies.EventSpeaker("_primaryDialoguePlayer._player"), Supplies.EventSpeaker("_secondaryDialoguePlayer._player"))),
 			new Supply(null, typeof(SWE_Manager), Supplies.Join(new[]
 			{
