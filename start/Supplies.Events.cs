@@ -909,7 +909,7 @@ namespace Start
 				// stuck line sends Chu to the search point; watched, the after-TV line offers the game, whose stuck line (declined)
 				// or after-game line (played) gets Chu up from the chair; the key used, the hurray line brings the rocket's lines
 				// (Chu walks to the exit), the outro (the challenge complete) and the leaving line (the art shown, the landing loaded).
-				"_primaryDialoguePlayer._eventContainer._events:DDE_DialogueEvent[8]",
+				"_primaryDialoguePlayer._eventContainer._events:DDE_DialogueEvent[9]",
 				"_primaryDialoguePlayer._eventContainer._events.1._eventName#SkipChuStuckPhrase",
 				"_primaryDialoguePlayer._eventContainer._events.2._eventName#SkipChuFindRocketPhrases",
 				"_primaryDialoguePlayer._eventContainer._events.3._eventName#FindRocketDialogueFinished",
@@ -965,6 +965,13 @@ namespace Start
 				"/KeySlots:DDE_KeySlotsManager._keys[1]",
 				"/KeySlots:DDE_KeySlotsManager._keys.0._animator",
 				"/KeySlots:DDE_KeySlotsManager._audioSource",
+				// The mummy, small, 10 cursor steps above the chest: clicked in the search, its play-game line offers the short
+				// game; accepted, Chu sits (the sit clip's event starts the game) and the fade brings him back to the search.
+				"_mummy+BoxCollider2D",
+				"_mummy.transform.localPosition#-0.2,-1.17,0",
+				"_mummy.BoxCollider2D.size#0.05,0.05",
+				"_primaryDialoguePlayer._eventContainer._events.8._eventName#MummyProposeGameCut",
+				"_primaryDialoguePlayer._playGame._phrases._list:Phrase[1]._event=_primaryDialoguePlayer._eventContainer._events.8",
 			}, Supplies.ArtPresentation(), Supplies.EventSpeaker("_primaryDialoguePlayer._player"), Supplies.EventSpeaker("_secondaryDialoguePlayer._player"))),
 			new Supply(null, typeof(SWE_Manager), Supplies.Join(new[]
 			{
