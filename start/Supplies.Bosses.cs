@@ -94,7 +94,7 @@ namespace Start
 
 		// The distance markers of a boss race: a generator among the world's other persistent generators (set before the
 		// scene's own field names it), three markers counted down from 60 units (the reverse generators) or on from 0, each
-		// a trigger the vehicle body drives through; the last one wins.
+		// a trigger the vehicle body drives or jumps through (10 high, a placeholder); the last one wins.
 		private static string[] Markers(string type, string field)
 		{
 			string generator = "_worldBuilder._otherPersistentGenerators.0";
@@ -109,6 +109,7 @@ namespace Start
 				"._configs._list.0._distance#60",
 				"._configs._list.1._distance#30",
 				"._configs._list.2._distance#0",
+				"._configs._list[3]._marker.BoxCollider2D.size#1,10",
 			};
 			if (type != "ReverseDistanceMarkerGenerator")
 			{

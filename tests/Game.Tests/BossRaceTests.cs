@@ -20,7 +20,7 @@ namespace Game.Tests
 		// back to the landing; the next race, played well, wins at the last marker: the tool held (bought in a shop) comes
 		// into the slots and is used (Use) every few seconds (the boosts outrun ALDAREX's beam to the last marker, and NFB's lunges), and the
 		// slot is saved, the quest completed, the achievement earned, the next biome loaded. The
-		// test passes the markers the car reaches (the engine's part).
+		// markers meet the car's body by the stand-in's contacts.
 		[Theory]
 		[InlineData(BiomeName.WinterForest, SceneName.WFL, SceneName.WFB, SceneName.GFL, "WF_Boss", ModificatorName.None)]
 		[InlineData(BiomeName.Final, SceneName.FBL, SceneName.ALDAREX, SceneName.Outro, "FB_Boss", ModificatorName.Booster)]
@@ -49,8 +49,9 @@ namespace Game.Tests
 
 		private static void Play(TypedLines typed, BiomeName biome, SceneName landing, SceneName boss, SceneName next, string achievement, ModificatorName tool)
 		{
-			// The bosses' attacks are drawn at random: one seed, so that a late tornado can't leave the car at STB's last marker.
-			UnityEngine.Random.InitState(1);
+			// The bosses' attacks are drawn at random: one seed, so that a late tornado can't leave the car at STB's last marker;
+			// GFB's, where the car jumps a totem just before its last marker and meets it in the air.
+			UnityEngine.Random.InitState(tool == ModificatorName.Jumper ? 15 : 1);
 			BossScenes.BootIntoSlot(slot => BossRaceTests.BeforeBoss(slot, biome), typed);
 			if (tool != ModificatorName.None)
 			{
