@@ -1,7 +1,6 @@
 // The desert tomb challenge (DDE) beyond the search itself: the virtual cursor the keys and the mouse drive, and the
 // mummy's choice popup with the TV session it leads to.
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine.UI;
 using Xunit;
@@ -103,78 +102,6 @@ namespace Game.Tests
 			DDE_Manager.I.RaiseSearchStateEvent(true);
 			Assert.True(cursor.isEnabled);
 			Assert.True(((RectTransform)Fields.Get(cursor, "_cursorRectTransform")).gameObject.activeSelf);
-		}
-
-		// DDE reached by its route (as the search's test does), the TV declined: in the search the cursor, moved and clicked by
-		// typed lines (the pointer at the screen's corner), clicks the mummy, whose play-game line offers the short game.
-		// Declined, the search goes on: the mummy clicked again offers it again; accepted, Chu walks to the chair and sits,
-		// the game ends short and the fade brings him back to the search, where the chest and box lines win.
-		[Fact]
-		public void TheMummyClickedInTheSearchOffersTheShortGameDeclinedTheSearchGoesOnAcceptedChuPlaysAndTheSearchWins()
-		{
-			TextReader stdin = Console.In;
-			TypedLines typed = new TypedLines();
-			try
-			{
-				BossScenes.BootIntoSlot(slot =>
-				{
-					slot.biomeName = BiomeName.DustyDesert;
-					slot.persistentBiomeData.dd.landing.carRestored = true;
-				}, typed);
-				QuestManager.I.CompleteQuest(QuestName.DD_CactusJuice);
-				QuestManager.I.CompleteQuest(QuestName.DD_Rain);
-				// The pointer at the screen's corner, as a new process has it (the keys' test above leaves it moved).
-				Rewired.ReInput.controllers.Mouse.SetScreenPosition(Vector2.zero);
-				typed.Type("");
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, kDeltaTime, 600));
-				MasterMenu.I.SlideDownAndHide();
-				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Closed, kDeltaTime, 300));
-				SceneLoadManager.I.LoadScene(SceneName.DDL);
-				Assert.True(EngineLoop.RunUntil(() => DDE_Manager.I != null, kDeltaTime, 60 * 60));
-				DDE_Manager manager = DDE_Manager.I;
-				BaseChoicePopup popup = (BaseChoicePopup)EventScenes.Get(manager, "_choicePopup");
-				DDE_VirtualCursor cursor = Object.FindObjectOfType<DDE_VirtualCursor>();
-				Assert.True(EngineLoop.RunUntil(() => popup.buttonState, kDeltaTime, 60 * 20));
-				EventScenes.Press(typed, "Decline");
-				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, kDeltaTime, 60 * 10));
-				// The camera catching up with Chu.
-				EventScenes.Frames(120);
-
-				foreach (string answer in new[] { "Decline", "Confirm" })
-				{
-					for (int i = 0; i < 10; i++)
-					{
-						EventScenes.Press(typed, "Up");
-					}
-					EventScenes.Press(typed, "Use");
-					Assert.True(EngineLoop.RunUntil(() => popup.inputZone.isUnlocked, kDeltaTime, 60 * 2));
-					EventScenes.Press(typed, answer);
-					Assert.False(popup.inputZone.isUnlocked);
-				}
-				// The walk, the game's six seconds and the fade.
-				Assert.True(EngineLoop.RunUntil(() => (bool)EventScenes.Get(cursor, "_isSearching"), kDeltaTime, 60 * 12));
-
-				EventScenes.Press(typed, "Right", "Use");
-				for (int i = 0; i < 14; i++)
-				{
-					EventScenes.Press(typed, "Right");
-				}
-				EventScenes.Press(typed, "Use");
-				Assert.True(EngineLoop.RunUntil(() => manager.chu.HasKey(DDE_KeyType.Clothes), kDeltaTime, 120));
-				for (int i = 0; i < 14; i++)
-				{
-					EventScenes.Press(typed, "Left");
-				}
-				EventScenes.Press(typed, "Use");
-				Assert.Equal(REV_ChallengeState.Won, manager.challengeState);
-				Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DDL", kDeltaTime, 60 * 60));
-				Assert.True(SaveManager.I.activeSlot.persistentBiomeData.dd.challenge.isComplete);
-			}
-			finally
-			{
-				typed.lines.CompleteAdding();
-				Console.SetIn(stdin);
-			}
 		}
 
 		// DDE loaded from the booted start, the slot saved in the search state.

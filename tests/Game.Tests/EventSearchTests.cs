@@ -18,12 +18,14 @@ namespace Game.Tests
 		// chest again: the key opens it and wins; the rocket's lines, the outro and the art end the challenge: complete,
 		// the firework and the photo unlocked, DDL loaded. The TV accepted instead: Chu sits, the show, the fade and the
 		// after-TV line offer the game; accepted (the game, the fade, the after-game line) or declined (the stuck line), Chu
-		// gets up and walks to the search point.
+		// gets up and walks to the search point. In the search, the mummy clicked (the cursor 10 steps up) offers the short
+		// game: declined, the search goes on; clicked again and accepted, Chu plays it and the fade brings him back to it.
 		[Theory]
-		[InlineData("Decline", null)]
-		[InlineData("Confirm", "Confirm")]
-		[InlineData("Confirm", "Decline")]
-		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt(string tvAnswer, string gameAnswer)
+		[InlineData("Decline", null, false)]
+		[InlineData("Confirm", "Confirm", false)]
+		[InlineData("Confirm", "Decline", false)]
+		[InlineData("Decline", null, true)]
+		public void TheSearchIsPlayedWithTypedLinesTheLockedChestFirstThenTheKeyFoundOpensIt(string tvAnswer, string gameAnswer, bool mummy)
 		{
 			TextReader stdin = Console.In;
 			TypedLines typed = new TypedLines();
@@ -36,6 +38,8 @@ namespace Game.Tests
 				}, typed);
 				QuestManager.I.CompleteQuest(QuestName.DD_CactusJuice);
 				QuestManager.I.CompleteQuest(QuestName.DD_Rain);
+				// The pointer at the screen's corner, as a new process has it (the cursor's tests leave it moved).
+				Rewired.ReInput.controllers.Mouse.SetScreenPosition(Vector2.zero);
 				typed.Type("");
 				Assert.True(EngineLoop.RunUntil(() => MasterMenu.I.state == MasterMenuState.Open, EventScenes.kDeltaTime, 600));
 				MasterMenu.I.SlideDownAndHide();
@@ -57,6 +61,23 @@ namespace Game.Tests
 				Assert.True(EngineLoop.RunUntil(() => manager.challengeState == REV_ChallengeState.Play, EventScenes.kDeltaTime, 60 * 15));
 				// The camera catching up with Chu.
 				EventScenes.Frames(120);
+				if (mummy)
+				{
+					foreach (string answer in new[] { "Decline", "Confirm" })
+					{
+						for (int i = 0; i < 10; i++)
+						{
+							EventScenes.Press(typed, "Up");
+						}
+						EventScenes.Press(typed, "Use");
+						Assert.True(EngineLoop.RunUntil(() => popup.inputZone.isUnlocked, EventScenes.kDeltaTime, 60 * 2));
+						EventScenes.Press(typed, answer);
+						Assert.False(popup.inputZone.isUnlocked);
+					}
+					// The walk, the game's six seconds and the fade.
+					DDE_VirtualCursor cursor = Object.FindObjectOfType<DDE_VirtualCursor>();
+					Assert.True(EngineLoop.RunUntil(() => (bool)EventScenes.Get(cursor, "_isSearching"), EventScenes.kDeltaTime, 60 * 12));
+				}
 				object secondary = EventScenes.Get(manager, "_secondaryDialoguePlayer");
 				EventScenes.Press(typed, "Right", "Use");
 				Assert.Equal("Locked", EventScenes.Get(secondary, "_currentPhrase").ToString());
