@@ -51,6 +51,7 @@ namespace ALDAREX
 		private Tween					_shotXTween			= null;
 		private Tween					_shotYTween			= null;
 		private Tween					_shotATween			= null;
+		private Tween					_shotSequence		= null;
 
 		#endregion
 		#region Public Functions
@@ -108,6 +109,7 @@ namespace ALDAREX
 			_shotXTween.KillSafe(false);
 			_shotYTween.KillSafe(false);
 			_shotATween.KillSafe(false);
+			_shotSequence.KillSafe(false);
 		}
 
 		public void Prepare(int index, TweenCallback onComplete = null)
@@ -156,7 +158,7 @@ namespace ALDAREX
 
 			_scaleTween = _root.DOScaleX(scale, preshotD).SetEase(ease);
 
-			DOTween.Sequence().InsertCallback(trigger, delegate
+			_shotSequence = DOTween.Sequence().InsertCallback(trigger, delegate
 			{
 				_softSprite.enabled		= false;
 				_sharpSprite.enabled	= true;
