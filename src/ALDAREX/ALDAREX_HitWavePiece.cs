@@ -20,6 +20,7 @@ namespace ALDAREX
 		private ALDAREX_HitWavePreset _preset;
 		private Tween			_angleTween;
 		private Tween			_scaleTween;
+		private Quaternion		_startRotation;
 
 		#endregion
 		#region Public Functions
@@ -29,6 +30,7 @@ namespace ALDAREX
 			_preset						= preset;
 			_piece.sortingOrder			= order;
 			_pieceTransform				= _piece.transform;
+			_startRotation				= _pieceTransform.localRotation;
 			Hide();
 		}
 
@@ -48,6 +50,7 @@ namespace ALDAREX
 			_angleTween.KillSafe(false);
 			_scaleTween.KillSafe(false);
 			_pieceTransform.RescaleLocalX(min);
+			_pieceTransform.localRotation = _startRotation;
 			_scaleTween = _pieceTransform.DOScaleX(max, d).SetDelay(delay).SetEase(_preset.scaleEase);
 			_angleTween = _pieceTransform.DOLocalRotateQuaternion(angle, d).SetDelay(delay).SetEase(ease).OnStart(Show).OnComplete(Hide);
 		}
