@@ -163,6 +163,10 @@ namespace ALDAREX
 
 		private void OnDestroy()
 		{
+			if (_delayedEventsTween.IsActive())
+			{
+				_delayedEventsTween.Kill();
+			}
 			ResetMaterials();
 		}
 
