@@ -194,6 +194,8 @@ namespace ALDAREX {
                     var offset = slice.offset;
                     point.x += offset;
                     spawnedLength += offset;
+                } else {
+                    yield return null;
                 }
             }
         }
