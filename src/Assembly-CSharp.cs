@@ -923,7 +923,7 @@ public abstract class BaseDialogue : ScriptableObject
 		this._speakers = new HashSet<SpeakerName>(Comparers.SpeakerNameComparer);
 		Phrase[] phrases = this.phrases;
 		int i = 0;
-		int num = phrases.Length;
+		int num = (phrases != null) ? phrases.Length : 0;
 		while (i < num)
 		{
 			this._speakers.Add(phrases[i].speakerName);
