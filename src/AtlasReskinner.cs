@@ -22,6 +22,8 @@ public abstract class AtlasReskinner<T> : BaseAtlasReskinner where T : Enum
 
 	private bool						_isReady		= false;
 	private bool						_isSkinned		= false;
+	private bool						_isJobRunning	= false;
+	private bool						_isReskinPending	= false;
 
 	public event System.Action<bool> reskinCompleted;
 
@@ -152,6 +154,13 @@ public abstract class AtlasReskinner<T> : BaseAtlasReskinner where T : Enum
 			return;
 		}
 
+		// While a job runs, the next pass waits until it has finished.
+		if (_isJobRunning)
+		{
+			_isReskinPending = true;
+			return;
+		}
+
 		// The original pixels go back onto the texture before they are recaptured. Otherwise the
 		// mapping would run on already recoloured pixels.
 		if (_isSkinned)
@@ -161,12 +170,14 @@ public abstract class AtlasReskinner<T> : BaseAtlasReskinner where T : Enum
 
 		if(false == GenerateLUT())
 		{
+			ReportOnComplete(false);
 			return;
 		}
 
 		CaptureTargetTextureData();
 
 		// Job only edits the colour array. The texture itself is written only in OnSuccess.
+		_isJobRunning = true;
 		_coroutineTarget.StartCoroutine(ThreadCoroutine.Coroutine(Job, OnSuccess, OnFailure));
 	}
 
@@ -208,11 +219,26 @@ public abstract class AtlasReskinner<T> : BaseAtlasReskinner where T : Enum
 		_isSkinned = true;
 
 		ReportOnComplete(true);
+
+		RunPendingReskin();
+	}
+
+	private void RunPendingReskin()
+	{
+		_isJobRunning = false;
+
+		if (_isReskinPending)
+		{
+			_isReskinPending = false;
+			Reskin(true);
+		}
 	}
 
 	private void OnFailure()
 	{
 		ReportOnComplete(false);        
+
+		RunPendingReskin();
 	}
 
 	private void ReportOnComplete(bool success)
