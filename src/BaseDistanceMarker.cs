@@ -34,6 +34,7 @@ public abstract class BaseDistanceMarker : MonoBehaviour, IRecyclable
 	public virtual void Spawn(Vector3 point, float actualDistance)
 	{
 		_actualDistance = actualDistance;
+		_isPassed = false;
 		// Needs Init to have run first, since _transform is set there.
 		_transform.position = point + basePreset.offset;
 	}
@@ -42,7 +43,7 @@ public abstract class BaseDistanceMarker : MonoBehaviour, IRecyclable
 
 	private void OnTriggerEnter2D(Collider2D other)
 	{
-		// Fires once per marker; _isPassed is never reset, so a recycled marker will not report
+		// Fires once per spawn; _isPassed is reset in Spawn, so a recycled marker reports
 		// again.
 		if (!_isPassed && other.CompareTag("VehicleBody"))
 		{
