@@ -108,10 +108,11 @@ public abstract class BasePathGenerator : TickableGenerator
         {
             Vector2 localOffset = _target.position;
 
-            // Only y is made local here, unlike SampleOnce which shifts both axes.
+            // Both axes are made local, as in SampleOnce; x is returned to world afterwards.
             Vector2 o = zz;
-            o.y -= localOffset.y;
+            o -= localOffset;
             succ = _path.GetNextEndPoint(ref o);
+            o.x += localOffset.x;
             zz = o;
         }
         else
