@@ -86,6 +86,12 @@ public abstract class BaseSplineLineSmoother<T> : MonoBehaviour where T : Transf
     /// </summary>
     protected virtual void LateUpdate()
     {
+        // While playing, owners that add points under the root hand them over through SetPoints.
+        if(_autoCapturePoints && false == Application.isPlaying)
+        {
+            CheckHierarchyChange();
+        }
+
         if(false == _isInited)
         {
             return;
