@@ -184,7 +184,7 @@ public abstract class BaseSurfaceEffectController<E, S> : BaseSurfaceEffectContr
         }
         public void Suppress()
         {
-            // Counters reset here can go negative if OnExit events arrive for contacts opened
+            // Counters reset here; OnExit keeps them from going negative for contacts opened
             // before the suppression.
             _contactCounter = 0; // Hack
             StopParticles();
@@ -196,7 +196,10 @@ public abstract class BaseSurfaceEffectController<E, S> : BaseSurfaceEffectContr
         }
         public virtual void OnExit()
         {
-            _contactCounter -= 1;
+            if (_contactCounter > 0)
+            {
+                _contactCounter -= 1;
+            }
         }
 
         #region Protected Section. Utilities
