@@ -30,11 +30,12 @@ namespace Benchmarks
             ForeachList(list);
 
             // Actual TEST
-            ForArray(array);
-            // Return values of the second pass are dropped as well, so nothing is logged.
-            ForList(list);
-            ForeachArray(array);
-            ForeachList(list);
+            var forArray = ForArray(array);
+            // Return values of the second pass are logged so the loops can be compared.
+            var forList = ForList(list);
+            var foreachArray = ForeachArray(array);
+            var foreachList = ForeachList(list);
+            Debug.Log($"For array: {forArray} ms, For list: {forList} ms, Foreach array: {foreachArray} ms, Foreach list: {foreachList} ms");
         }
 
         private T[] CreateArray<T>() where T : new()
