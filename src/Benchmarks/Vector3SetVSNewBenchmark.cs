@@ -16,8 +16,8 @@ namespace Benchmarks
 
 		protected override void Test()
 		{
-			this.TestSet();
-			this.TestConstructor();
+			UnityEngine.Debug.Log("Vector3.Set: " + this.TestSet() + " ms");
+			UnityEngine.Debug.Log("new Vector3: " + this.TestConstructor() + " ms");
 		}
 
 		private long TestSet()
