@@ -24,18 +24,16 @@ public struct BezierCurve
 
     public static bool operator ==(BezierCurve left, BezierCurve right)
     {
-        bool ret =  (left.p0 == right.p0) &&
-                    (left.p1 == right.p1) &&
-                    (left.p2 == right.p2);
+        bool ret =  (left.p0 == right.p0 || left.p0.Equals(right.p0)) &&
+                    (left.p1 == right.p1 || left.p1.Equals(right.p1)) &&
+                    (left.p2 == right.p2 || left.p2.Equals(right.p2));
         
         return ret;
     }
 
     public static bool operator !=(BezierCurve left, BezierCurve right)
     {
-        bool ret =  (left.p0 != right.p0) ||
-                    (left.p1 != right.p1) ||
-                    (left.p2 != right.p2);
+        bool ret =  !(left == right);
 
         return ret;
     }
