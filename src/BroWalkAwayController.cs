@@ -100,6 +100,7 @@ public class BroWalkAwayController : MonoBehaviour
 
     SetCrashControllerState(DriverState.Unavailable);
 
+    _hasStandUp = false;
     StandUp();
 
     if(dialogue != null)
