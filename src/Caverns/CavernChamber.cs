@@ -78,8 +78,8 @@ namespace Caverns
         }
 
         /// <summary>
-        /// With one layer, t is 0/0, which is NaN in float math, so every lerp and offset turns
-        /// NaN; two or more layers give t from 0 to 1.
+        /// With one layer, t is 0, so the single hole takes the first layer's values; two or more
+        /// layers give t from 0 to 1.
         /// </summary>
         private void Generate(Vector2 point) {
             _width = _preset.chamberWidth;
@@ -106,7 +106,7 @@ namespace Caverns
 
                 // Runs from 0 at the first layer to 1 at the last, e.g. 0, 0.5, 1 for three
                 // layers.
-                var t = (float)i / (float)(layerCount - 1);
+                var t = layerCount > 1 ? (float)i / (float)(layerCount - 1) : 0f;
 
                 localPoint.x += xDeviationFactor * t;
                 // The x deviation is applied before parallax mapping and the y offsets after, so
