@@ -754,6 +754,9 @@ public class ChuchunyaController : MonoBehaviour
 				_isAvoidingHill = true;
 
 				state = State.Retreat;
+
+				_vehicleTrigger.state = false;
+				_damager.state        = false;
 			}
 		}
 
@@ -835,6 +838,8 @@ public class ChuchunyaController : MonoBehaviour
         {
             yield return null;
         }
+
+        if (State.Hide == _state) { yield break; }
 
         state = State.Attack;
 
