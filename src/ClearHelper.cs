@@ -336,6 +336,7 @@ public static class ClearHelper
         CompleteQuest(slotID, QuestName.DD_CactusJuice, BiomeName.DustyDesert);
         CompleteQuest(slotID, QuestName.DD_Rain, BiomeName.DustyDesert);
         CompleteQuest(slotID, QuestName.DD_Battery, BiomeName.DustyDesert);
+        CompleteQuest(slotID, QuestName.DD_Promise, BiomeName.DustyDesert);
         Save();
     }
 
