@@ -127,13 +127,13 @@ namespace DALRITRO.Landings {
 
         /// <summary>
         /// The chameleon can only be unlocked after the meet stage. Arrival, the car restore
-        /// stages, Usual and Boss are excluded.
+        /// stages and Boss are excluded.
         /// </summary>
         private bool IsProperSceneStateForChameleonUnlock() {
             var state = _sceneSave.sceneState.value;
 
             if (DDL_SceneState.Arrival == state
-            || DDL_SceneState.Usual == state
+            || DDL_SceneState.AfterCarRestore == state
             || DDL_SceneState.CarRestore == state
             || DDL_SceneState.BeforeCarRestore == state
             || DDL_SceneState.Boss == state) {
