@@ -67,7 +67,8 @@ namespace DALRITRO.Landings
 			// draw effects first.
 			CheckGameOver();
 
-			if (makeAIMove)
+			// A board already locked as won or drawn takes no computer move.
+			if (makeAIMove && !_game.isGameOver && !_ai.WillBeDraw(_game.turn))
 			{
 				MakeAIMove();
 			}
