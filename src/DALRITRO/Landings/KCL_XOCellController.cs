@@ -131,6 +131,7 @@ namespace DALRITRO.Landings
 
 		private void StartBlinking()
 		{
+			StopBlinking();
 			_blinkCoroutine = StartCoroutine(BlinkCoroutine());
 		}
 
