@@ -232,7 +232,7 @@ namespace DALRITRO.Landings
             _walkTransform.ReplaceLocalX(point.x);
             gameObject.SetActive(true);
             _animator.Play(kIdleStateHash);
-            _walk.Unlock();
+            TryUnlockWalk();
         }
 
         public void DisappearImmediately()
