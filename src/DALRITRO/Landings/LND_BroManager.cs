@@ -204,6 +204,12 @@ namespace DALRITRO.Landings
         {
             yield return new WaitForSeconds(kCoopChangeDelay);
 
+            // Single mode was requested again during the delay, so the appear does not start.
+            if (_nextState == BroState.Disappearing || _nextState == BroState.Inactive)
+            {
+                yield break;
+            }
+
             state = BroState.Appearing;
             _nextState = BroState.Active;
             _bro.Appear(_locationHelper.appearPoint, _locationHelper.direction);
