@@ -35,6 +35,7 @@ namespace DALRITRO.Landings
 
 		public override void Pull()
 		{
+			_isComplete = false;
 			var start = _startPoint.localPosition;
 			var x0 = start.x;
 			var x1 = _endPoint.localPosition.x;
@@ -68,7 +69,7 @@ namespace DALRITRO.Landings
 		public override void ForceComplete()
 		{
 			// Once the turn has finished or completion has been forced, further calls do nothing;
-			// the flag is never cleared afterwards.
+			// the flag is cleared when a new pull starts.
 			if(_isComplete)
 			{
 				return;
