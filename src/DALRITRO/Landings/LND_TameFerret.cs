@@ -149,6 +149,7 @@ namespace DALRITRO.Landings
 
 		public override void Appear()
 		{
+			if (TamePetState.Appearing == _state) _nextState = TamePetState.Appearing;
 			if (TamePetState.In == _state || TamePetState.Appearing == _state) return;
 
 			_nextState = TamePetState.Appearing;
@@ -171,6 +172,7 @@ namespace DALRITRO.Landings
 
 		public override void Disappear()
 		{
+			if (TamePetState.Disappearing == _state) _nextState = TamePetState.Disappearing;
 			if (TamePetState.Out == _state || TamePetState.Disappearing == _state) return;
 
 			_nextState = TamePetState.Disappearing;
