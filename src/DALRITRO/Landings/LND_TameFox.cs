@@ -114,6 +114,8 @@ namespace DALRITRO.Landings
 
 		public override void Appear()
 		{
+			if (TamePetState.Appearing == _state) _nextState = TamePetState.Appearing;
+
 			if (TamePetState.In == _state || TamePetState.Appearing == _state) return;
 
 			// Requests made while a transition plays are kept here and carried out by the
@@ -134,6 +136,8 @@ namespace DALRITRO.Landings
 
 		public override void Disappear()
 		{
+			if (TamePetState.Disappearing == _state) _nextState = TamePetState.Disappearing;
+
 			if (TamePetState.Out == _state || TamePetState.Disappearing == _state) return;
 
 			_nextState = TamePetState.Disappearing;
