@@ -242,7 +242,7 @@ namespace DALRITRO.Landings {
     private void OnFlyInComplete() {
       // Landing blocks transitions until AnimEvent_AlightEnd.
       _canChangeState = false;
-      _nextState = _state = TamePetState.Appearing;
+      _state = TamePetState.Appearing;
 
       _animator.SetTrigger(kIsAlightTriggerHash); // 着陸アニメ
     }
@@ -260,7 +260,7 @@ namespace DALRITRO.Landings {
     /// 飛んできます
     /// </summary>
     private void FlyIn() {
-      _canChangeState = true;
+      _canChangeState = false;
       _nextState = _state = TamePetState.Appearing;
 
       _animator.SetTrigger(kIsFlyingTriggerHash); // 羽ばたきアニメ
