@@ -94,14 +94,16 @@ namespace DALRITRO.Landings
 			baseRoute.down = _repairBoxBacklight;
 			baseRoute.left = _mailboxBacklight;
 			baseRoute.right = _repairBoxBacklight;
+			_zoneManager.AddBacklight(ZoneName.World, _shopBacklight);
 
-			// Backlights unlocked here are not re-added to the zone, so ones removed by an earlier
-			// mode stay out of the world zone.
+			// Backlights unlocked here are re-added to the zone, so ones removed by an earlier
+			// mode return to the world zone.
 			_repairBoxBacklight.Unlock();
 			var repairBoxRoute = _repairBoxBacklight.route;
 			repairBoxRoute.Clear();
 			repairBoxRoute.up = _shopBacklight;
 			repairBoxRoute.left = _mailboxBacklight;
+			_zoneManager.AddBacklight(ZoneName.World, _repairBoxBacklight);
 
 			_inventoryBagBacklight.Unlock();
 			var inventoryBagRoute = _inventoryBagBacklight.route;
@@ -110,16 +112,19 @@ namespace DALRITRO.Landings
 			// Links are one-way; nothing leads back to the inventory bag, so it is reachable only
 			// if selected directly.
 			inventoryBagRoute.left = _shopBacklight;
+			_zoneManager.AddBacklight(ZoneName.World, _inventoryBagBacklight);
 
 			_mailboxBacklight.Unlock();
 			var mailboxRoute = _mailboxBacklight.route;
 			mailboxRoute.Clear();
 			mailboxRoute.right = _shopBacklight;
+			_zoneManager.AddBacklight(ZoneName.World, _mailboxBacklight);
 
 			_pointerBacklight.Unlock();
 			var pointerRoute = _pointerBacklight.route;
 			pointerRoute.Clear();
 			pointerRoute.right = _mailboxBacklight;
+			_zoneManager.AddBacklight(ZoneName.World, _pointerBacklight);
 		}
 
 		/// <summary>
