@@ -15,6 +15,7 @@ namespace DALRITRO.Landings
 
         public void RandomIdle()
         {
+            gameObject.SetActive(true);
             AddSpeaker();
             // Starts one of the three idle states at random on each call.
             var hash = kStateHashes.Random();
@@ -23,6 +24,7 @@ namespace DALRITRO.Landings
 
         public void LookIdle()
         {
+            gameObject.SetActive(true);
             AddSpeaker();
             _animator.Play(kLookStateHash);
         }
