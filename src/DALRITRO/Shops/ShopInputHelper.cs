@@ -26,6 +26,8 @@ namespace DALRITRO.Shops
 
         private InputZoneManager _zoneManager;
 
+        private ItemType? _openedTab;
+
 
         private void Awake()
         {
@@ -440,6 +442,7 @@ namespace DALRITRO.Shops
         /// </summary>
         private void OnTabOpened(ItemType itemType)
         {
+            _openedTab = itemType;
             if (!_shelves.TryGetValue(itemType, out var shelves))
             {
                 return;
@@ -510,6 +513,15 @@ namespace DALRITRO.Shops
                 {
                     UpdateTips(curShelf);
                     ShowCurrentBacklight(curShelf);
+                    if (0 == iShelf && _openedTab == item.type)
+                    {
+                        var firstBacklight = GetBacklight(curShelf);
+                        _exitBacklight.route.down = firstBacklight;
+                        for (int i = 0, len = _tabBacklights.Length; i < len; i++)
+                        {
+                            _tabBacklights[i].route.right = firstBacklight;
+                        }
+                    }
                 }
 
                 SetShelfRoutes(curShelf, prevShelf);
