@@ -174,8 +174,7 @@ namespace DALRITRO.Utilities
         {
             if (PointerEventData.InputButton.Left == eventData.button)
             {
-                _isPointerEnter = true;
-                state = State.Highlighted;
+                state = _isPointerEnter ? State.Highlighted : State.Normal;
             }
         }
 
