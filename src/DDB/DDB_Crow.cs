@@ -249,13 +249,13 @@ namespace DDB
 			_distance = 0f;
 
 			// The angle accumulates, so each point advances by a random step. Mathf.Cos and
-			// Mathf.Sin take radians, so the range values are used as radians rather than degrees.
+			// Mathf.Sin take radians, so the range values are converted from degrees to radians.
 			var a = 0f;
 			var prevP = default(Vector3);
 
 			for(var i = 0; i < _innerPointsCount; i++)
 			{
-				a += _innerPointsAngleRange.Random();
+				a += _innerPointsAngleRange.Random()*Mathf.Deg2Rad;
 
 				var x = _innerRadii.x*Mathf.Cos(a);
 				var y = _innerRadii.y*Mathf.Sin(a);
