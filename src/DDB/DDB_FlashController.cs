@@ -138,6 +138,7 @@ namespace DDB {
         }
 
         private void OnDestroy() {
+            TweenUtility.KillSafe( _tween, false );
             Clean();
         }
 
