@@ -35,6 +35,8 @@ namespace DDB {
                         // Moves onto the vehicle and only enables the collider if no cover
                         // overlaps it at that moment.
                         _transform.position = _vehicleTransform.position;
+                        _collider.enabled = true;
+                        Physics2D.SyncTransforms();
                         _collider.enabled = !isCovered;
                     }
                 } else {

@@ -60,6 +60,11 @@ namespace UnityEngine
 			return (s_IgnoredLayers[layer1] & 1 << layer2) != 0;
 		}
 
+		// Colliders here read their transforms when asked, so there is nothing to sync.
+		public static void SyncTransforms()
+		{
+		}
+
 		// Triggers are met as by the engine's default (queriesHitTriggers on).
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
