@@ -128,8 +128,8 @@ public class DDE_VirtualCursor : MonoBehaviour
 
     private void OnMasterMenuStateChange(MasterMenuState state)
     {
-        // Menu changes outside a search are ignored, so the update flag may stay as it was.
-        if (!_isSearching) return;
+        // Menu openings outside a search are ignored; a close always restores the update flag.
+        if (!_isSearching && state != MasterMenuState.Closed) return;
 
         switch (state)
         {
@@ -189,6 +189,11 @@ public class DDE_VirtualCursor : MonoBehaviour
         // the first key press.
         var isAllowed = isSearch && isGamepad;
         EnableVirtualCursor(isAllowed);
+
+        if (!isSearch)
+        {
+            UpdateHardwareCursorState(true);
+        }
     }
 
     private void MoveToAppearPoint()
