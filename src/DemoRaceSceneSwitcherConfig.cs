@@ -19,7 +19,7 @@ public class DemoRaceSceneSwitcherConfig : BaseRaceSceneSwitcherConfig
 		{
 			audioFadeDelay = _usualConfig.audioFadeDelay;
 			audioFadeDuration = _usualConfig.audioFadeDuration;
-			eclipsePreset = _usualConfig.eclipsePreset;
+			eclipsePreset = _demoEclipsePreset;
 			Unsubscribe();
 			return true;
 		}
