@@ -46,6 +46,7 @@ public abstract class FlectiveSpeechBubble<T>: BaseFlectiveSpeechBubble where T:
 	{
 		if (_isShown)
 		{
+			_localizationKey = localizationKey;
 			_localizable.Refresh(localizationKey);
 		}
 		else
