@@ -99,7 +99,7 @@ public class FrontBushSurfaceSlice : BaseEnvironmentSurfaceSlice
 
 
 		// Runs last because the secondary and ball branches overwrite their orders; this adds the
-		// preset offset onto the captured orders, so the secondary's computed order is lost here.
+		// preset offset onto the computed orders of shown parts and the captured orders otherwise.
 		UpdateSortingOrder();
 	}
 
@@ -118,8 +118,8 @@ public class FrontBushSurfaceSlice : BaseEnvironmentSurfaceSlice
 	{
 		var order = _preset.localSortingOrder;
 		_primary.sortingOrder = _initSortingOrder.primary + order;
-		_secondary.sortingOrder = _initSortingOrder.secondary + order;
-		_ball.sortingOrder = _initSortingOrder.ball + order;
+		_secondary.sortingOrder = (_secondary.enabled ? _secondary.sortingOrder : _initSortingOrder.secondary) + order;
+		_ball.sortingOrder = (_ball.enabled ? _ball.sortingOrder : _initSortingOrder.ball) + order;
 	}
 
 
