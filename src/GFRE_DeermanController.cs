@@ -104,7 +104,13 @@ public class GFRE_DeermanController : MonoBehaviour
         
         // The turn trigger fires one second before arrival so the turn animation lines up with the
         // stop; walks shorter than 1 s fire at once.
-        yield return _moveTween.WaitForPosition(walkDuration - 1f);
+        var tween = _moveTween;
+        yield return tween.WaitForPosition(walkDuration - 1f);
+
+        if (!tween.IsActive())
+        {
+            yield break;
+        }
 
         _animator.SetTrigger(triggerId);
     }
