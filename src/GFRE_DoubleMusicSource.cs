@@ -51,8 +51,8 @@ public class GFRE_DoubleMusicSource : MonoBehaviour
     {
         int loopsElapsed = 0;
 
-        // If startTime lies ahead, a negative elapsed count gives the end of the scheduled pass.
-        loopsElapsed = Mathf.FloorToInt((float) (AudioSettings.dspTime - startTime) / lenght);
+        // If startTime lies ahead, the elapsed count is held at zero to give the end of the scheduled pass.
+        loopsElapsed = Mathf.Max(0, Mathf.FloorToInt((float) (AudioSettings.dspTime - startTime) / lenght));
         float loopDuration = lenght;
 
         return startTime + (loopsElapsed + 1) * loopDuration;
