@@ -1,6 +1,7 @@
 using DALRITRO;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 
@@ -261,14 +262,12 @@ public class GFRE_HintsManager : MonoBehaviour
         // found.
         GFRE.NoteColor n = EnumUtility.RandomExcept(noteColor);
 
-        var keys = _frameHints.Keys;
+        var keys = _frameHints.Keys.Where(k => _frameHints[k].Count > 0).ToList();
 
         if (keys.Count > 0)
         {
-            // A new enumerator's Current is read before MoveNext, so it holds the default
-            // NoteColor rather than a key from the dictionary. Keys always holds the four colours,
-            // so this branch is always taken.
-            n = keys.GetEnumerator().Current;
+            // Takes the first colour that has a hint inside the frame.
+            n = keys[0];
         }
         else if (_hintsQueue.Count > 0)
         {
