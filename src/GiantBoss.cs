@@ -679,6 +679,11 @@ public class GiantBoss : MonoBehaviour
 		// Lets the cunning animation play before retreating to the screen edge.
 		yield return new WaitForSeconds(_cunningDelay);
 
+		if (_state == State.Leaving)
+		{
+			yield break;
+		}
+
 		state = State.Cunning;
 		// The Cunning state resets the reached flag, so this waits for the new edge destination.
 		while (!_isDestinationReached)
@@ -686,11 +691,21 @@ public class GiantBoss : MonoBehaviour
 			yield return null;
 		}
 
+		if (_state == State.Leaving)
+		{
+			yield break;
+		}
+
 		var tongue = _spankTongue;
 		tongue.Attack();
 
 		var wait = tongue.wait;
 		yield return wait;
+
+		if (_state == State.Leaving)
+		{
+			yield break;
+		}
 
 		state = State.Approaching;
 		_animator.SetBool(kIsCunningBoolHash, false);
@@ -709,10 +724,20 @@ public class GiantBoss : MonoBehaviour
 
 		yield return new WaitForSeconds(_cunningDelay);
 
+		if (_state == State.Leaving)
+		{
+			yield break;
+		}
+
 		state = State.Cunning;
 		while (!_isDestinationReached)
 		{
 			yield return null;
+		}
+
+		if (_state == State.Leaving)
+		{
+			yield break;
 		}
 
 		var tongue = _crawlTongue;
@@ -720,6 +745,11 @@ public class GiantBoss : MonoBehaviour
 
 		var wait = tongue.wait;
 		yield return wait;
+
+		if (_state == State.Leaving)
+		{
+			yield break;
+		}
 
 		state = State.Approaching;
 		_animator.SetBool(kIsCunningBoolHash, false);
