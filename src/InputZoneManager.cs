@@ -275,7 +275,7 @@ public abstract class InputZoneManager : MonoBehaviour
     /// </summary>
     private void OnEnter(int id)
     {
-        if (InputType.Keyboard != _player.type)
+        if (InputType.Keyboard != _player.type || null == _currentZone)
         {
             return;
         }
@@ -285,7 +285,7 @@ public abstract class InputZoneManager : MonoBehaviour
 
     private void OnExit(int id)
     {
-        if (InputType.Keyboard != _player.type)
+        if (InputType.Keyboard != _player.type || null == _currentZone)
         {
             return;
         }
