@@ -417,7 +417,7 @@ public class InventoryModificatorSlotsController
 
     /// <summary>
     /// Fills free slots while the generator can still produce. If a generated name has no pool the
-    /// popped slot is dropped from the free stack and from the occupied array.
+    /// popped slot goes back on the free stack and filling stops for this pass.
     /// </summary>
     private void UpdateFreeSlots()
     {
@@ -441,6 +441,11 @@ public class InventoryModificatorSlotsController
                 {
                     slot.isBlocked = slot != _blockingSlot;
                 }
+            }
+            else
+            {
+                _freeSlots.Push(slot);
+                break;
             }
         }
 
