@@ -113,7 +113,7 @@ public class JumperAchievement : BaseSingleAchievement
 
     private void ResetState()
     {
-        _state = State.Checking;
+        _state = State.Awaiting;
     }
 
     private enum State
