@@ -106,7 +106,7 @@ public class KCB_Odor : MonoBehaviour {
             // gives 5.
             var aliveIndexF = particle.remainingLifetime / particle.startLifetime * _pointCount;
 
-            var aliveIndex = Mathf.RoundToInt(aliveIndexF);
+            var aliveIndex = Mathf.FloorToInt(aliveIndexF);
             // Newest particles go to the low slots, since slot = count - remaining. Slot
             // _pointCount is in range because _positions holds _pointCount + 1 entries.
             var index = _pointCount - aliveIndex;
