@@ -118,7 +118,7 @@ public class KCE_GeneratorSounds : MonoBehaviour
     private void SchedulePowerOnClip()
     {
         // The loop is queued to begin when the start clip would end.
-        _powerLoopTime = _powerStartTime + _powerOnClip.length;
+        _powerLoopTime = _powerStartTime + _powerStartClip.length;
 
         _loopAudioSource.PlayScheduled(_powerLoopTime);
     }
