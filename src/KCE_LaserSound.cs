@@ -78,6 +78,8 @@ public class KCE_LaserSound : MonoBehaviour
     {
         var nextPitch = isActive ? kEnabledPitch : kDisabledPitch;
 
+        _soundTween?.Kill();
+
         _soundTween = _audioSource.DOPitch(nextPitch, kPitchDuration);
     }
 
