@@ -126,7 +126,7 @@ public class KCE_SpolohFlyZone : MonoBehaviour
         // for reuse.
         if (_circleCounter == _circles)
         {
-            CompleteFlying();
+            _moveTween.OnComplete(CompleteFlying);
             _circleCounter = 0;
         }
     }
