@@ -245,9 +245,8 @@ namespace Kele {
 
         private Move GetMove(Vector2i from, Move prevMove) {
             // Repeats the previous move with this probability when it is still allowed. On the
-            // first step prevMove is None, and CheckMove passes it, so the start cell itself can
-            // be returned.
-            if (RandomUtility.GetLucky(_doubleStepProbability) && CheckMove(from, prevMove)) {
+            // first step prevMove is None, which is never repeated.
+            if (RandomUtility.GetLucky(_doubleStepProbability) && prevMove != Move.None && CheckMove(from, prevMove)) {
                 return prevMove;
             }
 
