@@ -255,7 +255,7 @@ namespace Kele {
                         int smallBlockVariant = Random.Range(0, smallBlockVariantsCount);
                         
                         smallBlockTransform.SetParent(_root);
-                        smallBlockTransform.localPosition = (Vector3)(createPoint + GetSmallBlockOffset(adjacency));
+                        smallBlockTransform.localPosition = (Vector3)(createPoint + Vector2.Scale(GetSmallBlockOffset(adjacency), _blockSize));
                         smallBlockRenderer.sortingOrder   = orderOffset + kSmallBlockOrderOffset;
 
                         if (_material) {
@@ -271,7 +271,7 @@ namespace Kele {
                         Transform  pipeTransform  = pipeGameObject.transform;
                         SpriteRenderer pipeRenderer    = pipeGameObject.AddComponent<SpriteRenderer>();
                         pipeTransform.SetParent(_root);
-                        pipeTransform.localPosition = (Vector3)(createPoint + GetPipeOffset(adjacency));
+                        pipeTransform.localPosition = (Vector3)(createPoint + Vector2.Scale(GetPipeOffset(adjacency), _blockSize));
                         pipeRenderer.sortingOrder   = orderOffset + kPipeOrderOffset;
                         pipeRenderer.sprite         = pipeSprites.Random();
 
