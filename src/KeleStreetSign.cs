@@ -109,6 +109,9 @@ public class KeleStreetSign : MonoBehaviour
     private void Run(ShowType type)
     {
         __showTween.KillSafe();
+        _text.enabled = true;
+        __textTransform.ReplaceLocalY(0);
+        _text.SetHeight(__signHeight);
         switch (type)
         {
             case ShowType.Blink:
