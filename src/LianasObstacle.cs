@@ -39,6 +39,8 @@ public class LianasObstacle : BaseUsualObstacle
     BaseVehicleController _capturedVehicle;
 
     float _prevJumpFactor;
+    float _defaultViscosityDrag;
+    float _defaultViscosityAngularDrag;
 
     bool _isLianaTriggered;
 
@@ -99,6 +101,8 @@ public class LianasObstacle : BaseUsualObstacle
 
         _gameObject = gameObject;
         _viscosityCollider = _viscosity.GetComponent<Collider2D>();
+        _defaultViscosityDrag = _viscosity.drag;
+        _defaultViscosityAngularDrag = _viscosity.angularDrag;
 
         // The pull-up rig stays inactive until a stuck vehicle is pulled.
         _pullUp.SetActive(false);
@@ -133,6 +137,11 @@ public class LianasObstacle : BaseUsualObstacle
 
         // The vine root is reset because the pull tween moves it up locally.
         _lianasRoot.localPosition = kVector3Zero;
+
+        _pullUp.SetActive(false);
+        _pullJoint.connectedBody = null;
+        _viscosity.drag = _defaultViscosityDrag;
+        _viscosity.angularDrag = _defaultViscosityAngularDrag;
 
         _gameObject.SetActive(false);
     }
@@ -295,7 +304,7 @@ public class LianasObstacle : BaseUsualObstacle
             var placemen = placeholders[i].transform;
             var parent = placemen.parent;
 
-            var thread = Instantiate(prefab, placemen.localPosition, placemen.localRotation, parent);
+            var thread = Instantiate(prefab, placemen.position, placemen.rotation, parent);
             thread.Init(_preset, OnLianaTrigger);
 
             _threads[i] = thread;
