@@ -15,7 +15,7 @@ public class LightweightPostEffectController : MonoBehaviour
     /// </summary>
     private void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        RenderInBuild(source, destination);
+        RenderInEditor(source, destination);
     }
 
     void RenderInBuild(RenderTexture source, RenderTexture destination)
