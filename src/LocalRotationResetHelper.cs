@@ -28,8 +28,8 @@ public class LocalRotationResetHelper : MonoBehaviour
 	{
 		if (null != _parent)
 		{
-			// All angles are in Euler's format
-			_transform.localEulerAngles = _defaultAngles - _parent.localEulerAngles;
+			// Default angles are in Euler's format
+			_transform.localRotation = Quaternion.Inverse(_parent.localRotation) * Quaternion.Euler(_defaultAngles);
 		}
 	}
 }
