@@ -29,9 +29,9 @@ namespace Localization
         {
             get
             {
-                // Single-entry cache. The lookup runs only when the language differs from the last
-                // one asked for.
-                if (_cachedLanguage != key)
+                // Single-entry cache. The lookup runs when the language differs from the last
+                // one asked for, or when no font is cached yet.
+                if (_cachedLanguage != key || _cachedFont == null)
                 {
                     _cachedLanguage = key;
 
