@@ -300,7 +300,7 @@ namespace MIVOTRA
                 var gravityForce = -_totalMass * gravity;
                 var velocity = _bodyRigidbody.velocity;
                 var futureHeight = transform.position.y + heightFutureTime * velocity.y;
-                var heightDelta = _vehicle.targetHeight - futureHeight;
+                var heightDelta = targetHeight - futureHeight;
                 var force = _totalMass * heightDelta * hoverFactor / Time.fixedDeltaTime;
                 var hoverForce = new Vector2(0, force);
                 var resultForce = gravityForce + hoverForce;
