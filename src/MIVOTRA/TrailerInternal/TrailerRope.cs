@@ -100,11 +100,13 @@ namespace MIVOTRA.TrailerInternal {
 				CreatePoint( root, lForce );
 			}
 
-			var lPoints = new List<Transform>( _innerPointsCount );
+			var lPoints = new List<Transform>( _innerPointsCount + 2 );
+			lPoints.Add( _begin );
 			for ( int i = 0; i < _innerPointsCount; i++ ) {
 				var point = _dynamicPoints[i];
 				lPoints.Add( point.transform );
 			}
+			lPoints.Add( _end );
 
 			_spline.SetPoints( lPoints );
 		}
@@ -145,7 +147,7 @@ namespace MIVOTRA.TrailerInternal {
 			for ( int i = 0, n = lPointsCount; i < n; i++ ) {
 				// Spreads the points evenly from begin to end; a single point sits at the
 				// midpoint.
-				var r = n > 1 ? ( float )i / ( float )( n - 1 ) : 0.5f;
+				var r = ( float )( i + 1 ) / ( float )( n + 1 );
 
 				var p = Vector2.Lerp( beginPoint, endPoint, r );
 
