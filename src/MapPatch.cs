@@ -119,8 +119,13 @@ public class MapPatch : MonoBehaviour
 
 	public void OnMapClosed()
 	{
+		bool wasDrawing = _drawTween != null && _drawTween.IsActive();
 		TweenUtility.KillSafe(_drawTween);
 		TweenUtility.KillSafe(_audioFadeTween);
+		if (wasDrawing)
+		{
+			OnDrawPatchComplete();
+		}
 	}
 
 	[Button]
