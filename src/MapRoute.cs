@@ -32,7 +32,12 @@ public class MapRoute : MonoBehaviour
 
 	public void OnMapClosed()
 	{
+		bool wasWalking = _walkTween.IsActive();
 		TweenUtility.KillSafe(_walkTween);
+		if (wasWalking)
+		{
+			OnWalkRouteComplete();
+		}
 	}
 
 	[Button]
