@@ -40,7 +40,7 @@ namespace MasterMenuInternal
 
         public override void OnOpen()
         {
-            ShowBacklight(_defaultRouteBacklight);
+            ShowBacklight(currentBacklight);
         }
 
         public override void OnClose()
