@@ -206,7 +206,7 @@ namespace MasterMenuInternal {
 
         void UseCardColor() {
             SlotCardColor color = _portrait.card.color;
-            _owner.slotCardController.SetCardOccupation(color, false);
+            _owner.slotCardController.SetCardOccupation(color, true);
         }
 
         void UpdateSlotData(SaveSlot slotData) {
