@@ -67,6 +67,11 @@ namespace MasterMenuInternal
 			MasterMenuDecoration newDecoration;
 			if (_decorations.TryGetValue(biomeName, out newDecoration))
 			{
+				if (isPermanent)
+				{
+					_selectedBiomeName = biomeName;
+				}
+
 				if (_currentDecoration == newDecoration)
 					return;
 
@@ -79,11 +84,6 @@ namespace MasterMenuInternal
 				if (_isShown)
 				{
 					_currentDecoration.Play();
-				}
-
-				if (isPermanent)
-				{
-					_selectedBiomeName = biomeName;
 				}
 			}
 		}
