@@ -175,12 +175,14 @@ namespace MasterMenuInternal {
 			}
 
 			/// <summary>
-			/// Unlike LockInteraction, this does not check the input zone for null.
+			/// Like LockInteraction, this checks the input zone for null.
 			/// </summary>
 			protected void UnlockInteraction() {
 				_canvasGroup.interactable   = true;
 				_canvasGroup.blocksRaycasts = true;
-				_inputZone. Unlock();
+				if (null != _inputZone) {
+					_inputZone. Unlock();
+				}
 				_owner.cornerButtonsController.Unlock(this);
 			}
 			#endregion
