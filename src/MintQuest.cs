@@ -62,6 +62,9 @@ public class MintQuest : BaseQuestObstacle
     {
         // Filling always starts from the ring's current amount, so re-entering after a partial
         // drain resumes from there.
+        if (_isFilled)
+            return;
+        _fillTween.KillSafe();
         _fillTween = TweenIndicatorValue(kFullAmount, _preset.fillDuration, OnFillComplete);
         _backgroundRing.fillAmount = kFullAmount;
         _animator.SetTrigger(kCollectTriggerHash);
