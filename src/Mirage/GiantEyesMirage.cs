@@ -65,6 +65,10 @@ namespace Mirage
         private Coroutine _appearanceCoroutine;
         private Coroutine _timeCoroutine;
 
+        private bool _timeSlowed;
+        private float _initTimeScale;
+        private float _initMixerVolume;
+
         private Vector3[] _layersPositions;
         private WunderCameraParallaxLayer[] _layers;
 
@@ -110,11 +114,12 @@ namespace Mirage
 
             //coroutines
             _appearanceCoroutine = StartCoroutine(CheckAppearing());
-            // These two coroutines are not stored, so Stop does not cancel them; they end on their
-            // own once their markers pass.
+            // Stop does not cancel these two coroutines; they end on their own once their markers
+            // pass.
             StartCoroutine(CheckHiding());
-            StartCoroutine(CheckTiming());
+            _timeCoroutine = StartCoroutine(CheckTiming());
 
+            RestoreLayersPositions();
             // Shifts layers by their parallax offset from the centre point and schedules generator
             // toggles.
             AdaptLayers();
@@ -171,6 +176,7 @@ namespace Mirage
                 yield return null;
             }
 
+            RestoreTiming();
             _gameObject.SetActive(false);
         }
 
@@ -203,6 +209,9 @@ namespace Mirage
                 initMixerVolume = _mixerServer.masterVolume;
                 _mixerServer.FadeMasterVolume(_mixerVolume, _timeSlowDuration, 0f, false, Ease.Linear);
             }
+            _initTimeScale = initTimeScale;
+            _initMixerVolume = initMixerVolume;
+            _timeSlowed = true;
 
             //Stage 2
 
@@ -212,6 +221,7 @@ namespace Mirage
                 if (_anchors.GetViewportPoint(worldMarkerPoint).x < 0.5f) break;
                 yield return null;
             }
+            _timeSlowed = false;
             // Stops any unfinished slow-down so two tweens never drive the time scale together.
             _timeTween.KillSafe();
             _timeTween = DOTween.To(() => timeManager.timeScale, x => timeManager.timeScale = x, initTimeScale, _timeNormalDuration).SetUpdate(false);
@@ -302,6 +312,19 @@ namespace Mirage
             {
                 var t = _layers[i].transform;
                 _layersPositions[i] = t.localPosition;
+            }
+        }
+
+        private void RestoreTiming()
+        {
+            this.StopCoroutineSafe(ref _timeCoroutine);
+            if (!_timeSlowed) return;
+            _timeSlowed = false;
+            _timeTween.KillSafe();
+            TimeManager.I.timeScale = _initTimeScale;
+            if (_mixerServer != null)
+            {
+                _mixerServer.FadeMasterVolume(_initMixerVolume, _timeNormalDuration, 0f, false, Ease.Linear);
             }
         }
 
