@@ -39,6 +39,7 @@ namespace Mirage {
                 
                 // The material is shared, so its tint is reset to 0 on destroy rather than left
                 // dark.
+                TweenUtility.KillSafe ( _tween );
                 RevertRepaint ();
             }
             
