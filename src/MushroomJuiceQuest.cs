@@ -102,9 +102,9 @@ public class MushroomJuiceQuest : BaseQuestObstacle
     private void Hit()
     {
         for (var i = 0; i < _involvedMushroomsCount; i++) _mushrooms[i].Hit();
-        // A spear hit disables the recycler trigger until every involved mushroom is collected in
-        // Perform.
-        EnableRecyclerTrigger(false);
+        // A spear hit with involved mushrooms disables the recycler trigger until every involved
+        // mushroom is collected in Perform.
+        if (_involvedMushroomsCount > 0) EnableRecyclerTrigger(false);
     }
 
     private void EnableRecyclerTrigger(bool enable) => _recyclerSlave.state = enable;
