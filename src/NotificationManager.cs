@@ -37,7 +37,10 @@ public class NotificationManager : UnityAutoSingleton<NotificationManager, Unity
 	{
 		receiver.OnSubscribe(null);
 		_allReceivers.Remove(receiver);
-		_usedReceivers.Remove(receiver);
+		if (_usedReceivers.Remove(receiver) && _isReady)
+		{
+			SendOnNextFrame();
+		}
 	}
 
 	public void Push(BaseNotification notification, NotificationPriority priority = NotificationPriority.Default)
