@@ -18,7 +18,7 @@ public class OasisBush : FrontBushSurfaceSlice, IPoolable<OasisBush>
 
     public override void OnPush()
     {
-        base.OnPop();
+        base.OnPush();
         __gameObject.SetActive(false);
     }
 
