@@ -61,9 +61,9 @@ namespace Obfuscated.Class
 		/// </summary>
 		public Data(T t)
 		{
-			// Buffer length is the marshalled size, which can differ from BitConverter's byte
+			// Buffer length is the larger of the marshalled size and BitConverter's byte
 			// count.
-			size = Marshal.SizeOf(typeof(T));
+			size = Math.Max(Marshal.SizeOf(typeof(T)), toBytesMap[typeof(T)](t).Length);
 			shuffles = new byte[size];
 			data = new byte[size];
 			key = 0;
@@ -171,9 +171,9 @@ namespace Obfuscated.Class
 			var dt = toBytesMap[typeof(T)](t);
 			var missed = size - dt.Length;
 
-			// Leading zero bytes fill the gap when the marshalled size is larger.
+			// Trailing zero bytes fill the gap when the marshalled size is larger.
 			if(missed>0)
-				dt = new byte[missed].Concat(dt).ToArray();
+				dt = dt.Concat(new byte[missed]).ToArray();
 
 			return dt;
 		}
