@@ -55,9 +55,8 @@ namespace Obfuscated.Struct
 		/// </summary>
 		public Data(T t)
 		{
-			// Buffer length comes from the marshalled size, which can differ from the byte count
-			// BitConverter returns.
-			size = Marshal.SizeOf(typeof(T));
+			// Buffer length comes from the byte count BitConverter returns for T.
+			size = toBytesMap[typeof(T)](t).Length;
 			shuffles = new byte[size];
 			data = new byte[size];
 			key = 0;
