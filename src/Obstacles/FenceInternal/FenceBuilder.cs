@@ -57,9 +57,9 @@ public class FenceBuilder : MonoBehaviour
 		int stakeLathRatio = _preset.stakeLathRatio;
         // The stake count is rounded up to a multiple of the ratio plus one, so laths always land
         // on stakes. For example, length 10, gap 1.5 and ratio 2 give ceil(3.33) = 4, so 4*2+1 = 9
-        // stakes and a gap of 10/9.
+        // stakes and a gap of 10/8.
         int stakeCount = Mathf.CeilToInt( length / gap / stakeLathRatio ) * stakeLathRatio + 1;
-		gap = length / stakeCount;
+		gap = length / (stakeCount - 1);
 
         Vector2 point = _transform.position;
 
