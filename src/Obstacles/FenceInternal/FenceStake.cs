@@ -22,6 +22,7 @@ public class FenceStake : FencePart<FenceStake>
 
     private FenceLath _lath = null;
     private Vector2 _point = Vector2.zero;
+    private bool _wasHit = false;
 
     private static readonly Vector3 kDefaultTriggerPosition = Vector3.zero;
     private static readonly Quaternion kDefaultTriggerRotation = Quaternion.identity;
@@ -53,6 +54,7 @@ public class FenceStake : FencePart<FenceStake>
         // The trigger is re-enabled on pop because OnHit disables it. Otherwise a reused stake
         // could never be hit again.
         _trigger.enabled = true;
+        _wasHit = false;
         _gameObject.SetActive(true);
     }
 
@@ -90,6 +92,9 @@ public class FenceStake : FencePart<FenceStake>
 	{
         // The trigger is disabled before the roll, so each stake gets one throw chance per spawn
         // even when the roll fails.
+        if (_wasHit)
+            return;
+        _wasHit = true;
         _trigger.enabled = false;
 
         if (RandomUtility.GetLucky(_preset.partThrowProbability))
