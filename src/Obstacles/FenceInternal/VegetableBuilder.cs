@@ -53,7 +53,7 @@ public class VegetableBuilder : MonoBehaviour
 
 		int vegetableStartOrder = _preset.vegetableStartOrder;
 		int vegetableOrderCount = _preset.vegetableOrderCount;
-		int localOrder = 0;
+		int localOrder = 1;
 
         // The count is capped at 40 per unit of length as a guard in case area times the factor is
         // zero or tiny, which would never reach xLim.
@@ -65,7 +65,7 @@ public class VegetableBuilder : MonoBehaviour
             // This cycles localOrder within 1 to vegetableOrderCount. vegetableOrderCount must be
             // non-zero, or the modulo throws. For example, with a count of 3 the sequence is 2, 3,
             // 1, 2 and so on.
-            localOrder = (localOrder + 1) % vegetableOrderCount + 1;
+            localOrder = localOrder % vegetableOrderCount + 1;
 			vegetable.OnSpawn(point, vegetableStartOrder, localOrder, OnVehicleHit);
             // The next x depends on this vegetable's area, so a larger pumpkin pushes the
             // following one further along.
