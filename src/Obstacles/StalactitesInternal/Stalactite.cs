@@ -102,14 +102,13 @@ namespace Obstacles.StalactitesInternal
                     distance = Mathf.Min(distance, hit.distance);
                 }
                 
-                // A world-space distance is subtracted from the world y but then used as a local
-                // target, which matches only when the parent is unscaled at the origin in y.
+                // A world-space distance is subtracted from the world y and used as a world target.
                 var targetY = currentPosition.y - distance;
                 // Time scales with the drop: 4 units at a fallSpeed of 8 takes 0.5 s.
                 var time = distance / _preset.fallSpeed;
 
                 _fallTween = _transform
-                    .DOLocalMoveY(targetY, time)
+                    .DOMoveY(targetY, time)
                     .SetEase(_preset.fallCurve)
                     .OnUpdate(OnFallUpdate)
                     .OnComplete(DisableDamager);
