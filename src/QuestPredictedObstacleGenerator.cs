@@ -200,7 +200,7 @@ public abstract class QuestPredictedObstacleGenerator < Q > : ObstacleGenerator
     {
         // The queue must hold more than _requiredQuestIndex items. With the default index 1 that
         // means at least two items, with the quest in the second slot.
-        if (_isQueueValid && _queue.count > _requiredQuestIndex && _queue[_requiredQuestIndex] == _questID)
+        if (_isQueueValid && !_isQuestQueued && _queue.count > _requiredQuestIndex && _queue[_requiredQuestIndex] == _questID)
         {
             _isQuestQueued = true;
 
