@@ -71,7 +71,7 @@ namespace Quests.AshberryInternal
                 Transform parentTransform = placeholderTransform.parent;
 
                 // Создание и инициализация ягоды
-                Ashberry ashberry = Instantiate(_preset.prefab, placeholderTransform.localPosition, placeholderTransform.localRotation, parentTransform);
+                Ashberry ashberry = Instantiate(_preset.prefab, placeholderTransform.position, placeholderTransform.rotation, parentTransform);
                 ashberry.Init(this);
 
                 // Сохранение ягоды в массив (для восстановления при повторном использовании)
