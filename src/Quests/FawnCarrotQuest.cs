@@ -73,6 +73,11 @@ namespace Quests
 
             // Ends the running visibility loop on its next frame.
             _isVisibilityBeingChecked = false;
+            if (_isVisible)
+            {
+                _visibility.Remove(this);
+                _isVisible = false;
+            }
 
             _animator.PlayDefaults(kIdleStateHash);
             _gameObject.SetActive(false);
