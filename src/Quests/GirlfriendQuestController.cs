@@ -86,6 +86,8 @@ public class GirlfriendQuestController : MonoBehaviour
 
     public void Clear()
     {
+        UnsubscribeFailController();
+        UnsubscribeCamera();
         _gameObject.SetActive(false);
     }
 
