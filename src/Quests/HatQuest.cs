@@ -131,6 +131,7 @@ namespace Quests
         {
             base.OnSpawn(point);
             _isActive = true;
+            _suppressPathCycling = false;
             _moveCoroutine = StartCoroutine(MoveCoroutine());
             _flyCoroutine = StartCoroutine(FlyCoroutine());
             DelegateUtility.InvokeSafe(onSpawn);
@@ -143,6 +144,7 @@ namespace Quests
         public override void OnPush()
         {
             base.OnPush();
+            _isActive = false;
             CoroutineUtility.StopCoroutineSafe(this, ref _windCoroutine);
             CoroutineUtility.StopCoroutineSafe(this, ref _moveCoroutine);
             CoroutineUtility.StopCoroutineSafe(this, ref _easeCoroutine);
