@@ -61,6 +61,11 @@ namespace Quests.VolcanoesInternal {
       // Resets the animator to Idle before deactivating, so a reused volcano never starts in a
       // leftover animation state.
       AnimatorUtility.PlayDefaults(_animator, kIdleStateHash);
+      if (_isVisible) {
+        _visibility.Remove(this);
+        _isVisible = false;
+      }
+      _isVisibilityBeingChecked = false;
       _gameObject.SetActive(false);
     }
 
