@@ -117,6 +117,18 @@ namespace Quests
 
             _isVisibilityBeingChecked = false;
 
+            if (_isVisible)
+            {
+                _visibility.Remove(this);
+
+                _isVisible = false;
+
+                if (!_isLockedOn)
+                {
+                    QuestObstaclePassInformer.InformOnPass(this);
+                }
+            }
+
             _saplingAnimator.SetTrigger(kResetTriggerHash);
 
             _gameObject.SetActive(false);
