@@ -33,8 +33,8 @@ public class REV_ZoomModifier : WunderCameraExtra.BaseWunderCameraModifier
 
     public override void OnEnter(WunderCamera camera)
     {
-        // While the modifier is inactive, OnEnter and OnExit do nothing. If it is turned off while
-        // a zoom is running, that coroutine keeps going.
+        // While the modifier is inactive, OnEnter does nothing. If it is turned off while a zoom is
+        // running, that coroutine keeps going until OnExit stops it.
         if (!_isActive)
         {
             return;
@@ -44,7 +44,7 @@ public class REV_ZoomModifier : WunderCameraExtra.BaseWunderCameraModifier
 
     public override void OnExit(WunderCamera camera)
     {
-        if (!_isActive)
+        if (!_isActive && _zoomCoroutine == null)
         {
             return;
         }
