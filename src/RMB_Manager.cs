@@ -165,6 +165,7 @@ public class RMB_Manager : BaseBossRaceManager
 		_inputSilenceHandler.state = false;
 		_bossModificatorGenerator.mode = RMB_ModificatorGenerator.Mode.Auto;
 		EnableGameplayGeneration();
+		_worldBuilder.obstacleGenerator.enabled = true;
 		_boss.isIntro = false;
 		// end release
 	}
