@@ -121,10 +121,15 @@ public class RME_PurpurYoke : MonoBehaviour
     private bool IsMoveRestricted(Direction dir)
     {
         Transform currentBorder = dir == Direction.Left ? _leftBorder : _rightBorder;
+        Transform otherBorder = dir == Direction.Left ? _rightBorder : _leftBorder;
         bool        isBucketStuck = dir == Direction.Left ? _bucket.isStuckLeft : _bucket.isStuckRight;
 
+        // Signed distance from the border toward the inside; it turns negative once the yoke is past it.
+        float inwardSign = Math.Sign(otherBorder.localPosition.x - currentBorder.localPosition.x);
+        float insideDistance = (_yokeTransform.localPosition.x - currentBorder.localPosition.x) * inwardSign;
+
         // The non-short-circuit | evaluates both operands, and either being true blocks the move.
-        return Math.Abs(_yokeTransform.localPosition.x - currentBorder.localPosition.x) < kBorderDistance | isBucketStuck;
+        return insideDistance < kBorderDistance | isBucketStuck;
     }
 
     private void HandleMoveStateChange()
