@@ -89,7 +89,7 @@ public class RME_Spoloh : MonoBehaviour {
     }
 
     private void MoveToArrivalPoint() {
-        MoveToPosition(_arrivalPoint.position, _speed, false, () => {
+        _moveTween = MoveToPosition(_arrivalPoint.position, _speed, false, () => {
             FlyAroundPoint(_arrivalPoint);
         });
     }
@@ -100,7 +100,7 @@ public class RME_Spoloh : MonoBehaviour {
     /// </summary>
     public void MoveToMeteoritePoint() {
         _moveTween.KillSafe();
-        MoveToPosition(_meteoritePoint.position, _speed, false, () => FlyAroundPoint(_meteoritePoint));
+        _moveTween = MoveToPosition(_meteoritePoint.position, _speed, false, () => FlyAroundPoint(_meteoritePoint));
     }
 
     private void MoveAway() {
@@ -126,7 +126,7 @@ public class RME_Spoloh : MonoBehaviour {
 
     private Tween MoveToPosition(Vector3 targetPos, float speed, bool isLocal, TweenCallback onComplete) {
         // Constant speed: the duration is distance over speed, so 2 units at speed 0.5 take 4 s.
-        float duration = Vector3.Distance(targetPos, _spolohTransform.position) / speed;
+        float duration = Vector3.Distance(targetPos, isLocal ? _spolohTransform.localPosition : _spolohTransform.position) / speed;
 
         Tween tween = isLocal
             ? _spolohTransform.DOLocalMove(targetPos, duration)
