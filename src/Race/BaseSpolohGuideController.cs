@@ -69,6 +69,7 @@ namespace Race
 			// X eases in and Y eases out, which makes the path curve. The duration is distance
 			// over speed, so a zero speed divides by zero.
 			var appearancePos = _cameraAnchors[_startPositionCameraAnchor] + _appearanceOffset;
+			TweenUtility.KillSafe(_moveTween);
 			_spoloh.position = appearancePos;
 			gameObject.SetActive(true);
 
@@ -78,7 +79,7 @@ namespace Race
 			// drift while the tween runs.
 			var firstInfinityPointPos = _infinityPoints[_initialInfinityIndex].position + _infinityOffset;
 			var duration = (firstInfinityPointPos - appearancePos).magnitude / _appearanceSpeed;
-			DOTween.Sequence()
+			_moveTween = DOTween.Sequence()
 				.Insert(0, _spoloh.DOMoveX(firstInfinityPointPos.x, duration).SetEase(Ease.InSine))
 				.Insert(0, _spoloh.DOMoveY(firstInfinityPointPos.y, duration).SetEase(Ease.OutSine))
 				.OnComplete(() => _moveAlongInfinityCoroutine = StartCoroutine(MoveAlongInfinityTrajectory()));
@@ -95,7 +96,7 @@ namespace Race
 			var disappearancePos = _cameraAnchors[WunderCamera.Anchor.Right] + _disappearanceOffset;
 			var duration = (disappearancePos - _spoloh.position).magnitude / _disappearanceSpeed;
 
-			DOTween.Sequence()
+			_moveTween = DOTween.Sequence()
 				.Insert(0, _spoloh.DOMoveX(disappearancePos.x, duration).SetEase(Ease.OutSine))
 				.Insert(0, _spoloh.DOMoveY(disappearancePos.y, duration).SetEase(Ease.InSine))
 				.OnComplete(() => gameObject.SetActive(false));
