@@ -168,6 +168,10 @@ namespace Race
             _isRunning = false;
             _isAttached = false;
 
+            _body.simulated = false;
+            _body.velocity = Vector2.zero;
+            _body.angularVelocity = 0f;
+
             _animator.PlayDefaults(kDefaultStateHash);
             _gameObject.SetActive(false);
         }
