@@ -101,9 +101,14 @@ namespace Race
 
             while (_isRunning)
             {
-                while (_showState != ShowState.Shown)
+                while ((_showState != ShowState.Shown) && (_isRunning || (_showState == ShowState.Showing)))
                 {
                     yield return null;
+                }
+
+                if (!_isRunning)
+                {
+                    break;
                 }
 
                 if (_slotController.Next())
@@ -131,6 +136,10 @@ namespace Race
                 }
             }
             Hide(); 
+            while (!_animator.GetBool(kIsShownBoolHash) && (_showState != ShowState.Hidden))
+            {
+                yield return null;
+            }
 
             _isReady = true;
         }
