@@ -57,6 +57,7 @@ namespace Race {
     private bool _isActive;
     private bool _isUsable;
     private bool _isVisible;
+    private bool _isGumSpawned;
     #endregion
 
     #region Properties
@@ -114,7 +115,7 @@ namespace Race {
     [Button(ExecutionMode.Runtime)]
     public void TryUse() {
       // A gum cannot be used while the bubble power-up is active or while the UI is hidden.
-      if (BubblePowerup.isBeingUsed) {
+      if (BubblePowerup.isBeingUsed || _isGumSpawned) {
         return;
       }
 
@@ -256,6 +257,8 @@ namespace Race {
     }
 
     private void OnGumStateChanged(bool state) {
+      _isGumSpawned = state;
+
       if (_isActive && _isUsable) {
         // Only the pop (false) re-activates; the spawn case is already handled by TryUse calling
         // UseUI.
