@@ -42,6 +42,7 @@
         /// parts is recorded once per spawn; cleared in OnSpawn.
         /// </summary>
         private SharedCollisionData _sharedCollisionData = new SharedCollisionData();
+        private HashSet<BaseTotemPart> _collapsedParts = new HashSet<BaseTotemPart>();
         private static readonly int kIdleStateHash = Animator.StringToHash("Idle");
         private static readonly int kImpactTriggerHash = Animator.StringToHash("Impact");
         /// <summary>
@@ -208,6 +209,7 @@
             var stackHeight = 0f;
             BaseTotemPart previousPart = null;
             ICollectionUtility.ClearIfNotEmpty(_stackedParts);
+            _collapsedParts.Clear();
 
             for(int i = 0; i < stackCount; i++) {
 
@@ -250,10 +252,12 @@
             var fallHeight = collapsedPart.height;
             var partsCount = _stackedParts.Count;
             var extraBeginIndex = collapsedPart.index + 1;
+            _collapsedParts.Add(collapsedPart);
             var extraEndIndex = Mathf.Min(extraBeginIndex + extraCount, partsCount);
 
             for(int i = extraBeginIndex; i < extraEndIndex; i++) {
                 var part = _stackedParts[i];
+                if(!_collapsedParts.Add(part)) continue;
                 fallHeight += part.height;
                 part.Collapse();
             }
