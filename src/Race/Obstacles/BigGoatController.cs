@@ -72,6 +72,7 @@ namespace Race.Obstacles {
         private float _vehicleNormalSpeed;
         private float _vehicleBoosterSpeed;
         private bool _isFlying;
+        private int _restoreCount;
 
 
         public void Init(Transform targetParent, Action onVehicleDamage) {
@@ -96,6 +97,8 @@ namespace Race.Obstacles {
         public void Restore() {
 
             StopRun();
+            KillTweens();
+            _restoreCount++;
             SetTriggerState(false);
             _animator.PlayDefaults(kDefaultStateHash);
             _body.freezeRotation = false;
@@ -189,7 +192,8 @@ namespace Race.Obstacles {
                     Jump();
                     break;
                 case AttackType.Delayed:
-                    this.Invoke(Jump, _preset.delayedAttack.jumpDelay, false);
+                    var restoreCount = _restoreCount;
+                    this.Invoke(() => { if(restoreCount == _restoreCount) Jump(); }, _preset.delayedAttack.jumpDelay, false);
                     break;
             }
         }
