@@ -40,7 +40,7 @@ namespace Race {
         /// </summary>
         public bool hasPetRun { get { return _runCount > 0; } }
 
-        public PetName lastRunningPet { get { return _runCount > 0 ? _selectedPetName : PetName.NONE; } }
+        public PetName lastRunningPet { get { return _runCount > 0 ? (_isRandomPet && _pet != null ? _pet.petName : _selectedPetName) : PetName.NONE; } }
 
         public IList<BaseWorldRacePet> worldPets { get { return _worldPets; } }
 
