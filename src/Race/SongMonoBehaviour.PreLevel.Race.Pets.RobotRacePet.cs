@@ -506,6 +506,7 @@ namespace Race
 
 			if (_isCanceled)
 			{
+				_healCoroutine = null;
 				yield break;
 			}
 
