@@ -138,8 +138,13 @@ public class RaceCoopHandler : MonoBehaviour
         _nextState = BroState.Appearing;
         break;
 
-      // Already there or heading there, so nothing to start.
+      // Already there or heading there, so nothing to start; a fade-out still waiting on its delay
+      // is dropped.
       case BroState.Active:
+        CoroutineUtility.StopCoroutineSafe(this, ref _coopChangeCoroutine);
+        _nextState = BroState.Active;
+        break;
+
       case BroState.Appearing:
         _nextState = BroState.Active;
         break;
