@@ -66,6 +66,7 @@ public class SaltQuestPreset : ScriptableObject
     
     [Header("Detonator")]
     [SerializeField] float _pressDuration;
+    [FormerlySerializedAs ("_pressVerticalVelTreshold")]
     [SerializeField] float _pressVerticalVelThreshold;
     
     [Header("Pile")]
