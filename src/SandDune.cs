@@ -451,9 +451,16 @@ public class SandDune : MeshRendererExposer, IPoolable<SandDune> {
           _collider = GetComponent<EdgeCollider2D>();
         }
 
+        if (_body == null) {
+          _body = GetComponent<Rigidbody2D>();
+        }
+
         if (_generateCollider) {
           if (_collider == null) {
             _collider = gameObject.AddComponent<EdgeCollider2D>();
+          }
+
+          if (_body == null) {
             _body = gameObject.AddComponent<Rigidbody2D>();
           }
 
