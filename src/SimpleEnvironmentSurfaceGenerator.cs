@@ -60,11 +60,12 @@ public class SimpleEnvironmentSurfaceGenerator	: BaseChunkedSurfaceGenerator
 		// example, a count of 3 yields the same index three times.
 		if (_configCount <= 0 || pool.isEmpty)
 		{
-			_configIndex = RandomUtility.GetIndexByProbabilities(_configs);
-			// A negative index from the pick keeps the previous count, and the decrement then
-			// pushes it further below zero, which forces another pick on the next step.
-			if (_configIndex >= 0)
+			var						pickedIndex = RandomUtility.GetIndexByProbabilities(_configs);
+			// A negative index from the pick keeps the previous index and count, and the decrement
+			// then pushes the count further below zero, which forces another pick on the next step.
+			if (pickedIndex >= 0)
 			{
+				_configIndex = pickedIndex;
 				_configCount = _configs[_configIndex].count;
 			}
 		}
