@@ -96,9 +96,8 @@ public class SimpleFrameAnimator : MonoBehaviour
         get => _startFrame;
         set
         {
-            // The value wraps into the range 0 to frameCount-2, so the last frame can never be
-            // picked as the start. With a single sprite the range is zero.
-            float frame = Mathf.Repeat(value, frameCount - 1);
+            // The value wraps into the range 0 to frameCount-1.
+            float frame = Mathf.Repeat(value, frameCount);
 
             _startFrame = (int)frame;
         }
@@ -109,7 +108,7 @@ public class SimpleFrameAnimator : MonoBehaviour
         get => _currentFrame;
         set
         {
-            float frame = Mathf.Repeat(value, frameCount - 1);
+            float frame = Mathf.Repeat(value, frameCount);
 
             _currentFrame = (int)frame;
         }
@@ -140,6 +139,7 @@ public class SimpleFrameAnimator : MonoBehaviour
         {
             Stop();
         }
+        _isPlaying = false;
     }
 
     private void OnValidate()
