@@ -71,6 +71,11 @@ public class SingleImageCoopTip : SingleImageTip
 
 	private void PresetState()
 	{
+		if(_inputPlayer != TipPlayerName.Auto)
+		{
+			_activeTipContainer = _tipContainer;
+			return;
+		}
 		CoopState state = UnityAutoSingleton<CoopManager, UnityAutoSingleton.ImmortalAspect>.I.state;
 		OnCoopStateChanged(state);
 	}
