@@ -158,7 +158,7 @@ public class SmoothElevationSegmentGenerator : BaseElevationSegmentGenerator<Smo
         FloatRange openRange, closeRange;
         // Swapping the ranges for downward slopes gives the Open and Close order inversion
         // described by the isSymmetrical tooltip.
-        if (_slopeDir > 0)
+        if (_slopeDir > 0 || !_region.isSymmetrical)
         {
             openRange = _region.openRange;
             closeRange = _region.closeRange;
