@@ -55,8 +55,8 @@ public class SwipeIndicator : MonoBehaviour {
         if (cam != null && dpi > 0) {
             const float inchesInMillimeter = 1f / 25.4f;
             // 5 mm at 254 dpi is 50 px. With orthographicSize 5 and a screen height of 1000 this
-            // gives 50 / (10 * 1000) = 0.005.
-            _trail.widthMultiplier = physicalWidth * dpi * inchesInMillimeter / (2f * cam.orthographicSize * Screen.height);
+            // gives 50 * 10 / 1000 = 0.5.
+            _trail.widthMultiplier = physicalWidth * dpi * inchesInMillimeter * (2f * cam.orthographicSize) / Screen.height;
         } else {
             _trail.widthMultiplier = unitWidth;
         }
