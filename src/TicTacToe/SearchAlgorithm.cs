@@ -338,7 +338,7 @@ namespace TicTacToe
                 }
             }
 
-            return score;
+            return _evalFunc.Evaluate(game, prevMove, max);
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace TicTacToe
                 }
             }
 
-            return score;
+            return _evalFunc.Evaluate(game, prevMove, max);
         }
     }
 }
