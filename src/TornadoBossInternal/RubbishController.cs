@@ -292,14 +292,16 @@ namespace TornadoBossInternal
                 float dTime = Time.deltaTime;
 
                 float slowDownNorm = _swirlVerticalSlowDownDuration > 0 ? time / _swirlVerticalSlowDownDuration : 1f;
-                // slowDownNorm rises from 0 to 1, so speed starts near zero and climbs back toward
-                // startSpeed. A duration of 0 or less skips this loop.
-                silhouette.verticalSpeed = startSpeed * slowDownNorm;
+                // slowDownNorm rises from 0 to 1, so speed starts at startSpeed and falls toward
+                // zero. A duration of 0 or less skips this loop.
+                silhouette.verticalSpeed = startSpeed * (1f - slowDownNorm);
 
                 time += dTime;
 
                 yield return null;
             }
+
+            silhouette.verticalSpeed = 0f;
 
             _throwAudioPlayer.Play();
 
