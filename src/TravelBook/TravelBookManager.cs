@@ -238,6 +238,7 @@ namespace TravelBook
             bool hasNewPhotoWorseQuality = !isTextureExists && _server.TryGetPhoto(contentName, out existingPhoto) && !photo.IsBetterThan(existingPhoto);
             if (isTextureExists || hasNewPhotoWorseQuality)
             {
+                SetContentState(contentName, ContentState.Unlocked);
                 return;
             }
 
