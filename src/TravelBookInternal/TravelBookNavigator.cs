@@ -99,6 +99,7 @@ namespace TravelBookInternal
         if (page.hasPostedContent)
         {
           _worker.OpenPageImmediately(page);
+          SetArrowRoutes();
           UpdateArrowsViewAndState();
           UnlockOpenPagesBacklights();
           ShowPageDefaultBacklightIfNoArrowIsActive();
@@ -115,6 +116,7 @@ namespace TravelBookInternal
         return false;
 
       _worker.OpenPageImmediately(_defaultPage);
+      SetArrowRoutes();
       UpdateArrowsViewAndState();
       UnlockOpenPagesBacklights();
       ShowPageDefaultBacklightIfNoArrowIsActive();
