@@ -22,9 +22,9 @@ namespace TravelBookInternal
 			//method ===========================================================
 			public void Init(NPCName name)
 			{
-				// True when every flag in name is set on this entry. If name has no flags, every
-				// entry shows.
-				var isActive = (_name.value & name) == name;
+				// True when every flag on this entry is set in name, so several entries can
+				// show at once.
+				var isActive = (name & _name.value) == _name.value;
 
 				_target.SetActive(isActive);
 			}
