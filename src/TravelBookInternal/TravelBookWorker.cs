@@ -91,6 +91,7 @@ namespace TravelBookInternal
         private bool _isFlipping;
         private bool _isInited;
         private Direction _flipDirection;
+        private int _flipTargetRightPageId;
 
         private Coroutine _coroutine;
 
@@ -204,6 +205,7 @@ namespace TravelBookInternal
             if (_isFlipping)
             {
                 _isFlipping = false;
+                _rightPageId = _flipTargetRightPageId;
                 OnAfterFlip(_rightPageId);
                 onAfterFlip.InvokeSafe(_flipDirection);
             }
@@ -331,6 +333,7 @@ namespace TravelBookInternal
             // One animated flip per spread crossed; example: moving from 1 to 7 plays three flips
             // in turn.
             int flips = Mathf.Abs(targetRightPageId - _rightPageId) / 2;
+            _flipTargetRightPageId = _rightPageId + flips * 2;
             for (int flipIndex = 0; flipIndex < flips; ++flipIndex)
             {
                 int nextRightPageId = _rightPageId + 2;
@@ -392,6 +395,7 @@ namespace TravelBookInternal
             var f = kV3Zero;
 
             int flips = Mathf.Abs(targetRightPageId - _rightPageId) / 2;
+            _flipTargetRightPageId = _rightPageId - flips * 2;
             for (int flipIndex = 0; flipIndex < flips; ++flipIndex)
             {
                 int nextRightPageId = _rightPageId - 2;
