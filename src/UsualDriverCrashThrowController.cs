@@ -33,9 +33,9 @@ public class UsualDriverCrashThrowController : BaseDriverCrashThrowController
         rigidBody.angularVelocity = 0f;
         rigidBody.freezeRotation = true;
 
-        // Airtime up and down is 2*vy/|g|; with vy 10 and g -9.81 that is about 2.04, used as the
-        // speed of a 1 s flyout clip.
-        var flyoutDuration = Mathf.Abs(2 * velocity.y / gravity.y) / kFlyoutAnimationDuration;
+        // Airtime up and down is 2*vy/|g|; with vy 10 and g -9.81 that is about 2.04 s, over which
+        // the 1 s flyout clip is stretched.
+        var flyoutDuration = kFlyoutAnimationDuration / Mathf.Abs(2 * velocity.y / gravity.y);
 
         var animator = _owner.animator;
         animator.SetTrigger(kCrashTriggerHash);
