@@ -134,6 +134,7 @@ namespace Vegetation
 				meshUV3 = Array.ConvertAll(meshUV, uv => noise);
 
 				// Vertices are assigned before triangles so the indices are valid when set.
+				_mesh.Clear();
 				_mesh.vertices = meshVertices;
 				_mesh.triangles = meshTriangles;
 				_mesh.uv = meshUV;
