@@ -74,8 +74,7 @@ public class VehicleSlideAudioController : MonoBehaviour
     {
         VehicleState state = _vehicle.state;
         bool isParticleEmittable = SurfaceHelper.IsParticleEmittable(surface);
-        // Contacts are counted only while crashed, so an exit after the state changes is skipped,
-        // and the count is clamped at zero on exit.
+        // Contacts are counted only while crashed, and the count is clamped at zero on exit.
         if (isRequiredState && isParticleEmittable)
         {
             _contactCounter++;
@@ -90,7 +89,7 @@ public class VehicleSlideAudioController : MonoBehaviour
     {
         VehicleState state = _vehicle.state;
         bool isParticleEmittable = SurfaceHelper.IsParticleEmittable(surface);
-        if (isRequiredState && isParticleEmittable)
+        if (_contactCounter > 0 && isParticleEmittable)
         {
             _contactCounter--;
             bool shouldBeStopped = _contactCounter <= 0;
