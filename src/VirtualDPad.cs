@@ -77,7 +77,9 @@ public class VirtualDPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 if (posDelta >= minPosDelta) {
                     dPadTransform.localPosition = MathExt.Clamp(localPoint, rect);
                     // Restarts the pending hide countdown.
-                    waitForSeconds.waitTime = fadeOutDelay;
+                    if (waitForSeconds != null) {
+                        waitForSeconds.waitTime = fadeOutDelay;
+                    }
                 }
             }
         }
@@ -113,7 +115,9 @@ public class VirtualDPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     void PreprocessButton(bool isBeingHeld) {
         if (isBeingHeld) {
             // Holding keeps the pad visible. Releasing starts the countdown.
-            waitForSeconds.waitTime = fadeOutDelay; // reset waiting time
+            if (waitForSeconds != null) {
+                waitForSeconds.waitTime = fadeOutDelay; // reset waiting time
+            }
         } else {
             StartHideCoroutine();
         }
