@@ -86,8 +86,8 @@ public class VirtualGamepad : MonoBehaviour, IPointerDownHandler, IDragHandler, 
 
             Vector2 value = dirN * Mathf.Min(radClampSqr, radTargetClamp); // stick local position size
             stick.localPosition = value;
-            // Not clamped: 30 / 50 gives 0.6, but dragging 1000 units gives 100 / 50 = 2.
-            stickDir = dirN * radClampSqr / radTargetClamp;
+            // Clamped like the stick: 30 / 50 gives 0.6, and dragging 1000 units gives 50 / 50 = 1.
+            stickDir = dirN * Mathf.Min(radClampSqr, radTargetClamp) / radTargetClamp;
         }
     }
 
