@@ -55,9 +55,9 @@ public class VolcanoModificator : BaseQuestCannonModificator<VolcanoProjectile, 
                 continue;
             }
 
-            // Signed x gap: volcanoes behind the car give negative values and win as nearest.
+            // Signed x gap: volcanoes behind the car give negative values and are skipped.
             float distance = quest.target.position.x - _transform.position.x;
-            if (distance < nearestDistance)
+            if (distance >= 0f && distance < nearestDistance)
             {
                 nearestDistance = distance;
                 result = quest;
