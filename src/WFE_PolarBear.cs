@@ -59,8 +59,8 @@ public class WFE_PolarBear : MonoBehaviour
 	public float GetTimeToCenter()
 	{
 		// The time to reach x = 0 is distance over speed. For example, x = 3 at 0.15 units/s gives
-		// 20 s. A negative x gives a negative time.
-		return (transform.position.x / kMoveSpeed);
+		// 20 s. A negative x gives the same positive time.
+		return (Mathf.Abs(transform.position.x) / kMoveSpeed);
 	}
 
 	private void Move()
