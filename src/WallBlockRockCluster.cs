@@ -60,8 +60,8 @@ public class WallBlockRockCluster : BaseEnvironmentSurfaceSlice
 		var rockGroups = _preset.rockGroups;
 		var pathGenerator = _sharedData.pathGenerator;
 		var orderRange = _preset.sortOrderRange;
-		// Steps the sort order by a multiple of the range size, wrapped by Repeat.
-		var orderInt = orderRange.count * 17;
+		// Steps the sort order by one, wrapped by Repeat.
+		var orderInt = 1;
 
 		for (int j = 0, jmax = rockGroups.Length; j < jmax; ++j)
 		{
