@@ -354,6 +354,9 @@ public class Builder {
   /// </summary>
   public void Build() {
     InitSlots();
+    if (_slots == null) {
+      return;
+    }
     RemoveDanglingModules();
     ApplyLimitations();
     Run();
