@@ -57,7 +57,7 @@ namespace WaveFunctionCollapse
 			var oldRT = RenderTexture.active;
 			
 			RenderTexture.active = renderTexture;
-			var newTexture = new Texture2D (texture.width, texture.height, texture.format, texture.mipmapCount > 0);
+			var newTexture = new Texture2D (texture.width, texture.height, TextureFormat.RGBA32, texture.mipmapCount > 0);
 			newTexture.ReadPixels (new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
 			newTexture.Apply ();
 			
