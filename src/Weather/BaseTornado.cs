@@ -102,6 +102,7 @@ namespace Weather
                 // Only marks it dead; the live loop then calls Die with false, so no respawn
                 // follows.
                 _isAlive = false;
+                CoroutineUtility.StopCoroutineSafe(this, ref _rebornCoroutine);
             }
 
             return didBegin;
@@ -284,7 +285,7 @@ namespace Weather
             float time = 0f;
 
             // After death _isFollowingPath is false, so the loop runs only while elapsed time is
-            // below the death duration; time counts from Born.
+            // below the death duration; time counts from death.
             while (_isFollowingPath || time < _followPathDuration)
             {
                 float deltaTime = Time.deltaTime;
@@ -307,7 +308,10 @@ namespace Weather
                 _transform.position = preferredPosition;
 
 
-                time += deltaTime;
+                if (!_isFollowingPath)
+                {
+                    time += deltaTime;
+                }
 
                 yield return null;
             }
