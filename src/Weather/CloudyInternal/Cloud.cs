@@ -92,6 +92,7 @@ public class Cloud : Poolable<Cloud> {
       }
     }
 
+    total.center -= transform.position;
     return total;
   }
 
