@@ -49,6 +49,7 @@ namespace WunderCameraExtra
 			WunderCameraFollower follower = camera.follower;
 			if ( null != follower )
 			{
+				BaseFollowerTarget target = _target;
 				if ( null != _target.tween )
 				{
 					// Killing without completing leaves influence where it was, so the exit fade
@@ -57,7 +58,7 @@ namespace WunderCameraExtra
 				}
 				// The target is removed from the follower only once the fade back to the start
 				// influence completes.
-				DOTween.To ( ( ) => _target.influence , ( Vector2 x ) => _target.influence = x , _startInfluence , _exitDuration ).OnComplete ( ( ) => follower.RemoveTarget ( _target ) );
+				DOTween.To ( ( ) => target.influence , ( Vector2 x ) => target.influence = x , _startInfluence , _exitDuration ).OnComplete ( ( ) => follower.RemoveTarget ( target ) );
 			}
 		}
 
