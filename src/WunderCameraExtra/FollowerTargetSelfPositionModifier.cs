@@ -47,12 +47,13 @@ namespace WunderCameraExtra
 			WunderCameraFollower follower = camera.follower;
 			if ( null != follower )
 			{
-				if ( null != _target.tween )
+				BaseFollowerTarget target = _target;
+				if ( null != target.tween )
 				{
-					_target.tween.Kill ( false );
+					target.tween.Kill ( false );
 				}
 				// The target stays in the follower until this fade finishes.
-				DOTween.To ( ( ) => _target.influence , ( Vector2 x ) => _target.influence = x , _startInfluence , _exitDuration ).OnComplete ( ( ) => follower.RemoveTarget ( _target ) );
+				DOTween.To ( ( ) => target.influence , ( Vector2 x ) => target.influence = x , _startInfluence , _exitDuration ).OnComplete ( ( ) => follower.RemoveTarget ( target ) );
 			}
 		}
 
