@@ -77,7 +77,8 @@ namespace WunderCameraExtra
 				// Stopping the enter tween in place lets the exit fade start from the current
 				// influence.
 				_followerTarget.tween.KillSafe ( false );
-				DOTween.To ( ( ) => _followerTarget.influence , ( Vector2 x ) => _followerTarget.influence = x , _startInfluence , _exitDuration ).OnComplete ( ( ) => follower.RemoveTarget ( _followerTarget ) );
+				BaseFollowerTarget exitingTarget = _followerTarget;
+				DOTween.To ( ( ) => exitingTarget.influence , ( Vector2 x ) => exitingTarget.influence = x , _startInfluence , _exitDuration ).OnComplete ( ( ) => follower.RemoveTarget ( exitingTarget ) );
 			}
 		}
 
