@@ -260,8 +260,8 @@ public static class WunderCameraHelper
   {
     var endValue = (Vector2)camera.transform.InverseTransformPoint(target.position);
     return DOTween.To(
-      () => camera.worldFocusPoint,
-      x => camera.worldFocusPoint = camera.transform.InverseTransformPoint(target.position),
+      () => camera.localFocusPoint,
+      x => camera.localFocusPoint = camera.transform.InverseTransformPoint(target.position),
       endValue, duration);
   }
 
