@@ -49,7 +49,7 @@ public class WunderCameraSlave : MonoBehaviour
   {
     var position = _guideTransform.position;
     var rotation = _guideTransform.rotation;
-    var localScale = _guideTransform.localScale;
+    var localScale = _guideTransform.lossyScale;
     _matrix.SetTRS(position, rotation, localScale);
 
     // corner positions of the box in the guide's local space
