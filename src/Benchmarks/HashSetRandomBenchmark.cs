@@ -22,8 +22,8 @@ namespace Benchmarks
             // so both walk the same positions.
             int[] rndIndexes = GetRandomIndexes();
 
-            LINQ_Random(rndIndexes);
-            Manual_Random(rndIndexes);
+            UnityEngine.Debug.Log("LINQ random = " + LINQ_Random(rndIndexes) + " ms");
+            UnityEngine.Debug.Log("Manual random = " + Manual_Random(rndIndexes) + " ms");
         }
 
         private int[] GetRandomIndexes()
