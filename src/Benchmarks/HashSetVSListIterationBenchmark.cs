@@ -17,8 +17,8 @@ namespace Benchmarks
 
         protected override void Test()
         {
-            IterateHashSet();
-            IterateList();
+            UnityEngine.Debug.Log("Iterate HashSet = " + IterateHashSet() + " ms");
+            UnityEngine.Debug.Log("Iterate List = " + IterateList() + " ms");
         }
 
         private HashSet<int> GetHashSet()
