@@ -23,8 +23,8 @@ namespace Benchmarks
         {
             int[] removeArray = GetRemovedArray();
 
-            RemoveFromHashSet(removeArray);
-            RemoveFromList(removeArray);
+            UnityEngine.Debug.Log("Remove from HashSet = " + RemoveFromHashSet(removeArray) + " ms");
+            UnityEngine.Debug.Log("Remove from List = " + RemoveFromList(removeArray) + " ms");
         }
 
         private System.Collections.Generic.HashSet<int> GetHashSet()
