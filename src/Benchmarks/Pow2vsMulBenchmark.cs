@@ -12,8 +12,8 @@ namespace Benchmarks
 
 		protected override void Test()
 		{
-			TestPow2();
-			TestMul();
+			UnityEngine.Debug.Log( "Pow2 = " + TestPow2() + " ms" );
+			UnityEngine.Debug.Log( "Mul = " + TestMul() + " ms" );
 		}
 
 		/// <summary>
