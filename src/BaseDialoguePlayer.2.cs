@@ -155,7 +155,7 @@ public partial class BaseDialoguePlayer
 		float duration = dialogue.autoSkipTime > 0f ? dialogue.autoSkipTime : kDefaultPhraseDuration;
 		Phrase[] phrases = dialogue.phrases;
 
-		for (int i = 0, length = phrases.Length; i < length; ++i)
+		for (int i = 0, length = null != phrases ? phrases.Length : 0; i < length; ++i)
 		{
 			Phrase phrase = phrases[i];
 
