@@ -92,6 +92,7 @@ namespace DALRITRO.Landings
 		{
 			// Calls while already in or heading in are ignored, so repeated Appear requests never
 			// restart the animation.
+			if (TamePetState.Appearing == _state) _nextState = TamePetState.Appearing;
 			if (TamePetState.In == _state || TamePetState.Appearing == _state) return;
 
 			// The request is recorded even when a transition is running; the end-of-animation
@@ -116,6 +117,7 @@ namespace DALRITRO.Landings
 		{
 			// Mirrors Appear: a repeated Disappear is ignored, and one made during appearing is
 			// queued in _nextState.
+			if (TamePetState.Disappearing == _state) _nextState = TamePetState.Disappearing;
 			if (TamePetState.Out == _state || TamePetState.Disappearing == _state) return;
 
 			_nextState = TamePetState.Disappearing;
