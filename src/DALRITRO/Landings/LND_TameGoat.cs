@@ -178,6 +178,9 @@ namespace DALRITRO.Landings {
     /// </summary>
     public override void Appear() {
       // Appear is idempotent while already in or coming in; only Out or Disappearing continue.
+      if (TamePetState.Appearing == _state) {
+        _nextState = TamePetState.Appearing;
+      }
       if (TamePetState.In == _state || TamePetState.Appearing == _state) {
         return;
       }
@@ -250,6 +253,9 @@ namespace DALRITRO.Landings {
     /// </summary>
     public override void Disappear() {
       // Disappear is idempotent while already out or leaving.
+      if (TamePetState.Disappearing == _state) {
+        _nextState = TamePetState.Disappearing;
+      }
       if (TamePetState.Out == _state || TamePetState.Disappearing == _state) {
         return;
       }
