@@ -178,6 +178,9 @@ namespace DALRITRO.Landings {
     /// 登場させる
     /// </summary>
     public override void Appear() {
+      if (TamePetState.Appearing == _state) {
+        _nextState = TamePetState.Appearing;
+      }
       if (TamePetState.In == _state || TamePetState.Appearing == _state) {
         return;
       }
@@ -207,6 +210,9 @@ namespace DALRITRO.Landings {
     /// 退場させる
     /// </summary>
     public override void Disappear() {
+      if (TamePetState.Disappearing == _state) {
+        _nextState = TamePetState.Disappearing;
+      }
       if (TamePetState.Out == _state || TamePetState.Disappearing == _state) {
         return;
       }
