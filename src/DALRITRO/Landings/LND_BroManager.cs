@@ -229,6 +229,12 @@ namespace DALRITRO.Landings
         {
             yield return new WaitForSeconds(kCoopChangeDelay);
 
+            // Coop mode was requested again during the delay, so the disappear does not start.
+            if (_nextState == BroState.Appearing || _nextState == BroState.Active)
+            {
+                yield break;
+            }
+
             state = BroState.Disappearing;
             _nextState = BroState.Inactive;
             _bro.Disappear();
