@@ -96,6 +96,50 @@ namespace Game.Tests
 			Assert.True(robot.gameObject.activeInHierarchy);
 		}
 
+		// A desert game past the chameleon's meet (DDL at Usual, its car restored): two visits to DDS from DDL, each
+		// wearing the other of Chu's looks by typed lines, bring DDL back at the chameleon's unlock.
+		[Fact]
+		public void TwoOutfitChangesInDDSAfterTheMeetBringTheChameleonsUnlock()
+		{
+			TypedLines typed = new TypedLines();
+			try
+			{
+				BossScenes.BootIntoSlot(slot =>
+				{
+					slot.biomeName.value = BiomeName.DustyDesert;
+					slot.persistentBiomeData.dd.landing.sceneState = DDL_SceneState.Usual;
+					slot.persistentBiomeData.dd.landing.carRestored = true;
+				}, typed);
+				SaveSlot slot = SaveManager.I.activeSlot;
+				LoadDesert(SceneName.DDL);
+				foreach (string[] lines in new[] { new[] { "NextItem", "NextItem", "Down", "Use" }, new[] { "NextItem", "NextItem", "Use" } })
+				{
+					Assert.Equal(DDL_SceneState.Usual, slot.persistentBiomeData.dd.landing.sceneState.value);
+					ChuSkinName worn = slot.chuSkinName.value;
+					LoadDesert(SceneName.DDS);
+					foreach (string line in lines)
+					{
+						typed.Type(line);
+						Frames(3);
+					}
+					Assert.NotEqual(worn, slot.chuSkinName.value);
+					LoadDesert(SceneName.DDL);
+				}
+				Assert.Equal(DDL_SceneState.ChameleonUnlock, slot.persistentBiomeData.dd.landing.sceneState.value);
+			}
+			finally
+			{
+				typed.lines.CompleteAdding();
+			}
+		}
+
+		private static void LoadDesert(SceneName scene)
+		{
+			SceneLoadManager.I.LoadScene(scene);
+			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
+			Frames(3);
+		}
+
 		private static void Visit()
 		{
 			SceneLoadManager.I.LoadScene(SceneName.RML);
