@@ -110,6 +110,8 @@ namespace Quests
 
         public void Clear()
         {
+            UnsubscribeFailController();
+            UnsubscribeCamera();
             _gameObject.SetActive(false);
         }
 
