@@ -165,6 +165,10 @@ public class RaceCoopHandler : MonoBehaviour
         break;
 
       case BroState.Inactive:
+        CoroutineUtility.StopCoroutineSafe(this, ref _coopChangeCoroutine);
+        _nextState = BroState.Inactive;
+        break;
+
       case BroState.Disappearing:
         _nextState = BroState.Inactive;
         break;
