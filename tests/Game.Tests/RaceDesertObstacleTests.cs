@@ -119,7 +119,7 @@ namespace Game.Tests
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Flowers, 13, 0, 0f)]
 		[InlineData(BiomeName.DustyDesert, SceneName.DDR, QuestName.DD_Rain, 10, 0, 0f)]
 		[InlineData(BiomeName.Swamp, SceneName.SWR, QuestName.SW_Mint, 13, 118, 9f)]
-		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 3, 0, 0f)]
+		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 22, 0, 0f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 4, 0, 0f)]
 		[InlineData(BiomeName.Steppe, SceneName.STR, QuestName.ST_Pants, 12, 0, 0f)]
 		[InlineData(BiomeName.Steppe, SceneName.STL, QuestName.ST_Pants, 4, 0, 0f)]
