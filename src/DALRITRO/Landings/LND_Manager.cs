@@ -126,7 +126,7 @@ namespace DALRITRO.Landings
 		}
 
 		/// <summary>
-		/// The mailbox flag shows whether letters wait (LND_Manager.2.cs).
+		/// The mailbox flag shows whether letters wait (LND_Manager.MailboxFlag.cs).
 		/// </summary>
 		partial void InitMailboxFlag(LND_MailboxManager mailbox);
 
