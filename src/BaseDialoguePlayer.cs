@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays dialogues through the speakers added to it; Init must run before speakers are added.
-/// The playing itself is in BaseDialoguePlayer.2.cs.
+/// The playing itself is in BaseDialoguePlayer.Playing.cs.
 /// </summary>
 public partial class BaseDialoguePlayer : MonoBehaviour
 {
