@@ -419,7 +419,7 @@ public struct TravelBookContentNameEnumComparer : IEqualityComparer<TravelBook.C
 
 /// <summary>
 /// The shared comparers whose keys belong to the game's core, and those of the stable enum wrappers
-/// (compared by value); the others are in Comparers.2.cs.
+/// (compared by value); the others are in Comparers.Defaults.cs.
 /// </summary>
 public static partial class Comparers
 {
