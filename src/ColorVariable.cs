@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "ScriptableObjects/Variables/Color", fileName = "ColorVariable")]
+public class ColorVariable : BaseVariable<Color>
+{
+}

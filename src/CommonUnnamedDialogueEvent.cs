@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "ScriptableObjects/Dialogues/Events/CommonUnnamedDialogueEvent")]
+public class CommonUnnamedDialogueEvent : UnnamedDialogueEvent
+{
+}

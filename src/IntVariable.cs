@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "ScriptableObjects/Variables/Int", fileName = "IntVariable")]
+public class IntVariable : BaseVariable<int>
+{
+}

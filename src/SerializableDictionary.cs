@@ -1,0 +1,4 @@
+public abstract class SerializableDictionary
+{
+	public const string kPairsFieldName = "_pairs";
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "ScriptableObjects/Variables/String", fileName = "StringVariable")]
+public class StringVariable : BaseVariable<string>
+{
+}
