@@ -39,7 +39,7 @@ namespace ALDAREX
         private ALDAREX_VehicleMaterialController _vehicleMaterialController;
 
         [SerializeField]
-        private int _count = 5;
+        private int _count = kDefaultParticlesCount;
 
         [SerializeField]
         private ALDAREX_BeamPreset _preset;        
