@@ -96,8 +96,9 @@ namespace Game.Tests
 			Assert.True(robot.gameObject.activeInHierarchy);
 		}
 
-		// A desert game past the chameleon's meet (DDL at Usual, its car restored): two visits to DDS from DDL, each
-		// wearing the other of Chu's looks by typed lines, bring DDL back at the chameleon's unlock.
+		// A desert game past the chameleon's meet (DDL at Usual, its car restored): two visits to DDS by DDL's shop
+		// button (`Use`), each wearing the other of Chu's looks by typed lines and left by `Back`, bring DDL back at the
+		// chameleon's unlock.
 		[Fact]
 		public void TwoOutfitChangesInDDSAfterTheMeetBringTheChameleonsUnlock()
 		{
@@ -111,19 +112,22 @@ namespace Game.Tests
 					slot.persistentBiomeData.dd.landing.carRestored = true;
 				}, typed);
 				SaveSlot slot = SaveManager.I.activeSlot;
-				LoadDesert(SceneName.DDL);
+				SceneLoadManager.I.LoadScene(SceneName.DDL);
+				Reach(SceneName.DDL);
 				foreach (string[] lines in new[] { new[] { "NextItem", "NextItem", "Down", "Use" }, new[] { "NextItem", "NextItem", "Use" } })
 				{
 					Assert.Equal(DDL_SceneState.Usual, slot.persistentBiomeData.dd.landing.sceneState.value);
 					ChuSkinName worn = slot.chuSkinName.value;
-					LoadDesert(SceneName.DDS);
+					typed.Type("Use");
+					Reach(SceneName.DDS);
 					foreach (string line in lines)
 					{
 						typed.Type(line);
 						Frames(3);
 					}
 					Assert.NotEqual(worn, slot.chuSkinName.value);
-					LoadDesert(SceneName.DDL);
+					typed.Type("Back");
+					Reach(SceneName.DDL);
 				}
 				Assert.Equal(DDL_SceneState.ChameleonUnlock, slot.persistentBiomeData.dd.landing.sceneState.value);
 			}
@@ -133,9 +137,8 @@ namespace Game.Tests
 			}
 		}
 
-		private static void LoadDesert(SceneName scene)
+		private static void Reach(SceneName scene)
 		{
-			SceneLoadManager.I.LoadScene(scene);
 			Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == scene.ToString(), kDeltaTime, 600));
 			Frames(3);
 		}
