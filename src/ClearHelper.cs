@@ -1308,10 +1308,10 @@ public static class ClearHelper
     }
 
     /// <summary>
-    /// Unlike the other _No_Clear presets, this one takes clearSlot and may wipe the slot, yet it
-    /// still skips ClearSharedKeys.
+    /// Unlike the other _No_Clear presets, this one takes clearSlot; by default the slot is kept,
+    /// and ClearSharedKeys is skipped.
     /// </summary>
-    public static void WF_Arrival_No_Clear(int slotID, bool selectSlot = true, bool clearSlot = true)
+    public static void WF_Arrival_No_Clear(int slotID, bool selectSlot = true, bool clearSlot = false)
     {
         // Session State
         SelectSlot(slotID, selectSlot);
