@@ -56,6 +56,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GrowingAFullBufferWhoseFrontIsNotAtZeroKeepsItsItems()
+		{
+			var buffer = Filled(3, 4);
+			buffer.capacity = 5;
+			buffer.PushBack(5);
+			Assert.Equal(new[] { 2, 3, 4, 5 }, buffer.ToArray());
+		}
+
+		[Fact]
 		public void EmptyBufferRefusesReadsAndOverlongRemovals()
 		{
 			var buffer = Filled(2, 1);

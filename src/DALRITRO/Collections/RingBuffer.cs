@@ -55,7 +55,7 @@ public class RingBuffer<T> :
 
             var data = new T[value];
 
-            if (_begin <= _end)
+            if (_begin < _end || _count == 0)
             {
                 int length;
                 if (_capacity < value)
@@ -99,6 +99,7 @@ public class RingBuffer<T> :
             // After copying, the data always starts at index 0.
             _begin = 0;
             _rawData = data;
+            _capacity = value;
         }
     }
 
