@@ -65,6 +65,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShrinkingKeepsTheNewestItemsAndTheirCount()
+		{
+			var buffer = Filled(5, 4);
+			buffer.capacity = 3;
+			buffer.PushBack(5);
+			Assert.Equal(new[] { 3, 4, 5 }, buffer.ToArray());
+		}
+
+		[Fact]
 		public void EmptyBufferRefusesReadsAndOverlongRemovals()
 		{
 			var buffer = Filled(2, 1);

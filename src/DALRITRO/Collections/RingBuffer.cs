@@ -52,6 +52,7 @@ public class RingBuffer<T> :
             if (value == _capacity) return;
 
             CheckCapacity(value);
+            if (_count > value) RemoveFront(_count - value);
 
             var data = new T[value];
 
@@ -96,8 +97,9 @@ public class RingBuffer<T> :
                 }
             }
 
-            // After copying, the data always starts at index 0.
+            // After copying, the data always starts at index 0, and a full buffer writes there next.
             _begin = 0;
+            if (_end == value) _end = 0;
             _rawData = data;
             _capacity = value;
         }
