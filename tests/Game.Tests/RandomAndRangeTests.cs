@@ -12,6 +12,11 @@ namespace Game.Tests
 			public float probability { get; set; }
 		}
 
+		private struct WeightedValue : IModifiableProbable
+		{
+			public float probability { get; set; }
+		}
+
 		[Fact]
 		public void FloatRandomStaysInsideTheRange()
 		{
@@ -55,6 +60,14 @@ namespace Game.Tests
 			Assert.Equal(0f, new FloatRange(4f, 4f).InverseLerp(4f));
 			Assert.Equal((10f, 20f, 12f), (range.Clamp(-3f), range.Clamp(99f), range.Clamp(12f)));
 			Assert.Equal((1, 5), (new IntRange(1, 5).Clamp(0), new IntRange(1, 5).Clamp(6)));
+		}
+
+		[Fact]
+		public void AccumulatingValueItemsSumsTheCopyAndLeavesTheSource()
+		{
+			var items = new List<WeightedValue> { new WeightedValue { probability = 1f }, new WeightedValue { probability = 2f }, new WeightedValue { probability = 3f } };
+			List<WeightedValue> accumulated = RandomUtility.AccumulateProbabilities(items);
+			Assert.Equal((1f, 3f, 6f, 2f), (accumulated[0].probability, accumulated[1].probability, accumulated[2].probability, items[1].probability));
 		}
 
 		[Fact]

@@ -169,6 +169,7 @@ namespace DALRITRO.Utilities
 			{
 				var source = probables[i];
 				source.probability *= quota;
+				probables[i] = source;
 			}
 			return true;
 		}
@@ -186,7 +187,8 @@ namespace DALRITRO.Utilities
 			}
 			return true;
 		}
-		public static List<T> AccumulateProbabilities<T>(IList<T> probables) where T : IModifiableProbable
+		// Value items only: a copied list of reference items would share, and overwrite, the caller's objects.
+		public static List<T> AccumulateProbabilities<T>(IList<T> probables) where T : struct, IModifiableProbable
 		{
 			var result = new List<T>(probables);
 			
@@ -201,6 +203,7 @@ namespace DALRITRO.Utilities
 			{
 				var element = probables[i];
 				element.probability += probables[i - 1].probability;
+				probables[i] = element;
 			}
 		}
 		public static T GetItemByProbabilities<T>(IList<T> probables) where T : IProbable
