@@ -315,8 +315,7 @@ public class MazeGenerator
         maze.Tiles[maze.size.x - 3, maze.size.y - entrancePos - 1] = TileType.Floor;
 
         maze.entrance.Set(0, entrancePos);
-        // The stored exit y is height - entrancePos, one row above the Exit tile that was written.
-        maze.exit.Set(maze.size.x - 1, maze.size.y - entrancePos);
+        maze.exit.Set(maze.size.x - 1, maze.size.y - entrancePos - 1);
     }
 
     void AddVerticalEntranceAndExit()
@@ -331,7 +330,7 @@ public class MazeGenerator
         maze.Tiles[maze.size.x - entrancePos - 1, maze.size.y - 3] = TileType.Floor;
 
         maze.entrance.Set(entrancePos, 0);
-        maze.exit.Set(maze.size.x - entrancePos, maze.size.y - 1);
+        maze.exit.Set(maze.size.x - entrancePos - 1, maze.size.y - 1);
     }
 
     Dir[] GenerateRandomDirections()

@@ -238,9 +238,9 @@ public class STRE_MazeController : MonoBehaviour
             GameObject go = Object.Instantiate(sunRaysPrefab);
             Transform trans = go.transform;
             trans.SetParent(this.transform, false);
-            // The exit rays sit half a tile right of and one and a half tiles below the exit cell,
-            // mirrored by the negative x scale below.
-            trans.localPosition = new Vector3((maze.Exit.x + 0.5f) * lappedTileSize.x, (maze.Exit.y - 1.5f) * lappedTileSize.y, 0f);
+            // The exit rays sit half a tile right of and below the exit cell, mirrored by the
+            // negative x scale below.
+            trans.localPosition = new Vector3((maze.Exit.x + 0.5f) * lappedTileSize.x, (maze.Exit.y - 0.5f) * lappedTileSize.y, 0f);
             go.GetComponent<STRE_SunRaysController>().SetOrder(STRE_Helper.GetTileOrder(maze.Exit + Vector2i.down));
 
             Vector3 scale = trans.localScale;
@@ -264,7 +264,7 @@ public class STRE_MazeController : MonoBehaviour
             GameObject go = Object.Instantiate(darkVoidPrefab);
             Transform trans = go.transform;
             trans.SetParent(this.transform, false);
-            trans.localPosition = new Vector3((maze.Exit.x + 0.5f) * lappedTileSize.x, (maze.Exit.y - 1.5f) * lappedTileSize.y, 0f);
+            trans.localPosition = new Vector3((maze.Exit.x + 0.5f) * lappedTileSize.x, (maze.Exit.y - 0.5f) * lappedTileSize.y, 0f);
 
             Vector3 scale = trans.localScale;
             scale.x *= -1f;

@@ -24,6 +24,17 @@ namespace Game.Tests
 			Assert.True(System.Threading.Tasks.Task.Run(() => generator.FindFranksComfyPlace(1)).Wait(10000));
 		}
 
+		// The exit the maze reports is the Exit tile it wrote.
+		[Fact]
+		public void TheReportedExitIsTheExitTile()
+		{
+			Random.InitState(3);
+			MazeGenerator generator = new MazeGenerator();
+			generator.Generate(kSize, 20, 4, new Vector2i(3, 3), 1f, 1f);
+			MazeGenerator.IMaze maze = generator.GetMaze();
+			Assert.Equal(MazeGenerator.TileType.Exit, maze.Tiles[maze.Exit.x, maze.Exit.y]);
+		}
+
 		// Whatever the seed: the outer ring is wall but for an entrance on the left edge and an exit on the right (rows
 		// mirrored), every walkable tile is reached from the maze's far point (none keeps int.MaxValue), room triggers lie
 		// on floor, and Frank sits on reachable floor under a wall, more than 8 steps of weight below the maximum.
