@@ -452,8 +452,9 @@ public class MazeGenerator
         {
             for (int y = 0; y < maze.size.y; y++)
             {
-                // Walls become -1 * (entranceImpact + exitImpact); with 1 and 1, a cell 4 from the
-                // entrance and 6 from the exit scores 10.
+                // Walls keep -1, the wall weight the searches test against, whatever the impacts;
+                // with 1 and 1, a cell 4 from the entrance and 6 from the exit scores 10.
+                if (entranceWeightMap.Map[x, y] < 0) continue;
                 entranceWeightMap.Map[x, y] *= entranceImpact;
                 entranceWeightMap.Map[x, y] += exitWeightMap.Map[x, y] * exitImpact;
                 var weight = entranceWeightMap.Map[x, y];

@@ -35,6 +35,18 @@ namespace Game.Tests
 			Assert.Equal(MazeGenerator.TileType.Exit, maze.Tiles[maze.Exit.x, maze.Exit.y]);
 		}
 
+		// With impacts summing below 1 (the controller allows 0 to 1 each), Frank is still placed on walkable ground.
+		[Fact]
+		public void SmallImpactsStillPlaceFrankOffTheWalls()
+		{
+			Random.InitState(3);
+			MazeGenerator generator = new MazeGenerator();
+			generator.Generate(kSize, 20, 4, new Vector2i(3, 3), 0.25f, 0.25f);
+			generator.FindFranksComfyPlace(2);
+			MazeGenerator.IMaze maze = generator.GetMaze();
+			Assert.NotEqual(MazeGenerator.TileType.Wall, maze.Tiles[maze.Frank.x, maze.Frank.y]);
+		}
+
 		// Whatever the seed: the outer ring is wall but for an entrance on the left edge and an exit on the right (rows
 		// mirrored), every walkable tile is reached from the maze's far point (none keeps int.MaxValue), room triggers lie
 		// on floor, and Frank sits on reachable floor under a wall, more than 8 steps of weight below the maximum.
