@@ -581,14 +581,14 @@ namespace Start
 				"_usualStage._ashSurfaceGenerator:SimpleSlopeSegmentGenerator",
 				"_winController._finishBushLink",
 				"_winController._completeAchievement._key#FB_Boss")),
-			// The clash's attacks are scheduled by the attack generator beside the markers' (every 20 units, a placeholder: enough
-			// on the 60-unit road for the three hits that crash the car).
+			// The clash's attacks are scheduled by the attack generator beside the markers' (every 25 units, a placeholder: the
+			// intro's run meets the three hits that crash the car, the usual 60-unit run two before its last marker).
 			new Supply(null, typeof(DDB.DDB_Manager), Supplies.With(Supplies.Join(Supplies.kBossRaceFields,
 					new[] { "_worldBuilder._otherPersistentGenerators:DDB_AttackGenerator[2]", "_worldBuilder._otherPersistentGenerators.0:ReverseDistanceMarkerGenerator" },
 					Supplies.Markers("ReverseDistanceMarkerGenerator", "_markerGenerator")),
 				"_worldBuilder._otherPersistentGenerators.1._clashController=_clash",
-				"_worldBuilder._otherPersistentGenerators.1._period.min#20",
-				"_worldBuilder._otherPersistentGenerators.1._period.max#20",
+				"_worldBuilder._otherPersistentGenerators.1._period.min#25",
+				"_worldBuilder._otherPersistentGenerators.1._period.max#25",
 				"_switcher._currentBiomeScene#DDL",
 				"_switcher._nextBiomeScene#SWL",
 				"_ostController._raceMixer",

@@ -123,8 +123,8 @@ public void ScheduleAttack()
 
 public void ScheduleFinalFlash()
 {
-	// The final mode is set after Shoot: a new fight starts in Free, and a running one keeps
-	// going; either picks the final mode up at its next move.
+	// The final mode is set after Shoot: a new fight starts in the mode last scheduled, and a
+	// running one keeps going; either picks the final mode up at its next move.
 	Shoot();
 	_mode = Mode.Final;
 }
@@ -202,7 +202,6 @@ private IEnumerator FightCoroutine()
 {
 	_transform = transform;
 
-	_mode = Mode.Free;
 	_isRunning = true;
 
 	bool isAttackScheduled = false;
@@ -273,6 +272,8 @@ private IEnumerator FightCoroutine()
 
 	Stop();
 	Attack();
+	// The mode is spent: a pick made from now on waits for the next fight.
+	_mode = Mode.Free;
 }
 
 private void DisableObstacles()

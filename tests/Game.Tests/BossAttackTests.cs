@@ -143,10 +143,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, false, true }, hits);
 		}
 
-		// DDB from the start: its attack generator asks the clash for an attack every 40 units of the road, and the clash
+		// DDB from the start: its attack generator asks the clash for an attack every 25 units of the road, and the clash
 		// picks a flash or spikes by its odds (a flash lowers the next flash's odds by half, spikes raise them). From even
 		// odds, a flash makes the next pick spikes and spikes make the next a flash: every second pick is the other kind.
-		// (A pick made while no clash runs is dropped by the next clash, so the picks are read from the odds, not the runs.)
+		// (The picks are read from the odds, which each pick changes.)
 		[Fact]
 		public void TheDeadDesertClashFollowsEachFlashOrSpikesPickWithTheOtherKind()
 		{
@@ -172,6 +172,42 @@ namespace Game.Tests
 			{
 				Assert.NotEqual(flashes[i], flashes[i + 1]);
 			}
+		}
+
+		// DDB from the start: a pick made while no clash runs (before the first, during an attack or the pause after it) is
+		// the next clash's attack, before the generator's next pick.
+		[Fact]
+		public void TheDeadDesertClashAttacksWithAPickMadeWhileNoClashRuns()
+		{
+			BossScenes.BootIntoSlot();
+			DDB.DDB_Manager manager = BossScenes.Load<DDB.DDB_Manager>(SceneName.DDB);
+			DDB.DDB_ClashController clash = (DDB.DDB_ClashController)Get(manager, "_clash");
+			int preAttacks = 0;
+			clash.onPreAttack += () => preAttacks++;
+
+			int picks = 0;
+			int idlePick = -1;
+			int attacksAtIdlePick = 0;
+			float odds = (float)Get(clash, "_attackProbabilityRatio");
+			for (int frame = 0; frame < 60 * 180 && (idlePick < 0 || preAttacks == attacksAtIdlePick); frame++)
+			{
+				bool wasRunning = clash.wait.keepWaiting;
+				EngineLoop.Step(kDeltaTime);
+				float now = (float)Get(clash, "_attackProbabilityRatio");
+				if (now != odds)
+				{
+					picks++;
+					if (idlePick < 0 && !wasRunning && !clash.wait.keepWaiting)
+					{
+						idlePick = picks;
+						attacksAtIdlePick = preAttacks;
+					}
+				}
+				odds = now;
+			}
+			Assert.True(idlePick > 0);
+			Assert.Equal(attacksAtIdlePick + 1, preAttacks);
+			Assert.Equal(idlePick, picks);
 		}
 
 		// KCB from the start: the giant's attack triggers on the road are pierces or spanks, drawn by their odds. At a spank
