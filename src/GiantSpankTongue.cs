@@ -126,8 +126,7 @@ public class GiantSpankTongue : GiantBaseTongue {
 
 
     /// <summary>
-    /// Release is scheduled on its own timer from _releaseDelay, separately from the spank call to
-    /// _onRelease.
+    /// Release is scheduled on its own timer from _releaseDelay, separately from the spank.
     /// </summary>
     public void Attack() {
         _hasMissed      = true;
@@ -138,8 +137,6 @@ public class GiantSpankTongue : GiantBaseTongue {
         StartCoroutine(ApproachCoroutine());
         StartCoroutine(SpankCoroutine());
 
-        // _onRelease is also called in SpankCoroutine, so with both timers it can run twice in one
-        // attack.
         CoroutineUtility.Invoke(this, _onRelease, _releaseDelay);
     }
 
@@ -221,7 +218,6 @@ public class GiantSpankTongue : GiantBaseTongue {
         // With the defaults the spank starts at 2 + 0.5 = 2.5 s.
         var wait = new WaitForSeconds(_approachDuration + _spankDelay);
         yield return wait;
-        _onRelease.InvokeSafe();
         _animator.SetTrigger(kSpankTriggerHash);
     }
 

@@ -233,6 +233,24 @@ namespace Game.Tests
 			Assert.True(BossScenes.Drive(manager, () => !tongue.wait.keepWaiting && !animator.GetBool(Animator.StringToHash("IsCunning")), 10));
 		}
 
+		// KCB from the start: a spank releases the giant's attack (its obstacles back on) once.
+		[Fact]
+		public void TheKeleCityGiantsSpankReleasesItsAttackOnce()
+		{
+			UnityEngine.Random.InitState(2);
+			BossScenes.BootIntoSlot();
+			KCB_Manager manager = BossScenes.Load<KCB_Manager>(SceneName.KCB);
+			GiantBoss giant = (GiantBoss)Get(manager, "_boss");
+			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
+			Action release = (Action)Get(tongue, "_onRelease");
+			int releases = 0;
+			Set(tongue, "_onRelease", (Action)(() => { releases++; release(); }));
+
+			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.lastHitDamager == Get(tongue, "_damager"), 130));
+			Assert.True(BossScenes.Drive(manager, () => !tongue.wait.keepWaiting, 10));
+			Assert.Equal(1, releases);
+		}
+
 		// GFB from the start: the bear's machine follows the car through the totems on the road; a totem its hull meets
 		// collapses and hurts the bear, whose hit plays its damage sound. The test passes the bear's wake-up trigger and the
 		// markers the car reaches (the engine's part).
