@@ -150,11 +150,11 @@ public abstract class REV_Manager<T> : BaseSceneManager<T> where T : BaseSceneMa
 
     protected void UpdateChallengeState(REV_ChallengeState state) 
     {
-        // When leaving is not possible, the state is not recorded either, so challengeState stays
-        // None and isChallengeWon stays false.
-        if (!isLeaveChallengePossible) return;
-
         challengeState = state;
+
+        // When leaving is not possible, the state is still recorded; only the leave button, never
+        // captured, is left alone.
+        if (!isLeaveChallengePossible) return;
 
         switch (state)
         {
