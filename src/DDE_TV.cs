@@ -248,9 +248,7 @@ public class DDE_TV : MonoBehaviour
 
     private void FadeAudioVolume()
     {
-        // The current volume is stored first so OnFadeVolumeComplete can restore it after the fade
-        // to zero.
-        _defaultVolume = _primaryAudioSource.volume;
+        // OnFadeVolumeComplete restores the default volume captured in Awake after the fade to zero.
         _primaryAudioSource.DOFade(0f, 0.5f).OnComplete(OnFadeVolumeComplete);
     }
 
