@@ -167,8 +167,8 @@ public class KCE_GeneratorSounds : MonoBehaviour
     // Clear
     private void ClearSourcesScheduleTime()
     {
-        // A time already in the past is set so the pending scheduled starts are dropped.
-        _singleAudioSource.SetScheduledStartTime(double.MinValue);
-        _loopAudioSource.SetScheduledStartTime(double.MinValue);
+        // A time never reached is set so the pending scheduled starts wait for RescheduleSources.
+        _singleAudioSource.SetScheduledStartTime(double.MaxValue);
+        _loopAudioSource.SetScheduledStartTime(double.MaxValue);
     }
 }
