@@ -55,10 +55,10 @@ namespace Vegetation
 			_transform = transform;
 			_sprite = GetComponent<SpriteRenderer>();
 
-			// Randomize writes _data to the renderer before Refresh sets b. That means the wind
-			// factor reaches the colour only on the next Randomize.
-			Randomize();
+			// Refresh sets b before Randomize writes _data to the renderer, so the wind factor
+			// reaches the colour.
 			Refresh();
+			Randomize();
 		}
 	}
 
