@@ -17,6 +17,7 @@ public class CoopDependentCanvasGroup : MonoBehaviour
     _initBlocksRaycasts = _group.blocksRaycasts;
 
     Subscribe();
+    OnCoopStateChanged(CoopManager.I.state);
   }
 
   void OnDestroy()
