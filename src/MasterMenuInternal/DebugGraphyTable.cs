@@ -195,10 +195,13 @@ namespace MasterMenuInternal
                 DALRITRO.Utilities.SceneUtility.FindSceneObjectsOfType(instances, DALRITRO.Utilities.SceneUtility.FindObjectsSceneFlags.IncludeInactive);
 
                 // Applied a frame later, then all modules are refreshed. If the scene has no
-                // AudioListener, instances is empty and indexing it throws.
+                // AudioListener, Graphy keeps the one it had.
                 this.InvokeNextFrame(() =>
                 {
-                    _graphy.AudioListener = instances[0];
+                    if (instances.Count > 0)
+                    {
+                        _graphy.AudioListener = instances[0];
+                    }
                     UpdateGraphyModulesState();
                 });
             }
