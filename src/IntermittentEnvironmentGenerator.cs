@@ -3,8 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Spawns each config only while its own random full period is active, alternating with empty
-/// periods.
+/// Spawns each auto-controlled config only while its own random full period is active,
+/// alternating with empty periods; the other configs spawn throughout.
 /// </summary>
 public class IntermittentEnvironmentGenerator : BaseEnvironmentGenerator<IntermittentEnvironmentItemConfig, IntermittentEnvironmentItemConfigList>
 {
@@ -78,9 +78,9 @@ public class IntermittentEnvironmentGenerator : BaseEnvironmentGenerator<Intermi
 				var						config = _configs[id];
 				var						intPeriods = config.intermittentParams;
 				var						state = _intermittentState[id];
-				// States start false with a next moment of 0, so the first pass switches every
-				// config on. Each span is added to the scheduled time, not the current moment, so
-				// late ticks do not drift the schedule.
+				// Auto-controlled states start false with a next moment of 0, so the first pass
+				// switches each of them on. Each span is added to the scheduled time, not the current
+				// moment, so late ticks do not drift the schedule.
 				state = !state;
 
 				if (state)
@@ -111,8 +111,14 @@ public class IntermittentEnvironmentGenerator : BaseEnvironmentGenerator<Intermi
 			{
 				id = i,
 			};
-			_intermittentPeriods.Add(periods);
-			_intermittentState[i] = false;
+			// Only auto-controlled configs alternate; the others stay on, their periods not taken
+			// into account.
+			bool						isAutoControlled = _configs[i].intermittentParams.isAutoControlled;
+			if (isAutoControlled)
+			{
+				_intermittentPeriods.Add(periods);
+			}
+			_intermittentState[i] = !isAutoControlled;
 		}
 	}
 
