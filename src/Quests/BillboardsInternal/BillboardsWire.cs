@@ -245,6 +245,8 @@ namespace Quests.BillboardsInternal
             _origBeginLocalPositions = new Vector3[pointsCount];
 
             _wireBegin = _begin;
+            // Added before the begin points so that, once reversed, begin lies outside them.
+            _splinePoints.Add(_begin);
             for (int i = 0; i < pointsCount; i++)
             {
                 Transform point = _beginPoints[i];
@@ -260,8 +262,6 @@ namespace Quests.BillboardsInternal
 
             // Первая точка провода добавляется как упругая, а begin - как точка сплайна
             AddPoint(_wireBegin, 0.0f, true);
-            // Added after the begin points so that, once reversed, begin lies outside them.
-            _splinePoints.Add(_begin);
         }
 
         private void InitEndPoints()
