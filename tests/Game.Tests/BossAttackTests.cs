@@ -212,8 +212,8 @@ namespace Game.Tests
 
 		// KCB from the start: the giant's attack triggers on the road are pierces or spanks, drawn by their odds. At a spank
 		// the giant drops back behind the camera's left edge and its tongue strikes the car from there; the tongue's animator
-		// leaving its spank state ends the attack, and the giant walks up to the car again. The test passes the triggers the
-		// car reaches (the engine's part).
+		// leaving its spank state ends the attack, and the giant walks up to the car again; the spank releases the giant's
+		// attack (its obstacles back on) once. The test passes the triggers the car reaches (the engine's part).
 		[Fact]
 		public void TheKeleCityGiantSpanksTheCarFromBehindTheCamerasLeftEdge()
 		{
@@ -226,28 +226,14 @@ namespace Game.Tests
 			Animator animator = (Animator)Get(giant, "_animator");
 			int cunnings = 0;
 			giant.onCunning += () => cunnings++;
+			Action release = (Action)Get(tongue, "_onRelease");
+			int releases = 0;
+			Set(tongue, "_onRelease", (Action)(() => { releases++; release(); }));
 
 			Assert.True(BossScenes.Drive(manager, () => cunnings == 1, 120));
 			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.lastHitDamager == Get(tongue, "_damager"), 10));
 			Assert.True(tongue.transform.position.x < manager.camera.anchors[WunderCamera.Anchor.Left].x);
 			Assert.True(BossScenes.Drive(manager, () => !tongue.wait.keepWaiting && !animator.GetBool(Animator.StringToHash("IsCunning")), 10));
-		}
-
-		// KCB from the start: a spank releases the giant's attack (its obstacles back on) once.
-		[Fact]
-		public void TheKeleCityGiantsSpankReleasesItsAttackOnce()
-		{
-			UnityEngine.Random.InitState(2);
-			BossScenes.BootIntoSlot();
-			KCB_Manager manager = BossScenes.Load<KCB_Manager>(SceneName.KCB);
-			GiantBoss giant = (GiantBoss)Get(manager, "_boss");
-			GiantSpankTongue tongue = (GiantSpankTongue)Get(giant, "_spankTongue");
-			Action release = (Action)Get(tongue, "_onRelease");
-			int releases = 0;
-			Set(tongue, "_onRelease", (Action)(() => { releases++; release(); }));
-
-			Assert.True(BossScenes.Drive(manager, () => manager.vehicle.lastHitDamager == Get(tongue, "_damager"), 130));
-			Assert.True(BossScenes.Drive(manager, () => !tongue.wait.keepWaiting, 10));
 			Assert.Equal(1, releases);
 		}
 
